@@ -1,0 +1,6 @@
+namespace AISearch
+{
+    public class AISearchBase
+    {
+    }
+}

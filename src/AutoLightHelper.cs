@@ -1,0 +1,1578 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+/// <summary>
+/// 自动补光辅助类
+/// </summary>
+public static class AutoLightHelper
+{
+    /// <summary>
+    /// Settings for one auto spotlight layout: which guide shape to build, how far it is offset,
+    /// and how lights are spread along it. Distances are in millimetres and angles in degrees.
+    /// </summary>
+    public class AutoSpotLgihtData
+    {
+        /// <summary>
+        /// When true, the guide shape comes from the ceiling area under the light. When false, it
+        /// is a free shape of the set length, width or radius centred on the light.
+        /// </summary>
+        public bool b_auto_pol = true;
+
+        public AutoLightHelper.AutoSpotLightPolygonType pol_type;
+
+        /// <summary>
+        /// Offset applied to the ceiling outline, or added to the circle radius. The default of
+        /// -200 uses the same sign as GetCustomAutoLightDis, which returns a negative distance when
+        /// the light is inside the outline.
+        /// </summary>
+        public int offset_dis_mm = -200;
+
+        public bool b_midu_global = true;
+
+        public AutoLightHelper.AutoSpotLightDensityType midu_type;
+
+        /// <summary>
+        /// Global spacing between lights on each edge, used when midu_type is e_by_magin. It also
+        /// seeds new per-edge entries in lines_magin.
+        /// </summary>
+        public int midu_global_magin = 800;
+
+        /// <summary>
+        /// Global light count per edge, used when midu_type is e_by_num. It also seeds new per-edge
+        /// entries in lines_num.
+        /// </summary>
+        public int midu_global_num = 4;
+
+        /// <summary>
+        /// Distance trimmed from both ends of every edge before lights are spread on it.
+        /// </summary>
+        public int offset_start_dis_mm;
+
+        public int circular_r = 500;
+
+        /// <summary>
+        /// Light count for the circle and line shapes. For the circle it is also the number of
+        /// polygon vertices, and each vertex becomes a light.
+        /// </summary>
+        public int num = 5;
+
+        public int length = 500;
+
+        public int width = 500;
+
+        public int start_angle;
+
+        /// <summary>
+        /// Per-edge counts, indexed [path][edge]. ApplyCustomPaths keeps the shape matched to the
+        /// last previewed paths.
+        /// </summary>
+        public List<List<int>> lines_num;
+
+        /// <summary>
+        /// Per-edge spacings, indexed [path][edge], kept in step with lines_num by
+        /// ApplyCustomPaths.
+        /// </summary>
+        public List<List<int>> lines_magin;
+
+        /// <summary>
+        /// Switches auto mode and returns true only if the flag changed. Turning it on also sets
+        /// offset_dis_mm to the signed distance from the chosen light to its ceiling outline. The
+        /// flag is switched first, so an early return on missing input still reports a change but
+        /// leaves the offset as it was.
+        /// </summary>
+        public bool SetAutoPol(bool b, GLDraw.IGLDrawObjChooseInfoModel data, NewHouseOneLayerMng mng)
+        {
+            if (this.b_auto_pol == b)
+            {
+                return false;
+            }
+            this.b_auto_pol = b;
+            bool flag2;
+            if (this.b_auto_pol)
+            {
+                bool flag = data == null || mng == null;
+                if (flag)
+                {
+                    flag2 = true;
+                    bool result = flag2;
+                    return result;
+                }
+                List<ModelGroupCtl> list = data.IGetModelList();
+                bool flag3 = list == null || list.Count == 0;
+                if (flag3)
+                {
+                    flag2 = true;
+                    bool result = flag2;
+                    return result;
+                }
+                ModelGroupCtl modelGroupCtl = list[0];
+                bool flag4 = modelGroupCtl == null;
+                if (flag4)
+                {
+                    flag2 = true;
+                    bool result = flag2;
+                    return result;
+                }
+                // World metres become millimetres before projecting to the plan, matching the
+                // ceiling outline units used by the ceiling lookup.
+                Vector2 pos2 = (modelGroupCtl.transform.position * 1000f).Vector3ToVector2UpDown();
+                NewCustomPlaneMesh ceilingMeshByPoint = AutoLightHelper.GetCeilingMeshByPoint(mng, pos2);
+                Vector2? vector;
+                Vector2? vector2;
+                vector = null;
+                vector2 = null;
+                // The two edge endpoints are filled but not used here; only the distance matters.
+                int? customAutoLightDis = AutoLightHelper.GetCustomAutoLightDis(ceilingMeshByPoint, pos2, ref vector, ref vector2);
+                bool hasValue = customAutoLightDis.HasValue;
+                if (hasValue)
+                {
+                    // No value means no ceiling area was found, so the previous offset is kept.
+                    this.offset_dis_mm = Mathf.RoundToInt((float)customAutoLightDis.Value);
+                }
+            }
+            flag2 = true;
+            return flag2;
+        }
+
+        /// <summary>
+        /// Each setter below stores the value and returns true only on an actual change, so callers
+        /// can skip a rebuild. None of them clamps to the min/max constants.
+        /// </summary>
+        public bool SetPolygonType(AutoLightHelper.AutoSpotLightPolygonType v)
+        {
+            bool flag = this.pol_type == v;
+            bool result;
+            if (flag)
+            {
+                result = false;
+            }
+            else
+            {
+                this.pol_type = v;
+                result = true;
+            }
+            return result;
+        }
+
+        public bool SetOffsetDis(int v)
+        {
+            bool flag = this.offset_dis_mm == v;
+            bool result;
+            if (flag)
+            {
+                result = false;
+            }
+            else
+            {
+                this.offset_dis_mm = v;
+                result = true;
+            }
+            return result;
+        }
+
+        public bool SetMiduGlobal(bool v)
+        {
+            bool flag = this.b_midu_global == v;
+            bool result;
+            if (flag)
+            {
+                result = false;
+            }
+            else
+            {
+                this.b_midu_global = v;
+                result = true;
+            }
+            return result;
+        }
+
+        public bool SetMiduGlobalMagin(int v)
+        {
+            bool flag = this.midu_global_magin == v;
+            bool result;
+            if (flag)
+            {
+                result = false;
+            }
+            else
+            {
+                this.midu_global_magin = v;
+                result = true;
+            }
+            return result;
+        }
+
+        public bool SetMiduGlobalNum(int v)
+        {
+            bool flag = this.midu_global_num == v;
+            bool result;
+            if (flag)
+            {
+                result = false;
+            }
+            else
+            {
+                this.midu_global_num = v;
+                result = true;
+            }
+            return result;
+        }
+
+        public bool SetMiduType(AutoLightHelper.AutoSpotLightDensityType v)
+        {
+            bool flag = this.midu_type == v;
+            bool result;
+            if (flag)
+            {
+                result = false;
+            }
+            else
+            {
+                this.midu_type = v;
+                result = true;
+            }
+            return result;
+        }
+
+        public bool SetStartOffsetDis(int v)
+        {
+            bool flag = this.offset_start_dis_mm == v;
+            bool result;
+            if (flag)
+            {
+                result = false;
+            }
+            else
+            {
+                this.offset_start_dis_mm = v;
+                result = true;
+            }
+            return result;
+        }
+
+        public bool SetR(int v)
+        {
+            bool flag = this.circular_r == v;
+            bool result;
+            if (flag)
+            {
+                result = false;
+            }
+            else
+            {
+                this.circular_r = v;
+                result = true;
+            }
+            return result;
+        }
+
+        public bool SetCircularNum(int v)
+        {
+            bool flag = this.num == v;
+            bool result;
+            if (flag)
+            {
+                result = false;
+            }
+            else
+            {
+                this.num = v;
+                result = true;
+            }
+            return result;
+        }
+
+        public bool SetLength(int v)
+        {
+            bool flag = this.length == v;
+            bool result;
+            if (flag)
+            {
+                result = false;
+            }
+            else
+            {
+                this.length = v;
+                result = true;
+            }
+            return result;
+        }
+
+        public bool SetWidth(int v)
+        {
+            bool flag = this.width == v;
+            bool result;
+            if (flag)
+            {
+                result = false;
+            }
+            else
+            {
+                this.width = v;
+                result = true;
+            }
+            return result;
+        }
+
+        public bool SetRotate(int v)
+        {
+            bool flag = this.start_angle == v;
+            bool result;
+            if (flag)
+            {
+                result = false;
+            }
+            else
+            {
+                this.start_angle = v;
+                result = true;
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Returns the per-edge value for the current density mode: a count for e_by_num, a spacing
+        /// for e_by_magin. Any other mode gives 0.
+        /// </summary>
+        public int GetLineNumOrMagin(int pol_index, int line_index)
+        {
+            bool flag = this.midu_type == AutoLightHelper.AutoSpotLightDensityType.e_by_num;
+            int result;
+            if (flag)
+            {
+                result = this.GetLineNum(pol_index, line_index);
+            }
+            else
+            {
+                bool flag2 = this.midu_type == AutoLightHelper.AutoSpotLightDensityType.e_by_magin;
+                if (flag2)
+                {
+                    result = this.GetLineMagin(pol_index, line_index);
+                }
+                else
+                {
+                    result = 0;
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// An out-of-range index gives 0 lights.
+        /// </summary>
+        private int GetLineNum(int pol_index, int line_index)
+        {
+            bool flag = this.lines_num != null && this.lines_num.Count > pol_index;
+            if (flag)
+            {
+                List<int> list = this.lines_num[pol_index];
+                bool flag2 = list != null && list.Count > line_index;
+                if (flag2)
+                {
+                    return list[line_index];
+                }
+            }
+            return 0;
+        }
+
+        /// <summary>
+        /// An out-of-range index falls back to 800 mm, which is the same as the default global
+        /// spacing.
+        /// </summary>
+        private int GetLineMagin(int pol_index, int line_index)
+        {
+            bool flag = this.lines_magin != null && this.lines_magin.Count > pol_index;
+            if (flag)
+            {
+                List<int> list = this.lines_magin[pol_index];
+                bool flag2 = list != null && list.Count > line_index;
+                if (flag2)
+                {
+                    return list[line_index];
+                }
+            }
+            return 800;
+        }
+
+        /// <summary>
+        /// Returns false if the index is not yet present. The lists only gain entries through
+        /// ApplyCustomPaths, so a preview must run first.
+        /// </summary>
+        public bool SetLineNumOrMagin(int pol_index, int line_index, int n)
+        {
+            bool flag = this.midu_type == AutoLightHelper.AutoSpotLightDensityType.e_by_num;
+            bool result;
+            if (flag)
+            {
+                result = this.SetLineNum(pol_index, line_index, n);
+            }
+            else
+            {
+                bool flag2 = this.midu_type == AutoLightHelper.AutoSpotLightDensityType.e_by_magin;
+                result = (flag2 && this.SetLineMagin(pol_index, line_index, n));
+            }
+            return result;
+        }
+
+        private bool SetLineNum(int pol_index, int line_index, int n)
+        {
+            bool flag = this.lines_num == null || this.lines_num.Count <= pol_index;
+            bool result;
+            if (flag)
+            {
+                result = false;
+            }
+            else
+            {
+                List<int> list = this.lines_num[pol_index];
+                bool flag2 = list == null || list.Count <= line_index;
+                if (flag2)
+                {
+                    result = false;
+                }
+                else
+                {
+                    bool flag3 = list[line_index] == n;
+                    if (flag3)
+                    {
+                        result = false;
+                    }
+                    else
+                    {
+                        list[line_index] = n;
+                        result = true;
+                    }
+                }
+            }
+            return result;
+        }
+
+        private bool SetLineMagin(int pol_index, int line_index, int n)
+        {
+            bool flag = this.lines_magin == null || this.lines_magin.Count <= pol_index;
+            bool result;
+            if (flag)
+            {
+                result = false;
+            }
+            else
+            {
+                List<int> list = this.lines_magin[pol_index];
+                bool flag2 = list == null || list.Count <= line_index;
+                if (flag2)
+                {
+                    result = false;
+                }
+                else
+                {
+                    bool flag3 = list[line_index] == n;
+                    if (flag3)
+                    {
+                        result = false;
+                    }
+                    else
+                    {
+                        list[line_index] = n;
+                        result = true;
+                    }
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Resizes lines_num to one list per path and one entry per path vertex. Surplus entries
+        /// are dropped, and new ones get midu_global_num. Existing values are kept, so user edits
+        /// survive a rebuild while the shape stays the same. A null paths list clears everything.
+        /// </summary>
+        private void CheckLineNum(List<List<Vector2>> paths_mm)
+        {
+            bool flag = paths_mm == null;
+            if (flag)
+            {
+                bool flag2 = this.lines_num != null;
+                if (flag2)
+                {
+                    this.lines_num.Clear();
+                }
+            }
+            else
+            {
+                bool flag3 = this.lines_num == null;
+                if (flag3)
+                {
+                    this.lines_num = new List<List<int>>();
+                }
+                // i is not advanced on purpose: removing at index i shifts the tail down, so the
+                // loop runs until Count equals paths_mm.Count.
+                for (int i = paths_mm.Count; i < this.lines_num.Count;)
+                {
+                    this.lines_num.RemoveAt(i);
+                }
+                for (int j = 0; j < paths_mm.Count; j++)
+                {
+                    bool flag4 = this.lines_num.Count <= j;
+                    if (flag4)
+                    {
+                        this.lines_num.Add(new List<int>());
+                    }
+                    for (int k = paths_mm[j].Count; k < this.lines_num[j].Count;)
+                    {
+                        this.lines_num[j].RemoveAt(k);
+                    }
+                    for (int l = 0; l < paths_mm[j].Count; l++)
+                    {
+                        bool flag5 = this.lines_num[j].Count <= l;
+                        if (flag5)
+                        {
+                            this.lines_num[j].Add(this.midu_global_num);
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Same resizing as CheckLineNum, but for spacings, seeded with midu_global_magin.
+        /// </summary>
+        private void CheckLineMagin(List<List<Vector2>> paths_mm)
+        {
+            bool flag = paths_mm == null;
+            if (flag)
+            {
+                bool flag2 = this.lines_magin != null;
+                if (flag2)
+                {
+                    this.lines_magin.Clear();
+                }
+            }
+            else
+            {
+                bool flag3 = this.lines_magin == null;
+                if (flag3)
+                {
+                    this.lines_magin = new List<List<int>>();
+                }
+                for (int i = paths_mm.Count; i < this.lines_magin.Count;)
+                {
+                    this.lines_magin.RemoveAt(i);
+                }
+                for (int j = 0; j < paths_mm.Count; j++)
+                {
+                    bool flag4 = this.lines_magin.Count <= j;
+                    if (flag4)
+                    {
+                        this.lines_magin.Add(new List<int>());
+                    }
+                    for (int k = paths_mm[j].Count; k < this.lines_magin[j].Count;)
+                    {
+                        this.lines_magin[j].RemoveAt(k);
+                    }
+                    for (int l = 0; l < paths_mm[j].Count; l++)
+                    {
+                        bool flag5 = this.lines_magin[j].Count <= l;
+                        if (flag5)
+                        {
+                            this.lines_magin[j].Add(this.midu_global_magin);
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Both tables are kept sized, whatever the current mode, so switching density mode keeps
+        /// the values set earlier.
+        /// </summary>
+        public void ApplyCustomPaths(List<List<Vector2>> paths_mm)
+        {
+            this.CheckLineNum(paths_mm);
+            this.CheckLineMagin(paths_mm);
+        }
+    }
+
+    public enum AutoSpotLightPolygonType
+    {
+        none,
+        e_rect,
+        e_circular,
+        e_line
+    }
+
+    public enum AutoSpotLightDensityType
+    {
+        e_by_magin,
+        e_by_num
+    }
+
+    /// <summary>
+    /// Limits for the editable settings. Only the spacing (100..4000) and count (0..40) limits are
+    /// applied here, and only at distribution time, through Check.
+    /// </summary>
+    public const int min_angle = 0;
+
+    public const int max_angle = 360;
+
+    public const int min_circular_r = 200;
+
+    public const int max_circular_r = 4000;
+
+    public const int min_circular_num = 2;
+
+    public const int max_circular_num = 40;
+
+    public const int min_offset_dis = -4000;
+
+    public const int max_offset_dis = 4000;
+
+    public const int min_line_length = 200;
+
+    public const int max_line_length = 4000;
+
+    public const int min_wh = 200;
+
+    public const int max_wh = 4000;
+
+    public const int min_line_num = 0;
+
+    public const int max_line_num = 40;
+
+    public const int min_line_magin = 100;
+
+    public const int max_line_magin = 4000;
+
+    /// <summary>
+    /// Clamps target into [min, max]. The min check runs first, so if min &gt; max the result is
+    /// max.
+    /// </summary>
+    private static void Check(ref int target, int min, int max)
+    {
+        bool flag = target < min;
+        if (flag)
+        {
+            target = min;
+        }
+        bool flag2 = target > max;
+        if (flag2)
+        {
+            target = max;
+        }
+    }
+
+    /// <summary>
+    /// Finds the innermost ceiling area that contains pos2 (mm, plan space). An area is chosen only
+    /// if none of its direct cut or closed child areas also contains the point. Returns null if
+    /// there is no room, no ceiling kit, or no match.
+    /// </summary>
+    public static NewCustomPlaneMesh GetCeilingMeshByPoint(NewHouseOneLayerMng mng, Vector2 pos2)
+    {
+        bool flag = mng == null;
+        NewCustomPlaneMesh result;
+        NewCustomPlaneMesh result2;
+        if (flag)
+        {
+            result2 = null;
+            result = result2;
+        }
+        else
+        {
+            NewRoomMng newRoomMng = mng.FindInRoomByPoint(pos2, false);
+            bool flag2 = newRoomMng == null;
+            if (flag2)
+            {
+                result2 = null;
+                result = result2;
+            }
+            else
+            {
+                NewCeilingPlaneMng ceilingPlaneMng = newRoomMng.GetCeilingPlaneMng();
+                bool flag3 = ceilingPlaneMng == null;
+                if (flag3)
+                {
+                    result2 = null;
+                    result = result2;
+                }
+                else
+                {
+                    NewPlaneMeshKitUpDownCeiling kit = ceilingPlaneMng.GetKit();
+                    bool flag4 = kit == null;
+                    if (flag4)
+                    {
+                        result2 = null;
+                        result = result2;
+                    }
+                    else
+                    {
+                        Dictionary<NewCustomPlaneMesh, bool> dic_con = new Dictionary<NewCustomPlaneMesh, bool>();
+                        // The dictionary records each area once, mapped to whether it contains the
+                        // point. Areas whose outline is null are left out, and so can never be
+                        // chosen.
+                        Action<NewCustomPlaneMesh> action = delegate (NewCustomPlaneMesh target)
+                        {
+                            bool flag5 = target != null && !dic_con.ContainsKey(target);
+                            if (flag5)
+                            {
+                                List<Vector2> templateOuts2 = target.GetTemplateOuts2();
+                                bool flag6 = templateOuts2 != null;
+                                if (flag6)
+                                {
+                                    // The last argument is taken here as the tolerance of the
+                                    // containment test.
+                                    dic_con.Add(target, GeometryHelper.CheckInPolygon(templateOuts2, pos2, 1f));
+                                }
+                            }
+                        };
+                        action(kit.GetZdyRoot());
+                        List<NewCustomCutLinePlaneMesh> zdyCut = kit.GetZdyCut();
+                        for (int i = 0; i < zdyCut.Count; i++)
+                        {
+                            action(zdyCut[i]);
+                        }
+                        List<NewCustomCloseLineAreaMesh> zdyClose = kit.GetZdyClose();
+                        for (int j = 0; j < zdyClose.Count; j++)
+                        {
+                            action(zdyClose[j]);
+                        }
+                        NewCustomPlaneMesh result3 = null;
+                        // If several areas qualify, the first one in dictionary order wins: root,
+                        // then cuts, then closed areas, in insertion order.
+                        foreach (KeyValuePair<NewCustomPlaneMesh, bool> keyValuePair in dic_con)
+                        {
+                            NewCustomPlaneMesh key = keyValuePair.Key;
+                            bool value = keyValuePair.Value;
+                            bool flag6 = value;
+                            if (flag6)
+                            {
+                                List<NewCustomCutLinePlaneMesh> list_cut = kit.FindDirectCutAreaChild(key);
+                                List<NewCustomCloseLineAreaMesh> list_close = kit.FindDirectCloseAreaChild(key);
+                                bool flag7 = false;
+                                bool flag8 = list_cut != null;
+                                if (flag8)
+                                {
+                                    for (int k = 0; k < list_cut.Count; k++)
+                                    {
+                                        bool flag9 = list_cut[k] == null;
+                                        if (!flag9)
+                                        {
+                                            bool flag10 = dic_con.ContainsKey(list_cut[k]) && dic_con[list_cut[k]];
+                                            if (flag10)
+                                            {
+                                                flag7 = true;
+                                                break;
+                                            }
+                                        }
+                                    }
+                                }
+                                bool flag11 = list_close != null;
+                                if (flag11)
+                                {
+                                    for (int l = 0; l < list_close.Count; l++)
+                                    {
+                                        bool flag12 = list_close[l] == null;
+                                        if (!flag12)
+                                        {
+                                            bool flag13 = dic_con.ContainsKey(list_close[l]) && dic_con[list_close[l]];
+                                            if (flag13)
+                                            {
+                                                flag7 = true;
+                                                break;
+                                            }
+                                        }
+                                    }
+                                }
+                                bool flag14 = !flag7;
+                                if (flag14)
+                                {
+                                    result3 = key;
+                                    break;
+                                }
+                            }
+                        }
+                        result = result3;
+                    }
+                }
+            }
+        }
+        return result;
+    }
+
+    /// <summary>
+    /// Keeps the segment p1-p2 as the nearest one only if the point projects inside it. That means
+    /// both end angles are at most 90°. Ties (&lt;=) go to the later segment.
+    /// </summary>
+    private static void GetPointMinDisForLine(Vector2 p1, Vector2 p2, Vector2 point, ref float? mind, ref Vector2? line_p1, ref Vector2? line_p2)
+    {
+        Vector2 vector = point - p1;
+        Vector2 vector2 = point - p2;
+        Vector2 rhs = p2 - p1;
+        bool flag = Vector2.Angle(vector.normalized, rhs.normalized) <= 90f && Vector2.Angle(vector2.normalized, -rhs.normalized) <= 90f;
+        if (flag)
+        {
+            float distance = GeometryHelper.GetDistance(p1, p2, point);
+            bool flag2 = mind == null || (mind != null && distance <= mind.Value);
+            if (flag2)
+            {
+                mind = new float?(distance);
+                line_p1 = new Vector2?(p1);
+                line_p2 = new Vector2?(p2);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Checks every edge of a closed polygon, including the wrap from the last vertex back to the
+    /// first.
+    /// </summary>
+    public static void GetPointMinDisForPolygons(List<Vector2> pol, Vector2 point, ref float? mind, ref Vector2? line_p1, ref Vector2? line_p2)
+    {
+        bool flag = pol == null;
+        if (!flag)
+        {
+            for (int i = 0; i < pol.Count; i++)
+            {
+                Vector2 vector = pol[i];
+                Vector2 vector2 = pol[(i + 1) % pol.Count];
+                AutoLightHelper.GetPointMinDisForLine(vector, vector2, point, ref mind, ref line_p1, ref line_p2);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Handles points that project past segment ends, such as outside a corner. The nearest vertex
+    /// so far is tracked in dj_mind. For each new nearest vertex, the adjacent edge on the side the
+    /// point lies angularly closer to competes for mind and the line endpoints.
+    /// </summary>
+    private static void GetPointMinDisForPoint(Vector2 p0, Vector2 p1, Vector2 p2, Vector2 point, ref float? mind, ref float? dj_mind, ref Vector2? line_p1, ref Vector2? line_p2)
+    {
+        float num = Vector2.Distance(p1, point);
+        bool flag = dj_mind == null || (dj_mind != null && num <= dj_mind.Value);
+        if (flag)
+        {
+            dj_mind = new float?(num);
+            bool flag2 = GeometryHelper.AngleFromTo(p0 - p1, point - p1) < GeometryHelper.AngleFromTo(point - p1, p2 - p1);
+            if (flag2)
+            {
+                num = GeometryHelper.GetDistance(p0, p1, point);
+                bool flag3 = mind == null || (mind != null && num <= mind.Value);
+                if (flag3)
+                {
+                    mind = new float?(num);
+                    line_p1 = new Vector2?(p0);
+                    line_p2 = new Vector2?(p1);
+                }
+            }
+            else
+            {
+                num = GeometryHelper.GetDistance(p1, p2, point);
+                bool flag4 = mind == null || (mind != null && num <= mind.Value);
+                if (flag4)
+                {
+                    mind = new float?(num);
+                    line_p1 = new Vector2?(p1);
+                    line_p2 = new Vector2?(p2);
+                }
+            }
+        }
+    }
+
+    public static void GetPointMinDisForPoints(List<Vector2> pol, Vector2 point, ref float? mind, ref float? dj_mind, ref Vector2? line_p1, ref Vector2? line_p2)
+    {
+        bool flag = pol == null;
+        if (!flag)
+        {
+            for (int i = 0; i < pol.Count; i++)
+            {
+                Vector2 p = pol[(i - 1 + pol.Count) % pol.Count];
+                Vector2 p2 = pol[i];
+                Vector2 p3 = pol[(i + 1) % pol.Count];
+                AutoLightHelper.GetPointMinDisForPoint(p, p2, p3, point, ref mind, ref dj_mind, ref line_p1, ref line_p2);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Signed distance, rounded to whole mm, from pos2 to the area outline without chamfers. Also
+    /// returns the nearest edge in line_p1/line_p2. Null only if the area is null.
+    /// </summary>
+    public static int? GetCustomAutoLightDis(NewCustomPlaneMesh mesh_last, Vector2 pos2, ref Vector2? line_p1, ref Vector2? line_p2)
+    {
+        bool flag = mesh_last == null;
+        int? result;
+        if (flag)
+        {
+            result = null;
+        }
+        else
+        {
+            result = AutoLightHelper.GetCustomAutoLightDis(mesh_last.GetTemplateOuts2NoChamfer(), pos2, ref line_p1, ref line_p2);
+        }
+        return result;
+    }
+
+    public static int? GetCustomAutoLightDis(List<Vector2> temp_pol, Vector2 pos2, ref Vector2? line_p1, ref Vector2? line_p2)
+    {
+        bool flag = temp_pol == null;
+        int? result;
+        if (flag)
+        {
+            result = null;
+        }
+        else
+        {
+            // Edges are checked first and then vertices, sharing mind. Each later equal-or-smaller
+            // distance replaces the stored edge.
+            float? num = null;
+            float? num2 = null;
+            AutoLightHelper.GetPointMinDisForPolygons(temp_pol, pos2, ref num, ref line_p1, ref line_p2);
+            AutoLightHelper.GetPointMinDisForPoints(temp_pol, pos2, ref num, ref num2, ref line_p1, ref line_p2);
+            bool flag2 = GeometryHelper.CheckInPolygon(temp_pol, pos2, 1f);
+            // A negative result means inside. For example, 350 mm from the nearest wall inside
+            // gives -350.
+            int num3 = flag2 ? -1 : 1;
+            bool flag3 = num != null;
+            if (flag3)
+            {
+                result = new int?(Mathf.RoundToInt(num.Value * (float)num3));
+            }
+            else
+            {
+                // With no edge found (for example, an empty outline) the distance is 0, not null.
+                result = new int?(0);
+            }
+        }
+        return result;
+    }
+
+    private static List<List<Vector2>> GetAutoLightPathsMM(AutoLightHelper.AutoSpotLgihtData data, NewHouseOneLayerMng mng, Vector2 pos2)
+    {
+        NewCustomPlaneMesh ceilingMeshByPoint = AutoLightHelper.GetCeilingMeshByPoint(mng, pos2);
+        return AutoLightHelper.GetAutoLightPathsMM(data, ceilingMeshByPoint, pos2);
+    }
+
+    /// <summary>
+    /// Builds the guide paths in mm. In auto mode they come from the ceiling area. In free mode
+    /// they are centred on pos2. Returns null if data or the area is missing. A free shape still
+    /// needs a ceiling area to exist under the light.
+    /// </summary>
+    private static List<List<Vector2>> GetAutoLightPathsMM(AutoLightHelper.AutoSpotLgihtData data, NewCustomPlaneMesh mesh_last, Vector2 pos2)
+    {
+        bool flag = data == null;
+        List<List<Vector2>> result;
+        List<List<Vector2>> result2;
+        if (flag)
+        {
+            result2 = null;
+            result = result2;
+        }
+        else
+        {
+            bool flag2 = mesh_last == null;
+            if (flag2)
+            {
+                result2 = null;
+                result = result2;
+            }
+            else
+            {
+                List<List<Vector2>> list = new List<List<Vector2>>();
+                bool b_auto_pol = data.b_auto_pol;
+                if (b_auto_pol)
+                {
+                    List<Vector2> templateOuts2NoChamfer = mesh_last.GetTemplateOuts2NoChamfer();
+                    bool flag3 = templateOuts2NoChamfer == null;
+                    if (flag3)
+                    {
+                        result2 = null;
+                        result = result2;
+                        return result;
+                    }
+                    bool flag4 = data.pol_type != AutoLightHelper.AutoSpotLightPolygonType.none;
+                    if (flag4)
+                    {
+                        float minX = GeometryHelper.GetMinX(templateOuts2NoChamfer);
+                        float maxX = GeometryHelper.GetMaxX(templateOuts2NoChamfer);
+                        float minY = GeometryHelper.GetMinY(templateOuts2NoChamfer);
+                        float maxY = GeometryHelper.GetMaxY(templateOuts2NoChamfer);
+                        // Multiplier on offset_dis_mm. It is always 1 here.
+                        int num = 1;
+                        // Centre of the outline's bounding box. The rect and circle shapes are
+                        // placed around it.
+                        Vector2 point = new Vector2(maxX + minX, maxY + minY) / 2f;
+                        bool flag5 = data.pol_type == AutoLightHelper.AutoSpotLightPolygonType.e_rect;
+                        if (flag5)
+                        {
+                            templateOuts2NoChamfer = new List<Vector2>
+                            {
+                                new Vector2(minX, minY),
+                                new Vector2(maxX, minY),
+                                new Vector2(maxX, maxY),
+                                new Vector2(minX, maxY)
+                            };
+                            // The bounding rectangle is offset, with a negative value shrinking it
+                            // inward, and then rotated about the box centre by start_angle.
+                            list = PlaneHelper.Cli.Offset(new List<List<Vector2>>
+                            {
+                                templateOuts2NoChamfer
+                            }, num * data.offset_dis_mm);
+                            list = GeometryHelper.RotateByAngel(list, point, (float)data.start_angle);
+                        }
+                        else
+                        {
+                            bool flag6 = data.pol_type == AutoLightHelper.AutoSpotLightPolygonType.e_circular;
+                            if (flag6)
+                            {
+                                // The radius is half the bounding box diagonal. For example, a
+                                // 4000×3000 box gives 2500, and the default offset of -200 makes
+                                // it 2300. Here circular_r is not used.
+                                float num2 = Vector2.Distance(new Vector2(maxX, maxY), new Vector2(minX, minY)) * 0.5f;
+                                List<Vector2> list2 = new List<Vector2>();
+                                // A num of 0 gives an infinite step and an empty loop. The
+                                // vertices are the lights themselves.
+                                float num3 = 360f / (float)data.num;
+                                for (int i = 0; i < data.num; i++)
+                                {
+                                    list2.Add(point + GeometryHelper.Rotate(Vector2.right, (float)data.start_angle + (float)i * num3).normalized * (num2 + (float)(num * data.offset_dis_mm)));
+                                }
+                                list.Add(list2);
+                            }
+                            else
+                            {
+                                bool flag7 = data.pol_type == AutoLightHelper.AutoSpotLightPolygonType.e_line;
+                                if (flag7)
+                                {
+                                    Vector2? vector;
+                                    Vector2? vector2;
+                                    vector = null;
+                                    vector2 = null;
+                                    int? customAutoLightDis = AutoLightHelper.GetCustomAutoLightDis(templateOuts2NoChamfer, pos2, ref vector, ref vector2);
+                                    bool flag8 = customAutoLightDis != null && vector != null && vector2 != null;
+                                    if (flag8)
+                                    {
+                                        // The wall closest to the light is copied parallel to
+                                        // itself. The perpendicular side is chosen from the turn
+                                        // angle between the wall direction and the vector from
+                                        // light to wall end.
+                                        Vector2 value = vector2.Value - vector.Value;
+                                        Vector2 value2 = vector2.Value - pos2;
+                                        Vector2 v = Vector2.zero;
+                                        bool flag9 = GeometryHelper.AngleFromTo(value, value2) < 180f;
+                                        if (flag9)
+                                        {
+                                            v = GeometryHelper.Rotate(value.normalized, 90f);
+                                        }
+                                        else
+                                        {
+                                            v = GeometryHelper.Rotate(value.normalized, -90f);
+                                        }
+                                        // Like the other shapes, a negative offset is expected to
+                                        // move the line toward the room interior.
+                                        Vector2 vector3 = vector.Value + v * (float)data.offset_dis_mm;
+                                        Vector2 vector4 = vector2.Value + v * (float)data.offset_dis_mm;
+                                        list.Add(new List<Vector2>
+                                        {
+                                            vector3,
+                                            vector4
+                                        });
+                                        // Rotated about the midpoint of the offset line.
+                                        list = GeometryHelper.RotateByAngel(list, (vector3 + vector4) * 0.5f, (float)data.start_angle);
+                                    }
+                                }
+                            }
+                        }
+                    }
+                    else
+                    {
+                        // Shape none offsets the real outline, which may give several paths if the
+                        // offset splits it.
+                        int num4 = 1;
+                        list = PlaneHelper.Cli.Offset(new List<List<Vector2>>
+                        {
+                            templateOuts2NoChamfer
+                        }, num4 * data.offset_dis_mm);
+                    }
+                }
+                else
+                {
+                    bool flag10 = data.pol_type == AutoLightHelper.AutoSpotLightPolygonType.e_rect;
+                    if (flag10)
+                    {
+                        // Integer halving drops an odd millimetre. For example, a length of 501
+                        // gives ±250.
+                        int num5 = data.length / 2;
+                        int num6 = data.width / 2;
+                        list.Add(new List<Vector2>
+                        {
+                            pos2 + new Vector2((float)(-(float)num5), (float)(-(float)num6)),
+                            pos2 + new Vector2((float)num5, (float)(-(float)num6)),
+                            pos2 + new Vector2((float)num5, (float)num6),
+                            pos2 + new Vector2((float)(-(float)num5), (float)num6)
+                        });
+                        list = GeometryHelper.RotateByAngel(list, pos2, (float)data.start_angle);
+                    }
+                    else
+                    {
+                        bool flag11 = data.pol_type == AutoLightHelper.AutoSpotLightPolygonType.e_circular;
+                        if (flag11)
+                        {
+                            List<Vector2> list3 = new List<Vector2>();
+                            float num7 = 360f / (float)data.num;
+                            for (int j = 0; j < data.num; j++)
+                            {
+                                Vector2 vector5 = GeometryHelper.Rotate(Vector2.right, (float)data.start_angle + (float)j * num7);
+                                list3.Add(pos2 + vector5.normalized * (float)data.circular_r);
+                            }
+                            list.Add(list3);
+                        }
+                        else
+                        {
+                            bool flag12 = data.pol_type == AutoLightHelper.AutoSpotLightPolygonType.e_line;
+                            if (flag12)
+                            {
+                                // The line is centred on the light and points along start_angle.
+                                float num8 = (float)data.length * 0.5f;
+                                Vector2 item = pos2 - GeometryHelper.Rotate(Vector2.right, (float)data.start_angle) * num8;
+                                Vector2 item2 = pos2 + GeometryHelper.Rotate(Vector2.right, (float)data.start_angle) * num8;
+                                list.Add(new List<Vector2>
+                            {
+                                item,
+                                item2
+                            });
+                            }
+                        }
+                    }
+                }
+                result = list;
+            }
+        }
+        return result;
+    }
+
+    /// <summary>
+    /// Adds a point once per whole-millimetre cell. The key rounds x and y, so points from shared
+    /// polygon corners or touching edges that land within rounding of each other are merged, and
+    /// the first one is kept.
+    /// </summary>
+    private static void AddAutoLightPoints_MM(Vector2 p, ref Dictionary<string, Vector2> dic_points)
+    {
+        bool flag = dic_points == null;
+        if (flag)
+        {
+            dic_points = new Dictionary<string, Vector2>();
+        }
+        string key = Mathf.RoundToInt(p.x).ToString() + "_" + Mathf.RoundToInt(p.y).ToString();
+        bool flag2 = !dic_points.ContainsKey(key);
+        if (flag2)
+        {
+            dic_points.Add(key, p);
+        }
+    }
+
+    /// <summary>
+    /// Spreads lights along p1-p2 by spacing or by count.
+    /// </summary>
+    private static void AddAutoLightPoints_MM(Vector2 p1, Vector2 p2, AutoLightHelper.AutoSpotLightDensityType t, int v, ref Dictionary<string, Vector2> dic_points)
+    {
+        float num = Vector2.Distance(p1, p2);
+        Vector2 vector = p2 - p1;
+        bool flag = t == AutoLightHelper.AutoSpotLightDensityType.e_by_magin;
+        if (flag)
+        {
+            int magin = v;
+            AutoLightHelper.Check(ref magin, 100, 4000);
+            // Truncates to the number of whole spacings that fit. Less than one spacing gives no
+            // lights at all.
+            int num2 = (int)(num / (float)magin);
+            bool flag2 = num2 == 1;
+            if (flag2)
+            {
+                AutoLightHelper.AddAutoLightPoints_MM((p1 + p2) * 0.5f, ref dic_points);
+            }
+            else
+            {
+                bool flag3 = num2 >= 2;
+                if (flag3)
+                {
+                    // Centres a run of num2 spacings on the edge and places num2+1 lights. For
+                    // example, a 2500 mm edge with 800 spacing gives 3 spacings, a 2400 mm span
+                    // centred, and 4 lights with 50 mm left at each end.
+                    float num3 = (float)num2 * (float)magin;
+                    Vector2 vector2 = (p1 + p2) * 0.5f;
+                    p1 = vector2 - vector.normalized * num3 * 0.5f;
+                    p2 = vector2 + vector.normalized * num3 * 0.5f;
+                    AutoLightHelper.AddAutoLightPoints_MM(p1, p2, AutoLightHelper.AutoSpotLightDensityType.e_by_num, num2 + 1, ref dic_points);
+                }
+            }
+        }
+        else
+        {
+            bool flag4 = t == AutoLightHelper.AutoSpotLightDensityType.e_by_num;
+            if (flag4)
+            {
+                int count = v;
+                // A count of 0 (the minimum) adds no lights. A count of 1 puts one light at the
+                // midpoint. For 2 or more, both ends are included.
+                AutoLightHelper.Check(ref count, 0, 40);
+                bool flag5 = count == 1;
+                if (flag5)
+                {
+                    AutoLightHelper.AddAutoLightPoints_MM((p1 + p2) * 0.5f, ref dic_points);
+                }
+                else
+                {
+                    bool flag6 = count == 2;
+                    if (flag6)
+                    {
+                        AutoLightHelper.AddAutoLightPoints_MM(p1, ref dic_points);
+                        AutoLightHelper.AddAutoLightPoints_MM(p2, ref dic_points);
+                    }
+                    else
+                    {
+                        bool flag7 = count > 2;
+                        if (flag7)
+                        {
+                            // Equal spacing that includes both ends. For example, a 3000 mm edge
+                            // with 4 lights is spaced 1000 apart.
+                            float num4 = num / (float)(count - 1);
+                            for (int i = 0; i < count; i++)
+                            {
+                                AutoLightHelper.AddAutoLightPoints_MM(p1 + vector.normalized * num4 * (float)i, ref dic_points);
+                            }
+                        }
+                    }
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Chooses the density for one edge. none and rect use the global or per-edge setting. line
+    /// always uses num as a count. Other types add nothing here.
+    /// </summary>
+    private static void AddAutoLightPoints_MM(AutoLightHelper.AutoSpotLgihtData data, Vector2 p1, Vector2 p2, int pol_index, int line_index, ref Dictionary<string, Vector2> dic_points)
+    {
+        bool flag = data == null;
+        if (!flag)
+        {
+            int v = 0;
+            bool flag2 = data.pol_type == AutoLightHelper.AutoSpotLightPolygonType.none || data.pol_type == AutoLightHelper.AutoSpotLightPolygonType.e_rect;
+            if (flag2)
+            {
+                bool b_midu_global = data.b_midu_global;
+                if (b_midu_global)
+                {
+                    bool flag3 = data.midu_type == AutoLightHelper.AutoSpotLightDensityType.e_by_magin;
+                    if (flag3)
+                    {
+                        v = data.midu_global_magin;
+                    }
+                    else
+                    {
+                        bool flag4 = data.midu_type == AutoLightHelper.AutoSpotLightDensityType.e_by_num;
+                        if (flag4)
+                        {
+                            v = data.midu_global_num;
+                        }
+                    }
+                }
+                else
+                {
+                    v = data.GetLineNumOrMagin(pol_index, line_index);
+                }
+                AutoLightHelper.AddAutoLightPoints_MM(p1, p2, data.midu_type, v, ref dic_points);
+            }
+            else
+            {
+                bool flag5 = data.pol_type == AutoLightHelper.AutoSpotLightPolygonType.e_line;
+                if (flag5)
+                {
+                    AutoLightHelper.AddAutoLightPoints_MM(p1, p2, AutoLightHelper.AutoSpotLightDensityType.e_by_num, data.num, ref dic_points);
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// An open path (line) has Count-1 edges, and a closed one wraps round to the first vertex.
+    /// Each edge is trimmed by offset_start_dis_mm at both ends. If the trim exceeds half the edge,
+    /// the ends cross and the direction flips.
+    /// </summary>
+    private static void AddAutoLightPoints_MM(AutoLightHelper.AutoSpotLgihtData data, List<Vector2> pol, int pol_index, bool b_close, ref Dictionary<string, Vector2> dic_points)
+    {
+        bool flag = pol == null;
+        if (!flag)
+        {
+            int num = 1;
+            bool flag2 = b_close;
+            if (flag2)
+            {
+                num = 0;
+            }
+            for (int i = 0; i < pol.Count - num; i++)
+            {
+                Vector2 vector = pol[i];
+                Vector2 vector2 = pol[(i + 1) % pol.Count];
+                Vector2 vector3 = vector2 - vector;
+                vector += vector3.normalized * (float)data.offset_start_dis_mm;
+                vector2 -= vector3.normalized * (float)data.offset_start_dis_mm;
+                AutoLightHelper.AddAutoLightPoints_MM(data, vector, vector2, pol_index, i, ref dic_points);
+            }
+        }
+    }
+
+    private static void AddAutoLightPoints_MM(AutoLightHelper.AutoSpotLgihtData data, List<List<Vector2>> pols, bool b_close, ref Dictionary<string, Vector2> dic_points)
+    {
+        bool flag = pols == null;
+        if (!flag)
+        {
+            for (int i = 0; i < pols.Count; i++)
+            {
+                AutoLightHelper.AddAutoLightPoints_MM(data, pols[i], i, b_close, ref dic_points);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Turns guide paths into light positions in mm, with duplicates merged by
+    /// AddAutoLightPoints_MM. Circle vertices are used directly and are not deduplicated. In free
+    /// mode, shape none gives an empty list.
+    /// </summary>
+    private static List<Vector2> GetAutoLightPoints_MM(AutoLightHelper.AutoSpotLgihtData data, List<List<Vector2>> paths_mm)
+    {
+        bool flag = paths_mm == null;
+        List<Vector2> result;
+        List<Vector2> result2;
+        if (flag)
+        {
+            result2 = null;
+            result = result2;
+        }
+        else
+        {
+            List<Vector2> list = new List<Vector2>();
+            bool flag2 = data == null;
+            if (flag2)
+            {
+                result = list;
+            }
+            else
+            {
+                Dictionary<string, Vector2> dictionary = new Dictionary<string, Vector2>();
+                bool b_auto_pol = data.b_auto_pol;
+                if (b_auto_pol)
+                {
+                    AutoLightHelper.AutoSpotLightPolygonType autoSpotLightPolygonType = data.pol_type;
+                    switch (autoSpotLightPolygonType)
+                    {
+                        case AutoLightHelper.AutoSpotLightPolygonType.none:
+                        case AutoLightHelper.AutoSpotLightPolygonType.e_rect:
+                            {
+                                AutoLightHelper.AddAutoLightPoints_MM(data, paths_mm, true, ref dictionary);
+                                list = dictionary.Values.ToList<Vector2>();
+                                break;
+                            }
+                        case AutoLightHelper.AutoSpotLightPolygonType.e_circular:
+                            {
+                                for (int i = 0; i < paths_mm.Count; i++)
+                                {
+                                    bool flag3 = paths_mm[i] != null;
+                                    if (flag3)
+                                    {
+                                        list.AddRange(paths_mm[i]);
+                                    }
+                                }
+                                break;
+                            }
+                        case AutoLightHelper.AutoSpotLightPolygonType.e_line:
+                            {
+                                AutoLightHelper.AddAutoLightPoints_MM(data, paths_mm, false, ref dictionary);
+                                list = dictionary.Values.ToList<Vector2>();
+                                break;
+                            }
+                    }
+                }
+                else
+                {
+                    AutoLightHelper.AutoSpotLightPolygonType autoSpotLightPolygonType = data.pol_type;
+                    switch (autoSpotLightPolygonType)
+                    {
+                        case AutoLightHelper.AutoSpotLightPolygonType.e_rect:
+                            {
+                                AutoLightHelper.AddAutoLightPoints_MM(data, paths_mm, true, ref dictionary);
+                                list = dictionary.Values.ToList<Vector2>();
+                                break;
+                            }
+                        case AutoLightHelper.AutoSpotLightPolygonType.e_circular:
+                            {
+                                for (int j = 0; j < paths_mm.Count; j++)
+                                {
+                                    bool flag4 = paths_mm[j] != null;
+                                    if (flag4)
+                                    {
+                                        list.AddRange(paths_mm[j]);
+                                    }
+                                }
+                                break;
+                            }
+                        case AutoLightHelper.AutoSpotLightPolygonType.e_line:
+                            {
+                                AutoLightHelper.AddAutoLightPoints_MM(data, paths_mm, false, ref dictionary);
+                                list = dictionary.Values.ToList<Vector2>();
+                                break;
+                            }
+                    }
+                }
+                result = list;
+            }
+        }
+        return result;
+    }
+
+    /// <summary>
+    /// Main entry. It requires a single chosen spotlight and at least one model in target.
+    /// </summary>
+    public static bool AutoLight(GLDraw.IGLDrawObjChooseInfoModel target, AutoLightHelper.AutoSpotLgihtData data, NewHouseOneLayerMng mng, bool b_create)
+    {
+        bool flag = target == null;
+        bool result;
+        if (flag)
+        {
+            result = false;
+        }
+        else
+        {
+            List<ModelGroupCtl> list = target.IGetModelList();
+            bool flag2 = list == null || list.Count == 0;
+            if (flag2)
+            {
+                result = false;
+            }
+            else
+            {
+                ModelGroupCtl modelGroupCtl = list[0];
+                bool flag3 = modelGroupCtl == null;
+                if (flag3)
+                {
+                    result = false;
+                }
+                else
+                {
+                    // Light height in metres, used for points that have no ceiling area above
+                    // them.
+                    float y = modelGroupCtl.transform.position.y;
+                    Vector3 position = modelGroupCtl.transform.position * 1000f;
+                    bool flag4 = data == null;
+                    if (flag4)
+                    {
+                        bool flag5 = target.ICheckIsSingeSpotLight() || !target.ICheckIsAllSpotLight();
+                        if (flag5)
+                        {
+                            result = false;
+                        }
+                        else
+                        {
+                            List<Vector3> list2 = new List<Vector3>
+                            {
+                                modelGroupCtl.transform.position
+                            };
+                            List<Vector3> list3 = new List<Vector3>
+                            {
+                                Vector3.zero
+                            };
+                            List<ModelGroupCtl> list4 = new List<ModelGroupCtl>();
+                            list4.AddRange(list);
+                            // The shown code relies on MatchingComponent to adjust list4 so that
+                            // it matches the given positions and zero vectors.
+                            FCLComm.MatchingComponent(ref list4, list2, list3);
+                            list.Clear();
+                            list.AddRange(list4);
+                            result = true;
+                        }
+                    }
+                    else
+                    {
+                        bool flag6 = !target.ICheckIsSingeSpotLight();
+                        if (flag6)
+                        {
+                            result = false;
+                        }
+                        else
+                        {
+                            Vector2 pos = position.Vector3ToVector2UpDown();
+                            List<List<Vector2>> autoLightPathsMM = AutoLightHelper.GetAutoLightPathsMM(data, mng, pos);
+                            bool flag7 = autoLightPathsMM == null;
+                            if (flag7)
+                            {
+                                result = false;
+                            }
+                            else
+                            {
+                                List<Vector2> autoLightPoints_MM = AutoLightHelper.GetAutoLightPoints_MM(data, autoLightPathsMM);
+                                bool flag8 = autoLightPoints_MM == null || autoLightPoints_MM.Count == 0;
+                                if (flag8)
+                                {
+                                    result = false;
+                                }
+                                else
+                                {
+                                    bool flag9 = b_create;
+                                    if (flag9)
+                                    {
+                                        // Top of the layer in mm. Each light sits below it by its
+                                        // ceiling area's offset, then is converted back to metres.
+                                        float num = mng.GetLayerStartHeight() + mng.GetLayerHeight();
+                                        List<Vector3> list5 = new List<Vector3>();
+                                        for (int i = 0; i < autoLightPoints_MM.Count; i++)
+                                        {
+                                            Vector2 p = autoLightPoints_MM[i];
+                                            NewCustomPlaneMesh ceilingMeshByPoint = AutoLightHelper.GetCeilingMeshByPoint(mng, p);
+                                            bool flag10 = ceilingMeshByPoint == null;
+                                            if (flag10)
+                                            {
+                                                list5.Add((p / 1000f).Vector2ToVector3UpDown(y));
+                                            }
+                                            else
+                                            {
+                                                list5.Add((p / 1000f).Vector2ToVector3UpDown((num - ceilingMeshByPoint.GetOffset()) / 1000f));
+                                            }
+                                        }
+                                        List<Vector3> list6 = new List<Vector3>();
+                                        for (int j = 0; j < autoLightPoints_MM.Count; j++)
+                                        {
+                                            list6.Add(Vector3.zero);
+                                        }
+                                        List<ModelGroupCtl> list7 = new List<ModelGroupCtl>();
+                                        list7.AddRange(list);
+                                        FCLComm.MatchingComponent(ref list7, list5, list6);
+                                        list.Clear();
+                                        list.AddRange(list7);
+                                        // All placed lights share one group id taken from the
+                                        // current time, so they can be treated as one set.
+                                        long timeStampForDateTime = CommFun.CommFuns.GetTimeStampForDateTime(DateTime.Now);
+                                        for (int k = 0; k < list.Count; k++)
+                                        {
+                                            bool flag11 = !(list[k] == null);
+                                            if (flag11)
+                                            {
+                                                list[k].groupID = timeStampForDateTime;
+                                            }
+                                        }
+                                    }
+                                    else
+                                    {
+                                        // Tables are resized only on preview, so per-edge editing
+                                        // is available after a preview.
+                                        data.ApplyCustomPaths(autoLightPathsMM);
+                                        target.SetAutoLightTemps(autoLightPoints_MM);
+                                    }
+                                    result = true;
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        }
+        return result;
+    }
+}

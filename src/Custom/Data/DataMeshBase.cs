@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Custom.Data
+{
+    /// <summary>
+    /// Mesh data root; no members of its own.
+    /// </summary>
+    public class DataMeshBase : DataBase
+    {
+    }
+}

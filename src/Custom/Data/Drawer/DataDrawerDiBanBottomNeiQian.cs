@@ -1,0 +1,10 @@
+using UnityEngine;
+
+
+namespace Custom.Data.Drawer
+{
+    //用于底版板型中 - 全局板型砂面 - 轮廓铣型 的相关描述
+    public class DataDrawerDiBanBottomNeiQian : DataBase
+    {
+    }
+}

@@ -1,0 +1,56 @@
+using UnityEngine;
+
+
+namespace Custom.Data.Drawer
+{
+    // 当前如果是底封面板 0=50 1=35
+    public class DataDrawerMianBanUsuallyType : DataBase
+    {
+        /// <summary>
+        /// Declared on the base type, so both PuTong and XiSu carry it. Defaults to false.
+        /// </summary>
+        public bool b_only_mb = false;
+    }
+
+    /// <summary>
+    /// Adds nothing beyond the inherited b_only_mb.
+    /// </summary>
+    public class DataDrawerMianBanUsuallyTypePuTong : DataDrawerMianBanUsuallyType
+    {
+
+    }
+
+    /// <summary>
+    /// Inherits b_only_mb and adds the 直接开料 flag.
+    /// </summary>
+    public class DataDrawerMianBanUsuallyTypeXiSu : DataDrawerMianBanUsuallyType
+    {
+        //西苏板 是否直接开料
+        public bool b_xs_mb_need_xljg = false;
+    }
+
+    //用于柜体内下抽屉形式 描述层隔板和面板的关系 
+    public class DataDrawerMianBanUsually : DataDrawerMianBan
+    {
+        //面板类别
+        public int lb_t;
+        //面板高度设置
+        public bool b_height_auto = false;
+        //面板厚度 1、2 时使用
+        public int thick = 18;
+        //当前不明确是指 抽屉面板到盒子顶部的高度，还是抽屉面板到地板的高度
+        public int height = 183;
+        //面板 - 从左到右依次创建
+        public DataDrawerMianBanUsuallyTypePuTong pu_tong;
+        //面板 - 从左到右依次创建
+        public DataDrawerMianBanUsuallyTypeXiSu xi_su;
+        //面板 - 覆盖层隔板的扣除方式 - 上
+        public DataDrawerMianBanZheYanOneSide top;
+        //面板 - 覆盖层隔板的扣除方式 - 下
+        public DataDrawerMianBanZheYanOneSide bottom;
+        //面板 - 覆盖层隔板的扣除方式 - 左
+        public DataDrawerMianBanZheYanOneSide left;
+        //面板 - 覆盖层隔板的扣除方式 - 右
+        public DataDrawerMianBanZheYanOneSide right;
+    }
+}

@@ -1,0 +1,15 @@
+using Custom.Data.Board;
+using Custom.Data.Model;
+using Custom.Mng.Model;
+using Custom.Helper;
+using UnityEngine;
+
+namespace Custom.Mng.Board
+{
+    /// <summary>
+    /// Plane type with no extra behaviour.
+    /// </summary>
+    public class MngBoardUpDownPlane : MngBoardPlane
+    {
+    }
+}

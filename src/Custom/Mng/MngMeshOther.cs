@@ -1,0 +1,14 @@
+using UnityEngine;
+using Custom.Data;
+using Custom.Ctl;
+
+namespace Custom.Mng
+{
+    /// <summary>
+    /// 有Mesh的其他物体的管理基类
+    /// </summary>
+    public class MngMeshOther : MngMeshBase
+    {
+        
+    }
+}

@@ -1,0 +1,6 @@
+namespace DrawObjs
+{
+    public class DrawObjSubOrthographicPolygonDottedLine : DrawObjSubOrthographic
+    {
+    }
+}

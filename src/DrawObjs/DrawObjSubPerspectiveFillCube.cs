@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace DrawObjs
+{
+    public class DrawObjSubPerspectiveFillCube : DrawObjSubPerspective
+    {
+        /// <summary>
+        /// anchor_center is accepted but not stored.
+        /// </summary>
+        public DrawObjSubPerspectiveFillCube(Vector3 anchor_center)
+        {
+        }
+    }
+}

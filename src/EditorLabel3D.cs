@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+using static UnityEngine.GraphicsBuffer;
+
+/// <summary>
+/// Adds nothing to EditorLabel; it is used as the 3D view's painter.
+/// </summary>
+public class EditorLabel3D : EditorLabel
+{
+}

@@ -1,0 +1,148 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace GLDraw
+{
+    /// <summary>
+    /// 工行标洞口 类
+    /// </summary>
+    public class GLDrawObj2DHouseDW_DoorHoleGX : GLDrawObj2DHouseDW
+    {
+        /// <summary>
+        /// 工行标洞口 长度
+        /// </summary>
+        private const int ys_len = 1200;
+
+        /// <summary>
+        /// 工行标洞口 高度
+        /// </summary>
+        private const int ys_hight = 1700;
+
+        /// <summary>
+        /// 工行标洞口 离地高度
+        /// </summary>
+        private const int ys_start_high = 0;
+
+        /// <summary>
+        /// 按默认样式重置本类
+        /// </summary>
+        public static void Reset(Data.House.Client.CDoorWindow target)
+        {
+            if (target == null)
+            {
+                return;
+            }
+            target.type = (int)Data.House.Client.DWGJType.e_door_hole_gx;
+            target.high = ys_hight;
+            target.start_high = ys_start_high;
+            target.length = ys_len;
+        }
+
+        /// <summary>
+        /// 初始化 工行标洞口 类
+        /// </summary>
+        public GLDrawObj2DHouseDW_DoorHoleGX(Data.House.Client.CDoorWindow data, NewWallMng belong)
+        {
+            this.data = data;
+            if (this.data != null)
+            {
+                this.high = this.data.high;
+                this.start_high = this.data.start_high;
+            }
+            else
+            {
+                this.len = ys_len;
+                this.high = ys_hight;
+                this.start_high = ys_start_high;
+            }
+
+            type = Data.House.Client.DWGJType.e_door_hole_gx; //门的类型
+            this.old_belong = belong;
+            this.cur_belong = belong;
+            CheckInfo();//检查门的有效性，安装位置（门的两端是墙类型）
+            InitInfo();//初始化门的其他位置
+        }
+
+
+        /// <summary>
+        /// Returns null when there is no data or the key is missing. An empty par_str falls back to
+        /// half of GetLength(). An unparsable value returns 0, because TryParse sets h to 0.
+        /// </summary>
+        public override int? GetGXDoorHeight()
+        {
+            if (this.data == null)
+            {
+                return null;
+            }
+            string par_str = this.data.par_str;
+            if (par_str == null || par_str == "")
+            {
+                return this.data.GetLength() / 2; // 默认值为门高的一半
+            }
+            var dic = StringHelper.GetMaps(par_str);
+            foreach (var it in dic)
+            {
+                if (it.Key == "gongxing_h")
+                {
+                    int.TryParse(it.Value, out int h);
+                    return h;
+                }
+            }
+            return null;
+        }
+
+        public override void InitInfo()
+        {
+            base.InitInfo();
+
+            int new_ftype = ftype;    //根据起始点和终点的关系确定开合方式
+            float temp_dis = dis; //门窗离墙左侧水平距离
+            float temp_len = len; //门窗水平长度
+            Vector2 wp1 = this.wp1;
+            Vector2 wp2 = this.wp2;
+            Vector2 temp_dir = (wp2 - wp1);
+            temp_dir.Normalize();
+            Vector2 temp_normal_dir = GeometryHelper.Rotate(temp_dir, 90f);
+            temp_normal_dir.Normalize();
+
+            Vector2 temp_2d_point_start = Vector2.zero;
+            Vector2 temp_2d_point_end = Vector2.zero;
+
+
+            int temp_thickness = this.GetRectThickness();//当前门厚度
+            this.GetRectCenterStartEnd(temp_thickness, wp1, wp2, temp_dir, temp_normal_dir, temp_dis, temp_len, ref temp_2d_point_start, ref temp_2d_point_end);
+            this.GetDoorDrawMainRectHoleGX(temp_2d_point_start, temp_2d_point_end,temp_thickness);
+
+            this.AddDWPoint(temp_2d_point_start, temp_2d_point_end, temp_thickness, temp_thickness);
+        }
+
+        protected void GetDoorDrawMainRectHoleGX(Vector2 start2, Vector2 end2,int temp_thickness)
+        {
+            List<GLDrawObjSubBase> list_lines = this.AddFillAndOutLines2DRect(start2, end2, temp_thickness,
+                                                                              GLDrawObjColorType.e_color_white255, GLDrawObjColorType.e_color_white255, true,
+                                                                              GLDrawObjColorType.e_color_153_153_153_255, GLDrawObjColorType.e_color_255_128_64_255, line_second_type: 2);
+
+            Vector2 dir = (end2 - start2);
+            Vector2 normal_dir = GeometryHelper.Rotate(dir, -90);
+            // Three ticks, at 1/6, at the midpoint and at 5/6, set this mark apart from the
+            // flood-standard opening, which has two.
+            List<List<Vector2>> list_paths = new List<List<Vector2>>() {
+                new List<Vector2>() { start2 + dir / 6 + normal_dir.normalized * temp_thickness / 2,start2 + dir / 6 - normal_dir.normalized * temp_thickness / 2 },
+                new List<Vector2>() { end2 - dir /6 + normal_dir.normalized * temp_thickness / 2,end2 - dir / 6 - normal_dir.normalized * temp_thickness / 2 },
+                new List<Vector2>() { (start2 + end2) / 2 + normal_dir.normalized * temp_thickness / 2,(start2 + end2) / 2 - normal_dir.normalized * temp_thickness / 2 },
+            };
+            for (int i = 0; i < list_paths.Count; i++)
+            {
+                GLDrawObjSubBase temp_sub = this.AddPathLine2D(list_paths[i],
+                                           GLDrawObjColorType.e_color_153_153_153_255,
+                                           GLDrawObjColorType.e_color_255_128_64_255,
+                                           second_type: 2);
+                this.ApplyCurve(temp_sub);
+            }
+
+            this.ApplyCurve(list_lines); //门不参与材质湮灭，窗户参与材质湮灭
+        }
+
+    }
+}

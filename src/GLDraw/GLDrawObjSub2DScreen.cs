@@ -1,0 +1,15 @@
+using HelperClass;
+using UnityEngine;
+using EDITOR_TOOL;
+
+namespace GLDraw
+{
+    /// <summary>
+    /// 2D描画データ(スクリーンデータ)
+    /// </summary>
+    public class GLDrawObjSub2DScreen : GLDrawObjSub2D
+    {
+        //センター(mm)
+        public Vector2 center_mm = Vector2.zero;
+    }
+}

@@ -1,0 +1,17 @@
+using BelraDor;
+using EnoxSoftware.ImageBlurForOpenCVForUnity;
+using GLDraw;
+using libx;
+using Newtonsoft.Json;
+using UnityEngine;
+using UnityEngine.Playables;
+using UnityEngine.SceneManagement;
+using static CustomCombination;
+using static GLDraw.GLDrawObj3DHouseModel;
+
+/// <summary>
+/// The house editor takes the base label behaviour with no changes.
+/// </summary>
+public class HouseEditorLabelMY : EditorLabelMY
+{
+}

@@ -1,0 +1,7 @@
+using ModelClass;
+using static GLDraw.GLDrawObjColors;
+
+public class HouseEditorTargetMng
+{
+
+}

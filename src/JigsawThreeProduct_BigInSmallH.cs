@@ -1,0 +1,9 @@
+using UnityEngine;
+using SingleShotPuzzle;
+
+/// <summary>
+/// Declares this pattern type; every behaviour comes from JigsawBase.
+/// </summary>
+public class JigsawThreeProduct_BigInSmallH : JigsawBase
+{
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+using SingleShotPuzzle;
+
+public class JigsawThreeProduct_MoFangA : JigsawBase
+{
+}

@@ -1,0 +1,8 @@
+using EnoxSoftware.OpenCVForUnity;
+using UnityEngine;
+
+//双拼横竖铺
+public class JigsawTwoProduct_HengShuA : JigsawBase
+{
+
+}

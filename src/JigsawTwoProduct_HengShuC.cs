@@ -1,0 +1,7 @@
+using EnoxSoftware.OpenCVForUnity;
+using UnityEngine;
+
+//双拼横竖铺
+public class JigsawTwoProduct_HengShuC : JigsawBase
+{
+}

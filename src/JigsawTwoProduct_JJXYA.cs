@@ -1,0 +1,8 @@
+using EnoxSoftware.OpenCVForUnity;
+using UnityEngine;
+
+//双拼页页相扣铺
+public class JigsawTwoProduct_JJXYA : JigsawBase
+{
+
+}

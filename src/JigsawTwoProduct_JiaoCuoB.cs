@@ -1,0 +1,8 @@
+using EnoxSoftware.OpenCVForUnity;
+using UnityEngine;
+
+//双拼交错铺
+public class JigsawTwoProduct_JiaoCuoB : JigsawBase
+{
+
+}

@@ -1,0 +1,6 @@
+using EnoxSoftware.OpenCVForUnity;
+using UnityEngine;
+//双拼磨坊铺
+public class JigsawTwoProduct_MoFangA : JigsawBase
+{
+}

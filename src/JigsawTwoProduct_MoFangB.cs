@@ -1,0 +1,7 @@
+using EnoxSoftware.OpenCVForUnity;
+using UnityEngine;
+//双拼磨坊铺
+public class JigsawTwoProduct_MoFangB : JigsawBase
+{
+
+}

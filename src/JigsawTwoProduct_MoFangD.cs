@@ -1,0 +1,8 @@
+using EnoxSoftware.OpenCVForUnity;
+using UnityEngine;
+
+//双拼磨坊铺
+public class JigsawTwoProduct_MoFangD : JigsawBase
+{
+
+}

@@ -1,0 +1,11 @@
+using ZalreRen;
+using HelperClass;
+using Lean.Pool;
+using UnityEngine;
+
+/// <summary>
+/// Surface that adds nothing to the base behaviour.
+/// </summary>
+public class NewMeshOther : NewMeshBase
+{
+}

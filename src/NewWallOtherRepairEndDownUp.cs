@@ -1,0 +1,47 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Builds only the two flat end faces, floor at sh and ceiling at sh + h, with no side band, so no
+/// outline path is needed.
+/// </summary>
+public class NewWallOtherRepairEndDownUp : NewMeshOther
+{
+    public override void Init()
+    {
+        ClearMesh();
+        NewHouseOneLayerMng mng1 = FindMngByParents<NewHouseOneLayerMng>();
+        NewWallMng mng2 = FindMngByParents<NewWallMng>();
+        NewWallHideShowMng mng3 = FindMngByParents<NewWallHideShowMng>();
+        if (mng1 == null || mng2 == null || mng3 == null)
+            return;
+        // Skipped entirely when the wall has no polygon areas.
+        if (mng2.GetPolygonAreas() == null)
+            return;
+
+        float sh = mng1.GetLayerStartHeight();
+        float h = mng1.GetLayerHeight();
+        ApplyMaterialDefualt();
+
+        if (mng3.vs_repair_end_mm == null || mng3.ts_repair_end_mm == null)
+            return;
+        List<Vector3> vs = new List<Vector3>();
+        List<int> ts = new List<int>();
+        List<Vector2> uvs = new List<Vector2>();
+        List<Vector3> temp = V32Helper.Vector2ToVector3UpDown(mng3.vs_repair_end_mm, sh);
+        vs.AddRange(temp);
+        ts.AddRange(mng3.ts_repair_end_mm);
+        uvs.AddRange(mng3.vs_repair_end_mm);
+        //也填充反面
+        int count = vs.Count;
+        // The ceiling copy is reversed against the floor face, and its indices are shifted by the
+        // floor vertex count.
+        temp = V32Helper.Vector2ToVector3UpDown(mng3.vs_repair_end_mm, sh + h);
+        temp.Reverse();
+        vs.AddRange(temp);
+        ts.AddRange(GeometryHelper.AddNumber(mng3.ts_repair_end_mm, count));
+        uvs.AddRange(mng3.vs_repair_end_mm);
+        InitMesh(vs, ts, uvs, true);
+    }
+}

@@ -1,0 +1,21 @@
+using DG.Tweening;
+using LLSPlanarPolygon;
+using UnityEngine;
+using static UnityEngine.GraphicsBuffer;
+
+/// <summary>
+/// 3D view of the straight-plane editor.
+/// </summary>
+public class PlaneEditorControlStraight3D : PlaneEditorControl3D
+{
+    /// <summary>
+    /// Null when the owner is not a straight-plane manager.
+    /// </summary>
+    private PlaneEditorControlStraightMng controlmng { get; set; }
+
+    public override void Init(EditorControlMng p)
+    {
+        base.Init(p);
+        this.controlmng = p as PlaneEditorControlStraightMng;
+    }
+}

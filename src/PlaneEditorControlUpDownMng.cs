@@ -1,0 +1,6 @@
+/// <summary>
+/// Uses the base manager's behaviour without changes.
+/// </summary>
+public class PlaneEditorControlUpDownMng : PlaneEditorControlMng
+{
+}

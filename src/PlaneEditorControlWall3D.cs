@@ -1,0 +1,21 @@
+using DG.Tweening;
+using LLSPlanarPolygon;
+using UnityEngine;
+using static UnityEngine.GraphicsBuffer;
+
+/// <summary>
+/// 3D view of the wall editor.
+/// </summary>
+public class PlaneEditorControlWall3D : PlaneEditorControl3D
+{
+    /// <summary>
+    /// Null when the owner is not a wall manager.
+    /// </summary>
+    private PlaneEditorControlWallMng controlmng { get; set; }
+
+    public override void Init(EditorControlMng p)
+    {
+        base.Init(p);
+        this.controlmng = p as PlaneEditorControlWallMng;
+    }
+}

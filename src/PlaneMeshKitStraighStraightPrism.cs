@@ -1,0 +1,12 @@
+using UnityEngine;
+
+using Data.House.Client;
+using EnoxSoftware.OpenCVForUnity;
+
+/// <summary>
+/// 板材管理逻辑脚本
+///   直条处理
+/// </summary>
+public class PlaneMeshKitStraighStraightPrism : PlaneMeshKitStraight
+{
+}

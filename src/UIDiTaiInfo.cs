@@ -1,0 +1,12 @@
+using Data.House.Client;
+using DG.Tweening;
+using DrawObjs;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Adds no members; all behaviour comes from UIStraightPrismInfo.
+/// </summary>
+public class UIDiTaiInfo : UIStraightPrismInfo
+{
+}

@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+using Custom.Data.Board;
+using UnityEngine;
+
+public class UIEditorOffsetFillTypeGroup : MonoBehaviour
+{
+    public Action<CustomBoradAreaFillType> ActionOnChangeType;
+
+    [SerializeField] private List<UIEditorOffsetFillTypeGroupItem> items;
+
+
+    private CustomBoradAreaFillType cur_type;
+
+    private void OnDestroy()
+    {
+        ActionOnChangeType = null;
+    }
+
+    /// <summary>
+    /// Stores the starting fill type, highlights the matching item and hooks each item's click.
+    /// Calling it again only reassigns each item's callback.
+    /// </summary>
+    public void Init(CustomBoradAreaFillType cur_type)
+    {
+        this.cur_type = cur_type;
+        InitUI();
+        InitEvent();
+    }
+
+    private void InitUI()
+    {
+        for (var i = 0; i < items.Count; i++)
+        {
+            if (items[i] == null)
+                continue;
+
+            items[i].SetChoose(cur_type);
+        }
+    }
+
+    private void InitEvent()
+    {
+        for (var i = 0; i < items.Count; i++)
+        {
+            if (items[i] == null)
+                continue;
+
+            items[i].ActionOnClick = OnClick;
+        }
+    }
+
+    /// <summary>
+    /// Clicking the fill type already held reports nothing. Only a real change reaches
+    /// ActionOnChangeType.
+    /// </summary>
+    private void OnClick(CustomBoradAreaFillType t)
+    {
+        if (cur_type == t)
+            return;
+        cur_type = t;
+        ActionOnChangeType?.Invoke(cur_type);
+    }
+}

@@ -1,0 +1,63 @@
+using System;
+using System.Collections.Generic;
+using Data.SpellPlate;
+using UnityEngine;
+
+public class UIEditorSpellPlateAreaFillGroup : MonoBehaviour
+{
+    public Action<CSpellPlateAreaFillType> ActionOnChangeType;
+
+    [SerializeField] private List<UIEditorSpellPlateAreaFillGroupItem> items;
+
+    private CSpellPlateAreaFillType cur_type = CSpellPlateAreaFillType.e_fill_not;
+
+    private void OnDestroy()
+    {
+        ActionOnChangeType = null;
+    }
+
+    /// <summary>
+    /// Stores the starting area fill type, highlights the matching item and hooks each item's
+    /// click. Calling it again only reassigns each item's callback.
+    /// </summary>
+    public void Init(CSpellPlateAreaFillType cur_type)
+    {
+        this.cur_type = cur_type;
+        InitUI();
+        InitEvent();
+    }
+
+    private void InitUI()
+    {
+        for (var i = 0; i < items.Count; i++)
+        {
+            if (items[i] == null)
+                continue;
+
+            items[i].SetChoose(cur_type);
+        }
+    }
+
+    private void InitEvent()
+    {
+        for (var i = 0; i < items.Count; i++)
+        {
+            if (items[i] == null)
+                continue;
+
+            items[i].ActionOnClick = OnClick;
+        }
+    }
+
+    /// <summary>
+    /// Clicking the area fill type already held reports nothing. Only a real change reaches
+    /// ActionOnChangeType.
+    /// </summary>
+    private void OnClick(CSpellPlateAreaFillType t)
+    {
+        if (cur_type == t)
+            return;
+        cur_type = t;
+        ActionOnChangeType?.Invoke(cur_type);
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// 烟道
+/// </summary>
+public class UIYanDaoInfo : UIStraightPrismInfo
+{
+}

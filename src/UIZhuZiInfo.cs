@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// 柱子
+/// </summary>
+public class UIZhuZiInfo : UIStraightPrismInfo
+{
+}

@@ -1,0 +1,18 @@
+using EditorPanel;
+using UnityEngine;
+using ModelClass;
+using DG.Tweening;
+using BLL.HouseDW;
+using Data.House.Client;
+using UnityEngine.Events;
+
+/// <summary>
+/// Arc wall panel info with no state of its own yet.
+/// </summary>
+public class WallPlaneArcInfo : HouseInfoBase
+{
+    public WallPlaneArcInfo()
+    {
+
+    }
+}
