@@ -10,7 +10,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using static ModelClass;
+using ModelClass;
 using static ModelViewer;
 
 /// <summary>

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using CommFun;
 using DG.Tweening;
 using ZalreRen;
-using ModelViewer;
+using static ModelViewer;
 using Operation;
 using RP_Effect;
 using UnityEngine;

@@ -4,7 +4,7 @@ using EP.U3D.AUTL.FCL;
 using EP.U3D.AUTL.FCL.UI;
 using Model;
 using ModelClass;
-using ModelViewer;
+using static ModelViewer;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

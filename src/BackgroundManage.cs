@@ -1,6 +1,6 @@
 using ZalreRen;
 using BelraDor;
-using ModelViewer;
+using static ModelViewer;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using static ModelClass;
+using ModelClass;
 using static FCLComm;
 using Data.Plate;
 

@@ -5,7 +5,7 @@ using DG.Tweening;
 using System;
 using BelraDor;
 using CommFun;
-using ModelViewer;
+using static ModelViewer;
 using ModelClass;
 using System.Linq;
 using Game;

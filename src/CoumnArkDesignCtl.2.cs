@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ModelClass;
-using ModelViewer;
+using static ModelViewer;
 using UIClass;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,5 @@
 using ModelClass;
-using ModelViewer;
+using static ModelViewer;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using ZalreRen;
 using ModelClass;
-using ModelViewer;
+using static ModelViewer;
 using SelectControl;
 using System;
 using Config;

@@ -7,7 +7,7 @@ using HomeDesign;
 using LayoutModel;
 using Model;
 using ModelClass;
-using ModelViewer;
+using static ModelViewer;
 using UIClass;
 using UnityEngine;
 public partial class CoumnArkDesignCtl : MonoBehaviour {

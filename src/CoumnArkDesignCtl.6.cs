@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class CoumnArkDesignCtl : MonoBehaviour
+public partial class CoumnArkDesignCtl : MonoBehaviour
 {
     /// <summary>
     /// 设置拉手的位置

@@ -6,7 +6,7 @@ using ModelClass;
 using TriLibCore.Extensions;
 using Newtonsoft.Json;
 using Config;
-using ModelViewer;
+using static ModelViewer;
 using LitJson;
 using Unity.Mathematics;
 using System.Xml.XPath;

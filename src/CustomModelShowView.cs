@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using CommFun;
 using BelraDor;
 using UnityEngine.EventSystems;
-using ModelViewer;
+using static ModelViewer;
 
 /// <summary>
 /// 自定义模型展示

@@ -9,9 +9,9 @@ using ZalreRen;
 using BelraDor;
 using Data;
 using System.Linq;
-using SceneInterfaceFunHelper;
+using static SceneInterfaceFunHelper;
 using ShareFun;
-using ModelViewer;
+using static ModelViewer;
 using Data.Common;
 using Management;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Identity;
-using Mng.Plane;
+using static Mng.Plane;
 using Mng.Plane.Enum;
 using Mng.Plane.Info;
 using UnityEngine;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using ModelViewer;
+using static ModelViewer;
 using UnityEngine.UI;
 using System;
 using UnityEngine.EventSystems;

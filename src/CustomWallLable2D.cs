@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using BelraDor;
-using Mng.Plane;
+using static Mng.Plane;
 using UnityEngine;
 using UnityEngine.UI;
 using Math;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using CustomCombination;
-using CustomCombination.Data;
+using static CustomCombination.Data;
 using BelraDor;
 
 using TMPro;

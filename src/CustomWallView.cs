@@ -1,8 +1,8 @@
 using CustomCombination;
-using CustomCombination.Data;
+using static CustomCombination.Data;
 using BelraDor;
 using ModelClass;
-using ModelViewer;
+using static ModelViewer;
 using RP_Effect;
 using System;
 using System.Collections.Generic;

@@ -1,8 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using PlaneHelper;
-using ModelViewer;
+using static PlaneHelper;
+using static ModelViewer;
 public partial class DRAVIVOComm
 {
     public static void SetMenTransparent(bool isTransparent)

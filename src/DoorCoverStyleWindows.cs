@@ -5,7 +5,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using static ModelAttrModifier;
-using static ModelClass;
+using ModelClass;
 
 /// <summary>
 /// Panel that sets how the selected doors and drawer fronts cover the cabinet on each side. isAmend

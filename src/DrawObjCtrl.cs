@@ -8,7 +8,7 @@ using BelraDor;
 using Data.House.Client;
 using DrawObjs;
 using ModelClass;
-using ModelViewer;
+using static ModelViewer;
 using DG.Tweening;
 using RP_Effect;
 using UnityEngine;

@@ -10,7 +10,7 @@ using Data.Common;
 using ZalrerenUser;
 using BelraDor;
 using ModelClass;
-using Mng.Plane;
+using static Mng.Plane;
 using ZalrerenEditorgGLDraw.tempGLDraw;
 using Data.Common.Border;
 using Common.BorderData;

@@ -57,6 +57,7 @@ public enum HouseScene2DDrawWallGroupType
     axhq,
     sjxhq,
     graphics_identify,
+    qited,
 }
 
 public enum HouseSceneCtrlGroupType
@@ -137,6 +138,7 @@ public enum HouseSceneRightTabGroupType
     sp_3d,
     diaoding_2d,
     window_2d,
+    qited,
 }
 
 public enum HouseSceneViewGroupType
@@ -381,6 +383,9 @@ public enum Scene2DState
     on_inditu,
     on_dragchange_wall_width_down,
     on_dragchange_wall_width_up,
+    draw_2d,                             // 2D绘制中
+    move_room,                           // 移动 房间
+    move_norreward_bj,                   // 移动 洞口背景
 }
 
 public enum Scene3DState
@@ -401,6 +406,8 @@ public enum Scene3DState
     fill_screen_ui,
     fill_screen,
     add_custom_combination,
+    ctrl_device,//设备控制状态
+    show_render,
 }
 
 public enum SceneMYState

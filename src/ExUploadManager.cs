@@ -8,7 +8,7 @@ using NPOI.SS.Formula.Functions;
 using System;
 using UnityEngine.SocialPlatforms.Impl;
 using UnityEngine.Events;
-using static ModelClass;
+using ModelClass;
 using Newtonsoft.Json;
 
 /// <summary>

@@ -6,7 +6,7 @@ using UIClass;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using static ModelClass;
+using ModelClass;
 using Random = System.Random;
 
 public partial class FCLComm

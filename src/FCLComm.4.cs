@@ -5,8 +5,8 @@ using EnoxSoftware.OpenCVForUnity;
 using TriLibCore.Mappers;
 using System;
 
-using PopupWindowManage;
-using ModelViewer;
+using static PopupWindowManage;
+using static ModelViewer;
 
 /// <summary>
 /// 用户功能模块通信库

@@ -5,7 +5,7 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using static ModelClass;
+using ModelClass;
 public partial class FCLComm
 {
     //门垂直铰链门的厚度

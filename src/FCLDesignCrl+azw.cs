@@ -5,7 +5,7 @@ using CommFun;
 using ZalreRen;
 using BelraDor;
 using ModelClass;
-using ModelViewer;
+using static ModelViewer;
 using UnityEngine;
 public partial class FCLDesignCrl{private sealed partial class azw{internal void OnDragHit(RaycastHit hit){if(hit.transform==null)return;
 // Log prefix is kept as is; the point below is scaled from scene metres to millimetres by the

@@ -4,7 +4,7 @@ using CommFun;
 using ZalreRen;
 using BelraDor;
 using ModelClass;
-using ModelViewer;
+using static ModelViewer;
 using UnityEngine;
 public partial class FCLDesignCrl{private sealed class HitDropContext{public RaycastHit hit;public List<ModelAttrModifier>selectMams;public azw dropHandler;internal void OnCustomModelLoaded(string path,GameObject obj1){if(obj1!=null){
 // Same placement as the inline custom-model callback, reading state through the drop handler.

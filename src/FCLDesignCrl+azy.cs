@@ -4,7 +4,7 @@ using CommFun;
 using ZalreRen;
 using BelraDor;
 using ModelClass;
-using ModelViewer;
+using static ModelViewer;
 using UnityEngine;
 public partial class FCLDesignCrl{private sealed class CustomModelContext{public FCLDesignCrl designer;public BasicComponent compontentConfig;public List<ModelAttrModifier>select;internal void OnCustomModelLoaded(string path,GameObject obj1){if(obj1!=null){designer.AddCustomModel(compontentConfig,obj1,designer.rootMgc);}}
 /// <summary>

@@ -4,7 +4,7 @@ using CommFun;
 using ZalreRen;
 using BelraDor;
 using ModelClass;
-using ModelViewer;
+using static ModelViewer;
 using UnityEngine;
 public partial class FCLDesignCrl{private sealed class AddModelConfirmContext{public FCLDesignCrl designer;public object _obj;public BasicComponent componentModel;public ComponentModel cm;public ComponentType componentType;public RaycastHit?hit;public Action<bool>confirmHandler;internal void OnConfirmViewOpened(GameObject obj){obj.GetComponent<AffirmFrameView>().SetInit(MultilingualManage.Instance.GetLanguageValueForID(@"105"),@"添加",@"取消",confirmHandler??(confirmHandler=OnConfirmResult));}
 /// <summary>

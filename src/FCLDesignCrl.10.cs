@@ -6,7 +6,7 @@ using CommFun;
 using DG.Tweening;
 using ZalreRen;
 using BelraDor;
-using ModelViewer;
+using static ModelViewer;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using ModelClass;

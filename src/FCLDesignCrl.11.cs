@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using BelraDor;
 using ModelClass;
-using ModelViewer;
+using static ModelViewer;
 using UnityEngine;
 
 public partial class FCLDesignCrl : MonoBehaviour, IAIScene

@@ -9,23 +9,10 @@ using Excel;
 using ModelClass;
 using static ModelClass.ModelClass;
 using Newtonsoft.Json;
-using ModelViewer;
+using static ModelViewer;
 
 public partial class FCLDesignCrl : MonoBehaviour, IAIScene
 {
-    public static FCLDesignCrl Instance;
-
-    /// <summary>
-    /// 组件被选中Mgc（最终确定的）
-    /// </summary>
-    private List<ModelGroupCtl> willBeSelectModelGroupCtl;
-
-    /// <summary>
-    /// 组件删除Mgc(最终确定的)
-    /// </summary>
-    private List<ModelGroupCtl> willBeDeleteModelGroupCtl;
-
-
     /// <summary>
     /// 添加支撑元素
     /// </summary>

@@ -21,12 +21,12 @@ using DG.Tweening;
 using NativeWebSocket;
 using GlobalConstant;
 using BelraDor;
-using static ModelClass;
+using ModelClass;
 using UnityEngine.Networking;
 using zxing.qrcode;
 using zxing.common;
 using UnityEngine.EventSystems;
-using static UIClass;
+using UIClass;
 
 using UnityEngine.UIElements;
 

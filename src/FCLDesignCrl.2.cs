@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using SelectControl;
 using UnityEngine.EventSystems;
 using LeTai.Asset.TranslucentImage;
-using ModelViewer;
+using static ModelViewer;
 using DG.Tweening;
 using Fungus;
 using Localization;

@@ -5,7 +5,7 @@ using Config;
 using CommFun;
 using UIWidgets;
 using ZalreRen;
-using ModelViewer;
+using static ModelViewer;
 using UnityEngine;
 using UnityEngine.UI;
 using BelraDor;

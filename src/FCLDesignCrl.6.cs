@@ -8,7 +8,7 @@ using BelraDor;
 using OfferQuote;
 using OfferQuote.Customized;
 using ModelClass;
-using ModelViewer;
+using static ModelViewer;
 using DG.Tweening;
 
 /// <summary>

@@ -8,10 +8,10 @@ using Newtonsoft.Json.Linq;
 using PELDALIA.RoomScene;
 using UnityEngine;
 using UnityEngine.UI;
-using ModelViewer;
+using static ModelViewer;
 using Battlehub.RTCommon;
 using Battlehub.RTGizmos;
-using static ModelClass;
+using ModelClass;
 
 public partial class FCLDesignCrl : MonoBehaviour,IAIScene
 {

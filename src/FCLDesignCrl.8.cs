@@ -1,7 +1,7 @@
 using DG.Tweening;
 using BelraDor;
 using EnoxSoftware.OpenCVForUnity;
-using ModelViewer;
+using static ModelViewer;
 using Newtonsoft.Json;
 using Scheme;
 using System.Collections.Generic;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine;
 using UIClass;
-using ModelViewer;
+using static ModelViewer;
 using ModelClass;
 
 public partial class FCLDesignCrl : MonoBehaviour, IAIScene

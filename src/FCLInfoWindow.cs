@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ModelViewer;
+using static ModelViewer;
 using BelraDor;
 using Game;
 using System.Collections.Generic;

@@ -3,28 +3,13 @@
 	using UnityEngine;
 	using UnityEngine.UI;
 	using DNASDK.Tool;
-	using ModelViewer;
+	using static ModelViewer;
 	using TriLibCore.Samples;
 	using UIInterface;
 	using TriLibCore.ThreeMf.Schema._DgCoreSchema;
 
 	public partial class FCLDesignCrl : MonoBehaviour,IAIScene
 	{
-		public static FCLDesignCrl Instance;
-
-		public bool isSet = false;
-
-		[HideInInspector]
-		public ModelGroupCtl rootMgc;
-		public Toggle togSizeMark;
-		public ModelSelectView modelSelectView;
-
-		public List<ModelGroupCtl> selectColumnArks;
-		public List<ModelGroupCtl> selectModelGroupCtls;
-
-		List<ModelGroupCtl> willBeSelectModelGroupCtl;
-		List<ModelGroupCtl> willBeDeleteModelGroupCtl;
-
 		/// <summary>
 		/// Adds a component to targetMgc, or with no targets as a free-standing item. With a Call
 		/// the new item goes to Call instead of being queued for selection. Sizes in ModelClass

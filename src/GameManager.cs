@@ -5,7 +5,7 @@ using ZalreRen;
 using System.Collections.Generic;
 using CommFun;
 using CustomCombination;
-using CustomCombination.Data;
+using static CustomCombination.Data;
 using DG.Tweening;
 using Data.Common;
 using BelraDor;

@@ -1,5 +1,5 @@
 using CommFun;
-using ModelViewer;
+using static ModelViewer;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

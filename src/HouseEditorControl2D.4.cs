@@ -14,7 +14,6 @@ using Internal.Clipper2Lib;
 using ColumnGrids;
 public partial class HouseEditorControl2D : EditorControl2D
 {
-    HouseEditorControlMng controlmng { get; set; }
     #region 空闲状态
     /// <summary>
     /// Sets the state for a one-finger drag. A control handle under the press (ctlsub) takes

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using Data;
 using Data.Common;
 using CustomCombination;
-using CustomCombination.Rules;
+using static CustomCombination.Rules;
 using Common;
 using Scene3D;
 using UnityEngine;

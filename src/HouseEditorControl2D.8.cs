@@ -7,11 +7,6 @@ using static EditorControl;
 public partial class HouseEditorControl2D : EditorControl2D
 {
     /// <summary>
-    /// Manager shared by the editor controls. CheckCanDrawChoose tests it for null, but the toolbar
-    /// and panel checks use it without a null test.
-    /// </summary>
-    private HouseEditorControlMng controlmng { get; set; }
-    /// <summary>
     /// True only when exactly one house model is selected. Zero, or two or more, gives false.
     /// </summary>
     private bool CheckChooseCanCopyModel()

@@ -4,7 +4,7 @@ using UnityEngine;
 using DG.Tweening;
 using System.Linq;
 using NPOI.Util;
-using static Model;
+using Model;
 using HouseEditorControlCode;
 using ModelClass;
 using UnityEngine.Events;

@@ -14,7 +14,7 @@ using Data.HouseExcel;
 using UI.Main;
 using System;
 using UI.Desgin;
-using AutoLightHelper;
+using static AutoLightHelper;
 using Global;
 
 public partial class HouseEditorControl3D : EditorControl3D

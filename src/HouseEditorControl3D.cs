@@ -6,7 +6,7 @@ using Data.House.Client;
 using GLDraw;
 using UnityEngine;
 
-public class HouseEditorControl3D:EditorControl3D
+public partial class HouseEditorControl3D:EditorControl3D
 {
     protected override void OnAwakeDo()
     {

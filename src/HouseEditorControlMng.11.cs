@@ -12,8 +12,6 @@ using UnityEngine;
 
 public partial class HouseEditorControlMng : EditorControlMng
 {
-    public override EditorType type => EditorType.House;
-
     /// <summary>
     /// Decides which way a door opens from where it sits on the wall and from the walls meeting at
     /// the nearer end. Returns false and leaves type unchanged when the wall or its centre line is

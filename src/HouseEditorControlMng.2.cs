@@ -11,7 +11,7 @@ using ZalreRen;
 using DrawObjs;
 using GLDraw;
 using ModelClass;
-using ModelViewer;
+using static ModelViewer;
 using ModelViewer.CameraCtrl;
 using ModelViewer.MeshCTL;
 using OfferQuote;

@@ -1,7 +1,7 @@
 using Data.House.Client;
 using DG.Tweening;
 using GLDraw;
-using ModelViewer;
+using static ModelViewer;
 using System;
 using System.Linq;
 using System.Collections.Generic;

@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using GLDraw;
 using UnityEngine;
-using static DrawObjs;
+using DrawObjs;
 using DG.Tweening;
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
 using static NewWallMng;
-using PlaneHelper;
+using static PlaneHelper;
 
 /// <summary>
 /// Plan-view overlay. Each frame it rebuilds the draw list from the 2D controller's objects, then

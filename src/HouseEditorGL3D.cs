@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Rendering;
 using UnityEngine.UI;
 using static Utils;
-using PlaneHelper;
+using static PlaneHelper;
 using ModelClass;
 using static ModelClass.EditComponent;
 using DG.Tweening;

@@ -6,7 +6,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using static CustomCombination;
+using CustomCombination;
 using static BelraDor.ResWebSchemeManage;
 
 /// <summary>

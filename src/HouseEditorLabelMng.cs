@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.Playables;
 using UnityEngine.SceneManagement;
-using static CustomCombination;
+using CustomCombination;
 
 
 public class HouseEditorLabelMng : EditorLabelMng

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Android;
 using DG.Tweening;
-using ModelViewer;
+using static ModelViewer;
 using System;
 using BelraDor;
 using ZalreRen;

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Custom.Data.Board;
 using Data.Common;
-using HelperClass.Curved;
+using static HelperClass.Curved;
 using UnityEngine;
 
 public interface IAIScene

@@ -1,6 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
-using static UIClass;
+using UIClass;
 
 /// <summary>
 /// Hinge-style door opener. The door's children are moved under the axis transform while the door

@@ -2,7 +2,7 @@ using DG.Tweening;
 using BelraDor;
 using ZalreRen;
 using Excel;
-using ModelViewer;
+using static ModelViewer;
 using VelviTra.CupboardRecognition;
 using Scheme;
 using System;

@@ -6,7 +6,7 @@ using System.Net.Sockets;
 using UnityEngine;
 using UnityEngine.UI;
 using static BelraDor.ToSocketServer;
-using ModelViewer;
+using static ModelViewer;
 
 /// <summary>
 /// Holds colour and font size for annotations; MarkingSceneManage keeps the same rules separately.

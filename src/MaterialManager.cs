@@ -10,7 +10,7 @@ using DG.Tweening.Core.Enums;
 using DG.Tweening.Core;
 using Newtonsoft.Json;
 using CommFun;
-using ModelViewer;
+using static ModelViewer;
 using DataSplicingManage;
 using ZalreRen;
 

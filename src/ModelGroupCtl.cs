@@ -6,7 +6,7 @@ using UnityEngine.Rendering;
 using UnityEngine.Assertions;
 using System.Runtime.CompilerServices;
 using HelperClass;
-using HelperClass.Curved;
+using static HelperClass.Curved;
 using Data.Plate;
 using BelraDor;
 

@@ -1,5 +1,5 @@
 using CommFun;
-using ModelViewer;
+using static ModelViewer;
 using PELDALIA.RoomScene;
 using SelectControl;
 using System.Collections.Generic;

@@ -10,7 +10,7 @@ using Excel;
 using ZalreRen;
 using CommFun;
 using Math3d;
-using Mng.Plane;
+using static Mng.Plane;
 using ModelClass;
 
 /// <summary>

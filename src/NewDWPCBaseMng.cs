@@ -3,7 +3,7 @@ using Data.House.Client;
 using UnityEngine;
 using System.Collections.Generic;
 
-using HelperClass.Curved;
+using static HelperClass.Curved;
 
 public class NewDWPCBaseMng : NewDataMng
 {

@@ -1,5 +1,5 @@
 using Data.House.Client;
-using HelperClass.Curved;
+using static HelperClass.Curved;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -6,7 +6,7 @@ using System.Linq;
 using UnityEngine;
 using Tool;
 using BLL;
-using static OfferQuote.Systematic;
+using OfferQuote.Systematic;
 using Nettle;
 using HelperClass;
 using Data.House;

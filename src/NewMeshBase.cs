@@ -5,7 +5,7 @@ using ModelClass;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ModelViewer;
+using static ModelViewer;
 using UnityEngine;
 using UnityEngine.Rendering;
 using UnityEngine.UI;

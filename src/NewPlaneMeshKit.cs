@@ -10,7 +10,7 @@ using Stl_MeshInfo;
 using Chamfer;
 using NewPlaneMesh;
 using System;
-using Mng.Plane;
+using static Mng.Plane;
 using BelraDor;
 
 public class NewPlaneMeshKit : NewDataMng, IMngInit, IMngInitIE, IPointParent, IChamferMngBelong

@@ -1,7 +1,7 @@
 using Data.Common;
 using Data.House.Client;
 using HelperClass;
-using HelperClass.Curved;
+using static HelperClass.Curved;
 using LibTessDotNet;
 using System;
 using System.Collections.Generic;

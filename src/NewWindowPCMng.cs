@@ -6,7 +6,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using static HelperClass.Curved;
-using static ModelClass;
+using ModelClass;
 
 /// <summary>
 /// This manager builds a projecting window: it holds the polygon, the four plates, and the frame

@@ -7,7 +7,7 @@ using System.Linq;
 using Unity.Mathematics;
 using UnityEngine;
 using UnityEngine.UI;
-using static ModelClass;
+using ModelClass;
 
 /// <summary>
 /// Splits one drawn path around cut-out polygons and records, for every kept piece, the extension

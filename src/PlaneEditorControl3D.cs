@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Data.House.Client;
 using Data.Common;
-using Mng.Plane;
+using static Mng.Plane;
 using GLDraw;
 using ModelClass;
 using ICSharpCode.SharpZipLib.Zip;

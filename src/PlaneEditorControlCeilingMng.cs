@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
-using static Data.House.Client;
+using Data.House.Client;
 using static GLDraw.GLDrawObj3D2D;
 using static ObjectAssemblyMoveAxis;
 

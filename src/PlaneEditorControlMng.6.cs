@@ -2,7 +2,7 @@ using Data;
 using Data.Common;
 using Data.Enum;
 using Data.Plane;
-using EditorControl;
+using static EditorControl;
 using GLDraw;
 using System.Collections.Generic;
 using UnityEngine;

@@ -17,7 +17,7 @@ using FIMSpace.FOcean;
 using GLDraw;
 using GLDraw.Effecter;
 using LeTai.Asset.TranslucentImage;
-using ModelViewer;
+using static ModelViewer;
 using NPOI.Util;
 using Rabbit.UtilScript;
 using Rendering.PostProcessing;

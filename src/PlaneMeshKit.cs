@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using ZalreRen;
-using Mng.Plane;
+using static Mng.Plane;
 using Data.House.Client;
 using Data.House;
 using OfferQuote.Systematic;

@@ -4,7 +4,7 @@ using ClipperLib;
 using Data.Plate;
 using BelraDor;
 using VALDALOR.Command;
-using ModelViewer;
+using static ModelViewer;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Rendering;

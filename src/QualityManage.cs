@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
 using LitJson;
-using ModelViewer;
+using static ModelViewer;
 using UnityEngine.Rendering.PostProcessing;
 using UnityEngine.Experimental.Rendering;
 using static ScreenAdapt;

@@ -7,7 +7,7 @@ using DG.Tweening;
 using ZalreRen;
 using BelraDor;
 using DrawObjs;
-using Mng.Plane;
+using static Mng.Plane;
 using System;
 using System.Collections.Generic;
 using System.Linq;

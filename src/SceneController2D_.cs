@@ -14,30 +14,6 @@ using Data.Common.Command;
 using Center.Page;
 using DrawObjs;
 
-public enum Scene2DState
-{
-    free,                           // 空闲
-
-    draw_2d,                             // 2D绘制中
-    drawline_2d,                         // 画线
-    drawrect_2d,                         // 画矩形
-    draw_L_wall,                         // 画l形墙
-    draw_tu_wall,                        // 画凸形墙
-    draw_ao_wall,                        // 画凹形墙
-    draw_sjx_wall,                       // 画三角墙
-    movewall_point,                      // 移动 线段点
-    movewall_line,                       // 移动 墙线
-    ctrl_camera,                         // 镜头控制
-    fill_screen,                         // 长按铺满屏幕状态
-    fill_screen_ui,                      // 长按铺满屏幕状态
-
-    move_dw,                             // 移动门洞窗口
-    move_pc,                             // 移动飘窗
-    add_dw,                              // 添加门洞窗户
-    move_room,                           // 移动 房间
-    move_norreward_bj,                   // 移动 洞口背景
-}
-
 public class SceneController2D_ : SceneControllerBase_
 {
     #region 操作

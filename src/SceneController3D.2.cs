@@ -9,16 +9,6 @@ using DrawObjs;
 using UnityEngine.Rendering.PostProcessing;
 using TriLibCore.General;
 
-public enum Scene3DState
-{
-    free,//自由状态
-    ctrl_device,//设备控制状态
-    ctrl_camera,//视角模式
-    show_render,
-
-    fill_screen,
-    fill_screen_ui,
-};
 public partial class SceneController3D : SceneControllerBase
 {
     #region 选中物体控制操作

@@ -5,7 +5,7 @@ using CommFun;
 using DG.Tweening;
 using BelraDor;
 using Mng;
-using Mng.Plane;
+using static Mng.Plane;
 using Mng.Plane.WH;
 using Newtonsoft.Json;
 using Scheme;

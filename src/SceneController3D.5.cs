@@ -1,7 +1,7 @@
 using UnityEngine;
 using BelraDor;
 using System.Collections.Generic;
-using CustomCombination.Rules;
+using static CustomCombination.Rules;
 using DrawObjs;
 using CommFun;
 using NPOI.SS.Formula.Functions;

@@ -1,5 +1,5 @@
 using DrawObjs;
-using ModelViewer;
+using static ModelViewer;
 using System;
 using System.Collections.Generic;
 using System.Linq;

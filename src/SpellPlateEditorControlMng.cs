@@ -15,7 +15,7 @@ using System;
 using Config;
 using GLDraw;
 using SpellPlate;
-using ModelViewer;
+using static ModelViewer;
 
 /// <summary>
 /// 编辑器异形板控制器

@@ -3,7 +3,7 @@ using Data.SpellPlate;
 using h;
 using System.Collections.Generic;
 using UnityEngine;
-using static Data.Common;
+using Data.Common;
 
 /// <summary>
 /// A corner point of a panel template that holds a bevel setting and the open cut lines that end on

@@ -6,7 +6,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using static UIClass;
+using UIClass;
 
 /// <summary>
 /// Dialog that splits an area either into an equal grid of rows and columns with gaps, or by

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Data.House.Client;
 using DG.Tweening;
-using Mng.Plane;
+using static Mng.Plane;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -5,7 +5,7 @@ using Excel;
 using UnityEngine;
 using UnityEngine.UI;
 using Vector3dParseLib;
-using static Data.Common;
+using Data.Common;
 
 /// <summary>
 /// Closed shape panel: every shape shows length, width and angle. The rectangle adds a side count,

@@ -5,7 +5,7 @@ using ZalreRen;
 using UnityEngine;
 using UnityEngine.UI;
 using Vector3dParseLib;
-using static Data.Common;
+using Data.Common;
 
 /// <summary>
 /// Open line panel: smooth, straight and bow lines show only the segment count, and other types

@@ -6,40 +6,6 @@ using RectangleIO;
 using CommFun;
 using UnityEngine.UI;
 
-//2D草图状态
-public enum Scene2DState
-{
-    /// <summary>
-    /// Drawing modes of the 2D sketch. Each non-free mode except free has one wall-group button
-    /// mapped to it in ToDrawState.
-    /// </summary>
-    free, drawline_2d,drawrect_2d,draw_L_wall,draw_tu_wall,draw_sjx_wall,draw_ao_wall, graphics_identify//自由状态、画线状状态
-
-}
-
-//2D草图功能按钮类型
-public enum HouseScene2DDrawWallGroupType
-{
-    none,zyhz,
-    jxhq,
-    Lxhq,
-    txhq,
-    axhq,
-    sjxhq,
-    qited,
-    graphics_identify
-}
-
-//场景右侧功能组按钮类型
-public enum HouseSceneRightTabGroupType
-{
-    qt_2d,
-    door_2d,
-    window_2d,
-    jg_2d,
-    mb_2d, qited
-}
-
 /// <summary>
 /// Sketch side panel. It switches the visible tool group and re-raises its children's button and
 /// drag events as its own public actions, for the scene to subscribe.

@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using CommFun;
 using BelraDor;
-using RenderView;
+using static RenderView;
 
 /// <summary>
 /// Row for one saved view. Delete and camera-jump requests are passed up with the row's JieTuView.

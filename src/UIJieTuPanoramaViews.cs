@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using CommFun;
 using BelraDor;
-using RenderView;
+using static RenderView;
 
 // 视图列表
 public class UIJieTuPanoramaViews : UIList, IPointerDownHandler

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
 using Data.House.Client;
-using BLL.WallDW;
+using static BLL.WallDW;
 using Newtonsoft.Json;
 
 namespace DrawObjs

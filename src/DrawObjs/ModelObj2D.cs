@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using BelraDor;
-using ModelViewer;
+using static ModelViewer;
 using Tool;
 using CommFun;
 using UIControl;

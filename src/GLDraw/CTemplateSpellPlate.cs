@@ -1,6 +1,6 @@
 using BelraDor;
 using HelperClass;
-using HelperClass.Curved;
+using static HelperClass.Curved;
 using LitJson.Extension;
 using Newtonsoft.Json;
 using System;

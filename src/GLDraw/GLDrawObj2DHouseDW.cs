@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Data.House.Client;
 using HelperClass;
-using HelperClass.Curved;
+using static HelperClass.Curved;
 
 namespace GLDraw {
     public class GLDrawObj2DHouseDW: GLDrawObj2DHouseDWPC, IGLDrawObjChooseInfoDW {

@@ -17,7 +17,7 @@ using EditorControl2DDW;
 using FastGUI;
 using EditorControl2DPC;
 using UnityEngine.Events;
-using EditorControl3D;
+using static EditorControl3D;
 
 namespace GLDraw
 {

@@ -1,6 +1,6 @@
 using DrawControlPts;
 using HelperClass;
-using HelperClass.Curved;
+using static HelperClass.Curved;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,4 +1,4 @@
-using HelperClass.Curved;
+using static HelperClass.Curved;
 using UnityEngine;
 
 namespace GLDraw

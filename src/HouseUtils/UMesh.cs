@@ -1,4 +1,4 @@
-using CustomAnimation;
+using static CustomAnimation;
 using Data.House.Client;
 using System.Collections.Generic;
 using UnityEngine;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System;
 using UnityEngine;
 using ZalreRen;
-using ModelViewer;
+using static ModelViewer;
 using CommFun;
 using ClipperLib;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using CommFun;
 using CustomCombination;
-using CustomCombination.Data;
+using static CustomCombination.Data;
 using Data.House.Client;
 using ZalreRen;
 using BelraDor;

@@ -1,5 +1,5 @@
 using CustomCombination;
-using CustomCombination.Data;
+using static CustomCombination.Data;
 using Data.House.Client;
 using BelraDor;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using static ModelClass;
+using ModelClass;
 
 namespace OfferQuote.Customized
 {

@@ -2,7 +2,7 @@ using Custom.Data;
 using Custom.Data.Board;
 using Custom.Data.Model;
 using UnityEngine;
-using static Data.Common;
+using Data.Common;
 
 namespace Custom.Template.Board
 {
