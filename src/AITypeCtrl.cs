@@ -1,5 +1,4 @@
 using ZalreRen;
-using ZalreRen.Canvas.Tools;
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;

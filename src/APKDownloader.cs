@@ -1,9 +1,7 @@
-using AndroidProjectLib;
 using ZalreRen;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
-using YooAsset;
 
 /// <summary>
 /// Bridges to an Android Java class; on other platforms the Java object cannot be made, so OnClick

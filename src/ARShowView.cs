@@ -1,7 +1,5 @@
-using ARShow;
 using ClientFrame;
 using CommFun;
-using CommHelper;
 using DG.Tweening;
 using Scheme;
 using SelectControl;

@@ -1,4 +1,4 @@
-using ScreenAdapt;
+using static ScreenAdapt;
 using UnityEngine;
 using UnityEngine.UI;
 

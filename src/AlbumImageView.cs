@@ -1,5 +1,4 @@
 using BelraDor;
-using LXApi;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

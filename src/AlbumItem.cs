@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using LitJson;
-using LXApi;
 using System;
 using ZalreRen;
 using UnityEngine.UI;

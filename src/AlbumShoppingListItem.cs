@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using ZalreRenEnum;
 
 /// <summary>
 /// Groups the shopping images of one album under a heading.

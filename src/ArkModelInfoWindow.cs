@@ -1,7 +1,5 @@
 using DG.Tweening;
 using BelraDor;
-using EP.U3D.AUTL.FCL;
-using EP.U3D.AUTL.FCL.UI;
 using Model;
 using ModelClass;
 using static ModelViewer;

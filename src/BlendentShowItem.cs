@@ -1,5 +1,4 @@
 using System;
-using ZALRERENEvent;
 using ZalreRen;
 using BelraDor;
 using ModelClass;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Custom.Tools;
 using Custom.Mng;
 using Custom.Data;
 using GLDraw;

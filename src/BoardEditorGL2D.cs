@@ -7,10 +7,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Tool;
 using UnityEngine;
-using ToolAsset;
 using DrawObjs;
 using Data.Common;
-using Data.Edit;
 using Plate;
 
 /// <summary>

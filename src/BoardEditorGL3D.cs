@@ -1,6 +1,5 @@
 using GLDraw;
 using UnityEngine;
-using ToolAsset;
 
 public class BoardEditorGL3D : EditorGL3D
 {

@@ -1,6 +1,3 @@
-using ImageBattle.Common;
-using ImageBattle.WindowDockable;
-using ToolAsset;
 using UnityEngine;
 
 public class BoardEditorGLMng : EditorGLMng

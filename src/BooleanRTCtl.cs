@@ -2,12 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using PELDALIA.RoomScene;
 using void_CommFun = CommFun.CommFuns;
-using void_GameKit = GameKit;
-using void_StartUp = StartUp;
 using void_UI = UITools;
-using void_UiCtrl = UiCtrl;
 using ZalreRen;
-using void_Window = Window;
 
 /// <summary>
 /// 挂载在布尔参考物体上

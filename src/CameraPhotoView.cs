@@ -1,4 +1,3 @@
-using AVProVideoDemo;
 using ZalreRen;
 using DG.Tweening;
 using System;

@@ -8,7 +8,6 @@ using Data;
 using DG;
 using BelraDor;
 
-using static Data.CustomOpera.LineOpera;
 using static UnityEngine.RectTransform;
 
 public class CatalogComView : UIBase

@@ -1,6 +1,5 @@
 using Data.House.Client;
 using Data.House;
-using OfferQuote.Product;
 using OfferQuote.Systematic;
 using System.Collections.Generic;
 using UnityEngine;

@@ -2,7 +2,6 @@ using CommFun;
 using Config;
 using DG.Tweening;
 using ZalreRen;
-using ZalreRenApp;
 using BelraDor;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using ZalreRenApp;
 using BelraDor;
 using ModelClass;
 using UnityEngine;

@@ -6,7 +6,6 @@ using BelraDor;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ThirdLib;
 using UnityEngine;
 using UnityEngine.UI;
 

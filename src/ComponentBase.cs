@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using CommFun;
 using BelraDor;
-using MianAPI;
 using UnityEngine.UI;
 
 /// <summary>

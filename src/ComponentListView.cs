@@ -8,8 +8,6 @@ using CommFun;
 using static ModelViewer;
 using ModelClass;
 using System.Linq;
-using Game;
-using UI.Broadcast;
 using ZalreRen;
 
 public class ComponentListView : MonoBehaviour

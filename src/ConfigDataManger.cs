@@ -5,7 +5,6 @@ using BelraDor;
 using ModelClass;
 using Operation;
 using Scheme;
-using SimpleJSON;
 using System;
 using System.Collections.Generic;
 using System.IO;

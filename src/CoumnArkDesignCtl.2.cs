@@ -6,7 +6,6 @@ using static ModelViewer;
 using UIClass;
 using UnityEngine;
 using UnityEngine.UI;
-using static ModelViewer.ActivateModelViewer;
 using Mode = BelraDor.BasicComponent;
 public partial class CoumnArkDesignCtl : MonoBehaviour
 {

@@ -2,7 +2,6 @@ using DG.Tweening;
 using BelraDor;
 using System.Collections.Generic;
 using CommFun;
-using LoadFileOut;
 using UnityEngine;
 using UnityEngine.UI;
 using ZalreRen;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Config;
 using BelraDor;
-using HomeDesign;
-using LayoutModel;
 using Model;
 using ModelClass;
 using static ModelViewer;

@@ -1,4 +1,3 @@
-using com.brimetor.uiframework;
 using CommFun;
 using Config;
 using BelraDor;

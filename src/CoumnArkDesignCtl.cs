@@ -1,5 +1,4 @@
 using Config;
-using DevdogTest;
 using DG.Tweening;
 using BelraDor;
 using System;
@@ -9,7 +8,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using XCharts;
 
 public partial class CoumnArkDesignCtl : MonoBehaviour
 {

@@ -7,7 +7,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using ZalreRen;
-using ThreeDMessager;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 

@@ -1,8 +1,6 @@
 using Data.House.Client;
-using Data.House.Client.ZALREREN;
 using System.Collections.Generic;
 using UnityEngine;
-using VRTK.Examples;
 
 /// <summary>
 /// This is a custom area whose outline comes from the plane's cut lines. Its data is used through

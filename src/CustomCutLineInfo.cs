@@ -1,8 +1,6 @@
 using Data;
 using Data.Common;
 using Data.House.Client;
-using DeviceApp.House.Texture;
-using DeviceApp.NewDataController;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,18 +1,12 @@
-using EzySlice;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Data.House;
 using UnityEngine.Events;
-using ZALRERENConfigCommon;
 using DG.Tweening;
-using NewPanelSys.homePanel.houseplan;
-using ZalreRen.Model;
-using NewPanelSys.others;
 using Data.House.Client;
 using ZalreRen;
-using Instant_DIYGame_itemFTH;
 
 public class CustomCutLineMng : CustomLineMng
 {

@@ -1,4 +1,3 @@
-using LDD;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -5,7 +5,6 @@ using BelraDor;
 using Data.House.Client;
 using ModelClass;
 using HouseUtils;
-using gk;
 using Data.House;
 
 /*面模型*/

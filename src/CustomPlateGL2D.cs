@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Unity.Collections;
 using UnityEngine;
 using UnityEngine.UI;
-using Vectrosity;
 
 /// <summary>
 /// Renders the 2D plate editing view with immediate-mode GL each frame; every pass reads the

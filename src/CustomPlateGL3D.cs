@@ -1,11 +1,9 @@
 using DrawObjs;
 using Plate;
-using Switch.Build;
 using Unity.Collections;
 using UnityEngine;
 using UnityEngine.Rendering;
 using UnityEngine.UI;
-using Vectrosity;
 
 /// <summary>
 /// The 3D view only holds a reference to the plate controller; it adds no drawing of its own.

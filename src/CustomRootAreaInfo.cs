@@ -1,8 +1,6 @@
 using Data.House.Client;
-using Data.House.Client.ZALREREN;
 using System.Collections.Generic;
 using UnityEngine;
-using VRTK.Examples;
 
 /// <summary>
 /// This is the custom area that covers the whole plane. It has no cut lines, and other areas fall

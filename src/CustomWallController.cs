@@ -10,14 +10,11 @@ using BelraDor;
 using Data;
 using System.Linq;
 using static SceneInterfaceFunHelper;
-using ShareFun;
 using static ModelViewer;
 using Data.Common;
-using Management;
 
 using CommFun;
 
-using CusGeometry;
 using Data.House.Client;
 
 public class CustomWallController:MonoBehaviour

@@ -7,10 +7,7 @@ using UnityEngine.Networking;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using System;
-using MaterialUI;
 using TMPro;
-using ns_spell_plate;
-using EditModel;
 
 public partial class CustomWallController2D : CustomWallControllerBase
 {

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Identity;
 using static Mng.Plane;
-using Mng.Plane.Enum;
-using Mng.Plane.Info;
 using UnityEngine;
 using UnityEngine.UI;
 using Vector2 = UnityEngine.Vector2;

@@ -1,5 +1,4 @@
 using Config;
-using CustomEnums;
 using ZalreRen;
 using BelraDor;
 using System;

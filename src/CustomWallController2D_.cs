@@ -1,5 +1,4 @@
 using DrawObjs;
-using ModelData;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ZalreRen;
-using LZF;
 using UnityEngine;
-using UnityStandardAssets.ImageEffects;
 
 /// <summary>
 /// Undo/redo history in which each step is a JSON file. operation_list holds the paths oldest

@@ -4,12 +4,9 @@ using BelraDor;
 using static Mng.Plane;
 using UnityEngine;
 using UnityEngine.UI;
-using Math;
 using System.Linq;
-using Custom.JigsawMold;
 using Data.House.Client;
 using DrawObjs;
-using GeoClipperLib;
 
 /// <summary>
 /// Draws the dimension lines, guide leads, rulers, hole names and product notes over the 2D wall

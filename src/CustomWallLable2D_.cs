@@ -1,5 +1,4 @@
 using DrawObjs;
-using MyDataStorage_;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using System;
 using System.Linq;
 using BelraDor;
-using CateObject;
 
 /// <summary>
 /// Customer picker. It filters and sorts the list, then hands the chosen customer, or null for

@@ -4,7 +4,6 @@ using ZalreRen;
 using UnityEngine.UI;
 using BelraDor;
 using DG.Tweening;
-using static ZalreRen.TaskManager.TaskDoing;
 using ModelClass;
 using Config;
 using CommFun;

@@ -3,8 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using ModelClass;
 using PELDALIA.RoomScene;
-using ScreenShot;
-using RoomPlan.Main.Wall;
 using UIClass;
 //201909103
 public partial class DRAVIVOComm

@@ -4,8 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using ModelClass;
 using PELDALIA.RoomScene;
-using ScreenShot;
-using RoomPlan.Main.Wall;
 using UIClass;
 //201909103 添加当前方法通用常用的一些方法进行归总
 public partial class DRAVIVOComm

@@ -1,7 +1,6 @@
 using BelraDor;
 using ZalreRen;
 using CommFun;
-using Lean.Pool;
 using System;
 using System.Collections.Generic;
 using System.IO;

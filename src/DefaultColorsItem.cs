@@ -1,8 +1,6 @@
 using CommFun;
 using DG.Tweening;
-using ZalreRenApp;
 using BelraDor;
-using Kit;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System;
-using ClassExtends;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,9 +1,7 @@
 using CommFun;
 using DG.Tweening;
 using ZalreRen;
-using ZalreRen.BezierSplineSystem;
 using BelraDor;
-using IETweenAnimLib;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;

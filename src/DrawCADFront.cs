@@ -2,13 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using Data;
 using ModelClass;
-using Data.FileController;
-using static 蓝图CAD.ArkCAD;
 using Data.Plate;
 using DrawCAD;
-using Funcs.SceneEdit.Commands;
 using CommFun;
-using static FCL.面板管理;
 
 /// <summary>
 /// Builds the front-view drawing of a cabinet layout: panel and component outlines go into

@@ -6,10 +6,6 @@ using DrawCAD;
 using Data.Plate;
 using System.Linq;
 using CommFun;
-using InfoNew;
-using Door;
-using Frame;
-using Light;
 
 /// <summary>
 /// Builds the left-side view: every cabinet drawn as rectangles in the originPoint frame, then

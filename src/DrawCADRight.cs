@@ -5,8 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using ModelClass;
 using Data.Plate;
-using DrawDoorCtl;
-using Common;
 /// <summary>
 /// 右视图
 /// </summary>

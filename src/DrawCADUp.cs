@@ -1,7 +1,6 @@
 using CommFun;
 using DG.Tweening;
 using Excel;
-using EzySlice;
 using PELDALIA.RoomScene;
 using System.Collections.Generic;
 using UnityEngine;

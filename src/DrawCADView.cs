@@ -1,8 +1,5 @@
 using ClientFrame;
 using ZalreRen;
-using DnGCAD;
-using ZalreRenEncrypt;
-using ZalreRenNewCAD;
 using DrawCAD;
 using iTextSharp.text;
 using System;

@@ -1,19 +1,7 @@
 using System.Collections.Generic;
 using ZalreRen;
-using DnGAPI.IO;
-using DnGAPI.IO.Data;
-using DnGAPI.Utility;
-using DnGAPI.Entity;
-using DnGAPI.Scheme.SchemeManager;
-using DnGAPI.Scheme.Data;
-using DnGAPI.OutLine;
-using ZalreRen_Open;
-using Teldetec.Utils;
 using UnityEngine;
-using Vlimit;
-using Teldetec.Collections;
 using System.Linq;
-using Teldetec.Pattern;
 
 
 /// <summary>

@@ -1,29 +1,15 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Common.Model;
-using ZalrerenEditorgGLDraw;
 using GLDraw;
 using System;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 using Data.Common;
-using ZalrerenUser;
 using BelraDor;
 using ModelClass;
 using static Mng.Plane;
-using ZalrerenEditorgGLDraw.tempGLDraw;
-using Data.Common.Border;
-using Common.BorderData;
-using Common;
 using Config;
 using Newtonsoft.Json;
-using Data.Common.Symbol;
-using Data.Common.Graph;
-using Mng.Common;
-using Mng.House;
-using Common.Data;
-using Data.Common.Other;
-using DGUIAI;
 using DG.Tweening;
 
 public class EditorControl : EditorCamera {

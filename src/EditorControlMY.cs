@@ -4,7 +4,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using Data.Common;
-using Lib.Net;
 using System;
 using DG.Tweening;
 

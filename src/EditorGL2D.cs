@@ -1,6 +1,5 @@
 using DrawObjs;
 using GLDraw;
-using LinearMath.MMGeneral;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

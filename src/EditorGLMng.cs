@@ -2,9 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using GLDraw;
 using DrawObjs;
-using LinearMath.MMGeneral;
-using dual_render_helper;
-using ParticleModel;
 /// <summary>
 /// Owns the 2D, 3D and EditorGLMY draw layers and, on post-render, runs whichever one is active for
 /// the current view.

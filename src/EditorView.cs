@@ -1,23 +1,15 @@
 using CommFun;
-using CommonModel;
 using Config;
 using CustomCombination;
 using Custom.Data.Board;
 using Data.House.Client;
 using Data.SpellPlate;
 using BelraDor;
-using DoorModels;
-using DoorWindowModels.windows;
 using Excel;
 using LeTai.TrueShadow;
 using ModelClass;
-using ModelClassManger;
-using MultilingualLanguage;
 using NPOI.SS.Formula.Functions;
 using NPOI.SS.UserModel;
-using Painting;
-using PatternModels;
-using Siccity.GLTFUtility;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,10 +20,8 @@ using UnityEngine.Events;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 using UnityEngine.XR.ARFoundation;
-using XB;
 using SuperScrollView;
 using MediationHouse;
-using HouseTypeMng;
 using static AddImgMng;
 
 public class EditorView : UIBase

@@ -1,6 +1,5 @@
 using DrawCAD;
 using System;
-using ToolLib;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,16 +1,12 @@
 using Config;
 using BelraDor;
 using ModelClass;
-using Popup;
 using System;
 using System.Collections.Generic;
 using System.Security;
 using DG.Tweening;
-using UI.Controller.Main.LastPage.Functional;
-using UI.Models.LastPage;
 using UnityEngine;
 using UnityEngine.UI;
-using Config.Retraction_Operation;
 
 public partial class FCLComm
 {

@@ -10,8 +10,6 @@ using static ModelViewer;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using ModelClass;
-using Plugins.Data.Model;
-using Plugins.LogicDesigner.ModelComponents;
 using UnityEngine.Assertions;
 
 public partial class FCLDesignCrl : MonoBehaviour,IAIScene

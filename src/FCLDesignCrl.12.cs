@@ -1,27 +1,14 @@
-using AutoOpen;
 using DG.Tweening;
 using BelraDor;
-using ZalrerenSDK;
-using Michsky.UI.ModernUIPack;
 using Newtonsoft.Json;
 using System.Collections.Generic;
-using Tab.Other.Device;
-using UGUIDrag;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using static BelraDor.ZALRERENFuncHelper;
-using static ZalrerenSDK.APPCheckKey;
-using static Michsky.UI.ModernUIPack.MultiLanguageManager;
-using static nature.CodeTimer;
-using LightType = BelraDor.LightType;
-using VisibilityMode = nature.VisibilityMode;
 using ModelClass;
 using System;
-using static ZalrerenSDK.AIScenarioSync;
-using static ZalrerenSDK.DNGSDKHelper;
-using static ZalrerenSDK.APPModelOperation;
 
 public partial class FCLDesignCrl : MonoBehaviour,IAIScene
 {

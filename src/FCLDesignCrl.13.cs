@@ -7,7 +7,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Excel;
 using ModelClass;
-using static ModelClass.ModelClass;
 using Newtonsoft.Json;
 using static ModelViewer;
 

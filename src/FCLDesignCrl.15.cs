@@ -2,10 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using Vector3 = UnityEngine.Vector3;
 using UnityEngine.UI;
-using NativeShareNamespace;
 using NativeGalleryNamespace;
 using System;
-using Obvalor.Frame;
 
 using Newtonsoft.Json;
 using Object = UnityEngine.Object;
@@ -13,18 +11,13 @@ using Random = UnityEngine.Random;
 using OpenCVForUnity.CoreModule;
 using OpenCVForUnity.UnityUtils;
 using UnityEngine.ProBuilder;
-using StormSkyboxes;
 
-using ThreeDSS;
 using System.Linq.Expressions;
 using DG.Tweening;
 using NativeWebSocket;
-using GlobalConstant;
 using BelraDor;
 using ModelClass;
 using UnityEngine.Networking;
-using zxing.qrcode;
-using zxing.common;
 using UnityEngine.EventSystems;
 using UIClass;
 
@@ -36,8 +29,6 @@ using Image = UnityEngine.UI.Image;
 using TriLibCore;
 using TriLibCore.Gltf;
 using TriLibCore.Utils;
-using HSVPicker;
-using PathCreation;
 
 
 /// <summary>

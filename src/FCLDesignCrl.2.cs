@@ -7,9 +7,6 @@ using UnityEngine.EventSystems;
 using LeTai.Asset.TranslucentImage;
 using static ModelViewer;
 using DG.Tweening;
-using Fungus;
-using Localization;
-using Calnerio.Asset;
 using BelraDor;
 using LeTai.TrueShadow;
 using ICSharpCode.SharpZipLib.Zip;
@@ -17,11 +14,9 @@ using UnityEngine.Networking;
 using System.IO;
 using TriLibCore.General;
 using NativeGallery;
-using AnimationScene;
 using TMPro;
 using uisub;
 using UnityEngine.Rendering;
-using Crosstales.RFM;
 using Newtonsoft.Json.Linq;
 public partial class FCLDesignCrl : MonoBehaviour, IAIScene{
 

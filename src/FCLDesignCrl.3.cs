@@ -1,8 +1,6 @@
 using CommFun;
 using Data.Plate;
-using DNAPartsLib;
 using BelraDor;
-using DOVE.UIFrame;
 using Newtonsoft.Json;
 using PELDALIA.RoomScene;
 using System;

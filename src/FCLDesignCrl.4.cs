@@ -1,8 +1,5 @@
 using CommFun;
-using ZALRERENCom;
-using ZALRERENEvent;
 using BelraDor;
-using ZalrerenShapeUtility;
 using DrawCAD;
 using Newtonsoft.Json.Linq;
 using Config;
@@ -16,7 +13,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using cakeslice;
 
 public partial class FCLDesignCrl : MonoBehaviour, IAIScene
 {

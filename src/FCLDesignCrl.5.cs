@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using Config;
 using CommFun;
-using UIWidgets;
 using ZalreRen;
 using static ModelViewer;
 using UnityEngine;
@@ -13,8 +12,6 @@ using Scheme;
 using PELDALIA.RoomScene;
 using static Scheme.SchemeConfigCtrl;
 using ModelClass;
-using ABProtocol;
-using RSG;
 using System.Linq;
 
 

@@ -9,8 +9,6 @@ using PELDALIA.RoomScene;
 using UnityEngine;
 using UnityEngine.UI;
 using static ModelViewer;
-using Battlehub.RTCommon;
-using Battlehub.RTGizmos;
 using ModelClass;
 
 public partial class FCLDesignCrl : MonoBehaviour,IAIScene

@@ -1,9 +1,6 @@
 using AISearch;
-using com.snake.animationplay;
 using DG.Tweening;
 using Scheme;
-using SDic;
-using SpeechBox;
 using System;
 using System.Collections.Generic;
 using uisub;

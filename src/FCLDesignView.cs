@@ -1,15 +1,11 @@
-using EasyFrame;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using CommFun;
 using BelraDor;
-using BelraDor.DWGRecognized;
-using BelraDor.Data.User;
 using MediationHouse;
 using ServerData;
-using ToolCs;
 using Data.House.Client;
 using Data.Common;
 

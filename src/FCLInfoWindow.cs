@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using static ModelViewer;
 using BelraDor;
-using Game;
 using System.Collections.Generic;
 using System;
 

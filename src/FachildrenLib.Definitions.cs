@@ -2,10 +2,8 @@
 	using System.Collections.Generic;
 	using UnityEngine;
 	using UnityEngine.UI;
-	using DNASDK.Tool;
 	using static ModelViewer;
 	using TriLibCore.Samples;
-	using UIInterface;
 	using TriLibCore.ThreeMf.Schema._DgCoreSchema;
 
 	public partial class FCLDesignCrl : MonoBehaviour,IAIScene

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
 using ClientFrame;

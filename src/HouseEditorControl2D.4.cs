@@ -4,14 +4,8 @@ using GLDraw;
 using HelperClass;
 using System.Collections.Generic;
 using System;
-using BorderedGrids;
 using System.Linq;
-using BuildData;
-using RectBorderedGrids;
-using Nurbs.MSXMath;
 using Data;
-using Internal.Clipper2Lib;
-using ColumnGrids;
 public partial class HouseEditorControl2D : EditorControl2D
 {
     #region 空闲状态

@@ -6,10 +6,7 @@ using Data;
 using Data.Common;
 using CustomCombination;
 using static CustomCombination.Rules;
-using Common;
-using Scene3D;
 using UnityEngine;
-using TriLib_Example;
 
 public partial class HouseEditorControl2D : EditorControl2D
 {

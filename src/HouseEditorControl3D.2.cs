@@ -5,7 +5,6 @@ using DG.Tweening;
 using System.Linq;
 using NPOI.Util;
 using Model;
-using HouseEditorControlCode;
 using ModelClass;
 using UnityEngine.Events;
 using static HQB;

@@ -2,20 +2,13 @@ using BelraDor;
 using Excel;
 using GLDraw;
 using ModelClass;
-using NewPlane;
 using UnityEngine;
 //使用到数据结构
 using System.Collections.Generic;
 using System.Linq;
-using ASC_Base;
-using ASC_Common;
 using Data.House.Client;
-using Data.HouseExcel;
-using UI.Main;
 using System;
-using UI.Desgin;
 using static AutoLightHelper;
-using Global;
 
 public partial class HouseEditorControl3D : EditorControl3D
 {

@@ -4,16 +4,11 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using ToolsCoreEx;
-using ToolsCoreEx.FileTools;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static UnityEngine.UI.Button;
 using DG.Tweening.Plugins.Options;
-using Valranor;
-using Simple360.Runtime;
-using ToolsEx = ToolsCoreEx.ToolsEx;
 
 public partial class HouseEditorControl3D : EditorControl3D
 {

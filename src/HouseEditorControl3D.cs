@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Data.EditorEditor;
 using Data.House.Client;
 using GLDraw;
 using UnityEngine;

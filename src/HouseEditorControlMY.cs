@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Data;
-using CL;
 using GLDraw;
 using ModelClass;
 using UnityEngine;

@@ -3,7 +3,6 @@ using Data.House.Client;
 using DG.Tweening;
 using BelraDor;
 using GLDraw;
-using LineCurveMesh;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

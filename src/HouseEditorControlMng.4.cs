@@ -5,11 +5,8 @@ using static ModelViewer;
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using Tiles.Flags;
 using UnityEngine;
 using UnityEngine.UI;
-using Define;
-using Data.House.Common;
 using static GLDraw.GLDraw;
 using CommFun;
 

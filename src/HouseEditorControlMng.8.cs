@@ -5,7 +5,6 @@ using Vector2 = UnityEngine.Vector2;
 using Vector3 = UnityEngine.Vector3;
 using GLDraw;
 using Data;
-using Data.House.Dao;
 using Data.Common;
 using System.Linq;
 using Unity.Mathematics;

@@ -2,7 +2,6 @@ using Data.House.Client;
 using BelraDor;
 using GLDraw;
 using ModelClass;
-using NewRoomDraw;
 using ServerData;
 using System.Collections.Generic;
 using System.IO;

@@ -1,7 +1,6 @@
 using BelraDor;
 using EnoxSoftware.ImageBlurForOpenCVForUnity;
 using GLDraw;
-using libx;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.Playables;

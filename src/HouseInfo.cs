@@ -1,7 +1,6 @@
 #pragma warning disable 1591
 using Data.Common;
 using Data.House.Client;
-using Data.House.Plane;
 using DG.Tweening;
 using LeTai.TrueShadow;
 using Newtonsoft.Json;

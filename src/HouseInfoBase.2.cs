@@ -1,7 +1,6 @@
 using Data.Common;
 using Data.House;
 using Data.House.Client;
-using Data.Project;
 using System.Collections.Generic;
 using UnityEngine;
 

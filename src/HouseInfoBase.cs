@@ -2,12 +2,10 @@ using Data.Common;
 using Data.House.Client;
 using HelperClass;
 using static HelperClass.Curved;
-using LibTessDotNet;
 using OfferQuote.Systematic;
-using RegularMeshNS;
 using System.Collections.Generic;
 using UnityEngine;
-using static HelperClass.PlaneHelper;
+using static PlaneHelper;
 
 /// <summary>
 /// Base for layer info: tracks whether a rebuild is needed and builds string keys that change when

@@ -5,8 +5,6 @@ using Config;
 using DataSplicingManage;
 using ZalreRen;
 using BelraDor;
-using EnhancedUI.EnhancedScroller;
-using LambdaStatic.Assets.Scripts.Common;
 using UnityEngine;
 using UnityEngine.UI;
 

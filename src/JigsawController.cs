@@ -2,10 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using i18n.TranslatorDef;
 using Newtonsoft.Json.Linq;
 using DG.Tweening;
-using com.ootii.Geometry;
 
 
 

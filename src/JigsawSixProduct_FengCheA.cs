@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using SingleShotPuzzle;
 
 /// <summary>
 /// Six-product pinwheel pattern: each of four blocks is six parallel strips, and strip index i

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SingleShotPuzzle;
 
 /// <summary>
 /// Declares this pattern type; every behaviour comes from JigsawBase.

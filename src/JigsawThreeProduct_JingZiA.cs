@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using SingleShotPuzzle;
 
 /// <summary>
 /// Three-product grid pattern: a large l1 square, a small l2 square at its corner, and two pairs of

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using SingleShotPuzzle;
 
 /// <summary>
 /// Three-product tumbling-block pattern: two parallelograms and one rhombus make an isometric cube.

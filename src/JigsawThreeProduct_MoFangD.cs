@@ -1,5 +1,4 @@
 using UnityEngine;
-using SingleShotPuzzle;
 
 public class JigsawThreeProduct_MoFangD : JigsawBase
 {

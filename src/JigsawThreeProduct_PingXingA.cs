@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using SingleShotPuzzle;
 
 /// <summary>
 /// Three-product parallel pattern: an l1 square, a row of five small squares above it, and a long

@@ -9,7 +9,6 @@ using System;
 using System.Collections.Generic;
 using UIClass;
 using UnityEngine;
-using XNode;
 
 /// <summary>
 /// json 转化

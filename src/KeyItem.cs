@@ -1,5 +1,4 @@
 using ZalreRen;
-using ZalreRen.Canvas.Tools;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using ZalreRen;
-using Cyvotor;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

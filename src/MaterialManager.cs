@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 using DG.Tweening;
-using ConfigDataOtherHelper;
 using BelraDor;
 using System.IO;
 using DG.Tweening.Core.Enums;

@@ -1,4 +1,3 @@
-using EnhancedUI.EnhancedScroller;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,3 @@
-using Geometry;
-using JoinBuildManager;
 using OpenCVForUnity.CoreModule;
 using System;
 using System.Collections.Generic;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using BelraDor;
-using DNAModelTools;
-using fastJSON;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;

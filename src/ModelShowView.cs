@@ -1,7 +1,6 @@
 using DG.Tweening;
 using ZalreRen;
 using BelraDor;
-using EGL_SDK_BIM;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using IPad;
 using UnityEngine;
 
 //摄像机取景框位置超出限制

@@ -9,7 +9,6 @@ using BelraDor;
 using Excel;
 using ZalreRen;
 using CommFun;
-using Math3d;
 using static Mng.Plane;
 using ModelClass;
 

@@ -1,7 +1,6 @@
 using ZalreRen;
 using UnityEngine;
 using Data.Common;
-using Data.JsonFile;
 
 /// <summary>
 /// Keeps a data record next to the manager so the record can be part of its key.

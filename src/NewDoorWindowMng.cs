@@ -1,5 +1,4 @@
 using Data.House.Client;
-using Game.House.Client;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -7,12 +7,8 @@ using UnityEngine;
 using Tool;
 using BLL;
 using OfferQuote.Systematic;
-using Nettle;
 using HelperClass;
 using Data.House;
-using OperationClass;
-using Data.House.Server;
-using Data.HouseCache;
 using ModelClass;
 
 public class NewHouseOneLayerMng : NewDataMng, IMngInit,IMngInitIE, IDiTuHouse

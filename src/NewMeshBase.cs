@@ -10,8 +10,6 @@ using UnityEngine;
 using UnityEngine.Rendering;
 using UnityEngine.UI;
 using DG.Tweening;
-using ZalreRen_Net;
-using Lean.Touch;
 
 /// <summary>
 /// Base for every generated surface: owns the filter, renderer and collider, and keeps copies of

@@ -1,6 +1,5 @@
 using ZalreRen;
 using HelperClass;
-using Lean.Pool;
 using UnityEngine;
 
 /// <summary>

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ClientBase;
 using HelperClass;
-using Private;
 
 public class NewPCDownPlateMesh : NewCustomMesh
 {

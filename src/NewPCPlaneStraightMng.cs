@@ -1,7 +1,5 @@
 using UnityEngine;
-using ClientBase;
 using HelperClass;
-using Private;
 
 public class NewPCPlaneStraightMng : NewDataMng , IMngInit
 {

@@ -6,7 +6,6 @@ using OpenCVForUnity.CoreModule;
 using OpenCVForUnity.UnityUtils;
 using Data;
 using Data.Common;
-using Data.Geometrys;
 
 /// <summary>
 /// 位置数据组开口线数据管理器

@@ -1,14 +1,11 @@
 using Data.Common;
 using Data.House.Client;
-using LightWeightJsonWrap;
 using CommFun;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Stl_MeshInfo;
 using Chamfer;
-using NewPlaneMesh;
 using System;
 using static Mng.Plane;
 using BelraDor;

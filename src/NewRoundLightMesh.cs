@@ -1,4 +1,3 @@
-using SYBEDEX;
 using System.Collections.Generic;
 using UnityEngine;
 

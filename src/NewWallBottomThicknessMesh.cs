@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using HelperClass;
-using PathMesh;
 using UnityEngine;
 
 public class NewWallBottomThicknessMesh : NewMeshOther

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using PathMesh;
 
 /// <summary>
 /// A shared base for the repair meshes. InitMesh appends a top face, a bottom face and closed side

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using PathMesh;
 using HelperClass;
 
 public class NewWallHalfWallRepairStartMesh : NewWallHalfWallRepairMeshBase

@@ -5,8 +5,6 @@ using static HelperClass.Curved;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using AnyRef;
-using DataWall;
 using OfferQuote.Systematic;
 
 /// <summary>

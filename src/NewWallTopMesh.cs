@@ -2,7 +2,6 @@ using Data.Common;
 using Data.House.Client;
 using HelperClass;
 using static HelperClass.Curved;
-using LibTessDotNet;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Data.Common;
-using Data.Enum;
 using Data.House.Client;
 using GLDraw;
 

@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using Data.Common;
 using Data.SpellPlate;
 using ModelClass;
-using ModelClass.Spell;
 using CommFun;
 using GLDraw;
 

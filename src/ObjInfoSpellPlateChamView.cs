@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using Data.Common;
 using Data.SpellPlate;
 using ModelClass;
-using ModelClass.Spell;
 using DG.Tweening;
 using GLDraw;
 

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using ZalreRen;
-using ZalreRen.Resources;
 using Newtonsoft.Json;
 using Render;
 using System.Collections.Generic;

@@ -11,7 +11,6 @@ using Config;
 using BelraDor;
 using ZalreRen;
 using DrawCAD;
-using FCL;
 using OfferQuote.Customized;
 
 public class OfferPriceView : UIBase

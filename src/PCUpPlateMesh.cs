@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using dxhelper;
 using Data.House.Client;
 using DG.Tweening;
 using UnityEngine;

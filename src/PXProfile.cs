@@ -1,18 +1,6 @@
 using System.Collections.Generic;
 using ZalreRen;
-using DnGAPI.IO;
-using DnGAPI.IO.Data;
-using DnGAPI.Utility;
-using DnGAPI.Entity;
-using DnGAPI.Scheme.SchemeManager;
-using DnGAPI.Scheme.Data;
-using DnGAPI.OutLine;
-using ZalreRen_Open;
-using Teldetec.Utils;
 using UnityEngine;
-using Vlimit;
-using Teldetec.Collections;
-using Teldetec.Pattern;
 
 
 /// <summary>

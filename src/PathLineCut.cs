@@ -1,7 +1,6 @@
 #pragma warning disable 1591
 
 using Data.Common;
-using Data.House.Plane;
 using System.Collections.Generic;
 using System.Linq;
 using Unity.Mathematics;

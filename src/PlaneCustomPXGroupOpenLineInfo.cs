@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Data.Common;
-using Data.MeiGui;
 using System;
 /// <summary>
 /// A chain of open-line segments that are joined end to end into one path, paths2, for the strip to

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Data.Common;
-using Data.MeiGui;
 using Data.Info;
 using Data.House.Client;
 using ModelClass;

@@ -1,5 +1,4 @@
 using Data.Common;
-using GeoClipperLib;
 using LitJson;
 using System;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 using Data.House.Client;
-using Geometry;
 
 public class PlaneCustomPXMesh : PlanePathMesh
 {

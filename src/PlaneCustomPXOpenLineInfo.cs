@@ -1,13 +1,9 @@
-using SplineMesh;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using cakeslice;
-using RuntimeHandle;
 using DG.Tweening;
 using UnityEngine.Networking;
 using Data.Common;
-using GeoClipperLib;
 
 public class PlaneCustomPXOpenLineInfo : PlaneCustomPXLineInfo
 {

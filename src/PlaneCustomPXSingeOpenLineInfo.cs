@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Data.Common;
-using Data.MeiGui;
 /// <summary>
 /// One segment of an open-line profile strip; owns a LineOpen built from its data record, and
 /// defers profile size, direction and position to its group.

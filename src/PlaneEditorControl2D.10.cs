@@ -1,7 +1,6 @@
 using GLDraw;
 using System.Collections.Generic;
 using UnityEngine;
-using UtilityCustom;
 using static GLDraw2D;
 
 public partial class PlaneEditorControl2D : EditorControl2D

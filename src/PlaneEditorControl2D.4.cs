@@ -5,7 +5,6 @@ using Newtonsoft.Json;
 using System;
 using System.Linq;
 using GLDraw;
-using GLDraw.Item;
 
 public partial class PlaneEditorControl2D : EditorControl2D
 {

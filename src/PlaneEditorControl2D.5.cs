@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using BLL.Plane.CompCut;
 using DrawObjs;
 using GLDraw;
 using static BLL.Plane.NewCompoundConveyor;

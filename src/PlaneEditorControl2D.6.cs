@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using GLDraw;
 using Data.Common;
-using Data.View;
 
 public partial class PlaneEditorControl2D : EditorControl2D
 {

@@ -3,7 +3,6 @@ using Excel;
 using GLDraw;
 using UnityEngine;
 using ModelClass;
-using GLDraw.Cut;
 using System;
 using System.Collections.Generic;
 using System.Linq;

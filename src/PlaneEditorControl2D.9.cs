@@ -2,9 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using GLDraw;
 using System;
-using EditorAction;
-using LFrame;
-using SimpleJSON;
 
 public partial class PlaneEditorControl2D: EditorControl2D
 {

@@ -1,7 +1,6 @@
 using BelraDor;
 using EnoxSoftware.ImageBlurForOpenCVForUnity;
 using GLDraw;
-using libx;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using TMPro;
-using VELRAFENProject;
 using Data.Common;
 using GLDraw;
 using Data.House.Client;

@@ -1,7 +1,5 @@
 using Data;
 using Data.Common;
-using Data.Enum;
-using Data.Plane;
 using static EditorControl;
 using GLDraw;
 using System.Collections.Generic;

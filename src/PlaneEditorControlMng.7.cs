@@ -1,8 +1,6 @@
-using Camera_image_processing.Horizontal;
 using Data;
 using Data.Common;
 using GLDraw;
-using RayFire;
 using System;
 using System.Collections.Generic;
 using System.Linq;

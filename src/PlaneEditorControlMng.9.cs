@@ -1,28 +1,17 @@
 using System;
 using System.Collections.Generic;
-using ADT.House;
-using AnimatedValues;
-using AVProVideo;
 using Data.House.Client;
-using ZalrerenEvent;
 using BelraDor;
 using EnoxSoftware.CPaint;
 using EnoxSoftware.CPaint.Content;
 using EnoxSoftware.CPaint.Math;
 using EnoxSoftware.CPaint.Packet;
 using EnoxSoftware.CPaint.Pencil;
-using FairyGUI.Utils;
-using FIMSpace.FOcean;
 
 using GLDraw;
-using GLDraw.Effecter;
 using LeTai.Asset.TranslucentImage;
 using static ModelViewer;
 using NPOI.Util;
-using Rabbit.UtilScript;
-using Rendering.PostProcessing;
-using SelectUtils;
-using Serenegiant.Utils;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

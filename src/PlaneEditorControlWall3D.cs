@@ -1,5 +1,4 @@
 using DG.Tweening;
-using LLSPlanarPolygon;
 using UnityEngine;
 using static UnityEngine.GraphicsBuffer;
 

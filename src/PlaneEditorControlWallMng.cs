@@ -1,6 +1,5 @@
 using Data.Common;
 using BelraDor;
-using LLSPlanarPolygon;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;

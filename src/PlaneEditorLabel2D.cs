@@ -1,7 +1,6 @@
 using Data.House.Client;
 using BelraDor;
 using GLDraw;
-using HomeWork;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Data.House.Client;
-using Data.HandDraw.Edit;
-using Data.HandDraw.Client;
 using Data.Common;
 using BLL;
 using DAL;
 using Tool;
-using Data.HouseHonest;
 /*********************
  * 全屋数据转换State
  */

@@ -1,5 +1,4 @@
 using Data.House.Client;
-using Data.House.Client.ZALREREN;
 using System.Collections.Generic;
 using UnityEngine;
 

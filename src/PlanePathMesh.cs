@@ -1,4 +1,3 @@
-using Geometry;
 using UnityEngine;
 /// <summary>
 /// 基于Path进行工作的网格平面,比如 飘窗的底面

@@ -4,7 +4,6 @@ using DrawObjs;
 using Data;
 using Data.Common;
 using Utils;
-using Interface;
 
 public class PlateHoleInfo : UIChooseInfoBase
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ClipperLib;
 using Data.Plate;
 using BelraDor;
-using VALDALOR.Command;
 using static ModelViewer;
 using UnityEngine;
 using UnityEngine.Events;

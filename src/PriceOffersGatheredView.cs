@@ -7,7 +7,6 @@ using ZalreRen;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using NPOI.SS.Util;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Debug = UnityEngine.Debug;

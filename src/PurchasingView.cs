@@ -1,5 +1,4 @@
 using ZalreRen;
-using GoogleWxPay;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,4 @@
 using DG.Tweening;
-using ALDADEX;
-using IPad;
 using PELDALIA.RoomScene;
 using UnityEngine;
 using void_CommFun = CommFun.CommFuns;

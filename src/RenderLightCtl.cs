@@ -1,4 +1,3 @@
-using ZALRERENRealData;
 using ZalreRen;
 using System;
 using System.Collections.Generic;

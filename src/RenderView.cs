@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using ModelClass;
 using ZalreRen;
 using BelraDor;
-using Base.Network;
 
 public class RenderView : UIBase
 {

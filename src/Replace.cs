@@ -1,8 +1,5 @@
 using Data.Common;
 using Data.House.Client;
-using Data.Module;
-using Data.Plane;
-using Data.UserData;
 using DG.Tweening;
 using ZalreRen;
 using BelraDor;

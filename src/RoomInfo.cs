@@ -1,6 +1,5 @@
 using Data.House.Client;
 using EnoxSoftware.OpenCVForUnity;
-using ModelClass.Texture;
 using System.Collections.Generic;
 using UnityEngine;
 

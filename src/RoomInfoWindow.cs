@@ -1,12 +1,9 @@
 using Config;
 using ZalreRen;
-using Highlight;
 using Newtonsoft.Json;
-using Config.GroundFloor;
 using DrawCAD;
 using DG.Tweening;
 using CommFun;
-using IGG.Core.Coroutine.Scheduler;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

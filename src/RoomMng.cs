@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using EnoxSoftware.OpenCVForUnity;
 using Data.House.Client;
-using com.tempest.math;
 using Clipper2Lib;
-using Utils.Node;
 using UnityEngine.UI;
 
 /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using CommFun;
 using Config;
 using BelraDor;
-using Panel_Layout.ProjectListView;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;

@@ -1,9 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using ZalreRen;
-using ZalreRen.UI;
 using BelraDor;
-using CommFunction;
 using System;
 
 

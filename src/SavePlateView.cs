@@ -3,7 +3,6 @@ using Config;
 using System;
 using System.Collections.Generic;
  
-using HS;
 using UnityEngine;
 using UnityEngine.UI;
 

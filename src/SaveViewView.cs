@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using BelraDor;
 using Config;
-using HS;
 
 /// <summary>
 /// 保存--获取输入视图名称

@@ -7,11 +7,8 @@ using DG.Tweening;
 using UnityEngine.EventSystems;
 using System;
 using ModelClass;
-using Common;
 using Data.Common;
 using Data.House.Client;
-using Data.Common.Command;
-using Center.Page;
 using DrawObjs;
 
 public class SceneController2D_ : SceneControllerBase_

@@ -6,7 +6,6 @@ using DG.Tweening;
 using BelraDor;
 using Mng;
 using static Mng.Plane;
-using Mng.Plane.WH;
 using Newtonsoft.Json;
 using Scheme;
 using UnityEngine;

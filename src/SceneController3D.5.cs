@@ -8,8 +8,6 @@ using NPOI.SS.Formula.Functions;
 using Mng;
 using ZalreRen;
 using System;
-using LZ4;
-using RBTree;
 
 public partial class SceneController3D : SceneControllerBase
 {

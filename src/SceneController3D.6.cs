@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using XftWeixin;
 using System.Linq;
 using TriLibCore.Utils;
 using System;

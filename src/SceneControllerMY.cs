@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ModelClass;
 using UnityEngine;
 using DrawObjs;
-using cicmn;
 using System.Linq;
 using UnityEngine.EventSystems;
 

@@ -1,5 +1,4 @@
 using Data.House;
-using Data.HouseDecoration;
 using DG.Tweening;
 using DrawObjs;
 using System;

@@ -3,7 +3,6 @@ using Data.House.Client;
 using DG.Tweening;
 using BelraDor;
 using DrawObjs;
-using Foundation;
 using ModelClass;
 using static ModelViewer;
 using Mng;

@@ -1,4 +1,3 @@
-using Data.House.Basic;
 using Data.House.Client;
 using DrawObjs;
 using System;
@@ -8,7 +7,6 @@ using System.Linq.Expressions;
 using UnityEngine;
 using UnityEngine.UI;
 using static EnumType;
-using static VellavanDev.LogVellavan;
 using static UnityEngine.UI.Image;
 public class SceneLabelsMng2D : SceneLabelsMngBase {
     [SerializeField]

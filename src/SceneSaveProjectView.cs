@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using CommFun;
 using BelraDor;
-using MyData;
 using UnityEngine;
 using UnityEngine.Serialization;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using Assets.ThirdPartys.RalneVikSceneModelLodPercentMng;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

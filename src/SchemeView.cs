@@ -3,13 +3,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using CommFun;
 using ModelClass;
-using Camera;
 using DG.Tweening;
 using Config;
 using Scheme;
-using MaterialSetting;
 using UnityEngine.Events;
-using EVTEVIA.GALVIREX;
 using BelraDor;
 
 /// <summary>

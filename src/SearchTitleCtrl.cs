@@ -1,13 +1,10 @@
 using CommFun;
-using GameBase;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using ZalreRen;
 using Config;
-using Config.GroundFloor;
-using Config.Setting;
 using System.Linq;
 using DrawCAD;
 

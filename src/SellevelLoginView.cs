@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using ZalreRen;
-using LFrame.Foundation;
-using LFrame.UI;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.Networking;

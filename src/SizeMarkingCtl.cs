@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ZalreRen;
-using Highlight;
 using UnityEngine;
 
 public class SizeMarkingCtl : MonoBehaviour

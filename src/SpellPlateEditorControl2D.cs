@@ -2,16 +2,11 @@ using Data.Common;
 using Data.SpellPlate;
 using DG.Tweening;
 using BelraDor;
-using EditorCmd;
-using EditorMng;
-using EditorMng.EditorMod;
 using GLDraw;
-using NativeBottom;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Tool;
-using UI.ConfirmWindow;
 using UnityEngine;
 using UnityEngine.Rendering;
 

@@ -1,16 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using Game.Canvas;
 using System.Linq;
 using GLDraw;
 using Data.Common;
-using Data.HouseModel;
-using Adv.Weaver;
 using Data.SpellPlate;
-using PlatformMgr;
-using UMP;
-using JetBrains.Annotations;
 using BelraDor;
 
 /// <summary>

@@ -1,11 +1,9 @@
-using UIFrame;
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using Data.Common;
 using Data.SpellPlate;
 using Tool;
-using FunctionModule;
 using DG.Tweening;
 using System.IO;
 using CommFun;

@@ -1,4 +1,3 @@
-using LineGTFuns;
 using System;
 using System.Collections.Generic;
 using Data.SpellPlate;

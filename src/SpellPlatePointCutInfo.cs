@@ -1,6 +1,5 @@
 using Data;
 using Data.SpellPlate;
-using h;
 using System.Collections.Generic;
 using UnityEngine;
 using Data.Common;

@@ -1,5 +1,4 @@
 using System;
-using ZALRERENEventSystem;
 using BelraDor;
 using UnityEngine;
 using UnityEngine.UI;

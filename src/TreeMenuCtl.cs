@@ -1,4 +1,3 @@
-using Microsoft.Win32;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

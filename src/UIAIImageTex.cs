@@ -1,10 +1,8 @@
 using DG.Tweening;
 using BelraDor;
-using JetBrains.Annotations;
 using Manager;
 using System;
 using System.Collections.Generic;
-using System.Runtime.InteropServices.WindowsRuntime;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;

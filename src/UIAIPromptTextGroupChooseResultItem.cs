@@ -1,7 +1,6 @@
 using System;
 using ZalreRen;
 using BelraDor;
-using EasyUIFramework;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using ZalreRen;
 using ICSharpCode.SharpZipLib.Zip;
-using UE;
-using UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Networking;

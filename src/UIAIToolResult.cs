@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TMPro;
-using UE;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Rendering;

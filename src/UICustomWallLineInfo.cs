@@ -1,11 +1,9 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using Common;
 using CommFun;
 using Data.Common;
 using Data.House.Client;
-using YinJXEditorSpace;
 using DrawObjs;
 using System.Collections.Generic;
 

@@ -1,5 +1,3 @@
-using ConstDefine;
-using CustomData;
 using CommFun;
 using DrawObjs;
 using ModelClass;

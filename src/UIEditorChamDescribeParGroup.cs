@@ -3,7 +3,6 @@ using ZalreRen;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Vector3dParseLib;
 
 /// <summary>
 /// Chamfer panel: arc types show radius and segment count, cut types show two cut distances, and

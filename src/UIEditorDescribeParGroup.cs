@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Vector3dParseLib;
 
 /// <summary>
 /// Base panel that shows one set of shape parameters and reports each change as (key, value object,

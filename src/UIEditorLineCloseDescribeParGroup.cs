@@ -4,7 +4,6 @@ using ZalreRen;
 using Excel;
 using UnityEngine;
 using UnityEngine.UI;
-using Vector3dParseLib;
 using Data.Common;
 
 /// <summary>

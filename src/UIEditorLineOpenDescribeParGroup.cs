@@ -4,7 +4,6 @@ using Custom.Helper;
 using ZalreRen;
 using UnityEngine;
 using UnityEngine.UI;
-using Vector3dParseLib;
 using Data.Common;
 
 /// <summary>

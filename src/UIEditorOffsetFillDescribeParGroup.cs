@@ -3,7 +3,6 @@ using ZalreRen;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Vector3dParseLib;
 
 /// <summary>
 /// Recess panel: front and back recess inputs are always shown, but they are only usable for the

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using BelraDor;
-using Networking;
 using Operation;
 using Config;
 using ModelClass;

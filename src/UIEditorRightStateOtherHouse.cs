@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using TestDWProj.CoreLib;
 using UnityEngine;
 using UnityEngine.UI;
 

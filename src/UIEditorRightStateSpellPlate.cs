@@ -1,7 +1,6 @@
 using Action = System.Action;
 using AISearch;
 using DG.Tweening;
-using EditorPlatform;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using ArchitectureFramework.GameManage;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,7 +2,6 @@ using Data.House.Client;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using System;
-using RectangleIO;
 using CommFun;
 using UnityEngine.UI;
 

@@ -1,11 +1,9 @@
 using System;
 using Data;
 using Data.House.Client;
-using Data.Protocal;
 using DG.Tweening;
 using DrawObjs;
 using LeTai.UI;
-using ProtoBuf;
 using UnityEngine;
 using UnityEngine.UI;
 

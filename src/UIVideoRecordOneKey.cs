@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using EnoxSoftware.OpenCVForUnity;
 using Poly2Tri;
-using UI.UIButtonScrollPage;
 using UnityEngine;
 using UnityEngine.UI;
 using VideoRecord.Template;

@@ -1,10 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using Swing.UI;
 using System.Collections;
 using System;
-using Swing.Module;
 using UnityEngine.Events;
 
 /// <summary>

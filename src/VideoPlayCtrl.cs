@@ -1,6 +1,5 @@
 using DG.Tweening;
 using ZalreRen;
-using ZalreRen.Resources;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using BelraDor;
 using ZalreRen;
-using UInput.UGUIDrag;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;

@@ -1,8 +1,6 @@
-using EditorPanel;
 using UnityEngine;
 using ModelClass;
 using DG.Tweening;
-using BLL.HouseDW;
 using Data.House.Client;
 using UnityEngine.Events;
 

@@ -1,8 +1,5 @@
 using Data.Common;
 using Data.House.Client;
-using Data.House.Req;
-using Data.House.Rsp;
-using CadCalculateForLayoutDesign;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

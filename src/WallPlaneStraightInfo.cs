@@ -1,6 +1,5 @@
 using Data.Common;
 using Data.House.Client;
-using Data.House.Req;
 using System.Collections.Generic;
 using UnityEngine;
 /// <summary>

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
-using EditorPanel;
 using UnityEngine;
 using ModelClass;
 using UnityEngine.Events;
 using DG.Tweening;
 using Data.House.Client;
-using BLL.HouseDW;
 
 /// <summary>
 /// Holds the derived geometry of one bay window set in a wall: its outline data, bounding space,

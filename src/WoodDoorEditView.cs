@@ -3,8 +3,6 @@ using Config;
 using DG.Tweening;
 using BelraDor;
 using ZalreRen;
-using Hotfix;
-using LabelData;
 using ModelClass;
 using ModelSpace;
 using SelectControl;
@@ -17,7 +15,6 @@ using TriLibCore.Extensions;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using UGUIExpand;
 using System.IO;
 using UnityEngine.EventSystems;
 

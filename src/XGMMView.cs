@@ -1,6 +1,5 @@
 using BelraDor;
 using ZalreRen;
-using UInput.UGUIDrag;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using Data.House.Client;
-using HouseClient;
 using System.Collections.Generic;
 using UnityEngine;
 

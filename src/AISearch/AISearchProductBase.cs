@@ -1,5 +1,4 @@
 using BelraDor;
-using NewSearch;
 using Operation;
 using System;
 using System.Collections.Generic;
@@ -7,7 +6,6 @@ using System.Linq;
 using AI;
 using AI.Config;
 using Config;
-using UI.TabPage.Control;
 using UnityEngine;
 
 namespace AISearch

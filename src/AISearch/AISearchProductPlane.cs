@@ -4,13 +4,9 @@ using BelraDor;
 using static BelraDor.Contants;
 using static AISearch.AISearchKeyConfigDic;
 using Data.House.Client;
-using Debugger;
 using static ConfigDataManger;
 using static PlaneEditorControlMng;
-using static ProjectManage.ProjectManage;
-using static ProductConfig.ProductConfig;
 using Tool;
-using cfg.Temple;
 
 namespace AISearch
 {

@@ -1,12 +1,10 @@
 using UnityEngine;
 using System.Collections.Generic;
 using static AISearch.AISearchKeyConfigDic;
-using static ProjectManage.ProjectManage;
 using Config;
 using BelraDor;
 using Data.House.Client;
 using Tool;
-using cfg.Temple;
 
 namespace AISearch
 {

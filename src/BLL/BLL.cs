@@ -1,7 +1,6 @@
 using Data.House;
 using Data.House.Client;
 using DG.Tweening;
-using DWORD_OpenCV;
 using System;
 using System.Collections.Generic;
 using System.IO;

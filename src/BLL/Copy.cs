@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Data.Common;
 using Data.House.Client;
-using Data.House.Client.Layout;
-using Data.Warehouse.Client.Lable;
 using DAL;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,23 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Core;
-using Core.Layout;
 using Data.Common;
 using Data.House.Client;
-using Data.House.Client.Goods;
-using Data.House.Client.Help;
-using Data.House.Client.Layout;
-using Data.House.Client.Physic;
-using Data.Warehouse.Client.Lable;
 using DAL;
 using NPOI.HSSF.Record;
 using NPOI.HSSF.Record.PivotTable;
 using Tool;
 using UnityEngine;
 using UnityEngine.UI;
-using ContainerInfo = Data.House.Client.ContainerInfo;
-using ObjectBBox = Data.Common.ObjectBBox;
 
 namespace BLL
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Data.House.Client;
-using Data.House.Client.Layout;
 using DAL;
 using RenderHeads.Media.AVProVideo;
 using Tool;

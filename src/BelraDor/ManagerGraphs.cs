@@ -1,6 +1,5 @@
 using CommFun;
 using ZalreRen;
-using ZalreRen.Config;
 using BelraDor;
 using System.Collections.Generic;
 using UnityEngine;

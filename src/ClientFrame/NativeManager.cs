@@ -1,6 +1,4 @@
-using MitaRioCaseMgrClient;
 using CommFun;
-using Report;
 using System;
 using System.IO;
 using UIClass;

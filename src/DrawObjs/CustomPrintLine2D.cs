@@ -1,4 +1,3 @@
-using Data.Client;
 using Data.Common;
 using DG.Tweening;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using DrawControlPts;
 using UnityEngine;
 
 namespace DrawObjs

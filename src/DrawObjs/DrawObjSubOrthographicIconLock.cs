@@ -1,6 +1,5 @@
 using HelperClass;
 using System.Collections.Generic;
-using BezierSolution;
 using UnityEngine;
 
 namespace DrawObjs

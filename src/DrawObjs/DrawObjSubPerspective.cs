@@ -1,4 +1,3 @@
-using DrawControlPts;
 using HelperClass;
 using System;
 using System.Collections.Generic;

@@ -1,13 +1,8 @@
-using Core;
 using System.Collections.Generic;
 using UnityEngine;
 using Data.House;
-using Data.House.Base;
-using DrawObj;
 using Data.House.Client;
 using Data;
-using LineObjs;
-using Event;
 
 namespace DrawObjs
 {

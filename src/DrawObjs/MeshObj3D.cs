@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ZalrerenFurni;
 using BelraDor;
 using Manager;
 using UnityEngine;

@@ -5,8 +5,6 @@ using BelraDor;
 using static ModelViewer;
 using Tool;
 using CommFun;
-using UIControl;
-using ctrl3d;
 
 namespace DrawObjs
 {

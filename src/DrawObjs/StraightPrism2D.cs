@@ -1,14 +1,10 @@
-using Common;
-using Data.Cmd;
 using Data.Common;
 using DG.Tweening;
 using DrawObjs;
-using LSTool;
 using ClipperLib;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Tool.BoxLineCross;
 using UnityEngine;
 
 namespace DrawObjs

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Data.Common;
 using Data.House.Client;
 using UnityEngine;
-using Utils.View;
 
 // 墙线
 namespace DrawObjs

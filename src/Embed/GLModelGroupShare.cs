@@ -1,4 +1,3 @@
-using DentalCAD;
 using HighlightPlus;
 using System.Collections.Generic;
 using UnityEngine;

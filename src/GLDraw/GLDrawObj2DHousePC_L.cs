@@ -7,15 +7,8 @@ using DG.Tweening;
 using TMPro;
 using Data.House;
 using Data.House.Client;
-using Base.Util;
-using Base.UI;
 using UnityEngine.UI;
 using GLDraw;
-using EditorControl2DCF;
-using EditorControl2DCFG;
-using EditorControl2DDW;
-using FastGUI;
-using EditorControl2DPC;
 using UnityEngine.Events;
 using static EditorControl3D;
 

@@ -1,6 +1,5 @@
 using Data.House;
 using Data.House.Client;
-using EditorControl2DPC;
 using HelperClass;
 
 namespace GLDraw

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Data.House.Client;
-using Data.House.CommonScheme;
 
 namespace GLDraw
 {

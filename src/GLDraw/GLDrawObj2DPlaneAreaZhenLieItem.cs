@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Data.Common;
 using Data.Info;
-using Data.Tool;
 using UnityEngine;
 
 namespace GLDraw

@@ -3,8 +3,6 @@ using System.Linq;
 using Data.Common;
 using Data.House;
 using Data.Info;
-using Data.Tool;
-using Define;
 using Tool;
 using UnityEngine;
 

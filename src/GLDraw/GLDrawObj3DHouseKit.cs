@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Data.House.Client;
 using DG.Tweening;
-using FormulaBase;
 using LitJson;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using HelperClass;
 using UnityEngine;
 using System.Collections.Generic;
-using EDITOR_TOOL;
 
 namespace GLDraw
 {

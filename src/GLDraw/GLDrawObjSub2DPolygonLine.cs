@@ -1,4 +1,3 @@
-using EDITOR_TOOL;
 using HelperClass;
 using System.Collections.Generic;
 using UnityEngine;

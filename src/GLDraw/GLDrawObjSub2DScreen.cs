@@ -1,6 +1,5 @@
 using HelperClass;
 using UnityEngine;
-using EDITOR_TOOL;
 
 namespace GLDraw
 {

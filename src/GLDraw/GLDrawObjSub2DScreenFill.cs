@@ -1,4 +1,3 @@
-using EDITOR_TOOL;
 using System.Collections.Generic;
 using UnityEngine;
 

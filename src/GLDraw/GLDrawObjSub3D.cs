@@ -1,5 +1,3 @@
-using DrawControlPts;
-using RoomDoor;
 using System.Collections.Generic;
 using UnityEngine;
 

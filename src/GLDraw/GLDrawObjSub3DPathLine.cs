@@ -1,4 +1,3 @@
-using DrawControlPts;
 using HelperClass;
 using static HelperClass.Curved;
 using System.Collections.Generic;

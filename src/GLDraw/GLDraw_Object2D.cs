@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using DG.Tweening;
 using Data.House.Client;
 using static HousePrtScreenShotMng;
-using door_rot_param_type;
 
 namespace GLDraw
 {

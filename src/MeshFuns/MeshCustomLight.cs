@@ -1,4 +1,3 @@
-using ZalreRen.MeshFuns;
 using HighlightPlus;
 using UnityEngine;
 namespace MeshFuns

@@ -1,11 +1,7 @@
-using DataDriven;
-using ZalreRen.MathExpress2;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Data.View;
-using RuleStyle;
 using Data.Common;
 
 namespace PathProfile

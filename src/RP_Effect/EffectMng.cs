@@ -1,7 +1,5 @@
 using BelraDor;
 using ModelClass;
-using VelviTra.Child_window;
-using VelviTra.Room_builder;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Rendering;

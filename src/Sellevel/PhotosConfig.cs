@@ -7,8 +7,6 @@ using RenderHeads.Media.AVProVideo;
 using UnityEngine.UI;
 using Newtonsoft.Json.Linq;
 using EnoxSoftware.OpenCVForUnity;
-using com.unity.mgobe.src.Tencent;
-using Coffee.UIEffects;
 using DG.Tweening;
 
 namespace Sellevel

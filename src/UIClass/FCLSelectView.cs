@@ -2,9 +2,6 @@ namespace UIClass
 {
     using CommFun;
     using Config;
-    using BelsaTix3D;
-    using HC.UnityEditor;
-    using HC.UnityEditor.Task;
     using UnityEngine;
     using Scheme;
     using UnityEngine.UI;

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using static Model.ModelBoundPoints;
-using WELNEVIA.MiveRen_QuanJingSheJi;
-using static GalreLix.DS_Room.ModelClass;
 
 
 namespace VideoRecord

@@ -3,9 +3,7 @@ using AI.House;
 
 using UnityEngine;
 
-using static HouseInfoToImageUtil.ReadCADJsonSpace;
 using static UnityEngine.GraphicsBuffer;
-using MouseControlPoiner1Element;
 using static resetData;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.Rendering;

@@ -6,25 +6,19 @@ using System.IO;
 
 using UnityEngine;
 
-using static HouseInfoToImageUtil.ReadCADJsonSpace;
 using static UnityEngine.GraphicsBuffer;
-using MouseControlPoiner1Element;
 using static resetData;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.Rendering;
 
-using AI.Osm;
 using Random = System.Random;
 using UnityEngine.UI;
 using TMPro;
-using ShadowTrace;
 
 
 using DG.Tweening;
-using CircliueMenuTxtContent;
 using CommFun;
 using System.Runtime.ExceptionServices;
-using MouseControlPoiner1Element.ObstacleLong;
 using Excel;
 using HelperClass;
 using AI.House;

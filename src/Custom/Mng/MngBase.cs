@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Custom.Data;
-using Custom.Ctl;
 using UnityEngine.UI;
 using System;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Custom.Data;
-using Custom.Ctl;
 using System;
 
 namespace Custom.Mng

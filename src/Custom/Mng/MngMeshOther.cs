@@ -1,6 +1,5 @@
 using UnityEngine;
 using Custom.Data;
-using Custom.Ctl;
 
 namespace Custom.Mng
 {

@@ -1,9 +1,7 @@
-using Common;
 using Data.Common;
 using DG.Tweening;
 using DrawObjs;
 using System.Collections.Generic;
-using Tool.BoxLineCross;
 using UnityEngine;
 
 namespace ShareObj.ZhenLie

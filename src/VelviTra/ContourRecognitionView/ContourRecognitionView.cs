@@ -3,11 +3,9 @@ using OpenCVForUnity.ImgprocModule;
 using OpenCVForUnity.UnityUtils;
 using System;
 using System.Collections.Generic;
-using UISpace;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using VelviTra.Common;
 
 namespace VelviTra.ContourRecognitionView
 {

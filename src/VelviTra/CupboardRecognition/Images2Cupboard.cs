@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.Playables;
 using UnityEngine.UI;
 
-using VelviTra.Tools.OpenCVTools;
 
 using OpenCVForUnity.CoreModule;
 using OpenCVForUnity.UnityUtils;

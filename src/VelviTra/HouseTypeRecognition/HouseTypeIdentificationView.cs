@@ -8,7 +8,6 @@ using OpenCVForUnity.UnityUtils.Helper;
 using OpenCVForUnity.ImgprocModule;
 using OpenCVForUnity.XimgprocModule;
 using OpenCVForUnity.ImgcodecsModule;
-using LineExpansion;
 using System.Linq;
 using MediationHouse;
 using Tool;

@@ -1,4 +1,3 @@
-using VelviTra.Tools.OpenCVTools;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,5 @@
 namespace VideoRecord.Template
 {
-    using LibDalbeMex;
-    using LibDalbeMex.Model;
     using System;
     using System.Collections.Generic;
     using System.Linq;

@@ -2,7 +2,6 @@ using System.Linq;
 using UnityEngine;
 using System.Collections.Generic;
 using Model;
-using GarnoRen;
 using VideoRecord.OneKey;
 namespace VideoRecord.Template
 {

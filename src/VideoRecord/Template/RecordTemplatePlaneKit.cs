@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Model;
-using BezierSolution;
-using VideoRecord.ExtendsControl;
 
 namespace VideoRecord.Template
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ExtensionMethod;
 
 namespace Custom.Data.Board
 {

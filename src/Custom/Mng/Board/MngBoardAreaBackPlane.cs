@@ -1,6 +1,4 @@
 using Custom.Data.Board;
-using Custom.Data.Model;
-using Custom.Mng.Model;
 using System.Collections.Generic;
 using Custom.Helper;
 using UnityEngine;

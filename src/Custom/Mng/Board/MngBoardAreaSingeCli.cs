@@ -1,6 +1,5 @@
 using Custom.Data.Board;
 using Custom.Helper;
-using Custom.Mng.Setting.Board;
 using Data.Common;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using Custom.Data.Board;
-using Custom.Data.Model;
 using UnityEngine;
 
 namespace Custom.Mng.Board

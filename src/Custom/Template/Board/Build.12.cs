@@ -1,8 +1,6 @@
 using UnityEngine;
 using Data.Board;
 using Data.Common;
-using Cysharp.Text;
-using Base.Localization;
 using LitJson;
 using Config;
 using UnityEngine.SceneManagement;

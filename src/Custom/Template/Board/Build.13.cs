@@ -1,6 +1,5 @@
 using UnityEngine;
 using Data.Common;
-using Data.Base;
 using Newtonsoft.Json;
 using Custom.Data.Board;
 

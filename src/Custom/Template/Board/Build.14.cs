@@ -1,5 +1,4 @@
 using Data.Common;
-using Data.DataPar;
 using Newtonsoft.Json;
 using UnityEngine;
 

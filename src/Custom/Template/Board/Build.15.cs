@@ -1,6 +1,5 @@
 using Custom.Data;
 using Custom.Data.Board;
-using Custom.Data.Model;
 using UnityEngine;
 using Data.Common;
 

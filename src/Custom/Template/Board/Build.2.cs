@@ -1,7 +1,6 @@
 using UnityEngine;
 using Custom.Data;
 using Custom.Data.Board;
-using Project.CustomLib;
 using Data;
 using Data.Common;
 

@@ -1,6 +1,3 @@
-using Custom.Signal;
-using Custom.Signal.State;
-using Custom.Util;
 using Data.Common;
 using UnityEngine;
 using UnityEngine.Networking;

@@ -1,7 +1,6 @@
 using Data.Common;
 using System.Collections.Generic;
 using UnityEngine;
-using LT;
 using ModelClass;
 using System.Linq;
 

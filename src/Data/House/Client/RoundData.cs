@@ -1,5 +1,4 @@
 using Data.Common;
-using LT;
 using System.Collections.Generic;
 using UnityEngine;
 
