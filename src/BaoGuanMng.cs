@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using Data.House.Client;
-using EnoxSoftware.OpenCVForUnity;
 
 /// <summary>
 /// 包管管理

@@ -3,7 +3,6 @@ using ZalreRen;
 using BelraDor;
 using ModelClass;
 using UnityEngine;
-using UnityEngine.Android;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using Excel;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Android;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 using ZXing;
 /// <summary>
 /// 摄像头照片显示界面

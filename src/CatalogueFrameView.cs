@@ -2,10 +2,8 @@ using Config;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Android;
 using UnityEngine.Networking;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 
 
 /// <summary>

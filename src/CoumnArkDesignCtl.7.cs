@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using BelraDor;
 using UnityEngine;
 using ModelClass;
-using TriLibCore.Extensions;
 using Newtonsoft.Json;
 using Config;
 using static ModelViewer;

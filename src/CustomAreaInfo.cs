@@ -1,5 +1,4 @@
 using Data.House.Client;
-using Excel;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

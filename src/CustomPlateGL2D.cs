@@ -1,7 +1,6 @@
 using DrawObjs;
 using Plate;
 using System.Collections.Generic;
-using Unity.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using DrawObjs;
 using Plate;
-using Unity.Collections;
 using UnityEngine;
 using UnityEngine.Rendering;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using DrawObjs;
-using Excel;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using DrawObjs;
-using Excel;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using BelraDor;
 using ZalreRen;
 using DG.Tweening;
-using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 using UnityEngine.UI;
 using UnityEngine;
 using CommFun;

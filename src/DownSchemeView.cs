@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.Library;
 using LitJson;
 using UnityEngine.Events;
 using ZalreRen;

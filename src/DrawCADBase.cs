@@ -9,9 +9,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
-using TriLibCore.Mappers;
 using TriLibCore.Samples;
-using TriLibCore.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 #if UNITY_EDITOR

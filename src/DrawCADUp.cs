@@ -1,6 +1,5 @@
 using CommFun;
 using DG.Tweening;
-using Excel;
 using PELDALIA.RoomScene;
 using System.Collections.Generic;
 using UnityEngine;

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using TriLibCore.Utils;
 /// <summary>
 /// 组件空间大小编辑器
 /// </summary>

@@ -2,7 +2,6 @@ using System;
 
 using UnityEngine;
 using UnityEngine.UI;
-using static UnityEngine.GraphicsBuffer;
 
 /// <summary>
 /// EditorLabelMng管理器,用来管理Editor的所有目錄,包括渲染

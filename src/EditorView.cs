@@ -5,7 +5,6 @@ using Custom.Data.Board;
 using Data.House.Client;
 using Data.SpellPlate;
 using BelraDor;
-using Excel;
 using LeTai.TrueShadow;
 using ModelClass;
 using NPOI.SS.Formula.Functions;

@@ -6,7 +6,6 @@ using System.IO;
 using UnityEngine.Networking;
 using NPOI.SS.Formula.Functions;
 using System;
-using UnityEngine.SocialPlatforms.Impl;
 using UnityEngine.Events;
 using ModelClass;
 using Newtonsoft.Json;

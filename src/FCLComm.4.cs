@@ -1,8 +1,6 @@
 using UnityEngine;
 using CommFun;
 using System.Collections.Generic;
-using EnoxSoftware.OpenCVForUnity;
-using TriLibCore.Mappers;
 using System;
 
 using static PopupWindowManage;

@@ -10,7 +10,6 @@ using static ModelViewer;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using ModelClass;
-using UnityEngine.Assertions;
 
 public partial class FCLDesignCrl : MonoBehaviour,IAIScene
 {

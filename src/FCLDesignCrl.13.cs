@@ -5,7 +5,6 @@ using BelraDor;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Excel;
 using ModelClass;
 using Newtonsoft.Json;
 using static ModelViewer;

@@ -1,12 +1,10 @@
 using DG.Tweening;
 using ZalreRen;
-using Excel;
 using NPOI.HSSF.UserModel;
 using NPOI.HSSF.Util;
 using NPOI.SS.UserModel;
 using System;
 using System.Collections.Generic;
-using Unity.XR.ARSubsystems;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;

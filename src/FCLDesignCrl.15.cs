@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Vector3 = UnityEngine.Vector3;
 using UnityEngine.UI;
-using NativeGalleryNamespace;
 using System;
 
 using Newtonsoft.Json;
@@ -10,7 +9,6 @@ using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 using OpenCVForUnity.CoreModule;
 using OpenCVForUnity.UnityUtils;
-using UnityEngine.ProBuilder;
 
 using System.Linq.Expressions;
 using DG.Tweening;
@@ -21,14 +19,11 @@ using UnityEngine.Networking;
 using UnityEngine.EventSystems;
 using UIClass;
 
-using UnityEngine.UIElements;
 
 
 
 using Image = UnityEngine.UI.Image;
 using TriLibCore;
-using TriLibCore.Gltf;
-using TriLibCore.Utils;
 
 
 /// <summary>

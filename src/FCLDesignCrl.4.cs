@@ -4,7 +4,6 @@ using DrawCAD;
 using Newtonsoft.Json.Linq;
 using Config;
 using ModelClass;
-using NativeGalleryNamespace;
 using PELDALIA.RoomScene;
 using System;
 using System.Collections.Generic;

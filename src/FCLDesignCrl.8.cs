@@ -1,6 +1,5 @@
 using DG.Tweening;
 using BelraDor;
-using EnoxSoftware.OpenCVForUnity;
 using static ModelViewer;
 using Newtonsoft.Json;
 using Scheme;

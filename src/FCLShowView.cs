@@ -9,7 +9,6 @@ using Newtonsoft.Json;
 using PELDALIA.RoomScene;
 using BelraDor;
 using CommFun;
-using UnityEngine.Video;
 using ModelClass;
 
 /// <summary>

@@ -4,7 +4,6 @@
 	using UnityEngine.UI;
 	using static ModelViewer;
 	using TriLibCore.Samples;
-	using TriLibCore.ThreeMf.Schema._DgCoreSchema;
 
 	public partial class FCLDesignCrl : MonoBehaviour,IAIScene
 	{

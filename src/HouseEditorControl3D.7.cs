@@ -8,7 +8,6 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static UnityEngine.UI.Button;
-using DG.Tweening.Plugins.Options;
 
 public partial class HouseEditorControl3D : EditorControl3D
 {

@@ -3,7 +3,6 @@ using Data;
 using GLDraw;
 using ModelClass;
 using UnityEngine;
-using UnityEngine.Video;
 using VideoRecord;
 
 public class HouseEditorControlMY : EditorControlMY

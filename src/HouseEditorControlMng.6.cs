@@ -7,7 +7,6 @@ using Tool;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 using Object = UnityEngine.Object;
 
 public partial class HouseEditorControlMng : EditorControlMng

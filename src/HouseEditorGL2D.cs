@@ -4,8 +4,6 @@ using GLDraw;
 using UnityEngine;
 using DrawObjs;
 using DG.Tweening;
-using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 using static NewWallMng;
 using static PlaneHelper;
 

@@ -8,8 +8,6 @@ using static PlaneHelper;
 using ModelClass;
 using static ModelClass.EditComponent;
 using DG.Tweening;
-using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
 using static PlaneHelper.Cli;
 using static HouseEditorControl3D;
 using static ModelClass.ShareData;

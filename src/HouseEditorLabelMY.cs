@@ -1,9 +1,7 @@
 using BelraDor;
-using EnoxSoftware.ImageBlurForOpenCVForUnity;
 using GLDraw;
 using Newtonsoft.Json;
 using UnityEngine;
-using UnityEngine.Playables;
 using UnityEngine.SceneManagement;
 using CustomCombination;
 using static GLDraw.GLDrawObj3DHouseModel;

@@ -8,7 +8,6 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 using ZalreRen;
-using NativeGalleryNamespace;
 using UnityEngine.Serialization;
 
 /// <summary>

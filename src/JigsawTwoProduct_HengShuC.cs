@@ -1,4 +1,3 @@
-using EnoxSoftware.OpenCVForUnity;
 using UnityEngine;
 
 //双拼横竖铺

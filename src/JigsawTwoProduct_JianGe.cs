@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using EnoxSoftware.OpenCVForUnity;
 using UnityEngine;
 //双拼间隔铺
 public class JigsawTwoProduct_JianGe : JigsawBase

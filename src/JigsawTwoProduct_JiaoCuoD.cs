@@ -1,4 +1,3 @@
-using EnoxSoftware.OpenCVForUnity;
 using UnityEngine;
 
 //双拼交错铺

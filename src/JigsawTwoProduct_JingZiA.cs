@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using EnoxSoftware.OpenCVForUnity;
 using UnityEngine;
 //双拼井字铺
 public class JigsawTwoProduct_JingZiA : JigsawBase

@@ -1,7 +1,6 @@
 using DG.Tweening;
 using BelraDor;
 using ZalreRen;
-using Excel;
 using static ModelViewer;
 using VelviTra.CupboardRecognition;
 using Scheme;

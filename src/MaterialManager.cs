@@ -5,8 +5,6 @@ using UnityEngine;
 using DG.Tweening;
 using BelraDor;
 using System.IO;
-using DG.Tweening.Core.Enums;
-using DG.Tweening.Core;
 using Newtonsoft.Json;
 using CommFun;
 using static ModelViewer;

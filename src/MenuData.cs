@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using BelraDor;
 using LitJson;
-using Excel;
 using NPOI.HSSF.UserModel;
 using UnityEngine;
 using NPOI.SS.UserModel;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Rendering;
-using UnityEngine.Assertions;
 using System.Runtime.CompilerServices;
 using HelperClass;
 using static HelperClass.Curved;

@@ -5,7 +5,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using TriLibCore.Interfaces;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Networking;

@@ -6,9 +6,7 @@ using UnityEngine.UI;
 using BelraDor;
 using Config;
 using CommFun;
-using DG.Tweening.Core.Easing;
 using ZalreRen;
-using UnityEngine.Accessibility;
 using DG.Tweening;
 using ICSharpCode.SharpZipLib.Tar;
 

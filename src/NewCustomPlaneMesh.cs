@@ -6,7 +6,6 @@ using Data.Common;
 using Data.House.Client;
 using Data.SpellPlate;
 using BelraDor;
-using Excel;
 using ZalreRen;
 using CommFun;
 using static Mng.Plane;

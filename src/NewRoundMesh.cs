@@ -1,4 +1,3 @@
-using EnoxSoftware.OpenCVForUnity;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

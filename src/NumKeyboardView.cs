@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using CommFun;
 using DG.Tweening;
 using ZalreRen;
-using NativeGalleryNamespace;
 using UnityEngine;
 using UnityEngine.UI;
 

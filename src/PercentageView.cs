@@ -1,7 +1,6 @@
 using System;
 using CommFun;
 using DG.Tweening;
-using NativeGalleryNamespace;
 using UnityEngine;
 using UnityEngine.UI;
 

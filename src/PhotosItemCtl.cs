@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using ZalreRen;
-using NativeGalleryNamespace;
 using UnityEngine.XR.ARFoundation;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using Excel;
 using GLDraw;
 using System.Collections.Generic;
 using System.Linq;

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Video;
 /// <summary>
 /// 图元编辑器
 /// 主要是关于界面响应的封装

@@ -1,5 +1,4 @@
 using BelraDor;
-using Excel;
 using GLDraw;
 using UnityEngine;
 using ModelClass;

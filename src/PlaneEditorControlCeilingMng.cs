@@ -1,5 +1,4 @@
 using BelraDor;
-using EnoxSoftware.ImageBlurForOpenCVForUnity;
 using GLDraw;
 using System.Collections.Generic;
 using System.IO;

@@ -2,14 +2,8 @@ using System;
 using System.Collections.Generic;
 using Data.House.Client;
 using BelraDor;
-using EnoxSoftware.CPaint;
-using EnoxSoftware.CPaint.Content;
-using EnoxSoftware.CPaint.Math;
-using EnoxSoftware.CPaint.Packet;
-using EnoxSoftware.CPaint.Pencil;
 
 using GLDraw;
-using LeTai.Asset.TranslucentImage;
 using static ModelViewer;
 using NPOI.Util;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using Data.House.Client;
-using EnoxSoftware.OpenCVForUnity;
 
 /// <summary>
 /// 板材管理逻辑脚本

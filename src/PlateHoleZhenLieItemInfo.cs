@@ -1,5 +1,4 @@
 using DG.Tweening;
-using DG.Tweening.Plugins.Options;
 using DrawObjs;
 using System;
 using System.Collections.Generic;

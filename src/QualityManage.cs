@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using LitJson;
 using static ModelViewer;
 using UnityEngine.Rendering.PostProcessing;
-using UnityEngine.Experimental.Rendering;
 using static ScreenAdapt;
 using static CommFun.CommFuns;
 using ShinySSRR;

@@ -1,5 +1,4 @@
 using Data.House.Client;
-using EnoxSoftware.OpenCVForUnity;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using EnoxSoftware.OpenCVForUnity;
 using Data.House.Client;
 using Clipper2Lib;
 using UnityEngine.UI;

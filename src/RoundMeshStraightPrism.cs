@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Data.House.Client;
-using EnoxSoftware.OpenCVForUnity;
 using NPOI.SS.Formula;
 using System;
 

@@ -7,7 +7,6 @@ using UnityEngine.UI;
 using DG.Tweening;
 using DrawObjs;
 using UnityEngine.Rendering.PostProcessing;
-using TriLibCore.General;
 
 public partial class SceneController3D : SceneControllerBase
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Linq;
-using TriLibCore.Utils;
 using System;
 using System.IO;
 using Newtonsoft.Json;

@@ -11,7 +11,6 @@ using MediationHouse;
 using TMPro;
 using CustomCombination;
 using Data.House;
-using static UnityEngine.GraphicsBuffer;
 using BelraDor;
 using static CameraMng;
 

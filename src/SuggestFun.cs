@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Android;
 using UnityEngine.UI;
 
 /// <summary>

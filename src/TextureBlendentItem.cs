@@ -3,7 +3,6 @@ using CommFun;
 using ZalreRen;
 using BelraDor;
 using UnityEngine;
-using UnityEngine.Android;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 

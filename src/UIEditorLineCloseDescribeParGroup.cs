@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Custom.Data.Board;
 using ZalreRen;
-using Excel;
 using UnityEngine;
 using UnityEngine.UI;
 using Data.Common;

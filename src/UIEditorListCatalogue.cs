@@ -1,6 +1,5 @@
 using Config;
 using System;
-using TriLibCore.Utils;
 using uisub;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using Data;
 using Data.House.Client;
 using DG.Tweening;
 using DrawObjs;
-using LeTai.UI;
 using UnityEngine;
 using UnityEngine.UI;
 

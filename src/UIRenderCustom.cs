@@ -1,7 +1,6 @@
 using DG.Tweening;
 using ZalreRen;
 using BelraDor;
-using EnoxSoftware.OpenCVForUnity;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

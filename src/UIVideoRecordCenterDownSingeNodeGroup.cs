@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using UnityEngine;
 using NPOI.OpenXmlFormats.Dml;
 using System;
-using UnityEngine.Video;
 
 /// <summary>
 /// One child row per view-node group. Each row's events are passed up to this list's owner.

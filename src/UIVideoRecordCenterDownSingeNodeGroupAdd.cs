@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using UnityEngine;
 using NPOI.OpenXmlFormats.Dml;
 using System;
-using UnityEngine.Video;
 
 /// <summary>
 /// One add-button row per view-node group. The rows share one frame width, taken from the current

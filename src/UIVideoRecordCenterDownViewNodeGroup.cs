@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using UnityEngine;
 using NPOI.OpenXmlFormats.Dml;
 using System;
-using UnityEngine.Video;
 
 /// <summary>
 /// Row of frame thumbnails for one group; the row is sized to the width of its item list.

@@ -5,7 +5,6 @@ using UnityEngine;
 using NPOI.OpenXmlFormats.Dml;
 using System.Linq;
 using System;
-using UnityEngine.Video;
 using static UIVideoRecordCustom;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using EnoxSoftware.OpenCVForUnity;
 using Poly2Tri;
 using UnityEngine;
 using UnityEngine.UI;

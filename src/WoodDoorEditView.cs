@@ -11,7 +11,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using TriLibCore.Extensions;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using CommFun;
 using DG.Tweening;
-using Excel;
 using ICSharpCode.SharpZipLib.Zip;
 using LitJson;
 using Newtonsoft.Json.Linq;
@@ -8,9 +7,7 @@ using NPOI.HSSF.Record;
 using NPOI.SS.Formula.Functions;
 using NPOI.SS.Formula.UDF;
 using System.Collections.Generic;
-using TriLibCore.Extensions;
 using UnityEngine;
-using UnityEngine.Windows;
 namespace BelraDor
 {
     /// <summary>

@@ -3,7 +3,6 @@ using ZalreRen;
 using BelraDor;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Experimental.Rendering;
 using UnityEngine.Rendering;
 namespace BelraDor
 {

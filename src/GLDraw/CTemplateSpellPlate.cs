@@ -1,7 +1,6 @@
 using BelraDor;
 using HelperClass;
 using static HelperClass.Curved;
-using LitJson.Extension;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using Data.Common;
 using UnityEngine;
 using Data.Plate;
-using Excel;
-using DG.Tweening.Plugins.Core.PathCore;
 using System;
 using System.Linq;
 namespace Plate

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Rendering;
-using static UnityEngine.Rendering.PostProcessing.UserLut;
 
 namespace RP_Effect
 {

@@ -7,7 +7,6 @@ using UnityEngine.Events;
 using RenderHeads.Media.AVProVideo;
 using UnityEngine.UI;
 using Newtonsoft.Json.Linq;
-using EnoxSoftware.OpenCVForUnity;
 using DG.Tweening;
 
 namespace Sellevel

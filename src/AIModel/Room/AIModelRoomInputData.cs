@@ -3,9 +3,7 @@ using AI.House;
 
 using UnityEngine;
 
-using static UnityEngine.GraphicsBuffer;
 using static resetData;
-using UnityEngine.SocialPlatforms;
 using UnityEngine.Rendering;
 
 namespace AIModel.Room

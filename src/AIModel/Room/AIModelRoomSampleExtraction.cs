@@ -6,9 +6,7 @@ using System.IO;
 
 using UnityEngine;
 
-using static UnityEngine.GraphicsBuffer;
 using static resetData;
-using UnityEngine.SocialPlatforms;
 using UnityEngine.Rendering;
 
 using Random = System.Random;
@@ -19,7 +17,6 @@ using TMPro;
 using DG.Tweening;
 using CommFun;
 using System.Runtime.ExceptionServices;
-using Excel;
 using HelperClass;
 using AI.House;
 

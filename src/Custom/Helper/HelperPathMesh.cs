@@ -1,4 +1,3 @@
-using EnoxSoftware.OpenCVForUnity;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;

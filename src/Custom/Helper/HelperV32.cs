@@ -1,4 +1,3 @@
-using EnoxSoftware.OpenCVForUnity;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

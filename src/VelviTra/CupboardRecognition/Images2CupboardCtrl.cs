@@ -7,6 +7,7 @@ using OpenCVForUnity.ImgprocModule;
 using OpenCVForUnity.UnityUtils;
 using OpenCVForUnity.XimgprocModule;
 using UnityEngine;
+using Rect = OpenCVForUnity.CoreModule.Rect;
 
 
 namespace VelviTra.CupboardRecognition

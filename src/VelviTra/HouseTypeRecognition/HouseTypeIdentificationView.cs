@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using OpenCVForUnity.CoreModule;
 using OpenCVForUnity.UnityUtils;
-using OpenCVForUnity.UnityUtils.Helper;
 using OpenCVForUnity.ImgprocModule;
 using OpenCVForUnity.XimgprocModule;
 using OpenCVForUnity.ImgcodecsModule;
