@@ -1,4 +1,5 @@
 // Stand-in for Unity.Mathematics: the float4, float4x4, quaternion and math functions that src/ calls.
+#pragma warning disable CS8981 // lower-case type names, as Unity.Mathematics names them
 using System;
 
 namespace Unity.Mathematics

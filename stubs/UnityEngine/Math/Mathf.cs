@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         public const float PI = (float)Math.PI;
         public const float Infinity = float.PositiveInfinity;
-        public const float NegativeInfinity = float.NegativeInfinity;
         public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
         public static readonly float Epsilon = float.Epsilon;
@@ -55,12 +54,8 @@ namespace UnityEngine
             return m;
         }
         public static float Pow(float f, float p) => (float)Math.Pow(f, p);
-        public static float Exp(float power) => (float)Math.Exp(power);
         public static float Log(float f, float p) => (float)Math.Log(f, p);
         public static float Log(float f) => (float)Math.Log(f);
-        public static float Log10(float f) => (float)Math.Log10(f);
-        public static float Ceil(float f) => (float)Math.Ceiling(f);
-        public static float Floor(float f) => (float)Math.Floor(f);
         // Unity rounds halves to even, as Math.Round does by default.
         public static float Round(float f) => (float)Math.Round(f);
         public static int CeilToInt(float f) => (int)Math.Ceiling(f);
@@ -71,15 +66,6 @@ namespace UnityEngine
         public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
         public static float Clamp01(float value) => value < 0f ? 0f : value > 1f ? 1f : value;
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-        public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
-        public static float InverseLerp(float a, float b, float value) => a != b ? Clamp01((value - a) / (b - a)) : 0f;
-        public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0f, length);
-        public static float DeltaAngle(float current, float target)
-        {
-            float delta = Repeat(target - current, 360f);
-            if (delta > 180f) delta -= 360f;
-            return delta;
-        }
         public static bool Approximately(float a, float b) =>
             Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8f);
 

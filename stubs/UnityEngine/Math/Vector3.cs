@@ -61,22 +61,10 @@ namespace UnityEngine
         }
         public void Normalize() { this = Normalize(this); }
 
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-        }
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-        public void Scale(Vector3 scale) { x *= scale.x; y *= scale.y; z *= scale.z; }
         public static Vector3 Cross(Vector3 lhs, Vector3 rhs) =>
             new Vector3(lhs.y * rhs.z - lhs.z * rhs.y, lhs.z * rhs.x - lhs.x * rhs.z, lhs.x * rhs.y - lhs.y * rhs.x);
         public static float Dot(Vector3 lhs, Vector3 rhs) => lhs.x * rhs.x + lhs.y * rhs.y + lhs.z * rhs.z;
-        public static Vector3 Project(Vector3 vector, Vector3 onNormal)
-        {
-            float sqr = Dot(onNormal, onNormal);
-            if (sqr < Mathf.Epsilon) return zero;
-            return onNormal * (Dot(vector, onNormal) / sqr);
-        }
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
         public static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z));
         public static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z));
