@@ -1,0 +1,77 @@
+// Stand-in for UnityEngine.Application: platform, paths under a folder on this machine, Quit ending the loop.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
+        LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
+    }
+    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum UserAuthorization { WebCam = 1, Microphone = 2 }
+    public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
+    public enum LogType { Error, Assert, Warning, Log, Exception }
+
+    public static partial class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+        public static event LogCallback logMessageReceived;
+        public static event Action quitting;
+
+        // The player's folders live under $UNITY_PLAYER_DIR, or under the temp folder when it is unset.
+        static string Root
+        {
+            get
+            {
+                string root = Environment.GetEnvironmentVariable("UNITY_PLAYER_DIR");
+                if (string.IsNullOrEmpty(root)) root = Path.Combine(Path.GetTempPath(), "unity-player");
+                return root;
+            }
+        }
+        static string Folder(string name)
+        {
+            string path = Path.Combine(Root, name);
+            Directory.CreateDirectory(path);
+            return path.Replace('\\', '/');
+        }
+        public static string persistentDataPath => Folder("persistent");
+        public static string dataPath => Folder("Data");
+        public static string streamingAssetsPath => Folder("Data/StreamingAssets");
+        public static string temporaryCachePath => Folder("cache");
+
+        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        public static bool isMobilePlatform => false;
+        public static bool isEditor => false;
+        public static bool isPlaying => true;
+        public static bool isFocused => true;
+        public static string version => "1.0";
+        public static string unityVersion => "2021.3";
+        public static string productName => "Program";
+        public static string companyName => "";
+        public static string identifier => "";
+        public static SystemLanguage systemLanguage => SystemLanguage.ChineseSimplified;
+        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
+        public static int targetFrameRate { get; set; } = -1;
+        public static bool runInBackground { get; set; }
+
+        public static void Quit() => Quit(0);
+        public static void Quit(int exitCode)
+        {
+            if (PlayerLoop.QuitRequested) return;
+            PlayerLoop.Quit();
+            quitting?.Invoke();
+        }
+        public static void CancelQuit() { }
+        public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
+
+        public static AsyncOperation RequestUserAuthorization(UserAuthorization mode)
+        {
+            return AsyncOperation.Done();
+        }
+        public static bool HasUserAuthorization(UserAuthorization mode) => false;
+
+        internal static void Log(string condition, string stackTrace, LogType type) => logMessageReceived?.Invoke(condition, stackTrace, type);
+    }
+}

@@ -1,0 +1,68 @@
+// Stand-in for UnityEngine.Input: no input device, so no key, button or touch is ever reported.
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        None = 0, Backspace = 8, Tab = 9, Clear = 12, Return = 13, Pause = 19, Escape = 27, Space = 32,
+        Minus = 45, Period = 46, Slash = 47,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        Delete = 127,
+        Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
+        KeypadPeriod = 266, KeypadDivide, KeypadMultiply, KeypadMinus, KeypadPlus, KeypadEnter, KeypadEquals,
+        UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End, PageUp, PageDown,
+        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+        RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
+        Mouse0 = 323, Mouse1, Mouse2
+    }
+
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchType { Direct, Indirect, Stylus }
+    public enum IMECompositionMode { Auto, On, Off }
+
+    public partial struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 rawPosition { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public float deltaTime { get; set; }
+        public int tapCount { get; set; }
+        public TouchPhase phase { get; set; }
+        public TouchType type { get; set; }
+        public float pressure { get; set; }
+    }
+
+    public static partial class Input
+    {
+        public static Vector3 mousePosition => Vector3.zero;
+        public static Vector2 mouseScrollDelta => Vector2.zero;
+        public static int touchCount => 0;
+        public static Touch[] touches => new Touch[0];
+        public static Touch GetTouch(int index) => touches[index];
+        public static bool touchSupported => false;
+        public static bool mousePresent => true;
+        public static bool multiTouchEnabled { get; set; }
+        public static bool anyKey => false;
+        public static bool anyKeyDown => false;
+        public static string inputString => "";
+        public static string compositionString => "";
+        public static IMECompositionMode imeCompositionMode { get; set; }
+        public static Vector2 compositionCursorPos { get; set; }
+
+        public static bool GetKey(KeyCode key) => false;
+        public static bool GetKey(string name) => false;
+        public static bool GetKeyDown(KeyCode key) => false;
+        public static bool GetKeyDown(string name) => false;
+        public static bool GetKeyUp(KeyCode key) => false;
+        public static bool GetKeyUp(string name) => false;
+        public static bool GetMouseButton(int button) => false;
+        public static bool GetMouseButtonDown(int button) => false;
+        public static bool GetMouseButtonUp(int button) => false;
+        public static bool GetButton(string buttonName) => false;
+        public static bool GetButtonDown(string buttonName) => false;
+        public static bool GetButtonUp(string buttonName) => false;
+        public static float GetAxis(string axisName) => 0f;
+        public static float GetAxisRaw(string axisName) => 0f;
+    }
+}

@@ -1,0 +1,210 @@
+// Stand-in for the Unity player loop: Awake/OnEnable/Start/Update/LateUpdate/OnDisable/OnDestroy, coroutines, Invoke and Destroy; RunFrame steps one frame.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public static partial class PlayerLoop
+    {
+        static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
+        static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
+        static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
+        static readonly List<KeyValuePair<Object, float>> s_Destroys = new List<KeyValuePair<Object, float>>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
+
+        sealed class InvokeEntry { public MonoBehaviour owner; public string method; public float time, rate; }
+
+        /// <summary>Set by Application.Quit: the host stops running frames.</summary>
+        public static bool QuitRequested { get; internal set; }
+
+        /// <summary>Runs frames until Application.Quit or the count is reached; returns the frames run.</summary>
+        public static int RunFrames(int count)
+        {
+            int n = 0;
+            while (n < count && !QuitRequested) { RunFrame(); n++; }
+            return n;
+        }
+
+        /// <summary>Runs one frame: Start, FixedUpdate, Update, Invoke, coroutines, LateUpdate, end of frame, Destroy.</summary>
+        public static void RunFrame()
+        {
+            Time.BeginFrame();
+            foreach (MonoBehaviour b in s_Behaviours.ToArray())
+                if (Ready(b, false) && !b.m_Started) { b.m_Started = true; Call(b, "Start"); }
+            Each("FixedUpdate");
+            Each("Update");
+            foreach (InvokeEntry e in s_Invokes.ToArray())
+            {
+                if (e.time > Time.time || !s_Invokes.Contains(e)) continue;
+                if (!e.owner) { s_Invokes.Remove(e); continue; }
+                if (e.rate > 0f) e.time += e.rate; else s_Invokes.Remove(e);
+                MethodInfo m = FindMethod(e.owner.GetType(), e.method, 0);
+                if (m == null) Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");
+                else Call(e.owner, m);
+            }
+            AsyncOperation.FinishAll();
+            StepCoroutines(false);
+            Each("LateUpdate");
+            StepCoroutines(true);
+            foreach (var d in s_Destroys.ToArray())
+                if (d.Value <= Time.time) { s_Destroys.Remove(d); if (d.Key) d.Key.DestroyNow(); }
+        }
+
+        static bool Ready(MonoBehaviour b, bool started) => b.m_EnabledCalled && !b.m_Destroyed && (!started || b.m_Started);
+        static void Each(string message)
+        {
+            foreach (MonoBehaviour b in s_Behaviours.ToArray())
+                if (Ready(b, true)) Call(b, message);
+        }
+
+        internal static MethodInfo FindMethod(Type type, string name, int parameters)
+        {
+            var key = (type, name, parameters);
+            if (s_Methods.TryGetValue(key, out MethodInfo found)) return found;
+            for (Type t = type; t != null && t != typeof(MonoBehaviour) && found == null; t = t.BaseType)
+                found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == parameters && !m.IsGenericMethodDefinition);
+            return s_Methods[key] = found;
+        }
+
+        static void Call(Component c, string message)
+        {
+            MethodInfo m = FindMethod(c.GetType(), message, 0);
+            if (m != null) Call(c, m);
+        }
+        static void Call(Component c, MethodInfo m)
+        {
+            try
+            {
+                object result = m.Invoke(c, null);
+                if (result is IEnumerator routine && c is MonoBehaviour mb) StartCoroutine(mb, routine, null);
+            }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+        }
+
+        // Brings a component in line with its game object's active state and its enabled flag.
+        internal static void UpdateEnabled(Component c)
+        {
+            if (c.m_Destroyed || c.m_GameObject == null) return;
+            bool active = c.m_GameObject.activeInHierarchy;
+            if (active && !c.m_Awoken)
+            {
+                c.m_Awoken = true;
+                if (c is MonoBehaviour mb) s_Behaviours.Add(mb);
+                c.OnStandInAwake();
+                Call(c, "Awake");
+                if (c.m_Destroyed) return;
+            }
+            bool enable = active && c.m_Awoken && (!(c is Behaviour b) || b.m_Enabled);
+            if (enable && !c.m_EnabledCalled) { c.m_EnabledCalled = true; Call(c, "OnEnable"); }
+            else if (!enable && c.m_EnabledCalled)
+            {
+                c.m_EnabledCalled = false;
+                Call(c, "OnDisable");
+                if (!active && c is MonoBehaviour owner) StopCoroutines(owner, co => true);
+            }
+        }
+
+        internal static void Teardown(Component c)
+        {
+            if (c.m_EnabledCalled) { c.m_EnabledCalled = false; Call(c, "OnDisable"); }
+            if (c.m_Awoken) { c.m_Awoken = false; Call(c, "OnDestroy"); }
+            if (c is MonoBehaviour mb)
+            {
+                s_Behaviours.Remove(mb);
+                StopCoroutines(mb, co => true);
+                CancelInvoke(mb, null);
+            }
+        }
+
+        internal static void ScheduleDestroy(Object obj, float t) => s_Destroys.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
+
+        internal static void Quit()
+        {
+            if (QuitRequested) return;
+            QuitRequested = true;
+            Each("OnApplicationQuit");
+        }
+
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float rate)
+            => s_Invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + time, rate = rate });
+        internal static void CancelInvoke(MonoBehaviour owner, string method)
+            => s_Invokes.RemoveAll(e => e.owner == owner && (method == null || e.method == method));
+        internal static bool IsInvoking(MonoBehaviour owner, string method)
+            => s_Invokes.Any(e => e.owner == owner && (method == null || e.method == method));
+
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        {
+            if (routine == null) throw new NullReferenceException("routine is null");
+            if (!owner.gameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                return null;
+            }
+            var co = new Coroutine { m_Owner = owner, m_Routine = routine, m_MethodName = methodName };
+            co.m_Stack.Push(routine);
+            s_Coroutines.Add(co);
+            Step(co);
+            return co;
+        }
+
+        internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
+        {
+            foreach (Coroutine co in s_Coroutines.ToArray())
+                if ((object)co.m_Owner == owner && which(co)) Finish(co);
+        }
+
+        static void Finish(Coroutine co)
+        {
+            co.m_Done = true;
+            s_Coroutines.Remove(co);
+        }
+
+        static void StepCoroutines(bool endOfFrame)
+        {
+            foreach (Coroutine co in s_Coroutines.ToArray())
+            {
+                if (co.m_Done) continue;
+                if (!co.m_Owner || !co.m_Owner.gameObject.activeInHierarchy) { Finish(co); continue; }
+                if (co.m_EndOfFrame != endOfFrame) continue;
+                bool ready = co.m_Wait switch
+                {
+                    Coroutine other => other.m_Done,
+                    AsyncOperation op => op.isDone,
+                    WaitForSeconds w => Time.time >= co.m_WaitUntil,
+                    _ => Time.frameCount > co.m_WaitFrame,
+                };
+                if (ready) Step(co);
+            }
+        }
+
+        // Runs the coroutine to its next yield and records what it waits for.
+        static void Step(Coroutine co)
+        {
+            while (!co.m_Done)
+            {
+                IEnumerator top = co.m_Stack.Peek();
+                bool more;
+                try { more = top.MoveNext(); }
+                catch (Exception e) { Debug.LogException(e); Finish(co); return; }
+                if (co.m_Done) return;
+                if (!more)
+                {
+                    co.m_Stack.Pop();
+                    if (co.m_Stack.Count == 0) { Finish(co); return; }
+                    continue;
+                }
+                object y = top.Current;
+                if (y is IEnumerator nested) { co.m_Stack.Push(nested); continue; }
+                co.m_Wait = y;
+                co.m_WaitFrame = Time.frameCount;
+                co.m_EndOfFrame = y is WaitForEndOfFrame;
+                if (y is WaitForSeconds w) co.m_WaitUntil = Time.time + w.m_Seconds;
+                return;
+            }
+        }
+    }
+}
