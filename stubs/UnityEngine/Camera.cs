@@ -117,3 +117,26 @@ namespace UnityEngine
         }
     }
 }
+
+namespace UnityEngine
+{
+    public static partial class GeometryUtility
+    {
+        // The six planes of the camera's view volume (left, right, bottom, top, near, far), normals inward.
+        public static Plane[] CalculateFrustumPlanes(Camera camera)
+        {
+            Matrix4x4 m = camera.projectionMatrix * camera.worldToCameraMatrix;
+            Vector4 r0 = new Vector4(m.m00, m.m01, m.m02, m.m03), r1 = new Vector4(m.m10, m.m11, m.m12, m.m13);
+            Vector4 r2 = new Vector4(m.m20, m.m21, m.m22, m.m23), r3 = new Vector4(m.m30, m.m31, m.m32, m.m33);
+            Vector4[] rows = { r3 + r0, r3 - r0, r3 + r1, r3 - r1, r3 + r2, r3 - r2 };
+            var planes = new Plane[6];
+            for (int i = 0; i < 6; i++)
+            {
+                Vector3 n = new Vector3(rows[i].x, rows[i].y, rows[i].z);
+                float len = n.magnitude;
+                planes[i] = new Plane(n / len, rows[i].w / len);
+            }
+            return planes;
+        }
+    }
+}

@@ -1,0 +1,158 @@
+// Stand-in for UnityEngine's physics: no solver runs, so a ray hits nothing; colliders and bodies keep their values.
+namespace UnityEngine
+{
+    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
+    public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+
+    public partial struct RaycastHit
+    {
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+        public Vector3 barycentricCoordinate { get; set; }
+        public int triangleIndex { get; set; }
+        public Vector2 textureCoord { get; set; }
+        public Collider collider { get; set; }
+        public Transform transform => collider != null ? collider.transform : null;
+        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
+    }
+
+    public partial struct LayerMask
+    {
+        int m_Mask;
+        public int value { get => m_Mask; set => m_Mask = value; }
+        public static implicit operator int(LayerMask mask) => mask.m_Mask;
+        public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
+        static readonly string[] s_Names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+        public static int NameToLayer(string layerName) => System.Array.IndexOf(s_Names, layerName);
+        public static string LayerToName(int layer) => layer >= 0 && layer < s_Names.Length ? s_Names[layer] : "";
+        public static int GetMask(params string[] layerNames)
+        {
+            int mask = 0;
+            foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) mask |= 1 << l; }
+            return mask;
+        }
+    }
+
+    public static partial class Physics
+    {
+        public const int DefaultRaycastLayers = -5;
+        public const int AllLayers = -1;
+        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+        public static bool queriesHitTriggers { get; set; } = true;
+        public static bool autoSimulation { get; set; } = true;
+
+        public static bool Raycast(Ray ray) => false;
+        public static bool Raycast(Ray ray, float maxDistance) => false;
+        public static bool Raycast(Ray ray, float maxDistance, int layerMask) => false;
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default; return false; }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default; return false; }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction) { hitInfo = default; return false; }
+        public static bool Raycast(Vector3 origin, Vector3 direction) => false;
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => false;
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => false;
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { hitInfo = default; return false; }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default; return false; }
+        public static RaycastHit[] RaycastAll(Ray ray) => new RaycastHit[0];
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) => new RaycastHit[0];
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) => new RaycastHit[0];
+        public static Collider[] OverlapSphere(Vector3 position, float radius) => new Collider[0];
+        public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents) => new Collider[0];
+        public static void IgnoreCollision(Collider collider1, Collider collider2) { }
+        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore) { }
+        public static void SyncTransforms() { }
+    }
+
+    public partial class Collider : Component
+    {
+        public bool enabled { get; set; } = true;
+        public bool isTrigger { get; set; }
+        public Material material { get; set; }
+        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
+        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
+        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
+    }
+
+    public partial class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
+        public override Bounds bounds => new Bounds(transform.TransformPoint(center), Vector3.Scale(size, transform.lossyScale));
+    }
+
+    public partial class SphereCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+    }
+
+    public partial class CapsuleCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public float radius { get; set; } = 0.5f;
+        public float height { get; set; } = 2f;
+        public int direction { get; set; } = 1;
+    }
+
+    public partial class MeshCollider : Collider
+    {
+        public Mesh sharedMesh { get; set; }
+        public bool convex { get; set; }
+        public override Bounds bounds
+        {
+            get
+            {
+                if (sharedMesh == null) return base.bounds;
+                Bounds b = sharedMesh.bounds;
+                return new Bounds(transform.TransformPoint(b.center), Vector3.Scale(b.size, transform.lossyScale));
+            }
+        }
+    }
+
+    public partial class Rigidbody : Component
+    {
+        public bool isKinematic { get; set; }
+        public bool useGravity { get; set; } = true;
+        public bool detectCollisions { get; set; } = true;
+        public float mass { get; set; } = 1f;
+        public float drag { get; set; }
+        public float angularDrag { get; set; } = 0.05f;
+        public Vector3 velocity { get; set; }
+        public Vector3 angularVelocity { get; set; }
+        public RigidbodyConstraints constraints { get; set; }
+        public Vector3 position { get => transform.position; set => transform.position = value; }
+        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
+        public void MovePosition(Vector3 position) => transform.position = position;
+        public void MoveRotation(Quaternion rot) => transform.rotation = rot;
+        public void AddForce(Vector3 force) { }
+        public void AddForce(Vector3 force, ForceMode mode) { }
+        public void Sleep() { }
+        public void WakeUp() { }
+    }
+
+    [System.Flags]
+    public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
+
+    // Moves by the given motion; there are no other colliders to stop it.
+    public partial class CharacterController : Collider
+    {
+        public float height { get; set; } = 2f;
+        public float radius { get; set; } = 0.5f;
+        public Vector3 center { get; set; }
+        public float slopeLimit { get; set; } = 45f;
+        public float stepOffset { get; set; } = 0.3f;
+        public float skinWidth { get; set; } = 0.08f;
+        public bool isGrounded { get; private set; }
+        public Vector3 velocity { get; private set; }
+        public CollisionFlags Move(Vector3 motion)
+        {
+            transform.position += motion;
+            velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero;
+            return CollisionFlags.None;
+        }
+        public bool SimpleMove(Vector3 speed) { Move(speed * Time.deltaTime); return false; }
+    }
+}

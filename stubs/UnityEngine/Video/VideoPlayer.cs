@@ -1,0 +1,66 @@
+// Stand-in for UnityEngine.Video: nothing is decoded or shown; a player keeps its settings, prepares at once and reports playing.
+namespace UnityEngine.Video
+{
+    public enum VideoSource { VideoClip, Url }
+    public enum VideoRenderMode { CameraFarPlane, CameraNearPlane, RenderTexture, MaterialOverride, APIOnly }
+    public enum VideoAudioOutputMode { None, AudioSource, Direct, APIOnly }
+
+    public partial class VideoClip : Object
+    {
+        public double length => 0;
+        public ulong frameCount => 0;
+        public double frameRate => 30;
+        public uint width => 0;
+        public uint height => 0;
+    }
+
+    public partial class VideoPlayer : Behaviour
+    {
+        public delegate void EventHandler(VideoPlayer source);
+        public delegate void ErrorEventHandler(VideoPlayer source, string message);
+        public event EventHandler prepareCompleted;
+        public event EventHandler loopPointReached;
+        public event EventHandler started;
+        public event ErrorEventHandler errorReceived;
+
+        public VideoSource source { get; set; }
+        public string url { get; set; }
+        public VideoClip clip { get; set; }
+        public VideoRenderMode renderMode { get; set; }
+        public RenderTexture targetTexture { get; set; }
+        public Renderer targetMaterialRenderer { get; set; }
+        public string targetMaterialProperty { get; set; }
+        public VideoAudioOutputMode audioOutputMode { get; set; }
+        public bool playOnAwake { get; set; } = true;
+        public bool isLooping { get; set; }
+        public bool skipOnDrop { get; set; } = true;
+        public float playbackSpeed { get; set; } = 1f;
+        public bool isPrepared { get; private set; }
+        public bool isPlaying { get; private set; }
+        public bool isPaused { get; private set; }
+        public double time { get; set; }
+        public long frame { get; set; }
+        public ulong frameCount => clip != null ? clip.frameCount : 0;
+        public float frameRate => clip != null ? (float)clip.frameRate : 0f;
+        public double length => clip != null ? clip.length : 0;
+        public Texture texture => targetTexture;
+
+        public void Prepare()
+        {
+            if (isPrepared) return;
+            isPrepared = true;
+            prepareCompleted?.Invoke(this);
+        }
+        public void Play()
+        {
+            Prepare();
+            isPlaying = true;
+            isPaused = false;
+            started?.Invoke(this);
+        }
+        public void Pause() { isPlaying = false; isPaused = true; }
+        public void Stop() { isPlaying = false; isPaused = false; isPrepared = false; time = 0; frame = 0; }
+        public void SetDirectAudioVolume(ushort trackIndex, float volume) { }
+        public void SetDirectAudioMute(ushort trackIndex, bool mute) { }
+    }
+}
