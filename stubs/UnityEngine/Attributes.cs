@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-    [AttributeUsage(AttributeTargets.Field)] public sealed partial class SerializeField : Attribute { }
+    public sealed partial class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed partial class SerializeReference : Attribute { }
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)] public sealed partial class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed partial class ExecuteInEditMode : Attribute { }

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -28,14 +29,76 @@ namespace UnityEngine
             return n;
         }
 
+        static MainThreadContext s_Context;
+        static bool s_SceneLoaded;
+
+        /// <summary>
+        /// Starts the player on this thread: installs its synchronization context (work posted to it runs
+        /// each frame) and runs the [RuntimeInitializeOnLoadMethod] methods that come before the scene.
+        /// Those after the scene run at the first frame.
+        /// </summary>
+        public static void Initialize(params Assembly[] scripts)
+        {
+            if (s_Context != null) return;
+            s_Context = new MainThreadContext();
+            SynchronizationContext.SetSynchronizationContext(s_Context);
+            s_Scripts = scripts.Length > 0 ? scripts : AppDomain.CurrentDomain.GetAssemblies()
+                .Where(a => a.GetReferencedAssemblies().Any(n => n.Name == typeof(Object).Assembly.GetName().Name)).ToArray();
+            RunInitializers(t => t != RuntimeInitializeLoadType.AfterSceneLoad);
+        }
+        static Assembly[] s_Scripts = new Assembly[0];
+
+        static void RunInitializers(Func<RuntimeInitializeLoadType, bool> when)
+        {
+            var methods = new List<(RuntimeInitializeLoadType, MethodInfo)>();
+            foreach (Assembly a in s_Scripts)
+            {
+                Type[] types;
+                try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+                foreach (Type t in types)
+                    foreach (MethodInfo m in t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>() is RuntimeInitializeOnLoadMethodAttribute at && when(at.loadType))
+                            methods.Add((at.loadType, m));
+            }
+            foreach (var (_, m) in methods.OrderBy(p => p.Item1 == RuntimeInitializeLoadType.BeforeSceneLoad ? 1 : 0))
+            {
+                try { m.Invoke(null, null); }
+                catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+            }
+        }
+
+        sealed class MainThreadContext : SynchronizationContext
+        {
+            readonly Queue<(SendOrPostCallback, object)> m_Queue = new Queue<(SendOrPostCallback, object)>();
+            public override void Post(SendOrPostCallback d, object state) { lock (m_Queue) m_Queue.Enqueue((d, state)); }
+            public override void Send(SendOrPostCallback d, object state) => d(state);
+            public override SynchronizationContext CreateCopy() => this;
+            public void RunPosted()
+            {
+                int n;
+                lock (m_Queue) n = m_Queue.Count;
+                for (int i = 0; i < n; i++)
+                {
+                    (SendOrPostCallback d, object state) item;
+                    lock (m_Queue) item = m_Queue.Dequeue();
+                    try { item.d(item.state); }
+                    catch (Exception e) { Debug.LogException(e); }
+                }
+            }
+        }
+
         /// <summary>Runs one frame: Start, FixedUpdate, Update, Invoke, coroutines, LateUpdate, end of frame, Destroy.</summary>
         public static void RunFrame()
         {
+            Initialize();
+            if (!s_SceneLoaded) { s_SceneLoaded = true; RunInitializers(t => t == RuntimeInitializeLoadType.AfterSceneLoad); }
+            if (SynchronizationContext.Current != s_Context) SynchronizationContext.SetSynchronizationContext(s_Context);
             Time.BeginFrame();
             foreach (MonoBehaviour b in s_Behaviours.ToArray())
                 if (Ready(b, false) && !b.m_Started) { b.m_Started = true; Call(b, "Start"); }
             Each("FixedUpdate");
             Each("Update");
+            s_Context.RunPosted();
             foreach (InvokeEntry e in s_Invokes.ToArray())
             {
                 if (e.time > Time.time || !s_Invokes.Contains(e)) continue;
@@ -163,6 +226,14 @@ namespace UnityEngine
             s_Coroutines.Remove(co);
         }
 
+        // A coroutine that ran to its end resumes those that yielded it, in the same frame.
+        static void Complete(Coroutine co)
+        {
+            Finish(co);
+            foreach (Coroutine waiting in s_Coroutines.ToArray())
+                if (waiting.m_Wait == co && !waiting.m_Done) { waiting.m_Wait = null; Step(waiting); }
+        }
+
         static void StepCoroutines(bool endOfFrame)
         {
             foreach (Coroutine co in s_Coroutines.ToArray())
@@ -194,11 +265,12 @@ namespace UnityEngine
                 if (!more)
                 {
                     co.m_Stack.Pop();
-                    if (co.m_Stack.Count == 0) { Finish(co); return; }
+                    if (co.m_Stack.Count == 0) { Complete(co); return; }
                     continue;
                 }
                 object y = top.Current;
                 if (y is IEnumerator nested) { co.m_Stack.Push(nested); continue; }
+                if (y is Coroutine other && other.m_Done) continue;
                 co.m_Wait = y;
                 co.m_WaitFrame = Time.frameCount;
                 co.m_EndOfFrame = y is WaitForEndOfFrame;
