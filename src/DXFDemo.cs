@@ -1,5 +1,7 @@
 using UnityEngine;
 using netDxf;
+using Vector2 = UnityEngine.Vector2;
+using Vector3 = UnityEngine.Vector3;
 using System.Collections.Generic;
 using netDxf.Entities;
 using netDxf.Header;

@@ -1,4 +1,6 @@
 using netDxf;
+using Vector2 = UnityEngine.Vector2;
+using Vector3 = UnityEngine.Vector3;
 using netDxf.Blocks;
 using netDxf.Entities;
 using netDxf.Tables;

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using EvvoDex;
 using netDxf;
+using Vector2 = UnityEngine.Vector2;
+using Vector3 = UnityEngine.Vector3;
 using netDxf.Blocks;
 using netDxf.Collections;
 using netDxf.Entities;

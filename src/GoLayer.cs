@@ -3,6 +3,7 @@ using UnityEngine;
 using netDxf.Entities;
 using netDxf.Tables;
 using netDxf;
+using Vector3 = UnityEngine.Vector3;
 using vsCore;
 using DG.Tweening;
 

@@ -7,6 +7,8 @@ using ClientFrame;
 using System.Collections;
 using EvvoDex;
 using netDxf;
+using Vector2 = UnityEngine.Vector2;
+using Vector3 = UnityEngine.Vector3;
 using System;
 using static PlateClass;
 using System.Linq;

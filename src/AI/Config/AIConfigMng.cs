@@ -1,5 +1,5 @@
 using System;
-using Excel;
+using ExcelDataReader;
 using System.Data;
 
 #region AIClass -- AIConfigMng
