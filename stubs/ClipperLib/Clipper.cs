@@ -19,10 +19,11 @@ namespace ClipperLib
             Y = y;
         }
 
+        /// <summary>The fraction is dropped.</summary>
         public IntPoint(double x, double y)
         {
-            X = (long)Math.Round(x);
-            Y = (long)Math.Round(y);
+            X = (long)x;
+            Y = (long)y;
         }
     }
 
