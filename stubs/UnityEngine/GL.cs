@@ -34,6 +34,10 @@ namespace UnityEngine
         {
             if (src is Texture2D s && dst is Texture2D d && s.width == d.width && s.height == d.height) d.SetPixels32(s.GetPixels32());
         }
+        public static void CopyTexture(Texture src, int srcElement, Texture dst, int dstElement)
+        {
+            if (!(src is Cubemap)) CopyTexture(src, dst);
+        }
         public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer) { }
     }
 }

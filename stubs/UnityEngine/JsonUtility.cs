@@ -17,7 +17,7 @@ namespace UnityEngine
                 var fields = new List<MemberInfo>();
                 for (Type t = objectType; t != null && t != typeof(object); t = t.BaseType)
                     fields.InsertRange(0, t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                        .Where(f => !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true))));
+                        .Where(f => !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true))));
                 return fields;
             }
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)

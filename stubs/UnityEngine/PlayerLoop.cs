@@ -214,6 +214,28 @@ namespace UnityEngine
             return co;
         }
 
+        sealed class Runner : MonoBehaviour { }
+        static Runner s_Runner;
+
+        // Runs the routine as a coroutine of a hidden object; the task ends when the routine does.
+        internal static System.Threading.Tasks.Task Await(IEnumerator routine)
+        {
+            if (!s_Runner)
+            {
+                var go = new GameObject("PlayerLoop.Await") { hideFlags = HideFlags.HideAndDontSave };
+                Object.DontDestroyOnLoad(go);
+                s_Runner = go.AddComponent<Runner>();
+            }
+            var done = new System.Threading.Tasks.TaskCompletionSource<bool>();
+            StartCoroutine(s_Runner, Then(routine, () => done.TrySetResult(true)), null);
+            return done.Task;
+        }
+        static IEnumerator Then(IEnumerator routine, Action after)
+        {
+            yield return routine;
+            after();
+        }
+
         internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
         {
             foreach (Coroutine co in s_Coroutines.ToArray())

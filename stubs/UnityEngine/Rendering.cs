@@ -133,6 +133,11 @@ namespace UnityEngine
         public Vector2[] uv { get; set; } = new Vector2[0];
         public Vector2[] uv2 { get; set; } = new Vector2[0];
         public Vector2[] uv3 { get; set; } = new Vector2[0];
+        public Vector2[] uv4 { get; set; } = new Vector2[0];
+        public Vector2[] uv5 { get; set; } = new Vector2[0];
+        public Vector2[] uv6 { get; set; } = new Vector2[0];
+        public Vector2[] uv7 { get; set; } = new Vector2[0];
+        public Vector2[] uv8 { get; set; } = new Vector2[0];
         public Color[] colors { get; set; } = new Color[0];
         public Color32[] colors32 { get; set; } = new Color32[0];
         public BoneWeight[] boneWeights { get; set; } = new BoneWeight[0];
@@ -150,6 +155,7 @@ namespace UnityEngine
         {
             m_Vertices = new Vector3[0]; m_Triangles = new[] { new int[0] };
             normals = new Vector3[0]; tangents = new Vector4[0]; uv = new Vector2[0]; uv2 = new Vector2[0]; uv3 = new Vector2[0];
+            uv4 = uv5 = uv6 = uv7 = uv8 = new Vector2[0];
             colors = new Color[0]; colors32 = new Color32[0]; bounds = default;
         }
         public void SetVertices(List<Vector3> inVertices) => vertices = inVertices.ToArray();

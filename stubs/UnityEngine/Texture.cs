@@ -172,6 +172,7 @@ namespace UnityEngine
         public bool useMipMap { get; set; }
         public bool autoGenerateMips { get; set; }
         public bool enableRandomWrite { get; set; }
+        public bool useDynamicScale { get; set; }
         public bool IsCreated() => true;
         public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
@@ -185,6 +186,7 @@ namespace UnityEngine
         public static RenderTexture GetTemporary(int width, int height) => new RenderTexture(width, height, 0);
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer) => new RenderTexture(width, height, depthBuffer);
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) => new RenderTexture(width, height, depthBuffer, format);
+        public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format, RenderTextureReadWrite readWrite) => new RenderTexture(width, height, depthBuffer, format);
         public static void ReleaseTemporary(RenderTexture temp) { }
     }
 
