@@ -8,7 +8,7 @@ namespace UnityEngine
     public partial class Component : Object
     {
         internal GameObject m_GameObject;
-        internal bool m_Awoken, m_Started, m_EnabledCalled;
+        internal bool m_Awoken, m_Started, m_EnabledCalled, m_TornDown;
 
         public GameObject gameObject => m_GameObject;
         public Transform transform => m_GameObject?.transform;

@@ -170,10 +170,11 @@ namespace UnityEngine
             if (m_Destroyed) return;
             foreach (Transform child in m_Transform.m_Children.ToArray()) child.gameObject.DestroyNow();
             for (int i = m_Components.Count - 1; i >= 1; i--) PlayerLoop.Teardown(m_Components[i]);
-            m_Transform.SetParent(null, false);
-            s_Roots.Remove(this);
             foreach (Component c in m_Components) c.m_Destroyed = true;
             m_Destroyed = true;
+            m_Transform.m_Parent?.m_Children.Remove(m_Transform);
+            m_Transform.m_Parent = null;
+            s_Roots.Remove(this);
         }
 
         public static GameObject Find(string name)

@@ -67,6 +67,13 @@ namespace UnityEngine
             }
         }
 
+        // Runs the action on the main thread in the next frame.
+        internal static void Later(Action action)
+        {
+            Initialize();
+            s_Context.Post(_ => action(), null);
+        }
+
         sealed class MainThreadContext : SynchronizationContext
         {
             readonly Queue<(SendOrPostCallback, object)> m_Queue = new Queue<(SendOrPostCallback, object)>();
@@ -151,7 +158,7 @@ namespace UnityEngine
         // Brings a component in line with its game object's active state and its enabled flag.
         internal static void UpdateEnabled(Component c)
         {
-            if (c.m_Destroyed || c.m_GameObject == null) return;
+            if (c.m_Destroyed || c.m_TornDown || c.m_GameObject == null) return;
             bool active = c.m_GameObject.activeInHierarchy;
             if (active && !c.m_Awoken)
             {
@@ -173,8 +180,10 @@ namespace UnityEngine
 
         internal static void Teardown(Component c)
         {
+            if (c.m_TornDown) return;
+            c.m_TornDown = true;
             if (c.m_EnabledCalled) { c.m_EnabledCalled = false; Call(c, "OnDisable"); }
-            if (c.m_Awoken) { c.m_Awoken = false; Call(c, "OnDestroy"); }
+            if (c.m_Awoken) Call(c, "OnDestroy");
             if (c is MonoBehaviour mb)
             {
                 s_Behaviours.Remove(mb);

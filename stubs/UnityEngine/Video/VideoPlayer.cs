@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Video: nothing is decoded or shown; a player keeps its settings, prepares at once and reports playing.
+// Stand-in for UnityEngine.Video: nothing is decoded; a player keeps its settings, is prepared on the next frame with a blank frame texture, and reports playing.
 namespace UnityEngine.Video
 {
     public enum VideoSource { VideoClip, Url }
@@ -43,13 +43,19 @@ namespace UnityEngine.Video
         public ulong frameCount => clip != null ? clip.frameCount : 0;
         public float frameRate => clip != null ? (float)clip.frameRate : 0f;
         public double length => clip != null ? clip.length : 0;
-        public Texture texture => targetTexture;
+        Texture2D m_Frame;
+        public Texture texture => targetTexture != null ? targetTexture : (Texture)m_Frame;
 
         public void Prepare()
         {
             if (isPrepared) return;
-            isPrepared = true;
-            prepareCompleted?.Invoke(this);
+            PlayerLoop.Later(() =>
+            {
+                if (isPrepared || !this) return;
+                m_Frame = new Texture2D(16, 9);
+                isPrepared = true;
+                prepareCompleted?.Invoke(this);
+            });
         }
         public void Play()
         {
