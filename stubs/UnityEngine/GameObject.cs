@@ -77,6 +77,7 @@ namespace UnityEngine
                 foreach (Type need in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
                     if (need != null && GetComponent(need) == null) AddComponent(need);
             var c = (Component)Activator.CreateInstance(componentType, true);
+            SerializedFields.InitFields(c, 0);
             c.m_GameObject = this;
             m_Components.Add(c);
             PlayerLoop.UpdateEnabled(c);
