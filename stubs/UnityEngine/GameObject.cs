@@ -18,6 +18,7 @@ namespace UnityEngine
         public GameObject(string name) : this(name, new Type[0]) { }
         public GameObject(string name, params Type[] components)
         {
+            PlayerLoop.Initialize();
             this.name = name;
             m_Transform = components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform();
             m_Transform.m_GameObject = this;

@@ -42,11 +42,34 @@ namespace UnityEngine
             if (s_Context != null) return;
             s_Context = new MainThreadContext();
             SynchronizationContext.SetSynchronizationContext(s_Context);
-            s_Scripts = scripts.Length > 0 ? scripts : AppDomain.CurrentDomain.GetAssemblies()
-                .Where(a => a.GetReferencedAssemblies().Any(n => n.Name == typeof(Object).Assembly.GetName().Name)).ToArray();
+            s_Scripts = scripts.Length > 0 ? scripts : ScriptAssemblies();
             RunInitializers(t => t != RuntimeInitializeLoadType.AfterSceneLoad);
         }
         static Assembly[] s_Scripts = new Assembly[0];
+
+        // The loaded assemblies built on this stand-in, and those that the loaded ones reference.
+        static Assembly[] ScriptAssemblies()
+        {
+            string stubs = typeof(Object).Assembly.GetName().Name;
+            var found = new Dictionary<string, Assembly>();
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                if (a.IsDynamic) continue;
+                var names = a.GetReferencedAssemblies();
+                if (names.Any(n => n.Name == stubs)) found[a.FullName] = a;
+                foreach (AssemblyName n in names)
+                {
+                    if (found.ContainsKey(n.FullName) || n.Name.StartsWith("System") || n.Name.StartsWith("Microsoft") || n.Name == stubs) continue;
+                    try
+                    {
+                        Assembly r = Assembly.Load(n);
+                        if (r.GetReferencedAssemblies().Any(x => x.Name == stubs)) found[r.FullName] = r;
+                    }
+                    catch (Exception) { }
+                }
+            }
+            return found.Values.ToArray();
+        }
 
         static void RunInitializers(Func<RuntimeInitializeLoadType, bool> when)
         {
