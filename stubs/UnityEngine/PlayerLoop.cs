@@ -42,11 +42,34 @@ namespace UnityEngine
             if (s_Context != null) return;
             s_Context = new MainThreadContext();
             SynchronizationContext.SetSynchronizationContext(s_Context);
-            s_Scripts = scripts.Length > 0 ? scripts : AppDomain.CurrentDomain.GetAssemblies()
-                .Where(a => a.GetReferencedAssemblies().Any(n => n.Name == typeof(Object).Assembly.GetName().Name)).ToArray();
+            s_Scripts = scripts.Length > 0 ? scripts : ScriptAssemblies();
             RunInitializers(t => t != RuntimeInitializeLoadType.AfterSceneLoad);
         }
         static Assembly[] s_Scripts = new Assembly[0];
+
+        // The loaded assemblies built on this stand-in, and those that the loaded ones reference.
+        static Assembly[] ScriptAssemblies()
+        {
+            string stubs = typeof(Object).Assembly.GetName().Name;
+            var found = new Dictionary<string, Assembly>();
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                if (a.IsDynamic) continue;
+                var names = a.GetReferencedAssemblies();
+                if (names.Any(n => n.Name == stubs)) found[a.FullName] = a;
+                foreach (AssemblyName n in names)
+                {
+                    if (found.ContainsKey(n.FullName) || n.Name.StartsWith("System") || n.Name.StartsWith("Microsoft") || n.Name == stubs) continue;
+                    try
+                    {
+                        Assembly r = Assembly.Load(n);
+                        if (r.GetReferencedAssemblies().Any(x => x.Name == stubs)) found[r.FullName] = r;
+                    }
+                    catch (Exception) { }
+                }
+            }
+            return found.Values.ToArray();
+        }
 
         static void RunInitializers(Func<RuntimeInitializeLoadType, bool> when)
         {
@@ -65,6 +88,13 @@ namespace UnityEngine
                 try { m.Invoke(null, null); }
                 catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
             }
+        }
+
+        // Runs the action on the main thread in the next frame.
+        internal static void Later(Action action)
+        {
+            Initialize();
+            s_Context.Post(_ => action(), null);
         }
 
         sealed class MainThreadContext : SynchronizationContext
@@ -151,7 +181,7 @@ namespace UnityEngine
         // Brings a component in line with its game object's active state and its enabled flag.
         internal static void UpdateEnabled(Component c)
         {
-            if (c.m_Destroyed || c.m_GameObject == null) return;
+            if (c.m_Destroyed || c.m_TornDown || c.m_GameObject == null) return;
             bool active = c.m_GameObject.activeInHierarchy;
             if (active && !c.m_Awoken)
             {
@@ -173,8 +203,10 @@ namespace UnityEngine
 
         internal static void Teardown(Component c)
         {
+            if (c.m_TornDown) return;
+            c.m_TornDown = true;
             if (c.m_EnabledCalled) { c.m_EnabledCalled = false; Call(c, "OnDisable"); }
-            if (c.m_Awoken) { c.m_Awoken = false; Call(c, "OnDestroy"); }
+            if (c.m_Awoken) Call(c, "OnDestroy");
             if (c is MonoBehaviour mb)
             {
                 s_Behaviours.Remove(mb);
@@ -212,6 +244,28 @@ namespace UnityEngine
             s_Coroutines.Add(co);
             Step(co);
             return co;
+        }
+
+        sealed class Runner : MonoBehaviour { }
+        static Runner s_Runner;
+
+        // Runs the routine as a coroutine of a hidden object; the task ends when the routine does.
+        internal static System.Threading.Tasks.Task Await(IEnumerator routine)
+        {
+            if (!s_Runner)
+            {
+                var go = new GameObject("PlayerLoop.Await") { hideFlags = HideFlags.HideAndDontSave };
+                Object.DontDestroyOnLoad(go);
+                s_Runner = go.AddComponent<Runner>();
+            }
+            var done = new System.Threading.Tasks.TaskCompletionSource<bool>();
+            StartCoroutine(s_Runner, Then(routine, () => done.TrySetResult(true)), null);
+            return done.Task;
+        }
+        static IEnumerator Then(IEnumerator routine, Action after)
+        {
+            yield return routine;
+            after();
         }
 
         internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
