@@ -485,7 +485,7 @@ namespace ModelClass
         /// </summary>
         /// <param name="type"></param>
         /// <returns></returns>
-        public static MatchType GetMatchType(TriLibCore.ComponentType type,string materialName,bool colorSameDoor)
+        public static MatchType GetMatchType(ComponentType type,string materialName,bool colorSameDoor)
         {
             // Material checks run before the part type, so glass, louvre and fabric names, and the
             // exact name 镜面, never take a colour scheme. materialName must not be null.
@@ -495,21 +495,21 @@ namespace ModelClass
             }
             switch (type)
             {
-                case TriLibCore.ComponentType.拉手:
+                case ComponentType.拉手:
                     return MatchType.拉手;
-                case TriLibCore.ComponentType.台面:
+                case ComponentType.台面:
                     return MatchType.台面;
-                case TriLibCore.ComponentType.叉框:
+                case ComponentType.叉框:
                     return MatchType.叉框;
                 // Door-like parts follow the door colour unless their material name marks them as
                 // metal.
-                case TriLibCore.ComponentType.平开门:
-                case TriLibCore.ComponentType.移门:
-                case TriLibCore.ComponentType.抽面:
-                case TriLibCore.ComponentType.移门框:
-                case TriLibCore.ComponentType.芯板:
-                case TriLibCore.ComponentType.横条:
-                case TriLibCore.ComponentType.竖条:
+                case ComponentType.平开门:
+                case ComponentType.移门:
+                case ComponentType.抽面:
+                case ComponentType.移门框:
+                case ComponentType.芯板:
+                case ComponentType.横条:
+                case ComponentType.竖条:
                     if (materialName.Contains("金属"))
                     {
                         return MatchType.金属;
@@ -518,16 +518,16 @@ namespace ModelClass
                     {
                         return MatchType.门板;
                     }
-                case TriLibCore.ComponentType.衣通:
+                case ComponentType.衣通:
                     // Hanging rails are always metal, whatever the material name says.
                     return MatchType.金属;
-                case TriLibCore.ComponentType.台面组件:
-                case TriLibCore.ComponentType.挂壁组件:
-                case TriLibCore.ComponentType.柜内组件:
-                case TriLibCore.ComponentType.落地组件:
-                case TriLibCore.ComponentType.吊顶组件:
-                case TriLibCore.ComponentType.靠墙组件:
-                case TriLibCore.ComponentType.饰品:
+                case ComponentType.台面组件:
+                case ComponentType.挂壁组件:
+                case ComponentType.柜内组件:
+                case ComponentType.落地组件:
+                case ComponentType.吊顶组件:
+                case ComponentType.靠墙组件:
+                case ComponentType.饰品:
                     // Accessories and add-on components keep their own materials.
                     return MatchType.none;
                 default:

@@ -1,0 +1,70 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Data.Common
+{
+    /// <summary>
+    /// 整数二维点（毫米）
+    /// </summary>
+    [System.Serializable]
+    public class DPoint2
+    {
+        public int x;
+        public int y;
+
+        public DPoint2() { }
+        public DPoint2(int x, int y)
+        {
+            this.x = x;
+            this.y = y;
+        }
+        /// <summary>
+        /// Each coordinate is rounded to the nearest integer.
+        /// </summary>
+        public DPoint2(Vector2 v)
+        {
+            x = Mathf.RoundToInt(v.x);
+            y = Mathf.RoundToInt(v.y);
+        }
+
+        /// <summary>
+        /// 设定坐标 返回是否改变
+        /// </summary>
+        public bool Set(int x, int y)
+        {
+            if (this.x == x && this.y == y) return false;
+            this.x = x;
+            this.y = y;
+            return true;
+        }
+
+        public Vector2 ToVector2()
+        {
+            return new Vector2(x, y);
+        }
+
+        /// <summary>
+        /// 检查二点坐标是否相等 (a null point equals nothing)
+        /// </summary>
+        public static bool CheckEqual(DPoint2 a, DPoint2 b)
+        {
+            if (a == null || b == null) return false;
+            return a.x == b.x && a.y == b.y;
+        }
+
+        /// <summary>
+        /// Null input gives an empty list; null points are skipped.
+        /// </summary>
+        public static List<Vector2> ToVector2(List<DPoint2> list)
+        {
+            List<Vector2> res = new List<Vector2>();
+            if (list == null) return res;
+            for (int i = 0; i < list.Count; i++)
+            {
+                if (list[i] != null)
+                    res.Add(list[i].ToVector2());
+            }
+            return res;
+        }
+    }
+}
