@@ -66,5 +66,17 @@ namespace Data.Common
             }
             return res;
         }
+
+        /// <summary>
+        /// Null input gives an empty list.
+        /// </summary>
+        public static List<DPoint2> ToDPoint2(List<Vector2> list)
+        {
+            List<DPoint2> res = new List<DPoint2>();
+            if (list == null) return res;
+            for (int i = 0; i < list.Count; i++)
+                res.Add(new DPoint2(list[i]));
+            return res;
+        }
     }
 }
