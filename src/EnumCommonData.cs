@@ -393,7 +393,17 @@ public enum EditorState
     animation,
     save,
     save_mask,
-    hide
+    hide,
+    map,
+
+    // Other names the editors use for the free state.
+    none = free,
+    idle = free,
+    normal = free,
+    floor = free,
+    game = free,
+    ui = free,
+    editor = free,
 }
 
 //操作数值枚举
@@ -433,7 +443,13 @@ public enum EditorEditorType
     e_ditu,
     e_render,
     e_record,
-    e_liulan
+    e_liulan,
+    e_on_use,
+
+    // Other names the editors use for plain editing.
+    e_zhengchang = e_editor,
+    normal = e_editor,
+    No = e_editor,
 }
 
 public enum EditorModelType

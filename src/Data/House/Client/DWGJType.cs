@@ -31,5 +31,31 @@ namespace Data.House.Client
         e_halfwall = 205,//半墙
 
         e_kongtiaokong = 300,//空调孔
+
+        e_window_hole = 105,//窗洞 (no maker creates it yet)
+
+        // Older names of the same kinds, as the wall and manager code lists them: each list
+        // names every door and window kind but the arched hole, in band order.
+        e_Nor = e_door_dk,
+        e_Jz = e_door_sk,
+        e_Jlc = e_door_zm,
+        e_jdb = e_door_tl,
+        e_EX = e_door_yk,
+        e_door_hole_normal = e_door_hole_fx,
+        e_Other = e_win_yz,
+        e_yangan = e_win_ld,
+        e_window_hole_2 = e_window_hole,
+        e_door_down = e_door_dk,
+        e_door_up = e_door_sk,
+        e_dw_down = e_door_zm,
+        e_dw_up = e_door_tl,
+        e_dw_all = e_door_yk,
+        e_door_hole = e_door_hole_fx,
+        e_dw_other = e_win_yz,
+        e_jin_men = e_win_ld,
+        e_ydt = e_window_hole,
+        // Bay windows that turn a corner.
+        e_win_pc_yz_jiaodu = e_win_pc_L,
+        e_win_pc_yz_zhixian = e_win_pc_U,
     }
 }
