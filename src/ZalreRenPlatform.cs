@@ -9,4 +9,18 @@ public enum ZalreRenPlatform
     IOS = 4,
     WebGL = 5,
     Render = 6,
+    IPad = 7,
+
+    // Other names the views use for the same platforms.
+    editor = WindowsEditor,
+    PC_UnPhone = WindowsEditor,
+    window = WindowsPlayer,
+    PC = WindowsPlayer,
+    Android_UnPhone = Android,
+    UIOSIG1 = Android,
+    SRDanPlayer = Android,
+    iPhone = IOS,
+    UIOSIG2 = IOS,
+    BasisPlayer = IOS,
+    WeChat = WebGL,
 }

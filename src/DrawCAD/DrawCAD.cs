@@ -50,7 +50,13 @@ namespace DrawCAD
         向上,
         向下,
         向左,
-        向右
+        向右,
+
+        // Lead lines by number: 1 and 2 run up and down, 3 and 4 left and right.
+        引线1 = 向上,
+        引线2 = 向下,
+        引线3 = 向左,
+        引线4 = 向右,
     }
 
 

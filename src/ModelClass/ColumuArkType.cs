@@ -16,6 +16,9 @@ namespace ModelClass
         后中,
         后下,
         下中,
+        上下,
+        上后,
+        主体,
     }
 
     /// <summary>
@@ -35,6 +38,9 @@ namespace ModelClass
         后拉条1, //标准名称
         后拉条2, //标准名称
         后底脚板, //标准名称
+        General, //通用
+        本体,
+        未知 = None,
     }
 
     /// <summary>
@@ -73,6 +79,22 @@ namespace ModelClass
         格栅模板,
         自定义模型,
         新异形板件 ,
+        钣金件,
+        噪音,
+        温度,
+        PM25,
+        CO2,
+        座席,
+        定向天花,
+        地物,
+        特殊_立柱,
+        特殊_一件移动,
+        特殊_噪音LED,
+        特殊_CO2LED,
+        特殊_PM25LED,
+        特殊_温度LED,
+        特殊_分体线槽,
+        特殊_线缆槽盒,
     }
     
     /// <summary>

@@ -14,6 +14,16 @@ namespace Data.Common
         lineclose_ellipse=1001,
         lineclose_rect=1002,
         lineclose_wjx=1003,
-        lineclose_max =2000
+        lineclose_max =2000,
+
+        // Other names callers use for the same lines.
+        line = straight,
+        arc = lineopen_arc,
+        bow = lineopen_arc,
+        bezier = lineopen_bezier,
+        Smooth = lineopen_bezier,
+        polynomial_sine = lineopen_sin,
+        Ellipse = lineclose_ellipse,
+        JX_O = lineclose_rect,
     }
 }
