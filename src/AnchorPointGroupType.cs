@@ -13,4 +13,5 @@ public enum AnchorPointGroupType
     leftdown,//左下
     leftcenter,//左中
     center,//中中
+    auto,//自动
 }

@@ -597,7 +597,8 @@ public static class AutoLightHelper
         none,
         e_rect,
         e_circular,
-        e_line
+        e_line,
+        e_no = none,
     }
 
     public enum AutoSpotLightDensityType

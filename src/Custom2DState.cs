@@ -5,6 +5,8 @@
 public enum Custom2DState
 {
     free,
+    none = free,
+    normal = free,
     drawline_2d,
     drawrect_2d,
     draw_L,//绘制L形状

@@ -412,7 +412,8 @@ public enum EditorActionUIType
     /// <summary>
     /// 选择目录ID
     /// </summary>
-    e_choose_catalogueID_long
+    e_choose_catalogueID_long,
+    e_choose_catalogue = e_choose_catalogueID_long,
 }
 
 /// <summary>
@@ -434,7 +435,8 @@ public enum EditorCustomFromIn
 {
     from_house = 0,
     form_save,
-    form_new
+    form_new,
+    form_freeplane,
 }
 
 public enum EditorEditorType
@@ -614,7 +616,8 @@ public enum EditorType
     plane,
     plate,
     spellplate,
-    board
+    board,
+    House = house,
 }
 
 /// <summary>

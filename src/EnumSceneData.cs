@@ -118,6 +118,7 @@ public enum HouseSceneCtrlGroupType
     fanzhuan_house,
     ditu,
     kuangxuan,
+    none,
 }
 
 public enum HouseSceneRightTabGroupType
@@ -182,6 +183,7 @@ public enum MaterialType
 public enum PCRoundProfileType
 {
     e_default = 0,
+    Default = e_default,
 }
 
 public enum PXProfileType
@@ -407,6 +409,7 @@ public enum SceneMYState
 {
     free = 0,
     ctrl_camera,
+    ctrl_choose_obj,
 }
 
 public enum ScreenshotsQuality
@@ -478,6 +481,7 @@ public enum SpellPlate2DState
 public enum SpellPlate3DState
 {
     free = 0,
+    select_none = free,
     ctrl_camera,
     fill_screen_ui,
     fill_screen,

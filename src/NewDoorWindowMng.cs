@@ -12,6 +12,13 @@ using UnityEngine.UI;
 /// </summary>
 public class NewDoorWindowMng : NewDWPCBaseMng, IMngInit
 {
+    /// <summary>
+    /// 开启类型 (CDoorWindow.forward_type)：1 顺时针打开；2 逆时针打开；3 顺时针折叠；4 逆时针折叠
+    /// </summary>
+    public const int f_forward_shunshizhen_fan = 1;
+    public const int f_forward_nishizhen_fan = 2;
+    public const int f_forward_shunshizhen_zhedie = 3;
+    public const int f_forward_nishizhen_zhedie = 4;
     protected ModelClass.SpaceInfo spaceInfo;
     protected HelperClass.DWPolygon dw_polygon;
     /// <summary>

@@ -40,6 +40,11 @@ public class UIRenderCustom : UISubViewBase
         request_render,     // 请求渲染
         open_request_cfg,   // 打开请求配置配置
         open_photo,         // 打开相册
+
+        // Other names the render views use for the free state.
+        e_default = free,
+        e_ok = free,
+        e_stop = free,
     }
 
     public class View

@@ -105,7 +105,11 @@ public class UIVideoRecordCustom : UISubViewBase
         free,
         playing,
         exporting,
-        shot_screening
+        shot_screening,
+
+        // Other names the record views use for the free (editing) state.
+        create = free,
+        edit = free,
     }
 
     protected override void OnAwakeDo()

@@ -16,5 +16,10 @@ public enum ZalreRenRunMode
     /// <summary>
     /// WebGL演示模式
     /// </summary>
-    WebGL = 2
+    WebGL = 2,
+    /// <summary>
+    /// 宿主调用模式 (a host program calls in through SDKCall)
+    /// </summary>
+    HostCall = 3,
+    Complie = Standard,
 }

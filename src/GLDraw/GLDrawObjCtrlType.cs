@@ -95,5 +95,6 @@ namespace GLDraw
         on_dragchange_wall_width_up,    // 改变房间 => 墙的 大小 尺寸  - 顶部
 
         on_ctrl_point_anchor, // 控制锚点
+        change_door_makeup, // 更换门的组成
     }
 }

@@ -6,6 +6,7 @@ namespace Data.Common
     public enum ChamferingType
     {
         none = 0,//不倒角
+        ChamferingType_none = none,
         arc = 1,//圆弧倒角
         arc_un = 2,//智能凸弧倒角
         cut= 3,//切角

@@ -12,5 +12,6 @@ namespace Data.SpellPlate
         /// 按照平面模型
         /// </summary>
         e_plane,
+        plane = e_plane,
     }
 }

@@ -13,6 +13,7 @@ namespace Custom.Data.Board
         /// <summary>
         /// 镂空
         /// </summary>
-        e_hole = 1
+        e_hole = 1,
+        auto_hole = e_hole,
     }
 }
