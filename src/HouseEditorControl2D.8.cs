@@ -36,10 +36,10 @@ public partial class HouseEditorControl2D : EditorControl2D
         }
         return true;
     }
-    protected override void CheckShowUI_Top_CtrlGroup_Editor(ref Dictionary<EditorActionType, TopCtrlState> last)
+    protected override void CheckShowUI_Top_CtrlGroup_Editor(ref Dictionary<EditorActionType, byte> last)
     {
     }
-    protected override void CheckShowUI_Top_CtrlGroup_JuZhong(ref Dictionary<EditorActionType, TopCtrlState> last)
+    protected override void CheckShowUI_Top_CtrlGroup_JuZhong(ref Dictionary<EditorActionType, byte> last)
     {
         // Each toolbar check returns at once if its key is already in the dictionary, so the first
         // entry written for an action is the one kept. Outside the normal state nothing is added,
@@ -70,7 +70,7 @@ public partial class HouseEditorControl2D : EditorControl2D
         }
         return true;
     }
-    protected override void CheckShowUI_Top_CtrlGroup_DaDuan(ref Dictionary<EditorActionType, TopCtrlState> last)
+    protected override void CheckShowUI_Top_CtrlGroup_DaDuan(ref Dictionary<EditorActionType, byte> last)
     {
         EditorActionType ck = EditorActionType.e_daduan;
         if (last.ContainsKey(ck))
@@ -104,7 +104,7 @@ public partial class HouseEditorControl2D : EditorControl2D
         }
         return true;
     }
-    protected override void CheckShowUI_Top_CtrlGroup_CaoXiang(ref Dictionary<EditorActionType, TopCtrlState> last)
+    protected override void CheckShowUI_Top_CtrlGroup_CaoXiang(ref Dictionary<EditorActionType, byte> last)
     {
         EditorActionType ck = EditorActionType.e_change_forward;
         if (last.ContainsKey(ck))
@@ -158,27 +158,27 @@ public partial class HouseEditorControl2D : EditorControl2D
     }
 
 
-    protected override void CheckShowUI_Top_CtrlGroup_Group(ref Dictionary<EditorActionType, TopCtrlState> last)
+    protected override void CheckShowUI_Top_CtrlGroup_Group(ref Dictionary<EditorActionType, byte> last)
     {
     }
 
-    protected override void CheckShowUI_Top_CtrlGroup_UnGroup(ref Dictionary<EditorActionType, TopCtrlState> last)
+    protected override void CheckShowUI_Top_CtrlGroup_UnGroup(ref Dictionary<EditorActionType, byte> last)
     {
     }
 
-    protected override void CheckShowUI_Top_CtrlGroup_SaveGroup(ref Dictionary<EditorActionType, TopCtrlState> last)
+    protected override void CheckShowUI_Top_CtrlGroup_SaveGroup(ref Dictionary<EditorActionType, byte> last)
     {
     }
 
-    protected override void CheckShowUI_Top_CtrlGroup_TeXie(ref Dictionary<EditorActionType, TopCtrlState> last)
+    protected override void CheckShowUI_Top_CtrlGroup_TeXie(ref Dictionary<EditorActionType, byte> last)
     {
     }
 
-    protected override void CheckShowUI_Top_CtrlGroup_TiQu(ref Dictionary<EditorActionType, TopCtrlState> last)
+    protected override void CheckShowUI_Top_CtrlGroup_TiQu(ref Dictionary<EditorActionType, byte> last)
     {
     }
 
-    protected override void CheckShowUI_Top_CtrlGroup_New(ref Dictionary<EditorActionType, TopCtrlState> last)
+    protected override void CheckShowUI_Top_CtrlGroup_New(ref Dictionary<EditorActionType, byte> last)
     {
     }
 
@@ -186,7 +186,7 @@ public partial class HouseEditorControl2D : EditorControl2D
     /// Unlike most toolbar checks, this one adds an entry in both outcomes while in the normal
     /// state. The second argument decides whether the action is enabled.
     /// </summary>
-    protected override void CheckShowUI_Top_CtrlGroup_Clear(ref Dictionary<EditorActionType, TopCtrlState> last)
+    protected override void CheckShowUI_Top_CtrlGroup_Clear(ref Dictionary<EditorActionType, byte> last)
     {
         EditorActionType ck = EditorActionType.e_clear;
         if (last.ContainsKey(ck))
@@ -252,7 +252,7 @@ public partial class HouseEditorControl2D : EditorControl2D
         return false;
     }
 
-    protected override void CheckShowUI_Top_CtrlGroup_Cancel(ref Dictionary<EditorActionType, TopCtrlState> last)
+    protected override void CheckShowUI_Top_CtrlGroup_Cancel(ref Dictionary<EditorActionType, byte> last)
     {
         EditorActionType ck = EditorActionType.e_cancel;
         if (last.ContainsKey(ck))
@@ -275,7 +275,7 @@ public partial class HouseEditorControl2D : EditorControl2D
     /// In e_liulan mode the full-screen states leave before the dictionary is even read. So in
     /// those states the label toggle never gets an entry here, even with fill_screen_ui.
     /// </summary>
-    protected override void CheckShowUI_Top_CtrlGroup_ShowLable(ref Dictionary<EditorActionType, TopCtrlState> last)
+    protected override void CheckShowUI_Top_CtrlGroup_ShowLable(ref Dictionary<EditorActionType, byte> last)
     {
         if (controlmng.editor_editor_type == EditorEditorType.e_liulan)
         {
@@ -304,23 +304,23 @@ public partial class HouseEditorControl2D : EditorControl2D
         }
     }
 
-    protected override void CheckShowUI_Top_CtrlGroup_ShowPoint(ref Dictionary<EditorActionType, TopCtrlState> last)
+    protected override void CheckShowUI_Top_CtrlGroup_ShowPoint(ref Dictionary<EditorActionType, byte> last)
     {
     }
 
-    protected override void CheckShowUI_Top_CtrlGroup_Animation(ref Dictionary<EditorActionType, TopCtrlState> last)
+    protected override void CheckShowUI_Top_CtrlGroup_Animation(ref Dictionary<EditorActionType, byte> last)
     {
     }
 
-    protected override void CheckShowUI_Top_CtrlGroup_OpenDoor(ref Dictionary<EditorActionType, TopCtrlState> last)
+    protected override void CheckShowUI_Top_CtrlGroup_OpenDoor(ref Dictionary<EditorActionType, byte> last)
     {
     }
 
-    protected override void CheckShowUI_Top_CtrlGroup_Show(ref Dictionary<EditorActionType, TopCtrlState> last)
+    protected override void CheckShowUI_Top_CtrlGroup_Show(ref Dictionary<EditorActionType, byte> last)
     {
     }
 
-    protected override void CheckShowUI_Top_CtrlGroup_Alone(ref Dictionary<EditorActionType, TopCtrlState> last)
+    protected override void CheckShowUI_Top_CtrlGroup_Alone(ref Dictionary<EditorActionType, byte> last)
     {
         EditorActionType ck = EditorActionType.e_alone_bool;
         if (last.ContainsKey(ck))

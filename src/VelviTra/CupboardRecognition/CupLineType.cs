@@ -1,0 +1,12 @@
+namespace VelviTra.CupboardRecognition
+{
+    /// <summary>
+    /// 识别线的方向
+    /// </summary>
+    public enum CupLineType
+    {
+        horizontal,
+        Vertical,
+        oblique,
+    }
+}
