@@ -1,0 +1,331 @@
+using System.Collections.Generic;
+using DrawObjs;
+using ModelClass;
+using UnityEngine;
+
+namespace GLDraw
+{
+    /// <summary>
+    /// A group of house models (one groupID, or one ungrouped model) as a 3D editor shape. The
+    /// group's frame, bounds, anchors, moves and sizes are those of DrawObjs.ModelObj3D, which
+    /// this shape keeps as its model; the shape draws the bound corners like the other bounds.
+    /// </summary>
+    public class GLDrawObj3DHouseModel : GLDrawObj3DHouseBound, IGLDrawObjChooseInfoModel
+    {
+        private const int min_hd = 1;
+        private const int max_hd = 50000;
+
+        /// <summary>
+        /// 模型组的计算
+        /// </summary>
+        public ModelObj3D model { get; protected set; }
+
+        public List<ModelGroupCtl> list => model.list;
+        public Model.ModelBoundPoints bounds { get; protected set; }
+        public ComponentType componentType => model.componentType;
+        public AxisType _AxisType => model._AxisType;
+        public Vector3 start_point => model.start_point;
+        public Vector3 anchor_type => model.anchor_type;
+        public Vector3 box_center => model.box_center;
+        /// <summary>
+        /// 锚点位置 (m), the point the group is placed and rotated by.
+        /// </summary>
+        public Vector3 anchor_m => model.anchor;
+        public Vector3 forward => model.forward;
+        public Vector3 right => model.right;
+        public Vector3 up => model.up;
+        public Vector3 eulerAngles => model.eulerAngles;
+        public int zoomWidth => model.zoomWidth;
+        public int zoomHigh => model.zoomHigh;
+        public int zoomThick => model.zoomThick;
+        public bool b_same_proportion => model.b_same_proportion;
+        public bool b_change => model.b_change;
+        public static bool b_show_choose_lable { get; protected set; } = true;
+
+        public GLDrawObj3DHouseModel(EditorControlPerspective cam, List<ModelGroupCtl> list)
+        {
+            this.cam = cam;
+            model = new ModelObj3D(list);
+            InitInfo();
+        }
+
+        /// <summary>
+        /// Takes over another shape's models, keeping this shape.
+        /// </summary>
+        public void Replace(GLDrawObj3DHouseModel m)
+        {
+            if (m == null) return;
+            model.Replace(m.model);
+            InitInfo();
+        }
+
+        public override void InitInfo()
+        {
+            base.InitInfo();
+            bounds = ToBounds(model.bounds);
+            if (bounds == null) return;
+            InitBoundLine(bounds, null, GLDrawObjColorType.e_color_blue255, 0, 2);
+            for (int i = 0; i < bounds.subs.Count; i++)
+            {
+                InitBoundLine(bounds.subs[i], null, GLDrawObjColorType.e_color_yellow255, 0, 2);
+            }
+        }
+
+        private static Model.ModelBoundPoints ToBounds(ModelObj3D.ModelBoundPoints b)
+        {
+            if (b == null) return null;
+            var r = new Model.ModelBoundPoints()
+            {
+                p1_mm = b.p1, p2_mm = b.p2, p3_mm = b.p3, p4_mm = b.p4,
+                p1_mm_ = b.p1_, p2_mm_ = b.p2_, p3_mm_ = b.p3_, p4_mm_ = b.p4_,
+            };
+            if (b.subs != null)
+            {
+                for (int i = 0; i < b.subs.Count; i++)
+                {
+                    var s = ToBounds(b.subs[i]);
+                    if (s != null) r.subs.Add(s);
+                }
+            }
+            return r;
+        }
+
+        public override Vector3? GetObjCenterM()
+        {
+            if (bounds == null) return null;
+            return GetBoundsCenterMM() / 1000f;
+        }
+        public override Vector3? GetObjForward()
+        {
+            return forward;
+        }
+        public override List<Vector3> GetObjBoundsPointsM()
+        {
+            if (bounds == null) return null;
+            return new List<Vector3>()
+            {
+                bounds.p1_mm / 1000f, bounds.p2_mm / 1000f, bounds.p3_mm / 1000f, bounds.p4_mm / 1000f,
+                bounds.p1_mm_ / 1000f, bounds.p2_mm_ / 1000f, bounds.p3_mm_ / 1000f, bounds.p4_mm_ / 1000f,
+            };
+        }
+        public override bool CheckSelf(Transform m)
+        {
+            if (list == null) return false;
+            for (int i = 0; i < list.Count; i++)
+            {
+                if (list[i] != null && CheckSelfOrChild(m, list[i].transform)) return true;
+            }
+            return false;
+        }
+        public override List<object> GetPrtObjs()
+        {
+            return model.GetPrtObjs();
+        }
+
+        public void SetIsChange(bool b) => model.SetIsChange(b);
+        public Vector3 GetBoundsCenterMM() => model.GetBoundsCenterMM();
+        public bool CheckIsDZG() => model.CheckIsDZG();
+        public bool CheckCanGroup() => model.CheckCanGroup();
+        public bool CheckCanUnGroup() => model.CheckCanUnGroup();
+        public bool CheckCanSaveGroup() => model.CheckCanSaveGroup();
+        public FCL GetFCLOnEditorDZG() => model.GetFCLOnEditorDZG();
+        public Dictionary<ModelGroupCtl, bool> SetActiveFalse() => model.SetActiveFalse();
+        public void SetActiveBack(Dictionary<ModelGroupCtl, bool> dic) => model.SetActiveBack(dic);
+        public Dictionary<Collider, bool> SetColliderEnableFalse() => model.SetColliderEnableFalse();
+        public void SetColliderEnableBack(Dictionary<Collider, bool> dic) => model.SetColliderEnableBack(dic);
+        public void GetCloseUp(ref Vector3 pos, ref Vector3 dir, ref Vector3 lookpoint) => model.GetCloseUp(ref pos, ref dir, ref lookpoint);
+
+        public bool Delete()
+        {
+            return model.Delete();
+        }
+        public void Adsorption(Vector3 p, Vector3 dpos, Quaternion q1)
+        {
+            model.Adsorption(p, dpos, q1);
+            InitInfo();
+        }
+        public bool SetGroupPosition(Vector3 pos)
+        {
+            bool b = model.SetGroupPosition(pos);
+            InitInfo();
+            return b;
+        }
+        public bool Rotate(Vector3 axis, float angle, byte t)
+        {
+            bool b = model.Rotate(axis, angle, t);
+            InitInfo();
+            return b;
+        }
+        public void CtrlGroup()
+        {
+            model.CtrlGroup();
+            InitInfo();
+        }
+        public void CtrlUpGroup()
+        {
+            model.CtrlUpGroup();
+            InitInfo();
+        }
+
+        /// <summary>
+        /// 所在房间: the room holding the bounds' centre on the floor plan.
+        /// </summary>
+        public NewRoomMng GetInRoomInfo(NewHouseOneLayerMng mng, bool b_holes = true)
+        {
+            if (mng == null || bounds == null) return null;
+            Vector3 c = bounds.CenterMM();
+            return mng.FindInRoomByPoint(new Vector2(c.x, c.z), b_holes);
+        }
+
+        #region IGLDrawObjChooseInfoModel
+        public List<ModelGroupCtl> IGetModelList() => list;
+        public int IGetZoomWidth() => zoomWidth;
+        public int IGetZoomHigh() => zoomHigh;
+        public int IGetZoomThick() => zoomThick;
+        public bool IGetSameProportion() => b_same_proportion;
+        public int? IGetAnchorLeftRight() => model.anchor_left_right;
+        public int? IGetAnchorForwardBack() => model.anchor_forward_back;
+        public int? IGetAnchorUpDown() => model.anchor_up_down;
+        public bool IGetZoomWidthCanChange()
+        {
+            if (list == null) return false;
+            return list.Count != 1 || (list[0].isStretch_X || list[0].canChangedWidth);
+        }
+        public bool IGetZoomHighCanChange()
+        {
+            if (list == null) return false;
+            return list.Count != 1 || (list[0].isStretch_Y || list[0].canChangedHigh);
+        }
+        public bool IGetZoomThickCanChange()
+        {
+            if (list == null) return false;
+            return list.Count != 1 || (list[0].isStretch_Z || list[0].canChangedThick);
+        }
+        public bool IGetLightCanChange()
+        {
+            if (list == null) return false;
+            return FCLComm.CanLightEdit(list);
+        }
+        public bool IGetStructCanChange()
+        {
+            return list != null && list.Count == 1 && list[0] != null && list[0].canHideComponents.Count > 0;
+        }
+        public bool IGetZhenLieCanChange()
+        {
+            return false;
+        }
+        public bool ISetZoomWidth(int v, bool compulsory = false)
+        {
+            bool b = model.SetWidth(Mathf.Clamp(v, min_hd, max_hd), compulsory);
+            if (b) InitInfo();
+            return b;
+        }
+        public bool ISetZoomHigh(int v, bool compulsory = false)
+        {
+            bool b = model.SetHight(Mathf.Clamp(v, min_hd, max_hd), compulsory);
+            if (b) InitInfo();
+            return b;
+        }
+        public bool ISetZoomThick(int v, bool compulsory = false)
+        {
+            bool b = model.SetThick(Mathf.Clamp(v, min_hd, max_hd), compulsory);
+            if (b) InitInfo();
+            return b;
+        }
+        public void ISetSameProportion(bool b) => model.SetSameProportion(b);
+        public bool ISetAnchorLeftRight(int s)
+        {
+            if (model.anchor_left_right == s) return false;
+            model.SetAnchorLeftRight(s);
+            InitInfo();
+            return true;
+        }
+        public bool ISetAnchorForwardBack(int s)
+        {
+            if (model.anchor_forward_back == s) return false;
+            model.SetAnchorForwardBack(s);
+            InitInfo();
+            return true;
+        }
+        public bool ISetAnchorUpDown(int s)
+        {
+            if (model.anchor_up_down == s) return false;
+            model.SetAnchorUpDown(s);
+            InitInfo();
+            return true;
+        }
+        #endregion
+
+        public void SetShowChooseLable(bool b)
+        {
+            if (b == b_show_choose_lable) return;
+            b_show_choose_lable = b;
+            SetIsChange(true);
+        }
+        public bool GetShowChooseLable()
+        {
+            return b_show_choose_lable;
+        }
+        public bool ICheckIsSingeSpotLight()
+        {
+            if (this.list == null || this.list.Count != 1) return false;
+            return SceneInterfaceFunHelper.Model.CheckIsSpotLight(this.list[0]);
+        }
+        public bool ICheckIsAllSpotLight()
+        {
+            return SceneInterfaceFunHelper.Model.CheckIsSpotLightAll(this.list);
+        }
+        public bool CheckIsSingeDiaoLight()
+        {
+            if (this.list == null || this.list.Count != 1) return false;
+            return SceneInterfaceFunHelper.Model.CheckIsSingeDiaoLight(this.list[0]);
+        }
+        public bool CheckIsSingeDiaoLightAll()
+        {
+            return SceneInterfaceFunHelper.Model.CheckIsSingeDiaoLightAll(this.list);
+        }
+        public bool CheckIsSingeXiDingLight()
+        {
+            if (this.list == null || this.list.Count != 1) return false;
+            return SceneInterfaceFunHelper.Model.CheckIsSingeXiDingLight(this.list[0]);
+        }
+        public bool CheckIsSingeXiDingLightAll()
+        {
+            return SceneInterfaceFunHelper.Model.CheckIsSingeXiDingLightAll(this.list);
+        }
+
+        /// <summary>
+        /// The turns and mirrors run about the anchor, on the floor plane, as on the plan.
+        /// </summary>
+        public bool CtrlRotate(int angle)
+        {
+            if (this.list == null || this.list.Count == 0) return false;
+            FCLComm.RotateFun(anchor_m, new Vector3(0f, -angle, 0f), this.list);
+            InitInfo();
+            return true;
+        }
+        public bool SetRotate(int angle)
+        {
+            if (this.list == null || this.list.Count == 0) return false;
+            Vector2 forward2 = new Vector2(forward.x, forward.z);
+            float xuanz_angle = GeometryHelper.AngleFromTo(Vector2.up, forward2) - angle;
+            FCLComm.RotateFun(anchor_m, new Vector3(0f, xuanz_angle, 0f), this.list);
+            InitInfo();
+            return true;
+        }
+        public bool CtrlMirrorX()
+        {
+            if (this.list == null || this.list.Count == 0) return false;
+            FCLComm.MirrorXFun(anchor_m, this.list, Quaternion.LookRotation(forward, up).eulerAngles);
+            InitInfo();
+            return true;
+        }
+        public bool CtrlMirrorY()
+        {
+            if (this.list == null || this.list.Count == 0) return false;
+            FCLComm.MirrorZFun(anchor_m, this.list);
+            InitInfo();
+            return true;
+        }
+    }
+}
