@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 namespace GLDraw
 {
-    public class GLDrawObj2DHouseBound : GLDrawObj2D
+    public partial class GLDrawObj2DHouseBound : GLDrawObj2D
     {
         // 记录固定时候左下角点，长度，宽度
         protected float old_dx, old_dy;
