@@ -1109,7 +1109,7 @@ public class BoardInfoWindow : MonoBehaviour
         inputThickness.text = board.Value[0].GetBoardThickness().ToString();
         // The width field is shown only for diagonal boards, and its text is filled only while it
         // is visible.
-        inputWidthness.transform.parent.gameObject.SetActive(board.Value[0].diagonalType != BoardDiagonalType.None);
+        inputWidthness.transform.parent.gameObject.SetActive(board.Value[0].diagonalType != ModelClass.DiagonalType.None);
         if (inputWidthness.gameObject.activeInHierarchy)
             inputWidthness.text = board.Value[0].GetWidthness().ToString();
 

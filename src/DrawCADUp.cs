@@ -362,7 +362,7 @@ public class DrawCADUp : DrawCADBase
                     for (int i = 0; i < target.childMAMs.Count; i++)
                     {
                         ModelAttrModifier attrModifier = target.childMAMs[i];
-                        if (attrModifier.diagonalType != ModelAttrModifier.DiagonalType.未知)
+                        if (attrModifier.diagonalType != ModelClass.DiagonalType.未知)
                         {
                             chznMam = attrModifier;
                         }
@@ -406,7 +406,7 @@ public class DrawCADUp : DrawCADBase
                     for (int i = 0; i < target.childMAMs.Count; i++)
                     {
                         ModelAttrModifier attrModifier = target.childMAMs[i];
-                        if (attrModifier.diagonalType != ModelAttrModifier.DiagonalType.未知)
+                        if (attrModifier.diagonalType != ModelClass.DiagonalType.未知)
                         {
                             chznMam = attrModifier;
                         }

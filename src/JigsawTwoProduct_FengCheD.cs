@@ -44,8 +44,8 @@ public class JigsawTwoProduct_FengCheD : JigsawBase
     public override Dictionary<string, int> GetParamerters()
     {
         Dictionary<string, int> paramerters = new Dictionary<string, int>();
-        paramerters.Add(key_Gap, gap);
-        paramerters.Add(key_Seed, seed);
+        paramerters.Add(key_gap, gap);
+        paramerters.Add(key_seed, seed);
         paramerters.Add(key_product_length1, l1);
         return paramerters;
     }
