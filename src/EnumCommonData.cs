@@ -616,8 +616,7 @@ public enum EditorType
     plane,
     plate,
     spellplate,
-    board,
-    House = house,
+    board
 }
 
 /// <summary>

@@ -12,7 +12,6 @@ using UnityEngine;
 
 public partial class HouseEditorControlMng : EditorControlMng
 {
-    public override EditorType type => EditorType.House;
 
     /// <summary>
     /// Decides which way a door opens from where it sits on the wall and from the walls meeting at

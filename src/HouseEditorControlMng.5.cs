@@ -6,7 +6,6 @@ using GLDraw;
 
 public partial class HouseEditorControlMng : EditorControlMng
 {
-    private HouseDataClient data;
 
     //归一化 UV缩放
     public void FunActionCmd_UnFillUV(List<GLDrawObj2D> target)

@@ -59,7 +59,7 @@ public partial class HouseEditorControlMng : EditorControlMng
         // e.g. a camera at 2.8 becomes 2800.
         float y = this.camera23D.transform.position.y * 1000f;
 
-        FindAloneMng<CRoom, NewRoomMng>(this.data.alone == null ? null : this.data.alone.rooms_indexs, this.data.house.rooms, this.mng.GetRooms(), out this.temp_target_mng, out this.temp_no_target_mng, true);
+        FindAloneMng<CRoom, NewRoomMng>(this.data.alone == null ? null : this.data.alone.rooms_indexs, this.data.house.rooms, this.mng.GetRooms(), ref this.temp_target_mng, ref this.temp_no_target_mng, true);
 
         for (int i = 0; i < this.temp_target_mng.Count; i++)
         {
@@ -151,9 +151,9 @@ public partial class HouseEditorControlMng : EditorControlMng
         if (this.data == null) return;
         if (this.data.house == null) return;
 
-        FindAloneMng<CCenterLine, NewWallMng>(this.data.alone == null ? null : this.data.alone.walls_indexs, this.data.house.lines, this.mng.GetWalls(), out this.temp_target_mng, out this.temp_no_target_mng, true);
+        FindAloneMng<CCenterLine, NewWallMng>(this.data.alone == null ? null : this.data.alone.walls_indexs, this.data.house.lines, this.mng.GetWalls(), ref this.temp_target_mng, ref this.temp_no_target_mng, true);
 
-        FindAloneMng<CRoom, NewRoomMng>(this.data.alone == null ? null : this.data.alone.rooms_indexs, this.data.house.rooms, this.mng.GetRooms(), out this.temp_target_mng1, out this.temp_no_target_mng1, true);
+        FindAloneMng<CRoom, NewRoomMng>(this.data.alone == null ? null : this.data.alone.rooms_indexs, this.data.house.rooms, this.mng.GetRooms(), ref this.temp_target_mng1, ref this.temp_no_target_mng1, true);
 
         if (!b_show_out_wall)
         {
@@ -548,7 +548,7 @@ public partial class HouseEditorControlMng : EditorControlMng
 
     private void CheckMngShow<T1, T2>(List<int> indexs, List<T1> datas, List<T2> mngs, bool b_indexs_is_target = true) where T1 : DBase where T2 : NewDataMng
     {
-        FindAloneMng<T1, T2>(indexs, datas, mngs, out this.temp_target_mng, out this.temp_no_target_mng, b_indexs_is_target);
+        FindAloneMng<T1, T2>(indexs, datas, mngs, ref this.temp_target_mng, ref this.temp_no_target_mng, b_indexs_is_target);
         for (int i = 0; i < this.temp_target_mng.Count; i++)
         {
             NewDataMng data = this.temp_target_mng[i];
@@ -628,7 +628,7 @@ public partial class HouseEditorControlMng : EditorControlMng
         this.b_show_dw_pc_models = b_show_dw_pc_models;
         if (this.mng == null) return;
 
-        FindAloneMng<CCenterLine, NewWallMng>(this.data?.alone == null ? null : this.data?.alone?.walls_indexs, this.data?.house?.lines, this.mng.GetWalls(), out this.temp_target_mng, out this.temp_no_target_mng, true);
+        FindAloneMng<CCenterLine, NewWallMng>(this.data?.alone == null ? null : this.data?.alone?.walls_indexs, this.data?.house?.lines, this.mng.GetWalls(), ref this.temp_target_mng, ref this.temp_no_target_mng, true);
 
         FunOnOnChangeShowPCModel(this.temp_target_mng, this.b_show_dw_pc_models);
         // Doors and bay windows on walls outside the selection are always hidden, whatever the

@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using Data.House.Client;
+
+public partial class HouseEditorControlMng : EditorControlMng
+{
+    #region 显示开关
+    /// <summary>
+    /// 外墙、模型柜、定制柜、门窗飘窗 的显示, all shown at the start.
+    /// </summary>
+    public bool b_show_out_wall = true;
+    public bool b_show_other_models = true;
+    public bool b_show_dzg_models = true;
+    public bool b_show_dw_pc_models = true;
+    #endregion
+
+    #region 单间 (alone) 查找
+    /// <summary>
+    /// Reused lists for the alone lookups: walls, then rooms.
+    /// </summary>
+    protected List<NewDataMng> temp_target_mng = new List<NewDataMng>();
+    protected List<NewDataMng> temp_no_target_mng = new List<NewDataMng>();
+    protected List<NewDataMng> temp_target_mng1 = new List<NewDataMng>();
+    protected List<NewDataMng> temp_no_target_mng1 = new List<NewDataMng>();
+    protected List<NewWallMng> temp_hides_walls = new List<NewWallMng>();
+
+    /// <summary>
+    /// Splits mngs into targets and the rest by whether their data stands at one of indexs in
+    /// datas: those that do are the targets when b_indexs_is_target is set, the others when not.
+    /// With indexs null, that is with no single-room edit, every mng is a target. Both lists are
+    /// cleared first.
+    /// </summary>
+    protected static void FindAloneMng<TData, TMng>(List<int> indexs, List<TData> datas, List<TMng> mngs,
+        ref List<NewDataMng> targets, ref List<NewDataMng> no_targets, bool b_indexs_is_target)
+        where TData : Data.Common.DBase where TMng : NewDataMng
+    {
+        if (targets == null) targets = new List<NewDataMng>();
+        if (no_targets == null) no_targets = new List<NewDataMng>();
+        targets.Clear();
+        no_targets.Clear();
+        if (mngs == null) return;
+        for (int i = 0; i < mngs.Count; i++)
+        {
+            TMng m = mngs[i];
+            if (m == null) continue;
+            bool b = true;
+            if (indexs != null)
+            {
+                TData d = m.GetDataRef<TData>();
+                int index = (d == null || datas == null) ? -1 : datas.IndexOf(d);
+                bool b_in = index >= 0 && indexs.Contains(index);
+                b = b_indexs_is_target ? b_in : !b_in;
+            }
+            if (b) targets.Add(m);
+            else no_targets.Add(m);
+        }
+    }
+
+    /// <summary>
+    /// 当前编辑的墙: all walls, or those of the single-room edit.
+    /// </summary>
+    public List<NewDataMng> FindAloneWalls()
+    {
+        if (mng == null) return new List<NewDataMng>();
+        FindAloneMng<CCenterLine, NewWallMng>(data?.alone?.walls_indexs, data?.house?.lines, mng.GetWalls(), ref temp_target_mng, ref temp_no_target_mng, true);
+        return new List<NewDataMng>(temp_target_mng);
+    }
+
+    /// <summary>
+    /// 当前编辑的房间: all rooms, or those of the single-room edit.
+    /// </summary>
+    public List<NewDataMng> FindAloneRooms()
+    {
+        if (mng == null) return new List<NewDataMng>();
+        FindAloneMng<CRoom, NewRoomMng>(data?.alone?.rooms_indexs, data?.house?.rooms, mng.GetRooms(), ref temp_target_mng1, ref temp_no_target_mng1, true);
+        return new List<NewDataMng>(temp_target_mng1);
+    }
+    #endregion
+}
