@@ -256,6 +256,107 @@ namespace GLDraw
         }
         #endregion
 
+        public float GetAngle()
+        {
+            return GeometryHelper.AngleFromTo(Vector2.up, new Vector2(forward.x, forward.z));
+        }
+        /// <summary>
+        /// The hints are drawn on the plan only; the 3D shape just keeps them.
+        /// </summary>
+        public void SetAutoLightTemps(List<Vector2> auto_light_temps)
+        {
+            this.auto_light_temps = auto_light_temps;
+        }
+        private List<Vector2> auto_light_temps;
+        public bool CheckCanBuer()
+        {
+            if (list == null) return false;
+            for (int i = 0; i < list.Count; i++)
+            {
+                if (list[i] != null && list[i].GetComponentInChildren<BooleanRTCtl>() != null) return true;
+            }
+            return false;
+        }
+        public void GetCurentTransformInfo(ref List<Vector3> old_poss, ref List<Vector3> old_eulers, ref List<Vector3> old_scales)
+        {
+            if (old_poss == null) old_poss = new List<Vector3>();
+            if (old_eulers == null) old_eulers = new List<Vector3>();
+            if (old_scales == null) old_scales = new List<Vector3>();
+            old_poss.Clear();
+            old_eulers.Clear();
+            old_scales.Clear();
+            for (int i = 0; i < list.Count; i++)
+            {
+                var mgc = list[i];
+                if (mgc == null) continue;
+                old_poss.Add(mgc.transform.position);
+                old_eulers.Add(mgc.transform.eulerAngles);
+                old_scales.Add(mgc.transform.localScale);
+            }
+        }
+        /// <summary>
+        /// Puts the group back to the given transforms: the first model stays, the others are
+        /// deleted and made again from its component, one per transform, in a new group.
+        /// </summary>
+        public void ApplyTransformInfo(List<Vector3> old_poss, List<Vector3> old_eulers, List<Vector3> old_scales, System.Action callback)
+        {
+            if (old_poss == null || old_eulers == null || old_scales == null
+                || old_poss.Count == 0 || old_eulers.Count == 0 || old_scales.Count == 0
+                || list == null || list.Count == 0 || list[0] == null)
+            {
+                callback?.Invoke();
+                return;
+            }
+            var fir = list[0];
+            var bcomp = SceneInterfaceFunHelper.GetBasicComponent(fir.componentId);
+            if (bcomp == null)
+            {
+                callback?.Invoke();
+                return;
+            }
+            long groupID = CommFun.CommFuns.GetTimeStampForDateTime(System.DateTime.Now);
+            list.RemoveAt(0);
+            ModelViewer.ActivateModelViewer.modelCtrl.Delete(list);
+            list.Clear();
+            list.Add(fir);
+            int cur = 0;
+            System.Action<ModelGroupCtl, int> place = (m, i) =>
+            {
+                if (m != null)
+                {
+                    m.transform.position = old_poss[i];
+                    m.transform.eulerAngles = old_eulers[i % old_eulers.Count];
+                    m.transform.localScale = old_scales[i % old_scales.Count];
+                    m.groupID = groupID;
+                    if (m != fir) list.Add(m);
+                }
+                if (++cur == old_poss.Count)
+                {
+                    SetIsChange(true);
+                    InitInfo();
+                    callback?.Invoke();
+                }
+            };
+            for (int i = 0; i < old_poss.Count; i++)
+            {
+                int index = i;
+                if (i == 0) place(fir, 0);
+                else SceneInterfaceFunHelper.CreateModel(bcomp, (_obj) => place(_obj, index));
+            }
+        }
+        /// <summary>
+        /// Arrays are laid out on the plan (IGetZhenLieCanChange is false here), so these only
+        /// report back.
+        /// </summary>
+        public void ZhenLieRect(int mirror, int lie, int hang, int rect_lie_magin_cur, int rect_hang_magin_cur, System.Action callback)
+        {
+            callback?.Invoke();
+        }
+        public void ZhenLieRing(int mirror, int r, int n, System.Action callback)
+        {
+            callback?.Invoke();
+        }
+
         public void SetShowChooseLable(bool b)
         {
             if (b == b_show_choose_lable) return;
