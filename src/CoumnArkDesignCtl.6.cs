@@ -113,7 +113,7 @@ public class CoumnArkDesignCtl : MonoBehaviour
         _target.useMTransform = false;
         // The transform override is turned off before the raw position, the rounded room size and
         // the angles are written, so that this write is not redirected through the anchor setup.
-        DRAVIVOComm.SetModelGroupCtlInfo(laShouModelGroupCtl, targetPos,
+        FCLComm.SetModelGroupCtlInfo(laShouModelGroupCtl, targetPos,
             Mathf.RoundToInt(laShouModelGroupCtl.GetRoomSize(false).x),
             Mathf.RoundToInt(laShouModelGroupCtl.GetRoomSize(false).y),
             Mathf.RoundToInt(laShouModelGroupCtl.GetRoomSize(false).z), null, true, null, false, targetAngles);

@@ -64,8 +64,8 @@ public partial class DRAVIVODesignCrl : MonoBehaviour, IAIScene
                 }
                 else if (suitRangeStandardList.Count > 0 && suitRangeStandardList[0] > 1)
                 {
-                    Vector3 sizur = DRAVIVOComm.GetSlidingSize(selectModelGroup, suitRangeStandardList[0]);
-                    Vector3 startpos = DRAVIVOComm.GetSlidingStartPos(selectModelGroup);
+                    Vector3 sizur = FCLComm.GetSlidingSize(selectModelGroup, suitRangeStandardList[0]);
+                    Vector3 startpos = FCLComm.GetSlidingStartPos(selectModelGroup);
                     // Sizes are in millimetres and positions in metres, so the first door centre
                     // is half a door from the start point. For example, a 900 by 2400 door gives
                     // an offset of (0.45, 1.2, 0).
@@ -105,9 +105,9 @@ public partial class DRAVIVODesignCrl : MonoBehaviour, IAIScene
                         selectModelGroup.GetCoumnArk().AddMen(temp);
                         // Each next door moves right by its width minus the shield size, so
                         // neighbouring doors overlap by slidingShieldSize millimetres.
-                        curpos += new Vector3(sizur.x - DRAVIVOComm.slidingShieldSize, 0, 0) / 1000f;
+                        curpos += new Vector3(sizur.x - FCLComm.slidingShieldSize, 0, 0) / 1000f;
                     }
-                    selectModelGroup.SetChildMGCAddRetract(DRAVIVOComm.addAlidingRetract);
+                    selectModelGroup.SetChildMGCAddRetract(FCLComm.addAlidingRetract);
                     AddSlidingRail(selectModelGroup);
                 }
 
@@ -253,7 +253,7 @@ public partial class DRAVIVODesignCrl : MonoBehaviour, IAIScene
                 targetNum = cts.Count;
                 // When the targets include doors of this column, only those doors get handles.
                 // Otherwise every hinged door and drawer front in the column gets one.
-                bool isNew = DRAVIVOComm.ModelGroupCtlContain(targetMgc, selectColumnArks[i].doors);
+                bool isNew = FCLComm.ModelGroupCtlContain(targetMgc, selectColumnArks[i].doors);
                 if (cts.Count > 0)
                 {
                     for (int j = 0; j < selectColumnArks[i].doors.Count; j++)

@@ -68,7 +68,7 @@ public partial class DRAVIVODesignCrl : MonoBehaviour, IAIScene
                     List<Vector3> target_border = selectColumnArks[0].GetMinAndMaxPoint(true, true);
                     // Relation 0 is centre, 1 left, 2 right, 3 top, 4 bottom. With no hit it stays
                     // 0, so the frame replaces the cabinet.
-                    relation = DRAVIVOComm.GetRelationForPointAndRectangle(target_border[0] * 1000, target_border[1] * 1000, target_point);
+                    relation = FCLComm.GetRelationForPointAndRectangle(target_border[0] * 1000, target_border[1] * 1000, target_point);
                 }
                 Debug.Log("拖动点和外框的关系值:" + relation);
                 int addCount = 0;
@@ -312,8 +312,8 @@ public partial class DRAVIVODesignCrl : MonoBehaviour, IAIScene
                 // whose front is, are changed. An empty targetMgc changes all drawers.
                 bool needRemoveCho = !targetMgc.Contains(targetMGC);
                 List<ModelGroupCtl> chouti = targetMGC.GetMGCsForChildOnType(ComponentType.外抽, true);
-                DRAVIVOComm.IsSameLPX(chouti);
-                DRAVIVOComm.IsSameLPY(chouti);
+                FCLComm.IsSameLPX(chouti);
+                FCLComm.IsSameLPY(chouti);
                 foreach (ModelGroupCtl tiChou in chouti)
                 {
                     ModelGroupCtl chouMian = null;
@@ -349,7 +349,7 @@ public partial class DRAVIVODesignCrl : MonoBehaviour, IAIScene
                             // destroyed, so undo can restore it. Its size and position go to the
                             // new panel.
                             targetMGC.RemoveMen(chouMian);
-                            DRAVIVOComm.ReplaceDoorPlank(t_mgc, chouMian);
+                            FCLComm.ReplaceDoorPlank(t_mgc, chouMian);
 
                             willBeDeleteModelGroupCtl.Add(chouMian);
                             targetMGC.AddMen(t_mgc, true);

@@ -8,7 +8,7 @@ using RoomPlan.Main.Wall;
 using UIClass;
 
 //201909103
-public partial class DRAVIVOComm
+public partial class FCLComm
 {
 
     /// <summary>

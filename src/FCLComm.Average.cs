@@ -7,7 +7,7 @@ using ScreenShot;
 using RoomPlan.Main.Wall;
 using UIClass;
 //201909103
-public partial class DRAVIVOComm
+public partial class FCLComm
 {
     /// <summary>
     /// Needs two or more parts of one mergeable type, sharing a parent and facing the same way,

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 //201909103
-public partial class DRAVIVOComm
+public partial class FCLComm
 {
     /// <summary>
     /// True when exactly one part is selected and a sibling of an allowed type with componentId

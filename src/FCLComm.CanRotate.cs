@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public partial class DRAVIVOComm
+public partial class FCLComm
 {
     /// <summary>
     /// Returns true only when every selected part may be rotated; an empty selection or a first

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System;
 using PlaneHelper;
 using ModelViewer;
-public partial class DRAVIVOComm
+public partial class FCLComm
 {
     public static void SetMenTransparent(bool isTransparent)
     {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 //201909103
-public partial class DRAVIVOComm
+public partial class FCLComm
 {
     /// <summary>
     /// True if any child material name contains 玻璃; a null childMAMs throws.

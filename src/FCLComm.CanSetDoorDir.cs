@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using PELDALIA.RoomScene;
 //201909103
-public partial class DRAVIVOComm
+public partial class FCLComm
 {
     /// <summary>
     /// 那些对象能修改门方向
@@ -84,7 +84,7 @@ public partial class DRAVIVOComm
     /// <summary>
     /// Unlike the AR check, an empty list returns true here.
     /// </summary>
-    public static bool CanDeleteComponentForDRAVIVO(List<ModelGroupCtl> mgcs, System.Action<string> call = null)
+    public static bool CanDeleteComponentForFCL(List<ModelGroupCtl> mgcs, System.Action<string> call = null)
     {
         if (mgcs == null)
         {
@@ -311,7 +311,7 @@ public partial class DRAVIVOComm
         }
     }
 
-    public static bool CanMoveAndZoomForDRAVIVO(ModelGroupCtl mgc)
+    public static bool CanMoveAndZoomForFCL(ModelGroupCtl mgc)
     {
         if (mgc == null)
         {
@@ -333,7 +333,7 @@ public partial class DRAVIVOComm
                 return false;
             }
         }
-        // DRAVIVO also blocks bars, panels, door leaves, locks and lintels, which CanMoveAndZoom
+        // FCL also blocks bars, panels, door leaves, locks and lintels, which CanMoveAndZoom
         // allows.
         switch (type)
         {

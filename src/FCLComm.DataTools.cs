@@ -8,7 +8,7 @@ using ScreenShot;
 using RoomPlan.Main.Wall;
 using UIClass;
 //201909103 添加当前方法通用常用的一些方法进行归总
-public partial class DRAVIVOComm
+public partial class FCLComm
 {
 
     public static Scheme.SchemeDirection GetSchemeDirection(Transform target)
