@@ -66,7 +66,7 @@ public static class GeometryHelper
     /// <param name="target">当前点集</param>
     /// <param name="zoom">缩放比</param>
     /// <returns>缩放结果</returns>
-    public static List<Vector2> Zoom(List<Vector2> target, float zoom)
+    public static List<Vector2> Zoom(this List<Vector2> target, float zoom)
     {
         if (target == null)
             return null;
@@ -970,7 +970,7 @@ public static class GeometryHelper
     /// <summary>
     /// 得到线路总长度
     /// </summary>
-    public static float GetPathLength(List<Vector2> _vertex)
+    public static float GetPathLength(this List<Vector2> _vertex)
     {
         float len = 0;
         // This sums an open path, so there is no closing edge. Fewer than two points give 0.

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Rendering;
 
-public class V32Helper
+public static class V32Helper
 {
     /// <summary>
     /// Drops the height: (x,y,z) becomes (x,z) in the floor plane.
@@ -33,7 +33,7 @@ public class V32Helper
     /// Inverse of Vector3ToVector2UpDown, with the height supplied, e.g. (3,5) with y 2 becomes
     /// (3,2,5).
     /// </summary>
-    public static Vector3 Vector2ToVector3UpDown(Vector2 target, float y)
+    public static Vector3 Vector2ToVector3UpDown(this Vector2 target, float y)
     {
         return new Vector3(target.x, y, target.y);
     }

@@ -172,7 +172,7 @@ namespace CommFun
       return Regex.Replace(strValue, pattern, "");
     }
 
-    public static string GetCHZN(string s)
+    public static string GetCHZN(this string s)
     {
       // The result starts as null, so an input with no matching characters returns null rather
       // than "".
@@ -281,7 +281,7 @@ namespace CommFun
       return url;
     }
 
-    public static string GetFileLoadOutPath(string path)
+    public static string GetFileLoadOutPath(this string path)
     {
       // Empty input gives null, so callers should check before opening the file.
       return string.IsNullOrEmpty(path) ? (string) null : CommFuns.GetDataPath + path;
@@ -714,7 +714,7 @@ namespace CommFun
       return listForStrSpace.Count > 0 ? "." + listForStrSpace[listForStrSpace.Count - 1] : (string) null;
     }
 
-    public static string GetFileNameForUrl(string path, bool haveSuffix = true)
+    public static string GetFileNameForUrl(this string path, bool haveSuffix = true)
     {
       string path1 = "";
       // The query string is removed first, so "x/y.png?v=2" gives the name "y.png".
@@ -799,7 +799,7 @@ namespace CommFun
       return bc == null ? (string) null : "Render/" + bc.id.ToString() + "/" + CommFuns.GetFileNameForUrl(bc.thumbnail);
     }
 
-    public static string GetCdnPath(string path)
+    public static string GetCdnPath(this string path)
     {
       // Only the file name is kept, and any folders or query string are dropped.
       return string.IsNullOrEmpty(path) ? (string) null : "http://cdn.assets.example/" + CommFuns.GetFileNameForUrl(path);
@@ -858,7 +858,7 @@ namespace CommFun
     /// <summary>
     /// 获取正确url。
     /// </summary>
-    public static string GetUrlForFileName(string value)
+    public static string GetUrlForFileName(this string value)
     {
       if (string.IsNullOrEmpty(value))
         return (string) null;
@@ -871,7 +871,7 @@ namespace CommFun
     /// <summary>
     /// 根据分隔符分隔成数组
     /// </summary>
-    public static List<string> GetListForStrSpace(string str, char[] SpaceChar)
+    public static List<string> GetListForStrSpace(this string str, params char[] SpaceChar)
     {
       // Null or empty input gives an empty list. Otherwise Split keeps empty pieces between
       // adjacent separators.
@@ -933,7 +933,7 @@ namespace CommFun
     /// <summary>
     /// 时间转时间戳
     /// </summary>
-    public static int GetTimeStampForDateTime(DateTime dt)
+    public static int GetTimeStampForDateTime(this DateTime dt)
     {
       // This uses the same 08:00 epoch as TimeStampToDateTime, so the two round-trip.
       // Convert.ToInt32 throws once the span passes int.MaxValue seconds.
@@ -1056,7 +1056,7 @@ namespace CommFun
     /// <summary>
     /// 深拷贝一个类（不包括集合）
     /// </summary>
-    public static T DeepCopy<T>(T obj)
+    public static T DeepCopy<T>(this T obj)
     {
       // Strings and value types are returned as they are. Other types need a parameterless
       // constructor, and every instance and static field is copied recursively.
@@ -1080,6 +1080,6 @@ namespace CommFun
     /// <summary>
     /// 转换成json再拷贝
     /// </summary>
-    public static T DeepCopyJson<T>(T obj) => JsonHelper.ConvertClass<T>(JsonHelper.ConvertJson<T>(obj));
+    public static T DeepCopyJson<T>(this T obj) => JsonHelper.ConvertClass<T>(JsonHelper.ConvertJson<T>(obj));
   }
 }

@@ -6,7 +6,7 @@ using UnityEngine;
 namespace ZalreRen
 {
 
-    public class JsonHelper
+    public static class JsonHelper
     {
 
         /// <summary>
@@ -119,7 +119,7 @@ namespace ZalreRen
         /// <typeparam name="T">类型</typeparam>
         /// <param name="jsonStr">json数据</param>
         /// <returns></returns>
-        public static T ConvertClass<T>(string jsonStr)
+        public static T ConvertClass<T>(this string jsonStr)
         {
             try
             {
@@ -142,7 +142,7 @@ namespace ZalreRen
         /// </summary>
         /// <param name="data">对象实例</param>
         /// <returns>json字符串</returns>
-        public static string ConvertJson<T>(T data)
+        public static string ConvertJson<T>(this T data)
         {
             try
             {

@@ -335,7 +335,7 @@ namespace Custom.Helper
         /// <summary>
         /// 关键点集合 数字增加
         /// </summary>
-        public static List<int> AddNumber(List<int> ts, int add)
+        public static List<int> AddNumber(this List<int> ts, int add)
         {
             // Offsets every triangle index so a mesh can be appended after add existing vertices.
             // Example: [0,1,2] with add 4 gives [4,5,6].
