@@ -1,0 +1,106 @@
+// Stand-in for Unity's UnityEngine.UI.Selectable and Button: interactable state and the click event; transitions are not drawn.
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    [Serializable]
+    public partial struct ColorBlock
+    {
+        public Color normalColor { get; set; }
+        public Color highlightedColor { get; set; }
+        public Color pressedColor { get; set; }
+        public Color selectedColor { get; set; }
+        public Color disabledColor { get; set; }
+        public float colorMultiplier { get; set; }
+        public float fadeDuration { get; set; }
+
+        public static ColorBlock defaultColorBlock => new ColorBlock
+        {
+            normalColor = new Color32(255, 255, 255, 255),
+            highlightedColor = new Color32(245, 245, 245, 255),
+            pressedColor = new Color32(200, 200, 200, 255),
+            selectedColor = new Color32(245, 245, 245, 255),
+            disabledColor = new Color32(200, 200, 200, 128),
+            colorMultiplier = 1f,
+            fadeDuration = 0.1f,
+        };
+    }
+
+    [Serializable]
+    public partial struct Navigation
+    {
+        public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
+
+        public Mode mode { get; set; }
+
+        public static Navigation defaultNavigation => new Navigation { mode = Mode.Automatic };
+    }
+
+    public partial class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler,
+        IPointerExitHandler, ISelectHandler, IDeselectHandler
+    {
+        public enum Transition { None, ColorTint, SpriteSwap, Animation }
+
+        [SerializeField] bool m_Interactable = true;
+        [SerializeField] Graphic m_TargetGraphic;
+
+        public bool interactable { get => m_Interactable; set => m_Interactable = value; }
+        public Graphic targetGraphic { get => m_TargetGraphic; set => m_TargetGraphic = value; }
+        public Image image { get => m_TargetGraphic as Image; set => m_TargetGraphic = value; }
+        public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
+        public Navigation navigation { get; set; } = Navigation.defaultNavigation;
+        public Transition transition { get; set; } = Transition.ColorTint;
+
+        protected override void Awake()
+        {
+            if (m_TargetGraphic == null) m_TargetGraphic = GetComponent<Graphic>();
+        }
+
+        // Not interactable when a parent canvas group says so, as in the player.
+        public virtual bool IsInteractable()
+        {
+            if (!m_Interactable) return false;
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                CanvasGroup group = t.GetComponent<CanvasGroup>();
+                if (group != null && group.enabled)
+                {
+                    if (!group.interactable) return false;
+                    if (group.ignoreParentGroups) break;
+                }
+            }
+            return true;
+        }
+
+        public virtual void OnPointerDown(PointerEventData eventData)
+        {
+            if (IsActive() && IsInteractable() && EventSystem.current != null)
+                EventSystem.current.SetSelectedGameObject(gameObject, eventData);
+        }
+        public virtual void OnPointerUp(PointerEventData eventData) { }
+        public virtual void OnPointerEnter(PointerEventData eventData) { }
+        public virtual void OnPointerExit(PointerEventData eventData) { }
+        public virtual void OnSelect(BaseEventData eventData) { }
+        public virtual void OnDeselect(BaseEventData eventData) { }
+    }
+
+    public partial class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    {
+        [Serializable]
+        public partial class ButtonClickedEvent : UnityEvent { }
+
+        [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+
+        public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
+
+        void Press()
+        {
+            if (IsActive() && IsInteractable()) m_OnClick.Invoke();
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData) => Press();
+        public virtual void OnSubmit(BaseEventData eventData) => Press();
+    }
+}

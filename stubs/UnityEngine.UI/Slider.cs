@@ -1,0 +1,85 @@
+// Stand-in for Unity's UnityEngine.UI.Slider and Scrollbar: a value kept in range with its change event; a drag moves it along the rect.
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public partial class Slider : Selectable, IDragHandler
+    {
+        [Serializable]
+        public partial class SliderEvent : UnityEvent<float> { }
+
+        [SerializeField] float m_MinValue;
+        [SerializeField] float m_MaxValue = 1f;
+        [SerializeField] bool m_WholeNumbers;
+        [SerializeField] protected float m_Value;
+        [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
+
+        public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+        public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value, true); } }
+        public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value, true); } }
+        public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; Set(m_Value, true); } }
+        public virtual float value { get => m_Value; set => Set(value, true); }
+
+        public float normalizedValue
+        {
+            get => Mathf.Approximately(m_MinValue, m_MaxValue) ? 0f : Mathf.Clamp01((m_Value - m_MinValue) / (m_MaxValue - m_MinValue));
+            set => this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value);
+        }
+
+        public virtual void SetValueWithoutNotify(float input) => Set(input, false);
+
+        protected virtual void Set(float input, bool sendCallback)
+        {
+            float v = Mathf.Clamp(input, Mathf.Min(m_MinValue, m_MaxValue), Mathf.Max(m_MinValue, m_MaxValue));
+            if (m_WholeNumbers) v = Mathf.Round(v);
+            if (m_Value == v) return;
+            m_Value = v;
+            if (sendCallback) m_OnValueChanged.Invoke(v);
+        }
+
+        // The pointer's place along the slider's width sets the value.
+        void MoveTo(PointerEventData eventData)
+        {
+            RectTransform rt = transform as RectTransform;
+            if (rt == null || rt.rect.width <= 0f) return;
+            Vector3 local = rt.InverseTransformPoint(eventData.position);
+            normalizedValue = Mathf.Clamp01((local.x - rt.rect.x) / rt.rect.width);
+        }
+
+        public override void OnPointerDown(PointerEventData eventData)
+        {
+            base.OnPointerDown(eventData);
+            if (IsActive() && IsInteractable()) MoveTo(eventData);
+        }
+
+        public virtual void OnDrag(PointerEventData eventData)
+        {
+            if (IsActive() && IsInteractable()) MoveTo(eventData);
+        }
+    }
+
+    public partial class Scrollbar : Selectable
+    {
+        [Serializable]
+        public partial class ScrollEvent : UnityEvent<float> { }
+
+        float m_Value;
+
+        public ScrollEvent onValueChanged { get; set; } = new ScrollEvent();
+        public float size { get; set; } = 0.2f;
+
+        public float value
+        {
+            get => m_Value;
+            set
+            {
+                float v = Mathf.Clamp01(value);
+                if (m_Value == v) return;
+                m_Value = v;
+                onValueChanged.Invoke(v);
+            }
+        }
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for UnityEngine's RectOffset (the padding of the UI layout groups): four edges kept as given.
+namespace UnityEngine
+{
+    public partial class RectOffset
+    {
+        public RectOffset() { }
+        public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
+
+        public int left { get; set; }
+        public int right { get; set; }
+        public int top { get; set; }
+        public int bottom { get; set; }
+    }
+}
