@@ -29,6 +29,9 @@ namespace UnityEngine.UI
     }
 
     [Serializable]
+    public partial struct SpriteState { }
+
+    [Serializable]
     public partial struct Navigation
     {
         public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
