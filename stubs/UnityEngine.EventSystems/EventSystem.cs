@@ -41,7 +41,7 @@ namespace UnityEngine.EventSystems
             ExecuteEvents.Execute(selected, data, ExecuteEvents.selectHandler);
         }
 
-        // Every active raycast target graphic whose rect holds the pointer (screen space overlay), topmost (last drawn) first.
+        // Every active raycast target graphic whose rect holds the pointer, topmost (last drawn) first.
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
@@ -50,7 +50,7 @@ namespace UnityEngine.EventSystems
             {
                 Graphic g = graphics[i];
                 if (!g.raycastTarget || !g.IsActive() || g.rectTransform == null) continue;
-                if (!g.rectTransform.rect.Contains(g.rectTransform.InverseTransformPoint(eventData.position))) continue;
+                if (!RectTransformUtility.RectangleContainsScreenPoint(g.rectTransform, eventData.position, eventData.pressEventCamera)) continue;
                 raycastResults.Add(new RaycastResult { gameObject = g.gameObject, screenPosition = eventData.position, index = raycastResults.Count });
             }
         }

@@ -66,6 +66,7 @@ namespace UnityEngine.UI
         public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
         public Font font { get; set; }
         public int fontSize { get; set; } = 14;
+        public FontStyle fontStyle { get; set; }
     }
 
     public partial class Mask : UIBehaviour

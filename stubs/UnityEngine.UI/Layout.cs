@@ -23,6 +23,7 @@ namespace UnityEngine.UI
         [SerializeField] protected RectOffset m_Padding = new RectOffset();
 
         public RectOffset padding { get => m_Padding; set => m_Padding = value; }
+        public TextAnchor childAlignment { get; set; }
         protected RectTransform rectTransform => transform as RectTransform;
 
         public virtual void CalculateLayoutInputHorizontal() { }

@@ -44,8 +44,8 @@ namespace UnityEngine.UI
         {
             RectTransform rt = transform as RectTransform;
             if (rt == null || rt.rect.width <= 0f) return;
-            Vector3 local = rt.InverseTransformPoint(eventData.position);
-            normalizedValue = Mathf.Clamp01((local.x - rt.rect.x) / rt.rect.width);
+            if (RectTransformUtility.ScreenPointToLocalPointInRectangle(rt, eventData.position, eventData.pressEventCamera, out Vector2 local))
+                normalizedValue = Mathf.Clamp01((local.x - rt.rect.x) / rt.rect.width);
         }
 
         public override void OnPointerDown(PointerEventData eventData)
