@@ -67,6 +67,18 @@ namespace UnityEngine.UI
         public Font font { get; set; }
         public int fontSize { get; set; } = 14;
         public FontStyle fontStyle { get; set; }
+
+        // What a text generator needs to lay this text out in a rect of the given size.
+        public TextGenerationSettings GetGenerationSettings(Vector2 extents)
+        {
+            Canvas c = canvas;
+            return new TextGenerationSettings
+            {
+                font = font, fontSize = fontSize, fontStyle = fontStyle, color = color, lineSpacing = 1f, richText = true,
+                scaleFactor = c != null ? c.scaleFactor : 1f, generationExtents = extents,
+                pivot = rectTransform != null ? rectTransform.pivot : new Vector2(0.5f, 0.5f),
+            };
+        }
     }
 
     public partial class Mask : UIBehaviour
