@@ -9,7 +9,7 @@ namespace TMPro
 {
     public abstract partial class TMP_Text : MaskableGraphic
     {
-        [SerializeField] protected string m_text = "";
+        string m_text = "";
 
         public virtual string text { get => m_text; set => m_text = value ?? ""; }
         public float fontSize { get; set; } = 36f;
@@ -35,7 +35,7 @@ namespace TMPro
         [Serializable]
         public partial class OnChangeEvent : UnityEvent<string> { }
 
-        [SerializeField] protected string m_Text = "";
+        string m_Text = "";
 
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
 
@@ -63,33 +63,15 @@ namespace TMPro
             public string text { get; set; }
         }
 
-        [Serializable]
-        public partial class DropdownEvent : UnityEvent<int> { }
-
         readonly List<OptionData> m_Options = new List<OptionData>();
-        int m_Value;
 
         public TMP_Text captionText { get; set; }
-        public List<OptionData> options => m_Options;
-        public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
 
-        public int value
-        {
-            get => m_Value;
-            set
-            {
-                if (value == m_Value || m_Options.Count == 0) return;
-                m_Value = Mathf.Clamp(value, 0, m_Options.Count - 1);
-                RefreshShownValue();
-                onValueChanged.Invoke(m_Value);
-            }
-        }
-
-        // The caption shows the selected option's text.
-        public void RefreshShownValue()
+        // With no list to pick from, the caption shows the first option.
+        void RefreshShownValue()
         {
             if (captionText != null)
-                captionText.text = m_Value < m_Options.Count ? m_Options[m_Value].text ?? "" : "";
+                captionText.text = m_Options.Count > 0 ? m_Options[0].text ?? "" : "";
         }
 
         public void AddOptions(List<OptionData> options)
@@ -101,7 +83,6 @@ namespace TMPro
         public void ClearOptions()
         {
             m_Options.Clear();
-            m_Value = 0;
             RefreshShownValue();
         }
     }

@@ -19,18 +19,17 @@ namespace UnityEngine.EventSystems
 
     public partial class EventSystem : UIBehaviour
     {
-        static EventSystem s_Current;
-
-        // The last enabled event system, or the first one found in the scene.
-        public static EventSystem current
-        {
-            get => s_Current != null ? s_Current : (s_Current = FindObjectOfType<EventSystem>());
-            set => s_Current = value;
-        }
+        // The event system enabled last.
+        public static EventSystem current { get; set; }
 
         public GameObject currentSelectedGameObject { get; private set; }
 
-        protected override void OnEnable() => s_Current = this;
+        protected override void OnEnable() => current = this;
+
+        protected override void OnDisable()
+        {
+            if (current == this) current = null;
+        }
 
         public void SetSelectedGameObject(GameObject selected, BaseEventData pointer = null)
         {
@@ -51,24 +50,14 @@ namespace UnityEngine.EventSystems
                 Graphic g = graphics[i];
                 if (!g.raycastTarget || !g.IsActive() || g.rectTransform == null) continue;
                 if (!RectTransformUtility.RectangleContainsScreenPoint(g.rectTransform, eventData.position, eventData.pressEventCamera)) continue;
-                raycastResults.Add(new RaycastResult { gameObject = g.gameObject, screenPosition = eventData.position, index = raycastResults.Count });
+                raycastResults.Add(new RaycastResult { gameObject = g.gameObject });
             }
         }
     }
 
     public partial class BaseEventData
     {
-        public BaseEventData(EventSystem eventSystem) { this.eventSystem = eventSystem; }
-
-        public EventSystem eventSystem { get; }
-        public bool used { get; private set; }
-        public GameObject selectedObject
-        {
-            get => eventSystem?.currentSelectedGameObject;
-            set => eventSystem?.SetSelectedGameObject(value, this);
-        }
-
-        public void Use() => used = true;
+        public BaseEventData(EventSystem eventSystem) { }
     }
 
     public partial class PointerEventData : BaseEventData
@@ -89,9 +78,5 @@ namespace UnityEngine.EventSystems
     public partial struct RaycastResult
     {
         public GameObject gameObject;
-        public Vector2 screenPosition;
-        public Vector3 worldPosition;
-        public float distance;
-        public int index;
     }
 }

@@ -22,27 +22,27 @@ namespace UnityEngine.UI
         [Serializable]
         public partial class DropdownEvent : UnityEvent<int> { }
 
-        [SerializeField] List<OptionData> m_Options = new List<OptionData>();
-        [SerializeField] int m_Value;
-        [SerializeField] DropdownEvent m_OnValueChanged = new DropdownEvent();
+        List<OptionData> m_Options = new List<OptionData>();
+        int m_Value;
 
         public Text captionText { get; set; }
         public List<OptionData> options { get => m_Options; set { m_Options = value; RefreshShownValue(); } }
-        public DropdownEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        public int value { get => m_Value; set => Set(value, true); }
+        public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
 
-        public void SetValueWithoutNotify(int input) => Set(input, false);
-
-        void Set(int input, bool sendCallback)
+        public int value
         {
-            if (input == m_Value || m_Options.Count == 0) return;
-            m_Value = Mathf.Clamp(input, 0, m_Options.Count - 1);
-            RefreshShownValue();
-            if (sendCallback) m_OnValueChanged.Invoke(m_Value);
+            get => m_Value;
+            set
+            {
+                if (value == m_Value || m_Options.Count == 0) return;
+                m_Value = Mathf.Clamp(value, 0, m_Options.Count - 1);
+                RefreshShownValue();
+                onValueChanged.Invoke(m_Value);
+            }
         }
 
         // The caption shows the selected option's text.
-        public void RefreshShownValue()
+        void RefreshShownValue()
         {
             if (captionText != null)
                 captionText.text = m_Value >= 0 && m_Value < m_Options.Count ? m_Options[m_Value].text ?? "" : "";

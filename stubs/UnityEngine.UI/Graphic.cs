@@ -6,30 +6,19 @@ namespace UnityEngine.UI
 {
     public abstract partial class Graphic : UIBehaviour
     {
-        [SerializeField] protected Color m_Color = Color.white;
-        [SerializeField] protected Material m_Material;
-        [SerializeField] bool m_RaycastTarget = true;
-
-        public virtual Color color { get => m_Color; set => m_Color = value; }
-        public virtual bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
-        public virtual Material material { get => m_Material != null ? m_Material : defaultMaterial; set => m_Material = value; }
-        public virtual Material defaultMaterial => null;
-        public virtual Texture mainTexture => null;
+        public virtual Color color { get; set; } = Color.white;
+        public virtual bool raycastTarget { get; set; } = true;
+        public virtual Material material { get; set; }
         public RectTransform rectTransform => transform as RectTransform;
-        public Canvas canvas => GetComponentInParent<Canvas>();
-
-        public virtual void SetAllDirty() { }
-        public virtual void SetNativeSize() { }
     }
 
     public abstract partial class MaskableGraphic : Graphic
     {
-        [SerializeField] bool m_Maskable = true;
         protected bool m_ShouldRecalculateStencil = true;
         protected int m_StencilValue;
         protected Material m_MaskMaterial;
 
-        public bool maskable { get => m_Maskable; set => m_Maskable = value; }
+        public bool maskable { get; set; } = true;
 
         public virtual Material GetModifiedMaterial(Material baseMaterial) => baseMaterial;
     }
@@ -39,29 +28,24 @@ namespace UnityEngine.UI
         public enum Type { Simple, Sliced, Tiled, Filled }
         public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
 
-        [SerializeField] Sprite m_Sprite;
-        [SerializeField] float m_FillAmount = 1f;
+        float m_FillAmount = 1f;
 
-        public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
+        public Sprite sprite { get; set; }
         public Type type { get; set; }
         public FillMethod fillMethod { get; set; } = FillMethod.Radial360;
         public int fillOrigin { get; set; }
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
-        public override Texture mainTexture => m_Sprite != null ? m_Sprite.texture : null;
     }
 
     public partial class RawImage : MaskableGraphic
     {
-        [SerializeField] Texture m_Texture;
-
-        public Texture texture { get => m_Texture; set => m_Texture = value; }
+        public Texture texture { get; set; }
         public Rect uvRect { get; set; } = new Rect(0f, 0f, 1f, 1f);
-        public override Texture mainTexture => m_Texture;
     }
 
     public partial class Text : MaskableGraphic
     {
-        [SerializeField] protected string m_Text = "";
+        string m_Text = "";
 
         public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
         public Font font { get; set; }
@@ -71,7 +55,7 @@ namespace UnityEngine.UI
         // What a text generator needs to lay this text out in a rect of the given size.
         public TextGenerationSettings GetGenerationSettings(Vector2 extents)
         {
-            Canvas c = canvas;
+            Canvas c = GetComponentInParent<Canvas>();
             return new TextGenerationSettings
             {
                 font = font, fontSize = fontSize, fontStyle = fontStyle, color = color, lineSpacing = 1f, richText = true,
@@ -81,10 +65,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public partial class Mask : UIBehaviour
-    {
-        public bool showMaskGraphic { get; set; } = true;
-    }
+    public partial class Mask : UIBehaviour { }
 
     public static partial class MaskUtilities
     {

@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public partial class InputField : Selectable, ISubmitHandler
+    public partial class InputField : Selectable
     {
         public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
 
@@ -14,13 +14,11 @@ namespace UnityEngine.UI
         [Serializable]
         public partial class OnChangeEvent : UnityEvent<string> { }
 
-        [SerializeField] protected string m_Text = "";
-        [SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
-        [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
-        [SerializeField] int m_CharacterLimit;
+        string m_Text = "";
+        int m_CharacterLimit;
 
-        public SubmitEvent onEndEdit { get => m_OnEndEdit; set => m_OnEndEdit = value; }
-        public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
+        public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
         public ContentType contentType { get; set; }
         public Graphic placeholder { get; set; }
         public bool isFocused { get; private set; }
@@ -41,7 +39,7 @@ namespace UnityEngine.UI
             if (m_CharacterLimit > 0 && value.Length > m_CharacterLimit) value = value.Substring(0, m_CharacterLimit);
             if (m_Text == value) return;
             m_Text = value;
-            if (sendCallback) m_OnValueChanged.Invoke(m_Text);
+            if (sendCallback) onValueChanged.Invoke(m_Text);
         }
 
         public void ActivateInputField()
@@ -56,7 +54,7 @@ namespace UnityEngine.UI
         {
             if (!isFocused) return;
             isFocused = false;
-            m_OnEndEdit.Invoke(m_Text);
+            onEndEdit.Invoke(m_Text);
         }
 
         public override void OnSelect(BaseEventData eventData)
@@ -70,8 +68,6 @@ namespace UnityEngine.UI
             DeactivateInputField();
             base.OnDeselect(eventData);
         }
-
-        public virtual void OnSubmit(BaseEventData eventData) => DeactivateInputField();
 
         protected override void OnDisable() => DeactivateInputField();
     }

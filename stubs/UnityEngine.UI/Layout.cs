@@ -16,13 +16,9 @@ namespace UnityEngine.UI
         void SetLayoutVertical();
     }
 
-    public interface ILayoutGroup : ILayoutController { }
-
-    public abstract partial class LayoutGroup : UIBehaviour, ILayoutElement, ILayoutGroup
+    public abstract partial class LayoutGroup : UIBehaviour, ILayoutElement, ILayoutController
     {
-        [SerializeField] protected RectOffset m_Padding = new RectOffset();
-
-        public RectOffset padding { get => m_Padding; set => m_Padding = value; }
+        public RectOffset padding { get; set; } = new RectOffset();
         public TextAnchor childAlignment { get; set; }
         protected RectTransform rectTransform => transform as RectTransform;
 
@@ -71,14 +67,11 @@ namespace UnityEngine.UI
         public override void SetLayoutVertical() { }
     }
 
-    public partial class LayoutElement : UIBehaviour, ILayoutElement
+    public partial class LayoutElement : UIBehaviour
     {
         public bool ignoreLayout { get; set; }
         public float flexibleWidth { get; set; } = -1f;
         public float flexibleHeight { get; set; } = -1f;
-
-        public void CalculateLayoutInputHorizontal() { }
-        public void CalculateLayoutInputVertical() { }
     }
 
     public partial class ContentSizeFitter : UIBehaviour
@@ -86,7 +79,6 @@ namespace UnityEngine.UI
         public enum FitMode { Unconstrained, MinSize, PreferredSize }
 
         public FitMode horizontalFit { get; set; }
-        public FitMode verticalFit { get; set; }
     }
 
     public partial class AspectRatioFitter : UIBehaviour

@@ -27,7 +27,6 @@ namespace UnityEngine.UI
             get => m_NormalizedPosition;
             set
             {
-                if (movementType != MovementType.Unrestricted) value = new Vector2(Mathf.Clamp01(value.x), Mathf.Clamp01(value.y));
                 if (m_NormalizedPosition == value) return;
                 m_NormalizedPosition = value;
                 onValueChanged.Invoke(value);

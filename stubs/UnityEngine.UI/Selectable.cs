@@ -11,7 +11,6 @@ namespace UnityEngine.UI
         public Color normalColor { get; set; }
         public Color highlightedColor { get; set; }
         public Color pressedColor { get; set; }
-        public Color selectedColor { get; set; }
         public Color disabledColor { get; set; }
         public float colorMultiplier { get; set; }
         public float fadeDuration { get; set; }
@@ -21,7 +20,6 @@ namespace UnityEngine.UI
             normalColor = new Color32(255, 255, 255, 255),
             highlightedColor = new Color32(245, 245, 245, 255),
             pressedColor = new Color32(200, 200, 200, 255),
-            selectedColor = new Color32(245, 245, 245, 255),
             disabledColor = new Color32(200, 200, 200, 128),
             colorMultiplier = 1f,
             fadeDuration = 0.1f,
@@ -46,25 +44,22 @@ namespace UnityEngine.UI
     {
         public enum Transition { None, ColorTint, SpriteSwap, Animation }
 
-        [SerializeField] bool m_Interactable = true;
-        [SerializeField] Graphic m_TargetGraphic;
-
-        public bool interactable { get => m_Interactable; set => m_Interactable = value; }
-        public Graphic targetGraphic { get => m_TargetGraphic; set => m_TargetGraphic = value; }
-        public Image image { get => m_TargetGraphic as Image; set => m_TargetGraphic = value; }
+        public bool interactable { get; set; } = true;
+        public Graphic targetGraphic { get; set; }
+        public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
         public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
         public Navigation navigation { get; set; } = Navigation.defaultNavigation;
         public Transition transition { get; set; } = Transition.ColorTint;
 
         protected override void Awake()
         {
-            if (m_TargetGraphic == null) m_TargetGraphic = GetComponent<Graphic>();
+            if (targetGraphic == null) targetGraphic = GetComponent<Graphic>();
         }
 
         // Not interactable when a parent canvas group says so, as in the player.
-        public virtual bool IsInteractable()
+        protected bool IsInteractable()
         {
-            if (!m_Interactable) return false;
+            if (!interactable) return false;
             for (Transform t = transform; t != null; t = t.parent)
             {
                 CanvasGroup group = t.GetComponent<CanvasGroup>();
@@ -94,13 +89,11 @@ namespace UnityEngine.UI
         [Serializable]
         public partial class ButtonClickedEvent : UnityEvent { }
 
-        [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-
-        public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
 
         void Press()
         {
-            if (IsActive() && IsInteractable()) m_OnClick.Invoke();
+            if (IsActive() && IsInteractable()) onClick.Invoke();
         }
 
         public virtual void OnPointerClick(PointerEventData eventData) => Press();

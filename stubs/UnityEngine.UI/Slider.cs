@@ -10,33 +10,24 @@ namespace UnityEngine.UI
         [Serializable]
         public partial class SliderEvent : UnityEvent<float> { }
 
-        [SerializeField] float m_MinValue;
-        [SerializeField] float m_MaxValue = 1f;
-        [SerializeField] bool m_WholeNumbers;
-        [SerializeField] protected float m_Value;
-        [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
+        float m_MinValue;
+        float m_MaxValue = 1f;
+        bool m_WholeNumbers;
+        protected float m_Value;
 
-        public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value, true); } }
-        public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value, true); } }
-        public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; Set(m_Value, true); } }
-        public virtual float value { get => m_Value; set => Set(value, true); }
+        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
+        public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value); } }
+        public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value); } }
+        public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; Set(m_Value); } }
+        public virtual float value { get => m_Value; set => Set(value); }
 
-        public float normalizedValue
-        {
-            get => Mathf.Approximately(m_MinValue, m_MaxValue) ? 0f : Mathf.Clamp01((m_Value - m_MinValue) / (m_MaxValue - m_MinValue));
-            set => this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value);
-        }
-
-        public virtual void SetValueWithoutNotify(float input) => Set(input, false);
-
-        protected virtual void Set(float input, bool sendCallback)
+        void Set(float input)
         {
             float v = Mathf.Clamp(input, Mathf.Min(m_MinValue, m_MaxValue), Mathf.Max(m_MinValue, m_MaxValue));
             if (m_WholeNumbers) v = Mathf.Round(v);
             if (m_Value == v) return;
             m_Value = v;
-            if (sendCallback) m_OnValueChanged.Invoke(v);
+            onValueChanged.Invoke(v);
         }
 
         // The pointer's place along the slider's width sets the value.
@@ -45,7 +36,7 @@ namespace UnityEngine.UI
             RectTransform rt = transform as RectTransform;
             if (rt == null || rt.rect.width <= 0f) return;
             if (RectTransformUtility.ScreenPointToLocalPointInRectangle(rt, eventData.position, eventData.pressEventCamera, out Vector2 local))
-                normalizedValue = Mathf.Clamp01((local.x - rt.rect.x) / rt.rect.width);
+                value = Mathf.Lerp(m_MinValue, m_MaxValue, (local.x - rt.rect.x) / rt.rect.width);
         }
 
         public override void OnPointerDown(PointerEventData eventData)

@@ -6,13 +6,13 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public partial class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+    public partial class Toggle : Selectable, IPointerClickHandler
     {
         [Serializable]
         public partial class ToggleEvent : UnityEvent<bool> { }
 
-        [SerializeField] bool m_IsOn;
-        [SerializeField] ToggleGroup m_Group;
+        bool m_IsOn;
+        ToggleGroup m_Group;
 
         public ToggleEvent onValueChanged = new ToggleEvent();
 
@@ -61,33 +61,33 @@ namespace UnityEngine.UI
             if (m_Group != null) m_Group.UnregisterToggle(this);
         }
 
-        void Flip()
+        public virtual void OnPointerClick(PointerEventData eventData)
         {
             if (IsActive() && IsInteractable()) isOn = !isOn;
         }
-
-        public virtual void OnPointerClick(PointerEventData eventData) => Flip();
-        public virtual void OnSubmit(BaseEventData eventData) => Flip();
     }
 
     public partial class ToggleGroup : UIBehaviour
     {
-        [SerializeField] bool m_AllowSwitchOff;
-        protected readonly List<Toggle> m_Toggles = new List<Toggle>();
+        readonly List<Toggle> m_Toggles = new List<Toggle>();
 
-        public bool allowSwitchOff { get => m_AllowSwitchOff; set => m_AllowSwitchOff = value; }
+        public bool allowSwitchOff { get; set; }
 
-        protected override void Start() => EnsureValidState();
+        // With switching off not allowed, one toggle is on from the start.
+        protected override void Start()
+        {
+            if (!allowSwitchOff && !AnyTogglesOn() && m_Toggles.Count != 0) m_Toggles[0].isOn = true;
+        }
 
-        public void RegisterToggle(Toggle toggle)
+        internal void RegisterToggle(Toggle toggle)
         {
             if (!m_Toggles.Contains(toggle)) m_Toggles.Add(toggle);
         }
 
-        public void UnregisterToggle(Toggle toggle) => m_Toggles.Remove(toggle);
+        internal void UnregisterToggle(Toggle toggle) => m_Toggles.Remove(toggle);
 
         // Turns every other toggle of the group off.
-        public void NotifyToggleOn(Toggle toggle, bool sendCallback = true)
+        internal void NotifyToggleOn(Toggle toggle, bool sendCallback = true)
         {
             foreach (Toggle other in m_Toggles.ToArray())
             {
@@ -101,21 +101,14 @@ namespace UnityEngine.UI
 
         public void SetAllTogglesOff(bool sendCallback = true)
         {
-            bool allow = m_AllowSwitchOff;
-            m_AllowSwitchOff = true;
+            bool allow = allowSwitchOff;
+            allowSwitchOff = true;
             foreach (Toggle t in m_Toggles.ToArray())
             {
                 if (sendCallback) t.isOn = false;
                 else t.SetIsOnWithoutNotify(false);
             }
-            m_AllowSwitchOff = allow;
-        }
-
-        // With switching off not allowed, one toggle is on.
-        public void EnsureValidState()
-        {
-            if (!m_AllowSwitchOff && !AnyTogglesOn() && m_Toggles.Count != 0)
-                m_Toggles[0].isOn = true;
+            allowSwitchOff = allow;
         }
     }
 }
