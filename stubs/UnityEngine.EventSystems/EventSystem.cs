@@ -40,7 +40,8 @@ namespace UnityEngine.EventSystems
             ExecuteEvents.Execute(selected, data, ExecuteEvents.selectHandler);
         }
 
-        // Every active raycast target graphic whose rect holds the pointer, topmost (last drawn) first.
+        // Every active raycast target graphic whose rect holds the pointer and that the raycast filters
+        // and canvas groups above it let through, topmost (last drawn) first.
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
@@ -50,8 +51,20 @@ namespace UnityEngine.EventSystems
                 Graphic g = graphics[i];
                 if (!g.raycastTarget || !g.IsActive() || g.rectTransform == null) continue;
                 if (!RectTransformUtility.RectangleContainsScreenPoint(g.rectTransform, eventData.position, eventData.pressEventCamera)) continue;
-                raycastResults.Add(new RaycastResult { gameObject = g.gameObject });
+                if (Passes(g.transform, eventData)) raycastResults.Add(new RaycastResult { gameObject = g.gameObject });
             }
+        }
+
+        static bool Passes(Transform t, PointerEventData eventData)
+        {
+            for (; t != null; t = t.parent)
+                foreach (Component c in t.GetComponents<Component>())
+                {
+                    if (c is Behaviour b && !b.enabled) continue;
+                    if (c is CanvasGroup group && !group.blocksRaycasts) return false;
+                    if (c is ICanvasRaycastFilter filter && !filter.IsRaycastLocationValid(eventData.position, eventData.pressEventCamera)) return false;
+                }
+            return true;
         }
     }
 

@@ -65,7 +65,14 @@ namespace UnityEngine.UI
         }
     }
 
-    public partial class Mask : UIBehaviour { }
+    // A mask clips the raycasts of what is under it to its own rect.
+    public partial class Mask : UIBehaviour, ICanvasRaycastFilter
+    {
+        public RectTransform rectTransform => transform as RectTransform;
+
+        public virtual bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)
+            => !isActiveAndEnabled || RectTransformUtility.RectangleContainsScreenPoint(rectTransform, sp, eventCamera);
+    }
 
     public static partial class MaskUtilities
     {
