@@ -32,11 +32,7 @@ namespace UnityEngine.UI
     [Serializable]
     public partial struct Navigation
     {
-        public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
-
-        public Mode mode { get; set; }
-
-        public static Navigation defaultNavigation => new Navigation { mode = Mode.Automatic };
+        public static Navigation defaultNavigation => default;
     }
 
     public partial class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler,
