@@ -316,3 +316,19 @@ namespace UnityEngine.Rendering
     [Flags] public enum ColorWriteMask { Alpha = 1, Blue = 2, Green = 4, Red = 8, All = 15 }
     public enum CullMode { Off, Front, Back }
 }
+
+namespace UnityEngine
+{
+    // Named by src/ only in `using static` lines.
+    public sealed partial class GraphicsBuffer { }
+
+    public partial class RenderTexture
+    {
+        public UnityEngine.Experimental.Rendering.GraphicsFormat graphicsFormat { get; set; }
+    }
+}
+
+namespace UnityEngine.Experimental.Rendering
+{
+    public enum GraphicsFormat { None = 0, R8G8B8A8_UNorm = 8, B10G11R11_UFloatPack32 = 74 }
+}
