@@ -50,6 +50,9 @@ namespace UnityEngine
         public float aspect { get => m_Aspect > 0f ? m_Aspect : pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight; set => m_Aspect = value; }
         public void ResetAspect() => m_Aspect = -1f;
         public Vector3 velocity => Vector3.zero;
+        public bool usePhysicalProperties { get; set; }
+        public Vector2 sensorSize { get; set; } = new Vector2(36f, 24f);
+        public Vector2 lensShift { get; set; }
 
         public Matrix4x4 worldToCameraMatrix => new Matrix4x4 { m00 = 1f, m11 = 1f, m22 = -1f, m33 = 1f } * transform.worldToLocalMatrix;
         public Matrix4x4 cameraToWorldMatrix => worldToCameraMatrix.inverse;

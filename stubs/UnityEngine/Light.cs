@@ -34,6 +34,7 @@ namespace UnityEngine
         public int resolution { get; set; } = 128;
         public bool boxProjection { get; set; }
         public int importance { get; set; } = 1;
+        public float blendDistance { get; set; } = 1f;
         public Bounds bounds => new Bounds(transform.position + center, size);
         public Texture texture { get; set; }
         public int RenderProbe() => 0;

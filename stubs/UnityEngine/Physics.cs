@@ -145,6 +145,7 @@ namespace UnityEngine
         public float slopeLimit { get; set; } = 45f;
         public float stepOffset { get; set; } = 0.3f;
         public float skinWidth { get; set; } = 0.08f;
+        public float minMoveDistance { get; set; } = 0.001f;
         public bool isGrounded { get; private set; }
         public Vector3 velocity { get; private set; }
         public CollisionFlags Move(Vector3 motion)

@@ -17,6 +17,8 @@ namespace UnityEngine
         public virtual int height { get; set; }
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
         public TextureWrapMode wrapMode { get; set; }
+        public TextureWrapMode wrapModeU { get => wrapMode; set => wrapMode = value; }
+        public TextureWrapMode wrapModeV { get; set; }
         public int anisoLevel { get; set; } = 1;
         public float mipMapBias { get; set; }
         public bool isReadable => true;
