@@ -18,6 +18,7 @@ namespace UnityEngine
         public GameObject(string name) : this(name, new Type[0]) { }
         public GameObject(string name, params Type[] components)
         {
+            PlayerLoop.Initialize();
             this.name = name;
             m_Transform = components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform();
             m_Transform.m_GameObject = this;
@@ -77,6 +78,7 @@ namespace UnityEngine
                 foreach (Type need in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
                     if (need != null && GetComponent(need) == null) AddComponent(need);
             var c = (Component)Activator.CreateInstance(componentType, true);
+            SerializedFields.InitFields(c, 0);
             c.m_GameObject = this;
             m_Components.Add(c);
             PlayerLoop.UpdateEnabled(c);
