@@ -6,7 +6,6 @@ using System.Linq;
 using UnityEngine.Rendering.PostProcessing;
 using DG.Tweening;
 using System;
-using Simple360.Runtime.Profiles;
 using Simple360.Runtime.Rigs;
 
 
