@@ -54,4 +54,31 @@ public class UnityLoopTests
             Object.DestroyImmediate(leader.gameObject);
         }
     }
+
+    [Fact]
+    public void InvokeRepeatingShowsTheNextObjectEachPeriod()
+    {
+        var go = new GameObject("Chart");
+        var turn = go.AddComponent<ChartAnim_TurnShow>();
+        turn.waitTime = 0.9f;
+        for (int i = 0; i < 3; i++) turn.objs.Add(new GameObject("Item" + i));
+        Time.captureDeltaTime = 0.5f;
+        try
+        {
+            PlayerLoop.RunFrame();
+            Assert.Equal(new[] { true, false, false }, turn.objs.ConvertAll(o => o.activeSelf));
+            PlayerLoop.RunFrame();
+            Assert.True(turn.objs[0].activeSelf);
+            PlayerLoop.RunFrames(3);
+            Assert.Equal(new[] { false, false, true }, turn.objs.ConvertAll(o => o.activeSelf));
+            PlayerLoop.RunFrames(2);
+            Assert.Equal(new[] { true, false, false }, turn.objs.ConvertAll(o => o.activeSelf));
+        }
+        finally
+        {
+            Time.captureDeltaTime = 0f;
+            foreach (GameObject o in turn.objs) Object.DestroyImmediate(o);
+            Object.DestroyImmediate(go);
+        }
+    }
 }
