@@ -74,6 +74,11 @@ namespace UnityEngine
                 if (componentType == typeof(RectTransform) && !(m_Transform is RectTransform)) ReplaceTransform(new RectTransform());
                 return m_Transform;
             }
+            if (componentType.IsAbstract || !typeof(Component).IsAssignableFrom(componentType))
+            {
+                Debug.LogError("AddComponent: '" + componentType.Name + "' is abstract or not a component.");
+                return null;
+            }
             foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (Type need in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
                     if (need != null && GetComponent(need) == null) AddComponent(need);
