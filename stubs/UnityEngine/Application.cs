@@ -38,7 +38,21 @@ namespace UnityEngine
         }
         public static string persistentDataPath => Folder("persistent");
         public static string dataPath => Folder("Data");
-        public static string streamingAssetsPath => Folder("Data/StreamingAssets");
+        // StreamingAssets ship with the program: the folder of that name shipped with the main code when there is one.
+        public static string streamingAssetsPath => (ShippedFolder("StreamingAssets") ?? Folder("Data/StreamingAssets")).Replace('\\', '/');
+
+        // A folder shipped with the main code: beside the program, or under src/ in a folder above it.
+        internal static string ShippedFolder(string name)
+        {
+            for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+            {
+                string beside = Path.Combine(dir.FullName, name);
+                if (Directory.Exists(beside) && dir.Parent != null) return beside;
+                string src = Path.Combine(dir.FullName, "src", name);
+                if (Directory.Exists(src)) return src;
+            }
+            return null;
+        }
         public static string temporaryCachePath => Folder("cache");
 
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;

@@ -121,25 +121,9 @@ namespace UnityEngine
             return s_Components.TryGetValue(name, out Type found) ? found : null;
         }
 
-        // The Resources folder shipped with the main code: beside the program, or src/Resources above it.
-        static string Folder
-        {
-            get
-            {
-                for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-                {
-                    string beside = Path.Combine(dir.FullName, "Resources");
-                    if (Directory.Exists(beside) && dir.FullName.TrimEnd('/') != "/") return beside;
-                    string src = Path.Combine(dir.FullName, "src", "Resources");
-                    if (Directory.Exists(src)) return src;
-                }
-                return null;
-            }
-        }
-
         static TextAsset LoadText(string path)
         {
-            string folder = Folder;
+            string folder = Application.ShippedFolder("Resources");
             if (folder == null) return null;
             string full = Path.Combine(folder, path.Replace('\\', '/'));
             string dir = Path.GetDirectoryName(full);
