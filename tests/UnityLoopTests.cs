@@ -2,8 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// The player loop is one per process: tests that run frames share this collection and so run one at a time.
-[Collection("PlayerLoop")]
+// The player loop is one per process, as in Unity: no two tests may run frames at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 public class UnityLoopTests
 {
     [Fact]
