@@ -70,9 +70,9 @@ public class UnityLoopTests
             Assert.Equal(new[] { true, false, false }, turn.objs.ConvertAll(o => o.activeSelf));
             PlayerLoop.RunFrame();
             Assert.True(turn.objs[0].activeSelf);
-            PlayerLoop.RunFrames(3);
+            for (int i = 0; i < 3; i++) PlayerLoop.RunFrame();
             Assert.Equal(new[] { false, false, true }, turn.objs.ConvertAll(o => o.activeSelf));
-            PlayerLoop.RunFrames(2);
+            for (int i = 0; i < 2; i++) PlayerLoop.RunFrame();
             Assert.Equal(new[] { true, false, false }, turn.objs.ConvertAll(o => o.activeSelf));
         }
         finally
