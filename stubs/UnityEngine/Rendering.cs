@@ -127,7 +127,8 @@ namespace UnityEngine
         public IndexFormat indexFormat { get; set; }
         public Vector3[] vertices { get => (Vector3[])m_Vertices.Clone(); set => m_Vertices = (Vector3[])(value ?? new Vector3[0]).Clone(); }
         public int vertexCount => m_Vertices.Length;
-        public int[] triangles { get => (int[])m_Triangles[0].Clone(); set { m_Triangles = new[] { (int[])(value ?? new int[0]).Clone() }; } }
+        // Assigning triangles recalculates the bounds, as in Unity.
+        public int[] triangles { get => (int[])m_Triangles[0].Clone(); set { m_Triangles = new[] { (int[])(value ?? new int[0]).Clone() }; RecalculateBounds(); } }
         public Vector3[] normals { get; set; } = new Vector3[0];
         public Vector4[] tangents { get; set; } = new Vector4[0];
         public Vector2[] uv { get; set; } = new Vector2[0];
@@ -166,9 +167,14 @@ namespace UnityEngine
             if (channel == 0) uv = uvs.ToArray(); else if (channel == 1) uv2 = uvs.ToArray(); else uv3 = uvs.ToArray();
         }
         public void SetColors(List<Color> inColors) => colors = inColors.ToArray();
-        public void SetTriangles(int[] triangles, int submesh) { if (submesh >= m_Triangles.Length) subMeshCount = submesh + 1; m_Triangles[submesh] = (int[])triangles.Clone(); }
-        public void SetTriangles(List<int> triangles, int submesh) => SetTriangles(triangles.ToArray(), submesh);
-        public void SetTriangles(int[] triangles, int submesh, bool calculateBounds) => SetTriangles(triangles, submesh);
+        public void SetTriangles(int[] triangles, int submesh) => SetTriangles(triangles, submesh, true);
+        public void SetTriangles(List<int> triangles, int submesh) => SetTriangles(triangles.ToArray(), submesh, true);
+        public void SetTriangles(int[] triangles, int submesh, bool calculateBounds)
+        {
+            if (submesh >= m_Triangles.Length) subMeshCount = submesh + 1;
+            m_Triangles[submesh] = (int[])triangles.Clone();
+            if (calculateBounds) RecalculateBounds();
+        }
         public int[] GetTriangles(int submesh) => (int[])m_Triangles[submesh].Clone();
         public int[] GetIndices(int submesh) => GetTriangles(submesh);
         public void SetIndices(int[] indices, MeshTopology topology, int submesh) => SetTriangles(indices, submesh);
