@@ -2,8 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// The player loop is one per process: tests that run frames share this collection and so run one at a time.
-[Collection("PlayerLoop")]
+// The player loop is one per process, as in Unity: no two tests may run frames at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 public class UnityLoopTests
 {
     [Fact]
@@ -52,6 +53,33 @@ public class UnityLoopTests
         {
             Object.DestroyImmediate(go);
             Object.DestroyImmediate(leader.gameObject);
+        }
+    }
+
+    [Fact]
+    public void InvokeRepeatingShowsTheNextObjectEachPeriod()
+    {
+        var go = new GameObject("Chart");
+        var turn = go.AddComponent<ChartAnim_TurnShow>();
+        turn.waitTime = 0.9f;
+        for (int i = 0; i < 3; i++) turn.objs.Add(new GameObject("Item" + i));
+        Time.captureDeltaTime = 0.5f;
+        try
+        {
+            PlayerLoop.RunFrame();
+            Assert.Equal(new[] { true, false, false }, turn.objs.ConvertAll(o => o.activeSelf));
+            PlayerLoop.RunFrame();
+            Assert.True(turn.objs[0].activeSelf);
+            for (int i = 0; i < 3; i++) PlayerLoop.RunFrame();
+            Assert.Equal(new[] { false, false, true }, turn.objs.ConvertAll(o => o.activeSelf));
+            for (int i = 0; i < 2; i++) PlayerLoop.RunFrame();
+            Assert.Equal(new[] { true, false, false }, turn.objs.ConvertAll(o => o.activeSelf));
+        }
+        finally
+        {
+            Time.captureDeltaTime = 0f;
+            foreach (GameObject o in turn.objs) Object.DestroyImmediate(o);
+            Object.DestroyImmediate(go);
         }
     }
 }
