@@ -1,0 +1,82 @@
+// Stand-in for AR Foundation (UnityEngine.XR.ARFoundation): no AR device here, so the session reports unsupported and raycasts find no plane.
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine.XR.ARSubsystems;
+
+namespace UnityEngine.XR.ARFoundation
+{
+    public enum ARSessionState
+    {
+        None,
+        Unsupported,
+        CheckingAvailability,
+        NeedsInstall,
+        Installing,
+        Ready,
+        SessionInitializing,
+        SessionTracking
+    }
+
+    public partial class ARSession : MonoBehaviour
+    {
+        public static ARSessionState state { get; private set; } = ARSessionState.None;
+
+        /// <summary>Finds out whether this device can run AR: it cannot.</summary>
+        public static IEnumerator CheckAvailability()
+        {
+            state = ARSessionState.CheckingAvailability;
+            yield return null;
+            state = ARSessionState.Unsupported;
+        }
+
+        /// <summary>There is no AR software to install on this device.</summary>
+        public static IEnumerator Install()
+        {
+            yield return null;
+        }
+
+        public void Reset() { }
+    }
+
+    public partial struct ARRaycastHit
+    {
+        public Pose pose;
+    }
+
+    public partial class ARRaycastManager : MonoBehaviour
+    {
+        /// <summary>No plane is ever tracked here, so nothing is hit.</summary>
+        public bool Raycast(Vector2 screenPoint, List<ARRaycastHit> hitResults, TrackableType trackableTypes = TrackableType.All)
+        {
+            hitResults.Clear();
+            return false;
+        }
+    }
+
+    public partial class ARPlane : MonoBehaviour { }
+
+    public partial class ARPlaneManager : MonoBehaviour
+    {
+        public List<ARPlane> trackables { get; } = new List<ARPlane>();
+    }
+
+    public partial class ARCameraManager : MonoBehaviour { }
+}
+
+namespace UnityEngine.XR.ARSubsystems
+{
+    [System.Flags]
+    public enum TrackableType
+    {
+        None = 0,
+        PlaneWithinPolygon = 1,
+        PlaneWithinBounds = 2,
+        PlaneWithinInfinity = 4,
+        PlaneEstimated = 8,
+        Planes = 15,
+        FeaturePoint = 16,
+        Image = 32,
+        Face = 64,
+        All = 127
+    }
+}

@@ -1,0 +1,31 @@
+// Stand-in for DOTween (DG.Tweening): the ease, loop and rotation kinds that src/ names.
+namespace DG.Tweening
+{
+    public enum Ease
+    {
+        Unset,
+        Linear,
+        InQuad,
+        OutQuad,
+        InOutQuart
+    }
+
+    public enum LoopType
+    {
+        Restart,
+        Yoyo
+    }
+
+    public enum RotateMode
+    {
+        Fast,
+        FastBeyond360,
+        WorldAxisAdd,
+        LocalAxisAdd
+    }
+
+    public delegate void TweenCallback();
+    public delegate void TweenCallback<in T>(T value);
+    public delegate T DOGetter<out T>();
+    public delegate void DOSetter<in T>(T pNewValue);
+}
