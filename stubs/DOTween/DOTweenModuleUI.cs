@@ -5,17 +5,17 @@ namespace DG.Tweening
 {
     public static partial class DOTweenModuleUI
     {
-        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration)
         {
             return ShortcutExtensions.Track(DOTween.To(() => target.anchoredPosition, v => target.anchoredPosition = v, endValue, duration), target);
         }
 
-        public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration)
         {
             return ShortcutExtensions.Track(DOTween.To(() => target.anchoredPosition.x, v => { Vector2 p = target.anchoredPosition; p.x = v; target.anchoredPosition = p; }, endValue, duration), target);
         }
 
-        public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
+        public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration)
         {
             return ShortcutExtensions.Track(DOTween.To(() => target.sizeDelta, v => target.sizeDelta = v, endValue, duration), target);
         }

@@ -5,22 +5,23 @@ namespace DG.Tweening
 {
     public static class ShortcutExtensions
     {
+        /// <summary>With snapping the position moves in whole units.</summary>
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
         {
-            return Track(DOTween.To(() => target.position, v => target.position = v, endValue, duration), target);
+            return Track(DOTween.To(() => target.position, v => target.position = snapping ? new Vector3(Mathf.Round(v.x), Mathf.Round(v.y), Mathf.Round(v.z)) : v, endValue, duration), target);
         }
 
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
             return Track(DOTween.To(() => target.localPosition, v => target.localPosition = v, endValue, duration), target);
         }
 
-        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
             return Track(DOTween.To(() => target.localPosition.x, v => { Vector3 p = target.localPosition; p.x = v; target.localPosition = p; }, endValue, duration), target);
         }
 
-        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
             return Track(DOTween.To(() => target.localPosition.y, v => { Vector3 p = target.localPosition; p.y = v; target.localPosition = p; }, endValue, duration), target);
         }

@@ -6,8 +6,7 @@ namespace DG.Tweening
     /// <summary>A timed change: waits its delay, runs its loops over its duration, then completes.</summary>
     public abstract partial class Tween
     {
-        public float timeScale = 1;
-        public object target;
+        internal object target;
         internal float duration;
         internal float delay;
         internal float delayElapsed;
@@ -37,7 +36,6 @@ namespace DG.Tweening
         internal void Step(float dt)
         {
             if (!active || !isPlaying || isComplete) return;
-            dt *= timeScale;
             if (delayElapsed < delay)
             {
                 delayElapsed += dt;
