@@ -28,4 +28,6 @@ namespace UnityEngine.Rendering.PostProcessing
     }
 
     public partial class PostProcessVolume : MonoBehaviour { }
+
+    public sealed partial class UserLut { }
 }
