@@ -61,6 +61,17 @@ namespace UnityEngine.XR.ARFoundation
     }
 
     public partial class ARCameraManager : MonoBehaviour { }
+
+    /// <summary>The AR samples' screen UI, holding the camera manager.</summary>
+    public partial class UIManager : MonoBehaviour
+    {
+        public ARCameraManager cameraManager;
+
+        public void Init() { }
+    }
+
+    /// <summary>The AR samples' light estimation; there is no camera feed to estimate from here.</summary>
+    public partial class LightEstimation : MonoBehaviour { }
 }
 
 namespace UnityEngine.XR.ARSubsystems
