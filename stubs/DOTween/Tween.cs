@@ -83,7 +83,7 @@ namespace DG.Tweening
             {
                 if (!started) { started = true; playedOnce = true; Startup(); }
                 position = duration;
-                Apply(loops < 0 ? completedLoops : loops - 1, 1);
+                Apply(loops < 0 ? 0 : loops - 1, 1);
                 Complete();
             }
             active = false;
