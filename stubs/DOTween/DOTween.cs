@@ -52,7 +52,7 @@ namespace DG.Tweening
         }
     }
 
-    public static class DOTween
+    public static partial class DOTween
     {
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
         {
@@ -75,7 +75,7 @@ namespace DG.Tweening
         }
     }
 
-    public static class DOVirtual
+    public static partial class DOVirtual
     {
         /// <summary>Calls callback after delay seconds; with applyToScale the delay follows Time.timeScale.</summary>
         public static Tween DelayedCall(float delay, TweenCallback callback, bool applyToScale = true)

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    public static class ShortcutExtensions
+    public static partial class ShortcutExtensions
     {
         /// <summary>With snapping the position moves in whole units.</summary>
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)

@@ -1,7 +1,7 @@
 // Stand-in for DOTween (DG.Tweening): the settings, callbacks and controls chained on a tween.
 namespace DG.Tweening
 {
-    public static class TweenSettingsExtensions
+    public static partial class TweenSettingsExtensions
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
@@ -14,7 +14,7 @@ namespace DG.Tweening
         public static T OnPause<T>(this T t, TweenCallback action) where T : Tween { t.onPause = action; return t; }
     }
 
-    public static class TweenExtensions
+    public static partial class TweenExtensions
     {
         /// <summary>Stops the tween for good; with complete it first jumps to its end and calls OnComplete.</summary>
         public static void Kill(this Tween t, bool complete = false) { t.DoKill(complete); }
