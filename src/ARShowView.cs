@@ -1,7 +1,5 @@
-using ARShow;
 using ClientFrame;
 using CommFun;
-using CommHelper;
 using DG.Tweening;
 using Scheme;
 using SelectControl;
@@ -10,7 +8,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using static ModelClass;
+using ModelClass;
 using static ModelViewer;
 
 /// <summary>

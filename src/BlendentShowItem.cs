@@ -1,10 +1,8 @@
 using System;
-using ZALRERENEvent;
 using ZalreRen;
 using BelraDor;
 using ModelClass;
 using UnityEngine;
-using UnityEngine.Android;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 

@@ -1,4 +1,3 @@
-using AVProVideoDemo;
 using ZalreRen;
 using DG.Tweening;
 using System;
@@ -7,7 +6,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Android;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 using ZXing;
 /// <summary>
 /// 摄像头照片显示界面

@@ -5,11 +5,9 @@ using DG.Tweening;
 using System;
 using BelraDor;
 using CommFun;
-using ModelViewer;
+using static ModelViewer;
 using ModelClass;
 using System.Linq;
-using Game;
-using UI.Broadcast;
 using ZalreRen;
 
 public class ComponentListView : MonoBehaviour

@@ -2,11 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ModelClass;
-using ModelViewer;
+using static ModelViewer;
 using UIClass;
 using UnityEngine;
 using UnityEngine.UI;
-using static ModelViewer.ActivateModelViewer;
 using Mode = BelraDor.BasicComponent;
 public partial class CoumnArkDesignCtl : MonoBehaviour
 {

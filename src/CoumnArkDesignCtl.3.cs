@@ -1,12 +1,10 @@
 using ModelClass;
-using ModelViewer;
+using static ModelViewer;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Coffee.UIExtensions;
 using Config;
 using UnityEngine.Events;
-using Ctl;
 using DG.Tweening;
 using UnityEngine.UI;
 using System.Linq;

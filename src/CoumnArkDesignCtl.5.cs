@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using Config;
 using BelraDor;
-using HomeDesign;
-using LayoutModel;
 using Model;
 using ModelClass;
-using ModelViewer;
+using static ModelViewer;
 using UIClass;
 using UnityEngine;
 public partial class CoumnArkDesignCtl : MonoBehaviour {

@@ -1,9 +1,8 @@
-using com.brimetor.uiframework;
 using CommFun;
 using Config;
 using BelraDor;
-using ModelPreview;
-using ModelViewer;
+using static ModelPreview;
+using static ModelViewer;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -9,15 +9,12 @@ using ZalreRen;
 using BelraDor;
 using Data;
 using System.Linq;
-using SceneInterfaceFunHelper;
-using ShareFun;
-using ModelViewer;
+using static SceneInterfaceFunHelper;
+using static ModelViewer;
 using Data.Common;
-using Management;
 
 using CommFun;
 
-using CusGeometry;
 using Data.House.Client;
 
 public class CustomWallController:MonoBehaviour

@@ -1,5 +1,4 @@
 using DrawObjs;
-using Excel;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -7,10 +6,7 @@ using UnityEngine.Networking;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using System;
-using MaterialUI;
 using TMPro;
-using ns_spell_plate;
-using EditModel;
 
 public partial class CustomWallController2D : CustomWallControllerBase
 {

@@ -1,15 +1,12 @@
 using System;
 using System.Collections.Generic;
 using BelraDor;
-using Mng.Plane;
+using static Mng.Plane;
 using UnityEngine;
 using UnityEngine.UI;
-using Math;
 using System.Linq;
-using Custom.JigsawMold;
 using Data.House.Client;
 using DrawObjs;
-using GeoClipperLib;
 
 /// <summary>
 /// Draws the dimension lines, guide leads, rulers, hole names and product notes over the 2D wall

@@ -6,9 +6,8 @@ using System.IO;
 using UnityEngine.Networking;
 using NPOI.SS.Formula.Functions;
 using System;
-using UnityEngine.SocialPlatforms.Impl;
 using UnityEngine.Events;
-using static ModelClass;
+using ModelClass;
 using Newtonsoft.Json;
 
 /// <summary>

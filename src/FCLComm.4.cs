@@ -1,12 +1,10 @@
 using UnityEngine;
 using CommFun;
 using System.Collections.Generic;
-using EnoxSoftware.OpenCVForUnity;
-using TriLibCore.Mappers;
 using System;
 
-using PopupWindowManage;
-using ModelViewer;
+using static PopupWindowManage;
+using static ModelViewer;
 
 /// <summary>
 /// 用户功能模块通信库

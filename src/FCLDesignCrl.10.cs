@@ -6,13 +6,10 @@ using CommFun;
 using DG.Tweening;
 using ZalreRen;
 using BelraDor;
-using ModelViewer;
+using static ModelViewer;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using ModelClass;
-using Plugins.Data.Model;
-using Plugins.LogicDesigner.ModelComponents;
-using UnityEngine.Assertions;
 
 public partial class FCLDesignCrl : MonoBehaviour,IAIScene
 {

@@ -1,13 +1,9 @@
 using CommFun;
-using ZALRERENCom;
-using ZALRERENEvent;
 using BelraDor;
-using ZalrerenShapeUtility;
 using DrawCAD;
 using Newtonsoft.Json.Linq;
 using Config;
 using ModelClass;
-using NativeGalleryNamespace;
 using PELDALIA.RoomScene;
 using System;
 using System.Collections.Generic;
@@ -16,7 +12,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using cakeslice;
 
 public partial class FCLDesignCrl : MonoBehaviour, IAIScene
 {

@@ -3,9 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using Config;
 using CommFun;
-using UIWidgets;
 using ZalreRen;
-using ModelViewer;
+using static ModelViewer;
 using UnityEngine;
 using UnityEngine.UI;
 using BelraDor;
@@ -13,8 +12,6 @@ using Scheme;
 using PELDALIA.RoomScene;
 using static Scheme.SchemeConfigCtrl;
 using ModelClass;
-using ABProtocol;
-using RSG;
 using System.Linq;
 
 

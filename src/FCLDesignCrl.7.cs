@@ -8,10 +8,8 @@ using Newtonsoft.Json.Linq;
 using PELDALIA.RoomScene;
 using UnityEngine;
 using UnityEngine.UI;
-using ModelViewer;
-using Battlehub.RTCommon;
-using Battlehub.RTGizmos;
-using static ModelClass;
+using static ModelViewer;
+using ModelClass;
 
 public partial class FCLDesignCrl : MonoBehaviour,IAIScene
 {

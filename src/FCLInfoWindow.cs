@@ -1,8 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ModelViewer;
+using static ModelViewer;
 using BelraDor;
-using Game;
 using System.Collections.Generic;
 using System;
 

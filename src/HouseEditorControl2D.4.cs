@@ -4,17 +4,10 @@ using GLDraw;
 using HelperClass;
 using System.Collections.Generic;
 using System;
-using BorderedGrids;
 using System.Linq;
-using BuildData;
-using RectBorderedGrids;
-using Nurbs.MSXMath;
 using Data;
-using Internal.Clipper2Lib;
-using ColumnGrids;
 public partial class HouseEditorControl2D : EditorControl2D
 {
-    HouseEditorControlMng controlmng { get; set; }
     #region 空闲状态
     /// <summary>
     /// Sets the state for a one-finger drag. A control handle under the press (ctlsub) takes

@@ -5,11 +5,8 @@ using System.Collections.Generic;
 using Data;
 using Data.Common;
 using CustomCombination;
-using CustomCombination.Rules;
-using Common;
-using Scene3D;
+using static CustomCombination.Rules;
 using UnityEngine;
-using TriLib_Example;
 
 public partial class HouseEditorControl2D : EditorControl2D
 {

@@ -1,12 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Data.EditorEditor;
 using Data.House.Client;
 using GLDraw;
 using UnityEngine;
 
-public class HouseEditorControl3D:EditorControl3D
+public partial class HouseEditorControl3D:EditorControl3D
 {
     protected override void OnAwakeDo()
     {

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using Data;
-using CL;
 using GLDraw;
 using ModelClass;
 using UnityEngine;
-using UnityEngine.Video;
 using VideoRecord;
 
 public class HouseEditorControlMY : EditorControlMY

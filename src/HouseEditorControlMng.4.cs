@@ -1,15 +1,12 @@
 using Data.House.Client;
 using DG.Tweening;
 using GLDraw;
-using ModelViewer;
+using static ModelViewer;
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using Tiles.Flags;
 using UnityEngine;
 using UnityEngine.UI;
-using Define;
-using Data.House.Common;
 using static GLDraw.GLDraw;
 using CommFun;
 

@@ -1,12 +1,10 @@
 using BelraDor;
-using EnoxSoftware.ImageBlurForOpenCVForUnity;
 using GLDraw;
-using libx;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using static CustomCombination;
+using CustomCombination;
 using static BelraDor.ResWebSchemeManage;
 
 /// <summary>

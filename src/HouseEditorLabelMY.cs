@@ -1,12 +1,9 @@
 using BelraDor;
-using EnoxSoftware.ImageBlurForOpenCVForUnity;
 using GLDraw;
-using libx;
 using Newtonsoft.Json;
 using UnityEngine;
-using UnityEngine.Playables;
 using UnityEngine.SceneManagement;
-using static CustomCombination;
+using CustomCombination;
 using static GLDraw.GLDrawObj3DHouseModel;
 
 /// <summary>

@@ -1,13 +1,11 @@
 using Data.Common;
 using Data.House.Client;
 using HelperClass;
-using HelperClass.Curved;
-using LibTessDotNet;
+using static HelperClass.Curved;
 using OfferQuote.Systematic;
-using RegularMeshNS;
 using System.Collections.Generic;
 using UnityEngine;
-using static HelperClass.PlaneHelper;
+using static PlaneHelper;
 
 /// <summary>
 /// Base for layer info: tracks whether a rebuild is needed and builds string keys that change when

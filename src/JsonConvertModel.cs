@@ -1,15 +1,13 @@
 using DG.Tweening;
 using BelraDor;
 using ZalreRen;
-using Excel;
-using ModelViewer;
+using static ModelViewer;
 using VelviTra.CupboardRecognition;
 using Scheme;
 using System;
 using System.Collections.Generic;
 using UIClass;
 using UnityEngine;
-using XNode;
 
 /// <summary>
 /// json 转化

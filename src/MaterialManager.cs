@@ -3,14 +3,11 @@ using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 using DG.Tweening;
-using ConfigDataOtherHelper;
 using BelraDor;
 using System.IO;
-using DG.Tweening.Core.Enums;
-using DG.Tweening.Core;
 using Newtonsoft.Json;
 using CommFun;
-using ModelViewer;
+using static ModelViewer;
 using DataSplicingManage;
 using ZalreRen;
 

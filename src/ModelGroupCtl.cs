@@ -3,10 +3,9 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Rendering;
-using UnityEngine.Assertions;
 using System.Runtime.CompilerServices;
 using HelperClass;
-using HelperClass.Curved;
+using static HelperClass.Curved;
 using Data.Plate;
 using BelraDor;
 

@@ -1,12 +1,10 @@
 using DG.Tweening;
 using ZalreRen;
 using BelraDor;
-using EGL_SDK_BIM;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using TriLibCore.Interfaces;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Networking;

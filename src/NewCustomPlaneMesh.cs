@@ -6,11 +6,9 @@ using Data.Common;
 using Data.House.Client;
 using Data.SpellPlate;
 using BelraDor;
-using Excel;
 using ZalreRen;
 using CommFun;
-using Math3d;
-using Mng.Plane;
+using static Mng.Plane;
 using ModelClass;
 
 /// <summary>

@@ -6,13 +6,9 @@ using System.Linq;
 using UnityEngine;
 using Tool;
 using BLL;
-using static OfferQuote.Systematic;
-using Nettle;
+using OfferQuote.Systematic;
 using HelperClass;
 using Data.House;
-using OperationClass;
-using Data.House.Server;
-using Data.HouseCache;
 using ModelClass;
 
 public class NewHouseOneLayerMng : NewDataMng, IMngInit,IMngInitIE, IDiTuHouse

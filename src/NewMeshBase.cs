@@ -5,13 +5,11 @@ using ModelClass;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ModelViewer;
+using static ModelViewer;
 using UnityEngine;
 using UnityEngine.Rendering;
 using UnityEngine.UI;
 using DG.Tweening;
-using ZalreRen_Net;
-using Lean.Touch;
 
 /// <summary>
 /// Base for every generated surface: owns the filter, renderer and collider, and keeps copies of

@@ -1,12 +1,10 @@
 using Data.Common;
 using Data.House.Client;
 using HelperClass;
-using HelperClass.Curved;
+using static HelperClass.Curved;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using AnyRef;
-using DataWall;
 using OfferQuote.Systematic;
 
 /// <summary>

@@ -1,13 +1,12 @@
 #pragma warning disable 1591
 
 using Data.Common;
-using Data.House.Plane;
 using System.Collections.Generic;
 using System.Linq;
 using Unity.Mathematics;
 using UnityEngine;
 using UnityEngine.UI;
-using static ModelClass;
+using ModelClass;
 
 /// <summary>
 /// Splits one drawn path around cut-out polygons and records, for every kept piece, the extension

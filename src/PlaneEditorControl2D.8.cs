@@ -1,9 +1,7 @@
 using BelraDor;
-using Excel;
 using GLDraw;
 using UnityEngine;
 using ModelClass;
-using GLDraw.Cut;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,12 +1,10 @@
 using BelraDor;
-using EnoxSoftware.ImageBlurForOpenCVForUnity;
 using GLDraw;
-using libx;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
-using static Data.House.Client;
+using Data.House.Client;
 using static GLDraw.GLDrawObj3D2D;
 using static ObjectAssemblyMoveAxis;
 

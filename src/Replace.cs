@@ -1,13 +1,10 @@
 using Data.Common;
 using Data.House.Client;
-using Data.Module;
-using Data.Plane;
-using Data.UserData;
 using DG.Tweening;
 using ZalreRen;
 using BelraDor;
 using DrawObjs;
-using Mng.Plane;
+using static Mng.Plane;
 using System;
 using System.Collections.Generic;
 using System.Linq;

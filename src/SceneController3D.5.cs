@@ -1,15 +1,13 @@
 using UnityEngine;
 using BelraDor;
 using System.Collections.Generic;
-using CustomCombination.Rules;
+using static CustomCombination.Rules;
 using DrawObjs;
 using CommFun;
 using NPOI.SS.Formula.Functions;
 using Mng;
 using ZalreRen;
 using System;
-using LZ4;
-using RBTree;
 
 public partial class SceneController3D : SceneControllerBase
 {

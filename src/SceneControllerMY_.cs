@@ -1,12 +1,11 @@
 using Data.House;
-using Data.HouseDecoration;
 using DG.Tweening;
 using DrawObjs;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using static ModelClass;
+using ModelClass;
 
 
 

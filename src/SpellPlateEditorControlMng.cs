@@ -1,11 +1,9 @@
-using UIFrame;
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using Data.Common;
 using Data.SpellPlate;
 using Tool;
-using FunctionModule;
 using DG.Tweening;
 using System.IO;
 using CommFun;
@@ -15,7 +13,7 @@ using System;
 using Config;
 using GLDraw;
 using SpellPlate;
-using ModelViewer;
+using static ModelViewer;
 
 /// <summary>
 /// 编辑器异形板控制器

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using Custom.Data.Board;
 using ZalreRen;
-using Excel;
 using UnityEngine;
 using UnityEngine.UI;
-using Vector3dParseLib;
-using static Data.Common;
+using Data.Common;
 
 /// <summary>
 /// Closed shape panel: every shape shows length, width and angle. The rectangle adds a side count,

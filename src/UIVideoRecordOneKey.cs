@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using EnoxSoftware.OpenCVForUnity;
 using Poly2Tri;
-using UI.UIButtonScrollPage;
 using UnityEngine;
 using UnityEngine.UI;
 using VideoRecord.Template;

@@ -1,10 +1,8 @@
 using CommFun;
 using ZalreRen;
-using ZalreRen.Config;
 using BelraDor;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Experimental.Rendering;
 using UnityEngine.Rendering;
 namespace BelraDor
 {

@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using BelraDor;
-using ModelViewer;
+using static ModelViewer;
 using Tool;
 using CommFun;
-using UIControl;
-using ctrl3d;
 
 namespace DrawObjs
 {

@@ -1,7 +1,6 @@
 using BelraDor;
 using HelperClass;
-using HelperClass.Curved;
-using LitJson.Extension;
+using static HelperClass.Curved;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -18,6 +18,7 @@ namespace UnityEngine
         public GameObject(string name) : this(name, new Type[0]) { }
         public GameObject(string name, params Type[] components)
         {
+            PlayerLoop.Initialize();
             this.name = name;
             m_Transform = components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform();
             m_Transform.m_GameObject = this;
@@ -77,6 +78,7 @@ namespace UnityEngine
                 foreach (Type need in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
                     if (need != null && GetComponent(need) == null) AddComponent(need);
             var c = (Component)Activator.CreateInstance(componentType, true);
+            SerializedFields.InitFields(c, 0);
             c.m_GameObject = this;
             m_Components.Add(c);
             PlayerLoop.UpdateEnabled(c);
@@ -170,10 +172,11 @@ namespace UnityEngine
             if (m_Destroyed) return;
             foreach (Transform child in m_Transform.m_Children.ToArray()) child.gameObject.DestroyNow();
             for (int i = m_Components.Count - 1; i >= 1; i--) PlayerLoop.Teardown(m_Components[i]);
-            m_Transform.SetParent(null, false);
-            s_Roots.Remove(this);
             foreach (Component c in m_Components) c.m_Destroyed = true;
             m_Destroyed = true;
+            m_Transform.m_Parent?.m_Children.Remove(m_Transform);
+            m_Transform.m_Parent = null;
+            s_Roots.Remove(this);
         }
 
         public static GameObject Find(string name)

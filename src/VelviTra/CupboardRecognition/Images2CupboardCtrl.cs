@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using VelviTra.Tools.OpenCVTools;
 using OpenCVForUnity.CoreModule;
 using OpenCVForUnity.ImgcodecsModule;
 using OpenCVForUnity.ImgprocModule;
 using OpenCVForUnity.UnityUtils;
 using OpenCVForUnity.XimgprocModule;
 using UnityEngine;
+using Rect = OpenCVForUnity.CoreModule.Rect;
 
 
 namespace VelviTra.CupboardRecognition
