@@ -4,13 +4,16 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
+[Collection("PlayerLoop")]
 public class DOTweenTests
 {
     static void RunFramesUntil(System.Func<bool> done)
     {
+        float step = Time.captureDeltaTime;
         Time.captureDeltaTime = 0.1f;
         var clock = Stopwatch.StartNew();
         while (!done() && clock.Elapsed.TotalSeconds < 10) PlayerLoop.RunFrame();
+        Time.captureDeltaTime = step;
     }
 
     [Fact]
