@@ -12,6 +12,7 @@ using MediationHouse;
 using Tool;
 using Data.House.Client;
 using Data.Common;
+using LineExpansion;
 using System.Reflection;
 
 namespace VelviTra.HouseTypeRecognition
