@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -418,8 +419,8 @@ namespace DesignService
                 foreach (string line in head.Split("\r\n"))
                 {
                     if (line.StartsWith("Content-Type:", StringComparison.OrdinalIgnoreCase)) part.Type = line.Substring(13).Trim();
-                    int file = line.IndexOf("filename=\"", StringComparison.Ordinal);
-                    if (file >= 0) part.FileName = line.Substring(file + 10, line.IndexOf('"', file + 10) - file - 10);
+                    Match file = Regex.Match(line, "filename=\"?([^\";]+)");
+                    if (file.Success) part.FileName = file.Groups[1].Value;
                 }
                 yield return part;
                 start = next;
