@@ -74,8 +74,8 @@ namespace DesignService
                 ["Material/GetSpecifiedComponents"] = c => new JArray(c.Body["component_id"].Select(id => Item("component", (long)id, c))),
                 ["Material/getComponentItem"] = c => Item("component", (long?)c.Body["mid"] ?? 0, c),
                 ["Material/UploadComponentItem"] = UploadComponent,
-                ["Material/UpdateComponentItem"] = c => { Item("component", (long)c.Body["id"], c).Merge(c.Body); return null; },
-                ["Material/RemarkComponentItem"] = c => { Item("component", (long)c.Body["id"], c).Merge(c.Body); return null; },
+                ["Material/UpdateComponentItem"] = c => { Mine("component", (long)c.Body["id"], c).Merge(c.Body); return null; },
+                ["Material/RemarkComponentItem"] = c => { Mine("component", (long)c.Body["id"], c).Merge(c.Body); return null; },
                 ["Material/DeleteComponentsItem"] = c => Remove("component", (long)c.Body["id"], c),
                 ["Material/getProperties"] = c => Item("component", (long)c.Body["component_id"], c)["property"] ?? new JArray(),
                 ["Material/GetComponentsNumber"] = c => new JObject { ["plan_count"] = Items("component").Count(i => Owns(c, i)) },
@@ -348,7 +348,7 @@ namespace DesignService
             if (!m_Items.TryGetValue(kind, out SortedDictionary<long, JObject> items)) m_Items[kind] = items = new SortedDictionary<long, JObject>();
             long id = (long?)item["id"] ?? 0;
             if (id == 0) item["id"] = id = m_NextId++;
-            else if (c != null) Item(kind, id, c);
+            else if (c != null) Mine(kind, id, c);
             else m_NextId = Math.Max(m_NextId, id + 1);
             if (c != null) item["user_id"] = c.User.Info["id"];
             items[id] = item;
@@ -362,11 +362,15 @@ namespace DesignService
             throw new Refusal(kind + " " + id + " not found");
         }
 
-        object Remove(string kind, long id, Call c)
+        JObject Mine(string kind, long id, Call c)
         {
             JObject item = Item(kind, id, c);
-            if (!Owns(c, item)) throw new Refusal(kind + " " + id + " is not yours");
-            m_Items[kind].Remove(id);
+            return Owns(c, item) ? item : throw new Refusal(kind + " " + id + " is not yours");
+        }
+
+        object Remove(string kind, long id, Call c)
+        {
+            m_Items[kind].Remove((long)Mine(kind, id, c)["id"]);
             return null;
         }
 
