@@ -178,7 +178,8 @@ namespace UnityEngine
                 bool allHere = all || t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!allHere && (f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)))) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
+                    if (!allHere && !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
                     if (f.IsInitOnly && !allHere) continue;
                     f.SetValue(to, MapValue(f.GetValue(from), map));
                 }

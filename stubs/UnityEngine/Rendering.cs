@@ -241,16 +241,30 @@ namespace UnityEngine
     public partial class Renderer : Component
     {
         Material[] m_Materials = new Material[0];
+        [NonSerialized] readonly HashSet<Material> m_Own = new HashSet<Material>();
         public bool enabled { get; set; } = true;
         public bool isVisible => enabled && gameObject.activeInHierarchy;
         public Material sharedMaterial { get => m_Materials.Length > 0 ? m_Materials[0] : null; set => m_Materials = new[] { value }; }
+        public Material[] sharedMaterials { get => (Material[])m_Materials.Clone(); set => m_Materials = (Material[])(value ?? new Material[0]).Clone(); }
+
+        // As in Unity, reading material(s) gives this renderer its own copies of the shared materials.
         public Material material
         {
-            get => sharedMaterial;
+            get { OwnMaterials(); return sharedMaterial; }
             set => sharedMaterial = value;
         }
-        public Material[] sharedMaterials { get => (Material[])m_Materials.Clone(); set => m_Materials = (Material[])(value ?? new Material[0]).Clone(); }
-        public Material[] materials { get => sharedMaterials; set => sharedMaterials = value; }
+        public Material[] materials { get { OwnMaterials(); return sharedMaterials; } set => sharedMaterials = value; }
+        void OwnMaterials()
+        {
+            for (int i = 0; i < m_Materials.Length; i++)
+                if (m_Materials[i] != null && !m_Own.Contains(m_Materials[i]))
+                {
+                    Material copy = Instantiate(m_Materials[i]);
+                    copy.name = m_Materials[i].name + " (Instance)";
+                    m_Own.Add(copy);
+                    m_Materials[i] = copy;
+                }
+        }
         public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
         public bool receiveShadows { get; set; } = true;
         public int sortingOrder { get; set; }
