@@ -178,6 +178,11 @@ namespace UnityEngine
         public int[] GetTriangles(int submesh) => (int[])m_Triangles[submesh].Clone();
         public int[] GetIndices(int submesh) => GetTriangles(submesh);
         public void SetIndices(int[] indices, MeshTopology topology, int submesh) => SetTriangles(indices, submesh);
+        internal override void ResetClone()
+        {
+            base.ResetClone();
+            m_Triangles = (int[][])m_Triangles.Clone();
+        }
         public void MarkDynamic() { }
         public void UploadMeshData(bool markNoLongerReadable) { }
         public void Optimize() { }
@@ -321,8 +326,20 @@ namespace UnityEngine
     public partial class MeshFilter : Component
     {
         Mesh m_Mesh;
+        [NonSerialized] Mesh m_Own;
         public Mesh sharedMesh { get => m_Mesh; set => m_Mesh = value; }
-        public Mesh mesh { get => m_Mesh ??= new Mesh(); set => m_Mesh = value; }
+
+        // As in Unity, reading mesh gives this filter its own copy of a shared mesh.
+        public Mesh mesh
+        {
+            get
+            {
+                if (m_Mesh == null) m_Mesh = m_Own = new Mesh();
+                else if (m_Mesh != m_Own) { Mesh copy = Instantiate(m_Mesh); copy.name = m_Mesh.name + " Instance"; m_Mesh = m_Own = copy; }
+                return m_Mesh;
+            }
+            set => m_Mesh = m_Own = value;
+        }
     }
 }
 
