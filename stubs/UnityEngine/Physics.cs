@@ -24,9 +24,18 @@ namespace UnityEngine
         public int value { get => m_Mask; set => m_Mask = value; }
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
         public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
-        static readonly string[] s_Names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
-        public static int NameToLayer(string layerName) => System.Array.IndexOf(s_Names, layerName);
-        public static string LayerToName(int layer) => layer >= 0 && layer < s_Names.Length ? s_Names[layer] : "";
+        // Unity's built-in layers; the project's own layers (set in its editor settings, not shipped) take the
+        // user layers 8 to 31 in the order they are first named.
+        static readonly System.Collections.Generic.List<string> s_Names = new System.Collections.Generic.List<string>
+            { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
+        public static int NameToLayer(string layerName)
+        {
+            if (string.IsNullOrEmpty(layerName)) return -1;
+            int i = s_Names.IndexOf(layerName);
+            if (i < 0 && s_Names.Count < 32) { s_Names.Add(layerName); i = s_Names.Count - 1; }
+            return i;
+        }
+        public static string LayerToName(int layer) => layer >= 0 && layer < s_Names.Count ? s_Names[layer] : "";
         public static int GetMask(params string[] layerNames)
         {
             int mask = 0;
