@@ -21,11 +21,24 @@ namespace UnityEngine
         /// <summary>Set by Application.Quit: the host stops running frames.</summary>
         public static bool QuitRequested { get; internal set; }
 
-        /// <summary>Runs frames until Application.Quit or the count is reached; returns the frames run.</summary>
+        /// <summary>
+        /// Runs frames until Application.Quit or the count is reached, at most Application.targetFrameRate
+        /// frames a second when that is set; returns the frames run.
+        /// </summary>
         public static int RunFrames(int count)
         {
             int n = 0;
-            while (n < count && !QuitRequested) { RunFrame(); n++; }
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (n < count && !QuitRequested)
+            {
+                RunFrame();
+                n++;
+                if (Application.targetFrameRate > 0)
+                {
+                    double wait = n * 1000.0 / Application.targetFrameRate - clock.Elapsed.TotalMilliseconds;
+                    if (wait > 0) Thread.Sleep((int)wait);
+                }
+            }
             return n;
         }
 
@@ -125,7 +138,14 @@ namespace UnityEngine
             if (SynchronizationContext.Current != s_Context) SynchronizationContext.SetSynchronizationContext(s_Context);
             Time.BeginFrame();
             foreach (MonoBehaviour b in s_Behaviours.ToArray())
-                if (Ready(b, false) && !b.m_Started) { b.m_Started = true; Call(b, "Start"); }
+                if (Ready(b, false) && !b.m_Started)
+                {
+                    b.m_Started = true;
+                    Call(b, "Start");
+                    // As the player does once an object has started: the application is not paused.
+                    if (FindMethod(b.GetType(), "OnApplicationPause", 1) is MethodInfo pause && pause.GetParameters()[0].ParameterType == typeof(bool))
+                        Call(b, pause, false);
+                }
             Each("FixedUpdate");
             Each("Update");
             s_Context.RunPosted();
@@ -168,11 +188,11 @@ namespace UnityEngine
             MethodInfo m = FindMethod(c.GetType(), message, 0);
             if (m != null) Call(c, m);
         }
-        static void Call(Component c, MethodInfo m)
+        static void Call(Component c, MethodInfo m, params object[] args)
         {
             try
             {
-                object result = m.Invoke(c, null);
+                object result = m.Invoke(c, args.Length == 0 ? null : args);
                 if (result is IEnumerator routine && c is MonoBehaviour mb) StartCoroutine(mb, routine, null);
             }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
