@@ -82,4 +82,36 @@ public class UnityLoopTests
             Object.DestroyImmediate(go);
         }
     }
+
+    [Fact]
+    public void AddChildCopiesThePrefabWithItsInnerReferencesAndDestroyChildrenClearsTheParent()
+    {
+        var prefab = new GameObject("Rig", typeof(Camera));
+        var eye = new GameObject("Eye", typeof(Camera));
+        eye.transform.SetParent(prefab.transform, false);
+        eye.transform.localPosition = new Vector3(0f, 2f, 0f);
+        prefab.AddComponent<CameraFollow>().followCamera = eye.GetComponent<Camera>();
+        var parent = new GameObject("Parent") { layer = 8 };
+        parent.transform.position = new Vector3(5f, 0f, 0f);
+        try
+        {
+            GameObject copy = ZalreRen.CommonToolkit.AddChild(parent, prefab);
+            Assert.Same(parent.transform, copy.transform.parent);
+            Assert.Equal(8, copy.layer);
+            Transform copyEye = copy.transform.Find("Eye");
+            Assert.Equal(new Vector3(5f, 2f, 0f), copyEye.position);
+            Assert.Same(copyEye.GetComponent<Camera>(), copy.GetComponent<CameraFollow>().followCamera);
+
+            ZalreRen.CommonToolkit.DestroyChildren(parent.transform);
+            Assert.Equal(0, parent.transform.childCount);
+            Assert.False(copy == null);
+            PlayerLoop.RunFrame();
+            Assert.True(copy == null);
+        }
+        finally
+        {
+            Object.DestroyImmediate(prefab);
+            Object.DestroyImmediate(parent);
+        }
+    }
 }
