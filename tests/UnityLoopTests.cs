@@ -114,4 +114,16 @@ public class UnityLoopTests
             Object.DestroyImmediate(parent);
         }
     }
+
+    [Fact]
+    public void ServerReplyReadByJsonUtilityKeepsDefaultsForMissingKeys()
+    {
+        var reply = ZalreRen.JsonHelper._ConvertClass<Response<UserItem>>("{\"result\":{\"platform\":2,\"online\":true},\"message\":\"busy\"}");
+        Assert.Equal("ok", reply.status);
+        Assert.Equal("busy", reply.message);
+        Assert.Equal(2, reply.result.platform);
+        Assert.True(reply.result.online);
+        Assert.Equal("", reply.result.ip);
+        Assert.Null(ZalreRen.JsonHelper._ConvertClass<Response<UserItem>>("{not json"));
+    }
 }
