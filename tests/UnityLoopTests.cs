@@ -126,4 +126,23 @@ public class UnityLoopTests
         Assert.Equal("", reply.result.ip);
         Assert.Null(ZalreRen.JsonHelper._ConvertClass<Response<UserItem>>("{not json"));
     }
+
+    [Fact]
+    public void PictureSentAsBase64DecodesToItsPixelsOrLeavesThePlaceholder()
+    {
+        var tex = new Texture2D(4, 2);
+        tex.SetPixel(0, 0, Color.red);
+        tex.SetPixel(3, 1, Color.blue);
+        Texture2D back = ClientFrame.PubUtil.Base64StringToTexture2D(System.Convert.ToBase64String(tex.EncodeToPNG()));
+        Assert.Equal(4, back.width);
+        Assert.Equal(Color.red, back.GetPixel(0, 0));
+        Assert.Equal(Color.blue, back.GetPixel(3, 1));
+
+        Texture2D turned = ClientFrame.PubUtil.Rotate90(back);
+        Assert.Equal(Color.red, turned.GetPixel(0, 3));
+        Assert.Equal(Color.blue, turned.GetPixel(1, 0));
+
+        Texture2D placeholder = ClientFrame.PubUtil.Base64StringToTexture2D(System.Convert.ToBase64String(new byte[] { 1, 2, 3 }));
+        Assert.Equal(4, placeholder.height);
+    }
 }
