@@ -11,14 +11,12 @@ namespace UnityEngine
     }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
     public enum UserAuthorization { WebCam = 1, Microphone = 2 }
-    public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
     public enum LogType { Error, Assert, Warning, Log, Exception }
 
     public static partial class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
-        public static event Action quitting;
 
         // The player's folders live under $UNITY_PLAYER_DIR, or under the temp folder when it is unset.
         static string Root
@@ -57,15 +55,11 @@ namespace UnityEngine
 
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static bool isMobilePlatform => false;
-        public static bool isEditor => false;
         public static bool isPlaying => true;
         public static bool isFocused => true;
         public static string version => "1.0";
-        public static string unityVersion => "2021.3";
         public static string productName => "Program";
-        public static string companyName => "";
         public static string identifier => "";
-        public static SystemLanguage systemLanguage => SystemLanguage.ChineseSimplified;
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
         public static int targetFrameRate { get; set; } = -1;
         public static bool runInBackground { get; set; }
@@ -75,7 +69,6 @@ namespace UnityEngine
         {
             if (PlayerLoop.QuitRequested) return;
             PlayerLoop.Quit();
-            quitting?.Invoke();
         }
         public static void CancelQuit() { }
         public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);

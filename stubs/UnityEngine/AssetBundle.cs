@@ -19,7 +19,6 @@ namespace UnityEngine
             return bundle;
         }
 
-        public static AssetBundle LoadFromMemory(byte[] binary) => FromBytes(binary, "bundle");
         public static AssetBundle LoadFromFile(string path)
             => File.Exists(path) ? FromBytes(File.ReadAllBytes(path), Path.GetFileNameWithoutExtension(path)) : null;
         public static AssetBundleCreateRequest LoadFromFileAsync(string path)

@@ -4,7 +4,6 @@ namespace UnityEngine
     public partial class AsyncOperation
     {
         public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
 
         internal static AsyncOperation Done() { var op = new AsyncOperation(); op.SetDoneNow(); return op; }
         internal void SetDoneNow() => m_IsDone = true;

@@ -19,17 +19,13 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public float time { get; set; }
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = clip != null;
         public void Play(ulong delay) => Play();
-        public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
         public void Stop() => isPlaying = false;
         public void Pause() => isPlaying = false;
-        public void UnPause() => isPlaying = clip != null;
     }
 
     public partial class AudioListener : Behaviour

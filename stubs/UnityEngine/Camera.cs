@@ -13,10 +13,8 @@ namespace UnityEngine
     {
         static readonly List<Camera> s_All = new List<Camera>();
 
-        public static Camera main => s_All.FirstOrDefault(c => c && c.isActiveAndEnabled && c.CompareTag("MainCamera"));
+        public static Camera main => s_All.FirstOrDefault(c => c && c.isActiveAndEnabled && c.gameObject.tag == "MainCamera");
         public static Camera current => main;
-        public static Camera[] allCameras => s_All.Where(c => c && c.isActiveAndEnabled).ToArray();
-        public static int allCamerasCount => allCameras.Length;
 
         internal override void OnStandInAwake() { if (!s_All.Contains(this)) s_All.Add(this); }
 
@@ -32,11 +30,8 @@ namespace UnityEngine
         public RenderTexture targetTexture { get; set; }
         public DepthTextureMode depthTextureMode { get; set; }
         public RenderingPath renderingPath { get; set; } = RenderingPath.UsePlayerSettings;
-        public bool allowHDR { get; set; }
         public bool allowMSAA { get; set; }
-        public bool useOcclusionCulling { get; set; } = true;
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
-        public int targetDisplay { get; set; }
         public Rect pixelRect
         {
             get => new Rect(rect.x * TargetWidth, rect.y * TargetHeight, rect.width * TargetWidth, rect.height * TargetHeight);
@@ -48,7 +43,6 @@ namespace UnityEngine
         public int pixelHeight => (int)pixelRect.height;
         float m_Aspect = -1f;
         public float aspect { get => m_Aspect > 0f ? m_Aspect : pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight; set => m_Aspect = value; }
-        public void ResetAspect() => m_Aspect = -1f;
         public Vector3 velocity => Vector3.zero;
         public bool usePhysicalProperties { get; set; }
         public Vector2 sensorSize { get; set; } = new Vector2(36f, 24f);

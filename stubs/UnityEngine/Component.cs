@@ -14,7 +14,6 @@ namespace UnityEngine
         public Transform transform => m_GameObject?.transform;
         public override string name { get => m_GameObject != null ? m_GameObject.name : base.name; set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; } }
         public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
-        public bool CompareTag(string tag) => m_GameObject.CompareTag(tag);
 
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
         public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
@@ -43,9 +42,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value) => m_GameObject.SendMessage(methodName, value);
         public void SendMessage(string methodName, object value, SendMessageOptions options) => m_GameObject.SendMessage(methodName, value, options);
         public void SendMessage(string methodName, SendMessageOptions options) => m_GameObject.SendMessage(methodName, null, options);
-        public void BroadcastMessage(string methodName) => m_GameObject.BroadcastMessage(methodName);
-        public void BroadcastMessage(string methodName, object parameter) => m_GameObject.BroadcastMessage(methodName, parameter);
-        public void SendMessageUpwards(string methodName) => m_GameObject.SendMessageUpwards(methodName);
 
         // A stand-in component's own set-up when its game object first becomes active.
         internal virtual void OnStandInAwake() { }
@@ -78,8 +74,6 @@ namespace UnityEngine
 
     public partial class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout { get; set; } = true;
-        public bool runInEditMode { get; set; }
 
         public Coroutine StartCoroutine(IEnumerator routine) => PlayerLoop.StartCoroutine(this, routine, null);
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
@@ -97,10 +91,6 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) => PlayerLoop.AddInvoke(this, methodName, time, -1f);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => PlayerLoop.AddInvoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => PlayerLoop.CancelInvoke(this, null);
-        public void CancelInvoke(string methodName) => PlayerLoop.CancelInvoke(this, methodName);
-        public bool IsInvoking() => PlayerLoop.IsInvoking(this, null);
-        public bool IsInvoking(string methodName) => PlayerLoop.IsInvoking(this, methodName);
 
         public static void print(object message) => Debug.Log(message);
     }

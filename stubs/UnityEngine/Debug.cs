@@ -16,7 +16,6 @@ namespace UnityEngine
     public static partial class Debug
     {
         public static ILogger unityLogger { get; } = new Logger();
-        public static bool isDebugBuild => false;
 
         static void Write(LogType type, object message, string stackTrace = "")
         {
@@ -35,19 +34,12 @@ namespace UnityEngine
         public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
         public static void LogError(object message) => Write(LogType.Error, message);
         public static void LogError(object message, Object context) => Write(LogType.Error, message);
-        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
         public static void LogException(Exception exception) => Write(LogType.Exception, exception, exception?.StackTrace ?? "");
         public static void LogException(Exception exception, Object context) => LogException(exception);
-        public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
 
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void Break() { }
     }
 }

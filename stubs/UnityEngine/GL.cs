@@ -4,19 +4,15 @@ namespace UnityEngine
     public static partial class GL
     {
         public const int LINES = 1, LINE_STRIP = 2, TRIANGLES = 4, TRIANGLE_STRIP = 5, QUADS = 7;
-        public static bool wireframe { get; set; }
         public static void PushMatrix() { }
         public static void PopMatrix() { }
         public static void LoadOrtho() { }
-        public static void LoadIdentity() { }
-        public static void LoadProjectionMatrix(Matrix4x4 mat) { }
         public static void MultMatrix(Matrix4x4 m) { }
         public static void Begin(int mode) { }
         public static void End() { }
         public static void Color(Color c) { }
         public static void Vertex(Vector3 v) { }
         public static void Vertex3(float x, float y, float z) { }
-        public static void TexCoord(Vector3 v) { }
         public static void TexCoord2(float x, float y) { }
         public static void Flush() { }
         public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor) { }
@@ -38,6 +34,5 @@ namespace UnityEngine
         {
             if (!(src is Cubemap)) CopyTexture(src, dst);
         }
-        public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer) { }
     }
 }

@@ -31,9 +31,7 @@ namespace UnityEngine
         public Transform transform => m_Transform;
         public GameObject gameObject => this;
         public int layer { get; set; }
-        public bool isStatic { get; set; }
         public string tag { get => m_Tag; set => m_Tag = value ?? "Untagged"; }
-        public bool CompareTag(string tag) => m_Tag == tag;
         public bool activeSelf => m_ActiveSelf;
         public bool activeInHierarchy => !m_Destroyed && m_ActiveSelf && (m_Transform.parent == null ? !m_IsAsset : m_Transform.parent.gameObject.activeInHierarchy);
 
@@ -162,15 +160,6 @@ namespace UnityEngine
             if (!found && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-        public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null);
-        public void BroadcastMessage(string methodName, object parameter)
-        {
-            foreach (GameObject go in Below(false).ToList()) go.SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-        }
-        public void SendMessageUpwards(string methodName)
-        {
-            foreach (GameObject go in Above().ToList()) go.SendMessage(methodName, null, SendMessageOptions.DontRequireReceiver);
-        }
 
         internal override void DestroyNow()
         {
@@ -203,10 +192,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-            => s_Roots.ToArray().SelectMany(r => r.Below(false)).Where(g => g.m_Tag == tag).ToArray();
 
         public static GameObject CreatePrimitive(PrimitiveType type)
         {

@@ -17,38 +17,25 @@ namespace UnityEngine
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum TouchType { Direct, Indirect, Stylus }
-    public enum IMECompositionMode { Auto, On, Off }
 
     public partial struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 rawPosition { get; set; }
         public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
-        public TouchType type { get; set; }
-        public float pressure { get; set; }
     }
 
     public static partial class Input
     {
         public static Vector3 mousePosition => Vector3.zero;
-        public static Vector2 mouseScrollDelta => Vector2.zero;
         public static int touchCount => 0;
         public static Touch[] touches => new Touch[0];
         public static Touch GetTouch(int index) => touches[index];
-        public static bool touchSupported => false;
-        public static bool mousePresent => true;
         public static bool multiTouchEnabled { get; set; }
-        public static bool anyKey => false;
         public static bool anyKeyDown => false;
         public static string inputString => "";
-        public static string compositionString => "";
-        public static IMECompositionMode imeCompositionMode { get; set; }
-        public static Vector2 compositionCursorPos { get; set; }
 
         public static bool GetKey(KeyCode key) => false;
         public static bool GetKey(string name) => false;
@@ -59,10 +46,6 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) => false;
         public static bool GetMouseButtonDown(int button) => false;
         public static bool GetMouseButtonUp(int button) => false;
-        public static bool GetButton(string buttonName) => false;
-        public static bool GetButtonDown(string buttonName) => false;
-        public static bool GetButtonUp(string buttonName) => false;
         public static float GetAxis(string axisName) => 0f;
-        public static float GetAxisRaw(string axisName) => 0f;
     }
 }

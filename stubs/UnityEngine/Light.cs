@@ -3,27 +3,17 @@ namespace UnityEngine
 {
     public enum LightType { Spot = 0, Directional = 1, Point = 2, Area = 3, Rectangle = 3, Disc = 4 }
     public enum LightShadows { None, Hard, Soft }
-    public enum LightRenderMode { Auto, ForcePixel, ForceVertex }
 
     public partial class Light : Behaviour
     {
         public LightType type { get; set; } = LightType.Point;
         public Color color { get; set; } = Color.white;
         public float intensity { get; set; } = 1f;
-        public float bounceIntensity { get; set; } = 1f;
         public float range { get; set; } = 10f;
         public float spotAngle { get; set; } = 30f;
-        public float innerSpotAngle { get; set; } = 21.8f;
-        public float colorTemperature { get; set; } = 6570f;
-        public bool useColorTemperature { get; set; }
         public LightShadows shadows { get; set; }
         public float shadowStrength { get; set; } = 1f;
-        public float shadowBias { get; set; } = 0.05f;
-        public float shadowNormalBias { get; set; } = 0.4f;
         public int cullingMask { get; set; } = -1;
-        public LightRenderMode renderMode { get; set; }
-        public Texture cookie { get; set; }
-        public Vector2 areaSize { get; set; } = Vector2.one;
     }
 
     public partial class ReflectionProbe : Behaviour
@@ -32,13 +22,10 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         public float intensity { get; set; } = 1f;
         public int resolution { get; set; } = 128;
-        public bool boxProjection { get; set; }
-        public int importance { get; set; } = 1;
         public float blendDistance { get; set; } = 1f;
         public Bounds bounds => new Bounds(transform.position + center, size);
         public Texture texture { get; set; }
         public int RenderProbe() => 0;
         public int RenderProbe(RenderTexture targetTexture) => 0;
-        public bool IsFinishedRendering(int renderId) => true;
     }
 }

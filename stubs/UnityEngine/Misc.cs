@@ -6,9 +6,7 @@ namespace UnityEngine
 {
     public enum SpriteAlignment { Center, TopLeft, TopCenter, TopRight, LeftCenter, RightCenter, BottomLeft, BottomCenter, BottomRight, Custom }
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum TextAlignment { Left, Center, Right }
     public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
     public enum CursorMode { Auto, ForceSoftware }
 
     public partial class TextMesh : Component
@@ -18,13 +16,10 @@ namespace UnityEngine
         public int fontSize { get; set; }
         public float characterSize { get; set; } = 1f;
         public float lineSpacing { get; set; } = 1f;
-        public float offsetZ { get; set; }
         public FontStyle fontStyle { get; set; }
         public TextAnchor anchor { get; set; }
-        public TextAlignment alignment { get; set; }
         public Color color { get; set; } = Color.white;
         public bool richText { get; set; } = true;
-        public float tabSize { get; set; } = 4f;
     }
 
     public partial struct Keyframe
@@ -54,8 +49,6 @@ namespace UnityEngine
         public Keyframe[] keys { get => m_Keys.ToArray(); set { m_Keys.Clear(); foreach (Keyframe k in value) AddKey(k); } }
         public int length => m_Keys.Count;
         public Keyframe this[int index] => m_Keys[index];
-        public WrapMode preWrapMode { get; set; }
-        public WrapMode postWrapMode { get; set; }
         public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
         public int AddKey(Keyframe key)
         {
@@ -65,7 +58,6 @@ namespace UnityEngine
             m_Keys.Insert(i, key);
             return i;
         }
-        public void RemoveKey(int index) => m_Keys.RemoveAt(index);
         public float Evaluate(float time)
         {
             if (m_Keys.Count == 0) return 0f;
@@ -79,21 +71,9 @@ namespace UnityEngine
             return (2f * t3 - 3f * t2 + 1f) * a.value + (t3 - 2f * t2 + t) * dt * a.outTangent
                  + (-2f * t3 + 3f * t2) * b.value + (t3 - t2) * dt * b.inTangent;
         }
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float tangent = (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
-        }
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-            => new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
     }
 
-    public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
-    public partial class AnimatorControllerParameter
-    {
-        public string name { get; set; }
-        public AnimatorControllerParameterType type { get; set; }
-    }
+    public partial class AnimatorControllerParameter { }
     public partial class RuntimeAnimatorController : Object { }
 
     // No animation runs; parameters keep the values set on them.
@@ -107,13 +87,8 @@ namespace UnityEngine
         public bool GetBool(string name) => m_Values.TryGetValue(name, out object v) && v is bool b && b;
         public void SetFloat(string name, float value) => m_Values[name] = value;
         public float GetFloat(string name) => m_Values.TryGetValue(name, out object v) && v is float f ? f : 0f;
-        public void SetInteger(string name, int value) => m_Values[name] = value;
-        public int GetInteger(string name) => m_Values.TryGetValue(name, out object v) && v is int i ? i : 0;
-        public void SetTrigger(string name) { }
-        public void ResetTrigger(string name) { }
         public void Play(string stateName) { }
         public void Play(string stateName, int layer, float normalizedTime) { }
-        public void Rebind() { }
         public void Update(float deltaTime) { }
     }
 
@@ -133,17 +108,13 @@ namespace UnityEngine
     {
         public static WebCamDevice[] devices => new WebCamDevice[0];
         public string deviceName { get; set; }
-        public float requestedFPS { get; set; }
-        public int requestedWidth { get; set; }
-        public int requestedHeight { get; set; }
         public bool isPlaying { get; private set; }
-        public bool didUpdateThisFrame => false;
         public int videoRotationAngle => 0;
         public bool videoVerticallyMirrored => false;
         public WebCamTexture() { width = 16; height = 16; }
         public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight, int requestedFPS) : this()
         {
-            this.deviceName = deviceName; this.requestedWidth = requestedWidth; this.requestedHeight = requestedHeight; this.requestedFPS = requestedFPS;
+            this.deviceName = deviceName;
         }
         public WebCamTexture(int requestedWidth, int requestedHeight) : this(null, requestedWidth, requestedHeight, 30) { }
         public void Play() { }
@@ -178,10 +149,6 @@ namespace UnityEngine
         public static string graphicsDeviceName => "None";
         public static string deviceModel => Environment.MachineName;
         public static string deviceName => Environment.MachineName;
-        public static string deviceUniqueIdentifier => Environment.MachineName;
-        public static string operatingSystem => Environment.OSVersion.ToString();
-        public static int processorCount => Environment.ProcessorCount;
-        public static int graphicsMemorySize => 0;
     }
 
     public static partial class ScreenCapture

@@ -1,21 +1,15 @@
 // Stand-in for UnityEngine's physics: no solver runs, so a ray hits nothing; colliders and bodies keep their values.
 namespace UnityEngine
 {
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
     public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
 
     public partial struct RaycastHit
     {
         public Vector3 point { get; set; }
         public Vector3 normal { get; set; }
         public float distance { get; set; }
-        public Vector3 barycentricCoordinate { get; set; }
-        public int triangleIndex { get; set; }
-        public Vector2 textureCoord { get; set; }
         public Collider collider { get; set; }
         public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
     }
 
     public partial struct LayerMask
@@ -35,7 +29,6 @@ namespace UnityEngine
             if (i < 0 && s_Names.Count < 32) { s_Names.Add(layerName); i = s_Names.Count - 1; }
             return i;
         }
-        public static string LayerToName(int layer) => layer >= 0 && layer < s_Names.Count ? s_Names[layer] : "";
         public static int GetMask(params string[] layerNames)
         {
             int mask = 0;
@@ -46,11 +39,7 @@ namespace UnityEngine
 
     public static partial class Physics
     {
-        public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
-        public static bool queriesHitTriggers { get; set; } = true;
-        public static bool autoSimulation { get; set; } = true;
 
         public static bool Raycast(Ray ray) => false;
         public static bool Raycast(Ray ray, float maxDistance) => false;
@@ -58,7 +47,6 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default; return false; }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default; return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction queryTriggerInteraction) { hitInfo = default; return false; }
         public static bool Raycast(Vector3 origin, Vector3 direction) => false;
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => false;
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => false;
@@ -68,11 +56,8 @@ namespace UnityEngine
         public static RaycastHit[] RaycastAll(Ray ray) => new RaycastHit[0];
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) => new RaycastHit[0];
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) => new RaycastHit[0];
-        public static Collider[] OverlapSphere(Vector3 position, float radius) => new Collider[0];
-        public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents) => new Collider[0];
         public static void IgnoreCollision(Collider collider1, Collider collider2) { }
         public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore) { }
-        public static void SyncTransforms() { }
     }
 
     public partial class Collider : Component
@@ -80,7 +65,6 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
         public Material material { get; set; }
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
     }
@@ -123,27 +107,13 @@ namespace UnityEngine
 
     public partial class Rigidbody : Component
     {
-        public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
-        public bool detectCollisions { get; set; } = true;
-        public float mass { get; set; } = 1f;
         public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
         public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
-        public RigidbodyConstraints constraints { get; set; }
         public Vector3 position { get => transform.position; set => transform.position = value; }
         public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
-        public void MovePosition(Vector3 position) => transform.position = position;
-        public void MoveRotation(Quaternion rot) => transform.rotation = rot;
-        public void AddForce(Vector3 force) { }
-        public void AddForce(Vector3 force, ForceMode mode) { }
-        public void Sleep() { }
-        public void WakeUp() { }
     }
 
-    [System.Flags]
-    public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
 
     // Moves by the given motion; there are no other colliders to stop it.
     public partial class CharacterController : Collider
@@ -155,7 +125,6 @@ namespace UnityEngine
         public float stepOffset { get; set; } = 0.3f;
         public float skinWidth { get; set; } = 0.08f;
         public float minMoveDistance { get; set; } = 0.001f;
-        public bool isGrounded { get; private set; }
         public Vector3 velocity { get; private set; }
         public CollisionFlags Move(Vector3 motion)
         {
@@ -163,6 +132,5 @@ namespace UnityEngine
             velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero;
             return CollisionFlags.None;
         }
-        public bool SimpleMove(Vector3 speed) { Move(speed * Time.deltaTime); return false; }
     }
 }

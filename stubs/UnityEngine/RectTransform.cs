@@ -10,8 +10,6 @@ namespace UnityEngine
         Vector2 m_SizeDelta = new Vector2(100f, 100f);
         Vector3 m_AnchoredPosition3D;
 
-        public delegate void ReapplyDrivenProperties(RectTransform driven);
-        public static event ReapplyDrivenProperties reapplyDrivenProperties;
 
         Rect ParentRect => parent is RectTransform p ? p.rect : new Rect(0f, 0f, 0f, 0f);
         Vector2 AnchorReference
@@ -97,20 +95,6 @@ namespace UnityEngine
             m_AnchorMin = min; m_AnchorMax = max; m_SizeDelta = sd; anchoredPosition = ap;
         }
 
-        public void GetLocalCorners(Vector3[] fourCornersArray)
-        {
-            Rect r = rect;
-            fourCornersArray[0] = new Vector3(r.xMin, r.yMin, 0f);
-            fourCornersArray[1] = new Vector3(r.xMin, r.yMax, 0f);
-            fourCornersArray[2] = new Vector3(r.xMax, r.yMax, 0f);
-            fourCornersArray[3] = new Vector3(r.xMax, r.yMin, 0f);
-        }
-        public void GetWorldCorners(Vector3[] fourCornersArray)
-        {
-            GetLocalCorners(fourCornersArray);
-            for (int i = 0; i < 4; i++) fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
-        }
-        public void ForceUpdateRectTransforms() { }
 
         internal override void CopyLocalFrom(Transform other)
         {

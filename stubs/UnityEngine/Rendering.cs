@@ -7,27 +7,8 @@ namespace UnityEngine
 {
     public partial class Shader : Object
     {
-        static readonly Dictionary<string, int> s_Ids = new Dictionary<string, int>();
         public static Shader Find(string name) => new Shader { name = name };
-        public static int PropertyToID(string name)
-        {
-            lock (s_Ids)
-            {
-                if (!s_Ids.TryGetValue(name, out int id)) s_Ids[name] = id = s_Ids.Count + 1;
-                return id;
-            }
-        }
-        internal static string NameOf(int id)
-        {
-            lock (s_Ids) foreach (var p in s_Ids) if (p.Value == id) return p.Key;
-            return id.ToString();
-        }
-        public bool isSupported => true;
         public int renderQueue { get; set; } = 2000;
-        public static void SetGlobalFloat(string name, float value) { }
-        public static void SetGlobalColor(string name, Color value) { }
-        public static void SetGlobalTexture(string name, Texture value) { }
-        public static void SetGlobalVector(string name, Vector4 value) { }
         public static void EnableKeyword(string keyword) { }
         public static void DisableKeyword(string keyword) { }
     }
@@ -44,42 +25,26 @@ namespace UnityEngine
         public int renderQueue { get; set; } = 2000;
         public MaterialGlobalIlluminationFlags globalIlluminationFlags { get; set; }
         public bool enableInstancing { get; set; }
-        public string[] shaderKeywords { get => new List<string>(m_Keywords).ToArray(); set => m_Keywords = new HashSet<string>(value); }
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-        public Vector2 mainTextureScale { get => GetTextureScale("_MainTex"); set => SetTextureScale("_MainTex", value); }
-        public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
+        public Vector2 mainTextureScale { get => Get("_MainTex_ST.scale", Vector2.one); set => SetTextureScale("_MainTex", value); }
+        public Vector2 mainTextureOffset { get => Get("_MainTex_ST.offset", Vector2.zero); set => SetTextureOffset("_MainTex", value); }
 
         T Get<T>(string name, T fallback) => m_Values.TryGetValue(name, out object v) && v is T t ? t : fallback;
         public bool HasProperty(string name) => true;
-        public bool HasProperty(int nameID) => true;
         public void SetColor(string name, Color value) => m_Values[name] = value;
-        public void SetColor(int nameID, Color value) => SetColor(Shader.NameOf(nameID), value);
         public Color GetColor(string name) => Get(name, Color.white);
-        public Color GetColor(int nameID) => GetColor(Shader.NameOf(nameID));
         public void SetFloat(string name, float value) => m_Values[name] = value;
-        public void SetFloat(int nameID, float value) => SetFloat(Shader.NameOf(nameID), value);
         public float GetFloat(string name) => Get(name, 0f);
-        public float GetFloat(int nameID) => GetFloat(Shader.NameOf(nameID));
         public void SetInt(string name, int value) => m_Values[name] = (float)value;
-        public void SetInt(int nameID, int value) => SetInt(Shader.NameOf(nameID), value);
         public int GetInt(string name) => (int)GetFloat(name);
         public void SetVector(string name, Vector4 value) => m_Values[name] = value;
-        public void SetVector(int nameID, Vector4 value) => SetVector(Shader.NameOf(nameID), value);
-        public Vector4 GetVector(string name) => Get(name, Vector4.zero);
-        public void SetMatrix(string name, Matrix4x4 value) => m_Values[name] = value;
         public void SetTexture(string name, Texture value) => m_Values[name] = value;
-        public void SetTexture(int nameID, Texture value) => SetTexture(Shader.NameOf(nameID), value);
         public Texture GetTexture(string name) => Get<Texture>(name, null);
-        public Texture GetTexture(int nameID) => GetTexture(Shader.NameOf(nameID));
         public void SetTextureScale(string name, Vector2 value) => m_Values[name + "_ST.scale"] = value;
-        public Vector2 GetTextureScale(string name) => Get(name + "_ST.scale", Vector2.one);
         public void SetTextureOffset(string name, Vector2 value) => m_Values[name + "_ST.offset"] = value;
-        public Vector2 GetTextureOffset(string name) => Get(name + "_ST.offset", Vector2.zero);
         public void EnableKeyword(string keyword) => m_Keywords.Add(keyword);
         public void DisableKeyword(string keyword) => m_Keywords.Remove(keyword);
-        public bool IsKeywordEnabled(string keyword) => m_Keywords.Contains(keyword);
-        public void SetOverrideTag(string tag, string val) => m_Values["tag:" + tag] = val;
         public bool SetPass(int pass) => true;
         public void CopyPropertiesFromMaterial(Material mat)
         {
@@ -111,11 +76,7 @@ namespace UnityEngine
         public Font() { }
         public Font(string name) { this.name = name; }
         public int fontSize { get; set; } = 14;
-        public bool dynamic => true;
         public Material material { get; set; }
-        public string[] fontNames { get; set; } = new string[0];
-        public static Font CreateDynamicFontFromOSFont(string fontname, int size) => new Font(fontname) { fontSize = size };
-        public static string[] GetOSInstalledFontNames() => new string[0];
     }
 
     public partial class Mesh : Object
@@ -126,7 +87,6 @@ namespace UnityEngine
         public Mesh() { }
         public IndexFormat indexFormat { get; set; }
         public Vector3[] vertices { get => (Vector3[])m_Vertices.Clone(); set => m_Vertices = (Vector3[])(value ?? new Vector3[0]).Clone(); }
-        public int vertexCount => m_Vertices.Length;
         // Assigning triangles recalculates the bounds, as in Unity.
         public int[] triangles { get => (int[])m_Triangles[0].Clone(); set { m_Triangles = new[] { (int[])(value ?? new int[0]).Clone() }; RecalculateBounds(); } }
         public Vector3[] normals { get; set; } = new Vector3[0];
@@ -159,13 +119,7 @@ namespace UnityEngine
             uv4 = uv5 = uv6 = uv7 = uv8 = new Vector2[0];
             colors = new Color[0]; colors32 = new Color32[0]; bounds = default;
         }
-        public void SetVertices(List<Vector3> inVertices) => vertices = inVertices.ToArray();
         public void GetVertices(List<Vector3> vertices) { vertices.Clear(); vertices.AddRange(m_Vertices); }
-        public void SetNormals(List<Vector3> inNormals) => normals = inNormals.ToArray();
-        public void SetUVs(int channel, List<Vector2> uvs)
-        {
-            if (channel == 0) uv = uvs.ToArray(); else if (channel == 1) uv2 = uvs.ToArray(); else uv3 = uvs.ToArray();
-        }
         public void SetColors(List<Color> inColors) => colors = inColors.ToArray();
         public void SetTriangles(int[] triangles, int submesh) => SetTriangles(triangles, submesh, true);
         public void SetTriangles(List<int> triangles, int submesh) => SetTriangles(triangles.ToArray(), submesh, true);
@@ -176,16 +130,11 @@ namespace UnityEngine
             if (calculateBounds) RecalculateBounds();
         }
         public int[] GetTriangles(int submesh) => (int[])m_Triangles[submesh].Clone();
-        public int[] GetIndices(int submesh) => GetTriangles(submesh);
-        public void SetIndices(int[] indices, MeshTopology topology, int submesh) => SetTriangles(indices, submesh);
         internal override void ResetClone()
         {
             base.ResetClone();
             m_Triangles = (int[][])m_Triangles.Clone();
         }
-        public void MarkDynamic() { }
-        public void UploadMeshData(bool markNoLongerReadable) { }
-        public void Optimize() { }
         public void RecalculateTangents() { }
         public void RecalculateBounds()
         {
@@ -218,7 +167,7 @@ namespace UnityEngine
                 foreach (Vector3 v in ci.mesh.m_Vertices) verts.Add(useMatrices ? ci.transform.MultiplyPoint3x4(v) : v);
                 Vector2[] cu = ci.mesh.uv;
                 for (int i = 0; i < ci.mesh.m_Vertices.Length; i++) uvs.Add(i < cu.Length ? cu[i] : Vector2.zero);
-                int[] tris = Array.ConvertAll(ci.mesh.GetTriangles(Math.Min(ci.subMeshIndex, ci.mesh.subMeshCount - 1)), i => i + offset);
+                int[] tris = Array.ConvertAll(ci.mesh.GetTriangles(0), i => i + offset);
                 if (mergeSubMeshes) all.AddRange(tris); else subs.Add(tris);
             }
             m_Vertices = verts.ToArray();
@@ -228,19 +177,14 @@ namespace UnityEngine
         }
     }
 
-    public enum MeshTopology { Triangles = 0, Quads = 2, Lines = 3, LineStrip = 4, Points = 5 }
-
     public partial struct CombineInstance
     {
         public Mesh mesh { get; set; }
-        public int subMeshIndex { get; set; }
         public Matrix4x4 transform { get; set; }
     }
 
     public partial struct BoneWeight
     {
-        public int boneIndex0 { get; set; }
-        public float weight0 { get; set; }
     }
 
     public partial class Renderer : Component
@@ -248,7 +192,6 @@ namespace UnityEngine
         Material[] m_Materials = new Material[0];
         [NonSerialized] readonly HashSet<Material> m_Own = new HashSet<Material>();
         public bool enabled { get; set; } = true;
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
         public Material sharedMaterial { get => m_Materials.Length > 0 ? m_Materials[0] : null; set => m_Materials = new[] { value }; }
         public Material[] sharedMaterials { get => (Material[])m_Materials.Clone(); set => m_Materials = (Material[])(value ?? new Material[0]).Clone(); }
 
@@ -271,12 +214,6 @@ namespace UnityEngine
                 }
         }
         public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
-        public bool receiveShadows { get; set; } = true;
-        public int sortingOrder { get; set; }
-        public int sortingLayerID { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public int rendererPriority { get; set; }
-        public uint renderingLayerMask { get; set; } = 1;
         public Bounds bounds
         {
             get
@@ -292,28 +229,23 @@ namespace UnityEngine
             }
         }
         public void SetPropertyBlock(MaterialPropertyBlock properties) { }
-        public void GetPropertyBlock(MaterialPropertyBlock properties) { }
     }
 
     public partial class MeshRenderer : Renderer { }
     public partial class SkinnedMeshRenderer : Renderer
     {
         public Mesh sharedMesh { get; set; }
-        public Transform[] bones { get; set; } = new Transform[0];
     }
     public partial class LineRenderer : Renderer
     {
         Vector3[] m_Positions = new Vector3[0];
         public int positionCount { get => m_Positions.Length; set => Array.Resize(ref m_Positions, value); }
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
         public bool useWorldSpace { get; set; } = true;
         public bool loop { get; set; }
         public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
         public Vector3 GetPosition(int index) => m_Positions[index];
-        public void SetPositions(Vector3[] positions) => m_Positions = (Vector3[])positions.Clone();
     }
     public partial class SpriteRenderer : Renderer
     {

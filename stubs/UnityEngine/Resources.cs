@@ -16,14 +16,9 @@ namespace UnityEngine
         internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
         public string text => Encoding.UTF8.GetString(m_Bytes);
         public byte[] bytes => (byte[])m_Bytes.Clone();
-        public long dataSize => m_Bytes.Length;
         public override string ToString() => text;
     }
 
-    public partial class ResourceRequest : AsyncOperation
-    {
-        public Object asset { get; internal set; }
-    }
 
     public static partial class Resources
     {
@@ -40,17 +35,7 @@ namespace UnityEngine
             if (asset != null) s_Loaded[key] = asset;
             return asset;
         }
-        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-        public static ResourceRequest LoadAsync(string path, Type type)
-        {
-            var request = new ResourceRequest { asset = Load(path, type) };
-            request.SetDoneNow();
-            return request;
-        }
         public static T[] LoadAll<T>(string path) where T : Object => new T[0];
-        public static Object[] LoadAll(string path) => new Object[0];
-        public static void UnloadAsset(Object assetToUnload) { }
         public static AsyncOperation UnloadUnusedAssets() => AsyncOperation.Done();
 
         static Object Create(string path, Type type)

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum HorizontalWrapMode { Wrap, Overflow }
-    public enum VerticalWrapMode { Truncate, Overflow }
-
     public interface ICanvasRaycastFilter
     {
         bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera);
@@ -20,22 +17,12 @@ namespace UnityEngine
         public bool richText;
         public float scaleFactor;
         public FontStyle fontStyle;
-        public TextAnchor textAnchor;
-        public bool alignByGeometry;
-        public bool resizeTextForBestFit;
-        public int resizeTextMinSize;
-        public int resizeTextMaxSize;
-        public bool updateBounds;
-        public VerticalWrapMode verticalOverflow;
-        public HorizontalWrapMode horizontalOverflow;
         public Vector2 generationExtents;
         public Vector2 pivot;
-        public bool generateOutOfBounds;
     }
 
     public partial struct UICharInfo
     {
-        public Vector2 cursorPos;
         public float charWidth;
     }
 
@@ -47,7 +34,6 @@ namespace UnityEngine
 
         public IList<UICharInfo> characters => m_Characters;
         public int characterCount => m_Characters.Count;
-        public int characterCountVisible => m_Characters.Count;
         public int lineCount { get; private set; }
         public Rect rectExtents { get; private set; }
 
@@ -61,15 +47,15 @@ namespace UnityEngine
             m_Characters.Clear();
             str = str ?? "";
             Vector2 ext = settings.generationExtents * Scale(settings);
-            bool wrap = settings.horizontalOverflow == HorizontalWrapMode.Wrap && ext.x > 0f;
+            bool wrap = ext.x > 0f;
             float lineHeight = LineHeight(settings), x = 0f;
             int line = 0;
             foreach (char c in str)
             {
                 float w = c == '\n' ? 0f : Width(c, settings);
                 if (c == '\n' || (wrap && x + w > ext.x && x > 0f)) { line++; x = 0f; }
-                if (settings.verticalOverflow == VerticalWrapMode.Truncate && ext.y > 0f && (line + 1) * lineHeight > ext.y) break;
-                m_Characters.Add(new UICharInfo { cursorPos = new Vector2(x, -line * lineHeight), charWidth = w });
+                if (ext.y > 0f && (line + 1) * lineHeight > ext.y) break;
+                m_Characters.Add(new UICharInfo { charWidth = w });
                 x += w;
             }
             lineCount = str.Length == 0 ? 0 : line + 1;
@@ -89,15 +75,5 @@ namespace UnityEngine
             return best / Scale(settings);
         }
 
-        public float GetPreferredHeight(string str, TextGenerationSettings settings)
-        {
-            Populate(str, new TextGenerationSettings
-            {
-                fontSize = settings.fontSize, lineSpacing = settings.lineSpacing, scaleFactor = settings.scaleFactor,
-                horizontalOverflow = settings.horizontalOverflow, verticalOverflow = VerticalWrapMode.Overflow,
-                generationExtents = new Vector2(settings.generationExtents.x, 0f),
-            });
-            return lineCount * LineHeight(settings) / Scale(settings);
-        }
     }
 }

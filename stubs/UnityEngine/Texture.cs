@@ -9,7 +9,6 @@ namespace UnityEngine
     public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
     public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7, DefaultHDR = 9, ARGBFloat = 11, R8 = 16 }
     public enum RenderTextureReadWrite { Default, Linear, sRGB }
-    public enum SpriteMeshType { FullRect, Tight }
 
     public partial class Texture : Object
     {
@@ -30,7 +29,6 @@ namespace UnityEngine
         Color32[] m_Pixels;
 
         public TextureFormat format { get; private set; }
-        public int mipmapCount => 1;
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height, textureFormat, mipChain, false) { }
@@ -40,8 +38,6 @@ namespace UnityEngine
         }
 
         static Texture2D s_White, s_Black;
-        public static Texture2D whiteTexture => s_White ??= Filled(new Color32(255, 255, 255, 255));
-        public static Texture2D blackTexture => s_Black ??= Filled(new Color32(0, 0, 0, 255));
         static Texture2D Filled(Color32 c)
         {
             var t = new Texture2D(4, 4);
@@ -68,7 +64,6 @@ namespace UnityEngine
             return y * width + x;
         }
         public Color GetPixel(int x, int y) => m_Pixels.Length == 0 ? new Color(0f, 0f, 0f, 0f) : (Color)m_Pixels[Index(x, y)];
-        public Color GetPixelBilinear(float u, float v) => GetPixel((int)(u * width), (int)(v * height));
         public void SetPixel(int x, int y, Color color)
         {
             if (x < 0 || y < 0 || x >= width || y >= height) return;
@@ -100,15 +95,9 @@ namespace UnityEngine
             }
             return data;
         }
-        public void LoadRawTextureData(byte[] data)
-        {
-            for (int i = 0; i < m_Pixels.Length && i * 4 + 3 < data.Length; i++)
-                m_Pixels[i] = new Color32(data[i * 4], data[i * 4 + 1], data[i * 4 + 2], data[i * 4 + 3]);
-        }
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
         public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-        public void Compress(bool highQuality) { }
 
         // Reads the active render target: nothing is drawn here, so the region reads as blank.
         public void ReadPixels(Rect source, int destX, int destY) => ReadPixels(source, destX, destY, false);
@@ -173,9 +162,7 @@ namespace UnityEngine
         public int antiAliasing { get; set; } = 1;
         public bool useMipMap { get; set; }
         public bool autoGenerateMips { get; set; }
-        public bool enableRandomWrite { get; set; }
         public bool useDynamicScale { get; set; }
-        public bool IsCreated() => true;
         public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
         {
@@ -184,7 +171,6 @@ namespace UnityEngine
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format, RenderTextureReadWrite readWrite) : this(width, height, depth, format) { }
         public bool Create() => true;
         public void Release() { }
-        public void DiscardContents() { }
         public static RenderTexture GetTemporary(int width, int height) => new RenderTexture(width, height, 0);
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer) => new RenderTexture(width, height, depthBuffer);
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) => new RenderTexture(width, height, depthBuffer, format);
@@ -194,19 +180,14 @@ namespace UnityEngine
 
     public partial class Sprite : Object
     {
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f, 0);
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => Create(texture, rect, pivot, pixelsPerUnit, 0);
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude)
+            => new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Rect textureRect => rect;
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100f;
-        public Vector4 border { get; private set; }
         public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f));
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f, 0, SpriteMeshType.Tight, Vector4.zero);
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => Create(texture, rect, pivot, pixelsPerUnit, 0, SpriteMeshType.Tight, Vector4.zero);
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude) => Create(texture, rect, pivot, pixelsPerUnit, extrude, SpriteMeshType.Tight, Vector4.zero);
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType) => Create(texture, rect, pivot, pixelsPerUnit, extrude, meshType, Vector4.zero);
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType, Vector4 border)
-            => new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, border = border, name = texture != null ? texture.name : "" };
     }
 }

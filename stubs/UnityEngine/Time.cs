@@ -9,18 +9,13 @@ namespace UnityEngine
         static double s_LastFrame = -1;
 
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float smoothDeltaTime => deltaTime;
         public static float timeScale { get; set; } = 1f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime => time;
         public static float maximumDeltaTime { get; set; } = 1f / 3f;
         /// <summary>When above zero, each frame advances the clock by this much instead of the real time passed.</summary>
         public static float captureDeltaTime { get; set; }
         public static int frameCount { get; private set; }
-        public static float timeSinceLevelLoad => time;
         public static float realtimeSinceStartup => (float)s_Clock.Elapsed.TotalSeconds;
         public static double realtimeSinceStartupAsDouble => s_Clock.Elapsed.TotalSeconds;
 
@@ -32,7 +27,6 @@ namespace UnityEngine
             s_LastFrame = now;
             unscaledDeltaTime = dt;
             deltaTime = dt * timeScale;
-            unscaledTime += dt;
             time += deltaTime;
             frameCount++;
         }

@@ -15,12 +15,11 @@ namespace UnityEngine
 
         internal Transform() { }
 
-        public bool hasChanged { get; set; }
-        public Vector3 localPosition { get => ReadLocalPosition(); set { WriteLocalPosition(value); hasChanged = true; } }
+        public Vector3 localPosition { get => ReadLocalPosition(); set { WriteLocalPosition(value); } }
         internal virtual Vector3 ReadLocalPosition() => m_LocalPosition;
         internal virtual void WriteLocalPosition(Vector3 value) => m_LocalPosition = value;
-        public Quaternion localRotation { get => m_LocalRotation; set { m_LocalRotation = value; hasChanged = true; } }
-        public Vector3 localScale { get => m_LocalScale; set { m_LocalScale = value; hasChanged = true; } }
+        public Quaternion localRotation { get => m_LocalRotation; set { m_LocalRotation = value; } }
+        public Vector3 localScale { get => m_LocalScale; set { m_LocalScale = value; } }
         public Vector3 localEulerAngles { get => m_LocalRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 
         public Vector3 position
@@ -48,7 +47,6 @@ namespace UnityEngine
         }
         public Matrix4x4 worldToLocalMatrix => localToWorldMatrix.inverse;
 
-        public void SetPositionAndRotation(Vector3 position, Quaternion rotation) { this.position = position; this.rotation = rotation; }
 
         Vector3 LocalToParent(Vector3 p) => localPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, p);
         Vector3 ParentToLocal(Vector3 p)
@@ -71,20 +69,6 @@ namespace UnityEngine
         public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
         public Vector3 TransformVector(Vector3 vector) => TransformPoint(vector) - TransformPoint(Vector3.zero);
         public Vector3 InverseTransformVector(Vector3 vector) => InverseTransformPoint(vector) - InverseTransformPoint(Vector3.zero);
-
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            if (relativeTo == Space.World) position += translation;
-            else position += TransformDirection(translation);
-        }
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
-        public void Translate(float x, float y, float z, Space relativeTo) => Translate(new Vector3(x, y, z), relativeTo);
-        public void Translate(Vector3 translation, Transform relativeTo)
-        {
-            if (relativeTo != null) position += relativeTo.TransformDirection(translation);
-            else position += translation;
-        }
 
         public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
         public void Rotate(Vector3 eulers, Space relativeTo)
@@ -130,12 +114,6 @@ namespace UnityEngine
         }
         public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; t != null; t = t.m_Parent) if (t == parent) return true;
-            return false;
-        }
-        public void DetachChildren() { foreach (Transform c in m_Children.ToArray()) c.SetParent(null, true); }
 
         public void SetParent(Transform parent) => SetParent(parent, true);
         public void SetParent(Transform parent, bool worldPositionStays)
@@ -171,7 +149,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string n) => Find(n);
 
         public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
 

@@ -6,9 +6,6 @@ namespace UnityEngine.Android
     public partial struct Permission
     {
         public const string Camera = "android.permission.CAMERA";
-        public const string Microphone = "android.permission.RECORD_AUDIO";
-        public const string ExternalStorageRead = "android.permission.READ_EXTERNAL_STORAGE";
-        public const string ExternalStorageWrite = "android.permission.WRITE_EXTERNAL_STORAGE";
         public static bool HasUserAuthorizedPermission(string permission) => false;
         public static void RequestUserPermission(string permission) { }
     }

@@ -10,17 +10,11 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
     public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
-    public enum UnityEventCallState { Off, EditorAndRuntime, RuntimeOnly }
-
     [Serializable]
     public abstract partial class UnityEventBase
     {
         internal readonly List<Delegate> m_Listeners = new List<Delegate>();
         public void RemoveAllListeners() => m_Listeners.Clear();
-        public int GetPersistentEventCount() => 0;
-        public string GetPersistentMethodName(int index) => null;
-        public Object GetPersistentTarget(int index) => null;
-        public void SetPersistentListenerState(int index, UnityEventCallState state) { }
         protected void Add(Delegate call) { if (call != null) m_Listeners.Add(call); }
         protected void Remove(Delegate call) { int i = m_Listeners.LastIndexOf(call); if (i >= 0) m_Listeners.RemoveAt(i); }
         protected Delegate[] Calls => m_Listeners.ToArray();

@@ -3,7 +3,6 @@ namespace UnityEngine.Video
 {
     public enum VideoSource { VideoClip, Url }
     public enum VideoRenderMode { CameraFarPlane, CameraNearPlane, RenderTexture, MaterialOverride, APIOnly }
-    public enum VideoAudioOutputMode { None, AudioSource, Direct, APIOnly }
 
     public partial class VideoClip : Object
     {
@@ -17,11 +16,9 @@ namespace UnityEngine.Video
     public partial class VideoPlayer : Behaviour
     {
         public delegate void EventHandler(VideoPlayer source);
-        public delegate void ErrorEventHandler(VideoPlayer source, string message);
         public event EventHandler prepareCompleted;
         public event EventHandler loopPointReached;
         public event EventHandler started;
-        public event ErrorEventHandler errorReceived;
 
         public VideoSource source { get; set; }
         public string url { get; set; }
@@ -30,14 +27,12 @@ namespace UnityEngine.Video
         public RenderTexture targetTexture { get; set; }
         public Renderer targetMaterialRenderer { get; set; }
         public string targetMaterialProperty { get; set; }
-        public VideoAudioOutputMode audioOutputMode { get; set; }
         public bool playOnAwake { get; set; } = true;
         public bool isLooping { get; set; }
         public bool skipOnDrop { get; set; } = true;
         public float playbackSpeed { get; set; } = 1f;
         public bool isPrepared { get; private set; }
         public bool isPlaying { get; private set; }
-        public bool isPaused { get; private set; }
         public double time { get; set; }
         public long frame { get; set; }
         public ulong frameCount => clip != null ? clip.frameCount : 0;
@@ -61,12 +56,10 @@ namespace UnityEngine.Video
         {
             Prepare();
             isPlaying = true;
-            isPaused = false;
             started?.Invoke(this);
         }
-        public void Pause() { isPlaying = false; isPaused = true; }
-        public void Stop() { isPlaying = false; isPaused = false; isPrepared = false; time = 0; frame = 0; }
+        public void Pause() => isPlaying = false;
+        public void Stop() { isPlaying = false; isPrepared = false; time = 0; frame = 0; }
         public void SetDirectAudioVolume(ushort trackIndex, float volume) { }
-        public void SetDirectAudioMute(ushort trackIndex, bool mute) { }
     }
 }
