@@ -18,7 +18,6 @@ namespace UnityEngine
 
         public virtual string name { get => m_Name; set => m_Name = value ?? ""; }
         public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() => m_InstanceId;
         public override int GetHashCode() => m_InstanceId;
         public override bool Equals(object other) => other is Object o ? this == o : other == null && m_Destroyed;
         public override string ToString() => name + " (" + GetType().FullName + ")";
@@ -178,7 +177,8 @@ namespace UnityEngine
                 bool allHere = all || t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!allHere && (f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)))) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
+                    if (!allHere && !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
                     if (f.IsInitOnly && !allHere) continue;
                     f.SetValue(to, MapValue(f.GetValue(from), map));
                 }
