@@ -188,6 +188,8 @@ namespace UnityEngine
         static object MapValue(object v, Dictionary<Object, Object> map)
         {
             if (v is Object o) return map.TryGetValue(o, out Object mapped) ? mapped : o;
+            // A copy starts with none of the listeners that code added to the original's events.
+            if (v is Events.UnityEventBase) return Activator.CreateInstance(v.GetType());
             if (v is Array arr)
             {
                 var na = (Array)arr.Clone();
