@@ -7,7 +7,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static ConfigDataManger;
-using static DrawObjs.processMng2D;
 
 public partial class CustomWallController2D : CustomWallControllerBase
 {

@@ -21,7 +21,6 @@ using UnityEngine.UI;
 using UnityEngine.XR.ARFoundation;
 using SuperScrollView;
 using MediationHouse;
-using static AddImgMng;
 
 public class EditorView : UIBase
 {

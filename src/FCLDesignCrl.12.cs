@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using static BelraDor.ZALRERENFuncHelper;
 using ModelClass;
 using System;
 

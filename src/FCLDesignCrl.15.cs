@@ -383,7 +383,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
 			{
 				parents.AddRange(selectTargets);
 			}
-			if (dic == Direction.Horizontal)
+			if (dic == Direction.None)
 			{
 				// A horizontal split with fewer than two rows and fewer than two columns would
 				// change nothing, so the call returns before any pending lists are touched.

@@ -10,7 +10,6 @@ using UnityEngine.UI;
 using BelraDor;
 using Scheme;
 using PELDALIA.RoomScene;
-using static Scheme.SchemeConfigCtrl;
 using ModelClass;
 using System.Linq;
 

@@ -7,7 +7,6 @@ using NPOI.Util;
 using Model;
 using ModelClass;
 using UnityEngine.Events;
-using static HQB;
 public partial class HouseEditorControl3D : EditorControl3D  // 编辑器控制类
 {
     /// <summary>

@@ -3,10 +3,6 @@ using GLDraw;
 using LitJson;
 using System.Collections.Generic;
 using UnityEngine;
-using static GLDraw.GLDrawObjFan;
-using static GLDraw.GLDrawObjLine;
-using static GLDraw.GLDrawObjPolyline;
-using static GLDraw.GLDrawObjRectangle;
 using Newtonsoft.Json;
 
 public partial class HouseEditorControl3D : EditorControl3D

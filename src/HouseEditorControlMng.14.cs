@@ -74,5 +74,26 @@ public partial class HouseEditorControlMng : EditorControlMng
         FindAloneMng<CRoom, NewRoomMng>(data?.alone?.rooms_indexs, data?.house?.rooms, mng.GetRooms(), ref temp_target_mng1, ref temp_no_target_mng1, true);
         return new List<NewDataMng>(temp_target_mng1);
     }
+
+    /// <summary>
+    /// 当前编辑的模型: the custom cabinets (b_dzg) or the other models, split into those whose
+    /// room is in the single-room edit and the rest. With no single-room edit every model of the
+    /// kind is a target.
+    /// </summary>
+    protected void FindAloneModel(bool b_dzg, out List<GLDraw.GLDrawObj3DHouseModel> targets, out List<GLDraw.GLDrawObj3DHouseModel> no_targets)
+    {
+        targets = new List<GLDraw.GLDrawObj3DHouseModel>();
+        no_targets = new List<GLDraw.GLDrawObj3DHouseModel>();
+        List<GLDraw.GLDrawObj3DHouseModel> models = (contrl3d as HouseEditorControl3D)?.gl_models;
+        if (models == null) return;
+        List<NewDataMng> rooms = data?.alone == null ? null : FindAloneRooms();
+        for (int i = 0; i < models.Count; i++)
+        {
+            GLDraw.GLDrawObj3DHouseModel m = models[i];
+            if (m == null || m.CheckIsDZG() != b_dzg) continue;
+            if (rooms == null || rooms.Contains(m.GetInRoomInfo(mng))) targets.Add(m);
+            else no_targets.Add(m);
+        }
+    }
     #endregion
 }

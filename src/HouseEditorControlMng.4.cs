@@ -7,7 +7,6 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using static GLDraw.GLDraw;
 using CommFun;
 
 public partial class HouseEditorControlMng : EditorControlMng

@@ -3,17 +3,12 @@ using Unity.Mathematics;
 using UnityEngine;
 using UnityEngine.Rendering;
 using UnityEngine.UI;
-using static Utils;
 using static PlaneHelper;
 using ModelClass;
-using static ModelClass.EditComponent;
 using DG.Tweening;
 using static PlaneHelper.Cli;
 using static HouseEditorControl3D;
-using static ModelClass.ShareData;
 using TMPro;
-using static ModelClass.ProBuildHelper;
-using static GLDraw.GLDrawModelPolygon;
 using static GLDraw.GLDrawObjColors;
 
 

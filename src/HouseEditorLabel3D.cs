@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using CustomCombination;
-using static BelraDor.ResWebSchemeManage;
 
 /// <summary>
 /// Shows editable distance labels from the selected house model to the room walls, pillars, floor

@@ -3,8 +3,6 @@ using GLDraw;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using static GLDraw.GLDrawObjLine;
-using static GLDraw.GLDrawObjPolyline;
 
 /// <summary>
 /// Builds the minimap overlay: a square drawn in world space at small_map_dis in front of the

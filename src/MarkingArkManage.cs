@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Net.Sockets;
 using UnityEngine;
 using UnityEngine.UI;
-using static BelraDor.ToSocketServer;
 using static ModelViewer;
 
 /// <summary>

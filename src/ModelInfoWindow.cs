@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using Data.SpellPlate;
-using static Data.sys_componentinfo;
 
 /// <summary>
 /// Side panel for the current selection. One list of ModelGroupCtl is edited together: each field

@@ -2,14 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using DrawObjs;
 using GLDraw;
-using static BLL.Plane.NewCompoundConveyor;
 using Data.Common;
-using static BLL.Plane.NewTangentConveyor;
 using static EditorControl2D;
-using BLL.Plane;
 using static PlaneEditorControl2D;
-using static BLL.Plane.DoubleConveyorArcSpringRoller;
-using static BLL.Plane.DoubleConveyorAlignment;
 //使用Opencv里面的Point类型
 using Point = OpenCVForUnity.CoreModule.Point;
 

@@ -5,8 +5,6 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Data.House.Client;
-using static GLDraw.GLDrawObj3D2D;
-using static ObjectAssemblyMoveAxis;
 
 
 

@@ -24,11 +24,6 @@ using Unity.Mathematics;
 using UnityEngine;
 using UnityEngine.Scripting;
 using UnityEngine.UI;
-using static BelraDor.CustomCombination;
-using static GLDraw.LineManager;
-using static PanelListView;
-using static UIClass.UIBaseMenuButton;
-using static UIClass.UITooler;
 using File = System.IO.File;
 
 /// <summary>

@@ -7,8 +7,6 @@ using System.Linq;
 using Unity.Mathematics;
 using UnityEngine;
 using UnityEngine.XR.ARFoundation;
-using static EditorCubeControlMng;
-using static EditorPlaneControlMng;
 
 public partial class PlaneEditorControlMng : EditorControlMng
 {

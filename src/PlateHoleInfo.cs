@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using DrawObjs;
 using Data;
 using Data.Common;
-using Utils;
 
 public class PlateHoleInfo : UIChooseInfoBase
 {

@@ -505,9 +505,9 @@ public partial class SceneController3D : SceneControllerBase
     /// reset run per kit on same-texture sets. Returns null when the input is not a MeshObj3D, and
     /// an empty dictionary when no mesh qualifies.
     /// </summary>
-    Dictionary<Mng.Plane.PlaneMeshKit,
+    Dictionary<PlaneMeshKit,
     Dictionary<long,
-    List<Mng.CustomPlaneMesh>>> GetFillUVMeshDic(DrawObjs.DrawObjPerspective obj)
+    List<CustomPlaneMesh>>> GetFillUVMeshDic(DrawObjs.DrawObjPerspective obj)
     {
         if (obj == null)
         {
@@ -520,7 +520,7 @@ public partial class SceneController3D : SceneControllerBase
             return null;
         }
 
-        var plankitMatIDsmeshdic = new Dictionary<Mng.Plane.PlaneMeshKit, Dictionary<long, List<Mng.CustomPlaneMesh>>>();
+        var plankitMatIDsmeshdic = new Dictionary<PlaneMeshKit, Dictionary<long, List<CustomPlaneMesh>>>();
 
         for (int i = 0; i < s_obj.meshs.Count; i++)
         {
@@ -528,10 +528,10 @@ public partial class SceneController3D : SceneControllerBase
                 continue;
 
             // Only CustomPlaneMesh carries a kit and texture, so other mesh types are skipped.
-            if (!(s_obj.meshs[i] is Mng.CustomPlaneMesh))
+            if (!(s_obj.meshs[i] is CustomPlaneMesh))
                 continue;
 
-            var mesh = s_obj.meshs[i] as Mng.CustomPlaneMesh;
+            var mesh = s_obj.meshs[i] as CustomPlaneMesh;
 
             if (mesh == null)
                 continue;
@@ -1025,7 +1025,7 @@ public partial class SceneController3D : SceneControllerBase
     /// Applies the texture to every selected item except those in a sliding door frame, or whose
     /// parent is one. Returns true if at least one item changed.
     /// </summary>
-    bool ChangTexture(Mng.Asset.ZalrerenTexture2D obj,BasicComponent tb)
+    bool ChangTexture(ZalrerenTexture2D obj,BasicComponent tb)
     {
         bool b = false;
         foreach (var item in ModelViewer.ActivateModelViewer.modelCtrl.selectMgr.SelectList)

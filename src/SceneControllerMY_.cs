@@ -992,7 +992,7 @@ public class SceneControllerMY_ : SceneControllerBase_
     /// Resets the view to level at yaw 0 at the plan start point, or at a given room's start point.
     /// Millimetres are converted to metres. This does nothing when info is null.
     /// </summary>
-    private void InitPlayerDefault(ModelClass.RoomInfo curent_room = null)
+    private void InitPlayerDefault(RoomInfo curent_room = null)
     {
         if (info == null)
             return;
@@ -1018,7 +1018,7 @@ public class SceneControllerMY_ : SceneControllerBase_
         Vector2 dir_pos = Vector2.zero;
         Vector2 playerpos = Vector2.zero;
 
-        ModelClass.RoomInfo room_chose = null;
+        RoomInfo room_chose = null;
         if (choose_obj == null)
         {
             room_chose = null;

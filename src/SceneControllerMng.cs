@@ -12,7 +12,6 @@ using TMPro;
 using CustomCombination;
 using Data.House;
 using BelraDor;
-using static CameraMng;
 
 public class SceneControllerMng : MonoBehaviour
 {

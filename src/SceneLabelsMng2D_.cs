@@ -5,7 +5,6 @@ using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using static DrawObjs.WallLine3D;
 using static ResourceManage;
 
 /// <summary>

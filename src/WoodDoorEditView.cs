@@ -4,7 +4,6 @@ using DG.Tweening;
 using BelraDor;
 using ZalreRen;
 using ModelClass;
-using ModelSpace;
 using SelectControl;
 using Data.SpellPlate;
 using System;

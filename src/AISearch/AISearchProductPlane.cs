@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using BelraDor;
-using static BelraDor.Contants;
-using static AISearch.AISearchKeyConfigDic;
 using Data.House.Client;
 using static ConfigDataManger;
 using static PlaneEditorControlMng;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using static AISearch.AISearchKeyConfigDic;
 using Config;
 using BelraDor;
 using Data.House.Client;

@@ -7,7 +7,6 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using static BLL.LineMapPaths;
 
 
 namespace BLL

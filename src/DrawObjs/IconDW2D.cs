@@ -7,7 +7,7 @@ using Data;
 namespace DrawObjs
 {
     // IconObj2D 门窗控制模型
-    public class IconDW2D : DrawObj.DrawObj2D
+    public class IconDW2D : DrawObj2D
     {
         // 传过来的底层数据
         public CDoorWindow data { get; protected set; }

@@ -1,7 +1,6 @@
 using Data.Common;
 using System.Collections.Generic;
 using UnityEngine;
-using static Data.SpellPlate.SpellPlateDataPointCut;
 
 namespace GLDraw
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using Data.House.Client;
-using static HousePrtScreenShotMng;
 
 namespace GLDraw
 {

@@ -3,7 +3,6 @@ using AI.House;
 
 using UnityEngine;
 
-using static resetData;
 using UnityEngine.Rendering;
 
 namespace AIModel.Room

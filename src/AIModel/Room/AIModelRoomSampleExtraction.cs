@@ -6,7 +6,6 @@ using System.IO;
 
 using UnityEngine;
 
-using static resetData;
 using UnityEngine.Rendering;
 
 using Random = System.Random;

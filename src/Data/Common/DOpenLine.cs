@@ -1,4 +1,3 @@
-using Data.Chamfer;
 using ModelClass;
 using UnityEngine;
 

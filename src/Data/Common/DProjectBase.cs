@@ -3,7 +3,6 @@ using UnityEngine;
 using Data.Common;
 using UnityEngine.UI;
 
-using Data.Chamfer;
 using UnityEngine.SceneManagement;
 
 namespace Data.Common

@@ -7,6 +7,7 @@ using OpenCVForUnity.UnityUtils;
 using OpenCVForUnity.ImgprocModule;
 using OpenCVForUnity.XimgprocModule;
 using OpenCVForUnity.ImgcodecsModule;
+using LineExpansion;
 using System.Linq;
 using MediationHouse;
 using Tool;

@@ -159,15 +159,15 @@ namespace VideoRecord.Template
 
         }
 
-        protected Dictionary<NewRoomMng, List<IModelGroup>> GetModels() 
+        protected Dictionary<NewRoomMng, List<Model.IModelGroup>> GetModels() 
         {
             return GetModels(this.target);
         }
 
         //得到目标对象下的所有模具
-        public static Dictionary<NewRoomMng, List<IModelGroup>> GetModels(List<NewRoomMng> target)
+        public static Dictionary<NewRoomMng, List<Model.IModelGroup>> GetModels(List<NewRoomMng> target)
         {
-            Dictionary<NewRoomMng, List<IModelGroup>> dicModels = new Dictionary<NewRoomMng, List<IModelGroup>>();
+            Dictionary<NewRoomMng, List<Model.IModelGroup>> dicModels = new Dictionary<NewRoomMng, List<Model.IModelGroup>>();
             if (target == null || target.Count == 0)
             {
                 return dicModels;
@@ -181,7 +181,7 @@ namespace VideoRecord.Template
                     continue;
                 }
 
-                dicModels.Add(t, new List<IModelGroup>());
+                dicModels.Add(t, new List<Model.IModelGroup>());
             }
 
             //SceneInterface
@@ -201,7 +201,7 @@ namespace VideoRecord.Template
             Dictionary<System.Object, List<GameObject>> dic_group = FindModelGroup(list);
 
 
-            List<IModelGroup> modelRecord = new List<IModelGroup>();
+            List<Model.IModelGroup> modelRecord = new List<Model.IModelGroup>();
             foreach (var item in dic_group)
             {
                 List<GameObject> value = item.Value;
@@ -260,7 +260,7 @@ namespace VideoRecord.Template
 
                 for (int j = 0; j < modelRecord.Count; j++)
                 {
-                    IModelGroup m = modelRecord[j];
+                    Model.IModelGroup m = modelRecord[j];
                     if (m == null)
                     {
                         continue;

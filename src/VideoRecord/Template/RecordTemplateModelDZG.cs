@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using static VideoRecord.Template.RecordAction;
 using static VideoRecord.Template.RecordTemplateBase;
-using static VideoRecord.OneKey.CameraViewInfo;
 using UnityEngine.Networking;
 using UnityEngine.Events;
 using VideoRecord.OneKey;
-using static VideoRecord.OneKey.OneKey;
 
 namespace VideoRecord.Template
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Data.Board;
 using Data.Common;
 using LitJson;
 using Config;
