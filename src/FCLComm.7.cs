@@ -75,6 +75,46 @@ public partial class FCLComm
         return doorHeaders.Count > 0;
     }
 
+    /// <summary>
+    /// 门锁: whether the door holds a lock, and the lock's position on its leaf in mm (x across,
+    /// y up, as GetLP_X and GetLP_Y read it). Without a lock both refs keep their values.
+    /// </summary>
+    public static void CanSetDoorLock(ModelGroupCtl door, ref bool canSetDoor, ref Vector2Int pos)
+    {
+        ModelGroupCtl doorLock = FindDoorLock(door);
+        if (doorLock == null)
+        {
+            return;
+        }
+        canSetDoor = true;
+        pos = new Vector2Int(doorLock.GetLP_X, doorLock.GetLP_Y);
+    }
+
+    /// <summary>
+    /// 设置门锁位置: moves every lock of the door to pos (mm on its leaf), keeping its depth.
+    /// </summary>
+    public static void SetDoorLock(ModelGroupCtl door, Vector2Int pos)
+    {
+        if (door == null)
+        {
+            return;
+        }
+        foreach (var item in door.GetMGCsForChildOnType(ModelClass.ComponentType.门锁, true, false))
+        {
+            item.SetLocalPosition(new Vector3(pos.x / 1000f, pos.y / 1000f, item.GetLP_Z / 1000f));
+        }
+    }
+
+    private static ModelGroupCtl FindDoorLock(ModelGroupCtl door)
+    {
+        if (door == null)
+        {
+            return null;
+        }
+        List<ModelGroupCtl> locks = door.GetMGCsForChildOnType(ModelClass.ComponentType.门锁, true, false);
+        return locks.Count > 0 ? locks[0] : null;
+    }
+
 
     /// <summary>
     /// 设置门月字线的屏蔽西属性
