@@ -25,7 +25,7 @@ public class CustomModelShowView : UIBase
     public Button btnSaveAffirm;
     public Button btnCloseSave;
 
-    public  Catalogue currCatalogue;
+    public  Config.Catalogue currCatalogue;
     public BasicComponent currBasicComponent;
     #endregion
     private string dicPath;
@@ -122,7 +122,7 @@ public class CustomModelShowView : UIBase
     /// </summary>
     /// <param name="path">模型文件夹</param>
     /// <param name="obj">模型</param>
-    public void Init(string path, GameObject obj,Catalogue _currCatalogue)
+    public void Init(string path, GameObject obj,Config.Catalogue _currCatalogue)
     {
         dicPath = path;
         currCatalogue = _currCatalogue;

@@ -14,7 +14,7 @@ using UnityEngine.UI;
 public class FCLSimpleCtl : MonoBehaviour
 {
 #region 筛选数据
-    public FCLSelectView fCLSelectView;
+    public UIClass.FCLSelectView fCLSelectView;
     public RectTransform rectMeun;
     public Toggle togCloud;
     public Toggle togLocality;

@@ -36,7 +36,7 @@ public class PlaneEditorControlCeiling3D : PlaneEditorControl3D
 /// </summary>
 public class PlaneEditorControlCeilingMng : PlaneEditorControlUpDownMng
 {
-    public override CustomCombinationBelongType belong_type { get { return CustomCombinationBelongType.ceiling; } }
+    public override CustomCombination.CustomCombinationBelongType belong_type { get { return CustomCombination.CustomCombinationBelongType.ceiling; } }
     public static PlaneEditorControlCeilingMng CreateControl(GameObject obj_camera, Light _light2d, Light _light3dmy, Transform label_parent, EditorControlMng parent,
         List<CPlane> data, List<List<Vector2>> list, BasicComponent com,
         Dictionary<object, List<List<Vector2>>> reference_holes, EditorWhereInType intype, FileInfo[] infos = null,

@@ -36,7 +36,7 @@ public class PlaneEditorControlGround3D : PlaneEditorControl3D
 /// </summary>
 public class PlaneEditorControlGroundMng : PlaneEditorControlUpDownMng
 {
-    public override CustomCombinationBelongType belong_type { get { return CustomCombinationBelongType.ground; } }
+    public override CustomCombination.CustomCombinationBelongType belong_type { get { return CustomCombination.CustomCombinationBelongType.ground; } }
     public static PlaneEditorControlGroundMng CreateControl(GameObject obj_camera, Light _light2d, Light _light3dmy, Transform label_parent, EditorControlMng parent,
         List<CPlane> data, List<List<Vector2>> list, BasicComponent com,
         Dictionary<object, List<List<Vector2>>> reference_holes, EditorWhereInType intype, FileInfo[] infos = null,

@@ -18,7 +18,7 @@ public class PlaneEditorControlWallMng : PlaneEditorControlStraightMng
     }
 
     public static PlaneEditorControlWallMng CreateControl(GameObject obj_camera, Light _light2d, Light _light3dmy,
-            Transform label_parent, EditorControlMng parent, CPlane data,
+            Transform label_parent, EditorControlMng parent, Data.House.Client.CPlane data,
             List<Vector2> list, BasicComponent com,
             Dictionary<object, List<List<Vector2>>> reference_holes, EditorWhereInType intype, FileInfo[] infos = null, EditorEditorType editor_editor_type = EditorEditorType.e_editor,
             ResWebSchemeInfo liulan_icon_info = null)

@@ -5,23 +5,8 @@ using BelraDor;
 using System;
 using ModelClass;
 
-public partial class DRAVIVODesignCrl : MonoBehaviour, IAIScene
+public partial class FCLDesignCrl : MonoBehaviour, IAIScene
 {
-    public static DRAVIVODesignCrl Instance;
-    #region 属性
-    /// <summary>
-    /// 当前选中的柜体列表
-    /// </summary>
-    public List<ModelGroupCtl> selectColumnArks;
-    /// <summary>
-    /// 已经添加的
-    /// </summary>
-    private List<ModelGroupCtl> willBeSelectModelGroupCtl;
-    /// <summary>
-    /// 隐藏的 已经复制添加的组件列表
-    /// </summary>
-    private List<ModelGroupCtl> willBeDeleteModelGroupCtl;
-    #endregion
     #region 加载构件 外框 背面板 等
 
     /// <summary>

@@ -4,7 +4,7 @@ using UnityEngine;
 using UIClass;
 using ModelClass;
 
-public partial class DRAVIVODesignCrl : MonoBehaviour, IAIScene
+public partial class FCLDesignCrl : MonoBehaviour, IAIScene
 {
     /// <summary>
     /// Adds sliding doors. With Call set, one instance goes into the column ark of the first
