@@ -46,7 +46,7 @@ public partial class HouseEditorControl2D : EditorControl2D
         }
 
         // Centring is offered only when exactly one door or window is selected.
-        if (drawstate == Scene2DState.normal)
+        if (drawstate == Scene2DState.free)
         {
             if (!CheckChooseCanJuZhong())
             {
@@ -75,7 +75,7 @@ public partial class HouseEditorControl2D : EditorControl2D
 
         // Breaking a wall is never offered while a single room is shown alone, even if one wall
         // line is selected. This test runs before the selection test.
-        if (drawstate == Scene2DState.normal)
+        if (drawstate == Scene2DState.free)
         {
             if (controlmng.CheckIsAloneRoom())
             {
@@ -107,7 +107,7 @@ public partial class HouseEditorControl2D : EditorControl2D
             return;
         }
 
-        if (drawstate == Scene2DState.normal)
+        if (drawstate == Scene2DState.free)
         {
             if (!CheckChooseCanChangeChaoXiang())
             {
@@ -189,7 +189,7 @@ public partial class HouseEditorControl2D : EditorControl2D
             return;
         }
 
-        if (drawstate == Scene2DState.normal)
+        if (drawstate == Scene2DState.free)
         {
             // With nothing selected, Clear acts on the whole model. It is enabled only if the
             // model is not already clear.
@@ -255,7 +255,7 @@ public partial class HouseEditorControl2D : EditorControl2D
             return;
         }
 
-        if (drawstate == Scene2DState.normal)
+        if (drawstate == Scene2DState.free)
         {
             if (curent_choose == null || curent_choose.Count == 0)
             {
@@ -287,7 +287,7 @@ public partial class HouseEditorControl2D : EditorControl2D
             return;
         }
 
-        if (drawstate == Scene2DState.normal)
+        if (drawstate == Scene2DState.free)
         {
             // Enabled only when the house is not clear. b_show_label supplies the toggle's on/off
             // state.
@@ -325,7 +325,7 @@ public partial class HouseEditorControl2D : EditorControl2D
 
         // While alone mode is active the toggle is always shown enabled and on, so it can be
         // switched off. Otherwise it is shown off and is enabled by CheckChooseCanAlone.
-        if (drawstate == Scene2DState.normal)
+        if (drawstate == Scene2DState.free)
         {
             if (controlmng.CheckIsAloneRoom())
             {
@@ -535,7 +535,7 @@ public partial class HouseEditorControl2D : EditorControl2D
         {
             return false;
         }
-        if (drawstate != Scene2DState.normal)
+        if (drawstate != Scene2DState.free)
         {
             return false;
         }
@@ -553,7 +553,7 @@ public partial class HouseEditorControl2D : EditorControl2D
         {
             return false;
         }
-        if (drawstate != Scene2DState.normal)
+        if (drawstate != Scene2DState.free)
         {
             return false;
         }
@@ -571,7 +571,7 @@ public partial class HouseEditorControl2D : EditorControl2D
         {
             return false;
         }
-        if (drawstate != Scene2DState.normal)
+        if (drawstate != Scene2DState.free)
         {
             return false;
         }
@@ -606,7 +606,7 @@ public partial class HouseEditorControl2D : EditorControl2D
 
     public override bool CheckShowUI_Right_TabGroup()
     {
-        if (drawstate == Scene2DState.normal)
+        if (drawstate == Scene2DState.free)
         {
             return true;
         }
@@ -730,7 +730,7 @@ public partial class HouseEditorControl2D : EditorControl2D
 
     public override bool CheckShowUI_Right_ViewGroup()
     {
-        if (drawstate == Scene2DState.normal)
+        if (drawstate == Scene2DState.free)
         {
             return true;
         }
@@ -739,7 +739,7 @@ public partial class HouseEditorControl2D : EditorControl2D
 
     public override bool CheckShowUI_Right_Down()
     {
-        if (drawstate == Scene2DState.normal)
+        if (drawstate == Scene2DState.free)
         {
             return true;
         }

@@ -85,7 +85,7 @@ public partial class HouseEditorControl3D : EditorControl3D
 		{
 			return;
 		}
-		if (drawstate == Scene3DState.normal)
+		if (drawstate == Scene3DState.free)
 		{
 			// While already in single-room mode the button shows as on and enabled; otherwise it
 			// is enabled only when the choice covers part of the house.
@@ -204,7 +204,7 @@ public partial class HouseEditorControl3D : EditorControl3D
 		{
 			return;
 		}
-		if (drawstate == Scene3DState.normal)
+		if (drawstate == Scene3DState.free)
 		{
 			last.Add(action_type, ToTopCtrlState(CheckCanModelLight(), b_open_model_light_info));
 		}
@@ -392,7 +392,7 @@ public partial class HouseEditorControl3D : EditorControl3D
 		{
 			return false;
 		}
-		if (drawstate != Scene3DState.normal)
+		if (drawstate != Scene3DState.free)
 		{
 			return false;
 		}
@@ -429,7 +429,7 @@ public partial class HouseEditorControl3D : EditorControl3D
 		{
 			return false;
 		}
-		if (drawstate != Scene3DState.normal)
+		if (drawstate != Scene3DState.free)
 		{
 			return false;
 		}
@@ -453,7 +453,7 @@ public partial class HouseEditorControl3D : EditorControl3D
 		{
 			return false;
 		}
-		if (drawstate != Scene3DState.normal)
+		if (drawstate != Scene3DState.free)
 		{
 			return false;
 		}
@@ -490,7 +490,7 @@ public partial class HouseEditorControl3D : EditorControl3D
 		{
 			return false;
 		}
-		if (drawstate == Scene3DState.normal)
+		if (drawstate == Scene3DState.free)
 		{
 			return true;
 		}
@@ -539,7 +539,7 @@ public partial class HouseEditorControl3D : EditorControl3D
 		{
 			return false;
 		}
-		if (drawstate == Scene3DState.normal)
+		if (drawstate == Scene3DState.free)
 		{
 			return true;
 		}
@@ -547,7 +547,7 @@ public partial class HouseEditorControl3D : EditorControl3D
 	}
 	public override bool CheckShowUI_Right_Down()
 	{
-		if (drawstate == Scene3DState.normal)
+		if (drawstate == Scene3DState.free)
 		{
 			return true;
 		}

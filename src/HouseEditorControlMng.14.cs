@@ -76,6 +76,52 @@ public partial class HouseEditorControlMng : EditorControlMng
     }
 
     /// <summary>
+    /// 当前编辑的柱子、包管、烟道、地台、横梁、半墙: all of them, or with a single-room edit those
+    /// not marked in its index list, which for these items names the ones to hide.
+    /// </summary>
+    public List<NewDataMng> FindAloneZhuzis()
+    {
+        if (mng == null) return new List<NewDataMng>();
+        FindAloneMng<CZhuZi, NewZhuziMng>(data?.alone?.zhuzis_indexs, data?.house?.zhuzis, mng.GetZhuzis(), ref temp_target_mng, ref temp_no_target_mng, false);
+        return new List<NewDataMng>(temp_target_mng);
+    }
+
+    public List<NewDataMng> FindAloneBaoGuans()
+    {
+        if (mng == null) return new List<NewDataMng>();
+        FindAloneMng<CBaoGuan, NewBaoGuanMng>(data?.alone?.baoguans_indexs, data?.house?.baoguans, mng.GetBaoGuans(), ref temp_target_mng, ref temp_no_target_mng, false);
+        return new List<NewDataMng>(temp_target_mng);
+    }
+
+    public List<NewDataMng> FindAloneYanDaos()
+    {
+        if (mng == null) return new List<NewDataMng>();
+        FindAloneMng<CYanDao, NewYanDaoMng>(data?.alone?.yandaos_indexs, data?.house?.yandaos, mng.GetYanDaos(), ref temp_target_mng, ref temp_no_target_mng, false);
+        return new List<NewDataMng>(temp_target_mng);
+    }
+
+    public List<NewDataMng> FindAloneDiTais()
+    {
+        if (mng == null) return new List<NewDataMng>();
+        FindAloneMng<CDiTai, NewDiTaiMng>(data?.alone?.ditais_indexs, data?.house?.ditais, mng.GetDiTais(), ref temp_target_mng, ref temp_no_target_mng, false);
+        return new List<NewDataMng>(temp_target_mng);
+    }
+
+    public List<NewDataMng> FindAloneHengLiangs()
+    {
+        if (mng == null) return new List<NewDataMng>();
+        FindAloneMng<CHengLiang, NewHengLiangMng>(data?.alone?.hengliangs_indexs, data?.house?.hengliang, mng.GetHengLiangs(), ref temp_target_mng, ref temp_no_target_mng, false);
+        return new List<NewDataMng>(temp_target_mng);
+    }
+
+    public List<NewDataMng> FindAloneHalfWalls()
+    {
+        if (mng == null) return new List<NewDataMng>();
+        FindAloneMng<CHalfWall, NewHalfWallMng>(data?.alone?.halfwalls_indexs, data?.house?.halfwalls, mng.GetHalfWalls(), ref temp_target_mng, ref temp_no_target_mng, false);
+        return new List<NewDataMng>(temp_target_mng);
+    }
+
+    /// <summary>
     /// 当前编辑的模型: the custom cabinets (b_dzg) or the other models, split into those whose
     /// room is in the single-room edit and the rest. With no single-room edit every model of the
     /// kind is a target.

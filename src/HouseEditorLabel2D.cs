@@ -937,23 +937,23 @@ public class HouseEditorLabel2D : EditorLabel2D
         {
             return true;
         }
-        if (con.drawstate == Scene2DState.add_draw_zhuzi)
+        if (con.drawstate == Scene2DState.add_move_zhuzi)
         {
             return true;
         }
-        if (con.drawstate == Scene2DState.add_draw_baoguan)
+        if (con.drawstate == Scene2DState.add_move_baoguan)
         {
             return true;
         }
-        if (con.drawstate == Scene2DState.add_draw_yandao)
+        if (con.drawstate == Scene2DState.add_move_yandao)
         {
             return true;
         }
-        if (con.drawstate == Scene2DState.add_draw_ditai)
+        if (con.drawstate == Scene2DState.add_move_ditai)
         {
             return true;
         }
-        if (con.drawstate == Scene2DState.add_draw_hengliang )
+        if (con.drawstate == Scene2DState.add_move_hengliang )
         {
             return true;
         }
@@ -1029,9 +1029,9 @@ public class HouseEditorLabel2D : EditorLabel2D
         {
             return false;
         }
-        // Input labels appear only in the plain plane state; this dereferences con without a null
+        // Input labels appear only in the free state; this dereferences con without a null
         // check, so Init must have found the 2D control first.
-        if (con.drawstate != Scene2DState.plane)
+        if (con.drawstate != Scene2DState.free)
         {
             return false;
         }
@@ -2684,11 +2684,11 @@ public class HouseEditorLabel2D : EditorLabel2D
             return;
         }
 
-        if (con.drawstate == Scene2DState.add_draw_zhuzi
-            || con.drawstate == Scene2DState.add_draw_baoguan
-            || con.drawstate == Scene2DState.add_draw_yandao
-            || con.drawstate == Scene2DState.add_draw_ditai
-            || con.drawstate == Scene2DState.add_draw_hengliang
+        if (con.drawstate == Scene2DState.add_move_zhuzi
+            || con.drawstate == Scene2DState.add_move_baoguan
+            || con.drawstate == Scene2DState.add_move_yandao
+            || con.drawstate == Scene2DState.add_move_ditai
+            || con.drawstate == Scene2DState.add_move_hengliang
             )
         {
             float x_min = Mathf.Min(p1.x, p2.x);

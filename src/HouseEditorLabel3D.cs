@@ -258,7 +258,7 @@ public class HouseEditorLabel3D : EditorLabel3D
     private bool CheckShowInputLable()
     {
         if (conmng == null || conmng.state == EditorState.animation || conmng.state == EditorState.load || conmng.state == EditorState.screenshot ||
-            conmng.state == EditorState.save || con.drawstate != Scene3DState.none)
+            conmng.state == EditorState.save || con.drawstate != Scene3DState.free)
         {
             return false;
         }

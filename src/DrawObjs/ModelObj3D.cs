@@ -8,7 +8,7 @@ namespace DrawObjs
     public class ModelObj3D : DrawObjPerspective
     {
 
-        public List<ModelGroupCtl> list { get; protected set; }//model集合
+        public List<ModelGroupCtl> list { get; set; }//model集合
 
 
         public List<ModelObj3D> subs { get; protected set; }
@@ -215,7 +215,7 @@ namespace DrawObjs
         /// With b_anchor_by_type false the anchor codes passed to the constructor are kept; only
         /// componentType is refreshed.
         /// </summary>
-        private void InitFirst(bool b_anchor_by_type = true)
+        public void InitFirst(bool b_anchor_by_type = true)
         {
             ModelGroupCtl cb = GetCabKao(list);
             componentType = GetComponentType();

@@ -20,7 +20,7 @@ namespace GLDraw
         /// </summary>
         public ModelObj3D model { get; protected set; }
 
-        public List<ModelGroupCtl> list => model.list;
+        public List<ModelGroupCtl> list { get => model.list; set => model.list = value; }
         public Model.ModelBoundPoints bounds { get; protected set; }
         public ComponentType componentType => model.componentType;
         public AxisType _AxisType => model._AxisType;
@@ -125,6 +125,10 @@ namespace GLDraw
         public void SetIsChange(bool b) => model.SetIsChange(b);
         public Vector3 GetBoundsCenterMM() => model.GetBoundsCenterMM();
         public bool CheckIsDZG() => model.CheckIsDZG();
+        /// <summary>
+        /// Re-reads the component type of the models, and with b_anchor_by_type their anchors too.
+        /// </summary>
+        public void InitFirst(bool b_anchor_by_type) => model.InitFirst(b_anchor_by_type);
         public bool CheckCanGroup() => model.CheckCanGroup();
         public bool CheckCanUnGroup() => model.CheckCanUnGroup();
         public bool CheckCanSaveGroup() => model.CheckCanSaveGroup();
@@ -428,5 +432,108 @@ namespace GLDraw
             InitInfo();
             return true;
         }
+
+        #region 拼板
+        /// <summary>
+        /// 检查是否为拼板模型: one group with the spell-plate component id.
+        /// </summary>
+        public bool CheckIsSpellPlate()
+        {
+            if (list == null || list.Count != 1) return false;
+            var mg = list[0];
+            if (mg == null || mg.transform == null) return false;
+            return mg.componentId == 516153L;
+        }
+
+        /// <summary>
+        /// The plate of the spell-plate model that carries its CSpellPlate, or null.
+        /// </summary>
+        private ModelAttrModifier GetSpellPlateFier()
+        {
+            if (!CheckIsSpellPlate()) return null;
+            var fiers = list[0].GetCanPlateEditor();
+            return fiers == null || fiers.Count == 0 ? null : fiers[0];
+        }
+
+        /// <summary>
+        /// 切换铺装方式: the layout of the region fier when it is one, else of the whole plate.
+        /// </summary>
+        public void ChangeMeshModelSpellPlateFillWay(BelraDor.BasicComponent compontentConfig, ModelAttrModifier fier, System.Action<bool> action)
+        {
+            ModelAttrModifier fier_male = GetSpellPlateFier();
+            if (compontentConfig == null || fier_male == null)
+            {
+                action?.Invoke(false);
+                return;
+            }
+            if (fier_male.GetCSpellPlate() == null)
+            {
+                fier_male.SetCSpellPlate(Data.SpellPlate.CSpellPlate.Create(fier_male.TextrueID, fier_male.MaterName, Mathf.RoundToInt(fier_male.zoomWidth), Mathf.RoundToInt(fier_male.zoomHigh), Mathf.RoundToInt(fier_male.zoomThick)), true);
+            }
+            bool b = false;
+            SpellPlateAreaMng sp_area_mng = fier?.gameObject.GetComponent<SpellPlateAreaMng>();
+            if (sp_area_mng != null)
+            {
+                b = sp_area_mng.SetFillWayType(compontentConfig.id);
+                if (b) fier_male.SetCSpellPlate(sp_area_mng.belong.info.data, true);
+            }
+            else
+            {
+                SpellPlateMng sp_mng = list[0].gameObject.GetComponentInChildren<SpellPlateMng>();
+                if (sp_mng != null) b = sp_mng.SetFillWayType(compontentConfig.id);
+                if (b) fier_male.SetCSpellPlate(sp_mng.info.data, true);
+            }
+            action?.Invoke(b);
+        }
+
+        /// <summary>
+        /// 切换拼板方案: the scheme saved with compontentConfig, fitted to the plate's size. False when
+        /// it reads the same as the current one.
+        /// </summary>
+        public void ChangeMeshModelSpellPlateFangAn(BelraDor.BasicComponent compontentConfig, ModelAttrModifier fier, System.Action<bool> action)
+        {
+            ModelAttrModifier fier_male = GetSpellPlateFier();
+            if (compontentConfig == null || fier_male == null)
+            {
+                action?.Invoke(false);
+                return;
+            }
+            var newcsp = ZalreRen.JsonHelper.ConvertClass<Data.SpellPlate.CSpellPlateSave>(CommFun.CommFuns.ReadJson(CommFun.CommFuns.GetFileLoadOutPath(CommFun.CommFuns.GetComponentPath(compontentConfig, true))));
+            if (newcsp == null || newcsp.data == null)
+            {
+                action?.Invoke(false);
+                return;
+            }
+            var sp = newcsp.data;
+            sp.DoTransform(0f, fier_male.zoomWidth, 0f, fier_male.zoomHigh);
+            if (ZalreRen.JsonHelper.ConvertJson(fier_male.GetCSpellPlate()) == ZalreRen.JsonHelper.ConvertJson(sp))
+            {
+                action?.Invoke(false);
+                return;
+            }
+            fier_male.SetCSpellPlate(sp, true);
+            action?.Invoke(true);
+        }
+
+        /// <summary>
+        /// The batch forms change each model without a region; true when any changed.
+        /// </summary>
+        public static void ChangeMeshModelSpellPlateFillWay(BelraDor.BasicComponent compontentConfig, List<GLDrawObj3DHouseModel> target, System.Action<bool> action)
+        {
+            bool b = false;
+            if (target != null)
+                foreach (var item in target)
+                    item?.ChangeMeshModelSpellPlateFillWay(compontentConfig, null, r => b |= r);
+            action?.Invoke(b);
+        }
+        public static void ChangeMeshModelSpellPlateFangAn(BelraDor.BasicComponent compontentConfig, List<GLDrawObj3DHouseModel> target, System.Action<bool> action)
+        {
+            bool b = false;
+            if (target != null)
+                foreach (var item in target)
+                    item?.ChangeMeshModelSpellPlateFangAn(compontentConfig, null, r => b |= r);
+            action?.Invoke(b);
+        }
+        #endregion
     }
 }

@@ -43,6 +43,37 @@ namespace Data.Common
             return new Vector2(x, y);
         }
 
+        //左右镜像 about the vertical line x = center
+        public void MirrorX(int center)
+        {
+            x = center - (x - center);
+        }
+        //上下镜像 about the horizontal line y = center
+        public void MirrorY(int center)
+        {
+            y = center - (y - center);
+        }
+        /// <summary>
+        /// 旋转 about c by angle degrees, rounded to whole millimetres; angle 0 leaves the point.
+        /// </summary>
+        public void Rotate(Vector2 c, int angle)
+        {
+            if (angle == 0) return;
+            Vector2 p = c + GeometryHelper.Rotate(ToVector2() - c, angle);
+            Set(Mathf.RoundToInt(p.x), Mathf.RoundToInt(p.y));
+        }
+        /// <summary>
+        /// 改变数据 方便模板切换: maps the point from the template box into the new box as
+        /// DJGG.DoTransformData does, rounded to whole millimetres.
+        /// </summary>
+        public void DoTransformData(DJGG jgg, float template_minx, float template_maxx, float template_miny, float template_maxy,
+            float new_minx, float new_maxx, float new_miny, float new_maxy)
+        {
+            Vector2 p = DJGG.DoTransformData(jgg, ToVector2(), template_minx, template_maxx, template_miny, template_maxy,
+                new_minx, new_maxx, new_miny, new_maxy);
+            Set(Mathf.RoundToInt(p.x), Mathf.RoundToInt(p.y));
+        }
+
         /// <summary>
         /// 检查二点坐标是否相等 (a null point equals nothing)
         /// </summary>
