@@ -817,7 +817,7 @@ public partial class HouseEditorControl2D : EditorControl2D
         {
             return false;
         }
-        if (controlmng.state != EditorControl.state_normal)
+        if (controlmng.state != EditorState.normal)
         {
             return false;
         }

@@ -899,10 +899,10 @@ namespace DrawObjs
             // 射线注册
             this.AddRayObj(start2, end2, temp_thickness / 2.0f, ray_r);
             // 起始位置
-            this.AddCtlObjOrthographic(ControlPointType.dw_start_move)
+            this.AddCtlObjOrthographic(ControlPointType.dw_start_move, 0)
                 .AddRayObj(start2, temp_thickness / 2.0f, ray_r);
             // 结束位置
-            this.AddCtlObjOrthographic(ControlPointType.dw_end_move)
+            this.AddCtlObjOrthographic(ControlPointType.dw_end_move, 0)
                 .AddRayObj(end2, temp_thickness / 2.0f, ray_r);
         }
 
