@@ -6,6 +6,6 @@ using UnityEngine;
 /// </summary>
 public class ColorMatchTemp : MonoBehaviour
 {
-    public string nameStr;
+    public ModelClass.MatchType nameStr;
     public long curID;
 }

@@ -105,6 +105,40 @@ public partial class FCLComm
         }
     }
 
+    /// <summary>
+    /// 添加组件: loads the component's model, puts an instance under parent and sets it up from
+    /// config, or from the saved component cm when one is given. callback gets the new component,
+    /// or null when the model cannot be loaded.
+    /// </summary>
+    public static void AddComponent(BelraDor.BasicComponent config, ModelGroupCtl parent, Action<ModelGroupCtl> callback, ModelClass.ComponentModel cm = null)
+    {
+        if (config == null || parent == null)
+        {
+            callback?.Invoke(null);
+            return;
+        }
+        DataPool.Instance.GetData(config.id, (obj) =>
+        {
+            if (obj == null)
+            {
+                Debug.LogError("加载失败：" + config.id);
+                callback?.Invoke(null);
+                return;
+            }
+            GameObject target = UnityEngine.Object.Instantiate(obj as GameObject);
+            ActivateModelViewer.AddModel(target, parent.transform, true, true);
+            if (cm != null)
+            {
+                JsonConvertModel.Instance.ModelGroupInit(target, cm, true);
+            }
+            else
+            {
+                JsonConvertModel.Instance.ModelGroupInit(target, config, parent);
+            }
+            callback?.Invoke(target.GetComponent<ModelGroupCtl>());
+        }, true);
+    }
+
     private static ModelGroupCtl FindDoorLock(ModelGroupCtl door)
     {
         if (door == null)
