@@ -341,7 +341,7 @@ public class WindowPCInfo : HouseInfoBase
         {
             if (cares.Contains(WallRoundPlaneType.leftdown))
             {
-                CPlane plane_cut = target.GetCutLineLeftDown();
+                LineOpen plane_cut = target.GetCutLineLeftDown();
                 if (plane_cut != null)
                 {
                     h = ToHole(plane_cut.GetPaths());
@@ -352,7 +352,7 @@ public class WindowPCInfo : HouseInfoBase
         {
             if (cares.Contains(WallRoundPlaneType.leftup))
             {
-                CPlane plane_cut = target.GetCutLineLeftUp();
+                LineOpen plane_cut = target.GetCutLineLeftUp();
                 if (plane_cut != null)
                 {
                     h = ToHole(plane_cut.GetPaths());
@@ -363,7 +363,7 @@ public class WindowPCInfo : HouseInfoBase
         {
             if (cares.Contains(WallRoundPlaneType.rightdown))
             {
-                CPlane plane_cut = target.GetCutLineRightDown();
+                LineOpen plane_cut = target.GetCutLineRightDown();
                 if (plane_cut != null)
                 {
                     h = ToHole(plane_cut.GetPaths());
@@ -374,7 +374,7 @@ public class WindowPCInfo : HouseInfoBase
         {
             if (cares.Contains(WallRoundPlaneType.rightup))
             {
-                CPlane plane_cut = target.GetCutLineRightUp();
+                LineOpen plane_cut = target.GetCutLineRightUp();
                 if (plane_cut != null)
                 {
                     h = ToHole(plane_cut.GetPaths());

@@ -1,3 +1,4 @@
+using UnityEngine;
 namespace Data.Common
 {
     /// <summary>
@@ -54,6 +55,23 @@ namespace Data.Common
         {
             if (l == null) return false;
             return l.ChangeParString(par);
+        }
+
+        //整体平移
+        public void Move(Vector2 dpos)
+        {
+            l?.Move(dpos);
+        }
+        //对图案拉伸
+        public void AdaptZoom(float old_minx, float old_miny, float new_minx, float new_miny, float blx, float bly)
+        {
+            l?.AdaptZoom(old_minx, old_miny, new_minx, new_miny, blx, bly);
+        }
+        //改变数据 方便模板切换
+        public void DoTransformData(DJGG jgg, float template_minx, float template_maxx, float template_miny, float template_maxy,
+            float new_minx, float new_maxx, float new_miny, float new_maxy)
+        {
+            l?.DoTransformData(jgg, template_minx, template_maxx, template_miny, template_maxy, new_minx, new_maxx, new_miny, new_maxy);
         }
     }
 }

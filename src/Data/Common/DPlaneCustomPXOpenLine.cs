@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace Data.Common
 {
@@ -30,6 +31,45 @@ namespace Data.Common
         public bool CtrlDelete(DPlaneCustomPXGroupOpenLine target)
         {
             return Delete(target, ref ls);
+        }
+
+        /// <summary>
+        /// 整体平移: every line of every group, by dpos rounded to whole millimetres.
+        /// </summary>
+        public void Move(Vector2 dpos)
+        {
+            ForEachLine(l => l.Move(Mathf.RoundToInt(dpos.x), Mathf.RoundToInt(dpos.y)));
+        }
+        //对图案拉伸
+        public void AdaptZoom(float old_minx, float old_miny, float new_minx, float new_miny, float blx, float bly)
+        {
+            ForEachLine(l => l.AdaptZoom(old_minx, old_miny, new_minx, new_miny, blx, bly));
+        }
+        /// <summary>
+        /// 改变数据 方便模板切换: the lines and, as CPlane does, the chamfers at their joins.
+        /// </summary>
+        public void DoTransformData(DJGG jgg, float template_minx, float template_maxx, float template_miny, float template_maxy,
+            float new_minx, float new_maxx, float new_miny, float new_maxy)
+        {
+            ForEachLine(l => l.DoTransformData(jgg, template_minx, template_maxx, template_miny, template_maxy, new_minx, new_maxx, new_miny, new_maxy));
+            if (ls == null) return;
+            foreach (var g in ls)
+            {
+                if (g?.chams_cut == null) continue;
+                foreach (var c in g.chams_cut)
+                    c?.DoTransformData(jgg, template_minx, template_maxx, template_miny, template_maxy, new_minx, new_maxx, new_miny, new_maxy);
+            }
+        }
+
+        private void ForEachLine(System.Action<DOpenLine> action)
+        {
+            if (ls == null) return;
+            foreach (var g in ls)
+            {
+                if (g?.ls == null) continue;
+                foreach (var a in g.ls)
+                    if (a?.l != null) action(a.l);
+            }
         }
     }
 }
