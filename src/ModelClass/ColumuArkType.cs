@@ -95,6 +95,8 @@ namespace ModelClass
         特殊_温度LED,
         特殊_分体线槽,
         特殊_线缆槽盒,
+        饰品属性,
+        补充项,
     }
     
     /// <summary>
