@@ -62,4 +62,26 @@ public class GeometryTests
         Assert.Equal(new Vector2Int(-1, 0), l.direction);
         Assert.Equal(10f, l.length);
     }
+
+    [Fact]
+    public void DPoint2MirrorsRotatesAndFollowsATemplateInWholeMillimetres()
+    {
+        var p = new DPoint2(30, 10);
+        p.MirrorX(100);
+        Assert.Equal(170, p.x);
+        p.MirrorY(0);
+        Assert.Equal(-10, p.y);
+
+        var q = new DPoint2(10, 0);
+        q.Rotate(Vector2.zero, 90);
+        Assert.Equal(0, q.x);
+        Assert.Equal(10, q.y);
+
+        // Without a grid the point keeps its place in proportion: (50, 25) in a 100 x 100 box
+        // goes to (100, 25) in a 200 x 100 box.
+        var t = new DPoint2(50, 25);
+        t.DoTransformData(null, 0, 100, 0, 100, 0, 200, 0, 100);
+        Assert.Equal(100, t.x);
+        Assert.Equal(25, t.y);
+    }
 }
