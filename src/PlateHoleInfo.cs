@@ -778,7 +778,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     /// </summary>
     private void OnEndEditArcR(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         int v;
         if (!int.TryParse(s, out v))
@@ -790,7 +790,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     }
     private void OnEndEditArcNum(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         int v;
         if (!int.TryParse(s, out v))
@@ -802,7 +802,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     }
     private void OnEndEditUnArcR(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         int v;
         if (!int.TryParse(s, out v))
@@ -814,7 +814,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     }
     private void OnEndEditUnArcNum(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         int v;
         if (!int.TryParse(s, out v))
@@ -826,7 +826,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     }
     private void OnEndEditCutPL(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         int v;
         if (!int.TryParse(s, out v))
@@ -838,7 +838,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     }
     private void OnEndEditCutNL(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         int v;
         if (!int.TryParse(s, out v))
@@ -850,7 +850,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     }
     private void OnEndEditOrthogonalPL(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         int v;
         if (!int.TryParse(s, out v))
@@ -862,7 +862,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     }
     private void OnEndEditOrthogonalNL(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         int v;
         if (!int.TryParse(s, out v))
@@ -912,7 +912,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     /// </summary>
     private void OnEndEditStartXBL(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         float v = 0f;
         if (!float.TryParse(s, out v))
@@ -928,7 +928,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     }
     private void OnEndEditEndXBL(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         float v = 0f;
         if (!float.TryParse(s, out v))
@@ -944,7 +944,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     }
     private void OnEndEditStartYBL(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         float v = 0f;
         if (!float.TryParse(s, out v))
@@ -960,7 +960,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     }
     private void OnEndEditEndYBL(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         float v = 0f;
         if (!float.TryParse(s, out v))
@@ -980,7 +980,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     /// </summary>
     private void OnEndEditTop(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         float v = 0f;
         if (!float.TryParse(s, out v))
@@ -999,7 +999,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     }
     private void OnEndEditBottom(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         float v = 0f;
         if (!float.TryParse(s, out v))
@@ -1018,7 +1018,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     }
     private void OnEndEditLeft(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         float v = 0f;
         if (!float.TryParse(s, out v))
@@ -1037,7 +1037,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     }
     private void OnEndEditRight(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         float v = 0f;
         if (!float.TryParse(s, out v))
@@ -1056,7 +1056,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     }
     private void OnEndEditPosX(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         float v = 0f;
         if (!float.TryParse(s, out v))
@@ -1075,7 +1075,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     }
     private void OnEndEditPosY(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         float v = 0f;
         if (!float.TryParse(s, out v))
@@ -1098,7 +1098,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     /// </summary>
     private void OnEndEditLength(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         float v = 0f;
         if (!float.TryParse(s, out v))
@@ -1118,7 +1118,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     }
     private void OnEndEditWidth(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         float v = 0f;
         if (!float.TryParse(s, out v))
