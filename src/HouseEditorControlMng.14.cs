@@ -74,5 +74,72 @@ public partial class HouseEditorControlMng : EditorControlMng
         FindAloneMng<CRoom, NewRoomMng>(data?.alone?.rooms_indexs, data?.house?.rooms, mng.GetRooms(), ref temp_target_mng1, ref temp_no_target_mng1, true);
         return new List<NewDataMng>(temp_target_mng1);
     }
+
+    /// <summary>
+    /// 当前编辑的柱子、包管、烟道、地台、横梁、半墙: all of them, or with a single-room edit those
+    /// not marked in its index list, which for these items names the ones to hide.
+    /// </summary>
+    public List<NewDataMng> FindAloneZhuzis()
+    {
+        if (mng == null) return new List<NewDataMng>();
+        FindAloneMng<CZhuZi, NewZhuziMng>(data?.alone?.zhuzis_indexs, data?.house?.zhuzis, mng.GetZhuzis(), ref temp_target_mng, ref temp_no_target_mng, false);
+        return new List<NewDataMng>(temp_target_mng);
+    }
+
+    public List<NewDataMng> FindAloneBaoGuans()
+    {
+        if (mng == null) return new List<NewDataMng>();
+        FindAloneMng<CBaoGuan, NewBaoGuanMng>(data?.alone?.baoguans_indexs, data?.house?.baoguans, mng.GetBaoGuans(), ref temp_target_mng, ref temp_no_target_mng, false);
+        return new List<NewDataMng>(temp_target_mng);
+    }
+
+    public List<NewDataMng> FindAloneYanDaos()
+    {
+        if (mng == null) return new List<NewDataMng>();
+        FindAloneMng<CYanDao, NewYanDaoMng>(data?.alone?.yandaos_indexs, data?.house?.yandaos, mng.GetYanDaos(), ref temp_target_mng, ref temp_no_target_mng, false);
+        return new List<NewDataMng>(temp_target_mng);
+    }
+
+    public List<NewDataMng> FindAloneDiTais()
+    {
+        if (mng == null) return new List<NewDataMng>();
+        FindAloneMng<CDiTai, NewDiTaiMng>(data?.alone?.ditais_indexs, data?.house?.ditais, mng.GetDiTais(), ref temp_target_mng, ref temp_no_target_mng, false);
+        return new List<NewDataMng>(temp_target_mng);
+    }
+
+    public List<NewDataMng> FindAloneHengLiangs()
+    {
+        if (mng == null) return new List<NewDataMng>();
+        FindAloneMng<CHengLiang, NewHengLiangMng>(data?.alone?.hengliangs_indexs, data?.house?.hengliang, mng.GetHengLiangs(), ref temp_target_mng, ref temp_no_target_mng, false);
+        return new List<NewDataMng>(temp_target_mng);
+    }
+
+    public List<NewDataMng> FindAloneHalfWalls()
+    {
+        if (mng == null) return new List<NewDataMng>();
+        FindAloneMng<CHalfWall, NewHalfWallMng>(data?.alone?.halfwalls_indexs, data?.house?.halfwalls, mng.GetHalfWalls(), ref temp_target_mng, ref temp_no_target_mng, false);
+        return new List<NewDataMng>(temp_target_mng);
+    }
+
+    /// <summary>
+    /// 当前编辑的模型: the custom cabinets (b_dzg) or the other models, split into those whose
+    /// room is in the single-room edit and the rest. With no single-room edit every model of the
+    /// kind is a target.
+    /// </summary>
+    protected void FindAloneModel(bool b_dzg, out List<GLDraw.GLDrawObj3DHouseModel> targets, out List<GLDraw.GLDrawObj3DHouseModel> no_targets)
+    {
+        targets = new List<GLDraw.GLDrawObj3DHouseModel>();
+        no_targets = new List<GLDraw.GLDrawObj3DHouseModel>();
+        List<GLDraw.GLDrawObj3DHouseModel> models = (contrl3d as HouseEditorControl3D)?.gl_models;
+        if (models == null) return;
+        List<NewDataMng> rooms = data?.alone == null ? null : FindAloneRooms();
+        for (int i = 0; i < models.Count; i++)
+        {
+            GLDraw.GLDrawObj3DHouseModel m = models[i];
+            if (m == null || m.CheckIsDZG() != b_dzg) continue;
+            if (rooms == null || rooms.Contains(m.GetInRoomInfo(mng))) targets.Add(m);
+            else no_targets.Add(m);
+        }
+    }
     #endregion
 }

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using CustomCombination;
-using static BelraDor.ResWebSchemeManage;
 
 /// <summary>
 /// Shows editable distance labels from the selected house model to the room walls, pillars, floor
@@ -259,7 +258,7 @@ public class HouseEditorLabel3D : EditorLabel3D
     private bool CheckShowInputLable()
     {
         if (conmng == null || conmng.state == EditorState.animation || conmng.state == EditorState.load || conmng.state == EditorState.screenshot ||
-            conmng.state == EditorState.save || con.drawstate != Scene3DState.none)
+            conmng.state == EditorState.save || con.drawstate != Scene3DState.free)
         {
             return false;
         }

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using DrawObjs;
 using Data;
 using Data.Common;
-using Utils;
 
 public class PlateHoleInfo : UIChooseInfoBase
 {
@@ -779,7 +778,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     /// </summary>
     private void OnEndEditArcR(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         int v;
         if (!int.TryParse(s, out v))
@@ -791,7 +790,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     }
     private void OnEndEditArcNum(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         int v;
         if (!int.TryParse(s, out v))
@@ -803,7 +802,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     }
     private void OnEndEditUnArcR(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         int v;
         if (!int.TryParse(s, out v))
@@ -815,7 +814,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     }
     private void OnEndEditUnArcNum(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         int v;
         if (!int.TryParse(s, out v))
@@ -827,7 +826,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     }
     private void OnEndEditCutPL(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         int v;
         if (!int.TryParse(s, out v))
@@ -839,7 +838,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     }
     private void OnEndEditCutNL(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         int v;
         if (!int.TryParse(s, out v))
@@ -851,7 +850,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     }
     private void OnEndEditOrthogonalPL(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         int v;
         if (!int.TryParse(s, out v))
@@ -863,7 +862,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     }
     private void OnEndEditOrthogonalNL(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         int v;
         if (!int.TryParse(s, out v))
@@ -913,7 +912,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     /// </summary>
     private void OnEndEditStartXBL(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         float v = 0f;
         if (!float.TryParse(s, out v))
@@ -929,7 +928,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     }
     private void OnEndEditEndXBL(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         float v = 0f;
         if (!float.TryParse(s, out v))
@@ -945,7 +944,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     }
     private void OnEndEditStartYBL(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         float v = 0f;
         if (!float.TryParse(s, out v))
@@ -961,7 +960,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     }
     private void OnEndEditEndYBL(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         float v = 0f;
         if (!float.TryParse(s, out v))
@@ -981,7 +980,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     /// </summary>
     private void OnEndEditTop(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         float v = 0f;
         if (!float.TryParse(s, out v))
@@ -1000,7 +999,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     }
     private void OnEndEditBottom(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         float v = 0f;
         if (!float.TryParse(s, out v))
@@ -1019,7 +1018,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     }
     private void OnEndEditLeft(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         float v = 0f;
         if (!float.TryParse(s, out v))
@@ -1038,7 +1037,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     }
     private void OnEndEditRight(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         float v = 0f;
         if (!float.TryParse(s, out v))
@@ -1057,7 +1056,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     }
     private void OnEndEditPosX(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         float v = 0f;
         if (!float.TryParse(s, out v))
@@ -1076,7 +1075,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     }
     private void OnEndEditPosY(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         float v = 0f;
         if (!float.TryParse(s, out v))
@@ -1099,7 +1098,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     /// </summary>
     private void OnEndEditLength(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         float v = 0f;
         if (!float.TryParse(s, out v))
@@ -1119,7 +1118,7 @@ public class PlateHoleInfo : UIChooseInfoBase
     }
     private void OnEndEditWidth(string s)
     {
-        Utils.StringHelper.SubString(ref s, 5);
+        StringHelper.SubString(ref s, 5);
 
         float v = 0f;
         if (!float.TryParse(s, out v))

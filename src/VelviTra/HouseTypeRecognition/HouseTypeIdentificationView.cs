@@ -7,12 +7,12 @@ using OpenCVForUnity.UnityUtils;
 using OpenCVForUnity.ImgprocModule;
 using OpenCVForUnity.XimgprocModule;
 using OpenCVForUnity.ImgcodecsModule;
+using LineExpansion;
 using System.Linq;
 using MediationHouse;
 using Tool;
 using Data.House.Client;
 using Data.Common;
-using LineExpansion;
 using System.Reflection;
 
 namespace VelviTra.HouseTypeRecognition
