@@ -119,6 +119,7 @@ public enum HouseSceneCtrlGroupType
     fanzhuan_house,
     ditu,
     kuangxuan,
+    none,
 }
 
 public enum HouseSceneRightTabGroupType
@@ -184,6 +185,7 @@ public enum MaterialType
 public enum PCRoundProfileType
 {
     e_default = 0,
+    Default = e_default,
 }
 
 public enum PXProfileType
@@ -414,6 +416,7 @@ public enum SceneMYState
 {
     free = 0,
     ctrl_camera,
+    ctrl_choose_obj,
 }
 
 public enum ScreenshotsQuality
@@ -485,6 +488,7 @@ public enum SpellPlate2DState
 public enum SpellPlate3DState
 {
     free = 0,
+    select_none = free,
     ctrl_camera,
     fill_screen_ui,
     fill_screen,

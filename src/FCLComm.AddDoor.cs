@@ -6,7 +6,7 @@ using PELDALIA.RoomScene;
 using UIClass;
 
 //201909103
-public partial class DRAVIVOComm
+public partial class FCLComm
 {
 
     /// <summary>
