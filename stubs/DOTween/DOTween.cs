@@ -25,6 +25,12 @@ namespace DG.Tweening
         {
             foreach (Tween tween in tweens.ToArray())
             {
+                // A tween whose target object was destroyed is killed without its callbacks.
+                if (tween.target is Object target && target == null)
+                {
+                    tween.DoKill(false);
+                    continue;
+                }
                 try
                 {
                     tween.Step(tween.ignoreTimeScale ? unscaledDeltaTime : deltaTime);
