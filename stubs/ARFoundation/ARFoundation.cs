@@ -11,10 +11,7 @@ namespace UnityEngine.XR.ARFoundation
         Unsupported,
         CheckingAvailability,
         NeedsInstall,
-        Installing,
-        Ready,
-        SessionInitializing,
-        SessionTracking
+        Ready
     }
 
     public partial class ARSession : MonoBehaviour
@@ -46,7 +43,7 @@ namespace UnityEngine.XR.ARFoundation
     public partial class ARRaycastManager : MonoBehaviour
     {
         /// <summary>No plane is ever tracked here, so nothing is hit.</summary>
-        public bool Raycast(Vector2 screenPoint, List<ARRaycastHit> hitResults, TrackableType trackableTypes = TrackableType.All)
+        public bool Raycast(Vector2 screenPoint, List<ARRaycastHit> hitResults, TrackableType trackableTypes)
         {
             hitResults.Clear();
             return false;
@@ -80,14 +77,6 @@ namespace UnityEngine.XR.ARSubsystems
     public enum TrackableType
     {
         None = 0,
-        PlaneWithinPolygon = 1,
-        PlaneWithinBounds = 2,
-        PlaneWithinInfinity = 4,
-        PlaneEstimated = 8,
-        Planes = 15,
-        FeaturePoint = 16,
-        Image = 32,
-        Face = 64,
-        All = 127
+        PlaneWithinPolygon = 1
     }
 }

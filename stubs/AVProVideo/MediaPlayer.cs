@@ -9,10 +9,7 @@ namespace RenderHeads.Media.AVProVideo
     public enum MediaPathType
     {
         AbsolutePathOrURL,
-        RelativeToProjectFolder,
-        RelativeToStreamingAssetsFolder,
-        RelativeToDataFolder,
-        RelativeToPersistentDataFolder
+        RelativeToStreamingAssetsFolder
     }
 
     public enum ErrorCode
@@ -27,21 +24,15 @@ namespace RenderHeads.Media.AVProVideo
         public enum EventType
         {
             MetaDataReady,
-            ReadyToPlay,
-            Started,
-            FirstFrameReady,
             FinishedPlaying,
-            Closing,
             Error
         }
 
         readonly List<Action<MediaPlayer, EventType, ErrorCode>> listeners = new List<Action<MediaPlayer, EventType, ErrorCode>>();
 
         public void AddListener(Action<MediaPlayer, EventType, ErrorCode> call) { listeners.Add(call); }
-        public void RemoveListener(Action<MediaPlayer, EventType, ErrorCode> call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
 
-        public void Invoke(MediaPlayer player, EventType type, ErrorCode code)
+        internal void Invoke(MediaPlayer player, EventType type, ErrorCode code)
         {
             foreach (var call in listeners.ToArray()) call(player, type, code);
         }
@@ -55,7 +46,6 @@ namespace RenderHeads.Media.AVProVideo
         internal bool looping;
 
         public void Play() { playing = true; }
-        public void Pause() { playing = false; }
         public void Stop() { playing = false; }
         public bool IsPlaying() => playing;
         public void SetLooping(bool looping) { this.looping = looping; }
@@ -74,17 +64,16 @@ namespace RenderHeads.Media.AVProVideo
         public MediaControl Control { get; } = new MediaControl();
         public MediaInfo Info { get; } = new MediaInfo();
         public bool Loop { get => Control.looping; set => Control.looping = value; }
-        public MediaPathType MediaPathType { get; private set; }
-        public string MediaPath { get; private set; }
-
+        MediaPathType pathType;
+        string path;
         bool opening;
         bool autoPlay;
 
         /// <summary>Opens a file or URL; its events follow on the next frame, an error where a file is missing.</summary>
         public bool OpenMedia(MediaPathType pathType, string path, bool autoPlay = true)
         {
-            MediaPathType = pathType;
-            MediaPath = path;
+            this.pathType = pathType;
+            this.path = path;
             Control.time = 0;
             Control.playing = false;
             this.autoPlay = autoPlay;
@@ -100,19 +89,13 @@ namespace RenderHeads.Media.AVProVideo
             {
                 opening = false;
                 string full = FullPath();
-                if (string.IsNullOrEmpty(MediaPath) || (!full.Contains("://") && !File.Exists(full)))
+                if (string.IsNullOrEmpty(path) || (!full.Contains("://") && !File.Exists(full)))
                 {
                     Events.Invoke(this, MediaPlayerEvent.EventType.Error, ErrorCode.LoadFailed);
                     return;
                 }
+                if (autoPlay) Control.Play();
                 Events.Invoke(this, MediaPlayerEvent.EventType.MetaDataReady, ErrorCode.None);
-                Events.Invoke(this, MediaPlayerEvent.EventType.ReadyToPlay, ErrorCode.None);
-                if (autoPlay)
-                {
-                    Control.Play();
-                    Events.Invoke(this, MediaPlayerEvent.EventType.Started, ErrorCode.None);
-                }
-                Events.Invoke(this, MediaPlayerEvent.EventType.FirstFrameReady, ErrorCode.None);
             }
             else if (Control.playing)
             {
@@ -122,13 +105,7 @@ namespace RenderHeads.Media.AVProVideo
 
         string FullPath()
         {
-            switch (MediaPathType)
-            {
-                case MediaPathType.RelativeToStreamingAssetsFolder: return Path.Combine(Application.streamingAssetsPath, MediaPath);
-                case MediaPathType.RelativeToDataFolder: return Path.Combine(Application.dataPath, MediaPath);
-                case MediaPathType.RelativeToPersistentDataFolder: return Path.Combine(Application.persistentDataPath, MediaPath);
-                default: return MediaPath ?? "";
-            }
+            return pathType == MediaPathType.RelativeToStreamingAssetsFolder ? Path.Combine(Application.streamingAssetsPath, path) : path ?? "";
         }
     }
 }

@@ -3,7 +3,6 @@ namespace DG.Tweening
 {
     public enum Ease
     {
-        Unset,
         Linear,
         InQuad,
         OutQuad,
@@ -20,7 +19,6 @@ namespace DG.Tweening
     {
         Fast,
         FastBeyond360,
-        WorldAxisAdd,
         LocalAxisAdd
     }
 

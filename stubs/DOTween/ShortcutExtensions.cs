@@ -72,7 +72,7 @@ namespace DG.Tweening
         }
 
         /// <summary>Fast takes the shorter way to the end rotation; FastBeyond360 turns through the
-        /// euler angles as given; LocalAxisAdd and WorldAxisAdd turn by endValue from where it starts.</summary>
+        /// euler angles as given; LocalAxisAdd turns by endValue about the local axes from where it starts.</summary>
         static Tweener Rotate(Transform target, Vector3 endValue, float duration, RotateMode mode, bool local)
         {
             DOGetter<Quaternion> get = () => local ? target.localRotation : target.rotation;
@@ -83,10 +83,8 @@ namespace DG.Tweening
                     DOGetter<Vector3> euler = () => get().eulerAngles;
                     return Track(DOTween.To(euler, v => set(Quaternion.Euler(v)), endValue, duration), target);
                 case RotateMode.LocalAxisAdd:
-                case RotateMode.WorldAxisAdd:
                     Quaternion start = Quaternion.identity;
-                    return Track(DOTween.To(() => { start = get(); return Vector3.zero; },
-                        v => set(mode == RotateMode.LocalAxisAdd ? start * Quaternion.Euler(v) : Quaternion.Euler(v) * start), endValue, duration), target);
+                    return Track(DOTween.To(() => { start = get(); return Vector3.zero; }, v => set(start * Quaternion.Euler(v)), endValue, duration), target);
                 default:
                     return Track(new TweenerCore<Quaternion>(get, set, Quaternion.Euler(endValue), duration, Lerp.Quaternion), target);
             }

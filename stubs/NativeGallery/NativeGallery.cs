@@ -8,8 +8,7 @@ public static partial class NativeGallery
     public enum Permission
     {
         Denied = 0,
-        Granted = 1,
-        ShouldAsk = 2
+        Granted = 1
     }
 
     public delegate void MediaSaveCallback(bool success, string path);

@@ -7,7 +7,6 @@ namespace UnityEngine.Rendering.PostProcessing
         {
             None,
             FastApproximateAntialiasing,
-            SubpixelMorphologicalAntialiasing,
             TemporalAntialiasing
         }
 

@@ -9,8 +9,7 @@ namespace Vuplex.WebView
     public enum DragMode
     {
         DragToScroll,
-        DragWithinPage,
-        Disabled
+        DragWithinPage
     }
 
     public enum ProgressChangeType
