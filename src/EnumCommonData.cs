@@ -393,7 +393,17 @@ public enum EditorState
     animation,
     save,
     save_mask,
-    hide
+    hide,
+    map,
+
+    // Other names the editors use for the free state.
+    none = free,
+    idle = free,
+    normal = free,
+    floor = free,
+    game = free,
+    ui = free,
+    editor = free,
 }
 
 //操作数值枚举
@@ -402,7 +412,8 @@ public enum EditorActionUIType
     /// <summary>
     /// 选择目录ID
     /// </summary>
-    e_choose_catalogueID_long
+    e_choose_catalogueID_long,
+    e_choose_catalogue = e_choose_catalogueID_long,
 }
 
 /// <summary>
@@ -424,7 +435,8 @@ public enum EditorCustomFromIn
 {
     from_house = 0,
     form_save,
-    form_new
+    form_new,
+    form_freeplane,
 }
 
 public enum EditorEditorType
@@ -433,7 +445,13 @@ public enum EditorEditorType
     e_ditu,
     e_render,
     e_record,
-    e_liulan
+    e_liulan,
+    e_on_use,
+
+    // Other names the editors use for plain editing.
+    e_zhengchang = e_editor,
+    normal = e_editor,
+    No = e_editor,
 }
 
 public enum EditorModelType
@@ -598,7 +616,8 @@ public enum EditorType
     plane,
     plate,
     spellplate,
-    board
+    board,
+    House = house,
 }
 
 /// <summary>
