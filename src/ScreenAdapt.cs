@@ -1,0 +1,15 @@
+namespace ScreenAdapt
+{
+    /// <summary>
+    /// Screen aspect ratios, width to height, in the order of ScreenAdaptEvent's ratio table.
+    /// </summary>
+    public enum ScreenRatioEnum
+    {
+        Screen4To3 = 0,
+        Screen3To4,
+        Screen16To9,
+        Screen9To16,
+        Screen16To10,
+        Screen10To16,
+    }
+}
