@@ -5,9 +5,7 @@ using BelraDor;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Excel;
 using ModelClass;
-using static ModelClass.ModelClass;
 using Newtonsoft.Json;
 using static ModelViewer;
 

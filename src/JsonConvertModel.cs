@@ -1,7 +1,6 @@
 using DG.Tweening;
 using BelraDor;
 using ZalreRen;
-using Excel;
 using static ModelViewer;
 using VelviTra.CupboardRecognition;
 using Scheme;
@@ -9,7 +8,6 @@ using System;
 using System.Collections.Generic;
 using UIClass;
 using UnityEngine;
-using XNode;
 
 /// <summary>
 /// json 转化

@@ -6,10 +6,8 @@ using Data.Common;
 using Data.House.Client;
 using Data.SpellPlate;
 using BelraDor;
-using Excel;
 using ZalreRen;
 using CommFun;
-using Math3d;
 using static Mng.Plane;
 using ModelClass;
 

@@ -1,7 +1,5 @@
 using BelraDor;
-using EnoxSoftware.ImageBlurForOpenCVForUnity;
 using GLDraw;
-using libx;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;

@@ -1,6 +1,4 @@
 using Data.House.Client;
-using EnoxSoftware.OpenCVForUnity;
-using ModelClass.Texture;
 using System.Collections.Generic;
 using UnityEngine;
 

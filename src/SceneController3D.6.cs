@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using XftWeixin;
 using System.Linq;
-using TriLibCore.Utils;
 using System;
 using System.IO;
 using Newtonsoft.Json;

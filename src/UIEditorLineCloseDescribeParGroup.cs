@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using Custom.Data.Board;
 using ZalreRen;
-using Excel;
 using UnityEngine;
 using UnityEngine.UI;
-using Vector3dParseLib;
 using Data.Common;
 
 /// <summary>

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Playables;
 using UnityEngine.UI;
 
-using VelviTra.Tools.OpenCVTools;
 
 using OpenCVForUnity.CoreModule;
 using OpenCVForUnity.UnityUtils;
