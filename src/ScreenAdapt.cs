@@ -1,7 +1,10 @@
-namespace ScreenAdapt
+/// <summary>
+/// Screen adaptation: the aspect ratios the views lay themselves out for.
+/// </summary>
+public static class ScreenAdapt
 {
     /// <summary>
-    /// Screen aspect ratios, width to height, in the order of ScreenAdaptEvent's ratio table.
+    /// Width to height, in the order of ScreenAdaptEvent's ratio table.
     /// </summary>
     public enum ScreenRatioEnum
     {
