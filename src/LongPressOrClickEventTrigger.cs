@@ -3,26 +3,43 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// Tells a click from a long press: held past durationThreshold it raises onLongPress once, and
-/// OnEndLongPress on release; released earlier it raises onClick. Leaving the control cancels.
+/// 长按或点击: a press released before durationThreshold is a click; held that long it raises
+/// onLongPress (again every repeatInterval while held when repeat is on) and OnEndLongPress on
+/// release. Leaving the button cancels the press.
 /// </summary>
-public class LongPressOrClickEventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerExitHandler
+public class LongPressOrClickEventTrigger : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerExitHandler
 {
-    public float durationThreshold = 0.5f;
+    [Header("长按判定时长")] public float durationThreshold = 1.0f;
+    [Header("长按时重复触发")] public bool repeat;
+    public float repeatInterval = 0.1f;
 
     public UnityEvent onClick = new UnityEvent();
     public UnityEvent onLongPress = new UnityEvent();
     public UnityEvent OnEndLongPress = new UnityEvent();
 
-    private bool isPointerDown = false;
-    private bool longPressTriggered = false;
-    private float timePressStarted;
+    bool isPointerDown;
+    bool longPressTriggered;
+    float timePressStarted;
+    float timeLastRepeat;
 
     private void Update()
     {
-        if (isPointerDown && !longPressTriggered && Time.time - timePressStarted > durationThreshold)
+        if (!isPointerDown)
         {
-            longPressTriggered = true;
+            return;
+        }
+        if (!longPressTriggered)
+        {
+            if (Time.time - timePressStarted >= durationThreshold)
+            {
+                longPressTriggered = true;
+                timeLastRepeat = Time.time;
+                onLongPress.Invoke();
+            }
+        }
+        else if (repeat && Time.time - timeLastRepeat >= repeatInterval)
+        {
+            timeLastRepeat = Time.time;
             onLongPress.Invoke();
         }
     }

@@ -1,14 +1,12 @@
 /// <summary>
-/// Screen adaptation: the aspect ratios the views lay themselves out for.
+/// Screen ratios that ScreenAdaptEvent reports; the order matches its ratio table (4:3, 3:4, 16:9,
+/// 9:16, 16:10, 10:16), since it casts the table index to the enum.
 /// </summary>
 public static class ScreenAdapt
 {
-    /// <summary>
-    /// Width to height, in the order of ScreenAdaptEvent's ratio table.
-    /// </summary>
     public enum ScreenRatioEnum
     {
-        Screen4To3 = 0,
+        Screen4To3,
         Screen3To4,
         Screen16To9,
         Screen9To16,
