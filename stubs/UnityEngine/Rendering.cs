@@ -178,6 +178,11 @@ namespace UnityEngine
         public int[] GetTriangles(int submesh) => (int[])m_Triangles[submesh].Clone();
         public int[] GetIndices(int submesh) => GetTriangles(submesh);
         public void SetIndices(int[] indices, MeshTopology topology, int submesh) => SetTriangles(indices, submesh);
+        internal override void ResetClone()
+        {
+            base.ResetClone();
+            m_Triangles = (int[][])m_Triangles.Clone();
+        }
         public void MarkDynamic() { }
         public void UploadMeshData(bool markNoLongerReadable) { }
         public void Optimize() { }
@@ -241,16 +246,30 @@ namespace UnityEngine
     public partial class Renderer : Component
     {
         Material[] m_Materials = new Material[0];
+        [NonSerialized] readonly HashSet<Material> m_Own = new HashSet<Material>();
         public bool enabled { get; set; } = true;
         public bool isVisible => enabled && gameObject.activeInHierarchy;
         public Material sharedMaterial { get => m_Materials.Length > 0 ? m_Materials[0] : null; set => m_Materials = new[] { value }; }
+        public Material[] sharedMaterials { get => (Material[])m_Materials.Clone(); set => m_Materials = (Material[])(value ?? new Material[0]).Clone(); }
+
+        // As in Unity, reading material(s) gives this renderer its own copies of the shared materials.
         public Material material
         {
-            get => sharedMaterial;
+            get { OwnMaterials(); return sharedMaterial; }
             set => sharedMaterial = value;
         }
-        public Material[] sharedMaterials { get => (Material[])m_Materials.Clone(); set => m_Materials = (Material[])(value ?? new Material[0]).Clone(); }
-        public Material[] materials { get => sharedMaterials; set => sharedMaterials = value; }
+        public Material[] materials { get { OwnMaterials(); return sharedMaterials; } set => sharedMaterials = value; }
+        void OwnMaterials()
+        {
+            for (int i = 0; i < m_Materials.Length; i++)
+                if (m_Materials[i] != null && !m_Own.Contains(m_Materials[i]))
+                {
+                    Material copy = Instantiate(m_Materials[i]);
+                    copy.name = m_Materials[i].name + " (Instance)";
+                    m_Own.Add(copy);
+                    m_Materials[i] = copy;
+                }
+        }
         public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
         public bool receiveShadows { get; set; } = true;
         public int sortingOrder { get; set; }
@@ -307,8 +326,20 @@ namespace UnityEngine
     public partial class MeshFilter : Component
     {
         Mesh m_Mesh;
+        [NonSerialized] Mesh m_Own;
         public Mesh sharedMesh { get => m_Mesh; set => m_Mesh = value; }
-        public Mesh mesh { get => m_Mesh ??= new Mesh(); set => m_Mesh = value; }
+
+        // As in Unity, reading mesh gives this filter its own copy of a shared mesh.
+        public Mesh mesh
+        {
+            get
+            {
+                if (m_Mesh == null) m_Mesh = m_Own = new Mesh();
+                else if (m_Mesh != m_Own) { Mesh copy = Instantiate(m_Mesh); copy.name = m_Mesh.name + " Instance"; m_Mesh = m_Own = copy; }
+                return m_Mesh;
+            }
+            set => m_Mesh = m_Own = value;
+        }
     }
 }
 
