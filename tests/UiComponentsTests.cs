@@ -1,0 +1,90 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class UiComponentsTests
+{
+    static T Child<T>(GameObject parent, string name) where T : Component
+    {
+        var go = new GameObject(name, typeof(RectTransform));
+        go.transform.SetParent(parent.transform, false);
+        return go.AddComponent<T>();
+    }
+
+    // A vertical scroller 150 high over rows 50 high: three rows in view, a fourth scrolling in.
+    static T Scroller<T>(GameObject parent) where T : UIMultiScroller
+    {
+        var scroll = Child<ScrollRect>(parent, "scroll");
+        ((RectTransform)scroll.transform).sizeDelta = new Vector2(100, 150);
+        scroll.horizontal = false;
+        scroll.content = Child<RectTransform>(scroll.gameObject, "content");
+        var item = new GameObject("item", typeof(RectTransform));
+        item.SetActive(false);
+        ((RectTransform)item.transform).sizeDelta = new Vector2(100, 50);
+        item.AddComponent<Button>();
+        Child<Text>(item, "Text");
+        var scroller = scroll.gameObject.AddComponent<T>();
+        scroller.scrollRect = scroll;
+        scroller.itemPrefab = item;
+        return scroller;
+    }
+
+    static string[] Rows(UIMultiScroller scroller) =>
+        scroller._itemList.OrderBy(i => i.Index).Select(i => i.transform.Find("Text").GetComponent<Text>().text).ToArray();
+
+    [Fact]
+    public void ProjectNameRowsFollowTheScrollAndTheTab()
+    {
+        var root = new GameObject("view", typeof(RectTransform));
+        root.SetActive(false);
+        var view = root.AddComponent<ProjectNameSelectView>();
+        view.togAnKongJian = Child<Toggle>(root, "room");
+        view.togAnGuiXing = Child<Toggle>(root, "cabinet");
+        view.btnClose = Child<Button>(root, "close");
+        view.btnCannel = Child<Button>(root, "cancel");
+        view.uiScroller = Scroller<UIScroller>(root);
+        root.SetActive(true);
+
+        view.Open(_ => { });
+        Assert.Equal(new[] { "入户", "客厅", "主卧", "次卧" }, Rows(view.uiScroller));
+        Assert.Equal(500, view.uiScroller._content.rect.height);
+
+        // At the bottom the first line in view is 7 (350 of 500 scrolled) and the rows stop at the
+        // tenth name.
+        view.uiScroller.scrollRect.verticalNormalizedPosition = 0;
+        Assert.Equal(new[] { "阳台", "厨房", "浴室" }, Rows(view.uiScroller));
+        Assert.Equal(new Vector2(0, -450), ((RectTransform)view.uiScroller._itemList.Single(i => i.Index == 9).transform).anchoredPosition);
+
+        // The cabinet tab rebuilds the same scroller from the top.
+        view.togAnGuiXing.isOn = true;
+        Assert.Equal(new[] { "衣柜", "酒柜", "书柜", "衣帽间" }, Rows(view.uiScroller));
+    }
+
+    [Fact]
+    public void DeletingARowMovesTheLaterDataUpAndAddingPutsItBack()
+    {
+        var root = new GameObject("view", typeof(RectTransform));
+        var scroller = Scroller<UIMultiScroller>(root);
+        scroller.maxPerLine = 2;
+        var data = new List<string> { "a", "b", "c", "d", "e", "f", "g", "h", "i", "j" };
+        scroller.ACT_Add = (obj, num) => obj.transform.Find("Text").GetComponent<Text>().text = data[num];
+        int deleted = -1;
+        scroller.Act_Delete = (obj, num) => deleted = num;
+        scroller.Init(data.Count);
+        Assert.Equal("abcdefgh", string.Concat(Rows(scroller)));
+
+        var b = scroller._itemList.Single(i => i.Index == 1);
+        data.RemoveAt(1);
+        scroller.DelItem(b);
+        Assert.Equal(1, deleted);
+        Assert.Equal("acdefghi", string.Concat(Rows(scroller)));
+        Assert.Equal(250, scroller._content.rect.height);
+
+        data.Insert(0, "b");
+        scroller.AddItem(0);
+        Assert.Equal("bacdefgh", string.Concat(Rows(scroller)));
+        Assert.Equal(new Vector2(100, -50), ((RectTransform)scroller._itemList.Single(i => i.Index == 3).transform).anchoredPosition);
+    }
+}
