@@ -82,4 +82,67 @@ public class UnityLoopTests
             Object.DestroyImmediate(go);
         }
     }
+
+    [Fact]
+    public void AddChildCopiesThePrefabWithItsInnerReferencesAndDestroyChildrenClearsTheParent()
+    {
+        var prefab = new GameObject("Rig", typeof(Camera));
+        var eye = new GameObject("Eye", typeof(Camera));
+        eye.transform.SetParent(prefab.transform, false);
+        eye.transform.localPosition = new Vector3(0f, 2f, 0f);
+        prefab.AddComponent<CameraFollow>().followCamera = eye.GetComponent<Camera>();
+        var parent = new GameObject("Parent") { layer = 8 };
+        parent.transform.position = new Vector3(5f, 0f, 0f);
+        try
+        {
+            GameObject copy = ZalreRen.CommonToolkit.AddChild(parent, prefab);
+            Assert.Same(parent.transform, copy.transform.parent);
+            Assert.Equal(8, copy.layer);
+            Transform copyEye = copy.transform.Find("Eye");
+            Assert.Equal(new Vector3(5f, 2f, 0f), copyEye.position);
+            Assert.Same(copyEye.GetComponent<Camera>(), copy.GetComponent<CameraFollow>().followCamera);
+
+            ZalreRen.CommonToolkit.DestroyChildren(parent.transform);
+            Assert.Equal(0, parent.transform.childCount);
+            Assert.False(copy == null);
+            PlayerLoop.RunFrame();
+            Assert.True(copy == null);
+        }
+        finally
+        {
+            Object.DestroyImmediate(prefab);
+            Object.DestroyImmediate(parent);
+        }
+    }
+
+    [Fact]
+    public void ServerReplyReadByJsonUtilityKeepsDefaultsForMissingKeys()
+    {
+        var reply = ZalreRen.JsonHelper._ConvertClass<Response<UserItem>>("{\"result\":{\"platform\":2,\"online\":true},\"message\":\"busy\"}");
+        Assert.Equal("ok", reply.status);
+        Assert.Equal("busy", reply.message);
+        Assert.Equal(2, reply.result.platform);
+        Assert.True(reply.result.online);
+        Assert.Equal("", reply.result.ip);
+        Assert.Null(ZalreRen.JsonHelper._ConvertClass<Response<UserItem>>("{not json"));
+    }
+
+    [Fact]
+    public void PictureSentAsBase64DecodesToItsPixelsOrLeavesThePlaceholder()
+    {
+        var tex = new Texture2D(4, 2);
+        tex.SetPixel(0, 0, Color.red);
+        tex.SetPixel(3, 1, Color.blue);
+        Texture2D back = ClientFrame.PubUtil.Base64StringToTexture2D(System.Convert.ToBase64String(tex.EncodeToPNG()));
+        Assert.Equal(4, back.width);
+        Assert.Equal(Color.red, back.GetPixel(0, 0));
+        Assert.Equal(Color.blue, back.GetPixel(3, 1));
+
+        Texture2D turned = ClientFrame.PubUtil.Rotate90(back);
+        Assert.Equal(Color.red, turned.GetPixel(0, 3));
+        Assert.Equal(Color.blue, turned.GetPixel(1, 0));
+
+        Texture2D placeholder = ClientFrame.PubUtil.Base64StringToTexture2D(System.Convert.ToBase64String(new byte[] { 1, 2, 3 }));
+        Assert.Equal(4, placeholder.height);
+    }
 }
