@@ -5,7 +5,7 @@ using UnityEngine.UI;
 /// <summary>
 /// 类说明：组件参数界面面板 基类
 /// </summary>
-public class ObjInfoBaseView : uisub.UISubViewBase
+public class ObjInfoBaseView : UISubViewBase
 {
     /// <summary>
     /// Cleared on hide, so whoever shows the panel must reassign it every time.

@@ -34,7 +34,7 @@ public class ObjInfoHouseModelView : ObjInfoBaseView
         {
             if (borthers[i]!=xg)
             {
-                borthers[i].SetClose();
+                borthers[i].SetOpen(false);
             }
         }
     }

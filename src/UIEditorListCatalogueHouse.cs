@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// House catalogue panel: lists finished products and plates and passes clicks and drags to the
 /// owner.
 /// </summary>
-public class UIEditorListCatalogueHouse : uisub.UISubViewBase
+public class UIEditorListCatalogueHouse : UISubViewBase
 {
     public System.Action<BelraDor.BasicComponent, ModelClass.ClassifyType, Vector2, Vector3?> ActionDragProductEnd;
     public System.Action<BelraDor.BasicComponent, ModelClass.ClassifyType, Vector3?> ActionClickProduct;

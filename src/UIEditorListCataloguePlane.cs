@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Plane catalogue panel: shows wall shapes, textures or materials by the current tab.
 /// </summary>
-public class UIEditorListCataloguePlane : uisub.UISubViewBase
+public class UIEditorListCataloguePlane : UISubViewBase
 {
     public System.Action<BelraDor.BasicComponent, ModelClass.ClassifyType, Vector2, Vector3?> ActionDragProductEnd;
     public System.Action<BelraDor.BasicComponent, ModelClass.ClassifyType, Vector3?> ActionClickProduct;

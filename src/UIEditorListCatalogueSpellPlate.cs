@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Spell plate catalogue panel; the recently used list follows the selected check box.
 /// </summary>
-public class UIEditorListCatalogueSpellPlate : uisub.UISubViewBase
+public class UIEditorListCatalogueSpellPlate : UISubViewBase
 {
     public System.Action<BelraDor.BasicComponent, ModelClass.ClassifyType, Vector2, Vector3?> ActionDragProductEnd;
     public System.Action<BelraDor.BasicComponent, ModelClass.ClassifyType, Vector3?> ActionClickProduct;

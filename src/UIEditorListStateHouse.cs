@@ -5,7 +5,7 @@ using UnityEngine;
 /// House state panel: shows the wall, door, window or structural part group for the 2D tab and
 /// forwards its tool events.
 /// </summary>
-public class UIEditorListStateHouse : uisub.UISubViewBase
+public class UIEditorListStateHouse : UISubViewBase
 {
     public System.Action ActionClickDrawLine;
     public System.Action ActionClickDrawRect;
