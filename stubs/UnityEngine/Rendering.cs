@@ -127,7 +127,8 @@ namespace UnityEngine
         public IndexFormat indexFormat { get; set; }
         public Vector3[] vertices { get => (Vector3[])m_Vertices.Clone(); set => m_Vertices = (Vector3[])(value ?? new Vector3[0]).Clone(); }
         public int vertexCount => m_Vertices.Length;
-        public int[] triangles { get => (int[])m_Triangles[0].Clone(); set { m_Triangles = new[] { (int[])(value ?? new int[0]).Clone() }; } }
+        // Assigning triangles recalculates the bounds, as in Unity.
+        public int[] triangles { get => (int[])m_Triangles[0].Clone(); set { m_Triangles = new[] { (int[])(value ?? new int[0]).Clone() }; RecalculateBounds(); } }
         public Vector3[] normals { get; set; } = new Vector3[0];
         public Vector4[] tangents { get; set; } = new Vector4[0];
         public Vector2[] uv { get; set; } = new Vector2[0];
@@ -166,12 +167,22 @@ namespace UnityEngine
             if (channel == 0) uv = uvs.ToArray(); else if (channel == 1) uv2 = uvs.ToArray(); else uv3 = uvs.ToArray();
         }
         public void SetColors(List<Color> inColors) => colors = inColors.ToArray();
-        public void SetTriangles(int[] triangles, int submesh) { if (submesh >= m_Triangles.Length) subMeshCount = submesh + 1; m_Triangles[submesh] = (int[])triangles.Clone(); }
-        public void SetTriangles(List<int> triangles, int submesh) => SetTriangles(triangles.ToArray(), submesh);
-        public void SetTriangles(int[] triangles, int submesh, bool calculateBounds) => SetTriangles(triangles, submesh);
+        public void SetTriangles(int[] triangles, int submesh) => SetTriangles(triangles, submesh, true);
+        public void SetTriangles(List<int> triangles, int submesh) => SetTriangles(triangles.ToArray(), submesh, true);
+        public void SetTriangles(int[] triangles, int submesh, bool calculateBounds)
+        {
+            if (submesh >= m_Triangles.Length) subMeshCount = submesh + 1;
+            m_Triangles[submesh] = (int[])triangles.Clone();
+            if (calculateBounds) RecalculateBounds();
+        }
         public int[] GetTriangles(int submesh) => (int[])m_Triangles[submesh].Clone();
         public int[] GetIndices(int submesh) => GetTriangles(submesh);
         public void SetIndices(int[] indices, MeshTopology topology, int submesh) => SetTriangles(indices, submesh);
+        internal override void ResetClone()
+        {
+            base.ResetClone();
+            m_Triangles = (int[][])m_Triangles.Clone();
+        }
         public void MarkDynamic() { }
         public void UploadMeshData(bool markNoLongerReadable) { }
         public void Optimize() { }
@@ -235,16 +246,30 @@ namespace UnityEngine
     public partial class Renderer : Component
     {
         Material[] m_Materials = new Material[0];
+        [NonSerialized] readonly HashSet<Material> m_Own = new HashSet<Material>();
         public bool enabled { get; set; } = true;
         public bool isVisible => enabled && gameObject.activeInHierarchy;
         public Material sharedMaterial { get => m_Materials.Length > 0 ? m_Materials[0] : null; set => m_Materials = new[] { value }; }
+        public Material[] sharedMaterials { get => (Material[])m_Materials.Clone(); set => m_Materials = (Material[])(value ?? new Material[0]).Clone(); }
+
+        // As in Unity, reading material(s) gives this renderer its own copies of the shared materials.
         public Material material
         {
-            get => sharedMaterial;
+            get { OwnMaterials(); return sharedMaterial; }
             set => sharedMaterial = value;
         }
-        public Material[] sharedMaterials { get => (Material[])m_Materials.Clone(); set => m_Materials = (Material[])(value ?? new Material[0]).Clone(); }
-        public Material[] materials { get => sharedMaterials; set => sharedMaterials = value; }
+        public Material[] materials { get { OwnMaterials(); return sharedMaterials; } set => sharedMaterials = value; }
+        void OwnMaterials()
+        {
+            for (int i = 0; i < m_Materials.Length; i++)
+                if (m_Materials[i] != null && !m_Own.Contains(m_Materials[i]))
+                {
+                    Material copy = Instantiate(m_Materials[i]);
+                    copy.name = m_Materials[i].name + " (Instance)";
+                    m_Own.Add(copy);
+                    m_Materials[i] = copy;
+                }
+        }
         public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
         public bool receiveShadows { get; set; } = true;
         public int sortingOrder { get; set; }
@@ -301,8 +326,20 @@ namespace UnityEngine
     public partial class MeshFilter : Component
     {
         Mesh m_Mesh;
+        [NonSerialized] Mesh m_Own;
         public Mesh sharedMesh { get => m_Mesh; set => m_Mesh = value; }
-        public Mesh mesh { get => m_Mesh ??= new Mesh(); set => m_Mesh = value; }
+
+        // As in Unity, reading mesh gives this filter its own copy of a shared mesh.
+        public Mesh mesh
+        {
+            get
+            {
+                if (m_Mesh == null) m_Mesh = m_Own = new Mesh();
+                else if (m_Mesh != m_Own) { Mesh copy = Instantiate(m_Mesh); copy.name = m_Mesh.name + " Instance"; m_Mesh = m_Own = copy; }
+                return m_Mesh;
+            }
+            set => m_Mesh = m_Own = value;
+        }
     }
 }
 
