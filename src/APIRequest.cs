@@ -13,6 +13,8 @@ using UnityEngine.Events;
 public class APIRequest : MonoBehaviour
 {
     public static APIRequest Instance;
+    /// <summary>The API host the literal request URLs of this class name.</summary>
+    public string Url => "http://v2.api.service.example";
 
     public void Awake()
     {

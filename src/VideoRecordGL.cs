@@ -173,15 +173,15 @@ public class VideoRecordGL : EditorGLPerspective
                         // shift.
                         Vector3 p_mm = nodes.nodes[j].pos_m * 1000 + draw_dpos_mm;
 
-                        List<Vector3> worldPointList;
-                        List<int> triList;
-                        List<Vector3> uvPointList;
+                        List<Vector3> worldPointList = null;
+                        List<int> triList = null;
+                        List<Vector3> uvPointList = null;
                         // The disc is built in the camera's forward/right plane, so it always
                         // faces the viewer.
                         GLDraw.GLDrawObjPolygon.Get3D_PointCircular(
                             p_mm, 100, 100
                             , camera23D.transform.forward, camera23D.transform.right
-                            , out worldPointList, out triList, out uvPointList);
+                            , ref worldPointList, ref triList, ref uvPointList);
 
                         AddFillWorld(worldPointList, triList, Vector3.zero, new Color(0,1,0,0.5f));
                     }                    

@@ -201,7 +201,7 @@ namespace VideoRecord
             _ani.AddZoomXYZ(CurveType.e_zoom_tanxing, 0, 1, Vector3.zero, Vector3.one);
             // Two full turns during the first 60 percent, while the zoom runs across the whole
             // clip.
-            _ani.AddRotateY(CurveType.e_line, 0, 0.6f, 720);
+            _ani.AddRotateY(CurveType.e_line, 0, 0.6f, 720, 0);
 
 
             for (int i = 0; i < t.Count; i++)
@@ -221,7 +221,7 @@ namespace VideoRecord
             // The model scales in during the first 20 percent. The Y move with 0.7 runs from 0.3
             // to 1, so there is a short pause between the two.
             _ani.AddZoomXYZ(CurveType.e_zoom_tanxing, 0, 0.2f, Vector3.zero, Vector3.one);
-            _ani.AddMoveY(CurveType.e_move_tanxing, 0.3f, 1f, 0.7f);
+            _ani.AddMoveY(CurveType.e_move_tanxing, 0.3f, 1f, 0.7f, 0);
 
             for (int i = 0; i < t.Count; i++)
             {
@@ -238,7 +238,7 @@ namespace VideoRecord
 
             var _ani = new AniTranSinge((GetAnchorM(tg.bounds, 0, 2, 0)));
             _ani.AddZoomXYZ(CurveType.e_zoom_tanxing, 0, 0.2f, Vector3.zero, Vector3.one);
-            _ani.AddMoveY(CurveType.e_line, 0.3f, 1f, 0.7f);
+            _ani.AddMoveY(CurveType.e_line, 0.3f, 1f, 0.7f, 0);
 
             for (int i = 0; i < t.Count; i++)
             {
@@ -258,7 +258,7 @@ namespace VideoRecord
             var h = (tg.bounds.p1_mm_.y - tg.bounds.p1_mm.y) / 1000;
             // An almost instant zoom from 0 to 0.01 keeps the model hidden until the rise starts.
             _ani.AddZoomXYZ(CurveType.e_zoom_tanxing, 0, 0.01f, Vector3.zero, Vector3.one);
-            _ani.AddMoveY(CurveType.e_move_tanxing, 0f, 1f, h);
+            _ani.AddMoveY(CurveType.e_move_tanxing, 0f, 1f, -h, 0);
 
             for (int i = 0; i < t.Count; i++)
             {
@@ -275,7 +275,7 @@ namespace VideoRecord
             var _ani = new AniTranSinge((GetAnchorM(tg.bounds, 0, 2, 0)));
             var h = (tg.bounds.p1_mm_.y - tg.bounds.p1_mm.y) / 1000;
             _ani.AddZoomXYZ(CurveType.e_zoom_tanxing, 0, 0.01f, Vector3.zero, Vector3.one);
-            _ani.AddMoveY(CurveType.e_line, 0f, 1f, h);
+            _ani.AddMoveY(CurveType.e_line, 0f, 1f, -h, 0);
 
             for (int i = 0; i < t.Count; i++)
             {
@@ -432,7 +432,7 @@ namespace VideoRecord
 
                         _ani.AddZoomXYZ(CurveType.e_zoom_tanxing, t, t_all, Vector3.zero, Vector3.one);
                         // A 70-degree turn runs alongside the zoom over the same interval.
-                        _ani.AddRotateY(CurveType.e_line, t, t_all, 70);
+                        _ani.AddRotateY(CurveType.e_line, t, t_all, 70, 0);
                         for (int j = 0; j < n.Count; j++)
                         {
                             var g = n[j];
@@ -765,7 +765,7 @@ namespace VideoRecord
             // The zoom takes only the first 3 percent of the window, so the part appears almost at
             // once and then rises by h.
             _ani.AddZoomXYZ(CurveType.e_line, t_s, t_s + (t_e - t_s) * 0.03f, Vector3.zero, Vector3.one);
-            _ani.AddMoveY(CurveType.e_line, t_s, t_e, h);
+            _ani.AddMoveY(CurveType.e_line, t_s, t_e, -h, 0);
             return _ani;
         }
         private static AniTranSinge GetSubAni_ZoomXYZ(float t_s, float t_e, Vector3 anchor)
@@ -828,7 +828,7 @@ namespace VideoRecord
                 {//家具
                     if (ActionMain != null) ActionMain(i, m);
                 }
-                else if (g.GetComponent<Model.LightEffect_Band>() != null)
+                else if (g.GetComponent<LightEffect_Band>() != null)
                 {//灯带
                     if (ActionLight != null) ActionLight(i, m);
                 }

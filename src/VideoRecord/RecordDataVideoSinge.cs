@@ -78,7 +78,7 @@ namespace VideoRecord
                 {
                     yield break;
                 }
-                player = UITools.AddMissingComponent<VideoPlayer>(videoRenderer.transform);
+                player = UITools.AddMissingComponent<VideoPlayer>(videoRenderer.gameObject);
                 player.playOnAwake = false;
                 player.isLooping = true;
 

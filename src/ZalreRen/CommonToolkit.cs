@@ -21,6 +21,12 @@ namespace ZalreRen
             return comp;
         }
 
+        /// <summary>
+        /// Same as GetMissingComponent, also called on a component for its object.
+        /// </summary>
+        public static T AddMissingComponent<T>(this GameObject go) where T : Component => go.GetMissingComponent<T>();
+        public static T AddMissingComponent<T>(this Component c) where T : Component => c.gameObject.GetMissingComponent<T>();
+
 
         /// <summary>
         /// 延时执行  委托和函数
