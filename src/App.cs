@@ -481,7 +481,7 @@ public class App : MonoBehaviour
         // ActivateModelViewer is used here without the null check applied above.
         ActivateModelViewer.SetCameraStack(null);
         QualityManage.Instance?.SetRefProbe();//删除反射球
-        BackgroundManage.Instance.SetBackground();//关闭背景
+        BackgroundManage.Instance.SetBackground(BackgroundType.None);//关闭背景
         MaterialManager.Instance?.ClearTexturePool();
         DataPool.Instance?.Clear();
         CustomModelManager.Instance?.Clear();
