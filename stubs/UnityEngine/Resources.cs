@@ -24,6 +24,7 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
         static Dictionary<string, Type> s_Components;
+        static int s_Assemblies;
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path) => Load(path, typeof(Object));
@@ -90,8 +91,10 @@ namespace UnityEngine
 
         static Type ComponentNamed(string name)
         {
-            if (s_Components == null)
+            int loaded = AppDomain.CurrentDomain.GetAssemblies().Length;
+            if (s_Components == null || loaded != s_Assemblies)
             {
+                s_Assemblies = loaded;
                 s_Components = new Dictionary<string, Type>();
                 foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
                 {
