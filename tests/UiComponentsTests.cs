@@ -87,4 +87,29 @@ public class UiComponentsTests
         Assert.Equal("bacdefgh", string.Concat(Rows(scroller)));
         Assert.Equal(new Vector2(100, -50), ((RectTransform)scroller._itemList.Single(i => i.Index == 3).transform).anchoredPosition);
     }
+
+    [Fact]
+    public void TagRowRebuildDestroysTheTogglesItMadeBefore()
+    {
+        var root = new GameObject("row", typeof(RectTransform));
+        root.SetActive(false);
+        var row = root.AddComponent<TagGroupItem>();
+        row.tagGroupName = Child<Text>(root, "title");
+        row.selectItem = Child<TagSelectItem>(root, "tag");
+        row.selectItem.tagName = Child<Text>(row.selectItem.gameObject, "name");
+        row.selectItem.togSelect = row.selectItem.gameObject.AddComponent<Toggle>();
+        root.SetActive(true);
+        var group = new BelraDor.ComTagGroup { group_title = "style" };
+        group.tag.Add(new BelraDor.ComTag { title = "modern" });
+        group.tag.Add(new BelraDor.ComTag { title = "classic" });
+
+        row.Init(group, null, new List<string> { "classic" });
+        var first = row.tagSelects.ToArray();
+        row.Init(group, null, new List<string>());
+        PlayerLoop.RunFrame();
+
+        Assert.All(first, t => Assert.True(t == null));
+        Assert.Equal(new[] { "modern", "classic" }, row.tagSelects.Select(t => t.tagName.text));
+        Assert.Equal(2, root.GetComponentsInChildren<TagSelectItem>().Length);
+    }
 }
