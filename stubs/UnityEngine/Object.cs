@@ -18,7 +18,6 @@ namespace UnityEngine
 
         public virtual string name { get => m_Name; set => m_Name = value ?? ""; }
         public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() => m_InstanceId;
         public override int GetHashCode() => m_InstanceId;
         public override bool Equals(object other) => other is Object o ? this == o : other == null && m_Destroyed;
         public override string ToString() => name + " (" + GetType().FullName + ")";
@@ -189,6 +188,8 @@ namespace UnityEngine
         static object MapValue(object v, Dictionary<Object, Object> map)
         {
             if (v is Object o) return map.TryGetValue(o, out Object mapped) ? mapped : o;
+            // A copy starts with none of the listeners that code added to the original's events.
+            if (v is Events.UnityEventBase) return Activator.CreateInstance(v.GetType());
             if (v is Array arr)
             {
                 var na = (Array)arr.Clone();

@@ -16,19 +16,15 @@ namespace UnityEngine
         internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
         public string text => Encoding.UTF8.GetString(m_Bytes);
         public byte[] bytes => (byte[])m_Bytes.Clone();
-        public long dataSize => m_Bytes.Length;
         public override string ToString() => text;
     }
 
-    public partial class ResourceRequest : AsyncOperation
-    {
-        public Object asset { get; internal set; }
-    }
 
     public static partial class Resources
     {
         static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
         static Dictionary<string, Type> s_Components;
+        static int s_Assemblies;
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path) => Load(path, typeof(Object));
@@ -40,17 +36,7 @@ namespace UnityEngine
             if (asset != null) s_Loaded[key] = asset;
             return asset;
         }
-        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-        public static ResourceRequest LoadAsync(string path, Type type)
-        {
-            var request = new ResourceRequest { asset = Load(path, type) };
-            request.SetDoneNow();
-            return request;
-        }
         public static T[] LoadAll<T>(string path) where T : Object => new T[0];
-        public static Object[] LoadAll(string path) => new Object[0];
-        public static void UnloadAsset(Object assetToUnload) { }
         public static AsyncOperation UnloadUnusedAssets() => AsyncOperation.Done();
 
         static Object Create(string path, Type type)
@@ -105,8 +91,10 @@ namespace UnityEngine
 
         static Type ComponentNamed(string name)
         {
-            if (s_Components == null)
+            int loaded = AppDomain.CurrentDomain.GetAssemblies().Length;
+            if (s_Components == null || loaded != s_Assemblies)
             {
+                s_Assemblies = loaded;
                 s_Components = new Dictionary<string, Type>();
                 foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
                 {
