@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
+using VelviTra.Tools.OpenCVTools;
 
 using OpenCVForUnity.CoreModule;
 using OpenCVForUnity.UnityUtils;

@@ -18,6 +18,8 @@ using System.Reflection;
 
 namespace VelviTra.HouseTypeRecognition
 {
+    using Math = System.Math;
+
     public class HouseTypeIdentificationView : UIBase
     {
         #region Div w and h=3.0   l and h=3.0  vour and h=3.0
@@ -215,7 +217,7 @@ namespace VelviTra.HouseTypeRecognition
 
             List<MWall> mwallList = ConvertMHouse(roundWalls);
             List<MDW> mDW = ConvertMDW(dwsDic);
-            mhouse = new MHouse(mwallList, mDW);
+            mhouse = new MHouse(mwallList, mDW, null, null);
         }
 
         private List<List<Vector2Int>> GetPointsThoughSobelMethod(Mat line)
@@ -1437,7 +1439,7 @@ namespace VelviTra.HouseTypeRecognition
 
                 var line = LineOpen.Get(Data.Common.EnumLineType.straight, wl.start, wl.end);
                 // Every wall gets the same thickness of 200.
-                MWall mWall = new MWall(HTIV_WALLTHICKNESS, line);
+                MWall mWall = new MWall(HTIV_WALLTHICKNESS, line, null);
                 mwallList.Add(mWall);
             });
             return mwallList;
@@ -1520,7 +1522,7 @@ namespace VelviTra.HouseTypeRecognition
                 // Each item is placed at the midpoint of its scaled span. Its width then extends
                 // about that point.
                 Vector2 stp = new Vector2((s.x + e.x) / 2, (s.y + e.y) / 2);
-                mDW.Add(new MDW(dw.type, stp, width, dw.high, dw.start_high));
+                mDW.Add(new MDW(dw.type, stp, width, dw.high, dw.start_high, null));
             }
             return mDW;
         }

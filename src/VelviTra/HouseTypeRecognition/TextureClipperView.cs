@@ -1,3 +1,4 @@
+using VelviTra.Tools.OpenCVTools;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

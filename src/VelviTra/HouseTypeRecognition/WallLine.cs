@@ -27,6 +27,10 @@ namespace LineExpansion
         public bool strBeUsed;
         public bool endBeUsed;
 
+        public WallLine()
+        {
+        }
+
         public WallLine(Vector2Int start, Vector2Int end)
             : this(new KeyValuePair<Vector2Int, bool>(start, false), new KeyValuePair<Vector2Int, bool>(end, false))
         {
