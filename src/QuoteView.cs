@@ -137,7 +137,7 @@ public class QuoteView : UIBase
 
     public void Init()
     {
-        BasicComponentCatalogue fclCatalogue = ConfigDataManger.Instance.GetCatalogueForID(ConfigDataManger.Instance.curFCLCatalogue.pid);
+        Config.Catalogue fclCatalogue = ConfigDataManger.Instance.GetCatalogueForID(ConfigDataManger.Instance.curFCLCatalogue.pid);
         // Catalogue 88 uses the kitchen-style quote. Every other catalogue uses the wardrobe-style
         // quote.
         if (fclCatalogue.id==88)

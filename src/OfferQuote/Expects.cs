@@ -157,7 +157,7 @@ namespace OfferQuote
                     timePos = "H:H";
                 }
 
-                ICell totalPriceCell = rowPrice.GetCell(3);
+                totalPriceCell = rowPrice.GetCell(3);
 				// Sums the value column wherever the label column reads "价格总计", so the amount
 				// stays live if the quote sheet changes.
 				totalPriceCell.SetCellFormula(string.Format("SUMIF('{0}'!{1},\"价格总计\",'{2}'!{3})", hssfSheet.SheetName, areaPos, hssfSheet.SheetName, timePos));
