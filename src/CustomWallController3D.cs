@@ -8,7 +8,7 @@ using DrawObjs;
 using UnityEngine.EventSystems;
 
 //自定义2.5d样式控制器
-public class CustomWallController3D_ : CustomWallControllerBase_
+public class CustomWallController3D : CustomWallControllerBase
 {
     //选中物体的发生了改变
     public Action<List<DrawObjPerspective>> OnActionChooseObj;
@@ -17,7 +17,7 @@ public class CustomWallController3D_ : CustomWallControllerBase_
     public Action<Custom3DState> OnActionChangeState;
 
     //父控制器
-    public CustomWallController_ parent { get; private set; }
+    public CustomWallController parent { get; private set; }
     //2D模式状态
     public Custom3DState drawstate { get; protected set; }
     //当前选中物体的集合
@@ -83,7 +83,7 @@ public class CustomWallController3D_ : CustomWallControllerBase_
     }
 
     //设置父级
-    public void SetParent(CustomWallController_ p)
+    public void SetParent(CustomWallController p)
     {
         this.parent = p;
     }
