@@ -17,59 +17,59 @@ public partial class CustomWallController2D : CustomWallControllerBase
         // Only the first selected item decides which list is searched first. Lists are tried in a
         // fixed order, so an item held in more than one list resolves to the earliest one here. If
         // the first item is in none of them, the result is null.
-        if (jgg != null && jgg.Contains(curent_choose[0]))
+        if (jgg != null && jgg.Contains(curent_choose[0] as PlaneJGG))
         {
             return CheckRayObj(jgg, curent_choose, w_point_mm, camera);
         }
-        else if (sub_planes != null && sub_planes.Contains(curent_choose[0]))
+        else if (sub_planes != null && sub_planes.Contains(curent_choose[0] as CustomSubPlane2D))
         {
             return CheckRayObj(sub_planes, curent_choose, w_point_mm, camera);
         }
-        else if (px_point != null && px_point.Contains(curent_choose[0]))
+        else if (px_point != null && px_point.Contains(curent_choose[0] as PXOpenLinePoint2D))
         {
             return CheckRayObj(px_point, curent_choose, w_point_mm, camera);
         }
-        else if (zdy_point != null && zdy_point.Contains(curent_choose[0]))
+        else if (zdy_point != null && zdy_point.Contains(curent_choose[0] as CustomPoint2D))
         {
             return CheckRayObj(zdy_point, curent_choose, w_point_mm, camera);
         }
-        else if (px_close_line != null && px_close_line.Contains(curent_choose[0]))
+        else if (px_close_line != null && px_close_line.Contains(curent_choose[0] as CustomPXLineClose2D))
         {
             return CheckRayObj(px_close_line, curent_choose, w_point_mm, camera);
         }
-        else if (px_open_line != null && px_open_line.Contains(curent_choose[0]))
+        else if (px_open_line != null && px_open_line.Contains(curent_choose[0] as CustomPXLineOpen2D))
         {
             return CheckRayObj(px_open_line, curent_choose, w_point_mm, camera);
         }
-        else if (px_zhenlie_items != null && px_zhenlie_items.Contains(curent_choose[0]))
+        else if (px_zhenlie_items != null && px_zhenlie_items.Contains(curent_choose[0] as PlateHoleZhenLieItem2D))
         {
             return CheckRayObj(px_zhenlie_items, curent_choose, w_point_mm, camera);
         }
-        else if (zdy_lines != null && zdy_lines.Contains(curent_choose[0]))
+        else if (zdy_lines != null && zdy_lines.Contains(curent_choose[0] as CustomLine2D))
         {
             return CheckRayObj(zdy_lines, curent_choose, w_point_mm, camera);
         }
-        else if (zdy_areas != null && zdy_areas.Contains(curent_choose[0]))
+        else if (zdy_areas != null && zdy_areas.Contains(curent_choose[0] as CustomArea2D))
         {
             return CheckRayObj(zdy_areas, curent_choose, w_point_mm, camera);
         }
-        else if (area_zhenlie_items != null && area_zhenlie_items.Contains(curent_choose[0]))
+        else if (area_zhenlie_items != null && area_zhenlie_items.Contains(curent_choose[0] as PlateHoleZhenLieItem2D))
         {
             return CheckRayObj(area_zhenlie_items, curent_choose, w_point_mm, camera);
         }
-        else if (zdy_lie_line != null && zdy_lie_line.Contains(curent_choose[0]))
+        else if (zdy_lie_line != null && zdy_lie_line.Contains(curent_choose[0] as CustomLieLine))
         {
             return CheckRayObj(zdy_lie_line, curent_choose, w_point_mm, camera);
         }
-        else if (zdy_hang_line != null && zdy_hang_line.Contains(curent_choose[0]))
+        else if (zdy_hang_line != null && zdy_hang_line.Contains(curent_choose[0] as CustomHangLine))
         {
             return CheckRayObj(zdy_hang_line, curent_choose, w_point_mm, camera);
         }
-        else if (zdy_lie != null && zdy_lie.Contains(curent_choose[0]))
+        else if (zdy_lie != null && zdy_lie.Contains(curent_choose[0] as CustomLie))
         {
             return CheckRayObj(zdy_lie, curent_choose, w_point_mm, camera);
         }
-        else if (zdy_hang != null && zdy_hang.Contains(curent_choose[0]))
+        else if (zdy_hang != null && zdy_hang.Contains(curent_choose[0] as CustomHang))
         {
             return CheckRayObj(zdy_hang, curent_choose, w_point_mm, camera);
         }

@@ -949,7 +949,7 @@ public partial class CustomWallController2D : CustomWallControllerBase
 
     private void OnDrawLinePXDownOne()
     {
-        CheckRayPos();
+        CheckRayPos(true);
         temp_down_draw_pol = adsorption_mm;
         // Start and end begin at the same whole-number point. Drag frames only move the end.
         LineOpen data = LineOpen.Get(Data.Common.EnumLineType.straight, GeometryHelper.ToInt(temp_down_draw_pol), GeometryHelper.ToInt(temp_down_draw_pol));
@@ -970,7 +970,7 @@ public partial class CustomWallController2D : CustomWallControllerBase
         {
             return;
         }
-        CheckRayPos();
+        CheckRayPos(true);
         // The end point is rounded to whole numbers to match the start, so a finished line always
         // has integer endpoints.
         Vector2 pos = GeometryHelper.ToInt(adsorption_mm);
@@ -999,7 +999,7 @@ public partial class CustomWallController2D : CustomWallControllerBase
 
     private void OnDrawPolygonWholePXDownOne()
     {
-        CheckRayPos();
+        CheckRayPos(true);
         temp_down_draw_pol = adsorption_mm;
         // The list holds only two points: the press point and, once dragging starts, the current
         // cursor point.
@@ -1008,7 +1008,7 @@ public partial class CustomWallController2D : CustomWallControllerBase
     }
     private void OnDrawPolygonWholePXDragOne()
     {
-        CheckRayPos();
+        CheckRayPos(true);
         Vector2 next_adorp = this.adsorption_mm;
         LoopTakeObserve();
         // The first drag frame adds the second point. Later frames overwrite it, so the list never
@@ -1162,7 +1162,7 @@ public partial class CustomWallController2D : CustomWallControllerBase
 
     private void OnDrawCutRegularPolDownOne()
     {
-        CheckRayPos();
+        CheckRayPos(true);
         temp_down_draw_pol = adsorption_mm;
     }
     private void OnDrawCutRegularPolDragOne()
@@ -1188,7 +1188,7 @@ public partial class CustomWallController2D : CustomWallControllerBase
             return;
         }
 
-        CheckRayPos();
+        CheckRayPos(true);
         Vector2 adorp = this.adsorption_mm;
         // The radius is the rounded distance from the press point to the cursor.
         int d = Mathf.RoundToInt(Vector2.Distance(temp_down_draw_pol, adorp));
@@ -1281,7 +1281,7 @@ public partial class CustomWallController2D : CustomWallControllerBase
 
     private void OnDrawCutOffsetLineDownOne()
     {
-        CheckRayPos();
+        CheckRayPos(true);
         this.down_obj = CheckRayObjLine(adsorption_mm);
         ls_temp_offset_line = new List<LineOpen>();
         DrawObjs.CustomLine2D cus = this.down_obj as DrawObjs.CustomLine2D;

@@ -462,7 +462,7 @@ public partial class CustomWallController2D : CustomWallControllerBase
                         // falls through to the plain texture code.
                         if (fier == null || (fier != null && fier.transform != mm.transform))
                         {
-                            mm.ChangeMeshModelTexture(arg1, fier);
+                            mm.ChangeMeshModelTexture(arg1, fier, null);
                             mm.Init();
                             // Return early so the area's own texture is left unchanged.
                             return;
@@ -876,7 +876,7 @@ public partial class CustomWallController2D : CustomWallControllerBase
                         // through to the area material.
                         if (fier == null || (fier != null && fier.transform != mm.transform))
                         {
-                            mm.ChangeMeshModelMaterial(arg1, fier);
+                            mm.ChangeMeshModelMaterial(arg1, fier, null);
                             mm.Init();
                             return;
                         }

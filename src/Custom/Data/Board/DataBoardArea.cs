@@ -375,7 +375,7 @@ namespace Custom.Data.Board
         /// </summary>
         public bool CtrlDelete(DataBoardNode target, Action DeleteArea)
         {
-            var re = target.Delete(ref ns);
+            var re = Delete(target, ref ns);
             if (re == false)
                 return false;
             // With one node or none left there is no outline to keep, so the whole area is handed
@@ -436,7 +436,7 @@ namespace Custom.Data.Board
                     line1.e = line2.s;
                 }
             }
-            line2.Delete(ref ls);
+            Delete(line2, ref ls);
             // One line or none cannot enclose anything, so the area is removed.
             if (ls == null || ls.Count <= 1)
             {
