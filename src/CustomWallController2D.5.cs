@@ -1203,14 +1203,14 @@ public partial class CustomWallController2D : CustomWallControllerBase
         }
         // The first vertex's direction comes from the vector from the cursor to the press point,
         // so the polygon turns as the cursor circles the centre.
-        float start_ang = Tool.GeometryHelper.AngleFromTo(standard_dir, temp_down_draw_pol - adorp);
+        float start_ang = GeometryHelper.AngleFromTo(standard_dir, temp_down_draw_pol - adorp);
         for (int i = 0; i < regular_num; i++)
         {
             // Vertices are spaced 360 / regular_num degrees apart. For example, 6 sides gives 60°
             // steps.
-            Vector2 p = temp_down_draw_pol + Tool.GeometryHelper.Rotate(standard_dir, ang * i + start_ang) * d;
+            Vector2 p = temp_down_draw_pol + GeometryHelper.Rotate(standard_dir, ang * i + start_ang) * d;
             // Vertices are rounded to whole numbers, so the edges share exact integer endpoints.
-            result_pts.Add(Tool.GeometryHelper.ToInt(p));
+            result_pts.Add(GeometryHelper.ToInt(p));
         }
         for (int i = 0; i < result_pts.Count; i++)
         {
