@@ -3052,7 +3052,7 @@ public class UIDesignCtl : MonoBehaviour
                 /*前 k 列、前 j 行的尺寸和是基础位置的偏移，k * steamH、j * steamV 是锯口的偏移*/
                 point = new Vector3(CalculateSum(rankNums, k) + k * steamH
                     , CalculateSum(rowNums, j) + j * steamV, 0);
-                FCLComm.CopyComponent(columnArk, !columnArk.IsColumnArk, (mgc) =>
+                FCLDesignCrl.Instance.CopyComponent(columnArk, !columnArk.IsColumnArk, (mgc) =>
                 {
                     // Corrects for the pivot. A centred pivot needs the offset between the full
                     // size and the cell size, so each cell sits at its own slot and not the part's
