@@ -114,12 +114,12 @@ public class JigsawFiveProduct_FengCheA : JigsawBase
         List<JigsawSingeBrickTemplate> bricks = new List<JigsawSingeBrickTemplate>();
         Action<Vector2, List<List<byte>>> action1 = (p, index) =>
         {
-            bricks.Add(CreateJigsawSingeBrickTemplate(0, index, temp2, temp_gap2, 90f, p + Vector2.zero, Vector2.zero));
-            bricks.Add(CreateJigsawSingeBrickTemplate(1, index, temp2, temp_gap2, 90f, p + new Vector2(temp_l_small + temp_g, 0), Vector2.zero));
-            bricks.Add(CreateJigsawSingeBrickTemplate(2, index, temp2, temp_gap2, 90f, p + new Vector2((temp_l_small + temp_g) * 2f, 0), Vector2.zero));
-            bricks.Add(CreateJigsawSingeBrickTemplate(3, index, temp2, temp_gap2, 90f, p + new Vector2((temp_l_small + temp_g) * 3f, 0), Vector2.zero));
+            bricks.Add(CreateJigsawSingeBrickTemplate(0, index, temp2, temp_gap2, 90, p + Vector2.zero, Vector2.zero));
+            bricks.Add(CreateJigsawSingeBrickTemplate(1, index, temp2, temp_gap2, 90, p + new Vector2(temp_l_small + temp_g, 0), Vector2.zero));
+            bricks.Add(CreateJigsawSingeBrickTemplate(2, index, temp2, temp_gap2, 90, p + new Vector2((temp_l_small + temp_g) * 2f, 0), Vector2.zero));
+            bricks.Add(CreateJigsawSingeBrickTemplate(3, index, temp2, temp_gap2, 90, p + new Vector2((temp_l_small + temp_g) * 3f, 0), Vector2.zero));
             // Fifth strip starts at 4*(strip+gap), ending exactly at l1.
-            bricks.Add(CreateJigsawSingeBrickTemplate(4, index, temp2, temp_gap2, 90f, p + new Vector2((temp_l_small + temp_g) * 4f, 0), Vector2.zero));
+            bricks.Add(CreateJigsawSingeBrickTemplate(4, index, temp2, temp_gap2, 90, p + new Vector2((temp_l_small + temp_g) * 4f, 0), Vector2.zero));
         };
         action1?.Invoke(new Vector2(temp_l_small, 0) + new Vector2(0, 0), index1);
         action1?.Invoke(new Vector2(temp_l_small, 0) + new Vector2(temp_ll + temp_g, temp_ll + temp_g), index2);
@@ -127,11 +127,11 @@ public class JigsawFiveProduct_FengCheA : JigsawBase
         Action<Vector2, List<List<byte>>> action2 = (p, index) =>
         {
             // Horizontal blocks number products 4 down to 0, mirroring the vertical order.
-            bricks.Add(CreateJigsawSingeBrickTemplate(4, index, temp1, temp_gap1, 0f, p + new Vector2(0, 0), Vector2.zero));
-            bricks.Add(CreateJigsawSingeBrickTemplate(3, index, temp1, temp_gap1, 0f, p + new Vector2(0, temp_l_small + temp_g), Vector2.zero));
-            bricks.Add(CreateJigsawSingeBrickTemplate(2, index, temp1, temp_gap1, 0f, p + new Vector2(0, (temp_l_small + temp_g) * 2f), Vector2.zero));
-            bricks.Add(CreateJigsawSingeBrickTemplate(1, index, temp1, temp_gap1, 0f, p + new Vector2(0, (temp_l_small + temp_g) * 3f), Vector2.zero));
-            bricks.Add(CreateJigsawSingeBrickTemplate(0, index, temp1, temp_gap1, 0f, p + new Vector2(0, (temp_l_small + temp_g) * 4f), Vector2.zero));
+            bricks.Add(CreateJigsawSingeBrickTemplate(4, index, temp1, temp_gap1, 0, p + new Vector2(0, 0), Vector2.zero));
+            bricks.Add(CreateJigsawSingeBrickTemplate(3, index, temp1, temp_gap1, 0, p + new Vector2(0, temp_l_small + temp_g), Vector2.zero));
+            bricks.Add(CreateJigsawSingeBrickTemplate(2, index, temp1, temp_gap1, 0, p + new Vector2(0, (temp_l_small + temp_g) * 2f), Vector2.zero));
+            bricks.Add(CreateJigsawSingeBrickTemplate(1, index, temp1, temp_gap1, 0, p + new Vector2(0, (temp_l_small + temp_g) * 3f), Vector2.zero));
+            bricks.Add(CreateJigsawSingeBrickTemplate(0, index, temp1, temp_gap1, 0, p + new Vector2(0, (temp_l_small + temp_g) * 4f), Vector2.zero));
         };
         action2?.Invoke(new Vector2(temp_ll + temp_g, 0), index3);
         action2?.Invoke(new Vector2(0, temp_ll + temp_g), index4);

@@ -123,10 +123,10 @@ public class JigsawFourProduct_FengCheA : JigsawBase
         {
             // Strips step by one strip plus one gap, so the fourth starts at 3*(temp_l_small+gap)
             // and ends at l1 from the block origin.
-            bricks.Add(CreateJigsawSingeBrickTemplate(0, index, temp2, temp_gap2, 90f, p + Vector2.zero, Vector2.zero));
-            bricks.Add(CreateJigsawSingeBrickTemplate(1, index, temp2, temp_gap2, 90f, p + new Vector2(temp_l_small + temp_g, 0), Vector2.zero));
-            bricks.Add(CreateJigsawSingeBrickTemplate(2, index, temp2, temp_gap2, 90f, p + new Vector2((temp_l_small + temp_g) * 2f, 0), Vector2.zero));
-            bricks.Add(CreateJigsawSingeBrickTemplate(3, index, temp2, temp_gap2, 90f, p + new Vector2((temp_l_small + temp_g) * 3f, 0), Vector2.zero));
+            bricks.Add(CreateJigsawSingeBrickTemplate(0, index, temp2, temp_gap2, 90, p + Vector2.zero, Vector2.zero));
+            bricks.Add(CreateJigsawSingeBrickTemplate(1, index, temp2, temp_gap2, 90, p + new Vector2(temp_l_small + temp_g, 0), Vector2.zero));
+            bricks.Add(CreateJigsawSingeBrickTemplate(2, index, temp2, temp_gap2, 90, p + new Vector2((temp_l_small + temp_g) * 2f, 0), Vector2.zero));
+            bricks.Add(CreateJigsawSingeBrickTemplate(3, index, temp2, temp_gap2, 90, p + new Vector2((temp_l_small + temp_g) * 3f, 0), Vector2.zero));
         };
         action1?.Invoke(new Vector2(temp_l_small, 0) + new Vector2(0, 0), index1);
         // Second vertical block sits on the diagonal cell, one block plus gap along both axes.
@@ -136,10 +136,10 @@ public class JigsawFourProduct_FengCheA : JigsawBase
         {
             // Product order runs 3 to 0 upward, the reverse of the vertical blocks, which keeps
             // the pinwheel rotation consistent.
-            bricks.Add(CreateJigsawSingeBrickTemplate(3, index, temp1, temp_gap1, 0f, p + new Vector2(0, 0), Vector2.zero));
-            bricks.Add(CreateJigsawSingeBrickTemplate(2, index, temp1, temp_gap1, 0f, p + new Vector2(0, temp_l_small + temp_g), Vector2.zero));
-            bricks.Add(CreateJigsawSingeBrickTemplate(1, index, temp1, temp_gap1, 0f, p + new Vector2(0, (temp_l_small + temp_g) * 2f), Vector2.zero));
-            bricks.Add(CreateJigsawSingeBrickTemplate(0, index, temp1, temp_gap1, 0f, p + new Vector2(0, (temp_l_small + temp_g) * 3f), Vector2.zero));
+            bricks.Add(CreateJigsawSingeBrickTemplate(3, index, temp1, temp_gap1, 0, p + new Vector2(0, 0), Vector2.zero));
+            bricks.Add(CreateJigsawSingeBrickTemplate(2, index, temp1, temp_gap1, 0, p + new Vector2(0, temp_l_small + temp_g), Vector2.zero));
+            bricks.Add(CreateJigsawSingeBrickTemplate(1, index, temp1, temp_gap1, 0, p + new Vector2(0, (temp_l_small + temp_g) * 2f), Vector2.zero));
+            bricks.Add(CreateJigsawSingeBrickTemplate(0, index, temp1, temp_gap1, 0, p + new Vector2(0, (temp_l_small + temp_g) * 3f), Vector2.zero));
         };
         action2?.Invoke(new Vector2(temp_ll + temp_g, 0), index3);
         action2?.Invoke(new Vector2(0, temp_ll + temp_g), index4);

@@ -159,12 +159,12 @@ public class JigsawFourProduct_PingXingA : JigsawBase
        };
         List<JigsawSingeBrickTemplate> bricks = new List<JigsawSingeBrickTemplate>();
 
-        bricks.Add(CreateJigsawSingeBrickTemplate(0, index, temp1, temp_gap1, 0f, Vector2.zero, Vector2.zero));
-        bricks.Add(CreateJigsawSingeBrickTemplate(1, index, temp2, temp_gap2, 0f, new Vector2(temp_l1 + temp_g, 0), Vector2.zero));
-        bricks.Add(CreateJigsawSingeBrickTemplate(2, index, temp3, temp_gap3, 0f, new Vector2(0, temp_w1 + temp_g), Vector2.zero));
+        bricks.Add(CreateJigsawSingeBrickTemplate(0, index, temp1, temp_gap1, 0, Vector2.zero, Vector2.zero));
+        bricks.Add(CreateJigsawSingeBrickTemplate(1, index, temp2, temp_gap2, 0, new Vector2(temp_l1 + temp_g, 0), Vector2.zero));
+        bricks.Add(CreateJigsawSingeBrickTemplate(2, index, temp3, temp_gap3, 0, new Vector2(0, temp_w1 + temp_g), Vector2.zero));
         // Product 3 takes both offsets, so the grid stays aligned only while each row keeps one
         // width and each column one length.
-        bricks.Add(CreateJigsawSingeBrickTemplate(3, index, temp4, temp_gap4, 0f, new Vector2(temp_l1 + temp_g, temp_w1 + temp_g), Vector2.zero));
+        bricks.Add(CreateJigsawSingeBrickTemplate(3, index, temp4, temp_gap4, 0, new Vector2(temp_l1 + temp_g, temp_w1 + temp_g), Vector2.zero));
 
         Vector2 p_r = Vector2.right * temp_p_l;
         p_r = GeometryHelper.Rotate(p_r, angle);

@@ -113,15 +113,15 @@ public class JigsawFourProduct_RenZiA : JigsawBase
 
         //Top
         float temp_p1_l = (temp_w1 + temp_g) * 2;
-        bricks.Add(CreateJigsawSingeBrickTemplate(0, index, temp2, temp_gap2, 90f, new Vector2(temp_w1, 0), Vector2.zero));
-        bricks.Add(CreateJigsawSingeBrickTemplate(1, index, temp2, temp_gap2, 90f, new Vector2(temp_w1 + (temp_w1 + temp_g), 0), Vector2.zero));
+        bricks.Add(CreateJigsawSingeBrickTemplate(0, index, temp2, temp_gap2, 90, new Vector2(temp_w1, 0), Vector2.zero));
+        bricks.Add(CreateJigsawSingeBrickTemplate(1, index, temp2, temp_gap2, 90, new Vector2(temp_w1 + (temp_w1 + temp_g), 0), Vector2.zero));
 
         //Button
         float temp_p2_l = temp_l1 + temp_g;
         // Horizontal bricks start right of the two vertical ones, with their top edge at l1 and
         // the second one a width plus gap lower.
-        bricks.Add(CreateJigsawSingeBrickTemplate(2, index, temp1, temp_gap1, 0f, new Vector2((temp_w1 + temp_g) * 2f, temp_l1 - temp_w1), Vector2.zero));
-        bricks.Add(CreateJigsawSingeBrickTemplate(3, index, temp1, temp_gap1, 0f, new Vector2((temp_w1 + temp_g) * 2f, temp_l1 - temp_w1 - (temp_g + temp_w1)), Vector2.zero));
+        bricks.Add(CreateJigsawSingeBrickTemplate(2, index, temp1, temp_gap1, 0, new Vector2((temp_w1 + temp_g) * 2f, temp_l1 - temp_w1), Vector2.zero));
+        bricks.Add(CreateJigsawSingeBrickTemplate(3, index, temp1, temp_gap1, 0, new Vector2((temp_w1 + temp_g) * 2f, temp_l1 - temp_w1 - (temp_g + temp_w1)), Vector2.zero));
 
         Vector2 p_r = Vector2.right * temp_p1_l;
         // The first repeat steps diagonally down-right by 2(w1+gap) on each axis. Example: 200 and

@@ -17,18 +17,18 @@ public class JigsawFourProduct_TiZiA : JigsawBase
     const int max_brick_size = 5000;
     protected override string DefaultParsingParameter()
     {
-        return UnParsing(default_gap, default_seed, default_lenth);
+        return UnParsing_11(default_gap, default_seed, default_lenth);
     }
     protected override string UnParsing()
     {
         CheckSize(ref l1, min_brick_size, max_brick_size);
-        par = UnParsing(gap, seed, l1);
+        par = UnParsing_11(gap, seed, l1);
         return par;
     }
     protected override void Parsing()
     {
         base.Parsing();
-        Parsing(par, out gap, out seed, out l1);
+        Parsing_11(par, ref gap, ref seed, ref l1);
         par = UnParsing();
     }
     public override string GetJigsawName()

@@ -42,7 +42,7 @@ public class JigsawThreeProduct_RenZiA : JigsawBase
 
 		// The values read from par go back through UnParsing, so out-of-range sizes in par are
 		// clamped and written back.
-		Parsing_12(par, out gap, out seed, out l1, out w1);
+		Parsing_12(par, ref gap, ref seed, ref l1, ref w1);
 
 		par = UnParsing();
 	}

@@ -32,7 +32,7 @@ public class JigsawThreeProduct_SWYTA : JigsawBase
 	{
 		base.Parsing();
 		// After parsing, the value is re-serialized so that a clamped l1 is written back into par.
-		Parsing_11(par, out gap, out seed, out l1);
+		Parsing_11(par, ref gap, ref seed, ref l1);
 		par = UnParsing();
 	}
 

@@ -47,7 +47,7 @@ public class JigsawThreeProduct_TiZiB : JigsawBase
 
 		// The value is re-serialized after parsing, so the clamp and the w1 <= l1 cap are written
 		// back into par.
-		Parsing_12(par, out gap, out seed, out l1, out w1);
+		Parsing_12(par, ref gap, ref seed, ref l1, ref w1);
 
 		par = UnParsing();
 	}

@@ -30,7 +30,7 @@ public class JigsawThreeProduct_TiZiC : JigsawBase
 	protected override void Parsing()
 	{
 		base.Parsing();
-		Parsing_11(par, out gap, out seed, out l1);
+		Parsing_11(par, ref gap, ref seed, ref l1);
 		par = UnParsing();
 	}
 

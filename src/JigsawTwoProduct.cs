@@ -13,20 +13,20 @@ public class JigsawTwoProduct_TiZiA : JigsawBase
 
     protected override string DefaultParsingParameter()
     {
-        return UnParsing(default_gap, default_seed, default_lenth);
+        return UnParsing_11(default_gap, default_seed, default_lenth);
     }
     protected override string UnParsing()
     {
         //尺寸矫正
         CheckSize(ref l1, min_brick_size, max_brick_size);
         // The string is rebuilt from the clamped value, so par always holds the in-range length.
-        par = UnParsing(gap, seed, l1);
+        par = UnParsing_11(gap, seed, l1);
         return par;
     }
     protected override void Parsing()
     {
         base.Parsing();
-        Parsing(par, out gap, out seed, out l1);
+        Parsing_11(par, ref gap, ref seed, ref l1);
         // Writing par back after reading it clears any out-of-range value that was stored earlier.
         par = UnParsing();
     }
@@ -143,7 +143,7 @@ public class JigsawTwoProduct_TiZiB : JigsawBase
     const int min_brick_size_w1 = 50, max_brick_size_w1 = 5000;
     protected override string DefaultParsingParameter()
     {
-        return UnParsing(default_gap, default_seed, default_lenth, default_width);
+        return UnParsing_12(default_gap, default_seed, default_lenth, default_width);
     }
     protected override string UnParsing()
     {
@@ -154,13 +154,13 @@ public class JigsawTwoProduct_TiZiB : JigsawBase
         // The width is clamped to the length after both have been range-checked, so w1 never
         // exceeds l1 when the parameter string is written.
         if (w1 > l1) w1 = l1;
-        par = UnParsing(gap, seed, l1, w1);
+        par = UnParsing_12(gap, seed, l1, w1);
         return par;
     }
     protected override void Parsing()
     {
         base.Parsing();
-        Parsing(par, out gap, out seed, out l1, out w1);
+        Parsing_12(par, ref gap, ref seed, ref l1, ref w1);
         par = UnParsing();
     }
 
@@ -297,19 +297,19 @@ public class JigsawTwoProduct_TriangleA : JigsawBase
 
     protected override string DefaultParsingParameter()
     {
-        return UnParsing(default_gap, default_seed, default_lenth);
+        return UnParsing_11(default_gap, default_seed, default_lenth);
     }
     protected override string UnParsing()
     {
         //尺寸矫正
         CheckSize(ref l1, min_brick_size, max_brick_size);
-        par = UnParsing(gap, seed, l1);
+        par = UnParsing_11(gap, seed, l1);
         return par;
     }
     protected override void Parsing()
     {
         base.Parsing();
-        Parsing(par, out gap, out seed, out l1);
+        Parsing_11(par, ref gap, ref seed, ref l1);
         par = UnParsing();
     }
 
@@ -425,19 +425,19 @@ public class JigsawTwoProduct_TriangleB : JigsawBase
 
     protected override string DefaultParsingParameter()
     {
-        return UnParsing(default_gap, default_seed, default_lenth);
+        return UnParsing_11(default_gap, default_seed, default_lenth);
     }
     protected override string UnParsing()
     {
         //尺寸矫正
         CheckSize(ref l1, min_brick_size, max_brick_size);
-        par = UnParsing(gap, seed, l1);
+        par = UnParsing_11(gap, seed, l1);
         return par;
     }
     protected override void Parsing()
     {
         base.Parsing();
-        Parsing(par, out gap, out seed, out l1);
+        Parsing_11(par, ref gap, ref seed, ref l1);
         par = UnParsing();
     }
 
@@ -543,19 +543,19 @@ public class JigsawTwoProduct_TriangleC : JigsawBase
 
     protected override string DefaultParsingParameter()
     {
-        return UnParsing(default_gap, default_seed, default_lenth);
+        return UnParsing_11(default_gap, default_seed, default_lenth);
     }
     protected override string UnParsing()
     {
         //尺寸矫正
         CheckSize(ref l1, min_brick_size, max_brick_size);
-        par = UnParsing(gap, seed, l1);
+        par = UnParsing_11(gap, seed, l1);
         return par;
     }
     protected override void Parsing()
     {
         base.Parsing();
-        Parsing(par, out gap, out seed, out l1);
+        Parsing_11(par, ref gap, ref seed, ref l1);
         par = UnParsing();
     }
 

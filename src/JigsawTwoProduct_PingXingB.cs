@@ -36,7 +36,7 @@ public class JigsawTwoProduct_PingXingB : JigsawBase
         base.Parsing();
         // The re-serialisation after parsing writes back a clamped l1 whenever the stored string
         // held an out-of-range value.
-        Parsing_11(par, out gap, out seed, out l1);
+        Parsing_11(par, ref gap, ref seed, ref l1);
         par = UnParsing();
     }
 

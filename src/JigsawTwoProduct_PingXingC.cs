@@ -43,7 +43,7 @@ public class JigsawTwoProduct_PingXingC : JigsawBase
         base.Parsing();
         // Re-serialising right after parsing replaces any out-of-range stored size with its
         // clamped value.
-        Parsing_12(par, out gap, out seed, out l1, out w1);
+        Parsing_12(par, ref gap, ref seed, ref l1, ref w1);
         par = UnParsing();
     }
 

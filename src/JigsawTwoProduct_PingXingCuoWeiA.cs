@@ -42,7 +42,7 @@ public class JigsawTwoProduct_PingXingCuoWeiA : JigsawBase
         base.Parsing();
         // Parsing and then re-serialising normalises a stored string whose sizes fall outside the
         // range.
-        Parsing_12_21(par, out gap, out seed, out l1, out w1, out l2);
+        Parsing_12_21(par, ref gap, ref seed, ref l1, ref w1, ref l2);
         par = UnParsing();
     }
 

@@ -38,7 +38,7 @@ public class JigsawTwoProduct_RenZiA : JigsawBase
     protected override void Parsing()
     {
         base.Parsing();
-        Parsing_12(par, out gap, out seed, out l1, out w1);
+        Parsing_12(par, ref gap, ref seed, ref l1, ref w1);
         par = UnParsing();
     }
 

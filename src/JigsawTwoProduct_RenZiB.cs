@@ -33,7 +33,7 @@ public class JigsawTwoProduct_RenZiB : JigsawBase
     protected override void Parsing()
     {
         base.Parsing();
-        Parsing_11(par, out gap, out seed, out l1);
+        Parsing_11(par, ref gap, ref seed, ref l1);
         par = UnParsing();
     }
 
