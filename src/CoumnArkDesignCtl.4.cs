@@ -723,7 +723,7 @@ public partial class CoumnArkDesignCtl : MonoBehaviour
                     /* 获取选择配件的目录 */
                     Catalogue ctlog = ConfigDataManger.Instance.GetCatalogueForID(compontentConfig.cid);
 
-                    ModelViewer.ActivateModelViewer.modelCtrl.Select(selects);
+                    ModelViewer.ActivateModelViewer.modelCtrl.Select(selects, true);
 
                     // A .json path is an edit file whose first component model is added. Here
                     // componentModels and componentIDs are assumed to line up at index 0.
@@ -746,7 +746,7 @@ public partial class CoumnArkDesignCtl : MonoBehaviour
                     break;
                 case ClassifyType.移门DIY:
                     ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected(true);
-                    ModelViewer.ActivateModelViewer.modelCtrl.Select(selects);
+                    ModelViewer.ActivateModelViewer.modelCtrl.Select(selects, true);
                     /* 添加移门DIY组件 */
                     AddSlidingDoor(compontentConfig);
                     break;

@@ -316,7 +316,7 @@ public partial class CoumnArkDesignCtl : MonoBehaviour
             ActivateModelViewer.modelCtrl.ClearSelected();
             foreach (var model in willBeSelectModelGroupCtl)
             {
-                ActivateModelViewer.modelCtrl.Select(model.SelectMAMs());
+                ActivateModelViewer.modelCtrl.Select(model.SelectMAMs(), true);
             }
             willBeSelectModelGroupCtl.Clear();
             willBeSelectModelGroupCtl = new List<ModelGroupCtl>();

@@ -33,7 +33,7 @@ groupCtl=groupCtl.GetCoumnArk();}}
 if(groupCtl.componentType==ComponentType.芯板){
 if(classifyType==ClassifyType.模型||classifyType==ClassifyType.移门DIY){
 groupCtl=groupCtl.parentModelGroupCtl;
-ActivateModelViewer.modelCtrl.Select(groupCtl);}
+ActivateModelViewer.modelCtrl.Select(groupCtl, true);}
 }
 groupList.Add(groupCtl);
 // The parts to restyle come from the ID-bearing group, so a texture or material covers the whole
@@ -59,7 +59,7 @@ componentType=ComponentType.None;}
 // Only these kinds may be placed against a wall with the wall selected; any other kind is placed
 // with no target group.
 if(componentType==ComponentType.套装门||componentType==ComponentType.窗户||componentType==ComponentType.横梁||componentType==ComponentType.柱子||componentType==ComponentType.吊顶||componentType==ComponentType.墙体){
-ActivateModelViewer.modelCtrl.Select(groupList);
+ActivateModelViewer.modelCtrl.Select(groupList, true);
 }else{
 groupList.Clear();}
 }else{
@@ -67,7 +67,7 @@ groupList.Clear();}
 // to the whole door.
 if(groupCtl.parentModelGroupCtl!=null){if(groupCtl.parentModelGroupCtl.GetModelGroup().componentType==ComponentType.移门框||groupCtl.parentModelGroupCtl.GetModelGroup().componentType==ComponentType.套装门){
 groupList.Clear();groupList.Add(groupCtl.parentModelGroupCtl.GetModelGroup());}
-}ActivateModelViewer.modelCtrl.Select(groupList);
+}ActivateModelViewer.modelCtrl.Select(groupList, true);
 }
 // A .json storage path is a saved scheme; it is read twice, once for its type code and once as the
 // model data.
@@ -97,10 +97,10 @@ point=length;
 Debug.Log(cs+point.ToString());
 ActivateModelViewer.modelCtrl.ClearSelected();
 if(groupCtl.componentType==ComponentType.外框){
-ActivateModelViewer.modelCtrl.Select(groupList);}
+ActivateModelViewer.modelCtrl.Select(groupList, true);}
 ljh.AddColumnArk(compontentConfig,hit);break;case ClassifyType.移门DIY:
 if(groupCtl==null){break;}
-ActivateModelViewer.modelCtrl.ClearSelected();ActivateModelViewer.modelCtrl.Select(groupList);
+ActivateModelViewer.modelCtrl.ClearSelected();ActivateModelViewer.modelCtrl.Select(groupList, true);
 ljh.AddSlidingDoor(compontentConfig);break;case ClassifyType.材质:
 if(FCLComm.ChangMaterials(compontentConfig,selectMams)){ljh.RecordUndo();}break;case ClassifyType.异形板件:
 if(groupCtl==null){break;}Data.Plate.CPlate CPlate=JsonHelper.ConvertClass<Data.Plate.CPlate>(CommFun.CommFuns.ReadJson(CommFun.CommFuns.GetFileLoadOutPath(CommFun.CommFuns.GetComponentPath(compontentConfig))));

@@ -233,7 +233,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
         SelectGroup();
         List<ModelGroupCtl> sare = selectModelGroupCtls;
         selectAreaMGC = FCLComm.GetSelectAreaMGC(selectModelGroupCtls, selectAreaMGC);
-        ModelViewer.ActivateModelViewer.modelCtrl.Select(selectAreaMGC);
+        ModelViewer.ActivateModelViewer.modelCtrl.Select(selectAreaMGC, true);
         ModelViewer.ActivateModelViewer.modelCtrl.Select(sare, false);
         selectAreaMGC.ChangeState(true);
     }
@@ -459,7 +459,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
                 mams.AddRange(mgc.selectChildMAMs);
             }
             ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected();
-            ModelViewer.ActivateModelViewer.modelCtrl.Select(mams);
+            ModelViewer.ActivateModelViewer.modelCtrl.Select(mams, true);
         }
     }
     /// <summary>
@@ -491,7 +491,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
                                     maes.Add(item);
                                 }
                             }
-                            ModelViewer.ActivateModelViewer.modelCtrl.Select(maes);
+                            ModelViewer.ActivateModelViewer.modelCtrl.Select(maes, true);
                         }
                     }
                 }
@@ -500,7 +500,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
                     if (rootMgc != null)
                     {
                         List<ModelGroupCtl> maes = rootMgc.GetChildsComponent<ModelGroupCtl>();
-                        ModelViewer.ActivateModelViewer.modelCtrl.Select(maes);
+                        ModelViewer.ActivateModelViewer.modelCtrl.Select(maes, true);
                     }
                 }
                 return;
@@ -510,7 +510,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
             if (mgcs != null && mgcs.Count > 0)
             {
 
-                ModelViewer.ActivateModelViewer.modelCtrl.Select(mgcs);
+                ModelViewer.ActivateModelViewer.modelCtrl.Select(mgcs, true);
 
             }
         }
@@ -568,7 +568,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
             }
 
             ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected();
-            ModelViewer.ActivateModelViewer.modelCtrl.Select(mgcs);
+            ModelViewer.ActivateModelViewer.modelCtrl.Select(mgcs, true);
 
         }
 
@@ -650,7 +650,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
         {
             mams.AddRange(mgc.selectChildMAMs);
         }
-        ModelViewer.ActivateModelViewer.modelCtrl.Select(mams);
+        ModelViewer.ActivateModelViewer.modelCtrl.Select(mams, true);
         RecordUndo();
     }
     /// <summary>
@@ -668,7 +668,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
         {
             mams.AddRange(mgc.selectChildMAMs);
         }
-        ModelViewer.ActivateModelViewer.modelCtrl.Select(mams);
+        ModelViewer.ActivateModelViewer.modelCtrl.Select(mams, true);
         RecordUndo();
     }
     /// <summary>
@@ -724,7 +724,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
         {
             mams.AddRange(mgc.selectChildMAMs);
         }
-        ModelViewer.ActivateModelViewer.modelCtrl.Select(mams);
+        ModelViewer.ActivateModelViewer.modelCtrl.Select(mams, true);
         SetSizeMark(togSizeMark.isOn);
         RecordUndo();
     }
@@ -777,7 +777,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
         {
             mams.AddRange(mgc.selectChildMAMs);
         }
-        ModelViewer.ActivateModelViewer.modelCtrl.Select(mams);
+        ModelViewer.ActivateModelViewer.modelCtrl.Select(mams, true);
         SetSizeMark(togSizeMark.isOn);
         RecordUndo();
     }

@@ -629,7 +629,7 @@ public class FCLShowView : UIBase
         if (!isShow)
         {
             // With the room hidden, selection goes to the room's child parts.
-            ModelViewer.ActivateModelViewer.modelCtrl.Select(RoomCtrl.Instance?.mgc?.childMAMs);
+            ModelViewer.ActivateModelViewer.modelCtrl.Select(RoomCtrl.Instance?.mgc?.childMAMs, true);
         }
 
         SetSizeMark(togSizeMark.isOn);
