@@ -408,11 +408,11 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene{
         DoorSheetFun(togDoorSheet.isOn);
         FinishedProductsFun(togFinishedProduct.isOn);
         RoomSceneFun(togRoom.isOn);
-        UIDesignCtl.Instance.SetShow();
+        UIDesignCtl.Instance.SetShow(true);
         togSeparate.gameObject.SetActive(false);
         btnCorrection.onClick.AddListener(Correction);
         togMultiSelect.gameObject.SetActive(false);
-        MultiSelect();
+        MultiSelect(togMultiSelect.isOn);
         // Selection changes in the viewer drive the button visibility here through ClickEvt.
         modelViewer.modelCtrl.selectMgr.Evt_OnChangeSelecteds+=ClickEvt;
 

@@ -16,7 +16,10 @@ public partial class FCLDesignCrl
     public Transform uiDownHint;                        //底部提示
     public Transform uiTopHint;                         //顶部提示
     public Transform uiAIHint;                          //AI提示
+    public Transform backGroundTran;                    //背景
     private Tweener AI_StepAnim;
+    /// <summary>The viewer this scene works in: the active one.</summary>
+    private ModelViewer modelViewer => ModelViewer.ActivateModelViewer;
     private GameObject[] downUiHintArr;
     private GameObject[] topUiHintArr;
     private GameObject[] aiHintArr;
