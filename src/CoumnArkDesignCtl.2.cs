@@ -11,28 +11,28 @@ public partial class CoumnArkDesignCtl : MonoBehaviour
 {
     void ChangeRandomUV()
     {
-        if (modelCtrl.selectMgr.SelectList.Count > 0)//随机样式 UV
+        if (ActivateModelViewer.modelCtrl.selectMgr.SelectList.Count > 0)//随机样式 UV
         {
-            FCLComm.ChangeUVRandom(modelCtrl.selectMgr.SelectList);
+            FCLComm.ChangeUVRandom(ActivateModelViewer.modelCtrl.selectMgr.SelectList);
         }
     }
     void ChangeZoomUV()
     {
-        if (modelCtrl.selectMgr.SelectList.Count > 0)//缩放样式 UV
+        if (ActivateModelViewer.modelCtrl.selectMgr.SelectList.Count > 0)//缩放样式 UV
         {
-            FCLComm.ChangUVZoom(modelCtrl.selectMgr.SelectList);
+            FCLComm.ChangUVZoom(ActivateModelViewer.modelCtrl.selectMgr.SelectList);
         }
     }
     void ChangeUVDegree()
     {
-        if (modelCtrl.selectMgr.SelectList.Count > 0)//旋转90度 UV
+        if (ActivateModelViewer.modelCtrl.selectMgr.SelectList.Count > 0)//旋转90度 UV
         {
-            FCLComm.ChangUVRotate(modelCtrl.selectMgr.SelectList);
+            FCLComm.ChangUVRotate(ActivateModelViewer.modelCtrl.selectMgr.SelectList);
         }
     }
     void DragChangeUVDegree(Vector2 point)
     {
-        GetCameraRaycast(point, (RaycastHit hit) =>
+        ActivateModelViewer.GetCameraRaycast(point, (RaycastHit hit) =>
         {
             if (hit.transform == null)
             {

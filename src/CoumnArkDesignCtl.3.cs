@@ -694,7 +694,7 @@ public partial class CoumnArkDesignCtl : MonoBehaviour
         {
             this.NewCoumnArk();
         }
-        this.SelectComponent();
+        this.SelectComponent(true);
         if(UIDesignCtl.Instance!=null)
         UIDesignCtl.Instance.Init();
     }
