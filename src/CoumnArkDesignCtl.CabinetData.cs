@@ -11,7 +11,7 @@ public partial class CoumnArkDesignCtl
             ChouMian,   //抽面
             PingKaiMen, //平开门
             YiMen,      //移门
-            LvBoMen,    //铝箔门
+            LvBoMen,
             LaShou,     //拉手
         }
     }

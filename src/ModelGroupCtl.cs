@@ -2146,7 +2146,7 @@ public class ModelGroupCtl : ComponentBase
                     Vector3 meshPoint = (item.thisTran.InverseTransformPoint(item.thisRenderer.bounds.center));
                     if (!item.isStretch_Z)
                     {
-                        if (item.isStretch_X || item.diagonalType != ModelClass.TileType.None)
+                        if (item.isStretch_X || item.diagonalType != ModelClass.DiagonalType.None)
                         {
                             // A fixed-depth board stretching in width (or mitred) counts as a
                             // cover panel when it sits in the front third. It also counts when its
@@ -2165,7 +2165,7 @@ public class ModelGroupCtl : ComponentBase
                     Vector3 meshPoint = (item.thisTran.InverseTransformPoint(item.thisRenderer.bounds.center));
                     if (!item.isStretch_Z)
                     {
-                        if (item.isStretch_X || item.diagonalType != ModelClass.TileType.None)
+                        if (item.isStretch_X || item.diagonalType != ModelClass.DiagonalType.None)
                         {
                             //如果是斜接，需要对y方向做要求
                             if (item.isStretch_Y && item.GetLP.z > zoomThick / 3 && item.realHigh > 150)
@@ -3812,7 +3812,7 @@ public class ModelGroupCtl : ComponentBase
         List<ModelAttrModifier> results = new List<ModelAttrModifier>();
         foreach (var item in childMAMs)
         {
-            if (item.diagonalType != ModelClass.TileType.None)
+            if (item.diagonalType != ModelClass.DiagonalType.None)
             {
                 results.Add(item);
             }

@@ -432,6 +432,14 @@ namespace ModelClass
     }
 
     /// <summary>
+    /// Deformed.type values: 0 is a bend (拉弯).
+    /// </summary>
+    public static class DeformedType
+    {
+        public const int BEND = 0;
+    }
+
+    /// <summary>
     /// 非长方体以及拉弯数据
     /// </summary>
     public class Deformed
