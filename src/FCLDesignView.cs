@@ -344,20 +344,20 @@ public class FCLDesignView : UIBase
                         dp.p_id = mam1.TextrueID;
                         dp.mat_name = mam1.MaterName;
                     }
-                    List<Vector3> points = col.GetMinAndMaxPoint(false, true);
+                    List<Vector3> colPoints = col.GetMinAndMaxPoint(false, true);
                     MStraightPrism mStraightPrism = null;
                     switch (col.componentType)
                     {
                         case ModelClass.ComponentType.横梁:
                             mStraightPrism = new MStraightPrism(DWGJType.e_hengliang, Mathf.RoundToInt(col.GetP.y), col.zoomHigh,
                             new Vector2(col.GetP.x, col.GetP.z),
-                            new Vector2(points[1].x - points[0].x, points[1].z - points[0].z) * 1000,
+                            new Vector2(colPoints[1].x - colPoints[0].x, colPoints[1].z - colPoints[0].z) * 1000,
                             0f, dp);
                             break;
                         case ModelClass.ComponentType.柱子:
                             mStraightPrism = new MStraightPrism(DWGJType.e_zhuzi, Mathf.RoundToInt(col.GetP.y), col.zoomHigh,
                             new Vector2(col.GetP.x, col.GetP.z),
-                            new Vector2(points[1].x - points[0].x, points[1].z - points[0].z) * 1000,
+                            new Vector2(colPoints[1].x - colPoints[0].x, colPoints[1].z - colPoints[0].z) * 1000,
                             0f, dp);
                             break;
                     }
