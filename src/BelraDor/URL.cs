@@ -574,6 +574,8 @@ namespace BelraDor
 		public bool basic;
 		public Int64 order;
 		public int mode;
+		/// <summary>mode values: 0 saves as new, -1 (DefaultT) overwrites, 1 (CopyT) overwrites for the owner.</summary>
+		public static class NormalCodeT { public const int Normal = 0, DefaultT = -1, CopyT = 1; }
 		public bool owner;
 		public bool isNeedUp = false;
         public int width;
