@@ -721,7 +721,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
             // callback still runs.
             if (GuideManager.Instance.IsGuide)
             {
-                ModelConvertJson.SaveUndoInfo(fclConfig);
+                ModelConvertJson.SaveUndoInfo(fclConfig, roomScheme);
 
                 CallBack?.Invoke();
 
@@ -744,13 +744,13 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
                              }
                              CallBack?.Invoke();
                              Debug.Log("fclConfig=" + fclConfig.id);
-                             ModelConvertJson.SaveUndoInfo(fclConfig);
+                             ModelConvertJson.SaveUndoInfo(fclConfig, roomScheme);
                          });
                     }
                     else
                     {
                         CallBack?.Invoke();
-                        ModelConvertJson.SaveUndoInfo(fclConfig);
+                        ModelConvertJson.SaveUndoInfo(fclConfig, roomScheme);
                     }
                 });
             });
