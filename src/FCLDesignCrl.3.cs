@@ -599,7 +599,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
                     return;
                 }
 
-                size = FCLComm.GetCPlateSize(targetMAM, dir);
+                size = FCLComm.GetCPlateSize(targetMAM, dir, haveIDMGC.componentType);
             }
             else
             {

@@ -230,7 +230,7 @@ public partial class FCLDesignCrl : MonoBehaviour,IAIScene
             // position change, so they follow the dragged group.
             linkageMGCs = FCLComm.GetLinkageMGCs(target);
             isDrag = false;
-            UIDesignCtl.Instance?.SetPanelCtl();
+            UIDesignCtl.Instance?.SetPanelCtl(false);
             // A light strip gets only the horizontal handle; the vertical and depth callbacks are
             // passed as null.
             if (target.componentType == ModelClass.ComponentType.灯带)
