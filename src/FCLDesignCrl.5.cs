@@ -199,7 +199,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
             {
                 Init(roomScheme);
             }
-            JsonConvertModel.Instance.AddFCL(currentFcl, isLoad: true, GetRootAndMgc: (Dictionary<SchemeDirection, ModelGroupCtl> _roots, ModelGroupCtl _rootMgc, List<ModelGroupCtl> listMgcs) =>
+            JsonConvertModel.Instance.AddFCL(currentFcl, callBack: (Dictionary<SchemeDirection, ModelGroupCtl> _roots, ModelGroupCtl _rootMgc, List<ModelGroupCtl> listMgcs) =>
             {
                 roots = _roots;
                 rootMgc = _rootMgc;
@@ -324,7 +324,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
         {
             // The reflection probe is fitted to the room bounds, walls included, when the room is
             // shown and reset when it is hidden.
-            QualityManage.Instance.SetRefProbe(new SpaceInfo(RoomCtrl.Instance?.mgc.GetMinAndMaxPoint(false, hasExternal: true)));
+            QualityManage.Instance.SetRefProbe(new SpaceInfo(RoomCtrl.Instance?.mgc.GetMinAndMaxPoint(false, includeCorner: true)));
         }
         else
         {

@@ -408,7 +408,7 @@ public class FCLShowView : UIBase
         // Scene input cameras are switched to 0 while loading and back to 1 in AddFCLComplete.
         RootManager.Instance.SetEventsCameras(0);
         UIMgr.Instance.Open("LoadingView");
-        JsonConvertModel.Instance.AddFCL(fcl, scale, complete: (_roots, _rootMgc, listMgcs) =>
+        JsonConvertModel.Instance.AddFCL(fcl, scale, callBack: (_roots, _rootMgc, listMgcs) =>
         {
             rootMgc = _rootMgc;
             UIMgr.Instance.Close("LoadingView");
