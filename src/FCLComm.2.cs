@@ -583,7 +583,7 @@ public partial class FCLComm
             if ((width != null && target.zoomWidth != width) || (high != null && target.zoomHigh != high) || (thick != null && target.zoomThick != thick))
             {
                 Vector3 size = new Vector3(width != null ? (float)width : target.zoomWidth, high != null ? (float)high : target.zoomHigh, thick != null ? (float)thick : target.zoomThick);
-                target.SetSize(size, size_compulsion: compulsory);
+                target.SetSize(size, compulsory: compulsory);
             }
 
             Vector3 OldP = Vector3.zero;

@@ -831,7 +831,7 @@ public partial class FCLComm
         else
         {
             //获取包围盒
-            Bounds? pbs = mgc.GetBounds(list, ignoreUnShow: true);
+            Bounds? pbs = mgc.GetBounds(list, includeInactive: false);
             if (pbs != null)
             {
                 //缩放

@@ -613,7 +613,7 @@ public partial class FCLComm
                                     {
                                         Vector3 chouMp = chou.GetCenterPositon();
                                         chouMp = ark.thisTran.InverseTransformVector(chouMp * 1000);
-                                        if (GetTwoRectangleRelation(mp1, mp2, chouMp, chouMp, bdistance_offset: -1) == 2)
+                                        if (GetTwoRectangleRelation(mp1, mp2, chouMp, chouMp, offset: -1) == 2)
                                         {
                                             if (chouTis.ContainsKey(ark.name))
                                             {
