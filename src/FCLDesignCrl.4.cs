@@ -362,7 +362,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
                 // Only the first list entry is framed and converted. Product class 6 is passed to
                 // the converter for this save.
                 ModelViewer.ActivateModelViewer.cameraCtrl.LookAtTarget(LookSpeed.Immediately, LookDirection.CameraDirection, ark[0].childMAMs);
-                BasicComponent columnArkConfig = ModelConvertJson.ColumnArkConvert(ark[0], str, catalogue, userDefined: null, productClass: 6, tags: tags);
+                BasicComponent columnArkConfig = ModelConvertJson.ColumnArkConvert(ark[0], str, catalogue, null, 6, tags);
                 bool isOpenQiang = togRoom.isOn;
                 togRoom.isOn = false;
                 UIMgr.Instance.SetCanvasGroup(0);
@@ -587,7 +587,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
 
     private void UnSet(Vector3 angle)
     {
-        ModelViewer.ActivateModelViewer.CameraFocus(target: angle, LookSpeed.Smooth);
+        ModelViewer.ActivateModelViewer.CameraFocus(angle, LookSpeed.Smooth);
     }
 
     private void SetAnimate(bool arg0)

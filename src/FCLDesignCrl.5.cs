@@ -292,7 +292,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
         }
         else
         {
-            componentListView.AddCurrentUsed();
+            componentListView.AddCurrentUsed(null);
         }
         QualityManage.Instance.RenderProbe();
     }
