@@ -508,8 +508,8 @@ public class FCLInfoWindow : MonoBehaviour
                                 // The piece sits on the unit's top inner edge. It is pushed
                                 // forward by the door overhang and made thinner by the same
                                 // amount, so its front lines up with the doors.
-                                FCLComm.SetModelGroupCtlInfo(mgc, position: up.GetLocalPositon()+
-                                up.thisTran.forward*_sizeExceed/1000f+ Vector3.up * (up.zoomHigh - number) /1000f, height:number, width: up.zoomWidth, thickness: up.ZoomThick-_sizeExceed, eulerAngle: up.EulerAngles);
+                                FCLComm.SetModelGroupCtlInfo(mgc, pos: up.GetLocalPositon()+
+                                up.thisTran.forward*_sizeExceed/1000f+ Vector3.up * (up.zoomHigh - number) /1000f, high:number, width: up.zoomWidth, thick: up.ZoomThick-_sizeExceed, rot: up.EulerAngles);
                                 upShutMgc.Add(mgc);
                                 if (num == 0)
                                 {
@@ -540,8 +540,8 @@ public class FCLInfoWindow : MonoBehaviour
                             {
                                 int _sizeExceed = up.DoorExceed();
                                 mgc.groupID = up.groupID;
-                                FCLComm.SetModelGroupCtlInfo(mgc, position: up.GetLocalPositon() + up.thisTran.forward * _sizeExceed / 1000f +
-                                up.thisTran.up * (up.zoomHigh - number) /1000f- up.thisTran.right*(up.zoomWidth+ up.GetLeftCornerWidth())/2000f, width: up.GetLeftCornerWidth(), height: number, thickness: up.ZoomThick - _sizeExceed, eulerAngle: up.EulerAngles);
+                                FCLComm.SetModelGroupCtlInfo(mgc, pos: up.GetLocalPositon() + up.thisTran.forward * _sizeExceed / 1000f +
+                                up.thisTran.up * (up.zoomHigh - number) /1000f- up.thisTran.right*(up.zoomWidth+ up.GetLeftCornerWidth())/2000f, width: up.GetLeftCornerWidth(), high: number, thick: up.ZoomThick - _sizeExceed, rot: up.EulerAngles);
                                 upShutMgc.Add(mgc);
                                 // The second piece is created inside the first piece's callback.
                                 // The count is only lowered here, so a corner unit counts once.
@@ -552,8 +552,8 @@ public class FCLInfoWindow : MonoBehaviour
                                     {
                                         mgc.groupID = up.groupID;
                                         FCLComm.SetModelGroupCtlInfo(mgc1,
-                                            position: up.GetLocalPositon()-up.thisTran.right*up.zoomWidth/2000f -up.thisTran.right* _sizeExceed / 1000f+ up.thisTran.up * (up.zoomHigh - number) / 1000f- up.thisTran.forward*up.GetRightCornerWidth()/2000f,
-                                            width: up.GetRightCornerWidth(), height: number, thickness: up.zoomWidth- _sizeExceed, eulerAngle: up.EulerAngles+Vector3.up*90);
+                                            pos: up.GetLocalPositon()-up.thisTran.right*up.zoomWidth/2000f -up.thisTran.right* _sizeExceed / 1000f+ up.thisTran.up * (up.zoomHigh - number) / 1000f- up.thisTran.forward*up.GetRightCornerWidth()/2000f,
+                                            width: up.GetRightCornerWidth(), high: number, thick: up.zoomWidth- _sizeExceed, rot: up.EulerAngles+Vector3.up*90);
                                         upShutMgc.Add(mgc1);
                                         if (num == 0)
                                         {
@@ -657,8 +657,8 @@ public class FCLInfoWindow : MonoBehaviour
                             // The filler centre is set inward from the right edge by half its
                             // width. For example, for a 600 unit and a 50 filler, the offset is
                             // 0.6 - 0.025 = 0.575 m from the minimum corner.
-                            FCLComm.SetModelGroupCtlInfo(mgc, position: _spaceInfo.minPoint +
-                            new Vector3(right.zoomWidth / 1000f - number / 2000f, 0, 0), width: number, height: Mathf.RoundToInt(_spaceInfo.Size.y * 1000), thickness: right.ZoomThick);
+                            FCLComm.SetModelGroupCtlInfo(mgc, pos: _spaceInfo.minPoint +
+                            new Vector3(right.zoomWidth / 1000f - number / 2000f, 0, 0), width: number, high: Mathf.RoundToInt(_spaceInfo.Size.y * 1000), thick: right.ZoomThick);
                             rightShutMgc.Add(mgc);
                             if (num == 0)
                             {
@@ -786,8 +786,8 @@ public class FCLInfoWindow : MonoBehaviour
                             ModelClass.SpaceInfo _spaceInfo = new(left.GetMinAndMaxPoint(false));
                             // The filler centre is half its width in from the left edge of the
                             // unit.
-                            FCLComm.SetModelGroupCtlInfo(mgc, position: _spaceInfo.minPoint +
-                            new Vector3(number/2000f, 0, 0), width: number, height: Mathf.RoundToInt(_spaceInfo.Size.y * 1000), thickness: left.zoomThick);
+                            FCLComm.SetModelGroupCtlInfo(mgc, pos: _spaceInfo.minPoint +
+                            new Vector3(number/2000f, 0, 0), width: number, high: Mathf.RoundToInt(_spaceInfo.Size.y * 1000), thick: left.zoomThick);
                             leftShutMgc.Add(mgc);
                             if (num == 0)
                             {
@@ -1207,9 +1207,9 @@ public class FCLInfoWindow : MonoBehaviour
                                 // The piece is set forward by the door overhang, so its front
                                 // lines up with the doors, and its thickness is reduced by that
                                 // amount.
-                                FCLComm.SetModelGroupCtlInfo(mgc, position: up.GetLocalPositon() +
+                                FCLComm.SetModelGroupCtlInfo(mgc, pos: up.GetLocalPositon() +
                                 up.thisTran.forward*_sizeExceed/1000f+ Vector3.up * (up.zoomHigh - number)/1000f, width: up.zoomWidth,
-                                height: number, thickness: up.ZoomThick-_sizeExceed, eulerAngle: up.EulerAngles);
+                                high: number, thick: up.ZoomThick-_sizeExceed, rot: up.EulerAngles);
                                 upShutMgc.Add(mgc);
                                 if (num == 0)
                                 {
@@ -1232,9 +1232,9 @@ public class FCLInfoWindow : MonoBehaviour
                             {
                                 int _sizeExceed = up.DoorExceed();
                                 mgc.groupID = up.groupID;
-                                FCLComm.SetModelGroupCtlInfo(mgc, position: up.GetLocalPositon() + up.thisTran.forward * _sizeExceed / 1000f +
+                                FCLComm.SetModelGroupCtlInfo(mgc, pos: up.GetLocalPositon() + up.thisTran.forward * _sizeExceed / 1000f +
                                 up.thisTran.up * (up.zoomHigh - number) /1000f - up.thisTran.right*(up.zoomWidth + up.GetLeftCornerWidth())/2000f,
-                                width: up.GetLeftCornerWidth(), height: number, thickness: up.ZoomThick - _sizeExceed, eulerAngle: up.EulerAngles);
+                                width: up.GetLeftCornerWidth(), high: number, thick: up.ZoomThick - _sizeExceed, rot: up.EulerAngles);
                                 upShutMgc.Add(mgc);
                                 FCLComm.AddComponent(footBoard, rootMgc, (ModelGroupCtl mgc1) =>
                                 {
@@ -1243,8 +1243,8 @@ public class FCLInfoWindow : MonoBehaviour
                                     {
                                         mgc.groupID = up.groupID;
                                         FCLComm.SetModelGroupCtlInfo(mgc1,
-                                            position: up.GetLocalPositon() - up.thisTran.right * up.zoomWidth / 2000f- up.thisTran.right * _sizeExceed / 1000f + up.thisTran.up * (up.zoomHigh - number) / 1000f - up.thisTran.forward * up.GetRightCornerWidth() / 2000f,
-                                            width: up.GetRightCornerWidth(), height: number, thickness: up.zoomWidth - _sizeExceed, eulerAngle: up.EulerAngles + Vector3.up * 90);
+                                            pos: up.GetLocalPositon() - up.thisTran.right * up.zoomWidth / 2000f- up.thisTran.right * _sizeExceed / 1000f + up.thisTran.up * (up.zoomHigh - number) / 1000f - up.thisTran.forward * up.GetRightCornerWidth() / 2000f,
+                                            width: up.GetRightCornerWidth(), high: number, thick: up.zoomWidth - _sizeExceed, rot: up.EulerAngles + Vector3.up * 90);
                                         upShutMgc.Add(mgc1);
                                         if (num == 0)
                                         {
@@ -1338,8 +1338,8 @@ public class FCLInfoWindow : MonoBehaviour
                             // The filler is pushed forward by the door overhang and made thinner
                             // by the same amount, and its centre is half its width in from the
                             // right edge.
-                            FCLComm.SetModelGroupCtlInfo(mgc, position: _spaceInfo.minPoint + right.thisTran.forward*_sizeExceed/1000f +
-                            new Vector3(right.zoomWidth / 1000f - number / 2000f, 0, 0), width: number, height: Mathf.RoundToInt(_spaceInfo.Size.y * 1000), thickness: right.ZoomThick- _sizeExceed);
+                            FCLComm.SetModelGroupCtlInfo(mgc, pos: _spaceInfo.minPoint + right.thisTran.forward*_sizeExceed/1000f +
+                            new Vector3(right.zoomWidth / 1000f - number / 2000f, 0, 0), width: number, high: Mathf.RoundToInt(_spaceInfo.Size.y * 1000), thick: right.ZoomThick- _sizeExceed);
                             rightShutMgc.Add(mgc);
                             if (num == 0)
                             {
@@ -1432,8 +1432,8 @@ public class FCLInfoWindow : MonoBehaviour
                             // Left fillers are mirrored on X, unlike right fillers.
                             mgc.SetXMirror(-1);
                             ModelClass.SpaceInfo _spaceInfo = new(left.GetMinAndMaxPoint(false));
-                            FCLComm.SetModelGroupCtlInfo(mgc, position: _spaceInfo.minPoint +
-                                left.thisTran.forward * _sizeExceed / 1000f + new Vector3(number/2000f, 0, 0), width: number, height: Mathf.RoundToInt(_spaceInfo.Size.y * 1000), thickness: left.zoomThick- _sizeExceed);
+                            FCLComm.SetModelGroupCtlInfo(mgc, pos: _spaceInfo.minPoint +
+                                left.thisTran.forward * _sizeExceed / 1000f + new Vector3(number/2000f, 0, 0), width: number, high: Mathf.RoundToInt(_spaceInfo.Size.y * 1000), thick: left.zoomThick- _sizeExceed);
                             leftShutMgc.Add(mgc);
                             if (num == 0)
                             {
