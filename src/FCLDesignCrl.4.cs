@@ -101,8 +101,8 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
                                     // position are kept from the original.
                                     Vector3 newLp = new Vector3(sPoint.x + area.minPoint.x + area.Size.x / 2, lp.y, sPoint.z + area.minPoint.y) / 1000;
 
-                                    FCLComm.SetModelGroupCtlInfo(mgc, world_local_position: newLp,
-                                                   zoomWidth: Mathf.RoundToInt(area.Size.x), zoomHigh: temp.zoomHigh, zoomThick: Mathf.RoundToInt(area.Size.y), isRecord: true);
+                                    FCLComm.SetModelGroupCtlInfo(mgc, pos: newLp,
+                                                   width: Mathf.RoundToInt(area.Size.x), high: temp.zoomHigh, thick: Mathf.RoundToInt(area.Size.y), isLocal: true);
 
                                     topValue--;
                                     if (topValue == 0)
@@ -126,8 +126,8 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
                                     FCLComm.SetComponentName(mgc);
                                     Vector3 lp = new Vector3(temp.GetLP.x, sPoint.y + area.minPoint.y + area.Size.y / 2, sPoint.z + area.minPoint.x) / 1000;
 
-                                    FCLComm.SetModelGroupCtlInfo(mgc, world_local_position:
-                                                   lp, zoomWidth: temp.zoomWidth, zoomHigh: Mathf.RoundToInt(area.Size.y), zoomThick: Mathf.RoundToInt(area.Size.x), isRecord: true);
+                                    FCLComm.SetModelGroupCtlInfo(mgc, pos:
+                                                   lp, width: temp.zoomWidth, high: Mathf.RoundToInt(area.Size.y), thick: Mathf.RoundToInt(area.Size.x), isLocal: true);
 
                                     topValue--;
                                     if (topValue == 0)
@@ -149,8 +149,8 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
                                 {
                                     FCLComm.SetComponentName(mgc);
                                     Vector3 lp = new Vector3(sPoint.x + area.minPoint.x + area.Size.x / 2, sPoint.y + area.minPoint.y + area.Size.y / 2, temp.GetLP.z) / 1000;
-                                    FCLComm.SetModelGroupCtlInfo(mgc, world_local_position:
-                                                    lp, zoomWidth: Mathf.RoundToInt(area.Size.x), zoomHigh: Mathf.RoundToInt(area.Size.y), zoomThick: temp.zoomThick, isRecord: true);
+                                    FCLComm.SetModelGroupCtlInfo(mgc, pos:
+                                                    lp, width: Mathf.RoundToInt(area.Size.x), high: Mathf.RoundToInt(area.Size.y), thick: temp.zoomThick, isLocal: true);
 
                                     topValue--;
                                     if (topValue == 0)
@@ -171,8 +171,8 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
                                 {
                                     FCLComm.SetComponentName(mgc);
                                     Vector3 lp = new Vector3(sPoint.x + area.minPoint.x + area.Size.x / 2, sPoint.y + area.minPoint.y + area.Size.y / 2, temp.GetLP.z) / 1000;
-                                    FCLComm.SetModelGroupCtlInfo(mgc, world_local_position:
-                                                   lp, zoomWidth: Mathf.RoundToInt(area.Size.x), zoomHigh: Mathf.RoundToInt(area.Size.y), zoomThick: temp.zoomThick, isRecord: true);
+                                    FCLComm.SetModelGroupCtlInfo(mgc, pos:
+                                                   lp, width: Mathf.RoundToInt(area.Size.x), high: Mathf.RoundToInt(area.Size.y), thick: temp.zoomThick, isLocal: true);
 
                                     topValue--;
                                     if (topValue == 0)
