@@ -414,7 +414,7 @@ public class FCLShowView : UIBase
             UIMgr.Instance.Close("LoadingView");
             //初始化
             AddFCLComplete();
-        }, isParseData: true);
+        });
     }
     private void AddFCLComplete()
     {

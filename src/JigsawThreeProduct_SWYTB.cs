@@ -32,7 +32,7 @@ public class JigsawThreeProduct_SWYTB : JigsawBase
 	{
 		base.Parsing();
 		// The value is re-serialized after parsing so that a clamped l1 is written back.
-		Parsing_11(par,out gap, out seed, out l1);
+		Parsing_11(par, ref gap, ref seed, ref l1);
 		par = UnParsing();
 	}
 
