@@ -101,8 +101,8 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
                                     // position are kept from the original.
                                     Vector3 newLp = new Vector3(sPoint.x + area.minPoint.x + area.Size.x / 2, lp.y, sPoint.z + area.minPoint.y) / 1000;
 
-                                    FCLComm.SetModelGroupCtlInfo(mgc, world_local_position: newLp,
-                                                   zoomWidth: Mathf.RoundToInt(area.Size.x), zoomHigh: temp.zoomHigh, zoomThick: Mathf.RoundToInt(area.Size.y), isRecord: true);
+                                    FCLComm.SetModelGroupCtlInfo(mgc, pos: newLp,
+                                                   width: Mathf.RoundToInt(area.Size.x), high: temp.zoomHigh, thick: Mathf.RoundToInt(area.Size.y), isLocal: true);
 
                                     topValue--;
                                     if (topValue == 0)
@@ -126,8 +126,8 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
                                     FCLComm.SetComponentName(mgc);
                                     Vector3 lp = new Vector3(temp.GetLP.x, sPoint.y + area.minPoint.y + area.Size.y / 2, sPoint.z + area.minPoint.x) / 1000;
 
-                                    FCLComm.SetModelGroupCtlInfo(mgc, world_local_position:
-                                                   lp, zoomWidth: temp.zoomWidth, zoomHigh: Mathf.RoundToInt(area.Size.y), zoomThick: Mathf.RoundToInt(area.Size.x), isRecord: true);
+                                    FCLComm.SetModelGroupCtlInfo(mgc, pos:
+                                                   lp, width: temp.zoomWidth, high: Mathf.RoundToInt(area.Size.y), thick: Mathf.RoundToInt(area.Size.x), isLocal: true);
 
                                     topValue--;
                                     if (topValue == 0)
@@ -149,8 +149,8 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
                                 {
                                     FCLComm.SetComponentName(mgc);
                                     Vector3 lp = new Vector3(sPoint.x + area.minPoint.x + area.Size.x / 2, sPoint.y + area.minPoint.y + area.Size.y / 2, temp.GetLP.z) / 1000;
-                                    FCLComm.SetModelGroupCtlInfo(mgc, world_local_position:
-                                                    lp, zoomWidth: Mathf.RoundToInt(area.Size.x), zoomHigh: Mathf.RoundToInt(area.Size.y), zoomThick: temp.zoomThick, isRecord: true);
+                                    FCLComm.SetModelGroupCtlInfo(mgc, pos:
+                                                    lp, width: Mathf.RoundToInt(area.Size.x), high: Mathf.RoundToInt(area.Size.y), thick: temp.zoomThick, isLocal: true);
 
                                     topValue--;
                                     if (topValue == 0)
@@ -171,8 +171,8 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
                                 {
                                     FCLComm.SetComponentName(mgc);
                                     Vector3 lp = new Vector3(sPoint.x + area.minPoint.x + area.Size.x / 2, sPoint.y + area.minPoint.y + area.Size.y / 2, temp.GetLP.z) / 1000;
-                                    FCLComm.SetModelGroupCtlInfo(mgc, world_local_position:
-                                                   lp, zoomWidth: Mathf.RoundToInt(area.Size.x), zoomHigh: Mathf.RoundToInt(area.Size.y), zoomThick: temp.zoomThick, isRecord: true);
+                                    FCLComm.SetModelGroupCtlInfo(mgc, pos:
+                                                   lp, width: Mathf.RoundToInt(area.Size.x), high: Mathf.RoundToInt(area.Size.y), thick: temp.zoomThick, isLocal: true);
 
                                     topValue--;
                                     if (topValue == 0)
@@ -233,7 +233,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
         SelectGroup();
         List<ModelGroupCtl> sare = selectModelGroupCtls;
         selectAreaMGC = FCLComm.GetSelectAreaMGC(selectModelGroupCtls, selectAreaMGC);
-        ModelViewer.ActivateModelViewer.modelCtrl.Select(selectAreaMGC);
+        ModelViewer.ActivateModelViewer.modelCtrl.Select(selectAreaMGC, true);
         ModelViewer.ActivateModelViewer.modelCtrl.Select(sare, false);
         selectAreaMGC.ChangeState(true);
     }
@@ -362,7 +362,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
                 // Only the first list entry is framed and converted. Product class 6 is passed to
                 // the converter for this save.
                 ModelViewer.ActivateModelViewer.cameraCtrl.LookAtTarget(LookSpeed.Immediately, LookDirection.CameraDirection, ark[0].childMAMs);
-                BasicComponent columnArkConfig = ModelConvertJson.ColumnArkConvert(ark[0], str, catalogue, userDefined: null, productClass: 6, tags: tags);
+                BasicComponent columnArkConfig = ModelConvertJson.ColumnArkConvert(ark[0], str, catalogue, null, 6, tags);
                 bool isOpenQiang = togRoom.isOn;
                 togRoom.isOn = false;
                 UIMgr.Instance.SetCanvasGroup(0);
@@ -459,7 +459,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
                 mams.AddRange(mgc.selectChildMAMs);
             }
             ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected();
-            ModelViewer.ActivateModelViewer.modelCtrl.Select(mams);
+            ModelViewer.ActivateModelViewer.modelCtrl.Select(mams, true);
         }
     }
     /// <summary>
@@ -491,7 +491,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
                                     maes.Add(item);
                                 }
                             }
-                            ModelViewer.ActivateModelViewer.modelCtrl.Select(maes);
+                            ModelViewer.ActivateModelViewer.modelCtrl.Select(maes, true);
                         }
                     }
                 }
@@ -500,7 +500,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
                     if (rootMgc != null)
                     {
                         List<ModelGroupCtl> maes = rootMgc.GetChildsComponent<ModelGroupCtl>();
-                        ModelViewer.ActivateModelViewer.modelCtrl.Select(maes);
+                        ModelViewer.ActivateModelViewer.modelCtrl.Select(maes, true);
                     }
                 }
                 return;
@@ -510,7 +510,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
             if (mgcs != null && mgcs.Count > 0)
             {
 
-                ModelViewer.ActivateModelViewer.modelCtrl.Select(mgcs);
+                ModelViewer.ActivateModelViewer.modelCtrl.Select(mgcs, true);
 
             }
         }
@@ -568,7 +568,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
             }
 
             ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected();
-            ModelViewer.ActivateModelViewer.modelCtrl.Select(mgcs);
+            ModelViewer.ActivateModelViewer.modelCtrl.Select(mgcs, true);
 
         }
 
@@ -587,7 +587,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
 
     private void UnSet(Vector3 angle)
     {
-        ModelViewer.ActivateModelViewer.CameraFocus(target: angle, LookSpeed.Smooth);
+        ModelViewer.ActivateModelViewer.CameraFocus(angle, LookSpeed.Smooth);
     }
 
     private void SetAnimate(bool arg0)
@@ -650,7 +650,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
         {
             mams.AddRange(mgc.selectChildMAMs);
         }
-        ModelViewer.ActivateModelViewer.modelCtrl.Select(mams);
+        ModelViewer.ActivateModelViewer.modelCtrl.Select(mams, true);
         RecordUndo();
     }
     /// <summary>
@@ -668,7 +668,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
         {
             mams.AddRange(mgc.selectChildMAMs);
         }
-        ModelViewer.ActivateModelViewer.modelCtrl.Select(mams);
+        ModelViewer.ActivateModelViewer.modelCtrl.Select(mams, true);
         RecordUndo();
     }
     /// <summary>
@@ -724,7 +724,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
         {
             mams.AddRange(mgc.selectChildMAMs);
         }
-        ModelViewer.ActivateModelViewer.modelCtrl.Select(mams);
+        ModelViewer.ActivateModelViewer.modelCtrl.Select(mams, true);
         SetSizeMark(togSizeMark.isOn);
         RecordUndo();
     }
@@ -777,7 +777,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
         {
             mams.AddRange(mgc.selectChildMAMs);
         }
-        ModelViewer.ActivateModelViewer.modelCtrl.Select(mams);
+        ModelViewer.ActivateModelViewer.modelCtrl.Select(mams, true);
         SetSizeMark(togSizeMark.isOn);
         RecordUndo();
     }

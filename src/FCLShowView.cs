@@ -408,13 +408,13 @@ public class FCLShowView : UIBase
         // Scene input cameras are switched to 0 while loading and back to 1 in AddFCLComplete.
         RootManager.Instance.SetEventsCameras(0);
         UIMgr.Instance.Open("LoadingView");
-        JsonConvertModel.Instance.AddFCL(fcl, scale, complete: (_roots, _rootMgc, listMgcs) =>
+        JsonConvertModel.Instance.AddFCL(fcl, scale, callBack: (_roots, _rootMgc, listMgcs) =>
         {
             rootMgc = _rootMgc;
             UIMgr.Instance.Close("LoadingView");
             //初始化
             AddFCLComplete();
-        }, isParseData: true);
+        });
     }
     private void AddFCLComplete()
     {
@@ -629,7 +629,7 @@ public class FCLShowView : UIBase
         if (!isShow)
         {
             // With the room hidden, selection goes to the room's child parts.
-            ModelViewer.ActivateModelViewer.modelCtrl.Select(RoomCtrl.Instance?.mgc?.childMAMs);
+            ModelViewer.ActivateModelViewer.modelCtrl.Select(RoomCtrl.Instance?.mgc?.childMAMs, true);
         }
 
         SetSizeMark(togSizeMark.isOn);
