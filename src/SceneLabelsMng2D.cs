@@ -6,7 +6,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using UnityEngine;
 using UnityEngine.UI;
-using static EnumType;
 using static UnityEngine.UI.Image;
 public class SceneLabelsMng2D : SceneLabelsMngBase {
     [SerializeField]

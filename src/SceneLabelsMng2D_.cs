@@ -5,7 +5,6 @@ using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using static ResourceManage;
 
 /// <summary>
 /// 管理2D界面中显示的标签
