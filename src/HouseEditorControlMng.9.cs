@@ -47,7 +47,7 @@ public partial class HouseEditorControlMng : EditorControlMng
     }
 
 
-    public void OnChangeData(bool b_refresh_customs, bool b_refresh_models, bool b_updata_models)
+    public void OnChangeData(bool b_refresh_customs = false, bool b_refresh_models = false, bool b_updata_models = false)
     {
         Refresh(b_refresh_customs, b_refresh_models);
         // ModelAuto can change models by itself. In that case the scene is written back to data

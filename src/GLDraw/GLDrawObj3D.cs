@@ -75,14 +75,14 @@ namespace GLDraw
         /// Shape coordinates are in millimetres (_mm). Returns the created outline, or null when
         /// there is no rayobj.
         /// </summary>
-        protected GLDrawObjSub3DPolygonLine AddPolygonLine3D(List<Vector3> pol_mm, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, int? w_ray_sp, int? w_draw_sp, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
+        protected GLDrawObjSub3DPolygonLine AddPolygonLine3D(List<Vector3> pol_mm, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
         {
             if (rayobj == null)
                 return null;
             return rayobj.AddPolygonLine3D(pol_mm, default_color, choose_color, w_ray_sp, w_draw_sp, dpos_mm, zoom_anchor_center, b_keep_camera_dis);
         }
 
-        protected void AddPathLine3D(List<Vector3> path_mm, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, int? w_ray_sp, int? w_draw_sp, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
+        protected void AddPathLine3D(List<Vector3> path_mm, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
         {
             if (rayobj == null)
                 return;
@@ -92,21 +92,21 @@ namespace GLDraw
         /// <summary>
         /// Dotted segment from p1 to p2; len and magin are passed through unchanged to rayobj.
         /// </summary>
-        protected void AddLine3DDotted(Vector3 p1, Vector3 p2, float len, float magin, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, int? w_ray_sp, int? w_draw_sp, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
+        protected void AddLine3DDotted(Vector3 p1, Vector3 p2, float len, float magin, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
         {
             if (rayobj == null)
                 return;
             rayobj.AddLine3DDotted(p1, p2, len, magin, default_color, choose_color, w_ray_sp, w_draw_sp, dpos_mm, zoom_anchor_center, b_keep_camera_dis);
         }
 
-        protected void AddPathLine3DDotted(List<Vector3> path_mm, float len, float magin, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, int? w_ray_sp, int? w_draw_sp, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
+        protected void AddPathLine3DDotted(List<Vector3> path_mm, float len, float magin, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
         {
             if (rayobj == null)
                 return;
             rayobj.AddPathLine3DDotted(path_mm, len, magin, default_color, choose_color, w_ray_sp, w_draw_sp, dpos_mm, zoom_anchor_center, b_keep_camera_dis);
         }
 
-        protected void AddPolygonLine3DDotted(List<Vector3> pol_mm, float len, float magin, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, int? w_ray_sp, int? w_draw_sp, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
+        protected void AddPolygonLine3DDotted(List<Vector3> pol_mm, float len, float magin, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
         {
             if (rayobj == null)
                 return;
@@ -116,7 +116,7 @@ namespace GLDraw
         /// <summary>
         /// Returns the created fill, or null when there is no rayobj.
         /// </summary>
-        protected GLDrawObjSub3DFill AddFill3D(List<Vector3> vector2s_mm, List<int> triangles, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, bool b_ray, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
+        protected GLDrawObjSub3DFill AddFill3D(List<Vector3> vector2s_mm, List<int> triangles, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, bool b_ray = true, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
         {
             if (rayobj == null)
                 return null;
@@ -218,7 +218,7 @@ namespace GLDraw
             oCtrls.AddPolygonLine3D(pol_mm, default_color, choose_color, w_ray_sp, w_draw_sp, dpos_mm, zoom_anchor_center, b_keep_camera_dis);
             return oCtrls;
         }
-        protected GLRayCtrlObj AddCtrlPathLine3D(GLDrawObjCtrlType t, List<Vector3> path_mm, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, int? w_ray_sp, int? w_draw_sp, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
+        protected GLRayCtrlObj AddCtrlPathLine3D(GLDrawObjCtrlType t, List<Vector3> path_mm, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
         {
             if (ctrl_objs == null)
                 return null;

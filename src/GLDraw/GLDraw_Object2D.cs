@@ -79,7 +79,7 @@ namespace GLDraw
         /// are the _sp suffixes, and dpos_mm is an optional offset. Returns null when there is no
         /// rayobj.
         /// </summary>
-        protected GLDrawObjSubBase AddPolygonLine2D(List<Vector2> pol_mm, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, int? w_ray_sp, int? w_draw_sp, Vector2? dpos_mm = null)
+        protected GLDrawObjSubBase AddPolygonLine2D(List<Vector2> pol_mm, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector2? dpos_mm = null)
         {
             if (rayobj == null)
             {
@@ -87,7 +87,7 @@ namespace GLDraw
             }
             return rayobj.AddPolygonLine2D(pol_mm, default_color, choose_color, w_ray_sp, w_draw_sp, dpos_mm);
         }
-        protected GLDrawObjSubBase AddPathLine2D(List<Vector2> path_mm, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, int? w_ray_sp, int? w_draw_sp, Vector2? dpos_mm = null)
+        protected GLDrawObjSubBase AddPathLine2D(List<Vector2> path_mm, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector2? dpos_mm = null)
         {
             if (rayobj == null)
             {
@@ -99,7 +99,7 @@ namespace GLDraw
         /// Draws a dashed segment from p1 to p2. len and magin are handed on as given and a list of
         /// pieces comes back. Returns null, not an empty list, when there is no rayobj.
         /// </summary>
-        protected List<GLDrawObjSubBase> AddLine2DDotted(Vector2 p1, Vector2 p2, float len, float magin, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, int? w_ray_sp, int? w_draw_sp, Vector2? dpos_mm = null)
+        protected List<GLDrawObjSubBase> AddLine2DDotted(Vector2 p1, Vector2 p2, float len, float magin, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector2? dpos_mm = null)
         {
             if (rayobj == null)
             {
@@ -107,7 +107,7 @@ namespace GLDraw
             }
             return rayobj.AddLine2DDotted(p1, p2, len, magin, default_color, choose_color, w_ray_sp, w_draw_sp, dpos_mm);
         }
-        protected List<GLDrawObjSubBase> AddPathLine2DDotted(List<Vector2> path_mm, float len, float magin, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, int? w_ray_sp, int? w_draw_sp, Vector2? dpos_mm = null)
+        protected List<GLDrawObjSubBase> AddPathLine2DDotted(List<Vector2> path_mm, float len, float magin, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector2? dpos_mm = null)
         {
             if (rayobj == null)
             {
@@ -115,7 +115,7 @@ namespace GLDraw
             }
             return rayobj.AddPathLine2DDotted(path_mm, len, magin, default_color, choose_color, w_ray_sp, w_draw_sp, dpos_mm);
         }
-        protected List<GLDrawObjSubBase> AddPolygonLine2DDotted(List<Vector2> pol_mm, float len, float magin, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, int? w_ray_sp, int? w_draw_sp, Vector2? dpos_mm = null)
+        protected List<GLDrawObjSubBase> AddPolygonLine2DDotted(List<Vector2> pol_mm, float len, float magin, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector2? dpos_mm = null)
         {
             if (rayobj == null)
             {
@@ -127,7 +127,7 @@ namespace GLDraw
         /// The triangles indices must refer to entries of vector2s_mm. b_ray decides whether the
         /// fill takes part in hit-testing.
         /// </summary>
-        protected GLDrawObjSubBase AddFill2D(List<Vector2> vector2s_mm, List<int> triangles, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, bool b_ray, Vector2? dpos_mm = null)
+        protected GLDrawObjSubBase AddFill2D(List<Vector2> vector2s_mm, List<int> triangles, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, bool b_ray = true, Vector2? dpos_mm = null)
         {
             if (rayobj == null)
             {
@@ -135,7 +135,7 @@ namespace GLDraw
             }
             return rayobj.AddFill2D(vector2s_mm, triangles, default_color, choose_color, b_ray, dpos_mm);
         }
-        protected GLDrawObjSubBase AddFill2DRect(Vector2 p1, Vector2 p2, int thickness, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, bool b_ray, Vector2? dpos_mm = null)
+        protected GLDrawObjSubBase AddFill2DRect(Vector2 p1, Vector2 p2, int thickness, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, bool b_ray = true, Vector2? dpos_mm = null)
         {
             if (rayobj == null)
             {
@@ -143,7 +143,7 @@ namespace GLDraw
             }
             return rayobj.AddFill2DRect(p1, p2, thickness, default_color, choose_color, b_ray, dpos_mm);
         }
-        protected GLDrawObjSubBase AddFill2DRectRound(Vector2 p1, Vector2 dir1, Vector2 dir2, int r_dir, float w, float l, float r, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, bool b_ray, Vector2? dpos_mm = null)
+        protected GLDrawObjSubBase AddFill2DRectRound(Vector2 p1, Vector2 dir1, Vector2 dir2, int r_dir, float w, float l, float r, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, bool b_ray = true, Vector2? dpos_mm = null)
         {
             if (rayobj == null)
             {
@@ -155,7 +155,7 @@ namespace GLDraw
         /// Lock icon: b_lock picks the locked or unlocked form, and angle and size_mm are handed on
         /// as given.
         /// </summary>
-        protected GLDrawObjSubBase AddFill2DIconLock(Vector2 center, int size_mm, bool b_lock, int angle, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, bool b_ray, Vector2? dpos_mm = null)
+        protected GLDrawObjSubBase AddFill2DIconLock(Vector2 center, int size_mm, bool b_lock, int angle, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, bool b_ray = true, Vector2? dpos_mm = null)
         {
             if (rayobj == null)
             {
@@ -167,7 +167,7 @@ namespace GLDraw
         /// Two overloads: this one takes only r_big, the next also takes an inner radius, and both
         /// pass num on to rayobj.
         /// </summary>
-        protected GLDrawObjSubBase AddlFill2DPointCircular(Vector2 p, int r_big, int num, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, bool b_ray, Vector2? dpos_mm = null)
+        protected GLDrawObjSubBase AddlFill2DPointCircular(Vector2 p, int r_big, int num, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, bool b_ray = true, Vector2? dpos_mm = null)
         {
             if (rayobj == null)
             {
@@ -175,7 +175,7 @@ namespace GLDraw
             }
             return rayobj.AddlFill2DPointCircular(p, r_big, num, default_color, choose_color, b_ray, dpos_mm);
         }
-        protected GLDrawObjSubBase AddlFill2DPointCircular(Vector2 p, int r_big, int small, int num, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, bool b_ray, Vector2? dpos_mm = null)
+        protected GLDrawObjSubBase AddlFill2DPointCircular(Vector2 p, int r_big, int small, int num, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, bool b_ray = true, Vector2? dpos_mm = null)
         {
             if (rayobj == null)
             {
@@ -187,7 +187,7 @@ namespace GLDraw
         /// Adds a fill and its outline in one call. The fill and line colours are set apart, and
         /// b_ray_fill affects only the fill, while the line uses the ray and draw widths.
         /// </summary>
-        public List<GLDrawObjSubBase> AddFillAndOutLines2DRect(Vector2 p1, Vector2 p2, int thickness, GLDrawObjColorType? default_color_fill, GLDrawObjColorType? choose_color_fill, bool b_ray_fill, GLDrawObjColorType? default_color_line, GLDrawObjColorType? choose_color_line, int? w_ray_sp, int? w_draw_sp, Vector2? dpos_mm = null)
+        public List<GLDrawObjSubBase> AddFillAndOutLines2DRect(Vector2 p1, Vector2 p2, int thickness, GLDrawObjColorType? default_color_fill = null, GLDrawObjColorType? choose_color_fill = null, bool b_ray_fill = true, GLDrawObjColorType? default_color_line = null, GLDrawObjColorType? choose_color_line = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector2? dpos_mm = null)
         {
             if (rayobj == null)
             {
@@ -195,7 +195,7 @@ namespace GLDraw
             }
             return rayobj.AddFillAndOutLines2DRect(p1, p2, thickness, default_color_fill, choose_color_fill, b_ray_fill, default_color_line, choose_color_line, w_ray_sp, w_draw_sp, dpos_mm);
         }
-        public List<GLDrawObjSubBase> AddFillAndOutLines2DFan(Vector2 co2, Vector2 start2, int angle, GLDrawObjColorType? default_color_fill, GLDrawObjColorType? choose_color_fill, bool b_ray_fill, GLDrawObjColorType? default_color_line, GLDrawObjColorType? choose_color_line, int? w_ray_sp, int? w_draw_sp, Vector2? dpos_mm = null)
+        public List<GLDrawObjSubBase> AddFillAndOutLines2DFan(Vector2 co2, Vector2 start2, int angle, GLDrawObjColorType? default_color_fill = null, GLDrawObjColorType? choose_color_fill = null, bool b_ray_fill = true, GLDrawObjColorType? default_color_line = null, GLDrawObjColorType? choose_color_line = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector2? dpos_mm = null)
         {
             if (rayobj == null)
             {
@@ -225,7 +225,7 @@ namespace GLDraw
         /// Each AddCtrl* call makes its own control object through GetCreateGLRayCtrlObj, so one
         /// handle holds exactly one drawn shape.
         /// </summary>
-        protected GLDrawObjSubBase AddCtrlPolygonLine2D(GLDrawObjCtrlType t, List<Vector2> pol_mm, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, int? w_ray_sp, int? w_draw_sp, Vector2? dpos_mm = null)
+        protected GLDrawObjSubBase AddCtrlPolygonLine2D(GLDrawObjCtrlType t, List<Vector2> pol_mm, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector2? dpos_mm = null)
         {
             if (ctrl_objs == null)
             {
@@ -240,7 +240,7 @@ namespace GLDraw
             }
             return go.AddPolygonLine2D(pol_mm, default_color, choose_color, w_ray_sp, w_draw_sp, dpos_mm);
         }
-        protected GLDrawObjSubBase AddCtrlPathLine2D(GLDrawObjCtrlType t, List<Vector2> path_mm, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, int? w_ray_sp, int? w_draw_sp, Vector2? dpos_mm = null)
+        protected GLDrawObjSubBase AddCtrlPathLine2D(GLDrawObjCtrlType t, List<Vector2> path_mm, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector2? dpos_mm = null)
         {
             if (ctrl_objs == null)
             {
@@ -253,7 +253,7 @@ namespace GLDraw
             }
             return go.AddPathLine2D(path_mm, default_color, choose_color, w_ray_sp, w_draw_sp, dpos_mm);
         }
-        protected List<GLDrawObjSubBase> AddCtrlPathLine2DDotted(GLDrawObjCtrlType t, List<Vector2> path_mm, float len, float magin, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, int? w_ray_sp, int? w_draw_sp, Vector2? dpos_mm = null)
+        protected List<GLDrawObjSubBase> AddCtrlPathLine2DDotted(GLDrawObjCtrlType t, List<Vector2> path_mm, float len, float magin, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector2? dpos_mm = null)
         {
             if (ctrl_objs == null)
             {
@@ -266,7 +266,7 @@ namespace GLDraw
             }
             return go.AddPathLine2DDotted(path_mm, len, magin, default_color, choose_color, w_ray_sp, w_draw_sp, dpos_mm);
         }
-        protected GLDrawObjSubBase AddCtrlFill2D(GLDrawObjCtrlType t, List<Vector2> vector2s_mm, List<int> triangles, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, bool b_ray, Vector2? dpos_mm = null)
+        protected GLDrawObjSubBase AddCtrlFill2D(GLDrawObjCtrlType t, List<Vector2> vector2s_mm, List<int> triangles, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, bool b_ray = true, Vector2? dpos_mm = null)
         {
             if (ctrl_objs == null)
             {
@@ -279,7 +279,7 @@ namespace GLDraw
             }
             return go.AddFill2D(vector2s_mm, triangles, default_color, choose_color, b_ray, dpos_mm);
         }
-        protected GLDrawObjSubBase AddCtrlFill2DIconLock(GLDrawObjCtrlType t, Vector2 center, int size_mm, bool b_lock, int angle, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, bool b_ray, Vector2? dpos_mm = null)
+        protected GLDrawObjSubBase AddCtrlFill2DIconLock(GLDrawObjCtrlType t, Vector2 center, int size_mm, bool b_lock, int angle, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, bool b_ray = true, Vector2? dpos_mm = null)
         {
             if (ctrl_objs == null)
             {
@@ -292,7 +292,7 @@ namespace GLDraw
             }
             return go.AddFill2DIconLock(center, size_mm, b_lock, angle, default_color, choose_color, b_ray, dpos_mm);
         }
-        protected GLDrawObjSubBase AddlCtrlFillPoint2D(GLDrawObjCtrlType t, Vector2 p, int r_big, int num, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, bool b_ray, Vector2? dpos_mm = null)
+        protected GLDrawObjSubBase AddlCtrlFillPoint2D(GLDrawObjCtrlType t, Vector2 p, int r_big, int num, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, bool b_ray = true, Vector2? dpos_mm = null)
         {
             if (ctrl_objs == null)
             {
@@ -305,7 +305,7 @@ namespace GLDraw
             }
             return go.AddlFill2DPointCircular(p, r_big, num, default_color, choose_color, b_ray, dpos_mm);
         }
-        protected GLDrawObjSubBase AddlCtrlFillPoint2D(GLDrawObjCtrlType t, Vector2 p, int r_big, int r_small, int num, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, bool b_ray, Vector2? dpos_mm = null)
+        protected GLDrawObjSubBase AddlCtrlFillPoint2D(GLDrawObjCtrlType t, Vector2 p, int r_big, int r_small, int num, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, bool b_ray = true, Vector2? dpos_mm = null)
         {
             if (ctrl_objs == null)
             {
@@ -318,7 +318,7 @@ namespace GLDraw
             }
             return go.AddlFill2DPointCircular(p, r_big, r_small, num, default_color, choose_color, b_ray, dpos_mm);
         }
-        protected GLDrawObjSubBase AddCtrlFill2DRect(GLDrawObjCtrlType t, Vector2 p1, Vector2 p2, int thickness, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, bool b_ray, Vector2? dpos_mm = null)
+        protected GLDrawObjSubBase AddCtrlFill2DRect(GLDrawObjCtrlType t, Vector2 p1, Vector2 p2, int thickness, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, bool b_ray = true, Vector2? dpos_mm = null)
         {
             if (ctrl_objs == null)
             {
@@ -335,7 +335,7 @@ namespace GLDraw
         /// The Screen variants take a size in screen units (the _sp suffix) rather than
         /// millimetres, but the anchor position p_mm is still in millimetres.
         /// </summary>
-        protected GLDrawObjSubBase AddlLine2DPointAnchorScreen(Vector2 p_mm, int size_sp, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, int? w_ray_sp, int? w_draw_sp, Vector2? dpos_mm = null)
+        protected GLDrawObjSubBase AddlLine2DPointAnchorScreen(Vector2 p_mm, int size_sp, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector2? dpos_mm = null)
         {
             if (rayobj == null)
             {
@@ -343,7 +343,7 @@ namespace GLDraw
             }
             return rayobj.AddlLinePath2DPointAnchorScreen(p_mm, size_sp, default_color, choose_color, w_ray_sp, w_draw_sp, dpos_mm);
         }
-        protected GLDrawObjSubBase AddCtrllLine2DPointAnchorScreen(GLDrawObjCtrlType t, Vector2 p_mm, int size_sp, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, int? w_ray_sp, int? w_draw_sp, Vector2? dpos_mm = null)
+        protected GLDrawObjSubBase AddCtrllLine2DPointAnchorScreen(GLDrawObjCtrlType t, Vector2 p_mm, int size_sp, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector2? dpos_mm = null)
         {
             if (ctrl_objs == null)
             {
@@ -356,7 +356,7 @@ namespace GLDraw
             }
             return go.AddlLinePath2DPointAnchorScreen(p_mm, size_sp, default_color, choose_color, w_ray_sp, w_draw_sp, dpos_mm);
         }
-        protected GLDrawObjSubBase AddlFill2DPointAnchorScreen(Vector2 p_mm, int size_sp, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, bool b_ray, Vector2? dpos_mm = null)
+        protected GLDrawObjSubBase AddlFill2DPointAnchorScreen(Vector2 p_mm, int size_sp, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, bool b_ray = true, Vector2? dpos_mm = null)
         {
             if (rayobj == null)
             {
@@ -364,7 +364,7 @@ namespace GLDraw
             }
             return rayobj.AddlFill2DPointAnchorScreen(p_mm, size_sp, default_color, choose_color, b_ray, dpos_mm);
         }
-        protected GLDrawObjSubBase AddlCtrlFillPointAnchor2DScreen(GLDrawObjCtrlType t, Vector2 p_mm, int size_sp, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, bool b_ray, Vector2? dpos_mm = null)
+        protected GLDrawObjSubBase AddlCtrlFillPointAnchor2DScreen(GLDrawObjCtrlType t, Vector2 p_mm, int size_sp, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, bool b_ray = true, Vector2? dpos_mm = null)
         {
             if (ctrl_objs == null)
             {
@@ -377,7 +377,7 @@ namespace GLDraw
             }
             return go.AddlFill2DPointAnchorScreen(p_mm, size_sp, default_color, choose_color, b_ray, dpos_mm);
         }
-        protected GLDrawObjSubBase AddlFill2DPointCircularScreen(Vector2 p_mm, int r_big_sp, int small_sp, int num, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, bool b_ray, Vector2? dpos_mm = null)
+        protected GLDrawObjSubBase AddlFill2DPointCircularScreen(Vector2 p_mm, int r_big_sp, int small_sp, int num, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, bool b_ray = true, Vector2? dpos_mm = null)
         {
             if (rayobj == null)
             {
@@ -385,7 +385,7 @@ namespace GLDraw
             }
             return rayobj.AddlFill2DPointCircularScreen(p_mm, r_big_sp, small_sp, num, default_color, choose_color, b_ray, dpos_mm);
         }
-        protected GLDrawObjSubBase AddlCtrlFillPoint2DScreen(GLDrawObjCtrlType t, Vector2 p_mm, int r_big_sp, int small_sp, int num, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, bool b_ray, Vector2? dpos_mm = null)
+        protected GLDrawObjSubBase AddlCtrlFillPoint2DScreen(GLDrawObjCtrlType t, Vector2 p_mm, int r_big_sp, int small_sp, int num, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, bool b_ray = true, Vector2? dpos_mm = null)
         {
             if (ctrl_objs == null)
             {
@@ -398,7 +398,7 @@ namespace GLDraw
             }
             return go.AddlFill2DPointCircularScreen(p_mm, r_big_sp, small_sp, num, default_color, choose_color, b_ray, dpos_mm);
         }
-        protected GLDrawObjSubBase AddlFill2DPointCircularScreen(Vector2 p_mm, int r_big_sp, int num, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, bool b_ray, Vector2? dpos_mm = null)
+        protected GLDrawObjSubBase AddlFill2DPointCircularScreen(Vector2 p_mm, int r_big_sp, int num, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, bool b_ray = true, Vector2? dpos_mm = null)
         {
             if (rayobj == null)
             {
@@ -406,7 +406,7 @@ namespace GLDraw
             }
             return rayobj.AddlFill2DPointCircularScreen(p_mm, r_big_sp, num, default_color, choose_color, b_ray, dpos_mm);
         }
-        protected GLDrawObjSubBase AddlCtrlFillPoint2DScreen(GLDrawObjCtrlType t, Vector2 p_mm, int r_big_sp, int num, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, bool b_ray, Vector2? dpos_mm = null)
+        protected GLDrawObjSubBase AddlCtrlFillPoint2DScreen(GLDrawObjCtrlType t, Vector2 p_mm, int r_big_sp, int num, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, bool b_ray = true, Vector2? dpos_mm = null)
         {
             if (ctrl_objs == null)
             {

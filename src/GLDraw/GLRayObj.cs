@@ -171,7 +171,7 @@ namespace GLDraw
         /// <param name="choose_color">是否需要选中的方式显示</param>
         /// <param name="w_ray_sp">是否需要射线检测</param>
         /// <param name="w_draw_sp">线的宽度</param>
-        public GLDrawObjSubBase AddPolygonLine2D(List<Vector2> pol_mm, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, int? w_ray_sp, int? w_draw_sp, Vector2? dpos_mm = null)
+        public GLDrawObjSubBase AddPolygonLine2D(List<Vector2> pol_mm, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector2? dpos_mm = null)
         {
             // With neither a ray width nor a draw width there is nothing to test or draw, so no
             // item is made and null is returned; callers must handle null.
@@ -212,7 +212,7 @@ namespace GLDraw
         /// <summary>
         /// 绘制路线
         /// </summary>
-        public GLDrawObjSubBase AddPathLine2D(List<Vector2> path_mm, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, int? w_ray_sp, int? w_draw_sp, Vector2? dpos_mm = null)
+        public GLDrawObjSubBase AddPathLine2D(List<Vector2> path_mm, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector2? dpos_mm = null)
         {
             // Same null rule as AddPolygonLine2D; a path is left open, while the polygon line
             // joins last to first.
@@ -251,7 +251,7 @@ namespace GLDraw
         /// <summary>
         /// 绘制虚线
         /// </summary>
-        public List<GLDrawObjSubBase> AddLine2DDotted(Vector2 p1, Vector2 p2, float len, float magin, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, int? w_ray_sp, int? w_draw_sp, Vector2? dpos_mm = null)
+        public List<GLDrawObjSubBase> AddLine2DDotted(Vector2 p1, Vector2 p2, float len, float magin, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector2? dpos_mm = null)
         {
             List<GLDrawObjSubBase> list = new List<GLDrawObjSubBase>();
             // Each dash comes back as a two-point list; anything else is skipped and null dashes
@@ -274,7 +274,7 @@ namespace GLDraw
         /// <summary>
         /// 添加虚线路线
         /// </summary>
-        public List<GLDrawObjSubBase> AddPathLine2DDotted(List<Vector2> path_mm, float len, float magin, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, int? w_ray_sp, int? w_draw_sp, Vector2? dpos_mm = null)
+        public List<GLDrawObjSubBase> AddPathLine2DDotted(List<Vector2> path_mm, float len, float magin, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector2? dpos_mm = null)
         {
             List<GLDrawObjSubBase> list = new List<GLDrawObjSubBase>();
             // Needs at least two points for one segment; dashes restart at each vertex because
@@ -299,7 +299,7 @@ namespace GLDraw
         /// <summary>
         /// 添加虚线多边形
         /// </summary>
-        public List<GLDrawObjSubBase> AddPolygonLine2DDotted(List<Vector2> pol_mm, float len, float magin, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, int? w_ray_sp, int? w_draw_sp, Vector2? dpos_mm = null)
+        public List<GLDrawObjSubBase> AddPolygonLine2DDotted(List<Vector2> pol_mm, float len, float magin, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector2? dpos_mm = null)
         {
             List<GLDrawObjSubBase> list = new List<GLDrawObjSubBase>();
             // A closed polygon needs at least three points; the modulo on the next index adds the
@@ -325,7 +325,7 @@ namespace GLDraw
         /// No null check on vertices or triangles, and fills always return an item because they
         /// have no width rule.
         /// </summary>
-        public GLDrawObjSubBase AddFill2D(List<Vector2> vector2s_mm, List<int> triangles, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, bool b_ray, Vector2? dpos_mm = null)
+        public GLDrawObjSubBase AddFill2D(List<Vector2> vector2s_mm, List<int> triangles, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, bool b_ray = true, Vector2? dpos_mm = null)
         {
             var item = new GLDrawObjSub2DFill(vector2s_mm, triangles, dpos_mm);
 
@@ -349,7 +349,7 @@ namespace GLDraw
             return item;
         }
 
-        public GLDrawObjSubBase AddFill2DIconLock(Vector2 center, int size_mm, bool b_lock, int angle, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, bool b_ray, Vector2? dpos_mm = null)
+        public GLDrawObjSubBase AddFill2DIconLock(Vector2 center, int size_mm, bool b_lock, int angle, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, bool b_ray = true, Vector2? dpos_mm = null)
         {
             List<Vector2> vector2s = null;
             List<int> triangles = null;
@@ -377,7 +377,7 @@ namespace GLDraw
         /// <summary>
         /// 显示2D圆
         /// </summary>
-        public GLDrawObjSubBase AddlFill2DPointCircular(Vector2 p, int r_big, int num, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, bool b_ray, Vector2? dpos_mm = null)
+        public GLDrawObjSubBase AddlFill2DPointCircular(Vector2 p, int r_big, int num, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, bool b_ray = true, Vector2? dpos_mm = null)
         {
             List<Vector2> vector2s = null;
             List<int> triangles = null;
@@ -388,7 +388,7 @@ namespace GLDraw
             return AddFill2D(vector2s, triangles, default_color, choose_color, b_ray, dpos_mm);
         }
 
-        public GLDrawObjSubBase AddlFill2DPointCircular(Vector2 p, int r_big, int r_small, int num, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, bool b_ray, Vector2? dpos_mm = null)
+        public GLDrawObjSubBase AddlFill2DPointCircular(Vector2 p, int r_big, int r_small, int num, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, bool b_ray = true, Vector2? dpos_mm = null)
         {
             List<Vector2> vector2s = null;
             List<int> triangles = null;
@@ -398,7 +398,7 @@ namespace GLDraw
             return AddFill2D(vector2s, triangles, default_color, choose_color, b_ray, dpos_mm);
         }
 
-        public GLDrawObjSubBase AddFill2DRect(Vector2 p1, Vector2 p2, int thickness, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, bool b_ray, Vector2? dpos_mm = null)
+        public GLDrawObjSubBase AddFill2DRect(Vector2 p1, Vector2 p2, int thickness, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, bool b_ray = true, Vector2? dpos_mm = null)
         {
             List<Vector2> vector2s = null;
             List<int> triangles = null;
@@ -407,7 +407,7 @@ namespace GLDraw
             return AddFill2D(vector2s, triangles, default_color, choose_color, b_ray, dpos_mm);
         }
 
-        public GLDrawObjSubBase AddFill2DRectRound(Vector2 p1, Vector2 dir1, Vector2 dir2, int r_dir, float w, float l, float r, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, bool b_ray, Vector2? dpos_mm = null)
+        public GLDrawObjSubBase AddFill2DRectRound(Vector2 p1, Vector2 dir1, Vector2 dir2, int r_dir, float w, float l, float r, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, bool b_ray = true, Vector2? dpos_mm = null)
         {
             List<Vector2> vector2s = null;
             List<int> triangles = null;
@@ -417,7 +417,7 @@ namespace GLDraw
             return AddFill2D(vector2s, triangles, default_color, choose_color, b_ray, dpos_mm);
         }
 
-        public List<GLDrawObjSubBase> AddFillAndOutLines2DRect(Vector2 p1, Vector2 p2, int thickness, GLDrawObjColorType? default_color_fill, GLDrawObjColorType? choose_color_fill, bool b_ray_fill, GLDrawObjColorType? default_color_line, GLDrawObjColorType? choose_color_line, int? w_ray_sp, int? w_draw_sp, Vector2? dpos_mm = null)
+        public List<GLDrawObjSubBase> AddFillAndOutLines2DRect(Vector2 p1, Vector2 p2, int thickness, GLDrawObjColorType? default_color_fill = null, GLDrawObjColorType? choose_color_fill = null, bool b_ray_fill = true, GLDrawObjColorType? default_color_line = null, GLDrawObjColorType? choose_color_line = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector2? dpos_mm = null)
         {
             List<GLDrawObjSubBase> list = new List<GLDrawObjSubBase>();
             List<Vector2> vector2s = null;
@@ -440,7 +440,7 @@ namespace GLDraw
             return list;
         }
 
-        public List<GLDrawObjSubBase> AddFillAndOutLines2DFan(Vector2 co2, Vector2 start2, int angle, GLDrawObjColorType? default_color_fill, GLDrawObjColorType? choose_color_fill, bool b_ray_fill, GLDrawObjColorType? default_color_line, GLDrawObjColorType? choose_color_line, int? w_ray_sp, int? w_draw_sp, Vector2? dpos_mm = null)
+        public List<GLDrawObjSubBase> AddFillAndOutLines2DFan(Vector2 co2, Vector2 start2, int angle, GLDrawObjColorType? default_color_fill = null, GLDrawObjColorType? choose_color_fill = null, bool b_ray_fill = true, GLDrawObjColorType? default_color_line = null, GLDrawObjColorType? choose_color_line = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector2? dpos_mm = null)
         {
             List<GLDrawObjSubBase> list = new List<GLDrawObjSubBase>();
             List<Vector2> vector2s = null;
@@ -468,7 +468,7 @@ namespace GLDraw
         /// <param name="choose_color">是否需要选中的方式显示</param>
         /// <param name="w_ray_sp">是否需要射线检测</param>
         /// <param name="w_draw_sp">线的宽度</param>
-        public GLDrawObjSub3DPolygonLine AddPolygonLine3D(List<Vector3> pol_mm, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, int? w_ray_sp, int? w_draw_sp, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
+        public GLDrawObjSub3DPolygonLine AddPolygonLine3D(List<Vector3> pol_mm, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
         {
             // Unlike the 2D version, 3D polygon lines reject null or fewer than three points and
             // return null.
@@ -506,7 +506,7 @@ namespace GLDraw
             return item;
         }
 
-        public void AddPolygonLine3D(List<List<Vector3>> pol_mm, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, int? w_ray_sp, int? w_draw_sp, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
+        public void AddPolygonLine3D(List<List<Vector3>> pol_mm, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
         {
             // Each inner list goes through the single-polygon overload, so short inner lists are
             // skipped without stopping the loop.
@@ -521,7 +521,7 @@ namespace GLDraw
         /// <summary>
         /// 绘制路线
         /// </summary>
-        public void AddPathLine3D(List<Vector3> path_mm, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, int? w_ray_sp, int? w_draw_sp, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
+        public void AddPathLine3D(List<Vector3> path_mm, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
         {
             // Fewer than two points, or no width at all, adds nothing; this overload returns no
             // item.
@@ -560,7 +560,7 @@ namespace GLDraw
             }
         }
 
-        public void AddPathLine3D(List<List<Vector3>> path_mm, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, int? w_ray_sp, int? w_draw_sp, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
+        public void AddPathLine3D(List<List<Vector3>> path_mm, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
         {
             if (path_mm == null || path_mm.Count == 0)
                 return;
@@ -573,7 +573,7 @@ namespace GLDraw
         /// <summary>
         /// 绘制虚线
         /// </summary>
-        public void AddLine3DDotted(Vector3 p1, Vector3 p2, float len, float magin, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, int? w_ray_sp, int? w_draw_sp, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
+        public void AddLine3DDotted(Vector3 p1, Vector3 p2, float len, float magin, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
         {
             // Only two-point dashes are added, as in the 2D dotted line.
             List<List<Vector3>> t = GLDrawObjPolygon.Get3D_DottedLine(p1, p2, len, magin);
@@ -589,7 +589,7 @@ namespace GLDraw
         /// <summary>
         /// 添加虚线路线
         /// </summary>
-        public void AddPathLine3DDotted(List<Vector3> path_mm, float len, float magin, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, int? w_ray_sp, int? w_draw_sp, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
+        public void AddPathLine3DDotted(List<Vector3> path_mm, float len, float magin, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
         {
             if (path_mm == null || path_mm.Count < 2)
                 return;
@@ -605,7 +605,7 @@ namespace GLDraw
         /// <summary>
         /// 添加虚线多边形
         /// </summary>
-        public void AddPolygonLine3DDotted(List<Vector3> pol_mm, float len, float magin, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, int? w_ray_sp, int? w_draw_sp, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
+        public void AddPolygonLine3DDotted(List<Vector3> pol_mm, float len, float magin, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
         {
             if (pol_mm == null || pol_mm.Count < 3)
                 return;
@@ -619,7 +619,7 @@ namespace GLDraw
             }
         }
 
-        public GLDrawObjSub3DFill AddFill3D(List<Vector3> vector2s_mm, List<int> triangles, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, bool b_ray, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
+        public GLDrawObjSub3DFill AddFill3D(List<Vector3> vector2s_mm, List<int> triangles, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, bool b_ray = true, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
         {
             var item = new GLDrawObjSub3DFill(vector2s_mm, triangles, dpos_mm, zoom_anchor_center, b_keep_camera_dis);
 
@@ -643,7 +643,7 @@ namespace GLDraw
             return item;
         }
 
-        public void AddFill3DIconLock(Vector3 center, int size_mm, bool b_lock, Vector3 dir_normal, Vector3 dir_right, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, bool b_ray, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
+        public void AddFill3DIconLock(Vector3 center, int size_mm, bool b_lock, Vector3 dir_normal, Vector3 dir_right, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, bool b_ray = true, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
         {
             List<Vector3> vector2s = null;
             List<int> triangles = null;
@@ -659,7 +659,7 @@ namespace GLDraw
         /// <summary>
         /// 显示3D圆
         /// </summary>
-        public void AddlFill3DPointCircular(Vector3 p, int r_big, int num, Vector3 dir_normal, Vector3 dir_right, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, bool b_ray, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
+        public void AddlFill3DPointCircular(Vector3 p, int r_big, int num, Vector3 dir_normal, Vector3 dir_right, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, bool b_ray = true, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
         {
             List<Vector3> vector2s = null;
             List<int> triangles = null;
@@ -669,7 +669,7 @@ namespace GLDraw
             AddFill3D(vector2s, triangles, default_color, choose_color, b_ray, dpos_mm, zoom_anchor_center, b_keep_camera_dis);
         }
 
-        public void AddlFill3DPointCircular(Vector3 p, int r_big, int r_small, int num, Vector3 dir_normal, Vector3 dir_right, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, bool b_ray, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
+        public void AddlFill3DPointCircular(Vector3 p, int r_big, int r_small, int num, Vector3 dir_normal, Vector3 dir_right, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, bool b_ray = true, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
         {
             List<Vector3> vector2s = null;
             List<int> triangles = null;
@@ -678,7 +678,7 @@ namespace GLDraw
             AddFill3D(vector2s, triangles, default_color, choose_color, b_ray, dpos_mm, zoom_anchor_center, b_keep_camera_dis);
         }
 
-        public void AddFill3DRect(Vector3 p1, Vector3 p2, int thickness, Vector3 dir_normal, Vector3 dir_right, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, bool b_ray, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
+        public void AddFill3DRect(Vector3 p1, Vector3 p2, int thickness, Vector3 dir_normal, Vector3 dir_right, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, bool b_ray = true, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
         {
             List<Vector3> vector2s = null;
             List<int> triangles = null;
@@ -687,7 +687,7 @@ namespace GLDraw
             AddFill3D(vector2s, triangles, default_color, choose_color, b_ray, dpos_mm, zoom_anchor_center, b_keep_camera_dis);
         }
 
-        public void AddFillAndOutLines3DRect(Vector3 p1, Vector3 p2, int thickness, Vector3 dir_normal, Vector3 dir_right, GLDrawObjColorType? default_color_fill, GLDrawObjColorType? choose_color_fill, bool b_ray_fill, GLDrawObjColorType? default_color_line, GLDrawObjColorType? choose_color_line, int? w_ray_sp, int? w_draw_sp, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
+        public void AddFillAndOutLines3DRect(Vector3 p1, Vector3 p2, int thickness, Vector3 dir_normal, Vector3 dir_right, GLDrawObjColorType? default_color_fill = null, GLDrawObjColorType? choose_color_fill = null, bool b_ray_fill = true, GLDrawObjColorType? default_color_line = null, GLDrawObjColorType? choose_color_line = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
         {
             List<Vector3> vector2s = null;
             List<int> triangles = null;
@@ -699,7 +699,7 @@ namespace GLDraw
             AddPathLine3D(path_lines, default_color_line, choose_color_line, w_ray_sp, w_draw_sp, dpos_mm, zoom_anchor_center, b_keep_camera_dis);
         }
 
-        public void AddFillAndOutLines3DIconLock(Vector3 center, int size_mm, bool b_lock, Vector3 dir_normal, Vector3 dir_right, GLDrawObjColorType? default_color_fill, GLDrawObjColorType? choose_color_fill, bool b_ray_fill, GLDrawObjColorType? default_color_line, GLDrawObjColorType? choose_color_line, int? w_ray_sp, int? w_draw_sp, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
+        public void AddFillAndOutLines3DIconLock(Vector3 center, int size_mm, bool b_lock, Vector3 dir_normal, Vector3 dir_right, GLDrawObjColorType? default_color_fill = null, GLDrawObjColorType? choose_color_fill = null, bool b_ray_fill = true, GLDrawObjColorType? default_color_line = null, GLDrawObjColorType? choose_color_line = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector3? dpos_mm = null, Vector3? zoom_anchor_center = null, bool b_keep_camera_dis = false)
         {
             List<Vector3> vector2s = null;
             List<int> triangles = null;

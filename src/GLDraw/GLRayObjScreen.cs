@@ -9,7 +9,7 @@ namespace GLDraw
         /// <summary>
         /// 限定屏幕像素独立显示
         /// </summary>
-        public GLDrawObjSubBase AddlLinePath2DPointAnchorScreen(Vector2 p_mm, int r_big_sp, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, int? w_ray_sp, int? w_draw_sp, Vector2? dpos_mm = null)
+        public GLDrawObjSubBase AddlLinePath2DPointAnchorScreen(Vector2 p_mm, int r_big_sp, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector2? dpos_mm = null)
         {
             // The anchor is built around zero in screen pixels and placed at p_mm later, so its
             // size on screen stays the same whatever the zoom.
@@ -18,7 +18,7 @@ namespace GLDraw
             return AddLinePath2DScreen(p_mm, lines, default_color, choose_color, w_ray_sp, w_draw_sp, dpos_mm);
         }
 
-        public GLDrawObjSubBase AddLinePath2DScreen(Vector2 center_mm, List<Vector2> local_path_lines_sp, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, int? w_ray_sp, int? w_draw_sp, Vector2? dpos_mm = null)
+        public GLDrawObjSubBase AddLinePath2DScreen(Vector2 center_mm, List<Vector2> local_path_lines_sp, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector2? dpos_mm = null)
         {
             // The nullable widths go straight to the item with no null guard, unlike
             // AddPathLine2D, so an item is always returned even if both widths are null.
@@ -45,7 +45,7 @@ namespace GLDraw
         }
 
 
-        public GLDrawObjSubBase AddLinePolygon2DScreen(Vector2 center_mm, List<Vector2> local_polygon_lines_sp, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, int? w_ray_sp, int? w_draw_sp, Vector2? dpos_mm = null)
+        public GLDrawObjSubBase AddLinePolygon2DScreen(Vector2 center_mm, List<Vector2> local_polygon_lines_sp, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, int? w_ray_sp = null, int? w_draw_sp = null, Vector2? dpos_mm = null)
         {
             // Same as the path version, but the local points form a closed polygon.
             var item = new GLDrawObjSub2DScreenPolygonLine(center_mm, local_polygon_lines_sp, w_ray_sp, w_draw_sp, dpos_mm);
@@ -75,7 +75,7 @@ namespace GLDraw
         /// 限定屏幕像素独立显示
         /// 显示2D菱形
         /// </summary>
-        public GLDrawObjSubBase AddlFill2DPointAnchorScreen(Vector2 p_mm, int r_big_sp, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, bool b_ray, Vector2? dpos_mm = null)
+        public GLDrawObjSubBase AddlFill2DPointAnchorScreen(Vector2 p_mm, int r_big_sp, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, bool b_ray = true, Vector2? dpos_mm = null)
         {
             List<Vector2> vector2s = null;
             List<int> triangles = null;
@@ -85,7 +85,7 @@ namespace GLDraw
             return AddFill2DScreen(p_mm, vector2s, triangles, default_color, choose_color, b_ray, dpos_mm);
         }
 
-        public GLDrawObjSubBase AddlFill2DPointCircularScreen(Vector2 p_mm, int r_big_sp, int r_small_sp, int num, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, bool b_ray, Vector2? dpos_mm = null)
+        public GLDrawObjSubBase AddlFill2DPointCircularScreen(Vector2 p_mm, int r_big_sp, int r_small_sp, int num, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, bool b_ray = true, Vector2? dpos_mm = null)
         {
             List<Vector2> vector2s = null;
             List<int> triangles = null;
@@ -99,7 +99,7 @@ namespace GLDraw
         /// <summary>
         /// 限定屏幕像素独立显示
         /// </summary>
-        public GLDrawObjSubBase AddlFill2DPointCircularScreen(Vector2 p_mm, int r_big_sp, int num, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, bool b_ray, Vector2? dpos_mm = null)
+        public GLDrawObjSubBase AddlFill2DPointCircularScreen(Vector2 p_mm, int r_big_sp, int num, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, bool b_ray = true, Vector2? dpos_mm = null)
         {
             List<Vector2> vector2s = null;
             List<int> triangles = null;
@@ -112,7 +112,7 @@ namespace GLDraw
         /// <summary>
         /// 限定屏幕像素独立显示
         /// </summary>
-        public GLDrawObjSubBase AddFill2DScreen(Vector2 center_mm, List<Vector2> local_vs_sp, List<int> ts, GLDrawObjColorType? default_color, GLDrawObjColorType? choose_color, bool b_ray, Vector2? dpos_mm = null)
+        public GLDrawObjSubBase AddFill2DScreen(Vector2 center_mm, List<Vector2> local_vs_sp, List<int> ts, GLDrawObjColorType? default_color = null, GLDrawObjColorType? choose_color = null, bool b_ray = true, Vector2? dpos_mm = null)
         {
             // Local vertices are pixel offsets from center_mm, so the shape keeps its pixel size
             // while only its anchor moves with the view.
