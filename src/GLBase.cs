@@ -263,44 +263,44 @@ public class GLBase : CameraBase
 
 	//------------------------------
 	//填充
-	protected void DrawTriangle_Add_Orthographic(List<Vector2> list, List<int> trs, Color c, float y)
+	protected void DrawTriangle_Add_Orthographic(List<Vector2> list, List<int> trs, Color c, float y = 0)
 	{
 		GL.Color(c);
 		DrawTriangle_Add_Orthographic(list, trs, y);
 	}
 	//虚线
-	protected void DrawDottedLine_Add_Orthographic(List<Vector2> list, bool b_close, float len, float magin, Color c, float y)
+	protected void DrawDottedLine_Add_Orthographic(List<Vector2> list, bool b_close, float len, float magin, Color c, float y = 0)
 	{
 		GL.Color(c);
 		DrawDottedLine_Add_Orthographic(list, b_close, len, magin, y);
 	}
 	//实现
-	protected void DrawLine_Add_Orthographic(List<Vector2> list, bool b_close, Color c, float y)
+	protected void DrawLine_Add_Orthographic(List<Vector2> list, bool b_close, Color c, float y = 0)
 	{
 		GL.Color(c);
 		DrawLine_Add_Orthographic(list, b_close, y);
 	}
 	//虚线
-	protected void DrawDottedLine_Add_Orthographic(Vector2 p1, Vector2 p2, float len, float magin, Color c, float y)
+	protected void DrawDottedLine_Add_Orthographic(Vector2 p1, Vector2 p2, float len, float magin, Color c, float y = 0)
 	{
 		GL.Color(c);
 		DrawDottedLine_Add_Orthographic(p1, p2, len, magin, y);
 	}
 	//填充
-	protected void DrawTriangle_Add_Orthographic(Vector2 p1, Vector2 p2, Vector2 p3, Color c, float y)
+	protected void DrawTriangle_Add_Orthographic(Vector2 p1, Vector2 p2, Vector2 p3, Color c, float y = 0)
 	{
 		GL.Color(c);
 		DrawTriangle_Add_Orthographic(p1, p2, p3, y);
 	}
 	//线
-	protected void DrawLine_Add_Orthographic(Vector2 p1, Vector2 p2, Color c, float y)
+	protected void DrawLine_Add_Orthographic(Vector2 p1, Vector2 p2, Color c, float y = 0)
 	{
 		GL.Color(c);
 		DrawLine_Add_Orthographic(p1, p2, y);
 	}
 
 	//----------------其他---------
-	protected void DrawTriangle_Add_Orthographic(List<Vector2> list, List<int> trs, float y)
+	protected void DrawTriangle_Add_Orthographic(List<Vector2> list, List<int> trs, float y = 0)
 	{
 		for (int i = 0; i < trs.Count; i += 3)
 		{
@@ -310,7 +310,7 @@ public class GLBase : CameraBase
 			DrawTriangle_Add_Orthographic(p1, p2, p3, y);
 		}
 	}
-	protected void DrawDottedLine_Add_Orthographic(List<Vector2> list, bool b_close, float len, float magin, float y)
+	protected void DrawDottedLine_Add_Orthographic(List<Vector2> list, bool b_close, float len, float magin, float y = 0)
 	{
 		for (int i = 0; i < list.Count; i++)
 		{
@@ -321,7 +321,7 @@ public class GLBase : CameraBase
 			}
 		}
 	}
-	protected void DrawLine_Add_Orthographic(List<Vector2> list, bool b_close, float y)
+	protected void DrawLine_Add_Orthographic(List<Vector2> list, bool b_close, float y = 0)
 	{
 		for (int i = 0; i < list.Count; i++)
 		{
@@ -334,7 +334,7 @@ public class GLBase : CameraBase
 	}
 
 	//虚线
-	protected void DrawDottedLine_Add_Orthographic(Vector2 p1, Vector2 p2, float len, float magin, float y)
+	protected void DrawDottedLine_Add_Orthographic(Vector2 p1, Vector2 p2, float len, float magin, float y = 0)
 	{
 		// The len and magin arguments are overwritten here, so every orthographic dash and gap is
 		// 100 mm.
@@ -363,7 +363,7 @@ public class GLBase : CameraBase
 		GL.Vertex3(p3.x / 1000f, y / 1000f, p3.y / 1000f);
 	}
 	//线
-	protected void DrawLine_Add_Orthographic(Vector2 p1, Vector2 p2, float y)
+	protected void DrawLine_Add_Orthographic(Vector2 p1, Vector2 p2, float y = 0)
 	{
 		GL.Vertex3(p1.x / 1000f, y / 1000f, p1.y / 1000f);
 		GL.Vertex3(p2.x / 1000f, y / 1000f, p2.y / 1000f);

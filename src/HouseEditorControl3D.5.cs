@@ -402,7 +402,7 @@ public partial class HouseEditorControl3D : EditorControl3D
         ModelAttrModifier obj_model = null;
         // The drop point is turned into a screen-space Vector3 with z = 0 and ray-cast into the
         // scene; dropping on empty space does nothing.
-        var obj = CheckRayObj(new Vector3(v.x, v.y), out obj_model);
+        var obj = CheckRayObj(new Vector3(v.x, v.y), ref obj_model);
         if (obj ==null)
         {
             return;
@@ -420,7 +420,7 @@ public partial class HouseEditorControl3D : EditorControl3D
         ModelAttrModifier obj_model = null;
         // Unlike rotate, the hit result is not null-checked here; a drop on empty space still
         // reaches DragZoomUV with a null obj.
-        var obj= CheckRayObj(new Vector3(v.x, v.y), out obj_model );
+        var obj= CheckRayObj(new Vector3(v.x, v.y), ref obj_model );
         controlmng?.FunActionCmd_House_DragZoomUV(obj,obj_model);
     }
 
@@ -442,7 +442,7 @@ public partial class HouseEditorControl3D : EditorControl3D
         ModelAttrModifier obj_model = null;
         // The hit position is kept so the manager can use the exact surface point under the cursor
         // as well as the object that was hit.
-        var obj = CheckRayObj(new Vector3(v.x, v.y), out obj_model,out hit_pos);
+        var obj = CheckRayObj(new Vector3(v.x, v.y), ref obj_model,ref hit_pos);
         controlmng?.FunActionCmd_House_Drag_PSB_FGB(obj,bc,obj_model,hit_pos);
 
     }
@@ -619,12 +619,12 @@ public partial class HouseEditorControl3D : EditorControl3D
             case ModelClass.ClassifyType.None:
                 break;
             case ModelClass.ClassifyType.纹理:
-                obj = CheckRayObj(mouse_pos_sp, out obj_model, out hit_pos);
+                obj = CheckRayObj(mouse_pos_sp, ref obj_model, ref hit_pos);
                 this.controlmng.MngReplaceTextureDrag(obj, obj_model, hit_pos, compontentConfig);
                 break;
             case ModelClass.ClassifyType.模型:
             case ModelClass.ClassifyType.自定义模型:
-                obj = CheckRayObj(mouse_pos_sp, out obj_model, out hit_pos);
+                obj = CheckRayObj(mouse_pos_sp, ref obj_model, ref hit_pos);
                 this.controlmng.MngReplaceOrAddModelDrag(obj, obj_model, hit_pos, compontentConfig, (List<ModelGroupCtl> objs, Action callback) =>
                 {
                     // Each new model is wrapped, placed under the cursor, released as if the drag
@@ -644,7 +644,7 @@ public partial class HouseEditorControl3D : EditorControl3D
                 });
                 break;
             case ModelClass.ClassifyType.整柜:
-                obj = CheckRayObj(mouse_pos_sp, out obj_model, out hit_pos);
+                obj = CheckRayObj(mouse_pos_sp, ref obj_model, ref hit_pos);
                 // Whole cabinets pass arg4 through as the placement position; the ray-hit object
                 // is used, but the hit point is not.
                 controlmng.MngAddDZGDrag(obj, compontentConfig, arg4, (List<ModelGroupCtl> objs, Action callback) =>
@@ -661,13 +661,13 @@ public partial class HouseEditorControl3D : EditorControl3D
                 });
                 break;
             case ModelClass.ClassifyType.材质:
-                obj = CheckRayObj(mouse_pos_sp, out obj_model, out hit_pos);
+                obj = CheckRayObj(mouse_pos_sp, ref obj_model, ref hit_pos);
                 this.controlmng.MngReplaceMaterailDrag(obj, obj_model, hit_pos, compontentConfig);
                 break;
             case ModelClass.ClassifyType.规则:
                 // These types hit-test with CheckRayObjMesh instead of CheckRayObj, so they are
                 // matched against the hit mesh.
-                obj = CheckRayObjMesh(mouse_pos_sp, out obj_model, out hit_pos);
+                obj = CheckRayObjMesh(mouse_pos_sp, ref obj_model, ref hit_pos);
                 this.controlmng.MngReplaceCustomCombinationDrag(obj, obj_model, hit_pos, compontentConfig, (List<NewPlaneMeshKit> choose)=> {
                     if (choose != null && choose.Count > 0)
                     {
@@ -677,7 +677,7 @@ public partial class HouseEditorControl3D : EditorControl3D
                 });
                 break;
             case ModelClass.ClassifyType.造型:
-                obj = CheckRayObjMesh(mouse_pos_sp, out obj_model, out hit_pos);
+                obj = CheckRayObjMesh(mouse_pos_sp, ref obj_model, ref hit_pos);
                 this.controlmng.MngReplaceCustomDataDrag(obj, obj_model, hit_pos, compontentConfig, (List<CPlane> choose) => {
                     if (choose != null && choose.Count > 0)
                     {
@@ -687,7 +687,7 @@ public partial class HouseEditorControl3D : EditorControl3D
                 });
                 break;
             case ModelClass.ClassifyType.模型组:
-                obj = CheckRayObj(mouse_pos_sp, out obj_model, out hit_pos);
+                obj = CheckRayObj(mouse_pos_sp, ref obj_model, ref hit_pos);
                 this.controlmng.MngAddGroupModelDrag(obj, compontentConfig, (List<ModelGroupCtl> objs, Action callback) =>
                 {
                     var model = new GLDrawObj3DHouseModel(this, objs);
@@ -702,27 +702,27 @@ public partial class HouseEditorControl3D : EditorControl3D
                 });
                 break;
             case ModelClass.ClassifyType.线条_阴角线:
-                obj = CheckRayObjMesh(mouse_pos_sp, out obj_model, out hit_pos);
+                obj = CheckRayObjMesh(mouse_pos_sp, ref obj_model, ref hit_pos);
                 this.controlmng.MngReplaceYJXDataDrag(obj, obj_model, hit_pos, compontentConfig);
                 break;
             case ModelClass.ClassifyType.线条_踢脚线:
-                obj = CheckRayObjMesh(mouse_pos_sp, out obj_model, out hit_pos);
+                obj = CheckRayObjMesh(mouse_pos_sp, ref obj_model, ref hit_pos);
                 this.controlmng.MngReplaceTJXDataDrag(obj, obj_model, hit_pos, compontentConfig);
                 break;
             case ModelClass.ClassifyType.线条_平线:
-                obj = CheckRayObjMesh(mouse_pos_sp, out obj_model, out hit_pos);
+                obj = CheckRayObjMesh(mouse_pos_sp, ref obj_model, ref hit_pos);
                 this.controlmng.MngReplacePXDataDrag(obj, obj_model, hit_pos, compontentConfig);
                 break;
             case ModelClass.ClassifyType.格栅模板:
-                obj = CheckRayObj(mouse_pos_sp, out obj_model, out hit_pos);
+                obj = CheckRayObj(mouse_pos_sp, ref obj_model, ref hit_pos);
                 this.controlmng.MngReplaceSpellPlateFillWayDataDrag(obj, obj_model, hit_pos, compontentConfig);
                 break;
             case ModelClass.ClassifyType.异形拼板:
-                obj = CheckRayObj(mouse_pos_sp, out obj_model, out hit_pos);
+                obj = CheckRayObj(mouse_pos_sp, ref obj_model, ref hit_pos);
                 this.controlmng.MngReplaceSpellPlateFangAnDataDrag(obj, obj_model, hit_pos, compontentConfig);
                 break;
             case ModelClass.ClassifyType.拼砖模板:
-                obj = CheckRayObj(mouse_pos_sp, out obj_model, out hit_pos);
+                obj = CheckRayObj(mouse_pos_sp, ref obj_model, ref hit_pos);
                 this.controlmng.MngReplacePinZhuanDataDrag(obj, obj_model, hit_pos, compontentConfig);
                 break;
             case ModelClass.ClassifyType.列柜:

@@ -102,10 +102,10 @@ namespace DrawObjs
                 dc_ctrl_arrow_choose = DrawColorType.color_black222;
             }
 
-            List<Vector2> vs;
-            List<int> vi;
-            List<List<Vector2>> vline;
-            GetAnchorDrawInfo(anchor, 100, angel, out vs, out vi, out vline);
+            List<Vector2> vs = null;
+            List<int> vi = null;
+            List<List<Vector2>> vline = null;
+            GetAnchorDrawInfo(anchor, 100, angel, ref vs, ref vi, ref vline);
 
             OrthographicFill f = new OrthographicFill(vs, vi, y);
             OrthographicFillLine fl = new OrthographicFillLine(vline, y);

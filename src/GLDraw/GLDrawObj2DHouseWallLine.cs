@@ -661,8 +661,8 @@ namespace GLDraw
             bool b1, b2;
             Vector2 ins_d = default, ins_c = default;
 
-            b1 = GeometryHelper.CheckStraightIntersect(bd_p, dp, d_v1, d_v2, out ins_d);
-            b2 = GeometryHelper.CheckStraightIntersect(bd_p, dp, c_v1, c_v2, out ins_c);
+            b1 = GeometryHelper.CheckStraightIntersect(bd_p, dp, d_v1, d_v2, ref ins_d);
+            b2 = GeometryHelper.CheckStraightIntersect(bd_p, dp, c_v1, c_v2, ref ins_c);
 
             // If either line is parallel to the other and they do not meet, the plain length
             // difference is used instead.
@@ -714,8 +714,8 @@ namespace GLDraw
 
             Vector2 p = ins_c2 + rr * thickness * 0.5f;
 
-            Vector2 ins_ex;
-            if (GeometryHelper.CheckStraightIntersect(dins_d, p, c_bd_p, c_dp, out ins_ex))
+            Vector2 ins_ex = default;
+            if (GeometryHelper.CheckStraightIntersect(dins_d, p, c_bd_p, c_dp, ref ins_ex))
             {
                 len = Mathf.RoundToInt(Vector2.Distance(c_bd_p, ins_ex));
                 return true;
@@ -951,13 +951,13 @@ namespace GLDraw
                     {
                         var w_start = _w.wall.GetWallLineStart();
                         var w_end = _w.wall.GetWallLineEnd();
-                        Vector2 xxj;
+                        Vector2 xxj = default;
                         if (GeometryHelper.CheckEqual(p_lj, _w.wall.GetWallLineEnd()))
                         {
                             w_start = _w.wall.GetWallLineEnd();
                             w_end = _w.wall.GetWallLineStart();
                         }
-                        if (GeometryHelper.CheckStraightIntersect(w_start, w_end, targetpoint, other, out xxj, 0.01f))
+                        if (GeometryHelper.CheckStraightIntersect(w_start, w_end, targetpoint, other, ref xxj, 0.01f))
                         {
                             _w.SetMoveLinePathStart(w_start);
                             _w.SetMoveLinePathEnd(w_end);
@@ -1104,9 +1104,9 @@ namespace GLDraw
                         {
                             Vector2 start = w.wall.GetWallLineStart();
                             Vector2 end = w.wall.GetWallLineEnd();
-                            Vector2 jiodian;
+                            Vector2 jiodian = default;
                             //start,end是这条墙线的起点与终点
-                            if (GeometryHelper.CheckStraightIntersect(targetpoint + dpos_mm, other + dpos_mm, start, end, out jiodian)
+                            if (GeometryHelper.CheckStraightIntersect(targetpoint + dpos_mm, other + dpos_mm, start, end, ref jiodian)
                                 && GeometryHelper.CheckAtSegment(start, end, jiodian)
                                 && (!GeometryHelper.CheckEqual(jiodian, w.move_line_path_end)))
                             {
@@ -1228,8 +1228,8 @@ namespace GLDraw
                         {
                             var wq1 = w.wall.GetWallLineStart();
                             var wq2 = w.wall.GetWallLineEnd();
-                            Vector2 jiodian;
-                            if (GeometryHelper.CheckStraightIntersect(targetpoint + dpos_mm, other + dpos_mm, wq1, wq2, out jiodian))
+                            Vector2 jiodian = default;
+                            if (GeometryHelper.CheckStraightIntersect(targetpoint + dpos_mm, other + dpos_mm, wq1, wq2, ref jiodian))
                             {
                                 p = jiodian;
                                 bool cc = GeometryHelper.CheckEqual(w.wall.GetWallLineStart(), w.move_line_path_start);
