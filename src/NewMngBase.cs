@@ -211,7 +211,7 @@ public class NewMngBase: NewCurvedMngBase{
     /// Without the shadow flag the whole object is toggled. With it, renderers stay on but hidden
     /// ones draw shadows only and lose their colliders.
     /// </summary>
-    public void HideShowMesh(bool b,bool b_cast_shadows) {
+    public void HideShowMesh(bool b,bool b_cast_shadows = false) {
         if (!b_cast_shadows) {
             gameObject.SetActive(b);
             return;

@@ -65,7 +65,7 @@ namespace DAL
         /// Builds a centre line whose lower thickness starts equal to its main thickness. It gets
         /// one wall for each of the six round-plane sides.
         /// </summary>
-        public static CCenterLine CreateCCenterLine(int thickness, int ltype, DPoint2 start, DPoint2 end, string par_string)
+        public static CCenterLine CreateCCenterLine(int thickness, int ltype, DPoint2 start, DPoint2 end, string par_string = "")
         {
             return new CCenterLine()
             {

@@ -221,7 +221,7 @@ namespace DrawObjs
 				cd_f = DrawColorType.color_black20;
 				dc_main = DrawColorType.color_black222;
 			}
-			OrthographicCtrlObj ctrl = new OrthographicCtrlObj(t, isHide: true, isRotCenter: true, hide_types);
+			OrthographicCtrlObj ctrl = new OrthographicCtrlObj(t, true, true, hide_types);
 			OrthographicFill orthographicFill = CreateCircularFill(p, r_big, num, y);
 			// Skipping AddRay is what makes a disabled handle unpickable. The colours alone do
 			// not.
@@ -250,7 +250,7 @@ namespace DrawObjs
 				cd_f = DrawColorType.color_black20;
 				dc_main = DrawColorType.color_black222;
 			}
-			OrthographicCtrlObj ctrl = new OrthographicCtrlObj(t, isHide: true, isRotCenter: true, hide_types);
+			OrthographicCtrlObj ctrl = new OrthographicCtrlObj(t, true, true, hide_types);
 			OrthographicFill orthographicFill = CreateRectFill(p, l, w, y);
 			if (b_enable)
 			{
@@ -272,7 +272,7 @@ namespace DrawObjs
 		protected void AddPointCtrl(List<ControlPointType> hide_types, Vector2 p, ControlPointType t, DrawColorType c, int r_sp, int y)
 		{
 			OrthographicCircular_SP ray = new OrthographicCircular_SP(p, r_sp, y);
-			OrthographicCtrlObj orthographicCtrlObj = new OrthographicCtrlObj(t, isHide: true, isRotCenter: true, hide_types);
+			OrthographicCtrlObj orthographicCtrlObj = new OrthographicCtrlObj(t, true, true, hide_types);
 			// Clear runs before anything is added, so the handle holds only this one shape.
 			orthographicCtrlObj.Clear();
 			orthographicCtrlObj.AddRay(ray);
@@ -285,7 +285,7 @@ namespace DrawObjs
 		{
 			// The handle line is always drawn at order 0; order_mm is ignored.
 			OrthographicPathLine ray = new OrthographicPathLine(new List<Vector2> { p1, p2 }, w_ray_sp, w_draw_sp, 0, dpos_mm);
-			OrthographicCtrlObj orthographicCtrlObj = new OrthographicCtrlObj(t, isHide: true, isRotCenter: true, hide_types);
+			OrthographicCtrlObj orthographicCtrlObj = new OrthographicCtrlObj(t, true, true, hide_types);
 			orthographicCtrlObj.Clear();
 			orthographicCtrlObj.AddRay(ray);
 			orthographicCtrlObj.AddDefault(dc, ray);
@@ -312,7 +312,7 @@ namespace DrawObjs
 			DrawColorType color_white2 = DrawColorType.color_white255;
 			OrthographicRotate_SP ray = new OrthographicRotate_SP(c, forward.normalized, r_sp, w_sp, y);
 			OrthographicRotateLine_SP ray2 = new OrthographicRotateLine_SP(c, forward.normalized, r_sp, w_sp, y);
-			OrthographicCtrlObj orthographicCtrlObj = new OrthographicCtrlObj(ControlPointType.on_ctrl_close_rotate, isHide: true, isRotCenter: true, hide_types);
+			OrthographicCtrlObj orthographicCtrlObj = new OrthographicCtrlObj(ControlPointType.on_ctrl_close_rotate, true, true, hide_types);
 			orthographicCtrlObj.Clear();
 			orthographicCtrlObj.AddRay(ray);
 			orthographicCtrlObj.AddDefault(default_color, ray);

@@ -22,7 +22,7 @@ namespace Data.Common
         }       
 
         public DOpenLine() { }
-        public DOpenLine(int type, Vector2 start, Vector2 end,string par_string)
+        public DOpenLine(int type, Vector2 start, Vector2 end,string par_string = "")
         {
             this.type = type;
             this.start = new DPoint2(start);
