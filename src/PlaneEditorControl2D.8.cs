@@ -253,7 +253,7 @@ public partial class PlaneEditorControl2D : EditorControl2D
         int v = 0;
         // The width must parse as an integer between 1 and bc_magin. Text that does not parse, or
         // a value out of range, is ignored without any message.
-        if (!EditorControl.StringToInt(s, 1, bc_magin, out v)) return;
+        if (!EditorControl.StringToInt(s, 1, bc_magin, ref v)) return;
         if (controlmng != null)
         {
             controlmng.FunActionCmd_Plane_ChangePXWidth(curent_choose, v);
@@ -265,7 +265,7 @@ public partial class PlaneEditorControl2D : EditorControl2D
         if (pars == null || pars.Count == 0) return;
         string s = pars[0] as string; if (s == null) return;
         int v = 0;
-        if (!EditorControl.StringToInt(s, 1, bc_magin, out v)) return;
+        if (!EditorControl.StringToInt(s, 1, bc_magin, ref v)) return;
         if (controlmng != null)
         {
             controlmng.FunActionCmd_Plane_ChangePXHeight(curent_choose, v);
@@ -312,7 +312,7 @@ public partial class PlaneEditorControl2D : EditorControl2D
     {
         if (pars == null || pars.Count < 1) return;
         int w = 0;
-        if (!EditorControl.StringToInt(pars[0] as string, 20, 300, out w)) return;
+        if (!EditorControl.StringToInt(pars[0] as string, 20, 300, ref w)) return;
         // StringToInt has already limited the value to 20 to 300, so Abs only matters if that
         // parser can return a value outside its bounds.
         w = Mathf.Abs(w);
@@ -322,7 +322,7 @@ public partial class PlaneEditorControl2D : EditorControl2D
     {
         if (pars == null || pars.Count < 1) return;
         int w = 0;
-        if (!EditorControl.StringToInt(pars[0] as string, 20, 300, out w)) return;
+        if (!EditorControl.StringToInt(pars[0] as string, 20, 300, ref w)) return;
         w = Mathf.Abs(w);
         controlmng.FunActionCmd_House_ChangeYJXHeight(curent_choose, w);
     }
@@ -330,7 +330,7 @@ public partial class PlaneEditorControl2D : EditorControl2D
     {
         if (pars == null || pars.Count < 1) return;
         int w = 0;
-        if (!EditorControl.StringToInt(pars[0] as string, 20, 300, out w)) return;
+        if (!EditorControl.StringToInt(pars[0] as string, 20, 300, ref w)) return;
         w = Mathf.Abs(w);
         controlmng.FunActionCmd_House_ChangeYangJXWidth(curent_choose, w);
     }
@@ -338,7 +338,7 @@ public partial class PlaneEditorControl2D : EditorControl2D
     {
         if (pars == null || pars.Count < 1) return;
         int w = 0;
-        if (!EditorControl.StringToInt(pars[0] as string, 20, 300, out w)) return;
+        if (!EditorControl.StringToInt(pars[0] as string, 20, 300, ref w)) return;
         w = Mathf.Abs(w);
         controlmng.FunActionCmd_House_ChangeYangJXHeight(curent_choose, w);
     }
@@ -358,7 +358,7 @@ public partial class PlaneEditorControl2D : EditorControl2D
         int v = 0;
         // The tile size is bounded from 1 to move_hang_lie_min_width. Values that fail parsing are
         // dropped.
-        if (!EditorControl.StringToInt(s, 1, move_hang_lie_min_width, out v)) return;
+        if (!EditorControl.StringToInt(s, 1, move_hang_lie_min_width, ref v)) return;
         controlmng.FunActionCmd_Common_ChangeGTHeight(curent_choose, v);
     }
     protected override void FunActionCmd_Common_ChangeGTWidth(List<object> pars)
@@ -366,7 +366,7 @@ public partial class PlaneEditorControl2D : EditorControl2D
         if (pars == null || pars.Count != 1) return;
         string s = pars[0] as string;
         int v = 0;
-        if (!EditorControl.StringToInt(s, 1, move_hang_lie_min_width, out v)) return;
+        if (!EditorControl.StringToInt(s, 1, move_hang_lie_min_width, ref v)) return;
         controlmng.FunActionCmd_Common_ChangeGTWidth(curent_choose, v);
     }
     protected override void FunActionCmd_Common_ChangeCutAreaSizeH(List<object> pars)
@@ -376,7 +376,7 @@ public partial class PlaneEditorControl2D : EditorControl2D
         int v = 0;
         // pars[0] is the size in millimetres, from 2 to 20000, and pars[1] is the index of the cut
         // area to change.
-        if (!EditorControl.StringToInt(s, 2, 20000, out v)) return;
+        if (!EditorControl.StringToInt(s, 2, 20000, ref v)) return;
         int index = (int)pars[1];
         controlmng.FunActionCmd_Common_ChangeCutAreaSizeH(curent_choose, v, index);
     }
@@ -385,7 +385,7 @@ public partial class PlaneEditorControl2D : EditorControl2D
         if (pars == null || pars.Count != 2) return;
         string s = pars[0] as string; if (s == null) return;
         int v = 0;
-        if (!EditorControl.StringToInt(s, 2, 20000, out v)) return;
+        if (!EditorControl.StringToInt(s, 2, 20000, ref v)) return;
         int index = (int)pars[1];
         controlmng.FunActionCmd_Common_ChangeCutAreaSizeV(curent_choose, v, index);
     }
@@ -400,7 +400,7 @@ public partial class PlaneEditorControl2D : EditorControl2D
         if (pars == null || pars.Count != 1) return;
         string s = pars[0] as string; if (s == null) return;
         int v = 0;
-        if (!EditorControl.StringToInt(s, -5000, 5000, out v)) return;
+        if (!EditorControl.StringToInt(s, -5000, 5000, ref v)) return;
         controlmng.FunActionCmd_Common_ChangeZhenLieItemPosX(curent_choose, v);
     }
     protected override void FunActionCmd_Common_ChangeZhenLieItemPosY(List<object> pars)
@@ -408,7 +408,7 @@ public partial class PlaneEditorControl2D : EditorControl2D
         if (pars == null || pars.Count != 1) return;
         string s = pars[0] as string; if (s == null) return;
         int v = 0;
-        if (!EditorControl.StringToInt(s, -5000, 5000, out v)) return;
+        if (!EditorControl.StringToInt(s, -5000, 5000, ref v)) return;
         controlmng.FunActionCmd_Common_ChangeZhenLieItemPosY(curent_choose, v);
     }
     protected override void FunActionCmd_Common_ChangeZhenLieItemAngle(List<object> pars)
@@ -416,7 +416,7 @@ public partial class PlaneEditorControl2D : EditorControl2D
         if (pars == null || pars.Count != 1) return;
         string s = pars[0] as string; if (s == null) return;
         int v = 0;
-        if (!EditorControl.StringToInt(s, null, null, out v)) return;
+        if (!EditorControl.StringToInt(s, null, null, ref v)) return;
         // The angle is not range-checked on input. It is reduced modulo 360, which keeps the sign
         // in C#: 370 becomes 10 and -370 becomes -10.
         v = v % 360;
@@ -427,7 +427,7 @@ public partial class PlaneEditorControl2D : EditorControl2D
         if (pars == null || pars.Count != 1) return;
         string s = pars[0] as string; if (s == null) return;
         int v = 0;
-        if (!EditorControl.StringToInt(s, 1, 1000, out v)) return;
+        if (!EditorControl.StringToInt(s, 1, 1000, ref v)) return;
         controlmng.FunActionCmd_Common_ChangeZhenLieItemZoom(curent_choose, v);
     }
     protected override void FunActionCmd_Common_ChangeZhenLie(List<object> pars)
@@ -455,7 +455,7 @@ public partial class PlaneEditorControl2D : EditorControl2D
         if (pars == null || pars.Count != 1) return;
         string s = pars[0] as string; if (s == null) return;
         int v = 0;
-        if (!EditorControl.StringToInt(s, 2, 20000, out v)) return;
+        if (!EditorControl.StringToInt(s, 2, 20000, ref v)) return;
         controlmng.FunActionCmd_Plane_ChangeLieLineBetweenWidth(curent_choose, zdy_lines, v);
     }
     protected override void FunActionCmd_Plane_ChangeHangLineBetweenHeight(List<object> pars)
@@ -463,7 +463,7 @@ public partial class PlaneEditorControl2D : EditorControl2D
         if (pars == null || pars.Count != 1) return;
         string s = pars[0] as string; if (s == null) return;
         int v = 0;
-        if (!EditorControl.StringToInt(s, 2, 20000, out v)) return;
+        if (!EditorControl.StringToInt(s, 2, 20000, ref v)) return;
         controlmng.FunActionCmd_Plane_ChangeHangLineBetweenHeight(curent_choose, zdy_lines, v);
     }
 

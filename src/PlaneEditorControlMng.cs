@@ -1049,7 +1049,7 @@ public partial class PlaneEditorControlMng : EditorControlMng
     /// The view is refreshed before the snapshot is taken, so the history records the refreshed
     /// state.
     /// </summary>
-    public void OnChangeData(bool b_refresh_customs, bool b_refresh_models)
+    public void OnChangeData(bool b_refresh_customs = true, bool b_refresh_models = false)
     {
         Refresh(b_refresh_customs, b_refresh_models);
         OperationHistory();

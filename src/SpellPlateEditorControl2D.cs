@@ -2011,7 +2011,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
                         // straight edges of the area under the pointer. Only hits inside an edge
                         // segment are kept, and GetOffsetLines clips the copy to the area outline
                         // using those hits.
-                        if (GeometryHelper.CheckStraightIntersect(temp_start, temp_end,temp_des_s,temp_des_e, out intersection))
+                        if (GeometryHelper.CheckStraightIntersect(temp_start, temp_end,temp_des_s,temp_des_e, ref intersection))
                         {
                             if(GeometryHelper.CheckAtSegment(temp_des_s,temp_des_e,intersection))
                             {
@@ -2106,7 +2106,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
 
             Vector2 p0 = Vector2.zero;
             Vector2 p1 = Vector2.zero;
-            if (!EditorControl2D.GetLinesByCutHorizontal(templine, temp_pos_old, out p0, out p1))
+            if (!EditorControl2D.GetLinesByCutHorizontal(templine, temp_pos_old, ref p0, ref p1))
             {
                 return;
             }
@@ -2176,7 +2176,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
 
             Vector2 p0 = Vector2.zero;
             Vector2 p1 = Vector2.zero;
-            if (!EditorControl2D.GetLinesByCutVertical(templine, temp_pos_old, out p0, out p1))
+            if (!EditorControl2D.GetLinesByCutVertical(templine, temp_pos_old, ref p0, ref p1))
             {
                 return;
             }
@@ -3053,7 +3053,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
             return;
         }
         int target_value = 0;
-        if (!StringToInt(par_string, -2000, 2000,out target_value))
+        if (!StringToInt(par_string, -2000, 2000,ref target_value))
         {
             return;
         }
@@ -3081,7 +3081,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
             return;
         }
         int target_value = 0;
-        if (!StringToInt(par_string, 5, 2000, out target_value))
+        if (!StringToInt(par_string, 5, 2000, ref target_value))
         {
             return;
         }
@@ -3105,7 +3105,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
             return;
         }
         int target_value = 0;
-        if (!StringToInt(par_string, 3, 30, out target_value))
+        if (!StringToInt(par_string, 3, 30, ref target_value))
         {
             return;
         }
@@ -3194,7 +3194,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
         string par_string2 = pars[1] as string;
         int par_int2 = 0;
         // The second parameter must parse within 1 to 200. The first is passed on unchecked.
-        if (!StringToInt(par_string2, 1, 200, out par_int2))
+        if (!StringToInt(par_string2, 1, 200, ref par_int2))
         {
             return;
         }
@@ -3208,7 +3208,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
         }
         string par_string1 = pars[0] as string;
         int par_int2 = 0;
-        if (!StringToInt(par_string1, 0, 360, out par_int2))
+        if (!StringToInt(par_string1, 0, 360, ref par_int2))
         {
             return;
         }
@@ -3226,7 +3226,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
         }
         string par_string1 = pars[0] as string;
         int par_int2 = 0;
-        if (!StringToInt(par_string1, 2, 1000, out par_int2))
+        if (!StringToInt(par_string1, 2, 1000, ref par_int2))
         {
             return;
         }
@@ -3267,7 +3267,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
         }
         string par_string1 = pars[0] as string;
         int par_int2 = 0;
-        if (!StringToInt(par_string1, 1, 50, out par_int2))
+        if (!StringToInt(par_string1, 1, 50, ref par_int2))
         {
             return;
         }
@@ -3281,7 +3281,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
         }
         string par_string1 = pars[0] as string;
         int par_int2 = 0;
-        if (!StringToInt(par_string1, 1, 50, out par_int2))
+        if (!StringToInt(par_string1, 1, 50, ref par_int2))
         {
             return;
         }
@@ -3299,7 +3299,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
             return;
         }
         int target_value = 0;
-        if (!StringToInt(par_string, 0, 20000, out target_value))
+        if (!StringToInt(par_string, 0, 20000, ref target_value))
         {
             return;
         }
@@ -3318,7 +3318,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
             return;
         }
         int target_value = 0;
-        if (!StringToInt(par_string, 0, 20000, out target_value))
+        if (!StringToInt(par_string, 0, 20000, ref target_value))
         {
             return;
         }
@@ -3354,7 +3354,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
             return;
         }
         int target_value = 0;
-        if (!StringToInt(par_string, 10, 10000, out target_value))
+        if (!StringToInt(par_string, 10, 10000, ref target_value))
         {
             return;
         }
@@ -3372,7 +3372,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
             return;
         }
         int target_value = 0;
-        if (!StringToInt(par_string, 10, 10000, out target_value))
+        if (!StringToInt(par_string, 10, 10000, ref target_value))
         {
             return;
         }
@@ -3391,7 +3391,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
             return;
         }
         int target_value = 0;
-        if (!StringToInt(par_string, 0, 360, out target_value))
+        if (!StringToInt(par_string, 0, 360, ref target_value))
         {
             return;
         }
@@ -3412,7 +3412,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
             return;
         }
         int target_value = 0;
-        if (!StringToInt(par_string, 5, 10000, out target_value))
+        if (!StringToInt(par_string, 5, 10000, ref target_value))
         {
             return;
         }
@@ -3430,7 +3430,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
             return;
         }
         int target_value = 0;
-        if (!StringToInt(par_string, 3, 20, out target_value))
+        if (!StringToInt(par_string, 3, 20, ref target_value))
         {
             return;
         }
@@ -3457,7 +3457,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
             return;
         }
         int target_value = 0;
-        if (!StringToInt(par_string, 1, 2000, out target_value))
+        if (!StringToInt(par_string, 1, 2000, ref target_value))
         {
             return;
         }
@@ -3477,7 +3477,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
         int target_value = 0;
         // Null bounds are passed here, so the count is only required to parse, with no range
         // limit.
-        if (!StringToInt(par_string, null, null, out target_value))
+        if (!StringToInt(par_string, null, null, ref target_value))
         {
             return;
         }
@@ -3495,7 +3495,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
             return;
         }
         int target_value = 0;
-        if (!StringToInt(par_string, 1, 2000, out target_value))
+        if (!StringToInt(par_string, 1, 2000, ref target_value))
         {
             return;
         }
@@ -3513,7 +3513,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
             return;
         }
         int target_value = 0;
-        if (!StringToInt(par_string, null, null, out target_value))
+        if (!StringToInt(par_string, null, null, ref target_value))
         {
             return;
         }
@@ -3531,7 +3531,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
             return;
         }
         int target_value = 0;
-        if (!StringToInt(par_string, 1, 2000, out target_value))
+        if (!StringToInt(par_string, 1, 2000, ref target_value))
         {
             return;
         }
@@ -3549,7 +3549,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
             return;
         }
         int target_value = 0;
-        if (!StringToInt(par_string, 1, 2000, out target_value))
+        if (!StringToInt(par_string, 1, 2000, ref target_value))
         {
             return;
         }
@@ -3567,7 +3567,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
             return;
         }
         int target_value = 0;
-        if (!StringToInt(par_string, 1, 2000, out target_value))
+        if (!StringToInt(par_string, 1, 2000, ref target_value))
         {
             return;
         }
@@ -3585,7 +3585,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
             return;
         }
         int target_value = 0;
-        if (!StringToInt(par_string, 1, 2000, out target_value))
+        if (!StringToInt(par_string, 1, 2000, ref target_value))
         {
             return;
         }

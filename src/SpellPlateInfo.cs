@@ -102,7 +102,7 @@ public class SpellPlateInfo : HouseInfoBase
         List<Vector2> list3_2d = new List<Vector2>();
         // Fills the 3D corners, their 2D counterparts and the panel normal from the owning plane's
         // normal, the start and end points and the offset.
-        V32Helper.GetOtherPlaneInfo(this.belong_forward, this.start, this.end, this.d_offset, out list3, out list3_2d, out forward);
+        V32Helper.GetOtherPlaneInfo(this.belong_forward, this.start, this.end, this.d_offset, ref list3, ref list3_2d, ref forward);
         this.forward = forward;
         this.zoom_jgg_list3 = list3;
         this.zoom_jgg_list2 = list3_2d;
@@ -229,12 +229,13 @@ public class SpellPlateInfo : HouseInfoBase
             if (this.CheckContains(this.data.subs[i]) == false)
             {
                 List<Vector2> list_template_bl = new List<Vector2>();
+                float minx_rect = 0, maxx_rect = 0, miny_rect = 0, maxy_rect = 0;
 
                 // GetRect gives the sub rectangle in template coordinates within the template
                 // bounds.
                 this.data.subs[i].GetRect(
                   this.template_minx, this.template_maxx, this.template_miny, this.template_maxy,
-                   out float minx_rect, out float maxx_rect, out float miny_rect, out float maxy_rect, out list_template_bl);
+                   ref minx_rect, ref maxx_rect, ref miny_rect, ref maxy_rect, ref list_template_bl);
                 // Three corners are enough: 1 and 2 give the bottom edge and 1 and 3 give the
                 // height.
                 Vector2 target1 = new Vector2(minx_rect, miny_rect);
@@ -1264,10 +1265,10 @@ public class SpellPlateInfo : HouseInfoBase
 
         Dictionary<LineOpen, List<Vector2>> d_ALL = new Dictionary<LineOpen, List<Vector2>>();
         // The new lines are first cut at the panel border so that parts outside can be discarded.
-        Tool.Line.GetSpirtPointsMaps(newls, all_p_list, false, false, out d_ALL);
+        Tool.Line.GetSpirtPointsMaps(newls, all_p_list, false, false, ref d_ALL);
 
         Dictionary<LineOpen, List<LineOpen>> d_v_line = new Dictionary<LineOpen, List<LineOpen>>();
-        List<LineOpen> spirt_all_lines = Tool.Line.SpirtLines(d_ALL, out d_v_line);
+        List<LineOpen> spirt_all_lines = Tool.Line.SpirtLines(d_ALL, ref d_v_line);
 
         List<LineOpen> border_lines = new List<LineOpen>();
 
@@ -1304,7 +1305,7 @@ public class SpellPlateInfo : HouseInfoBase
         // 相交点对象 
         Dictionary<LineOpen, List<Vector2>> new_line_points = new Dictionary<LineOpen, List<Vector2>>();
         // The remaining pieces are split at their crossings with the existing cut lines.
-        Tool.Line.GetSpirtPointsMaps(spirt_all_lines, main_os, false, false, out new_line_points);
+        Tool.Line.GetSpirtPointsMaps(spirt_all_lines, main_os, false, false, ref new_line_points);
 
         //原始线条对应新创建的线条
         Dictionary<LineOpen, List<LineOpen>> r_line = Tool.Line.SpirtLinesDic(new_line_points);
@@ -1641,7 +1642,7 @@ public class SpellPlateInfo : HouseInfoBase
 
         // 相交点对象 
         Dictionary<LineOpen, List<Vector2>> new_line_points = new Dictionary<LineOpen, List<Vector2>>();
-        Tool.Line.GetSpirtPointsMaps(os2, ps2, false, false, out new_line_points);
+        Tool.Line.GetSpirtPointsMaps(os2, ps2, false, false, ref new_line_points);
 
         //相交线
         Dictionary<LineOpen, List<LineOpen>> r_line = Tool.Line.SpirtLinesDic(new_line_points);
