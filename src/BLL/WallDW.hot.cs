@@ -257,7 +257,7 @@ namespace BLL
             {
                 Vector2 tt1 = r[0];
                 Vector2 tt2 = r[r.Count - 1];
-                r = Path.GetOffsetPath(r, -offset_width);
+                r = Path.GetOffsetPath(r, -offset_width, 1);
                 r.Insert(0, tt1);
                 r.Add(tt2);
                 return r;
@@ -281,7 +281,7 @@ namespace BLL
             Vector2 tt5 = r[0];
             Vector2 tt6 = r[r.Count - 1];
 
-            r = Path.GetOffsetPath(r, -offset_width);
+            r = Path.GetOffsetPath(r, -offset_width, 1);
             // By this point the width cannot be zero. The outline then runs original end, extended
             // end, offset face, extended end, original end.
             if (offset_width != 0)
@@ -454,8 +454,8 @@ namespace BLL
                 // The inner side is offset by half of the first thickness and the outer side by
                 // half of the second, with the opposite sign. The division is integer, so an odd
                 // thickness loses half a unit.
-                List<Vector2> path_in = Path.GetOffsetPath(tpath, thicknesList[0] / 2);
-                List<Vector2> path_out = Path.GetOffsetPath(tpath, -thicknesList[1] / 2);
+                List<Vector2> path_in = Path.GetOffsetPath(tpath, thicknesList[0] / 2, 1);
+                List<Vector2> path_out = Path.GetOffsetPath(tpath, -thicknesList[1] / 2, 1);
 
                 in_list.Add(path_in);
                 out_list.Add(path_out);
@@ -468,7 +468,7 @@ namespace BLL
             {
                 List<Vector2> path = in_list[i];
                 int w = ws[i];
-                width_list.Add(Path.GetOffsetPath(path, w));
+                width_list.Add(Path.GetOffsetPath(path, w, 1));
             }
 
             // 起点宽线
@@ -549,7 +549,7 @@ namespace BLL
             {
                 List<Vector2> curr_path = list2[i];
 
-                list2_offset.Add(Path.GetOffsetPath(curr_path, unit1));
+                list2_offset.Add(Path.GetOffsetPath(curr_path, unit1, 1));
             }
 
             List<List<Vector2>> list3 = null;
@@ -561,8 +561,8 @@ namespace BLL
             List<Vector2> list1 = ConnectionPath(list2);
             // The ray-box outline is the ledge chain pushed out by half of 240, and then by the
             // same amount again.
-            List<Vector2> list2_path = Path.GetOffsetPath(list1, wide);
-            List<Vector2> list3_path = Path.GetOffsetPath(list2_path, wide);
+            List<Vector2> list2_path = Path.GetOffsetPath(list1, wide, 1);
+            List<Vector2> list3_path = Path.GetOffsetPath(list2_path, wide, 1);
 
             List<Vector2> list4_ = ConnectionPath(left_path);
             List<Vector2> list5_ = ConnectionPath(right_path);
