@@ -14,7 +14,7 @@ public class LineOpen : LineBase
     /// parameter string. Any type not listed falls back to a straight line, so the result is never
     /// null.
     /// </summary>
-    public static LineOpen Get(EnumLineType type, Vector2 start, Vector2 end, string par_str)
+    public static LineOpen Get(EnumLineType type, Vector2 start, Vector2 end, string par_str = null)
     {
         LineOpen result = null;
         switch (type)

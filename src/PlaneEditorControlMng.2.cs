@@ -388,7 +388,7 @@ public partial class PlaneEditorControlMng : EditorControlMng
                 var o = target[i] as GLDrawObj3DHouseMesh;
                 if (o != null && o.mesh != null)
                 {
-                    var v = o.mesh.FindBelongPlaneMeshKitByParents();
+                    var v = o.mesh.FindBelongPlaneMeshKitByParents(false);
                     if (v != null && !kits.Contains(v)) kits.Add(v);
                 }
             }
@@ -400,7 +400,7 @@ public partial class PlaneEditorControlMng : EditorControlMng
                 var o = target[i] as GLDrawObj3DHouseHQB;
                 if (o != null && o.belong != null)
                 {
-                    var v = o.belong.FindBelongPlaneMeshKitByParents();
+                    var v = o.belong.FindBelongPlaneMeshKitByParents(false);
                     if (v != null && !kits.Contains(v)) kits.Add(v);
                 }
             }

@@ -2235,7 +2235,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
         CheckAdsorption();
         // During the drag the node is moved as a preview. On release the same call runs with the
         // final flag set.
-        controlmng.MngMoveArcLineNode(ctrl_target, AdsorptionMousePosMM());
+        controlmng.MngMoveArcLineNode(ctrl_target, AdsorptionMousePosMM(), false);
     }
     private void OnMoveArcNodeUpOne()
     {
@@ -2252,7 +2252,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
     private void OnMoveBSENode1DragOne()
     {
         CheckAdsorption();
-        controlmng.MngMoveBezierLineNode1(ctrl_target, AdsorptionMousePosMM());
+        controlmng.MngMoveBezierLineNode1(ctrl_target, AdsorptionMousePosMM(), false);
     }
     private void OnMoveBSENode1UpOne()
     {
@@ -2267,7 +2267,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
     private void OnMoveBSENode2DragOne()
     {
         CheckAdsorption();
-        controlmng.MngMoveBezierLineNode2(ctrl_target, AdsorptionMousePosMM());
+        controlmng.MngMoveBezierLineNode2(ctrl_target, AdsorptionMousePosMM(), false);
     }
     private void OnMoveBSENode2UpOne()
     {
@@ -2282,7 +2282,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
     private void OnMoveSinNodeDragOne()
     {
         CheckAdsorption();
-        controlmng.MngMoveSinLineNode(ctrl_target, AdsorptionMousePosMM());
+        controlmng.MngMoveSinLineNode(ctrl_target, AdsorptionMousePosMM(), false);
     }
     private void OnMoveSinNodeUpOne()
     {
@@ -2297,7 +2297,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
     private void OnMoveClosePlygonWidthDragOne()
     {
         CheckAdsorption();
-        controlmng.MngMoveCloseLineWidth(ctrl_target, AdsorptionMousePosMM());
+        controlmng.MngMoveCloseLineWidth(ctrl_target, AdsorptionMousePosMM(), false);
     }
     private void OnMoveClosePlygonWidthUpOne()
     {
@@ -2312,7 +2312,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
     private void OnMoveClosePlygonLengthDragOne()
     {
         CheckAdsorption();
-        controlmng.MngMoveCloseLineLength(ctrl_target, AdsorptionMousePosMM());
+        controlmng.MngMoveCloseLineLength(ctrl_target, AdsorptionMousePosMM(), false);
     }
     private void OnMoveClosePlygonLengthUpOne()
     {
@@ -2327,7 +2327,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
     private void OnMoveClosePlygonJX_ODragOne()
     {
         CheckAdsorption();
-        controlmng.MngMoveCloseLineJX_O(ctrl_target, AdsorptionMousePosMM());
+        controlmng.MngMoveCloseLineJX_O(ctrl_target, AdsorptionMousePosMM(), false);
     }
     private void OnMoveClosePlygonJX_OUpOne()
     {
@@ -2342,7 +2342,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
     private void Onon_ctrl_cham_arc_rDragOne()
     {
         CheckAdsorption();
-        controlmng.MngMoveCutPointChamArcR(ctrl_target, AdsorptionMousePosMM());
+        controlmng.MngMoveCutPointChamArcR(ctrl_target, AdsorptionMousePosMM(), false);
     }
     private void Onon_ctrl_cham_arc_rUpOne()
     {
@@ -2357,7 +2357,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
     private void Onon_ctrl_cham_un_arc_rDragOne()
     {
         CheckAdsorption();
-        controlmng.MngMoveCutPointChamUnArcR(ctrl_target, AdsorptionMousePosMM());
+        controlmng.MngMoveCutPointChamUnArcR(ctrl_target, AdsorptionMousePosMM(), false);
     }
     private void Onon_ctrl_cham_un_arc_rUpOne()
     {
@@ -2372,7 +2372,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
     private void Onon_ctrl_cham_cut_plDragOne()
     {
         CheckAdsorption();
-        controlmng.MngMoveCutPointChamCutPL(ctrl_target, AdsorptionMousePosMM());
+        controlmng.MngMoveCutPointChamCutPL(ctrl_target, AdsorptionMousePosMM(), false);
     }
     private void Onon_ctrl_cham_cut_plUpOne()
     {
@@ -2387,7 +2387,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
     private void Onon_ctrl_cham_cut_nlDragOne()
     {
         CheckAdsorption();
-        controlmng.MngMoveCutPointChamCutNL(ctrl_target, AdsorptionMousePosMM());
+        controlmng.MngMoveCutPointChamCutNL(ctrl_target, AdsorptionMousePosMM(), false);
     }
     private void Onon_ctrl_cham_cut_nlUpOne()
     {
@@ -2402,7 +2402,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
     private void Onon_ctrl_cham_orthogonal_plDragOne()
     {
         CheckAdsorption();
-        controlmng.MngMoveCutPointChamOrthogonalPL(ctrl_target, AdsorptionMousePosMM());
+        controlmng.MngMoveCutPointChamOrthogonalPL(ctrl_target, AdsorptionMousePosMM(), false);
     }
     private void Onon_ctrl_cham_orthogonal_plUpOne()
     {
@@ -2417,7 +2417,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
     private void Onon_ctrl_cham_orthogonal_nlDragOne()
     {
         CheckAdsorption();
-        controlmng.MngMoveCutPointChamOrthogonalNL(ctrl_target, AdsorptionMousePosMM());
+        controlmng.MngMoveCutPointChamOrthogonalNL(ctrl_target, AdsorptionMousePosMM(), false);
     }
     private void Onon_ctrl_cham_orthogonal_nlUpOne()
     {
