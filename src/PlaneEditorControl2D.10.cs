@@ -959,7 +959,7 @@ public partial class PlaneEditorControl2D : EditorControl2D
         {
             return false;
         }
-        if (this.controlmng.state != PlaneManageState.normal)
+        if (this.controlmng.state != EditorState.free)
         {
             return false;
         }

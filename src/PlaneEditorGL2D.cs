@@ -295,7 +295,7 @@ public class PlaneEditorGL2D : EditorGL2D
         }
 
         // Only the normal editor type shows the ruler.
-        if (conmng.editor_editor_type != EEditEditorType.normal_editor)
+        if (conmng.editor_editor_type != EditorEditorType.e_editor)
         {
             return false;
         }
@@ -582,7 +582,7 @@ public class PlaneEditorGL2D : EditorGL2D
     {
         // Points are shown only in the normal editor outside capture and full-screen states, and
         // only when b_show_point is set.
-        if (conmng.editor_editor_type != EEditEditorType.normal_editor)
+        if (conmng.editor_editor_type != EditorEditorType.e_editor)
         {
             return;
         }
@@ -601,7 +601,7 @@ public class PlaneEditorGL2D : EditorGL2D
 
     void DrawPXPoints(int order)
     {
-        if (conmng.editor_editor_type != EEditEditorType.normal_editor)
+        if (conmng.editor_editor_type != EditorEditorType.e_editor)
         {
             return;
         }
@@ -620,7 +620,7 @@ public class PlaneEditorGL2D : EditorGL2D
 
     void DrawCustomLieLines(int order)
     {
-        if (conmng.editor_editor_type != EEditEditorType.normal_editor)
+        if (conmng.editor_editor_type != EditorEditorType.e_editor)
         {
             return;
         }
@@ -635,7 +635,7 @@ public class PlaneEditorGL2D : EditorGL2D
     }
     void DrawCustomHangLines(int order)
     {
-        if (conmng.editor_editor_type != EEditEditorType.normal_editor)
+        if (conmng.editor_editor_type != EditorEditorType.e_editor)
         {
             return;
         }
@@ -651,7 +651,7 @@ public class PlaneEditorGL2D : EditorGL2D
 
     void DrawCustomLies(int order)
     {
-        if (conmng.editor_editor_type != EEditEditorType.normal_editor)
+        if (conmng.editor_editor_type != EditorEditorType.e_editor)
         {
             return;
         }
@@ -666,7 +666,7 @@ public class PlaneEditorGL2D : EditorGL2D
     }
     void DrawCustomHangs(int order)
     {
-        if (conmng.editor_editor_type != EEditEditorType.normal_editor)
+        if (conmng.editor_editor_type != EditorEditorType.e_editor)
         {
             return;
         }

@@ -5024,7 +5024,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
         {
             return false;
         }
-        if (controlmng.state != EditorControlMngState.None)
+        if (controlmng.state != EditorState.free)
         {
             return false;
         }

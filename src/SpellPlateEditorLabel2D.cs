@@ -877,7 +877,7 @@ public class SpellPlateEditorLabel2D : EditorLabel2D
     }
     private void CheckCustomAreaMaginLabelsInput()
     {
-        if (conmng == null || conmng.state == EditorState.animation || conmng.state == EditorState.load || conmng.state == EditorState.screenshot || conmng.state == EditorState.save || conmng.state == EditorState.chutu || (int)con.drawstate != (int)SpellPlateEditorControl2DState.none)
+        if (conmng == null || conmng.state == EditorState.animation || conmng.state == EditorState.load || conmng.state == EditorState.screenshot || conmng.state == EditorState.save || conmng.state == EditorState.chutu || (int)con.drawstate != (int)SpellPlate2DState.free)
         {
             ClearCustomAreaMaginLabelsInput();
             return;
@@ -1234,7 +1234,7 @@ public class SpellPlateEditorLabel2D : EditorLabel2D
     }
     private void CheckCustomLineMaginLabelsInput()
     {
-        if (conmng == null || conmng.state == EditorState.animation || conmng.state == EditorState.load || conmng.state == EditorState.screenshot || conmng.state == EditorState.save || conmng.state == EditorState.chutu || (int)con.drawstate != (int)SpellPlateEditorControl2DState.none)
+        if (conmng == null || conmng.state == EditorState.animation || conmng.state == EditorState.load || conmng.state == EditorState.screenshot || conmng.state == EditorState.save || conmng.state == EditorState.chutu || (int)con.drawstate != (int)SpellPlate2DState.free)
         {
             ClearCustomLineMaginLabelsInput();
             return;
@@ -3577,7 +3577,7 @@ public class SpellPlateEditorLabel2D : EditorLabel2D
     }
     private void CheckAreaDoorLockDposLables()
     {
-        if (conmng == null || conmng.state == EditorState.animation || conmng.state == EditorState.load || conmng.state == EditorState.screenshot || conmng.state == EditorState.save || conmng.state == EditorState.chutu || (int)con.drawstate != (int)SpellPlateEditorControl2DState.none)
+        if (conmng == null || conmng.state == EditorState.animation || conmng.state == EditorState.load || conmng.state == EditorState.screenshot || conmng.state == EditorState.save || conmng.state == EditorState.chutu || (int)con.drawstate != (int)SpellPlate2DState.free)
         {
             ClearAreaDoorLockDposLabelsInput();
             return;
