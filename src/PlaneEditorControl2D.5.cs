@@ -575,7 +575,7 @@ public partial class PlaneEditorControl2D : EditorControl2D
         Vector2? down_pos = GetTouchFirstPos();
         if (down_pos == null) return;
         Vector2 down_pos_mm = ScreenPoint2ToPlanePoint2MM((Vector2)down_pos);
-        DrawObj2D temp = CheckRayObj<GLDrawObj2DPlaneAre>(zdy_areas, null, down_pos_mm);
+        GLDrawObj2D temp = CheckRayObj<GLDrawObj2DPlaneAre>(zdy_areas, null, down_pos_mm);
         if (temp == null) return;
         GLDrawObj2DPlaneAre i = temp as GLDrawObj2DPlaneAre;
         if (i == null) return;
@@ -751,7 +751,7 @@ public partial class PlaneEditorControl2D : EditorControl2D
         
         if(temp_ray_lines == null || temp_ray_lines.Count ==0)
         {
-            DrawObj2D obj = CheckRayObj<GLDrawObj2DPlaneAre>(zdy_areas, null, mouse_pos_mm);
+            GLDrawObj2D obj = CheckRayObj<GLDrawObj2DPlaneAre>(zdy_areas, null, mouse_pos_mm);
             if (obj == null) return;
             GLDrawObj2DPlaneAre i = obj as GLDrawObj2DPlaneAre;
             if (i == null) return;
@@ -810,7 +810,7 @@ public partial class PlaneEditorControl2D : EditorControl2D
         
         if (temp_ray_lines == null || temp_ray_lines.Count == 0)
         {
-            DrawObj2D obj = CheckRayObj<GLDrawObj2DPlaneAre>(zdy_areas, null, mouse_pos_mm);
+            GLDrawObj2D obj = CheckRayObj<GLDrawObj2DPlaneAre>(zdy_areas, null, mouse_pos_mm);
             if (obj == null) return;
             GLDrawObj2DPlaneAre i = obj as GLDrawObj2DPlaneAre;
             if (i == null) return;

@@ -210,7 +210,7 @@ public class PlaneEditorGL2D : EditorGL2D
             AddFillWorldDottedLine(order,
                         wpmin,
                         wpmax,
-                        c: DrawObjs.DrawConfig.color_choose255,
+                        dpos_mm: null, c: DrawObjs.DrawConfig.color_choose255,
                         line_w_sp: line_w_sp, magin_sp: magin, singe_sp: singe);
         }
         if (b_adsorption_y)
@@ -223,7 +223,7 @@ public class PlaneEditorGL2D : EditorGL2D
             AddFillWorldDottedLine(order,
                         wpmin,
                         wpmax,
-                        c: DrawObjs.DrawConfig.color_choose255,
+                        dpos_mm: null, c: DrawObjs.DrawConfig.color_choose255,
                         line_w_sp: line_w_sp, magin_sp: magin, singe_sp: singe);
         }
     }
@@ -264,7 +264,7 @@ public class PlaneEditorGL2D : EditorGL2D
         }
         AddFillWorldDottedLinePolygon(
                           order, temp,
-                          c: DrawObjs.DrawConfig.color_red222,
+                          dpos_mm: null, c: DrawObjs.DrawConfig.color_red222,
                           line_w_sp: line_w_sp, magin_sp: magin, singe_sp: singe);
     }
     /// <summary>
@@ -372,7 +372,7 @@ public class PlaneEditorGL2D : EditorGL2D
         AddFillWorldLine(order,
                     l1,
                     l2,
-                    c: c200,
+                    dpos_mm: null, c: c200,
                     line_w_sp: line_w_sp);
 
         //横
@@ -388,7 +388,7 @@ public class PlaneEditorGL2D : EditorGL2D
                 AddFillWorldLine(order,
                        new Vector3(tt, _miny - bar300),
                        new Vector3(tt, _miny - bar300 - bar_t),
-                       c: tt == currentx ? c_label200 : c200,
+                       dpos_mm: null, c: tt == currentx ? c_label200 : c200,
                        line_w_sp: line_w_sp);
             }
 
@@ -412,7 +412,7 @@ public class PlaneEditorGL2D : EditorGL2D
                             AddFillWorldLine(order,
                                   new Vector3(tt, _miny - bar300),
                                   new Vector3(tt, _miny - bar300 - bar000),
-                                  c: tt == currentx ? c_label200 : c100,
+                                  dpos_mm: null, c: tt == currentx ? c_label200 : c100,
                                   line_w_sp: line_w_sp);
                             break;
                     }
@@ -430,7 +430,7 @@ public class PlaneEditorGL2D : EditorGL2D
                                 AddFillWorldLine(order,
                                           new Vector3(tt, _miny - bar300),
                                           new Vector3(tt, _miny - bar300 - bar100),
-                                          c: tt == currentx ? c_label200 : c000,
+                                          dpos_mm: null, c: tt == currentx ? c_label200 : c000,
                                           line_w_sp: line_w_sp);
                             }
                         }
@@ -470,7 +470,7 @@ public class PlaneEditorGL2D : EditorGL2D
         AddFillWorldLine(order,
                     label1,
                     label2,
-                    c: c200,
+                    dpos_mm: null, c: c200,
                     line_w_sp: line_w_sp);
         for (int i = 0; i <= len2; i++)
         {
@@ -484,7 +484,7 @@ public class PlaneEditorGL2D : EditorGL2D
                 AddFillWorldLine(order,
                        new Vector3(_minx - bar300, tt),
                        new Vector3(_minx - bar300 - bar_t, tt),
-                       c: tt == currenty ? c_label200 : c200,
+                       dpos_mm: null, c: tt == currenty ? c_label200 : c200,
                        line_w_sp: line_w_sp);
             }
 
@@ -504,7 +504,7 @@ public class PlaneEditorGL2D : EditorGL2D
                             AddFillWorldLine(order,
                          new Vector3(_minx - bar300, tt),
                          new Vector3(_minx - bar300 - bar000, tt),
-                         c: tt == currenty ? c_label200 : c100,
+                         dpos_mm: null, c: tt == currenty ? c_label200 : c100,
                          line_w_sp: line_w_sp);
                             break;
                     }
@@ -520,7 +520,7 @@ public class PlaneEditorGL2D : EditorGL2D
                                 AddFillWorldLine(order,
                                           new Vector3(_minx - bar300, tt),
                                           new Vector3(_minx - bar300 - bar100, tt),
-                                          c: tt == currenty ? c_label200 : c000,
+                                          dpos_mm: null, c: tt == currenty ? c_label200 : c000,
                                           line_w_sp: line_w_sp);
                             }
 
@@ -775,11 +775,11 @@ public class PlaneEditorGL2D : EditorGL2D
             // The outline uses order + 2 and the fill order + 1, so the edge is drawn over its own
             // translucent fill.
             AddFillWorldLinePolygon(order + 2, main,
-            c: lineColor,
+            dpos_mm: null, c: lineColor,
             line_w_sp: line_w_sp);
 
             AddFillWorld(order + 1, main, new List<int>() { 0, 1, 2, 0, 2, 3 },
-            c: fillColor);
+            dpos_mm: null, c: fillColor);
         }
     }
 
@@ -813,7 +813,7 @@ public class PlaneEditorGL2D : EditorGL2D
         // rounding.
         int cirsize = Mathf.RoundToInt(camera23D.orthographicSize * 35);
         DrawObjs.DrawObjSubOrthographicCircularFill.GetCircularFill(ref pvs1, ref pis, pos, cirsize, 10);
-        AddFillWorld(order, pvs1, pis, c: DrawObjs.DrawConfig.color_icon_choose);
+        AddFillWorld(order, pvs1, pis, dpos_mm: null, c: DrawObjs.DrawConfig.color_icon_choose);
     }
 
     void OnDrawLineDraw(int order, int line_w_sp)
@@ -834,7 +834,7 @@ public class PlaneEditorGL2D : EditorGL2D
             var p1 = con.cur_temp_draw_list_mm[1];
 
             AddFillWorldLine(order, p0, p1,
-                c: DrawObjs.DrawConfig.color_icon_choose,
+                dpos_mm: null, c: DrawObjs.DrawConfig.color_icon_choose,
                 line_w_sp: line_w_sp);
 
             DrawTempPoints(con.cur_temp_draw_list_mm, Choose_Otder);
@@ -864,7 +864,7 @@ public class PlaneEditorGL2D : EditorGL2D
             if (ps.Count < 3) { return; }
 
             AddFillWorldLinePolygon(order, ps,
-               c: DrawObjs.DrawConfig.color_icon_choose,
+               dpos_mm: null, c: DrawObjs.DrawConfig.color_icon_choose,
                line_w_sp: line_w_sp);
 
             DrawTempPoints(ps, Choose_Otder);
@@ -887,14 +887,14 @@ public class PlaneEditorGL2D : EditorGL2D
 
         if (holes != null && holes.Count > 0)
         {
-            AddFillWorldLinePolygon(order, holes, c: DrawObjs.DrawConfig.color_icon_choose, line_w_sp: line_w_sp);
+            AddFillWorldLinePolygon(order, holes, dpos_mm: null, c: DrawObjs.DrawConfig.color_icon_choose, line_w_sp: line_w_sp);
             DrawTempPoints(holes, Choose_Otder);
         }
         else if (con.cur_temp_draw_list_mm != null && con.cur_temp_draw_list_mm.Count == 2)
         {
             var p0 = con.cur_temp_draw_list_mm[0];
             var p1 = con.cur_temp_draw_list_mm[1];
-            AddFillWorldLine(order, p0, p1, c: DrawObjs.DrawConfig.color_icon_choose, line_w_sp: line_w_sp);
+            AddFillWorldLine(order, p0, p1, dpos_mm: null, c: DrawObjs.DrawConfig.color_icon_choose, line_w_sp: line_w_sp);
             DrawTempPoints(con.cur_temp_draw_list_mm, Choose_Otder);
         }
 
@@ -922,7 +922,7 @@ public class PlaneEditorGL2D : EditorGL2D
             {
                 AddFillWorldLinePolygon(order,
               lineclose.GetPaths(),
-              c: DrawObjs.DrawConfig.color_icon_choose,
+              dpos_mm: null, c: DrawObjs.DrawConfig.color_icon_choose,
               line_w_sp: line_w_sp);
             }
 
@@ -933,7 +933,7 @@ public class PlaneEditorGL2D : EditorGL2D
             if (ps != null)
             {
                 AddFillWorldDottedLinePolygon(order, ps,
-              c: DrawObjs.DrawConfig.color_icon_choose,
+              dpos_mm: null, c: DrawObjs.DrawConfig.color_icon_choose,
               line_w_sp: line_w_sp, magin_sp: 20, singe_sp: 20);
 
                 DrawTempPoints(ps, Choose_Otder);
