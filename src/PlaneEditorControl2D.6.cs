@@ -182,7 +182,7 @@ public partial class PlaneEditorControl2D : EditorControl2D
             }
             // par_string is rebuilt even when neither end moved. It is then given identical old
             // and new ends.
-            tempdata.line.par_string = Data.Common.LineBase.MoveAdaptNodeString((Data.Common.EnumLineType)tempdata.line.type, tempdata.line.par_string, OldStart, OldEnd, tempdata.line.start, tempdata.line.end);
+            tempdata.line.par_string = LineBase.MoveAdaptNodeString((Data.Common.EnumLineType)tempdata.line.type, tempdata.line.par_string, OldStart, OldEnd, tempdata.line.start, tempdata.line.end);
         }
     }
     List<Data.House.Client.CPlaneCustomCutLine> FindMoveLieLineYingXiangLines(GLDrawObj2DPlaneLieLine p)
@@ -326,7 +326,7 @@ public partial class PlaneEditorControl2D : EditorControl2D
             {
                 tempdata.line.end.y += dy;
             }
-            tempdata.line.par_string = Data.Common.LineBase.MoveAdaptNodeString((Data.Common.EnumLineType)tempdata.line.type, tempdata.line.par_string, OldStart, OldEnd, tempdata.line.start, tempdata.line.end);
+            tempdata.line.par_string = LineBase.MoveAdaptNodeString((Data.Common.EnumLineType)tempdata.line.type, tempdata.line.par_string, OldStart, OldEnd, tempdata.line.start, tempdata.line.end);
         }
     }
     List<Data.House.Client.CPlaneCustomCutLine> FindMoveHangLineYingXiangLines(GLDrawObj2DPlaneHangLine p)
@@ -676,7 +676,7 @@ public partial class PlaneEditorControl2D : EditorControl2D
             if (lineitem_kit == null)
                 continue;
             // Closed lines are skipped. Only open line types take part in the chain.
-            if (Data.Common.LineBase.CheckCloseLine((Data.Common.EnumLineType)zdy_lines[i].data.line.type))
+            if (LineBase.CheckCloseLine((Data.Common.EnumLineType)zdy_lines[i].data.line.type))
                 continue;
             for (int j = 0; j < temp.Count; j++)
             {

@@ -58,7 +58,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
             return;
         }
         SetState((SpellPlate2DState)(data.drawstate));
-        temp_draw_line_mm = Data.Common.CPTLine.ToLine(data.templines_2d);
+        temp_draw_line_mm = CPTLine.ToLine(data.templines_2d);
     }
     public List<GLDrawObj2DSpellPlateAre> obj_areas { get; private set; }
     public List<GLDrawObj2DSpellPlateLineCut> obj_lines { get; private set; }
