@@ -53,7 +53,7 @@ public class AboutAppFun : MonoBehaviour
         }
         // Sub-accounts see both tutorial video buttons only when the enterprise permission
         // JiaoXueShiPin is granted; other account types always keep them.
-        if (ConfigDataManger.Instance.GetUserType() == UserType.子账号)
+        if (ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.子账号)
         {
             if (!ConfigDataManger.Instance.enterpriseConfig.Permission.JiaoXueShiPin)
             {
@@ -76,7 +76,7 @@ public class AboutAppFun : MonoBehaviour
         });
         // Sub-accounts never get catalogue permissions, default colours or account closing,
         // whatever their permissions say.
-        if (ConfigDataManger.Instance.GetUserType() == UserType.子账号)
+        if (ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.子账号)
         {
             btnSetCategory.gameObject.SetActive(false);
             btnDefaultColorSet.gameObject.SetActive(false);

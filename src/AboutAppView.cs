@@ -97,7 +97,7 @@ public class AboutAppView : UIBase
         ZHGL(togZHGL.isOn);
 
         // Account management is shown only to enterprise accounts.
-        togZHGL.gameObject.SetActive(ConfigDataManger.Instance.GetUserType() == UserType.企业账号);
+        togZHGL.gameObject.SetActive(ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.企业账号);
 
         //普品价库固定开启
         togPPJS.interactable = true;

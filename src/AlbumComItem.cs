@@ -113,7 +113,7 @@ public class AlbumComItem : MonoBehaviour {
         // Sub-accounts get no function-bar button, so none of the edit actions below can be
         // reached from this item. This relies on btnOpenFunList being assigned, unlike the
         // null-checked hookups above.
-        if (ConfigDataManger.Instance.GetUserType() == UserType.子账号)
+        if (ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.子账号)
         {
             btnOpenFunList.gameObject.SetActive(false);
         }

@@ -78,7 +78,7 @@ public class AlbumImageItem : MonoBehaviour
          {
              // Sub-accounts never see the menu button, so they can open and browse but not pin,
              // edit, set cover or delete.
-             if (ConfigDataManger.Instance.GetUserType() == UserType.子账号)
+             if (ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.子账号)
              {
                  btnOpenFunList.gameObject.SetActive(false);   
              }

@@ -91,7 +91,7 @@ public class AlbumManageItem : MonoBehaviour
         if (btnOpenFunList != null)
         {
             // Sub-accounts get no action menu.
-            if (ConfigDataManger.Instance.GetUserType() == UserType.子账号)
+            if (ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.子账号)
             {
                 btnOpenFunList.gameObject.SetActive(false);
             }

@@ -111,7 +111,7 @@ public class AlbumManageView : UIBase
     /// </summary>
     public void OnLongPress()
     {
-        if (ConfigDataManger.Instance.GetUserType() == UserType.子账号)
+        if (ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.子账号)
         {
             return;
         }

@@ -68,7 +68,7 @@ public class AlbumView : UIBase
         rectUIScroller = uiScroller.transform as RectTransform;
         
         // Sub-accounts cannot create albums from the header button.
-        if (ConfigDataManger.Instance.GetUserType() == UserType.子账号)
+        if (ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.子账号)
         {
             btnCreatorAlbum.gameObject.SetActive(false);
         }
@@ -278,7 +278,7 @@ public class AlbumView : UIBase
         if (isZero)
         {
             // Empty state differs by account type, since sub-accounts cannot create albums.
-            if (ConfigDataManger.Instance.GetUserType() == UserType.子账号)
+            if (ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.子账号)
             {
                 objIsZero.gameObject.SetActive(false);
                 objIsZero_Child.gameObject.SetActive(true);

@@ -613,7 +613,7 @@ public class CatalogComView : UIBase
             case ModelClass.ClassifyType.拼砖模板:
                 // Sub-accounts get each button only through its enterprise permission flag, while
                 // other users get it unconditionally.
-                if (ConfigDataManger.Instance.GetUserType() == UserType.子账号)
+                if (ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.子账号)
                 {
                     btnLibrary.gameObject.SetActive(ConfigDataManger.Instance.enterpriseConfig.Permission.YunSuCai);
                 }
@@ -623,7 +623,7 @@ public class CatalogComView : UIBase
                 }
                 break;
             case ModelClass.ClassifyType.拼砖:
-                if (ConfigDataManger.Instance.GetUserType() == UserType.子账号)
+                if (ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.子账号)
                 {
                     btnLibrary.gameObject.SetActive(ConfigDataManger.Instance.enterpriseConfig.Permission.YunSuCai);
                     btnImportMuiTexture.gameObject.SetActive(ConfigDataManger.Instance.enterpriseConfig.Permission.ImportTexture);
@@ -635,7 +635,7 @@ public class CatalogComView : UIBase
                 }
                 break;
             case ModelClass.ClassifyType.纹理:
-                if (ConfigDataManger.Instance.GetUserType() == UserType.子账号)
+                if (ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.子账号)
                 {
                     btnImportTexture.gameObject.SetActive(ConfigDataManger.Instance.enterpriseConfig.Permission.ImportTexture);
                     btnLibrary.gameObject.SetActive(ConfigDataManger.Instance.enterpriseConfig.Permission.YunSuCai);
@@ -647,7 +647,7 @@ public class CatalogComView : UIBase
                 }
                 break;
             case ModelClass.ClassifyType.列柜:
-                if (ConfigDataManger.Instance.GetUserType() == UserType.子账号)
+                if (ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.子账号)
                 {
                     btnLibrary.gameObject.SetActive(ConfigDataManger.Instance.enterpriseConfig.Permission.YunSuCai);
                     // A sub-account without the Ark permission can't edit. With it, editing still
@@ -674,7 +674,7 @@ public class CatalogComView : UIBase
                 }
                 break;
             case ModelClass.ClassifyType.移门DIY:
-                if (ConfigDataManger.Instance.GetUserType() == UserType.子账号)
+                if (ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.子账号)
                 {
                     btnLibrary.gameObject.SetActive(ConfigDataManger.Instance.enterpriseConfig.Permission.YunSuCai);
                     canEdit = ConfigDataManger.Instance.enterpriseConfig.Permission.Editor.SlidingDoor;
@@ -694,7 +694,7 @@ public class CatalogComView : UIBase
                 btnLibrary.gameObject.SetActive(true);
                 break;
             case ModelClass.ClassifyType.模型:
-                if (ConfigDataManger.Instance.GetUserType() == UserType.子账号)
+                if (ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.子账号)
                 {
                     btnLibrary.gameObject.SetActive(ConfigDataManger.Instance.enterpriseConfig.Permission.YunSuCai);
                     canEdit = false;
@@ -708,7 +708,7 @@ public class CatalogComView : UIBase
                 }
                 break;
             case ModelClass.ClassifyType.异形板件:
-                if (ConfigDataManger.Instance.GetUserType() == UserType.子账号)
+                if (ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.子账号)
                 {
                     btnLibrary.gameObject.SetActive(ConfigDataManger.Instance.enterpriseConfig.Permission.YunSuCai);
                     if(ConfigDataManger.Instance.enterpriseConfig.Permission.Editor.Panel)
@@ -734,7 +734,7 @@ public class CatalogComView : UIBase
             case ModelClass.ClassifyType.造型:
                 canEdit = true;
                 btnNewZaoXing.gameObject.SetActive(true);
-                if (ConfigDataManger.Instance.GetUserType() == UserType.子账号)
+                if (ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.子账号)
                 {
                     btnLibrary.gameObject.SetActive(ConfigDataManger.Instance.enterpriseConfig.Permission.YunSuCai);
                 }
@@ -744,7 +744,7 @@ public class CatalogComView : UIBase
                 }
                 break;
             default:
-                if (ConfigDataManger.Instance.GetUserType() == UserType.子账号)
+                if (ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.子账号)
                 {
                     btnLibrary.gameObject.SetActive(ConfigDataManger.Instance.enterpriseConfig.Permission.YunSuCai);
                 }

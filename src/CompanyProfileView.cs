@@ -44,7 +44,7 @@ public class CompanyProfileView : UIBase
         this.rectVIP.gameObject.SetActive(false);
         this.rectSQB.gameObject.SetActive(false);
         this.btnFree.gameObject.SetActive(false);
-        if (ConfigDataManger.Instance.GetUserType() == UserType.企业账号)
+        if (ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.企业账号)
         {
             if (ConfigDataManger.Instance.userInfoStatus.info.max_children > 3)
             {

@@ -542,7 +542,7 @@ public class ComponentListView : MonoBehaviour
             case ClassifyType.拼砖模板:
                 // For the listed account type, the cloud button follows the enterprise permission.
                 // When that config is missing, the button keeps its previous visibility.
-                if (ConfigDataManger.Instance.GetUserType() == UserType.子账号)
+                if (ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.子账号)
                 {
                     if (ConfigDataManger.Instance.enterpriseConfig != null && ConfigDataManger.Instance.enterpriseConfig.Permission != null)
                     {
@@ -557,7 +557,7 @@ public class ComponentListView : MonoBehaviour
             case ClassifyType.模型:
             case ClassifyType.列柜:
             case ClassifyType.移门DIY:
-                if (ConfigDataManger.Instance.GetUserType() == UserType.子账号)
+                if (ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.子账号)
                 {
                     if (ConfigDataManger.Instance.enterpriseConfig != null && ConfigDataManger.Instance.enterpriseConfig.Permission != null)
                     {
@@ -570,7 +570,7 @@ public class ComponentListView : MonoBehaviour
                 }
                 break;
             case ClassifyType.整柜:
-                if (ConfigDataManger.Instance.GetUserType() == UserType.子账号)
+                if (ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.子账号)
                 {
                     if (ConfigDataManger.Instance.enterpriseConfig != null && ConfigDataManger.Instance.enterpriseConfig.Permission != null)
                     {

@@ -301,7 +301,7 @@ public class CreateChildrenAccountView : UIBase
     }
     private void Init()
     {
-        if (ConfigDataManger.Instance.GetUserType() == UserType.企业账号)
+        if (ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.企业账号)
         {
             nameMask.gameObject.SetActive(false);
         }

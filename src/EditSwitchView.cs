@@ -24,7 +24,7 @@ public class EditSwitchView : UIBase
         slidingDoorButton.onClick.AddListener(ToEditSlidingDoor);
         // Only sub-accounts are filtered here; other account types keep the cabinet, board,
         // top-wall and sliding-door buttons as placed in the scene.
-        if (ConfigDataManger.Instance.GetUserType() == UserType.子账号)
+        if (ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.子账号)
         {
             if (!ConfigDataManger.Instance.enterpriseConfig.Permission.Editor.Ark)
             {
@@ -45,7 +45,7 @@ public class EditSwitchView : UIBase
         }
         // The wood door button is shown only for enterprise accounts, whatever the sub-account
         // permissions say, so this line overrides any earlier state of that button.
-        woodDoorButton.gameObject.SetActive(ConfigDataManger.Instance.GetUserType() == UserType.企业账号);
+        woodDoorButton.gameObject.SetActive(ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.企业账号);
     }
 
     private void CloseView()

@@ -81,7 +81,7 @@ public class FCLSimpleCtl : MonoBehaviour
 
         // Sub-accounts get the company source, and see the cloud source only when the enterprise
         // permission allows it; other users never see the company toggle.
-        if (ConfigDataManger.Instance.GetUserType() == UserType.子账号)
+        if (ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.子账号)
         {
             togCompany?.gameObject.SetActive(true);
 

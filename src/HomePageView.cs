@@ -216,7 +216,7 @@ public class HomePageView : UIBase
         topWallButton.Init(ToEditTopWall, OnLongPress);
         slidingDoorButton.Init(ToEditSlidingDoor, OnLongPress);
 
-        if (ConfigDataManger.Instance.GetUserType() == UserType.子账号)
+        if (ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.子账号)
         {
             // For sub-accounts each editor button, in both sizes, is enabled only by its matching
             // editor right.
@@ -464,7 +464,7 @@ public class HomePageView : UIBase
     {
         if (Input.touchCount > 1) { return; }
         // Sub-accounts cannot enter drag editing, so they keep the company's order.
-        if (ConfigDataManger.Instance.GetUserType() == UserType.子账号) { return; }
+        if (ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.子账号) { return; }
         DragEdit(true);
     }
 
@@ -672,7 +672,7 @@ public class HomePageView : UIBase
             togLatestPlan.onValueChanged.AddListener(LatestPlan);
         }
 
-        if (ConfigDataManger.Instance.GetUserType() == UserType.子账号)
+        if (ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.子账号)
         {
             if (!ConfigDataManger.Instance.enterpriseConfig.Permission.JiaoXueShiPin)
             {
@@ -1069,7 +1069,7 @@ public class HomePageView : UIBase
                                 // with a picture that the user has not masked.
                                 if (App.Instance.platform != ZalreRenPlatform.IOS)
                                 {
-                                    if (ConfigDataManger.Instance.GetUserType() != UserType.子账号 || ConfigDataManger.Instance.enterpriseConfig.Permission.XiaoXi)
+                                    if (ConfigDataManger.Instance.GetUserType() != ConfigDataManger.UserType.子账号 || ConfigDataManger.Instance.enterpriseConfig.Permission.XiaoXi)
                                     {
                                         if (item.view == 1 && item.GetExpire().IsShow(CommFuns.GetTimeStampForDateTime(DateTime.Now)) && !string.IsNullOrEmpty(item.picture) && !ConfigDataManger.Instance.systemConfig.maskPopupWindow.Contains(item.id))
                                         {
@@ -1123,7 +1123,7 @@ public class HomePageView : UIBase
         {
             if (ConfigDataManger.Instance.appConfig != null && !string.IsNullOrEmpty(ConfigDataManger.Instance.appConfig.introduce_url))
             {
-                if (ConfigDataManger.Instance.GetUserType() != UserType.子账号 || ConfigDataManger.Instance.enterpriseConfig.Permission.JiaoXueShiPin)
+                if (ConfigDataManger.Instance.GetUserType() != ConfigDataManger.UserType.子账号 || ConfigDataManger.Instance.enterpriseConfig.Permission.JiaoXueShiPin)
                 {
                     try
                     {
@@ -1319,7 +1319,7 @@ public class HomePageView : UIBase
                 // Sub-accounts see company plans under the catalogue first, then their own local
                 // ones. The callback may be invoked with null when the request fails or is already
                 // in flight; in that case only the user's own plans are shown.
-                if (ConfigDataManger.Instance.GetUserType() == UserType.子账号)
+                if (ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.子账号)
                 {
                     showPlans.Clear();
                     GetCompanyScheme((datas) =>

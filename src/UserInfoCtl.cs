@@ -163,7 +163,7 @@ public class UserInfoCtl : MonoBehaviour
         rectSQB.gameObject.SetActive(false);
         btnFree.gameObject.SetActive(false);
 
-        if (ConfigDataManger.Instance.GetUserType() == UserType.企业账号)
+        if (ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.企业账号)
         {
             // Enterprise accounts show one badge when max_children is above 3 and the other when
             // it is 3 or less.

@@ -137,7 +137,7 @@ public class WDZHView : MonoBehaviour {
             textDiamondCoin.text = ConfigDataManger.Instance.userInfoStatus.status.diamond_coin.ToString();
         }
         
-        if (ConfigDataManger.Instance.GetUserType() == UserType.企业账号)
+        if (ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.企业账号)
 	    {
             if (ConfigDataManger.Instance.userInfoStatus.info.max_children>3)
             {
@@ -154,12 +154,12 @@ public class WDZHView : MonoBehaviour {
                         .expire_time.ToString());
             }
 	    }
-        if (ConfigDataManger.Instance.GetUserType() == UserType.子账号)
+        if (ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.子账号)
 	    {
             btnChild.gameObject.SetActive(true);
             btnChild.transform.Find("到期时间/Time").GetComponent<Text>().text =CommFun.CommFuns.GetStringTimestampToFormatTime(ConfigDataManger.Instance.userInfoStatus.info.expire_time.ToString());
         }
-        if (ConfigDataManger.Instance.userInfoStatus.info.degree.degree > 0 && ConfigDataManger.Instance.userInfoStatus.info.degree.degree<100&& ConfigDataManger.Instance.GetUserType() == UserType.Vip)
+        if (ConfigDataManger.Instance.userInfoStatus.info.degree.degree > 0 && ConfigDataManger.Instance.userInfoStatus.info.degree.degree<100&& ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.Vip)
         {
             btnVip.gameObject.SetActive(true);
             btnVip.transform.Find("到期时间/Time").GetComponent<Text>().text = CommFun.CommFuns.GetStringTimestampToFormatTime(ConfigDataManger.Instance.userInfoStatus.info.vip_expire.ToString());

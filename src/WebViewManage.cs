@@ -89,7 +89,7 @@ public class WebViewManage : SingletonMono<WebViewManage>
                     // Only enterprise accounts are allowed to do this; other accounts get a hint.
                     if (baseData.code == 2)
                     {
-                        if (ConfigDataManger.Instance.GetUserType() == UserType.企业账号)
+                        if (ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.企业账号)
                         {
                             List<Config.Catalogue> cataloguesAll = new List<Config.Catalogue>();
                             cataloguesAll.Add(ConfigDataManger.Instance.fclCatalogueRoot);

@@ -61,7 +61,7 @@ public class ZHGLView : MonoBehaviour
     /// </summary>
     public void Open()
     {
-        if (ConfigDataManger.Instance.GetUserType() == UserType.企业账号)
+        if (ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.企业账号)
         {
             btnExportSubAccounts.gameObject.SetActive(true);
         }

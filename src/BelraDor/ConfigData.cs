@@ -264,8 +264,8 @@ namespace BelraDor
             {
                 // Only enterprise and VIP users have their gallery list cleaned; other user types
                 // keep theirs unchanged.
-                if (ConfigDataManger.Instance.GetUserType() == UserType.企业账号 ||
-                    ConfigDataManger.Instance.GetUserType() == UserType.Vip)
+                if (ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.企业账号 ||
+                    ConfigDataManger.Instance.GetUserType() == ConfigDataManger.UserType.Vip)
                     galleryData.Correction();
             }
         }
