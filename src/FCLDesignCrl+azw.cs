@@ -7,7 +7,7 @@ using BelraDor;
 using ModelClass;
 using static ModelViewer;
 using UnityEngine;
-public partial class FCLDesignCrl{private sealed partial class azw{internal void OnDragHit(RaycastHit hit){if(hit.transform==null)return;
+public partial class FCLDesignCrl{private sealed partial class azw{public FCLDesignCrl ljh;public BasicComponent compontentConfig;public ClassifyType classifyType;internal void OnDragHit(RaycastHit hit){if(hit.transform==null)return;
 // Log prefix is kept as is; the point below is scaled from scene metres to millimetres by the
 // factor 1000.
 string logText=@"拖拽的点的坐标:";
@@ -40,7 +40,7 @@ groupList.Add(groupCtl);
 // logical part, not just the mesh that was hit.
 selectMams=groupCtl.GetHaveIDModelGroupCtl().GetMAMGroup(hitMam);
 }else{selectMams.Add(hitMam);}
-List <ModelGroupCtl>selectgrouplist=ActivateModelViewer.modelCtrl.selectMgr.SelectList;
+List <ModelAttrModifier>selectgrouplist=ActivateModelViewer.modelCtrl.selectMgr.SelectList;
 switch(classifyType){
 default:
 // Custom models load asynchronously; the callback places the model later, so the method returns

@@ -296,18 +296,18 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene{
         {
             // The scalePixel of 64 sets how many pixels of drag make up one unit of change on each
             // axis.
-            dragChangeUV.Init(DragChangeUVDegree,  scalePixel: Vector2.one * 64);
+            dragChangeUV.Init(DragChangeUVDegree,  _iconSize: Vector2.one * 64);
         }
         btnRotateUV.gameObject.SetActive(true);
         btnZoomUV.onClick.AddListener(() => { ChangeZoomUV(); });
         if (dragZoomUV != null)
         {
-            dragZoomUV.Init(DragChangeZoomUV,  scalePixel: Vector2.one * 64);
+            dragZoomUV.Init(DragChangeZoomUV,  _iconSize: Vector2.one * 64);
         }
         btnRandomUV.onClick.AddListener(() => { ChangeRandomUV(); });
         if (dragRandomUV != null)
         {
-            dragRandomUV.Init(DragChangeRandomUV,  scalePixel: Vector2.one * 64);
+            dragRandomUV.Init(DragChangeRandomUV,  _iconSize: Vector2.one * 64);
         }
         btnPlateEdit.onClick.AddListener(() =>
         {
@@ -318,7 +318,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene{
         }
         if (dragPlateEdit != null)
         {
-            dragPlateEdit.Init(DragPlateEdit,  scalePixel: Vector2.one * 64);
+            dragPlateEdit.Init(DragPlateEdit,  _iconSize: Vector2.one * 64);
         }
         btnPlateEdit.gameObject.SetActive(false);
         btnZoomUV.gameObject.SetActive(true);
