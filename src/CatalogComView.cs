@@ -27,7 +27,7 @@ public class CatalogComView : UIBase
     {
         get
         {
-            if (_canvasGroupUp == null) _canvasGroupUp = ZalreRen.UITools.AddMissingComponent<CanvasGroup>(rectUp.transform);
+            if (_canvasGroupUp == null) _canvasGroupUp = ZalreRen.UITools.AddMissingComponent<CanvasGroup>(rectUp.gameObject);
             return _canvasGroupUp;
         }
     }

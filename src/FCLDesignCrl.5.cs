@@ -519,7 +519,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
                     ModelGroupCtl column = list[0].GetCoumnArk();
                     if (column != null)
                     {
-                        InterspaceInfo areaInfo = null;
+                        AreaInfo areaInfo = null;
                         Vector3 pos = Vector3.zero;
                         List<ModelClass.ComponentType> types = new List<ModelClass.ComponentType>();
                         types.Add(ModelClass.ComponentType.横板);
@@ -542,7 +542,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
                        UIMgr.Instance.Open("SplitAreaView", (GameObject obj) =>
                         {
                             SplitAreaView splitAreaView=obj.GetComponent<SplitAreaView>();
-                            splitAreaView.SetInit(areaInfo, (InterspaceInfo info) =>
+                            splitAreaView.SetInit(areaInfo, (AreaInfo info) =>
                             {
                                 // This path moves parts through SetInterspace and does not call
                                 // RecordUndo itself, unlike the other spacing branches.
@@ -622,7 +622,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
                     ModelGroupCtl column = list[0].GetCoumnArk();
                     if (column != null)
                     {
-                        InterspaceInfo areaInfo = null;
+                        AreaInfo areaInfo = null;
                         Vector3 pos = Vector3.zero;
                         List<ModelClass.ComponentType> types = new List<ModelClass.ComponentType>();
                         types.Add(ModelClass.ComponentType.横板);
@@ -641,7 +641,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
                         UIMgr.Instance.Open("SplitAreaView", (GameObject obj) =>
                         {
                             SplitAreaView splitAreaView = obj.GetComponent<SplitAreaView>();
-                            splitAreaView.SetInit(areaInfo, (InterspaceInfo info) =>
+                            splitAreaView.SetInit(areaInfo, (AreaInfo info) =>
                             {
                                 FCLComm.SetInterspace(list[0].GetLP, list[0], pos, info);
                             });

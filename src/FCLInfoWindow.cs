@@ -394,7 +394,7 @@ public class FCLInfoWindow : MonoBehaviour
         // resized as one box. This assumes every entry in mgcs has the same parentModelGroupCtl as
         // the first one.
         root = GameObject.Instantiate(UIMgr.LoadPrefab("DragFrame/DragFrame"), parent.thisTran).GetComponent<ModelGroupCtl>();
-        ModelViewer.ActivateModelViewer.AddModel(root.gameObject, parent.thisTran, isFrame: true, isModelGroupCtl: true);
+        ModelViewer.ActivateModelViewer.AddModel(root.gameObject, parent.thisTran);
         root.Init();
         root.ChangeParent(null, parent);
         root.gameObject.SetActive(true);
