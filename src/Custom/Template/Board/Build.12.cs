@@ -1,5 +1,6 @@
 using UnityEngine;
 using Data.Common;
+using Custom.Data.Board;
 using LitJson;
 using Config;
 using UnityEngine.SceneManagement;

@@ -65,10 +65,10 @@ namespace Custom.Template.Board
                 DataBoardNode node_1_4 = ToNode(4, ToIntGroup(ToIntSame("X")), ToIntGroup(ToIntAdd(("Y"), ("B"))), Copy(chamfer));
 
                 // 线段
-                DataBoardLineOpen line_1_2 = ToOpenLine(EnumLineType.straight, node_1_1.id, node_1_2.id);
-                DataBoardLineOpen line_2_3 = ToOpenLine(EnumLineType.straight, node_1_2.id, node_1_3.id);
-                DataBoardLineOpen line_3_4 = ToOpenLine(EnumLineType.straight, node_1_3.id, node_1_4.id);
-                DataBoardLineOpen line_4_1 = ToOpenLine(EnumLineType.straight, node_1_4.id, node_1_1.id);
+                line_1_2 = ToOpenLine(EnumLineType.straight, node_1_1.id, node_1_2.id);
+                line_2_3 = ToOpenLine(EnumLineType.straight, node_1_2.id, node_1_3.id);
+                line_3_4 = ToOpenLine(EnumLineType.straight, node_1_3.id, node_1_4.id);
+                line_4_1 = ToOpenLine(EnumLineType.straight, node_1_4.id, node_1_1.id);
 
                 // An e_hole fill marks this loop as a cut-out inside the filled root area.
                 DataBoardAreaSingleOpen O1 = new DataBoardAreaSingleOpen(ToFill(CustomBoradAreaFillType.e_hole));
@@ -91,10 +91,10 @@ namespace Custom.Template.Board
                 DataBoardNode node_2_3 = ToNode(3, ToIntGroup(ToIntAdd("X", ToIntCheng("A", 2f), "C")), ToIntGroup(ToIntAdd("Y", "B")), Copy(chamfer));
                 DataBoardNode node_2_4 = ToNode(4, ToIntGroup(ToIntAdd("X", "A", "C")), ToIntGroup(ToIntAdd("Y", ("B"))), Copy(chamfer));
                 // 线段
-                DataBoardLineOpen line_1_2 = ToOpenLine(EnumLineType.straight, node_2_1.id, node_2_2.id);
-                DataBoardLineOpen line_2_3 = ToOpenLine(EnumLineType.straight, node_2_2.id, node_2_3.id);
-                DataBoardLineOpen line_3_4 = ToOpenLine(EnumLineType.straight, node_2_3.id, node_2_4.id);
-                DataBoardLineOpen line_4_1 = ToOpenLine(EnumLineType.straight, node_2_4.id, node_2_1.id);
+                line_1_2 = ToOpenLine(EnumLineType.straight, node_2_1.id, node_2_2.id);
+                line_2_3 = ToOpenLine(EnumLineType.straight, node_2_2.id, node_2_3.id);
+                line_3_4 = ToOpenLine(EnumLineType.straight, node_2_3.id, node_2_4.id);
+                line_4_1 = ToOpenLine(EnumLineType.straight, node_2_4.id, node_2_1.id);
 
                 DataBoardAreaSingleOpen O1 = new DataBoardAreaSingleOpen(ToFill(CustomBoradAreaFillType.e_hole));
                 O1.AddNode(node_2_1, node_2_2, node_2_3, node_2_4);
@@ -114,10 +114,10 @@ namespace Custom.Template.Board
                 DataBoardNode node_3_3 = ToNode(3, ToIntGroup(ToIntAdd("X", ToIntCheng("A", 2f), "C")), ToIntGroup(ToIntAdd("Y", ToIntCheng("B", 2f), "D")), Copy(chamfer));
                 DataBoardNode node_3_4 = ToNode(4, ToIntGroup(ToIntAdd("X", "A", "C")), ToIntGroup(ToIntAdd("Y", ToIntCheng("B", 2f), "D")), Copy(chamfer));
                 // 线段
-                DataBoardLineOpen line_1_2 = ToOpenLine(EnumLineType.straight, node_3_1.id, node_3_2.id);
-                DataBoardLineOpen line_2_3 = ToOpenLine(EnumLineType.straight, node_3_2.id, node_3_3.id);
-                DataBoardLineOpen line_3_4 = ToOpenLine(EnumLineType.straight, node_3_3.id, node_3_4.id);
-                DataBoardLineOpen line_4_1 = ToOpenLine(EnumLineType.straight, node_3_4.id, node_3_1.id);
+                line_1_2 = ToOpenLine(EnumLineType.straight, node_3_1.id, node_3_2.id);
+                line_2_3 = ToOpenLine(EnumLineType.straight, node_3_2.id, node_3_3.id);
+                line_3_4 = ToOpenLine(EnumLineType.straight, node_3_3.id, node_3_4.id);
+                line_4_1 = ToOpenLine(EnumLineType.straight, node_3_4.id, node_3_1.id);
 
                 DataBoardAreaSingleOpen O1 = new DataBoardAreaSingleOpen(ToFill(CustomBoradAreaFillType.e_hole));
                 O1.AddNode(node_3_1, node_3_2, node_3_3, node_3_4);
@@ -137,10 +137,10 @@ namespace Custom.Template.Board
                 DataBoardNode node_4_3 = ToNode(3, ToIntGroup(ToIntAdd("X", "A")), ToIntGroup(ToIntAdd("Y", ToIntCheng("B", 2f), "D")), Copy(chamfer));
                 DataBoardNode node_4_4 = ToNode(4, ToIntGroup(ToIntSame("X")), ToIntGroup(ToIntAdd("Y", ToIntCheng("B", 2f), "D")), Copy(chamfer));
                 // 线段
-                DataBoardLineOpen line_1_2 = ToOpenLine(EnumLineType.straight, node_4_1.id, node_4_2.id);
-                DataBoardLineOpen line_2_3 = ToOpenLine(EnumLineType.straight, node_4_2.id, node_4_3.id);
-                DataBoardLineOpen line_3_4 = ToOpenLine(EnumLineType.straight, node_4_3.id, node_4_4.id);
-                DataBoardLineOpen line_4_1 = ToOpenLine(EnumLineType.straight, node_4_4.id, node_4_1.id);
+                line_1_2 = ToOpenLine(EnumLineType.straight, node_4_1.id, node_4_2.id);
+                line_2_3 = ToOpenLine(EnumLineType.straight, node_4_2.id, node_4_3.id);
+                line_3_4 = ToOpenLine(EnumLineType.straight, node_4_3.id, node_4_4.id);
+                line_4_1 = ToOpenLine(EnumLineType.straight, node_4_4.id, node_4_1.id);
 
                 DataBoardAreaSingleOpen O1 = new DataBoardAreaSingleOpen(ToFill(CustomBoradAreaFillType.e_hole));
                 O1.AddNode(node_4_1, node_4_2, node_4_3, node_4_4);

@@ -20,7 +20,7 @@ namespace Custom.Template.Board
             dataBoard.AddPars(ToPar("R", DEFAULT_CHAMFER_ARC_SMALL_R_MM));
             // One arc template is shared by both rounded corners. It is passed through Copy below,
             // so D and G each get their own instance and don't share it.
-            Custom.Data.Board.DataBoardChamfer dataBoardChamfer = new Custom.Data.Board.DataBoardChamfer(Data.Common.ChamferingType.arc);
+            Custom.Data.Board.DataBoardChamfer dataBoardChamfer = new Custom.Data.Board.DataBoardChamfer(global::Data.Common.ChamferingType.arc);
             dataBoardChamfer.AddPars(ToPar("r", ToIntGroup(0, ToIntSame("R"))));
             dataBoardChamfer.AddPars(ToPar("n", ToIntGroup(30)));
 
@@ -40,14 +40,14 @@ namespace Custom.Template.Board
 
             // Lines join nodes by id in the order they are listed. The last line returns to A to
             // close the loop, so a node added or removed in the middle must also be rewired here.
-            var L1 = ToOpenLine(Data.Common.EnumLineType.straight, A.id, B.id);
-            var L2 = ToOpenLine(Data.Common.EnumLineType.straight, B.id, C.id);
-            var L3 = ToOpenLine(Data.Common.EnumLineType.straight, C.id, D.id);
-            var L4 = ToOpenLine(Data.Common.EnumLineType.straight, D.id, E.id);
-            var L5 = ToOpenLine(Data.Common.EnumLineType.straight, E.id, F.id);
-            var L6 = ToOpenLine(Data.Common.EnumLineType.straight, F.id, G.id);
-            var L7 = ToOpenLine(Data.Common.EnumLineType.straight, G.id, H.id);
-            var L8 = ToOpenLine(Data.Common.EnumLineType.straight, H.id, A.id);
+            var L1 = ToOpenLine(global::Data.Common.EnumLineType.straight, A.id, B.id);
+            var L2 = ToOpenLine(global::Data.Common.EnumLineType.straight, B.id, C.id);
+            var L3 = ToOpenLine(global::Data.Common.EnumLineType.straight, C.id, D.id);
+            var L4 = ToOpenLine(global::Data.Common.EnumLineType.straight, D.id, E.id);
+            var L5 = ToOpenLine(global::Data.Common.EnumLineType.straight, E.id, F.id);
+            var L6 = ToOpenLine(global::Data.Common.EnumLineType.straight, F.id, G.id);
+            var L7 = ToOpenLine(global::Data.Common.EnumLineType.straight, G.id, H.id);
+            var L8 = ToOpenLine(global::Data.Common.EnumLineType.straight, H.id, A.id);
 
 
             // The area takes the whole closed loop of nodes and lines as one filled region.
@@ -94,16 +94,16 @@ namespace Custom.Template.Board
 
             // There are ten lines for ten nodes. Each id is the start of one line and the end of
             // the previous one, which keeps the loop closed.
-            var L1 = ToOpenLine(Data.Common.EnumLineType.straight, A.id, B.id);
-            var L2 = ToOpenLine(Data.Common.EnumLineType.straight, B.id, C.id);
-            var L3 = ToOpenLine(Data.Common.EnumLineType.straight, C.id, D.id);
-            var L4 = ToOpenLine(Data.Common.EnumLineType.straight, D.id, E.id);
-            var L5 = ToOpenLine(Data.Common.EnumLineType.straight, E.id, F.id);
-            var L6 = ToOpenLine(Data.Common.EnumLineType.straight, F.id, G.id);
-            var L7 = ToOpenLine(Data.Common.EnumLineType.straight, G.id, H.id);
-            var L8 = ToOpenLine(Data.Common.EnumLineType.straight, H.id, I.id);
-            var L9 = ToOpenLine(Data.Common.EnumLineType.straight, I.id, J.id);
-            var L10 = ToOpenLine(Data.Common.EnumLineType.straight, J.id, A.id);
+            var L1 = ToOpenLine(global::Data.Common.EnumLineType.straight, A.id, B.id);
+            var L2 = ToOpenLine(global::Data.Common.EnumLineType.straight, B.id, C.id);
+            var L3 = ToOpenLine(global::Data.Common.EnumLineType.straight, C.id, D.id);
+            var L4 = ToOpenLine(global::Data.Common.EnumLineType.straight, D.id, E.id);
+            var L5 = ToOpenLine(global::Data.Common.EnumLineType.straight, E.id, F.id);
+            var L6 = ToOpenLine(global::Data.Common.EnumLineType.straight, F.id, G.id);
+            var L7 = ToOpenLine(global::Data.Common.EnumLineType.straight, G.id, H.id);
+            var L8 = ToOpenLine(global::Data.Common.EnumLineType.straight, H.id, I.id);
+            var L9 = ToOpenLine(global::Data.Common.EnumLineType.straight, I.id, J.id);
+            var L10 = ToOpenLine(global::Data.Common.EnumLineType.straight, J.id, A.id);
 
 
             Custom.Data.Board.DataBoardAreaSingleRoot areaSingleRoot = new Custom.Data.Board.DataBoardAreaSingleRoot(
@@ -144,16 +144,16 @@ namespace Custom.Template.Board
             var I = ToNode(9, ToSS("B1"), ToSS(null), ToSS("A1"), ToSS(null), 0, 0, null);
             var J = ToNode(10, ToSS(null), ToSS(null), ToSS("A1"), ToSS(null), 0, 0, null);
 
-            var L1 = ToOpenLine(Data.Common.EnumLineType.straight, A.id, B.id);
-            var L2 = ToOpenLine(Data.Common.EnumLineType.straight, B.id, C.id);
-            var L3 = ToOpenLine(Data.Common.EnumLineType.straight, C.id, D.id);
-            var L4 = ToOpenLine(Data.Common.EnumLineType.straight, D.id, E.id);
-            var L5 = ToOpenLine(Data.Common.EnumLineType.straight, E.id, F.id);
-            var L6 = ToOpenLine(Data.Common.EnumLineType.straight, F.id, G.id);
-            var L7 = ToOpenLine(Data.Common.EnumLineType.straight, G.id, H.id);
-            var L8 = ToOpenLine(Data.Common.EnumLineType.straight, H.id, I.id);
-            var L9 = ToOpenLine(Data.Common.EnumLineType.straight, I.id, J.id);
-            var L10 = ToOpenLine(Data.Common.EnumLineType.straight, J.id, A.id);
+            var L1 = ToOpenLine(global::Data.Common.EnumLineType.straight, A.id, B.id);
+            var L2 = ToOpenLine(global::Data.Common.EnumLineType.straight, B.id, C.id);
+            var L3 = ToOpenLine(global::Data.Common.EnumLineType.straight, C.id, D.id);
+            var L4 = ToOpenLine(global::Data.Common.EnumLineType.straight, D.id, E.id);
+            var L5 = ToOpenLine(global::Data.Common.EnumLineType.straight, E.id, F.id);
+            var L6 = ToOpenLine(global::Data.Common.EnumLineType.straight, F.id, G.id);
+            var L7 = ToOpenLine(global::Data.Common.EnumLineType.straight, G.id, H.id);
+            var L8 = ToOpenLine(global::Data.Common.EnumLineType.straight, H.id, I.id);
+            var L9 = ToOpenLine(global::Data.Common.EnumLineType.straight, I.id, J.id);
+            var L10 = ToOpenLine(global::Data.Common.EnumLineType.straight, J.id, A.id);
 
 
             Custom.Data.Board.DataBoardAreaSingleRoot areaSingleRoot = new Custom.Data.Board.DataBoardAreaSingleRoot(
@@ -204,20 +204,20 @@ namespace Custom.Template.Board
 
             // Fourteen lines close the loop N back to A. Node ids 1 to 14 must stay unique in
             // order for these lines to resolve.
-            var L1 = ToOpenLine(Data.Common.EnumLineType.straight, A.id, B.id);
-            var L2 = ToOpenLine(Data.Common.EnumLineType.straight, B.id, C.id);
-            var L3 = ToOpenLine(Data.Common.EnumLineType.straight, C.id, D.id);
-            var L4 = ToOpenLine(Data.Common.EnumLineType.straight, D.id, E.id);
-            var L5 = ToOpenLine(Data.Common.EnumLineType.straight, E.id, F.id);
-            var L6 = ToOpenLine(Data.Common.EnumLineType.straight, F.id, G.id);
-            var L7 = ToOpenLine(Data.Common.EnumLineType.straight, G.id, H.id);
-            var L8 = ToOpenLine(Data.Common.EnumLineType.straight, H.id, I.id);
-            var L9 = ToOpenLine(Data.Common.EnumLineType.straight, I.id, J.id);
-            var L10 = ToOpenLine(Data.Common.EnumLineType.straight, J.id, K.id);
-            var L11 = ToOpenLine(Data.Common.EnumLineType.straight, K.id, L.id);
-            var L12 = ToOpenLine(Data.Common.EnumLineType.straight, L.id, M.id);
-            var L13 = ToOpenLine(Data.Common.EnumLineType.straight, M.id, N.id);
-            var L14 = ToOpenLine(Data.Common.EnumLineType.straight, N.id, A.id);
+            var L1 = ToOpenLine(global::Data.Common.EnumLineType.straight, A.id, B.id);
+            var L2 = ToOpenLine(global::Data.Common.EnumLineType.straight, B.id, C.id);
+            var L3 = ToOpenLine(global::Data.Common.EnumLineType.straight, C.id, D.id);
+            var L4 = ToOpenLine(global::Data.Common.EnumLineType.straight, D.id, E.id);
+            var L5 = ToOpenLine(global::Data.Common.EnumLineType.straight, E.id, F.id);
+            var L6 = ToOpenLine(global::Data.Common.EnumLineType.straight, F.id, G.id);
+            var L7 = ToOpenLine(global::Data.Common.EnumLineType.straight, G.id, H.id);
+            var L8 = ToOpenLine(global::Data.Common.EnumLineType.straight, H.id, I.id);
+            var L9 = ToOpenLine(global::Data.Common.EnumLineType.straight, I.id, J.id);
+            var L10 = ToOpenLine(global::Data.Common.EnumLineType.straight, J.id, K.id);
+            var L11 = ToOpenLine(global::Data.Common.EnumLineType.straight, K.id, L.id);
+            var L12 = ToOpenLine(global::Data.Common.EnumLineType.straight, L.id, M.id);
+            var L13 = ToOpenLine(global::Data.Common.EnumLineType.straight, M.id, N.id);
+            var L14 = ToOpenLine(global::Data.Common.EnumLineType.straight, N.id, A.id);
 
 
             Custom.Data.Board.DataBoardAreaSingleRoot areaSingleRoot = new Custom.Data.Board.DataBoardAreaSingleRoot(
@@ -247,13 +247,13 @@ namespace Custom.Template.Board
 
             // Each radius needs its own chamfer object because the "r" parameter names a different
             // dimension. Each object goes to exactly one node, so no Copy is made here.
-            Custom.Data.Board.DataBoardChamfer dataBoardChamfer1 = new Custom.Data.Board.DataBoardChamfer(Data.Common.ChamferingType.arc);
+            Custom.Data.Board.DataBoardChamfer dataBoardChamfer1 = new Custom.Data.Board.DataBoardChamfer(global::Data.Common.ChamferingType.arc);
             // The "r" group starts at 0 and then takes the value of R1. With R1=200, the arc at C
             // fits inside the 400 drop from W down to W-A.
             dataBoardChamfer1.AddPars(ToPar("r", ToIntGroup(0, ToIntSame("R1"))));
             dataBoardChamfer1.AddPars(ToPar("n", ToIntGroup(30)));
 
-            Custom.Data.Board.DataBoardChamfer dataBoardChamfer2 = new Custom.Data.Board.DataBoardChamfer(Data.Common.ChamferingType.arc);
+            Custom.Data.Board.DataBoardChamfer dataBoardChamfer2 = new Custom.Data.Board.DataBoardChamfer(global::Data.Common.ChamferingType.arc);
             // R2=600 is larger than the A=400 drop next to it. The arc at F is limited only by the
             // F–A edge (length W) and the E–F edge (length L).
             dataBoardChamfer2.AddPars(ToPar("r", ToIntGroup(0, ToIntSame("R2"))));
@@ -271,12 +271,12 @@ namespace Custom.Template.Board
             // F–A.
             var F = ToNode(6, ToSS(null), ToSS(null), ToSS("W"), ToSS(null), 0, 0, dataBoardChamfer2);
 
-            var L1 = ToOpenLine(Data.Common.EnumLineType.straight, A.id, B.id);
-            var L2 = ToOpenLine(Data.Common.EnumLineType.straight, B.id, C.id);
-            var L3 = ToOpenLine(Data.Common.EnumLineType.straight, C.id, D.id);
-            var L4 = ToOpenLine(Data.Common.EnumLineType.straight, D.id, E.id);
-            var L5 = ToOpenLine(Data.Common.EnumLineType.straight, E.id, F.id);
-            var L6 = ToOpenLine(Data.Common.EnumLineType.straight, F.id, A.id);
+            var L1 = ToOpenLine(global::Data.Common.EnumLineType.straight, A.id, B.id);
+            var L2 = ToOpenLine(global::Data.Common.EnumLineType.straight, B.id, C.id);
+            var L3 = ToOpenLine(global::Data.Common.EnumLineType.straight, C.id, D.id);
+            var L4 = ToOpenLine(global::Data.Common.EnumLineType.straight, D.id, E.id);
+            var L5 = ToOpenLine(global::Data.Common.EnumLineType.straight, E.id, F.id);
+            var L6 = ToOpenLine(global::Data.Common.EnumLineType.straight, F.id, A.id);
 
 
             Custom.Data.Board.DataBoardAreaSingleRoot areaSingleRoot = new Custom.Data.Board.DataBoardAreaSingleRoot(
