@@ -32,9 +32,9 @@ namespace Custom.Template.Board
             // Node ids restart at 1 for each area, so ids only need to be unique within one area.
             // Lines refer to nodes by id, so an id must stay the same as long as the lines use it.
             var pNode1 = ToNode(1);
-            var pNode2 = ToNode(2, ss: ToSS("W"));//ss
-            var pNode3 = ToNode(3, ss: ToSS("W"), sl: ToSS("L"));//ssl
-            var pNode4 = ToNode(4,sl:ToSS("L"));
+            var pNode2 = ToNode(2, y_add: ToSS("W"));//ss
+            var pNode3 = ToNode(3, y_add: ToSS("W"), x_add: ToSS("L"));//ssl
+            var pNode4 = ToNode(4,x_add:ToSS("L"));
 
             // Lines go round the outline in order and each ends where the next begins, so the
             // outline closes. The same order is used when the lines are added to the area.
@@ -89,9 +89,9 @@ namespace Custom.Template.Board
             boardData.AddPars(ToPar("B2", 100));
 
             var pNode1 = ToNode(1);
-            var pNode2 = ToNode(2, ss: ToSS("W"));//ss
-            var pNode3 = ToNode(3, ss: ToSS("W"), sl: ToSS("L"));//ssl
-            var pNode4 = ToNode(4, sl: ToSS("L"));
+            var pNode2 = ToNode(2, y_add: ToSS("W"));//ss
+            var pNode3 = ToNode(3, y_add: ToSS("W"), x_add: ToSS("L"));//ssl
+            var pNode4 = ToNode(4, x_add: ToSS("L"));
 
             var pLine1 = ToOpenLine(EnumLineType.straight, pNode1.id, pNode2.id);
             var pLine2 = ToOpenLine(EnumLineType.straight, pNode2.id, pNode3.id);
@@ -141,9 +141,9 @@ namespace Custom.Template.Board
             boardData.AddPars(ToPar("B2", 100));
 
             var pNode1 = ToNode(1);
-            var pNode2 = ToNode(2, ss: ToSS("W"));//ss
-            var pNode3 = ToNode(3, ss: ToSS("W"), sl: ToSS("L"));//ssl
-            var pNode4 = ToNode(4, sl: ToSS("L"));
+            var pNode2 = ToNode(2, y_add: ToSS("W"));//ss
+            var pNode3 = ToNode(3, y_add: ToSS("W"), x_add: ToSS("L"));//ssl
+            var pNode4 = ToNode(4, x_add: ToSS("L"));
 
             var pLine1 = ToOpenLine(EnumLineType.straight, pNode1.id, pNode2.id);
             var pLine2 = ToOpenLine(EnumLineType.straight, pNode2.id, pNode3.id);
@@ -198,9 +198,9 @@ namespace Custom.Template.Board
             boardData.AddPars(ToPar("B2", 100));
 
             var pNode1 = ToNode(1);
-            var pNode2 = ToNode(2, ss: ToSS("W"));//ss
-            var pNode3 = ToNode(3, ss: ToSS("W"), sl: ToSS("L"));//ssl
-            var pNode4 = ToNode(4, sl: ToSS("L"));
+            var pNode2 = ToNode(2, y_add: ToSS("W"));//ss
+            var pNode3 = ToNode(3, y_add: ToSS("W"), x_add: ToSS("L"));//ssl
+            var pNode4 = ToNode(4, x_add: ToSS("L"));
 
             var pLine1 = ToOpenLine(EnumLineType.straight, pNode1.id, pNode2.id);
             var pLine2 = ToOpenLine(EnumLineType.straight, pNode2.id, pNode3.id);
@@ -256,9 +256,9 @@ namespace Custom.Template.Board
             boardData.AddPars(ToPar("C2", 100));
 
             var pNode1 = ToNode(1);
-            var pNode2 = ToNode(2, ss: ToSS("W"));//ss
-            var pNode3 = ToNode(3, ss: ToSS("W"), sl: ToSS("L"));//ssl
-            var pNode4 = ToNode(4, sl: ToSS("L"));
+            var pNode2 = ToNode(2, y_add: ToSS("W"));//ss
+            var pNode3 = ToNode(3, y_add: ToSS("W"), x_add: ToSS("L"));//ssl
+            var pNode4 = ToNode(4, x_add: ToSS("L"));
 
             var pLine1 = ToOpenLine(EnumLineType.straight, pNode1.id, pNode2.id);
             var pLine2 = ToOpenLine(EnumLineType.straight, pNode2.id, pNode3.id);

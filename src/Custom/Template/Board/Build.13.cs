@@ -27,8 +27,8 @@ namespace Custom.Template.Board
             // Outer rectangle: A sits at the origin, B is offset by W on the running axis, C by L
             // and W, D by L only; the four lines close the loop D back to A.
             DataBoardNode A = ToNode(1);
-            DataBoardNode B = ToNode(2, _runningLs: ToSS("W"));
-            DataBoardNode C = ToNode(3, ToSS("L"), _runningLs: ToSS("W"));
+            DataBoardNode B = ToNode(2, y_add: ToSS("W"));
+            DataBoardNode C = ToNode(3, ToSS("L"), y_add: ToSS("W"));
             DataBoardNode D = ToNode(4, ToSS("L"));
             DataBoardLineOpen ab = ToOpenLine(EnumLineType.straight, A.id, B.id);
             DataBoardLineOpen bc = ToOpenLine(EnumLineType.straight, B.id, C.id);
@@ -109,8 +109,8 @@ namespace Custom.Template.Board
             db.AddPars(new DataBoardSinglePar[] { ToPar("C1", 100) });
             db.AddPars(new DataBoardSinglePar[] { ToPar("C2", 100) });
             DataBoardNode A = ToNode(1);
-            DataBoardNode B = ToNode(2, _runningLs: ToSS("W"));
-            DataBoardNode C = ToNode(3, ToSS("L"), _runningLs: ToSS("W"));
+            DataBoardNode B = ToNode(2, y_add: ToSS("W"));
+            DataBoardNode C = ToNode(3, ToSS("L"), y_add: ToSS("W"));
             DataBoardNode D = ToNode(4, ToSS("L"));
             DataBoardLineOpen ab = ToOpenLine(EnumLineType.straight, A.id, B.id);
             DataBoardLineOpen bc = ToOpenLine(EnumLineType.straight, B.id, C.id);
@@ -204,8 +204,8 @@ namespace Custom.Template.Board
             db.AddPars(new DataBoardSinglePar[] { ToPar("C1", 100) });
             db.AddPars(new DataBoardSinglePar[] { ToPar("C2", 100) });
             DataBoardNode A = ToNode(1);
-            DataBoardNode B = ToNode(2, _runningLs: ToSS("W"));
-            DataBoardNode C = ToNode(3, ToSS("L"), _runningLs: ToSS("W"));
+            DataBoardNode B = ToNode(2, y_add: ToSS("W"));
+            DataBoardNode C = ToNode(3, ToSS("L"), y_add: ToSS("W"));
             DataBoardNode D = ToNode(4, ToSS("L"));
             DataBoardLineOpen ab = ToOpenLine(EnumLineType.straight, A.id, B.id);
             DataBoardLineOpen bc = ToOpenLine(EnumLineType.straight, B.id, C.id);
@@ -294,8 +294,8 @@ namespace Custom.Template.Board
             db.AddPars(new DataBoardSinglePar[] { ToPar("B2", 100) });
             db.AddPars(new DataBoardSinglePar[] { ToPar("R", 100) });
             DataBoardNode A = ToNode(1);
-            DataBoardNode B = ToNode(2, _runningLs: ToSS("W"));
-            DataBoardNode C = ToNode(3, ToSS("L"), _runningLs: ToSS("W"));
+            DataBoardNode B = ToNode(2, y_add: ToSS("W"));
+            DataBoardNode C = ToNode(3, ToSS("L"), y_add: ToSS("W"));
             DataBoardNode D = ToNode(4, ToSS("L"));
             DataBoardLineOpen ab = ToOpenLine(EnumLineType.straight, A.id, B.id);
             DataBoardLineOpen bc = ToOpenLine(EnumLineType.straight, B.id, C.id);

@@ -105,7 +105,7 @@ namespace Custom.Template.Board
             DataBoardNode node2 = ToNode(2, ToSS("A2"), ToSS(null), ToSS(null), ToSS(null));
             // Only node 3 carries the chamfer, so only this corner is rounded. All other corners
             // stay sharp.
-            DataBoardNode node3 = ToNode(3, ToSS("A2"), ToSS(null), ToSS("W"), ToSS("B2"), chamfer: chamfer);
+            DataBoardNode node3 = ToNode(3, ToSS("A2"), ToSS(null), ToSS("W"), ToSS("B2"), ch: chamfer);
             DataBoardNode node4 = ToNode(4, ToSS("L"), ToSS(null), ToSS("W"), ToSS("B2"));
             DataBoardNode node5 = ToNode(5, ToSS("L"), ToSS(null), ToSS("W"), ToSS("B1"));
             DataBoardNode node6 = ToNode(6, ToSS("L"), ToSS("A1"), ToSS("W"), ToSS("B1"));
@@ -159,7 +159,7 @@ namespace Custom.Template.Board
 
             DataBoardNode node1 = ToNode(1, ToSS(null), ToSS(null), ToSS(null), ToSS(null));
             DataBoardNode node2 = ToNode(2, ToSS("A2"), ToSS(null), ToSS(null), ToSS(null));
-            DataBoardNode node3 = ToNode(3, ToSS("A2"), ToSS(null), ToSS("W"), ToSS("B2"), chamfer: chamfer);
+            DataBoardNode node3 = ToNode(3, ToSS("A2"), ToSS(null), ToSS("W"), ToSS("B2"), ch: chamfer);
             DataBoardNode node4 = ToNode(4, ToSS("L"), ToSS(null), ToSS("W"), ToSS("B2"));
             DataBoardNode node5 = ToNode(5, ToSS("L"), ToSS(null), ToSS("W"), ToSS(null));
             DataBoardNode node6 = ToNode(6, ToSS("A1"), ToSS(null), ToSS("W"), ToSS(null));
@@ -209,7 +209,7 @@ namespace Custom.Template.Board
 
             DataBoardNode node1 = ToNode(1, ToSS(null), ToSS(null), ToSS(null), ToSS(null));
             DataBoardNode node2 = ToNode(2, ToSS("A2"), ToSS(null), ToSS(null), ToSS(null));
-            DataBoardNode node3 = ToNode(3, ToSS("A2"), ToSS(null), ToSS("W"), ToSS("B2"), chamfer: chamfer);
+            DataBoardNode node3 = ToNode(3, ToSS("A2"), ToSS(null), ToSS("W"), ToSS("B2"), ch: chamfer);
             DataBoardNode node4 = ToNode(4, ToSS("L"), ToSS(null), ToSS("W"), ToSS("B2"));
             DataBoardNode node5 = ToNode(5, ToSS("L"), ToSS(null), ToSS("W"), ToSS("B1"));
             DataBoardNode node6 = ToNode(6, ToSS("L"), ToSS("A1"), ToSS("W"), ToSS("B1"));
@@ -306,15 +306,15 @@ namespace Custom.Template.Board
             // Each node here receives its own Copy of the chamfer rather than the shared instance,
             // unlike templates 17 to 19, where a single chamfer object is attached to one node
             // only. Nodes 1 and 2 both round with R1, and node 3 with R2.
-            DataBoardNode node1 = ToNode(1, ToSS(null), ToSS(null), ToSS(null), ToSS(null), chamfer: Copy(chamfer1));
+            DataBoardNode node1 = ToNode(1, ToSS(null), ToSS(null), ToSS(null), ToSS(null), ch: Copy(chamfer1));
             // Nodes 2 and 3 are built with ToIntGroup coordinates instead of four ToSS slots.
             // Their X pairs R1 with a factor of 2, so changing R1 moves these corners as well as
             // the radius at nodes 1 and 2.
-            DataBoardNode node2 = ToNode(2, ToIntGroup(ToIntCheng("R1", 2f)), ToIntGroup(), chamfer: Copy(chamfer1));
+            DataBoardNode node2 = ToNode(2, ToIntGroup(ToIntCheng("R1", 2f)), ToIntGroup(), ch: Copy(chamfer1));
             // The second group pairs W with B1 under a factor of -1, so this corner depends on
             // both W and B1. B1 must stay consistent with node 4, which uses W and B1 through
             // ToSS.
-            DataBoardNode node3 = ToNode(3, ToIntGroup(ToIntCheng("R1", 2f)), ToIntGroup(ToIntSame("W"), ToIntCheng("B1", -1f)), chamfer: Copy(chamfer2));
+            DataBoardNode node3 = ToNode(3, ToIntGroup(ToIntCheng("R1", 2f)), ToIntGroup(ToIntSame("W"), ToIntCheng("B1", -1f)), ch: Copy(chamfer2));
             DataBoardNode node4 = ToNode(4, ToSS("L"), ToSS(null), ToSS("W"), ToSS("B1"));
             DataBoardNode node5 = ToNode(5, ToSS("L"), ToSS(null), ToSS("W"), ToSS(null));
             DataBoardNode node6 = ToNode(6, ToSS(null), ToSS(null), ToSS("W"), ToSS(null));

@@ -43,7 +43,7 @@ namespace Custom.Template.Board
             var line4 = ToOpenLine(EnumLineType.straight, dataNode4.id, dataNode1.id);
             // Every template uses e_fill with zero for both numeric arguments.
             var root = new DataBoardAreaSingleRoot(
-                fill: ToFill(CustomBoradAreaFillType.e_fill, 0, 0));
+                offc: ToFill(CustomBoradAreaFillType.e_fill, 0, 0));
             // Nodes are added in id order, which is the same order the lines walk.
             root.AddNode(dataNode1, dataNode2, dataNode3, dataNode4);
             // The lines are passed in outline order, from the first node back to node 1.
@@ -91,7 +91,7 @@ namespace Custom.Template.Board
             var line5 = ToOpenLine(EnumLineType.straight, dataNode5.id, dataNode6.id);
             var line6 = ToOpenLine(EnumLineType.straight, dataNode6.id, dataNode1.id);
             var root = new DataBoardAreaSingleRoot(
-                fill: ToFill(CustomBoradAreaFillType.e_fill, 0, 0));
+                offc: ToFill(CustomBoradAreaFillType.e_fill, 0, 0));
             root.AddNode(dataNode1, dataNode2, dataNode3, dataNode4, dataNode5, dataNode6);
             root.AddLineOpen(line1, line2, line3, line4, line5, line6);
             dataBoard.AddSingePolOpenRoot(root);
@@ -139,7 +139,7 @@ namespace Custom.Template.Board
             var line7 = ToOpenLine(EnumLineType.straight, dataNode7.id, dataNode8.id);
             var line8 = ToOpenLine(EnumLineType.straight, dataNode8.id, dataNode1.id);
             var root = new DataBoardAreaSingleRoot(
-                fill: ToFill(CustomBoradAreaFillType.e_fill, 0, 0));
+                offc: ToFill(CustomBoradAreaFillType.e_fill, 0, 0));
             root.AddNode(dataNode1, dataNode2, dataNode3, dataNode4, dataNode5, dataNode6, dataNode7, dataNode8);
             root.AddLineOpen(line1, line2, line3, line4, line5, line6, line7, line8);
             dataBoard.AddSingePolOpenRoot(root);
@@ -191,7 +191,7 @@ namespace Custom.Template.Board
             var line9 = ToOpenLine(EnumLineType.straight, dataNode9.id, dataNode10.id);
             var line10 = ToOpenLine(EnumLineType.straight, dataNode10.id, dataNode1.id);
             var root = new DataBoardAreaSingleRoot(
-                fill: ToFill(CustomBoradAreaFillType.e_fill, 0, 0));
+                offc: ToFill(CustomBoradAreaFillType.e_fill, 0, 0));
             root.AddNode(dataNode1, dataNode2, dataNode3, dataNode4, dataNode5, dataNode6, dataNode7, dataNode8, dataNode9, dataNode10);
             root.AddLineOpen(line1, line2, line3, line4, line5, line6, line7, line8, line9, line10);
             dataBoard.AddSingePolOpenRoot(root);
@@ -246,7 +246,7 @@ namespace Custom.Template.Board
             var line7 = ToOpenLine(EnumLineType.straight, dataNode7.id, dataNode8.id);
             var line8 = ToOpenLine(EnumLineType.straight, dataNode8.id, dataNode1.id);
             var root = new DataBoardAreaSingleRoot(
-    fill: ToFill(CustomBoradAreaFillType.e_fill, 0, 0));
+    offc: ToFill(CustomBoradAreaFillType.e_fill, 0, 0));
             root.AddNode(dataNode1, dataNode2, dataNode3, dataNode4, dataNode5, dataNode6, dataNode7, dataNode8);
             root.AddLineOpen(line1, line2, line3, line4, line5, line6, line7, line8);
             dataBoard.AddSingePolOpenRoot(root);
@@ -296,7 +296,7 @@ namespace Custom.Template.Board
             var line3 = ToOpenLine(EnumLineType.straight, dataNode3.id, dataNode4.id);
             var line4 = ToOpenLine(EnumLineType.straight, dataNode4.id, dataNode1.id);
             var root = new DataBoardAreaSingleRoot(
-    fill: ToFill(CustomBoradAreaFillType.e_fill, 0, 0));
+    offc: ToFill(CustomBoradAreaFillType.e_fill, 0, 0));
             root.AddNode(dataNode1, dataNode2, dataNode3, dataNode4);
             root.AddLineOpen(line1, line2, line3, line4);
             dataBoard.AddSingePolOpenRoot(root);

@@ -29,9 +29,9 @@ namespace Custom.Template.Board
             DataBoardNode A = ToNode(1);
             // B, C and D pass width lists by name, so their positions follow L and W when those
             // parameters change. A passes none.
-            DataBoardNode B = ToNode(2, lower_width_list: ToSS("W"));
-            DataBoardNode C = ToNode(3, upper_width_list: ToSS("L"), lower_width_list: ToSS("W"));
-            DataBoardNode D = ToNode(4, upper_width_list: ToSS("L"));
+            DataBoardNode B = ToNode(2, y_add: ToSS("W"));
+            DataBoardNode C = ToNode(3, x_add: ToSS("L"), y_add: ToSS("W"));
+            DataBoardNode D = ToNode(4, x_add: ToSS("L"));
 
             DataBoardLineOpen AB = ToOpenLine(EnumLineType.straight, A.id, B.id);
             DataBoardLineOpen BC = ToOpenLine(EnumLineType.straight, B.id, C.id);

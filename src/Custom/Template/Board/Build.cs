@@ -260,7 +260,7 @@ namespace Custom.Template.Board
         /// <summary>
         /// 添加节点
         /// </summary>
-        static Data.Board.DataBoardNode ToNode(int id, List<string> x_add, List<string> x_sub, List<string> y_add, List<string> y_sub, float dx = 0, float dy = 0, Data.Board.DataBoardChamfer ch = null)
+        static Data.Board.DataBoardNode ToNode(int id, List<string> x_add = null, List<string> x_sub = null, List<string> y_add = null, List<string> y_sub = null, float dx = 0, float dy = 0, Data.Board.DataBoardChamfer ch = null)
         {
             return ToNode(id, ToIntGroup(dx, x_add, x_sub), ToIntGroup(dy, y_add, y_sub), ch);
         }
@@ -268,7 +268,7 @@ namespace Custom.Template.Board
         /// <summary>
         /// 添加节点
         /// </summary>
-        static Data.Board.DataBoardNode ToNode(int id, Data.Board.DataBoardValueFloatDescribeGroup x, Data.Board.DataBoardValueFloatDescribeGroup y, Data.Board.DataBoardChamfer ch)
+        static Data.Board.DataBoardNode ToNode(int id, Data.Board.DataBoardValueFloatDescribeGroup x, Data.Board.DataBoardValueFloatDescribeGroup y, Data.Board.DataBoardChamfer ch = null)
         {            
             return new Data.Board.DataBoardNode(id, x, y, ch);
         }
