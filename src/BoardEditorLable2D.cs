@@ -796,7 +796,7 @@ public class BoardEditorLable2D : EditorLabel2D {
         }
     }
     private void CheckCustomAreaMaginLabelsInput() {
-        if (conmng == null || conmng.state == EditorState.animation || conmng.state == EditorState.load || conmng.state == EditorState.screenshot || conmng.state == EditorState.save || conmng.state == EditorState.chutu || con.drawstate != EditorDrawState.None) {
+        if (conmng == null || conmng.state == EditorState.animation || conmng.state == EditorState.load || conmng.state == EditorState.screenshot || conmng.state == EditorState.save || conmng.state == EditorState.chutu || con.drawstate != SpellPlate2DState.free) {
             ClearCustomAreaMaginLabelsInput();
             return;
         }
@@ -1118,7 +1118,7 @@ public class BoardEditorLable2D : EditorLabel2D {
     /// 检查自定义线边距标注
     /// </summary>
     private void CheckCustomLineMaginLabelsInput() {
-        if (conmng == null || conmng.state == EditorState.animation || conmng.state == EditorState.load || conmng.state == EditorState.screenshot || conmng.state == EditorState.save || conmng.state == EditorState.chutu || con.drawstate != EditorDrawState.None) {
+        if (conmng == null || conmng.state == EditorState.animation || conmng.state == EditorState.load || conmng.state == EditorState.screenshot || conmng.state == EditorState.save || conmng.state == EditorState.chutu || con.drawstate != SpellPlate2DState.free) {
             ClearCustomLineMaginLabelsInput();
             return;
         }
@@ -3132,7 +3132,7 @@ public class BoardEditorLable2D : EditorLabel2D {
     /// 已选挂件区域：在门锁最终 X（铰接外侧或模板锚）垂直方向上滑动，调节沿门法向 +Y 的 dpos.y
     /// </summary>
     private void CheckAreaDoorLockDposLables() {
-        if (conmng == null || conmng.state == EditorState.animation || conmng.state == EditorState.load || conmng.state == EditorState.screenshot || conmng.state == EditorState.save || conmng.state == EditorState.chutu || con.drawstate != EditorDrawState.None) {
+        if (conmng == null || conmng.state == EditorState.animation || conmng.state == EditorState.load || conmng.state == EditorState.screenshot || conmng.state == EditorState.save || conmng.state == EditorState.chutu || con.drawstate != SpellPlate2DState.free) {
             ClearAreaDoorLockDposLabelsInput();
             return;
         }

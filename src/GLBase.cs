@@ -356,7 +356,7 @@ public class GLBase : CameraBase
 		DrawLine_Add_Orthographic(p1 + normal * c * (len_magin), p2, y);
 	}
 	//填充
-	protected void DrawTriangle_Add_Orthographic(Vector2 p1, Vector2 p2, Vector2 p3, float y)//世界坐标是mm所以要除1000
+	protected void DrawTriangle_Add_Orthographic(Vector2 p1, Vector2 p2, Vector2 p3, float y = 0)//世界坐标是mm所以要除1000
 	{
 		GL.Vertex3(p1.x / 1000f, y / 1000f, p1.y / 1000f);
 		GL.Vertex3(p2.x / 1000f, y / 1000f, p2.y / 1000f);
