@@ -921,7 +921,7 @@ public class BoardEditorLable2D : EditorLabel2D {
                     var p1 = paths[i];
                     var p2 = paths[(i + 1) % paths.Count];
                     var inter_p = Vector2.zero;
-                    if (GeometryHelper.CheckSegmentIntersect(start, end, p1, p2, out inter_p, 0.01f)) {
+                    if (GeometryHelper.CheckSegmentIntersect(start, end, p1, p2, ref inter_p, 0.01f)) {
                         var dis = Vector2.Distance(start, inter_p);
                         if (dis < mind) {
                             mind = dis;
@@ -1213,7 +1213,7 @@ public class BoardEditorLable2D : EditorLabel2D {
                     var p1 = paths[i];
                     var p2 = paths[(i + 1) % paths.Count];
                     var inter_p = Vector2.zero;
-                    if (GeometryHelper.CheckSegmentIntersect(start, end, p1, p2, out inter_p, 0.01f)) {
+                    if (GeometryHelper.CheckSegmentIntersect(start, end, p1, p2, ref inter_p, 0.01f)) {
                         var dis = Vector2.Distance(start, inter_p);
                         if (dis < mind) {
                             mind = dis;
@@ -1298,7 +1298,7 @@ public class BoardEditorLable2D : EditorLabel2D {
         if (dpos.magnitude > 15000) {
             return;
         }
-        kit.StretchArea(lines, min, max, dpos, (int)pos);
+        kit.StretchArea(lines, min, max, dpos, (int)pos, false);
         OnActionChangeCustomData?.Invoke();
     }
     /// <summary>
@@ -1918,7 +1918,7 @@ public class BoardEditorLable2D : EditorLabel2D {
                     var p1 = paths[i];
                     var p2 = paths[(i + 1) % paths.Count];
                     var inter_p = Vector2.zero;
-                    if (GeometryHelper.CheckStraightIntersect(start, end, p1, p2, out inter_p, 0.01f)) {
+                    if (GeometryHelper.CheckStraightIntersect(start, end, p1, p2, ref inter_p, 0.01f)) {
                         if (GeometryHelper.CheckAtSegment(start, end, inter_p)) {
                             var dis = Vector2.Distance(start, inter_p);
                             // The same 1 mm skip applies here, so the search does not stop where
@@ -2256,7 +2256,7 @@ public class BoardEditorLable2D : EditorLabel2D {
                     var p1 = paths[i];
                     var p2 = paths[(i + 1) % paths.Count];
                     var inter_p = Vector2.zero;
-                    if (GeometryHelper.CheckStraightIntersect(start, end, p1, p2, out inter_p, 0.01f)) {
+                    if (GeometryHelper.CheckStraightIntersect(start, end, p1, p2, ref inter_p, 0.01f)) {
                         if (GeometryHelper.CheckAtSegment(start, end, inter_p)) {
                             if (bx) {
                                 minx = Mathf.Min(p1.y, p2.y);
@@ -2628,8 +2628,8 @@ public class BoardEditorLable2D : EditorLabel2D {
             var end = item_del.Key[item_del.Key.Count - 1];
             if (item_del.Value.Count == 2) {
                 // 判断端点是否越界
-                Vector2 start_in1;
-                Vector2 end_in1;
+                Vector2 start_in1 = Vector2.zero;
+                Vector2 end_in1 = Vector2.zero;
                 // 轮廓
                 var p1_s = item_del.Value[0];
                 // 外延
@@ -2641,15 +2641,15 @@ public class BoardEditorLable2D : EditorLabel2D {
                 // When a path end reaches the root outline, both offset paths are cut back to
                 // where they meet that outline edge. The cut pair is recorded, and GetAtRootPoints
                 // then skips ends lying on it.
-                if (kit.info.CheckIsAtRootOut(start, out start_in1, out end_in1)) {
-                    Vector2 start_inter;
-                    Vector2 end_inter;
+                if (kit.info.CheckIsAtRootOut(start, ref start_in1, ref end_in1)) {
+                    Vector2 start_inter = Vector2.zero;
+                    Vector2 end_inter = Vector2.zero;
                     var p1_p2 = pp1[0];
                     var p2_p2 = pp1[1];
                     var p3_p2 = pp2[0];
                     var p4_p2 = pp2[1];
-                    var check1 = GeometryHelper.CheckStraightIntersect(start_in1, end_in1, p1_p2, p2_p2, out start_inter, 0.01f);
-                    var check2 = GeometryHelper.CheckStraightIntersect(start_in1, end_in1, p3_p2, p4_p2, out end_inter, 0.01f);
+                    var check1 = GeometryHelper.CheckStraightIntersect(start_in1, end_in1, p1_p2, p2_p2, ref start_inter, 0.01f);
+                    var check2 = GeometryHelper.CheckStraightIntersect(start_in1, end_in1, p3_p2, p4_p2, ref end_inter, 0.01f);
                     // Both offset lines must meet the edge, or the path is kept as it was.
                     if (check1 & check2) {
                         at_root_path_interline.Add(new List<Vector2>() { start_inter, end_inter});
@@ -2657,15 +2657,15 @@ public class BoardEditorLable2D : EditorLabel2D {
                         pp2[0] = end_inter;
                     }
                 }
-                if (kit.info.CheckIsAtRootOut(end, out start_in1, out end_in1)) {
-                    Vector2 start_inter;
-                    Vector2 end_inter;
+                if (kit.info.CheckIsAtRootOut(end, ref start_in1, ref end_in1)) {
+                    Vector2 start_inter = Vector2.zero;
+                    Vector2 end_inter = Vector2.zero;
                     var p1_p2 = pp1[pp1.Count - 1];
                     var p2_p2 = pp1[pp1.Count - 2];
                     var p3_p2 = pp2[pp2.Count - 1];
                     var p4_p2 = pp2[pp2.Count - 2];
-                    var check1 = GeometryHelper.CheckStraightIntersect(start_in1, end_in1, p1_p2, p2_p2, out start_inter, 0.01f);
-                    var check2 = GeometryHelper.CheckStraightIntersect(start_in1, end_in1, p3_p2, p4_p2, out end_inter, 0.01f);
+                    var check1 = GeometryHelper.CheckStraightIntersect(start_in1, end_in1, p1_p2, p2_p2, ref start_inter, 0.01f);
+                    var check2 = GeometryHelper.CheckStraightIntersect(start_in1, end_in1, p3_p2, p4_p2, ref end_inter, 0.01f);
                     if (check1 & check2) {
                         at_root_path_interline.Add(new List<Vector2>() { start_inter, end_inter });
                         pp1[pp1.Count - 1] = start_inter;
@@ -2848,7 +2848,7 @@ public class BoardEditorLable2D : EditorLabel2D {
             var p1 = info.template_list2[i];
             var p2 = info.template_list2[(i + 1) % info.template_list2.Count];
             Vector2 inter_p = Vector2.zero;
-            if (GeometryHelper.CheckSegmentIntersect(start, end, p1, p2, out inter_p, 0.01f)) {
+            if (GeometryHelper.CheckSegmentIntersect(start, end, p1, p2, ref inter_p, 0.01f)) {
                 if (GeometryHelper.CheckAtSegment(start, end, inter_p)) {
                     if (!maxY.HasValue) {
                         maxY = inter_p.y;
@@ -3183,7 +3183,7 @@ public class BoardEditorLable2D : EditorLabel2D {
             Vector2 doorNormalDir = Vector2.up;
             // Areas where no door lock position can be found get no sliders and no dictionary
             // entry. They still take part in the rebuild check above.
-            if (!gl.mng.FindDoorLockPos(out doorAnchor, out doorFarDir, out doorNormalDir)) {
+            if (!gl.mng.FindDoorLockPos(ref doorAnchor, ref doorFarDir, ref doorNormalDir)) {
                 continue;
             }
             Vector2 dpos = gl.mng.GetSpellPlateAreaAttributeDoorLockDpos();
