@@ -237,7 +237,7 @@ public partial class CustomWallController2D : CustomWallControllerBase
 			case Custom2DState.move_point:
 				if (curent_choose != null && curent_choose.Count > 0 && curent_choose[0] != null)
 				{
-					WallSegmentPoint2D point2D = curent_choose[0] as WallSegmentPoint2D;
+					WallSegmentPoint2D point2D = curent_choose[0] as DrawObj2D as WallSegmentPoint2D;
 					if (point2D != null)
 					{
 						for (int i = 0; i < point2D.walls.Count; i++)
