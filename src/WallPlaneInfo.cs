@@ -134,12 +134,12 @@ public class WallPlaneInfo : HouseInfoBase
                     // Corner pieces get a fresh line for line_old and another for line_cut.
                     // Trimming moves line_cut's ends with SetStart/SetEnd, and line_old must stay
                     // untouched.
-                    line_old = Data.Common.LineOpen.Get(
+                    line_old = LineOpen.Get(
                         EnumLineType.straight,
                         line_.start,
                         path_up[0],
                         "");
-                    line_cut = Data.Common.LineOpen.Get(
+                    line_cut = LineOpen.Get(
                         EnumLineType.straight,
                         line_.start,
                         path_up[0],
@@ -151,7 +151,7 @@ public class WallPlaneInfo : HouseInfoBase
                     // line_old is the parent's own line object. line_cut is a copy of it, so
                     // trimming line_cut never moves the wall's side line.
                     line_old = line_up;
-                    line_cut = Data.Common.LineOpen.Get(
+                    line_cut = LineOpen.Get(
                         EnumLineType.straight,
                         line_up.start,
                         line_up.end,
@@ -160,12 +160,12 @@ public class WallPlaneInfo : HouseInfoBase
                 break;
             case WallRoundPlaneType.rightdown:
                 {
-                    line_old = Data.Common.LineOpen.Get(
+                    line_old = LineOpen.Get(
                         EnumLineType.straight,
                         path_up[path_up.Count - 1],
                         line_.end,
                         "");
-                    line_cut = Data.Common.LineOpen.Get(
+                    line_cut = LineOpen.Get(
                         EnumLineType.straight,
                         path_up[path_up.Count - 1],
                         line_.end,
@@ -174,12 +174,12 @@ public class WallPlaneInfo : HouseInfoBase
                 break;
             case WallRoundPlaneType.rightup:
                 {
-                    line_old = Data.Common.LineOpen.Get(
+                    line_old = LineOpen.Get(
                         EnumLineType.straight,
                         line_.end,
                         path_down[0],
                         "");
-                    line_cut = Data.Common.LineOpen.Get(
+                    line_cut = LineOpen.Get(
                         EnumLineType.straight,
                         line_.end,
                         path_down[0],
@@ -189,7 +189,7 @@ public class WallPlaneInfo : HouseInfoBase
             case WallRoundPlaneType.up:
                 {
                     line_old = line_down;
-                    line_cut = Data.Common.LineOpen.Get(
+                    line_cut = LineOpen.Get(
                         EnumLineType.straight,
                         line_down.start,
                         line_down.end,
@@ -198,12 +198,12 @@ public class WallPlaneInfo : HouseInfoBase
                 break;
             case WallRoundPlaneType.leftup:
                 {
-                    line_old = Data.Common.LineOpen.Get(
+                    line_old = LineOpen.Get(
                         EnumLineType.straight,
                         path_down[path_down.Count - 1],
                         line_.start,
                         "");
-                    line_cut = Data.Common.LineOpen.Get(
+                    line_cut = LineOpen.Get(
                         EnumLineType.straight,
                         path_down[path_down.Count - 1],
                         line_.start,
