@@ -212,7 +212,7 @@ namespace DrawObjs
 		/// A circular handle with a small 2 mm dot in its centre. When disabled it is greyed and
 		/// gets no ray shape, so it is drawn but cannot be picked.
 		/// </summary>
-		protected void AddCtrlCircular(List<ControlPointType> hide_types, Vector2 p, int r_big, int num, ControlPointType t, DrawColorType cc_f, DrawColorType cd_f, bool b_enable, int y)
+		protected void AddCtrlCircular(List<ControlPointType> hide_types, Vector2 p, int r_big, int num, ControlPointType t, DrawColorType cc_f, DrawColorType cd_f, bool b_enable = true, int y = 50)
 		{
 			DrawColorType dc_main = DrawColorType.color_icon_choose;
 			if (!b_enable)
@@ -264,7 +264,7 @@ namespace DrawObjs
 			ctrl_objs.Add(ctrl);
 		}
 
-		protected void AddCtrlRect(List<ControlPointType> hide_types, Vector2 p, int lw, ControlPointType t, DrawColorType cc_f, DrawColorType cd_f, bool b_enable, int y)
+		protected void AddCtrlRect(List<ControlPointType> hide_types, Vector2 p, int lw, ControlPointType t, DrawColorType cc_f, DrawColorType cd_f, bool b_enable = true, int y = 50)
 		{
 			AddCtrlRect(hide_types, p, lw, lw, t, cc_f, cd_f, b_enable, y);
 		}
@@ -281,7 +281,7 @@ namespace DrawObjs
 			ctrl_objs.Add(orthographicCtrlObj);
 		}
 
-		protected void AddLineCtrl(List<ControlPointType> hide_types, Vector2 p1, Vector2 p2, ControlPointType t, DrawColorType dc, DrawColorType cc, int w_draw_sp, int w_ray_sp, int order_mm, Vector2? dpos_mm = null)
+		protected void AddLineCtrl(List<ControlPointType> hide_types, Vector2 p1, Vector2 p2, ControlPointType t, DrawColorType dc, DrawColorType cc, int w_draw_sp = 4, int w_ray_sp = 15, int order_mm = 50, Vector2? dpos_mm = null)
 		{
 			// The handle line is always drawn at order 0; order_mm is ignored.
 			OrthographicPathLine ray = new OrthographicPathLine(new List<Vector2> { p1, p2 }, w_ray_sp, w_draw_sp, 0, dpos_mm);
@@ -346,7 +346,7 @@ namespace DrawObjs
 		/// Nothing is created when both widths are null. A missing width becomes 0. The shape is
 		/// only pickable when w_ray_sp is given, even if w_draw_sp is given.
 		/// </summary>
-		protected void AddPathLine(List<Vector2> path_mm, DrawColorType? choose_color, DrawColorType? default_color, int? w_ray_sp, int? w_draw_sp, int order_mm, Vector2? dpos_mm = null)
+		protected void AddPathLine(List<Vector2> path_mm, DrawColorType? choose_color, DrawColorType? default_color = null, int? w_ray_sp = null, int? w_draw_sp = null, int order_mm = 0, Vector2? dpos_mm = null)
 		{
 			if (w_ray_sp.HasValue || w_draw_sp.HasValue)
 			{

@@ -262,8 +262,8 @@ namespace DrawObjs
                 rayobj.AddChoose(DrawColorType.color_white255, lock_icon1);
             }
 
-            AddPathLine(new List<Vector2>() { p1, p4 }, DrawColorType.color_blue222, lineLay: 2);
-            AddPathLine(new List<Vector2>() { p2, p3 }, DrawColorType.color_blue222, lineLay: 2);
+            AddPathLine(new List<Vector2>() { p1, p4 }, DrawColorType.color_blue222, order_mm: 2);
+            AddPathLine(new List<Vector2>() { p2, p3 }, DrawColorType.color_blue222, order_mm: 2);
         }
 
         /// <summary>

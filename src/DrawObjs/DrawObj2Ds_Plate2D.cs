@@ -236,11 +236,11 @@ namespace DrawObjs
             // to rr, so the two choose fills do not overlap.
             int r = Mathf.RoundToInt(rr * 0.6f);
             
-            OrthographicFill fillBig = CreateCircularFill(data.point_last, rr, R);
+            OrthographicFill fillBig = CreateCircularFill(data.point_last, rr, R, 10000);
             rayobj.AddRay(fillBig);
 
-            OrthographicFill fillBigChoose = CreateCircularFill(data.point_last, rr, r, R);
-            OrthographicFill fillSmallChoose = CreateCircularFill(data.point_last, r, R);
+            OrthographicFill fillBigChoose = CreateCircularFill(data.point_last, rr, r, R, 10000);
+            OrthographicFill fillSmallChoose = CreateCircularFill(data.point_last, r, R, 10000);
             rayobj.AddChoose(DrawColorType.color_yellow222, fillBigChoose);
             rayobj.AddChoose(DrawColorType.color_yellow90, fillSmallChoose);
 
@@ -341,11 +341,11 @@ namespace DrawObjs
 
             int r = Mathf.RoundToInt(rr * 0.6f);
 
-            OrthographicFill fillBig = CreateCircularFill(data.point, rr, R);
+            OrthographicFill fillBig = CreateCircularFill(data.point, rr, R, 10000);
             rayobj.AddRay(fillBig);
 
-            OrthographicFill fillBigChoose = CreateCircularFill(data.point, rr, r, R);
-            OrthographicFill fillSmallChoose = CreateCircularFill(data.point, r, R);
+            OrthographicFill fillBigChoose = CreateCircularFill(data.point, rr, r, R, 10000);
+            OrthographicFill fillSmallChoose = CreateCircularFill(data.point, r, R, 10000);
 
             rayobj.AddChoose(DrawColorType.color_yellow222, fillBigChoose);
             rayobj.AddChoose(DrawColorType.color_yellow90, fillSmallChoose);

@@ -61,7 +61,7 @@ namespace DrawObjs
                 }
             }
 
-            var chooseFill = new OrthographicPolygon(mng.info.old_pol, holes);
+            var chooseFill = new OrthographicPolygon(mng.info.old_pol, holes, 10000);
             rayobj.AddRay(chooseFill);
             rayobj.AddChoose(DrawColorType.color_white_change_a, chooseFill);
         }
@@ -155,7 +155,7 @@ namespace DrawObjs
                 }
 
                 // 利用 三角剖分 获得 三角形
-                TriangleInfo info = P2tHelper.GetTriangles(pol_i);
+                TriangleInfo info = P2tHelper.GetTriangles(pol_i, null);
                 if(info == null)
                 {
                     continue;
@@ -191,7 +191,7 @@ namespace DrawObjs
             pols_line.Add(pol1);
             
 
-            OrthographicFillLine p1 = new OrthographicFillLine(pols_line);
+            OrthographicFillLine p1 = new OrthographicFillLine(pols_line, 10000);
 
             rayobj.AddChoose(DrawColorType.color_yellow222, p1);
             rayobj.AddDefault(DrawColorType.color_blue222, p1);
