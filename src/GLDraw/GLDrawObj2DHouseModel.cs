@@ -258,7 +258,7 @@ namespace GLDraw
                 // side: 1 keeps the left edge and grows right, and any other value grows left.
                 if (anchor_left_right == 0)
                 {
-                    list[0].SetSize(new Vector3(v, zoomHigh, zoomThick), compulsory, trueSize: true);
+                    list[0].SetSize(new Vector3(v, zoomHigh, zoomThick), compulsory);
                 }
                 else
                 {
@@ -272,7 +272,7 @@ namespace GLDraw
             else
             {
                 var p = ChangeParentDragFrame(cur_anchor_mm);
-                p.SetSize(new Vector3(v, zoomHigh, zoomThick), compulsory, trueSize: true);
+                p.SetSize(new Vector3(v, zoomHigh, zoomThick), compulsory);
                 // Models must go back to their original parents before the frame is deleted, or
                 // they would be deleted with it.
                 ChangeParentDragFrameBack(p);
@@ -288,12 +288,12 @@ namespace GLDraw
             {
                 // The single-model path has no height anchor, because the up/down anchor is always
                 // reported as null.
-                list[0].SetSize(new Vector3(zoomWidth, v, zoomThick), compulsory, trueSize: true);
+                list[0].SetSize(new Vector3(zoomWidth, v, zoomThick), compulsory);
             }
             else
             {
                 var p = ChangeParentDragFrame(cur_anchor_mm);
-                p.SetSize(new Vector3(zoomWidth, v, zoomThick), compulsory, trueSize: true);
+                p.SetSize(new Vector3(zoomWidth, v, zoomThick), compulsory);
                 ChangeParentDragFrameBack(p);
             }
         }
@@ -309,7 +309,7 @@ namespace GLDraw
                 // toward the front.
                 if (anchor_forward_back == 0)
                 {
-                    list[0].SetSize(new Vector3(zoomWidth, zoomHigh, v), compulsory, trueSize: true);
+                    list[0].SetSize(new Vector3(zoomWidth, zoomHigh, v), compulsory);
                 }
                 else
                 {
@@ -322,7 +322,7 @@ namespace GLDraw
             else
             {
                 var p = ChangeParentDragFrame(cur_anchor_mm);
-                p.SetSize(new Vector3(zoomWidth, zoomHigh, v), compulsory, trueSize: true);
+                p.SetSize(new Vector3(zoomWidth, zoomHigh, v), compulsory);
                 ChangeParentDragFrameBack(p);
             }
         }
@@ -778,7 +778,7 @@ namespace GLDraw
         {
             // Each hint is a filled blue circle, radius 100 with 10 segments, at the given plan
             // point in mm.
-            this.AddlFill2DPointCircular(p, 100, 10, color2: GLDrawObjColorType.e_color_blue100);
+            this.AddlFill2DPointCircular(p, 100, 10, default_color: GLDrawObjColorType.e_color_blue100);
         }
 
         public void SetAutoLightTemps(List<Vector2> auto_light_temps)

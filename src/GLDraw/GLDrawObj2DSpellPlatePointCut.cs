@@ -87,23 +87,19 @@ namespace GLDraw
             {
                 AddlFill2DPointCircular(
                   info.point, bl_r, bl_in_r, bl_half,
-                  GLDrawObjColorType.e_color_blue200, GLDrawObjColorType.e_color_255_128_64_255,
-                  b_auto_clear: true);
+                  GLDrawObjColorType.e_color_blue200, GLDrawObjColorType.e_color_255_128_64_255);
                 AddlFill2DPointCircular(
                   info.point, bl_in_r, bl_half,
-                  GLDrawObjColorType.e_color_blue100, GLDrawObjColorType.e_color_255_128_64_100,
-                  b_auto_clear: true);
+                  GLDrawObjColorType.e_color_blue100, GLDrawObjColorType.e_color_255_128_64_100);
             }
             else
             {
                 AddlFill2DPointCircular(
                   info.point, bl_r, bl_in_r, bl_half,
-                  GLDrawObjColorType.e_color_black100, GLDrawObjColorType.e_color_255_128_64_255,
-                  b_auto_clear: true);
+                  GLDrawObjColorType.e_color_black100, GLDrawObjColorType.e_color_255_128_64_255);
                 AddlFill2DPointCircular(
                   info.point, bl_in_r, bl_half,
-                  GLDrawObjColorType.e_color_black20, GLDrawObjColorType.e_color_255_128_64_100,
-                  b_auto_clear: true);
+                  GLDrawObjColorType.e_color_black20, GLDrawObjColorType.e_color_255_128_64_100);
             }
             // At most one chamfer branch draws handles. If the chamfer object does not match the
             // reported type, the cast gives null and no handle is drawn.
@@ -116,8 +112,7 @@ namespace GLDraw
                     AddlCtrlFillPoint2D(
                       GLDrawObjCtrlType.ctrl_cham_arc_r, cham.jq_prve,
                       bl_in_r, bl_half,
-                      GLDrawObjColorType.e_color_green100, GLDrawObjColorType.e_color_255_128_64_255,
-                      b_auto_clear: true);
+                      GLDrawObjColorType.e_color_green100, GLDrawObjColorType.e_color_255_128_64_255);
                     return;
                 }
             }
@@ -129,8 +124,7 @@ namespace GLDraw
                     AddlCtrlFillPoint2D(
                       GLDrawObjCtrlType.ctrl_cham_un_arc_r, cham.jq_prve,
                       bl_in_r, bl_half,
-                      GLDrawObjColorType.e_color_green100, GLDrawObjColorType.e_color_255_128_64_255,
-                      b_auto_clear: true);
+                      GLDrawObjColorType.e_color_green100, GLDrawObjColorType.e_color_255_128_64_255);
                     return;
                 }
             }
@@ -144,13 +138,11 @@ namespace GLDraw
                     AddlCtrlFillPoint2D(
                        GLDrawObjCtrlType.ctrl_cham_cut_pl, cham.point_p,
                       bl_in_r, bl_half,
-                      GLDrawObjColorType.e_color_green100, GLDrawObjColorType.e_color_255_128_64_255,
-                      b_auto_clear: true);
+                      GLDrawObjColorType.e_color_green100, GLDrawObjColorType.e_color_255_128_64_255);
                     AddlCtrlFillPoint2D(
                        GLDrawObjCtrlType.ctrl_cham_cut_nl, cham.point_n,
                       bl_in_r, bl_half,
-                      GLDrawObjColorType.e_color_blue100, GLDrawObjColorType.e_color_255_128_64_255,
-                      b_auto_clear: true);
+                      GLDrawObjColorType.e_color_blue100, GLDrawObjColorType.e_color_255_128_64_255);
                     return;
                 }
             }
@@ -162,13 +154,11 @@ namespace GLDraw
                     AddlCtrlFillPoint2D(
                        GLDrawObjCtrlType.ctrl_cham_orthogonal_pl, cham.point_p,
                       bl_in_r, bl_half,
-                      GLDrawObjColorType.e_color_green100, GLDrawObjColorType.e_color_255_128_64_255,
-                      b_auto_clear: true);
+                      GLDrawObjColorType.e_color_green100, GLDrawObjColorType.e_color_255_128_64_255);
                     AddlCtrlFillPoint2D(
                        GLDrawObjCtrlType.ctrl_cham_orthogonal_nl, cham.point_n,
                       bl_in_r, bl_half,
-                      GLDrawObjColorType.e_color_blue100, GLDrawObjColorType.e_color_255_128_64_255,
-                      b_auto_clear: true);
+                      GLDrawObjColorType.e_color_blue100, GLDrawObjColorType.e_color_255_128_64_255);
                     return;
                 }
             }

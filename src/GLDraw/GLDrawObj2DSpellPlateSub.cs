@@ -77,10 +77,9 @@ namespace GLDraw
             // The indices split the quad into two triangles (0,1,2 and 0,2,3), so vs must hold at
             // least four corners in loop order. A null fill colour leaves only the outline drawn.
             AddFill2D(vs, new List<int>() { 0, 1, 2, 0, 2, 3 },
-                fill_color: null,
-                line_color: GLDrawObjColorType.e_color_white_change,
-                b_auto_clear: true,
-                new Vector2(dpos.x + dpos_xf.x, dpos.y + dpos_xf.y));
+                default_color: null,
+                choose_color: GLDrawObjColorType.e_color_white_change,
+                dpos_mm: new Vector2(dpos.x + dpos_xf.x, dpos.y + dpos_xf.y));
         }
 
         /// <summary>
