@@ -38,7 +38,7 @@ public partial class HouseEditorControlMng : EditorControlMng
         // the end joint.
         if (dis < path_len / 2)//前一半
         {
-            List<NewWallMng> leftwalls = belong_info.FindWallsByStart();//作为起点相邻的墙
+            List<NewWallMng> leftwalls = belong_info.FindWallsByStart(false);//作为起点相邻的墙
             if (leftwalls == null || leftwalls.Count == 0)
             {
                 // A free wall end with no neighbours defaults to leftup.
@@ -104,7 +104,7 @@ public partial class HouseEditorControlMng : EditorControlMng
         {
             // Mirror of the start-side case: walls joined at the end point, with a free end
             // defaulting to rightup.
-            List<NewWallMng> rightwalls = belong_info.FindWallsByEnd();
+            List<NewWallMng> rightwalls = belong_info.FindWallsByEnd(false);
             if (rightwalls == null || rightwalls.Count == 0)
             {
                 type = DWForwardType.rightup;

@@ -273,7 +273,7 @@ public partial class HouseEditorControlMng : EditorControlMng
         FunCtrl<GLDrawObj2D, IGLDrawObjChooseInfoModel>(target, (item) =>
         {
             //修改配置数据
-            item.ISetAnchorLeftRight((Data.House.Anim.GLGDATable.AnchorLocation)v);
+            item.ISetAnchorLeftRight(v);
         });
     }
     public void FunActionModelLockLeftRight(List<GLDrawObj3D> target, int v)
@@ -281,7 +281,7 @@ public partial class HouseEditorControlMng : EditorControlMng
         FunCtrl<GLDrawObj3D, IGLDrawObjChooseInfoModel>(target, (item) =>
         {
             //修改配置数据
-            item.ISetAnchorLeftRight((Data.House.Anim.GLGDATable.AnchorLocation)v);
+            item.ISetAnchorLeftRight(v);
         });
     }
     public void FunActionModelLockUpDown(List<GLDrawObj2D> target, int v)
@@ -289,7 +289,7 @@ public partial class HouseEditorControlMng : EditorControlMng
         FunCtrl<GLDrawObj2D, IGLDrawObjChooseInfoModel>(target, (item) =>
         {
             //修改配置数据
-            item.ISetAnchorUpDown((Data.House.Anim.GLGDATable.AnchorHeightLocation)v);
+            item.ISetAnchorUpDown(v);
         });
     }
     public void FunActionModelLockUpDown(List<GLDrawObj3D> target, int v)
@@ -297,7 +297,7 @@ public partial class HouseEditorControlMng : EditorControlMng
         FunCtrl<GLDrawObj3D, IGLDrawObjChooseInfoModel>(target, (item) =>
         {
             //修改配置数据
-            item.ISetAnchorUpDown((Data.House.Anim.GLGDATable.AnchorHeightLocation)v);
+            item.ISetAnchorUpDown(v);
         });
     }
     public void FunActionModelLockQianHou(List<GLDrawObj2D> target, int v)
@@ -305,7 +305,7 @@ public partial class HouseEditorControlMng : EditorControlMng
         FunCtrl<GLDrawObj2D, IGLDrawObjChooseInfoModel>(target, (item) =>
         {
             //修改配置数据
-            item.ISetAnchorForwardBack((Data.House.Anim.GLGDATable.AnchorDepthLocation)v);
+            item.ISetAnchorForwardBack(v);
         });
     }
     public void FunActionModelLockQianHou(List<GLDrawObj3D> target, int v)
@@ -313,7 +313,7 @@ public partial class HouseEditorControlMng : EditorControlMng
         FunCtrl<GLDrawObj3D, IGLDrawObjChooseInfoModel>(target, (item) =>
         {
             //修改配置数据
-            item.ISetAnchorForwardBack((Data.House.Anim.GLGDATable.AnchorDepthLocation)v);
+            item.ISetAnchorForwardBack(v);
         });
     }
 
@@ -706,7 +706,7 @@ public partial class HouseEditorControlMng : EditorControlMng
             // 5000, 3000 mm becomes 5, 3.
             Vector3 center_world_im = (Vector3)mng.FindHouseCenterMM() / 1000;
             mng.CtrlMirrorHouse();
-            FCLComm.MirrorXFun(center_world_im);
+            FCLComm.MirrorXFun(center_world_im, null);
             OnChangeData(true, false,true);
             return;
         }
@@ -749,7 +749,7 @@ public partial class HouseEditorControlMng : EditorControlMng
             }
             Vector3 center_world_im = (Vector3)mng.FindHouseCenterMM() / 1000;
             mng.CtrlMirrorHouse();
-            FCLComm.MirrorXFun(center_world_im);
+            FCLComm.MirrorXFun(center_world_im, null);
             OnChangeData(true, false, true);
             return;
         }
@@ -800,7 +800,7 @@ public partial class HouseEditorControlMng : EditorControlMng
             // The Y action calls CtrlFanZhuanHouse on the plan and MirrorZFun in world space,
             // because plan Y corresponds to the world Z axis.
             mng.CtrlFanZhuanHouse();
-            FCLComm.MirrorZFun(center_world_im);
+            FCLComm.MirrorZFun(center_world_im, null);
             OnChangeData(true, false, true);
             return;
         }
@@ -841,7 +841,7 @@ public partial class HouseEditorControlMng : EditorControlMng
             }
             Vector3 center_world_im = (Vector3)mng.FindHouseCenterMM() / 1000;
             mng.CtrlFanZhuanHouse();
-            FCLComm.MirrorZFun(center_world_im);
+            FCLComm.MirrorZFun(center_world_im, null);
             OnChangeData(true, false, true);
             return;
         }
