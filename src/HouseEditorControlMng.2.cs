@@ -303,7 +303,7 @@ public partial class HouseEditorControlMng : EditorControlMng
         // and each flag rebuilds only the side that differs.
         if (b_house && b_model)
         {
-            Refresh();
+            Refresh(false, false);
         }
         else if (b_house)
         {
@@ -315,7 +315,7 @@ public partial class HouseEditorControlMng : EditorControlMng
            // The house is updated in place with ReplaceValue rather than reassigned, so the mesh
            // manager's reference set by SetDataRef stays valid.
            data.house.ReplaceValue(temp.house);
-            Refresh(true);
+            Refresh(true, false);
         }
         else
         {
@@ -572,7 +572,7 @@ public partial class HouseEditorControlMng : EditorControlMng
         OnChangeData(true);
         
         
-        (contrl3d as HouseEditorControl3D)?.AnimationFuWei(null);
+        (contrl3d as HouseEditorControl3D)?.AnimationFuWei(null, false);
         
         action_bef?.Invoke();
         
@@ -595,7 +595,7 @@ public partial class HouseEditorControlMng : EditorControlMng
                 SetEditorState(EditorState.free);
             };
             MyAnimation(mytarget,function);
-        });
+        }, false);
     }
 
     
@@ -626,7 +626,7 @@ public partial class HouseEditorControlMng : EditorControlMng
         DestroyOtherModelMng();
         OnChangeData(true,false,true);
         (contrl3d as HouseEditorControl3D)?.SetCurentViewCameraInfo((contrl3d as HouseEditorControl3D)?.default_camera_info);
-        (contrl2d as HouseEditorControl2D)?.AnimationFuWei();
+        (contrl2d as HouseEditorControl2D)?.AnimationFuWei(null, false);
     }
 
     /// <summary>

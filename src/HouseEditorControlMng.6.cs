@@ -333,7 +333,7 @@ public partial class HouseEditorControlMng : EditorControlMng
 
         //切换视角
         SetViewType(EditorViewType.e_3d);
-        ApplyView();
+        ApplyView(null, false);
     }
 
     #endregion

@@ -658,7 +658,7 @@ public partial class HouseEditorControlMng : EditorControlMng
                 {
                     SetEditorEditorType(EditorEditorType.e_render);
                 }
-            });
+            }, false);
         }
     }
 
