@@ -2599,6 +2599,7 @@ public class EditorControlMng : EditorCamera, IAIScene
         private EditorControlMng old_control;
         //相应的新的编辑界面
         private EditorControlMng new_control;
+        public EditorControlMng target_control => new_control;
         private Camera target_camera;
         // old 物体原始参数
         private Vector3 old_camera_pos;

@@ -91,7 +91,7 @@ public partial class HouseEditorControlMng : EditorControlMng
 
         // The sub-editor gets the current plate and the hole paths so cut regions show while
         // editing.
-        CutScene cs = new CutScene(camera23D, mng, model, this, SpellPlateEditorControlMng.CreateControl(this.gameObject, effectdata.light_directional_2d, effectdata.light_directional_3dmy, this.label_parent, this, cSpellPlate, null, d_hole));
+        CutScene cs = new CutScene(camera23D, mng, model, this, SpellPlateEditorControlMng.CreateControl(this.gameObject, effectdata.light_directional_2d, effectdata.light_directional_3dmy, this.label_parent, this, cSpellPlate, null, d_hole, EditorWhereInType.e_choose_editr));
         cs.CutSceneIn();
 
         ((SpellPlateEditorControlMng)cs.target_control).ActionEditorOK = (CSpellPlate lastdata) =>
@@ -153,7 +153,7 @@ public partial class HouseEditorControlMng : EditorControlMng
         this.FindWallEditorInfo(kit, ref dHoleWalls);
 
         EditorControlMng self = this;
-        CutScene cs = new CutScene(camera23D, mng, kit, self, PlaneEditorControlWallMng.CreateControl(this.gameObject, effectdata.light_directional_2d, effectdata.light_directional_3dmy, this.label_parent, this, cplane, outs2, null, dHoleWalls));
+        CutScene cs = new CutScene(camera23D, mng, kit, self, PlaneEditorControlWallMng.CreateControl(this.gameObject, effectdata.light_directional_2d, effectdata.light_directional_3dmy, this.label_parent, this, cplane, outs2, null, dHoleWalls, EditorWhereInType.e_choose_editr));
         cs.CutSceneIn();
 
         ((PlaneEditorControlWallMng)cs.target_control).ActionEditorOK = (PlaneData lastdata) =>
@@ -259,7 +259,7 @@ public partial class HouseEditorControlMng : EditorControlMng
             return;
 
         EditorControlMng self = this;
-        CutScene cs = new CutScene(camera23D, mng, kits, self, PlaneEditorControlCeilingMng.CreateControl(this.gameObject, effectdata.light_directional_2d, effectdata.light_directional_3dmy, this.label_parent, this, datas, paths2s, null, dwOuts2Dic));
+        CutScene cs = new CutScene(camera23D, mng, kits, self, PlaneEditorControlCeilingMng.CreateControl(this.gameObject, effectdata.light_directional_2d, effectdata.light_directional_3dmy, this.label_parent, this, datas, paths2s, null, dwOuts2Dic, EditorWhereInType.e_choose_editr));
         cs.CutSceneIn();
         ((PlaneEditorControlCeilingMng)cs.target_control).ActionEditorOK = (PlaneData lastdata) =>
         {
@@ -294,7 +294,7 @@ public partial class HouseEditorControlMng : EditorControlMng
             return;
 
         EditorControlMng self = this;
-        CutScene cs = new CutScene(camera23D, mng, kits, self, PlaneEditorControlGroundMng.CreateControl(this.gameObject, effectdata.light_directional_2d, effectdata.light_directional_3dmy, this.label_parent, this, datas, paths2s, null, dwOuts2Dic));
+        CutScene cs = new CutScene(camera23D, mng, kits, self, PlaneEditorControlGroundMng.CreateControl(this.gameObject, effectdata.light_directional_2d, effectdata.light_directional_3dmy, this.label_parent, this, datas, paths2s, null, dwOuts2Dic, EditorWhereInType.e_choose_editr));
         cs.CutSceneIn();
         ((PlaneEditorControlGroundMng)cs.target_control).ActionEditorOK = (PlaneData lastdata) =>
         {
