@@ -831,15 +831,15 @@ public partial class SceneController3D : SceneControllerBase
 
             // Dimensions are passed in the model's zoom units, the same millimetre values used for
             // framing.
-            UITool.SaveGroupModel.SaveScheme(this.camera23D, roomInfo: null,
-                                             models: s_obj.list,
+            UITool.SaveGroupModel.SaveScheme(this.camera23D, null,
+                                             s_obj.list,
                                              startcallback,
                                              callback,
-                                             callbackgroup: (com) =>
+                                             (com) =>
                                              {
                                                  return;
-                                             }, onClickContinue: null,
-                                             width: w, height: h, thick: d);
+                                             }, null,
+                                             w, h, d);
         }
     }
 
@@ -980,8 +980,8 @@ public partial class SceneController3D : SceneControllerBase
 
                         UITool.SaveCustomCombinationPlaneData.SaveScheme(this.camera23D, null,
                         rootplanekit.zoom_jgg_list2, CustomCombination.CustomCombinationBelongType.wall,
-                        p, startcallback: startcallback, callback: callback, onClickContinue: null,
-                        changeIDcallback: this.OnChangeIDCallBack, w_i, h_i, d_i);
+                        p, startcallback, callback, null,
+                        this.OnChangeIDCallBack, w_i, h_i, d_i);
                     }
                 }
             }

@@ -1357,7 +1357,7 @@ public class SceneHouseView : UIBase
                                 ResolutionyBLType bltype = ResolutionyBLType.bl_16_9;
                                 Vector3 eulerAngles = temp_camera.transform.eulerAngles;
                                 int w = 0; int h = 0; float lensy = 0f;
-                                Help.NromalToPhysical(bltype, fov, eulerAngles, ref w, ref h, ref lensy);
+                                Render.Help.NromalToPhysical(bltype, fov, eulerAngles, ref w, ref h, ref lensy);
 
                                 temp_camera.usePhysicalProperties = true;
                                 temp_camera.sensorSize = new Vector2(w, h);
@@ -1662,7 +1662,7 @@ public class SceneHouseView : UIBase
         {
             return;
         }
-        if (doctrl.data.camerainfo == null) doctrl.data.camerainfo = new CameraInfo();
+        if (doctrl.data.camerainfo == null) doctrl.data.camerainfo = new ModelClass.CameraInfo();
         if (temp_choose_obj_3d == null) return;
         DrawObjPerspective obj = temp_choose_obj_3d;
         OnCloseUp(obj);
