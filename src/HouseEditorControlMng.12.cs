@@ -379,7 +379,7 @@ public partial class HouseEditorControlMng : EditorControlMng
         {
             return false;
         }
-        int id = arg1.id;
+        long id = arg1.id;
         if (mesh == null)
         {
             return false;

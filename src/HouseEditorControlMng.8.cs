@@ -770,7 +770,7 @@ public partial class HouseEditorControlMng : EditorControlMng
                 // Rotation is the angle from the world x axis to the model's right axis projected
                 // onto the floor, rounded to whole degrees.
                 int dir = Mathf.RoundToInt(GeometryHelper.AngleFromTo(Vector2.right, plane_dir.normalized));
-                LineClose closeline = LineClose.Get(Data.Common.EnumLineType.lineclose_rect, LineCloseRect.CconversionParameterString(plane_pos, dir, width, deepth));
+                LineClose closeline = LineClose.Get(Data.Common.EnumLineType.lineclose_rect, LineCloseRect.CconversionParameterString(plane_pos, dir, width, deepth, 0, 4));
                 // Add throws on a duplicate key, which the Contains check above rules out.
                 dic_lineclose.Add(morfier, closeline);
 

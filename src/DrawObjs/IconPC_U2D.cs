@@ -68,7 +68,7 @@ namespace DrawObjs
             {
                 int xlen = lens[0];
                 int ylen = lens[1];
-                int h = this.max_width;
+                int h = max_width;
                 Vector2 start1 = mouse_wpos + new Vector2(-h, xlen);
                 Vector2 start2 = mouse_wpos + new Vector2(-h, 0);
                 Vector2 end1 = mouse_wpos + new Vector2(h, 0);

@@ -149,7 +149,7 @@ namespace GLDraw
             {
                 return false;
             }
-            return GLDrawObj3DHouseHQB.CheckSelfOrChild(m.transform, model.transform);
+            return CheckSelfOrChild(m.transform, model.transform);
         }
         #endregion
 
