@@ -1037,7 +1037,7 @@ public partial class HouseEditorControlMng : EditorControlMng
                                     // start that is perpendicular to the wall. The distance from
                                     // that line is how far along the wall the point sits, measured
                                     // from start.
-                                    Vector2 vc = compare.Rotate(90);
+                                    Vector2 vc = GeometryHelper.Rotate(compare, 90);
                                     trans_left = Mathf.RoundToInt(GeometryHelper.GetDistance(start, start + vc, nnn));// 求距离
                                     // From here the opening is placed on the wall whose span
                                     // contains the point, not on the wall that was hit.

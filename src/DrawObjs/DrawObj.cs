@@ -21,7 +21,7 @@ namespace DrawObjs
         {
             Vector2 p1 = point;
             Vector2 p3 = p1 + new Vector2(dx, dy);
-            Vector2 dz = (p3 - p1).Rotate(90);
+            Vector2 dz = GeometryHelper.Rotate(p3 - p1, 90);
             float len = Vector2.Distance(p1, p3);
             Vector2 p2 = (p1 + p3) * 0.5f + dz.normalized * len * 0.1f;
             return new List<Vector2> { p1, p2, p3 };
@@ -95,7 +95,7 @@ namespace DrawObjs
             float r2 = x_per * ay * 0.7f;
             for (int p_i = 0; p_i < count; p_i++)
             {
-                Vector2 ddp = center + Vector2.right.Rotate(p_i * ag) * r2;
+                Vector2 ddp = center + GeometryHelper.Rotate(Vector2.right, p_i * ag) * r2;
                 ps.Add(ddp);
             }
             polygon2.Add(ps);
@@ -213,7 +213,7 @@ namespace DrawObjs
             float r2 = x_per * ay * 0.7f;
             for (int p_i = 0; p_i < count; p_i++)
             {
-                Vector2 ddp = center + Vector2.right.Rotate(p_i * ag) * r2;
+                Vector2 ddp = center + GeometryHelper.Rotate(Vector2.right, p_i * ag) * r2;
                 ps.Add(ddp);
             }
             polygon2.Add(ps);
@@ -252,7 +252,7 @@ namespace DrawObjs
         protected Vector3 GetChangePoint(Vector3 v, Vector3 co3, Vector3 forward)
         {
             Vector3 temp = new Vector3(v.x, co3.y, v.z);
-            temp = co3 + (temp - co3).RotateAngleAxis(90, -Vector3.right);
+            temp = co3 + GeometryHelper.RotateAngleAxis(temp - co3, 90, -Vector3.right);
             temp = co3 + Quaternion.LookRotation(forward) * (temp - co3);
             return temp;
         }
