@@ -254,7 +254,7 @@ namespace DrawObjs
             // wrote its outline into the data while dragging.
             if (last_b_not_adapt_polygon)
             {
-                mngbase.SetRotateData(old_angel + dangel, old_center);
+                mngbase.SetRotateData(old_angel + dangel, old_center, null);
                 mngbase.MoveDataOnly(new Vector3(dpos.x, 0, dpos.y));
                 mngbase.infobase.Init();
                 base.MoveTransformEnd();

@@ -419,7 +419,7 @@ namespace GLDraw
             {
                 // Only the free-move path stores its rotation and offset here; the adaptive path
                 // already wrote its data during the drag.
-                mngbase.SetRotateData(old_angel + dangel, old_center);
+                mngbase.SetRotateData(old_angel + dangel, old_center, null);
                 mngbase.MoveDataOnly(new Vector3(dpos.x, 0, dpos.y));
                 base.MoveTransformEnd(); // 数据矩形化
             }
