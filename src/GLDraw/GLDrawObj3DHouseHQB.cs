@@ -255,7 +255,7 @@ namespace GLDraw
                         var ctl = AddCtrlFillAndOutLines3DIconLock(GLDrawObjCtrlType.open_close_dw, _center, r,
                             !open, _forward, _right,
                             GLDrawObjColorType.e_color_white_change, GLDrawObjColorType.e_color_yellow100, true,
-                            GLDrawObjColorType.e_color_white200, GLDrawObjColorType.e_color_yellow200, lineWidth: 2);
+                            GLDrawObjColorType.e_color_white200, GLDrawObjColorType.e_color_yellow200, null, 2);
                         if (ctl != null)
                         {
                             dic_door_ctrl.Add(ctl, one);

@@ -335,7 +335,7 @@ namespace GLDraw
                             // The lock icon is passed !isopen, so an open door shows the icon in
                             // its closed state and a closed door shows it open, meaning the icon
                             // offers the opposite action.
-                            var ctrl = AddCtrlFillAndOutLines3DIconLock(GLDrawObjCtrlType.open_close_dw, pos, r, !isopen, forward, right, GLDrawObjColorType.e_color_white_change, GLDrawObjColorType.e_color_yellow100, true, GLDrawObjColorType.e_color_white200, GLDrawObjColorType.e_color_yellow200);
+                            var ctrl = AddCtrlFillAndOutLines3DIconLock(GLDrawObjCtrlType.open_close_dw, pos, r, !isopen, forward, right, GLDrawObjColorType.e_color_white_change, GLDrawObjColorType.e_color_yellow100, true, GLDrawObjColorType.e_color_white200, GLDrawObjColorType.e_color_yellow200, null, 2);
                             if (ctrl != null)
                             {
                                 // Each new icon maps back to its area, so a click on the icon
