@@ -152,7 +152,7 @@ namespace Data.House.Client
                 {
                     // The defaults come from ConstCfg, so a newly lit surface starts from the
                     // shared light settings.
-                    plane.SetCustomLight(new ModelClass.LightZALREREN(ConstCfg.default_color_L.ColorToString(','), ConstCfg.default_intensity_L, ConstCfg.default_range_L));
+                    plane.SetCustomLight(new ModelClass.LightZALREREN(CommFun.CommColor.ColorToString(ConstCfg.default_color_L, ','), ConstCfg.default_intensity_L, ConstCfg.default_range_L));
                 }
             }
             else
