@@ -692,7 +692,7 @@ public class SceneLabelsMng2D_ : SceneLabelsMngBase_
         {
             // z 11000 puts the guide lines at a fixed depth so they draw over the plan. GL lines
             // are emitted between Begin and End, so Push and Pop must stay paired.
-            DrawLine_Add_Orthographic(lable_lines[i],z:11000);
+            DrawLine_Add_Orthographic(lable_lines[i], false, 11000);
         }
         GL.End();
         GL.PopMatrix();

@@ -398,7 +398,7 @@ namespace GLDraw
                     {
                         Vector2 from = last_inter_liang_wall[i];
                         Vector2 to = last_inter_liang_wall[(i + 1) % last_inter_liang_wall.Count];
-                        lines.Add(new DOpenLine(DOpenLineType.直线, from, to));
+                        lines.Add(new DOpenLine((int)Data.Common.EnumLineType.straight, from, to));
                     }
                     // In this mode the data is rewritten on every drag step as an edge-by-edge
                     // closed outline, so MoveTransformEnd has nothing more to store.
