@@ -398,7 +398,7 @@ namespace GLDraw
                     {
                         Vector2 from = last_inter_liang_wall[i];
                         Vector2 to = last_inter_liang_wall[(i + 1) % last_inter_liang_wall.Count];
-                        lines.Add(new DOpenLine(DOpenLineType.直线, from, to));
+                        lines.Add(new DOpenLine((int)Data.Common.EnumLineType.straight, from, to));
                     }
                     // In this mode the data is rewritten on every drag step as an edge-by-edge
                     // closed outline, so MoveTransformEnd has nothing more to store.
@@ -419,7 +419,7 @@ namespace GLDraw
             {
                 // Only the free-move path stores its rotation and offset here; the adaptive path
                 // already wrote its data during the drag.
-                mngbase.SetRotateData(old_angel + dangel, old_center);
+                mngbase.SetRotateData(old_angel + dangel, old_center, null);
                 mngbase.MoveDataOnly(new Vector3(dpos.x, 0, dpos.y));
                 base.MoveTransformEnd(); // 数据矩形化
             }
