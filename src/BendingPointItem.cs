@@ -591,7 +591,7 @@ public class BendingPointItem : MonoBehaviour
             return;
         }
 
-        int v = CommFun.CommFuns.InputValueRange(arg0, -10000, 10000);
+        int v = CommFun.CommFuns.InputValueRange(arg0, -10000, 10000, 0);
         inputPX2.text = v.ToString();
         OnChange();
     }
@@ -603,7 +603,7 @@ public class BendingPointItem : MonoBehaviour
             return;
         }
 
-        int v = CommFun.CommFuns.InputValueRange(arg0, -10000, 10000);
+        int v = CommFun.CommFuns.InputValueRange(arg0, -10000, 10000, 0);
         inputPY2.text = v.ToString();
         OnChange();
     }
@@ -615,7 +615,7 @@ public class BendingPointItem : MonoBehaviour
             return;
         }
 
-        int v = CommFun.CommFuns.InputValueRange(arg0, -10000, 10000);
+        int v = CommFun.CommFuns.InputValueRange(arg0, -10000, 10000, 0);
         inputPX1.text = v.ToString();
         OnChange();
     }
@@ -627,7 +627,7 @@ public class BendingPointItem : MonoBehaviour
             return;
         }
 
-        int v = CommFun.CommFuns.InputValueRange(arg0, -10000, 10000);
+        int v = CommFun.CommFuns.InputValueRange(arg0, -10000, 10000, 0);
         inputPY1.text = v.ToString();
         OnChange();
     }
@@ -639,7 +639,7 @@ public class BendingPointItem : MonoBehaviour
             return;
         }
 
-        int v = CommFun.CommFuns.InputValueRange(arg0, -10000, 10000);
+        int v = CommFun.CommFuns.InputValueRange(arg0, -10000, 10000, 0);
         inputEX.text = v.ToString();
         OnChange();
     }

@@ -74,7 +74,7 @@ public class DeformedInfoWindow : MonoBehaviour
         if (isSet) return;
         // Input is clamped to -10000..10000 and the clamped value is written back, so the field
         // shows what was actually stored.
-        int x = CommFun.CommFuns.InputValueRange(arg0, -10000, 10000);
+        int x = CommFun.CommFuns.InputValueRange(arg0, -10000, 10000, 0);
         inputSPX.text = x.ToString();
         target.deformed.bend.sP.x = x;
         InitBendItem(target.deformed);
@@ -84,7 +84,7 @@ public class DeformedInfoWindow : MonoBehaviour
     void SetSPY(string arg0)
     {
         if (isSet) return;
-        int y = CommFun.CommFuns.InputValueRange(arg0, -10000, 10000);
+        int y = CommFun.CommFuns.InputValueRange(arg0, -10000, 10000, 0);
         inputSPY.text = y.ToString();
         target.deformed.bend.sP.y = y;
         InitBendItem(target.deformed);
@@ -94,7 +94,7 @@ public class DeformedInfoWindow : MonoBehaviour
     void SetEPX(string arg0)
     {
         if (isSet) return;
-        int x = CommFun.CommFuns.InputValueRange(arg0, -10000, 10000);
+        int x = CommFun.CommFuns.InputValueRange(arg0, -10000, 10000, 0);
         inputEPX.text = x.ToString();
         target.deformed.bend.eP.x = x;
         InitBendItem(target.deformed);

@@ -38,7 +38,7 @@ public class GivingDiamondView : UIBase
     private void GivingAmount(string arg0)
     {
         // The amount is kept between 0 and the balance.
-        int amount=CommFuns.InputValueRange(arg0, 0, (int)ConfigDataManger.Instance.userInfoStatus.status.diamond_coin);
+        int amount=CommFuns.InputValueRange(arg0, 0, (int)ConfigDataManger.Instance.userInfoStatus.status.diamond_coin, 0);
         // Writing the text back fires onValueChanged again, with the clamped value.
         inputGivingAmount.text = amount.ToString();
     }

@@ -213,7 +213,7 @@ public class UIEditorTopCtrlGroup : UIEditorCtrlGroup
         {
             return;
         }
-        CallAction(EditorActionType.e_quality, null);
+        CallAction(EditorActionType.e_quality);
     }
     private void FunOnClickSet()
     {
@@ -221,7 +221,7 @@ public class UIEditorTopCtrlGroup : UIEditorCtrlGroup
         {
             return;
         }
-        CallAction(EditorActionType.e_set, null);
+        CallAction(EditorActionType.e_set);
     }
     private void FunOnClickRotate()
     {
@@ -229,7 +229,7 @@ public class UIEditorTopCtrlGroup : UIEditorCtrlGroup
         {
             return;
         }
-        CallAction(EditorActionType.e_rotate, null);
+        CallAction(EditorActionType.e_rotate);
     }
     private void FunOnClickRender()
     {
@@ -237,7 +237,7 @@ public class UIEditorTopCtrlGroup : UIEditorCtrlGroup
         {
             return;
         }
-        CallAction(EditorActionType.e_render, null);
+        CallAction(EditorActionType.e_render);
     }
     private void FunOnClickRecord()
     {
@@ -245,7 +245,7 @@ public class UIEditorTopCtrlGroup : UIEditorCtrlGroup
         {
             return;
         }
-        CallAction(EditorActionType.e_record, null);
+        CallAction(EditorActionType.e_record);
     }
 
     private void FunOnClickDiTu()
@@ -254,7 +254,7 @@ public class UIEditorTopCtrlGroup : UIEditorCtrlGroup
         {
             return;
         }
-        CallAction(EditorActionType.e_ditu, null);
+        CallAction(EditorActionType.e_ditu);
     }
 
     private void FunOnClickJieTu()
@@ -263,7 +263,7 @@ public class UIEditorTopCtrlGroup : UIEditorCtrlGroup
         {
             return;
         }
-        CallAction(EditorActionType.e_jietu, null);
+        CallAction(EditorActionType.e_jietu);
     }
 
     private void FunOnClickNew()
@@ -272,7 +272,7 @@ public class UIEditorTopCtrlGroup : UIEditorCtrlGroup
         {
             return;
         }
-        CallAction(EditorActionType.e_new, null);
+        CallAction(EditorActionType.e_new);
     }
 
     private void FunOnClickFanZhuan()
@@ -281,7 +281,7 @@ public class UIEditorTopCtrlGroup : UIEditorCtrlGroup
         {
             return;
         }
-        CallAction(EditorActionType.e_mirror_y, null);
+        CallAction(EditorActionType.e_mirror_y);
     }
 
     private void FunOnClickMirror()
@@ -290,7 +290,7 @@ public class UIEditorTopCtrlGroup : UIEditorCtrlGroup
         {
             return;
         }
-        CallAction(EditorActionType.e_mirror_x, null);
+        CallAction(EditorActionType.e_mirror_x);
     }
     private void FunOnClickFW()
     {
@@ -298,7 +298,7 @@ public class UIEditorTopCtrlGroup : UIEditorCtrlGroup
         {
             return;
         }
-        CallAction(EditorActionType.e_fuwei, null);
+        CallAction(EditorActionType.e_fuwei);
     }
     private void FunOnClick_CX()
     {
@@ -306,7 +306,7 @@ public class UIEditorTopCtrlGroup : UIEditorCtrlGroup
         {
             return;
         }
-        CallAction(EditorActionType.e_chexiao, null);
+        CallAction(EditorActionType.e_chexiao);
     }
     private void FunOnClick_HY()
     {
@@ -314,7 +314,7 @@ public class UIEditorTopCtrlGroup : UIEditorCtrlGroup
         {
             return;
         }
-        CallAction(EditorActionType.e_huanyuan, null);
+        CallAction(EditorActionType.e_huanyuan);
     }
     private void FunOnClick_Clear()
     {
@@ -322,7 +322,7 @@ public class UIEditorTopCtrlGroup : UIEditorCtrlGroup
         {
             return;
         }
-        CallAction(EditorActionType.e_clear, null);
+        CallAction(EditorActionType.e_clear);
     }
 
     private void FunOnClickJieTuPanorama()

@@ -15,6 +15,7 @@ namespace ZalreRen
         {
             return go.GetMissingComponent<T>();
         }
+        public static T AddMissingComponent<T>(Component c) where T : Component => c.gameObject.GetMissingComponent<T>();
 
         /// <summary>
         /// 销毁列表中的所有对象并清空列表; a null list comes back empty, ready for new items.
