@@ -1038,7 +1038,7 @@ public class GameManager : MonoBehaviour
             UIMgr.Instance.Open("FCLDesignView", false, null);
             FCLDesignCrl.Instance.AddFCL(temp, fcl, scale, useTrue);
             // The opened state is saved as the first undo point.
-            ModelConvertJson.SaveUndoInfo(temp);
+            ModelConvertJson.SaveUndoInfo(temp, null);
         }
     }
     

@@ -258,12 +258,12 @@ public class ImportMuiMaterialView : UIBase
         {
             // Width and height are clamped to the range 10 to 10000, and 1000 is the fallback for
             // input that cannot be used.
-            int value = str.InputValueRange(10, 10000, 1000);
+            int value = CommFuns.InputValueRange(str, 10, 10000, 1000);
             inputWidth.text = value.ToString();
         });
         inputHeight.onEndEdit.AddListener((str) =>
         {
-            int value = str.InputValueRange(10, 10000, 1000);
+            int value = CommFuns.InputValueRange(str, 10, 10000, 1000);
             inputHeight.text = value.ToString();
         });
         btnRotate.onClick.AddListener(Rotate);

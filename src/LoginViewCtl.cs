@@ -283,7 +283,7 @@ public class LoginViewCtl : MonoBehaviour
             UIMgr.Instance.Open("HintFrameView", false, (p) => { HintFrameView.Instance.SetInit(MultilingualManage.Instance.GetLanguageValueForID("1")); });
             return;
         }
-        if (!inputPassword.text.IsPasswork())
+        if (!CommFuns.IsPasswork(inputPassword.text))
         {
             UIMgr.Instance.Open("HintFrameView", false, (p) => { HintFrameView.Instance.SetInit(MultilingualManage.Instance.GetLanguageValueForID("3")); });
             return;
@@ -296,7 +296,7 @@ public class LoginViewCtl : MonoBehaviour
 
         Login login = new Login();
 
-        if (inputUserName.text.IsEmail())
+        if (CommFuns.IsEmail(inputUserName.text))
         {
             login.mode = 1;
             login.email = inputUserName.text;

@@ -146,7 +146,7 @@ public class RegisterViewCtl : MonoBehaviour
             UIMgr.Instance.Open("HintFrameView", false, (p) => { HintFrameView.Instance.SetInit( MultilingualManage.Instance.GetLanguageValueForID("2")); });
             return;
         }
-        if (!inputPassword.text.IsPasswork())
+        if (!CommFuns.IsPasswork(inputPassword.text))
         {
             UIMgr.Instance.Open("HintFrameView", false, (p) => { HintFrameView.Instance.SetInit( MultilingualManage.Instance.GetLanguageValueForID("3")); });
             return;

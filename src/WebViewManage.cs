@@ -39,7 +39,7 @@ public class WebViewManage : SingletonMono<WebViewManage>
     public void ParseSelleVelData(string _data)
     {
         // Messages that cannot be parsed into a RequestBase are ignored.
-        RequestBase baseData = ZalreRen.JsonHelper.ConvertClass<RequestBase>(_data);
+        BelraDor.RequestBase baseData = ZalreRen.JsonHelper.ConvertClass<BelraDor.RequestBase>(_data);
         if (baseData == null)
         {
             return;
