@@ -235,13 +235,13 @@ public class EditorView : UIBase
     public void FunActionInputKeyDown_R()
     {
         if (!CheckCanInputKey()) return;
-        control?.FunActionChangeData(EditorActionType.e_fuwei);
+        control?.FunActionChangeData(EditorActionType.e_fuwei, null);
     }
 
     public void FunActionInputKeyDown_F()
     {
         if (!CheckCanInputKey()) return;
-        control?.FunActionChangeData(EditorActionType.e_texie);
+        control?.FunActionChangeData(EditorActionType.e_texie, null);
     }
 
     public void FunActionInputKeyDown_G()

@@ -33,7 +33,7 @@ public class MessageInfoShow : MonoBehaviour
                 if (currInfo.link.Contains("pay.vendor.example"))
                 {
                     //充值
-                    PopupWindowManage.Instance.PayWindow();
+                    PopupWindowManage.Instance.PayWindow(false);
                 }
                 else
                 {

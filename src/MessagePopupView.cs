@@ -77,7 +77,7 @@ public class MessagePopupView : UIBase
                 if (currInfo.link.Contains("pay.vendor.example"))
                 {
                     //充值
-                    PopupWindowManage.Instance.PayWindow();
+                    PopupWindowManage.Instance.PayWindow(false);
                 }
                 else
                 {
