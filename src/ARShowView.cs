@@ -713,7 +713,7 @@ public class ARShowView : UIBase
                     value.Add(item);
             }
             ActivateModelViewer.modelCtrl.ClearSelected();
-            ActivateModelViewer.modelCtrl.Select(value);
+            ActivateModelViewer.modelCtrl.Select(value, true);
         }
     }
     /// <summary>
@@ -848,7 +848,7 @@ public class ARShowView : UIBase
         // The current area, null at this point, is passed in and the result replaces it. Later
         // selection-area calls return early until InitSelectArea runs.
         selectAreaMGC = FCLComm.GetSelectAreaMGC(selectMGCs, selectAreaMGC);
-        ActivateModelViewer.modelCtrl.Select(selectAreaMGC);
+        ActivateModelViewer.modelCtrl.Select(selectAreaMGC, true);
         ActivateModelViewer.modelCtrl.Select(selectMGCs_cope, false);
     }
 
@@ -896,7 +896,7 @@ public class ARShowView : UIBase
             }
             if (add.Count > 0)
             {
-                ActivateModelViewer.modelCtrl.Select(add);
+                ActivateModelViewer.modelCtrl.Select(add, true);
             }
         }
     }

@@ -452,7 +452,7 @@ public partial class CustomWallController2D : CustomWallControllerBase
 
     private void OnDrawLineDownOne()
     {
-        CheckRayPos();
+        CheckRayPos(true);
         temp_down_draw_pol = adsorption_mm;
         var line = LineOpen.Get(Data.Common.EnumLineType.straight, GeometryHelper.ToInt(temp_down_draw_pol), GeometryHelper.ToInt(temp_down_draw_pol));
         cur_temp_draw_line_mm.Add(line);
@@ -472,7 +472,7 @@ public partial class CustomWallController2D : CustomWallControllerBase
         if (line == null)
             return;
 
-        CheckRayPos();
+        CheckRayPos(true);
         var adsorption = GeometryHelper.ToInt(adsorption_mm);
         line.SetEnd(adsorption);
 
@@ -492,13 +492,13 @@ public partial class CustomWallController2D : CustomWallControllerBase
 
     private void OnDrawPolygonDownOne()
     {
-        CheckRayPos();
+        CheckRayPos(true);
         temp_down_draw_pol = adsorption_mm;
     }
 
     private void OnDrawPolygonDragOne()
     {
-        CheckRayPos();
+        CheckRayPos(true);
         var adsorption = adsorption_mm;
         List<Vector2> list = GetPolygonByDrawWallType(temp_down_draw_pol, adsorption);
         list = GeometryHelper.ToInt(list);
@@ -653,7 +653,7 @@ public partial class CustomWallController2D : CustomWallControllerBase
 
     private Vector2 CheckDrawCustomPolygonPoint(Vector2 v)
     {
-        CheckRayPos();
+        CheckRayPos(true);
         return adsorption_mm;
     }
 
@@ -696,7 +696,7 @@ public partial class CustomWallController2D : CustomWallControllerBase
     #region draw custom ellipse rect shapes
     private void OnDrawPolygonWholeDownOne()
     {
-        CheckRayPos();
+        CheckRayPos(true);
 
         temp_down_draw_pol = adsorption_mm;
 
@@ -706,7 +706,7 @@ public partial class CustomWallController2D : CustomWallControllerBase
 
     private void OnDrawPolygonWholeDragOne()
     {
-        CheckRayPos();
+        CheckRayPos(true);
         var adsorption = adsorption_mm;
 
         LoopTakeObserve();

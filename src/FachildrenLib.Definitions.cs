@@ -660,12 +660,12 @@
 				{
 					mams.AddRange(mgc.SelectMAMs());
 				}
-				if (mams.Count > 0) ActivateModelViewer.modelCtrl.Select(mams);
+				if (mams.Count > 0) ActivateModelViewer.modelCtrl.Select(mams, true);
 				willBeSelectModelGroupCtl.Clear();
 			}
 			else
 			{
-				ClickEvt(ActivateModelViewer.modelCtrl.selectMgr.SelectList);
+				ClickEvt(ActivateModelViewer.modelCtrl.selectMgr.SelectList, true);
 			}
 			if (willBeDeleteModelGroupCtl.Count > 0)
 			{
