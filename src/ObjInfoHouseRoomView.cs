@@ -185,7 +185,7 @@ public class ObjInfoHouseRoomView : ObjInfoBaseView
 		}
 		int yjx_hd = 0;
 		int yjx_gd = 0;
-		int yjx_state = data.IGetRoomYJXState(out yjx_hd, out yjx_gd);
+		int yjx_state = data.IGetRoomYJXState(ref yjx_hd, ref yjx_gd);
 		if (yjx_state == 2)
 		{
 			tg_type_yjx = CheckBoxType.Part_of_the_selected;
@@ -223,7 +223,7 @@ public class ObjInfoHouseRoomView : ObjInfoBaseView
 
 		int tjx_hd = 0;
 		int tjx_gd = 0;
-		int tjx_state = data.IGetRoomTJXState(out tjx_hd, out tjx_gd);
+		int tjx_state = data.IGetRoomTJXState(ref tjx_hd, ref tjx_gd);
 
 
 		if (tjx_state == 2)

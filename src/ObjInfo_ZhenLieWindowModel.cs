@@ -52,8 +52,8 @@ public class ObjInfo_ZhenLieWindowModel : UISubViewBase, IPointerClickHandler
         }
         // Positions, angles and scales are saved before any array is built, so cancel can restore
         // them.
-        List<Vector3> list_p, list_e, list_s;
-        data.GetCurentTransformInfo(out list_p, out list_e, out list_s);
+        List<Vector3> list_p = null, list_e = null, list_s = null;
+        data.GetCurentTransformInfo(ref list_p, ref list_e, ref list_s);
 
         // Confirming hides the panel first, then on completion clears the inner actions and tells
         // the owner.

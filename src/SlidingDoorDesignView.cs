@@ -2180,7 +2180,7 @@ public class SlidingDoorDesignView : UIBase
             ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected();
             foreach (var item in willBeSelectModelGroupCtl)
             {
-                ModelViewer.ActivateModelViewer.modelCtrl.Select(ModelViewer.ActivateModelViewer.modelCtrl.GetMAMForMGC(item));
+                ModelViewer.ActivateModelViewer.modelCtrl.Select(ModelViewer.ActivateModelViewer.modelCtrl.GetMAMForMGC(item), true);
             }
             willBeSelectModelGroupCtl.Clear();
         }
