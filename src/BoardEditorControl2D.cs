@@ -712,9 +712,9 @@ public class BoardEditorControl2D : EditorControl2D
 
         Vector2 mouse_pos_mm = ScreenPoint2ToPlanePoint2MM(data_pos_sp.Value);
 
-        bool b_mirror_x;
-        bool b_mirror_y;
-        controlmng.GetMirror(out b_mirror_x, out b_mirror_y);
+        bool b_mirror_x = false;
+        bool b_mirror_y = false;
+        controlmng.GetMirror(ref b_mirror_x, ref b_mirror_y);
         switch (drawstate)
         {
             case Board2DState.drawline_2d:
@@ -2777,7 +2777,7 @@ public class BoardEditorControl2D : EditorControl2D
         int rst = 0;
         // The side count is accepted only from 3 to 30. Repeating the same value does not trigger
         // a UI refresh.
-        if (!StringToInt(c, 3, 30, out rst)) return;
+        if (!StringToInt(c, 3, 30, ref rst)) return;
         if (rst == regular_num) return;
         regular_num = rst;
         CallActionNotifyUpdateUI();

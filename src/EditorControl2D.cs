@@ -1497,7 +1497,7 @@ public class EditorControl2D : EditorControl
                 for ( int i = 0; i < temp.Count; i++ ) {
                     Vector2 s1 = temp[i];
                     Vector2 s2 = temp[(i + 1) % temp.Count];
-                    if ( GeometryHelper.CheckStraightIntersect(v1, v2, s1, s2, out inte) ) {
+                    if ( GeometryHelper.CheckStraightIntersect(v1, v2, s1, s2, ref inte) ) {
                         if ( GeometryHelper.CheckAtSegment(s1, s2, inte) ) {
                             //找归属
                             float dis = Vector2.Distance(inte, w_point_mm);
@@ -1552,7 +1552,7 @@ public class EditorControl2D : EditorControl
                 for ( int i = 0; i < temp.Count; i++ ) {
                     Vector2 s1 = temp[i];
                     Vector2 s2 = temp[(i + 1) % temp.Count];
-                    if ( GeometryHelper.CheckStraightIntersect(v1, v2, s1, s2, out inte) ) {
+                    if ( GeometryHelper.CheckStraightIntersect(v1, v2, s1, s2, ref inte) ) {
                         if ( GeometryHelper.CheckAtSegment(s1, s2, inte) ) {
                             //找归属
                             float dis = Vector2.Distance(inte, w_point_mm);
@@ -1628,7 +1628,7 @@ public class EditorControl2D : EditorControl
             for ( int j = 0; j < kuang.Count; j++ ) {
                 Vector2 l2v1 = kuang[(j + 0) % kuang.Count];
                 Vector2 l2v2 = kuang[(j + 1) % kuang.Count];
-                if ( GeometryHelper.CheckSegmentIntersect(l1v1, l1v2, l2v1, l2v2, out inter, 0.01f) ) {
+                if ( GeometryHelper.CheckSegmentIntersect(l1v1, l1v2, l2v1, l2v2, ref inter, 0.01f) ) {
                     return true;
                 }
             }
@@ -1874,7 +1874,7 @@ public class EditorControl2D : EditorControl
         Vector3 screenpos = new Vector3(v.x, v.y, 0);
         Vector3? out_ipos = null;
         ModelAttrModifier tar = null;
-        CheckRayModelAttrModifier(screenpos, ref tar, out out_ipos);
+        CheckRayModelAttrModifier(screenpos, ref tar, ref out_ipos);
         if ( tar == null ) {
             return;
         }
@@ -1905,7 +1905,7 @@ public class EditorControl2D : EditorControl
         Vector3 screenpos = new Vector3(v.x, v.y, 0);
         Vector3? out_ipos = null;
         ModelAttrModifier tar = null;
-        CheckRayModelAttrModifier(screenpos, ref tar, out out_ipos);
+        CheckRayModelAttrModifier(screenpos, ref tar, ref out_ipos);
         if ( tar == null ) {
             return;
         }
@@ -1941,7 +1941,7 @@ public class EditorControl2D : EditorControl
         Vector3 screenpos = new Vector3(v.x, v.y, 0);
         Vector3? out_ipos = null;
         ModelAttrModifier tar = null;
-        CheckRayModelAttrModifier(screenpos, ref tar, out out_ipos);
+        CheckRayModelAttrModifier(screenpos, ref tar, ref out_ipos);
         if ( tar == null ) {
             return;
         }
@@ -1976,7 +1976,7 @@ public class EditorControl2D : EditorControl
         Vector3 screenpos = new Vector3(arg3.x, arg3.y, 0);
         Vector3? out_ipos = null;
         ModelAttrModifier tar = null;
-        CheckRayModelAttrModifier(screenpos, ref tar, out out_ipos);
+        CheckRayModelAttrModifier(screenpos, ref tar, ref out_ipos);
         if ( tar == null ) {
             return;
         }

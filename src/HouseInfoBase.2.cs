@@ -338,7 +338,7 @@ public class PlaneCutPointInfo : HouseInfoBase
         }
         int r = 0;
         int n = 0;
-        ChamferingArc.ParsingString(GetChamParameterString(), out r, out n);
+        ChamferingArc.ParsingString(GetChamParameterString(), ref r, ref n);
 
         // Returns false when the radius is unchanged, so callers can skip a rebuild.
         if (r == v)
@@ -384,7 +384,7 @@ public class PlaneCutPointInfo : HouseInfoBase
         }
         int r = 0;
         int n = 0;
-        ChamferingArcUn.ParsingString(GetChamParameterString(), out r, out n);
+        ChamferingArcUn.ParsingString(GetChamParameterString(), ref r, ref n);
 
         if (r == v)
         {

@@ -100,7 +100,7 @@ public static class PathLineCut
                             Vector2 po = Vector2.zero;
                             if (GeometryHelper.CheckSegmentIntersect(
                                vc1, vc2, p11, p22
-                                , out po))
+                                , ref po))
                             {
                                 //相同
                                 if (GeometryHelper.CheckEqual(vc1, po, mm: 1.0f) || GeometryHelper.CheckEqual(vc2, po, mm: 1.0f))
@@ -306,13 +306,13 @@ public static class PathLineCut
                             // When a piece starts on a hole edge, vecx is the normal of that edge.
                             Vector2 vecx = GeometryHelper.Rotate((Vector2)vv1 - (Vector2)vv2, 90);
 
-                            Vector2 p;
+                            Vector2 p = Vector2.zero;
 
                             // The second point is dropped perpendicular onto the hole edge's line
                             // and reflected across it. For example, with the edge on the x-axis
                             // and the second point at (3,4), the foot is (3,0) and the result is
                             // (3,-4).
-                            if (GeometryHelper.CheckStraightIntersect((Vector2)vv1, (Vector2)vv2, sxpoint1_1, sxpoint1_1 + vecx, out p))
+                            if (GeometryHelper.CheckStraightIntersect((Vector2)vv1, (Vector2)vv2, sxpoint1_1, sxpoint1_1 + vecx, ref p))
                             {
                                 Vector2 ho = p + (p - sxpoint1_1);
 
@@ -356,9 +356,9 @@ public static class PathLineCut
 
                             Vector2 vec = GeometryHelper.Rotate((Vector2)vv3 - (Vector2)vv4, 90);
 
-                            Vector2 p;
+                            Vector2 p = Vector2.zero;
 
-                            if (GeometryHelper.CheckStraightIntersect((Vector2)vv3, (Vector2)vv4, epoint_1, epoint_1 + vec, out p))
+                            if (GeometryHelper.CheckStraightIntersect((Vector2)vv3, (Vector2)vv4, epoint_1, epoint_1 + vec, ref p))
                             {
                                 Vector2 ho = p + (p - epoint_1);
 
