@@ -363,7 +363,7 @@ public class AlbumComItem : MonoBehaviour {
         //安全获取
         uiScrollIndex = GetComponent<UIMultiScrollIndex>();
 
-        image.gameObject.AddMissingComponent<ImageLoadVisible>().Add(CommFun.CommFuns.GetFileLoadOutPath(CommFun.CommFuns.GetCachePath(currentAlbumData.thumbnail)), CommFun.CommFuns.GetUrlForFileName(currentAlbumData.thumbnail), null, true);
+        ZalreRen.UITools.AddMissingComponent<ImageLoadVisible>(image.gameObject).Add(CommFun.CommFuns.GetFileLoadOutPath(CommFun.CommFuns.GetCachePath(currentAlbumData.thumbnail)), CommFun.CommFuns.GetUrlForFileName(currentAlbumData.thumbnail), null, true);
     }
 
     void OnDestroy()

@@ -89,7 +89,7 @@ public class BooleanCSG : MonoBehaviour
                 Target2.SetParent(transform);
                 Target2.gameObject.layer = gameObject.layer;
             }
-            mFTmesh = Target2.gameObject.AddMissingComponent<MeshFilter>();
+            mFTmesh = ZalreRen.UITools.AddMissingComponent<MeshFilter>(Target2.gameObject);
             // The brush mesh must be combined before it is handed to the CSG as Brush.
             CombineMesh();
             csg.Brush = Target2.gameObject;

@@ -314,7 +314,7 @@ public class ColorPackageSelect : MonoBehaviour
         uiScroller.ACT_Add = (obj, num) =>
         {
             var temp = list[num];
-            ImageLoadVisible visible = obj.transform.Find("RawImage").GetComponent<RawImage>().gameObject.AddMissingComponent<ImageLoadVisible>();
+            ImageLoadVisible visible = ZalreRen.UITools.AddMissingComponent<ImageLoadVisible>(obj.transform.Find("RawImage").GetComponent<RawImage>().gameObject);
             if (string.IsNullOrEmpty(temp.thumbnail) == false)
             {
                 //1 内外路径 2 下载地址 3 回调 4 是否覆盖 5 是否当前加载成功
@@ -323,7 +323,7 @@ public class ColorPackageSelect : MonoBehaviour
             }
             obj.transform.Find("Name/Text").GetComponent<Text>().text = temp.name;
             Button btnMain = obj.transform.Find("Image").GetComponent<Button>();
-            var uiDrag = btnMain.gameObject.AddMissingComponent<UIDragCtl>();
+            var uiDrag = ZalreRen.UITools.AddMissingComponent<UIDragCtl>(btnMain.gameObject);
             uiDrag.enabled = !(callEndDrag == null);
             uiDrag.Init(pos =>
             {

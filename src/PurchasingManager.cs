@@ -53,7 +53,7 @@ public class PurchasingManager : MonoBehaviour
 
             if (infos != null && infos.Length > 0)
             {
-                ReqIOSRecript reqIOSRecript = CommFuns.ReadJson(CommFuns.GetFileLoadOutPath(Config.ConfigInfo.IosPayPath + infos[0].Name)).ConvertClass<ReqIOSRecript>();
+                ReqIOSRecript reqIOSRecript = ZalreRen.JsonHelper.ConvertClass<ReqIOSRecript>(CommFuns.ReadJson(CommFuns.GetFileLoadOutPath(Config.ConfigInfo.IosPayPath + infos[0].Name)));
                 PurchaseReceipt(reqIOSRecript, (isOK) =>
                 {
                     if (isOK)

@@ -141,7 +141,7 @@ public class RegisterViewCtl : MonoBehaviour
             UIMgr.Instance.Open("HintFrameView", false, (p)=> { HintFrameView.Instance.SetInit( MultilingualManage.Instance.GetLanguageValueForID("1")); });
             return;
         }
-        if (string.IsNullOrEmpty(inputVerification.text)|| !inputVerification.text.IsVerificationCode())
+        if (string.IsNullOrEmpty(inputVerification.text)|| !CommFuns.IsVerificationCode(inputVerification.text))
         {
             UIMgr.Instance.Open("HintFrameView", false, (p) => { HintFrameView.Instance.SetInit( MultilingualManage.Instance.GetLanguageValueForID("2")); });
             return;

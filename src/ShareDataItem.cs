@@ -22,7 +22,7 @@ public class ShareDataItem : MonoBehaviour
     internal void Init(BelraDor.Shared_data shared_data)
     {
         text_ProjectName.text = shared_data.text;
-        ImageLoadVisible img = image_PreviewImg.gameObject.AddMissingComponent<ImageLoadVisible>();
+        ImageLoadVisible img = ZalreRen.UITools.AddMissingComponent<ImageLoadVisible>(image_PreviewImg.gameObject);
         if (!string.IsNullOrEmpty(shared_data.image))
         {
             // The preview is cached locally and downloaded from the CDN when it is not in the
