@@ -257,7 +257,7 @@ public class AlbumManageView : UIBase
             if (!string.IsNullOrEmpty(SDKCall.fileURL))
             {
                 // The title comes from the picked file's name and is cut to 20 characters.
-                albumImage.title = CommFuns.GetStringToCharToNum(CommFuns.GetFileNameForUrl(SDKCall.fileURL), new char[] { '.' });
+                albumImage.title = CommFuns.GetStringToCharToNum(CommFuns.GetFileNameForUrl(SDKCall.fileURL), new char[] { '.' }, 0);
                 if (albumImage.title.Length > 20)
                 {
                     albumImage.title = albumImage.title.Substring(0, 20);

@@ -505,7 +505,7 @@ public class ImportMaterialView : UIBase
         inputHeight.text = tex.height.ToString();
         if (string.IsNullOrEmpty(inputName.text))
         {
-            inputName.text = CommFuns.GetFileNameForUrl(SDKCall.fileURL, true).GetStringToCharToNum(new char[] { '.' });
+            inputName.text = CommFuns.GetStringToCharToNum(CommFuns.GetFileNameForUrl(SDKCall.fileURL, true), new char[] { '.' }, 0);
         }
 
         isAmend = true;
