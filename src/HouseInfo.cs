@@ -433,7 +433,7 @@ public class PlaneCustomPXCloseLineInfo : PlaneCustomPXLineInfo
         this.template_miny = Mathf.RoundToInt(GeometryHelper.GetMinY(this.template_paths2));
         this.template_maxy = Mathf.RoundToInt(GeometryHelper.GetMaxY(this.template_paths2));
 
-        this.InitStartOffset(is_pxc_close: true);
+        this.InitStartOffset(true);
     }
 
     /// <summary>

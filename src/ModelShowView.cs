@@ -612,7 +612,7 @@ public class ModelShowView : UIBase
                                 {
                                     // On iOS and WeChat the user picks AR or a photo background.
                                     // AR hides the 3D background.
-                                    ARManager.Instance.EnterAR(delayOpenTog: true);
+                                    ARManager.Instance.EnterAR(true);
                                     ModelViewer.ActivateModelViewer.bjTran.gameObject.SetActive(false);
                                 }
                                 else

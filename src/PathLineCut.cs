@@ -103,7 +103,7 @@ public static class PathLineCut
                                 , ref po))
                             {
                                 //相同
-                                if (GeometryHelper.CheckEqual(vc1, po, mm: 1.0f) || GeometryHelper.CheckEqual(vc2, po, mm: 1.0f))
+                                if (GeometryHelper.CheckEqual(vc1, po, 1.0f) || GeometryHelper.CheckEqual(vc2, po, 1.0f))
                                 {
                                     // A crossing within 1.0 of either segment end is skipped.
                                     // Otherwise an inserted point would be found again as the
