@@ -120,7 +120,7 @@ public class NewPCDownPlateMesh : NewCustomMesh
 
         // The thickness is passed negated, so the profile hangs downward by the coat thickness
         // from the top face.
-        var profile = PCProfileBase.Get(PCRoundProfileType.e_default, -hd);
+        var profile = PCProfileBase.Get(PCRoundProfileType.e_default, -hd, "");
 
         var path = profile.GetPaths();
         var path_pol = profile.GetPathsClosePol();
@@ -311,7 +311,7 @@ public class NewPCUpPlateMesh : NewCustomMesh
 
         Vector3 up = Vector3.up;
 
-        var profile = PCProfileBase.Get(PCRoundProfileType.e_default, -hd);
+        var profile = PCProfileBase.Get(PCRoundProfileType.e_default, -hd, "");
 
         var path = profile.GetPaths();
         var path_pol = profile.GetPathsClosePol();

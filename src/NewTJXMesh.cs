@@ -29,7 +29,7 @@ public class NewTJXMesh : NewJXMeshBase
             this.forward = Vector3.up;
             float height = house.GetLayerStartHeight();
             // Only edges in the band from the layer start to 100 mm above it are used.
-            List<List<Vector2>> key_paths = FindLastPath(height, height + 100, plane);
+            List<List<Vector2>> key_paths = FindLastPath(height, height + 100, plane, false);
             if (key_paths == null || key_paths.Count == 0)
             {
                 ClearMesh();

@@ -26,7 +26,7 @@ public class PCUpPlateMesh : CustomMesh
         base.Init();
 
         CheckCreateProducts(1);
-        FindMaterailDefault(() =>
+        FindMaterailDefault(this, () =>
         {
             InitMesh();
             OnUpdateFinish();
