@@ -615,7 +615,7 @@ public class BoardEditorControl3D : EditorControl3D
         // base handling alone.
         if (arg2 == ClassifyType.新异形板件)
         {
-            controlmng.ApplyComponentClick_Template(arg1);
+            controlmng.ApplyComponentClick_Template(arg1, null);
         }
     }
 
@@ -633,7 +633,7 @@ public class BoardEditorControl3D : EditorControl3D
                 controlmng.ApplyComponentDrag_Material(arg1, arg3);
                 break;
             case ClassifyType.新异形板件:
-                controlmng.ApplyComponentDrag_Template(arg1, arg3);
+                controlmng.ApplyComponentDrag_Template(arg1, arg3, null);
                 break;
             default:
                 break;

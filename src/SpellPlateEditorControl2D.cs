@@ -2969,7 +2969,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
         {
             return;
         }
-        controlmng.EditorSubPlate(target.mng);
+        controlmng.EditorSubPlate(target.mng, null);
     }
     protected override void FunActionCmd_JuZhong(List<object> pars)
     {
@@ -3747,7 +3747,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
                 controlmng.ApplyComponentClick_Material(arg1);
                 break;
             case ModelClass.ClassifyType.异形拼板:
-                controlmng.ApplyComponentClick_Template(arg1);
+                controlmng.ApplyComponentClick_Template(arg1, null);
                 break;
             case ModelClass.ClassifyType.格栅模板:
                 controlmng.MngReplaceSpellPlateFillWayDataClick(curent_choose, arg1);
@@ -3771,7 +3771,7 @@ public class SpellPlateEditorControl2D : EditorControl2D
                 controlmng.ApplyComponentDrag_Material(arg1,arg3);
                 break;
             case ModelClass.ClassifyType.异形拼板:
-                controlmng.ApplyComponentClick_Template(arg1);
+                controlmng.ApplyComponentClick_Template(arg1, null);
                 break;
             case ModelClass.ClassifyType.格栅模板:
                 Vector2 pos2 = ScreenPoint2ToPlanePoint2MM(arg3);
