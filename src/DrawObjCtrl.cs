@@ -186,7 +186,7 @@ public class DrawObjCtrl : CameraBase
                 // the callback.
                 if (historyManager != null)
                 {
-                    historyManager.SaveSceneUndoSheme(this.fclConfig, null);
+                    historyManager.SaveSceneUndoSheme(this.fclConfig, null, null);
                     //生成方案
                     Operation();
                     callback?.Invoke();
@@ -2437,7 +2437,7 @@ public class DrawObjCtrl : CameraBase
                             if (isOK1)
                                 fclConfig = updateInfo;
                             Debug.Log("fclConfig=" + fclConfig.id);
-                            historyManager.SaveSceneUndoSheme(fclConfig);//保存撤销恢复
+                            historyManager.SaveSceneUndoSheme(fclConfig, null, null);//保存撤销恢复
                             UIMgr.Instance.Open("HintInfoView", (obj1) =>
                             {
                                 obj1.GetComponent<HintInfoView>().SetInit(MultilingualManage.Instance.GetLanguageValueForID("9"));
@@ -2446,7 +2446,7 @@ public class DrawObjCtrl : CameraBase
                     }
                     else
                     {
-                        historyManager.SaveSceneUndoSheme(fclConfig);//保存撤销恢复
+                        historyManager.SaveSceneUndoSheme(fclConfig, null, null);//保存撤销恢复
                         UIMgr.Instance.Open("HintInfoView", (obj1) =>
                         {
                             obj1.GetComponent<HintInfoView>().SetInit(MultilingualManage.Instance.GetLanguageValueForID("9"));
