@@ -330,7 +330,7 @@ public class DrawCADBase : MonoBehaviour
                 var info = draw.Find("Info");
                 if (info != null)
                 {
-                    var text = info.GetComponent<Text>();
+                    var text = info.GetComponent<UnityEngine.UI.Text>();
                     var fontSize = text.fontSize;
                     text.text = drawRect.info;
                     if (draw.sizeDelta.x < draw.sizeDelta.y)

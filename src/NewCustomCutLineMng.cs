@@ -56,8 +56,8 @@ public class NewCustomCutLineMng : NewCustomLineMng, Chamfer.IPointLine
     /// </summary>
     public void InitBelongAreas()
     {
-        left = null;
-        right = null;
+        this.left = null;
+        this.right = null;
         NewPlaneMeshKit kit = this.GetBelong<NewPlaneMeshKit>();
         if (kit == null)
         {

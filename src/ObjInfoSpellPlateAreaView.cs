@@ -124,7 +124,7 @@ public class ObjInfoSpellPlateAreaView : ObjInfoBaseView
         // from the last selection never linger.
         ClearParameter(first);
 
-        CSpellPlateAreaFillWayType FillWayType = first.GetFillWayType();
+        CSpellPlateAreaFillWayType FillWayType = (CSpellPlateAreaFillWayType)first.GetFillWayType();
         // Only the plane fill way shows thickness and front and back offsets; every other fill way
         // shows rotation, the reorder button and parameter rows instead.
         if (FillWayType == CSpellPlateAreaFillWayType.plane)

@@ -2701,10 +2701,10 @@ public class PlaneInfo : HouseInfoBase
                                     Dictionary<LineOpen, List<Vector2>> map1 = new Dictionary<LineOpen, List<Vector2>>();
                                     // The moved line is split wherever the other lines of the old
                                     // areas cross it, so that the rebuilt areas close properly.
-                                    Line.GetSpirtPointsMaps(new List<LineOpen>() { line }, total_lines, false, false, ref map1);
+                                    Tool.Line.GetSpirtPointsMaps(new List<LineOpen>() { line }, total_lines, false, false, ref map1);
                                     if (map1.ContainsKey(line))
                                     {
-                                        List<LineOpen> newlines = Line.SpirtLines(line, map1[line]);
+                                        List<LineOpen> newlines = Tool.Line.SpirtLines(line, map1[line]);
                                         for (int j = 0; j < newlines.Count; j++)
                                         {
                                             if (newlines[j] != null)
@@ -2767,14 +2767,14 @@ public class PlaneInfo : HouseInfoBase
                                     }
 
                                     map1.Clear();
-                                    Line.GetSpirtPointsMaps(spirt_lines, related_lines, false, false, ref map1);
+                                    Tool.Line.GetSpirtPointsMaps(spirt_lines, related_lines, false, false, ref map1);
                                     for (int i2 = 0; i2 < spirt_lines.Count; i2++)
                                     {
                                         if (spirt_lines[i2] != null)
                                         {
                                             if (map1.ContainsKey(spirt_lines[i2]))
                                             {
-                                                List<LineOpen> newlines = Line.SpirtLines(spirt_lines[i2], map1[spirt_lines[i2]]);
+                                                List<LineOpen> newlines = Tool.Line.SpirtLines(spirt_lines[i2], map1[spirt_lines[i2]]);
                                                 for (int j = 0; j < newlines.Count; j++)
                                                 {
                                                     if (newlines[j] != null)
