@@ -1134,7 +1134,7 @@ public class ModelShowView : UIBase
                     NewPlaneMeshKitUpDown new_kit = new GameObject("kit").AddComponent<NewPlaneMeshKitUpDown>();
                     new_kit.SetDataRef(customCombinationPlaneData.plane);
                     new_kit.SetPlaneType(PlaneType.ground);
-                    new_kit.SetDataBase(pols, 0, Vector3.up);
+                    new_kit.SetDataBase(pols, 0, Vector3.up, null);
                     new_kit.Init();
                     obj_custom = new_kit.gameObject;
                     obj_custom.transform.SetParent(ModelViewer.ActivateModelViewer.modelParent);

@@ -94,7 +94,7 @@ public class NewDoorWindowMng : NewDWPCBaseMng, IMngInit
         {
             return;
         }
-        TriangleInfo triangleInfo = P2tHelper.GetTriangles(points0);
+        TriangleInfo triangleInfo = P2tHelper.GetTriangles(points0, new List<List<Vector2>>());
         if (triangleInfo == null) { return; }
         this.points_mm = triangleInfo.points;
         this.triangles = triangleInfo.triangles;

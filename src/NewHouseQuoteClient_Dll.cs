@@ -93,7 +93,7 @@ public class NewStraightPrismMng : NewDataMng, IMngInit
             up.SetPlaneType(PlaneType.straightprism_top);
             // The top plane sits at layer start + prism start height + prism height; for example
             // 3000 + 0 + 2800 puts it at 5800 and faces it up.
-            up.SetDataBase(pol, low + p_h + l_h, Vector3.up);
+            up.SetDataBase(pol, low + p_h + l_h, Vector3.up, null);
             up.Init();
         }
     }
@@ -110,7 +110,7 @@ public class NewStraightPrismMng : NewDataMng, IMngInit
             down.SetPlaneType(PlaneType.straightprism_down);
             // The bottom plane sits at layer start + prism start height, without the prism height,
             // and faces down.
-            down.SetDataBase(pol, low + p_h, Vector3.down);
+            down.SetDataBase(pol, low + p_h, Vector3.down, null);
             down.Init();
         }
     }
