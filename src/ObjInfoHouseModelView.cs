@@ -521,12 +521,12 @@ public class ObjInfoHouseModelView : ObjInfoBaseView
                 if (b1)
                 {
                     vg_autolight_global_magin.gameObject.SetActive(true);
-                    vg_autolight_global_magin.Init("间距", temp_autolight_data.midu_global_magin, 200, 4000, 10);
+                    vg_autolight_global_magin.Init("间距", temp_autolight_data.midu_global_magin, 200, 4000, 10, "间距");
                 }
                 else
                 {
                     vg_autolight_global_num.gameObject.SetActive(true);
-                    vg_autolight_global_num.Init("数量", temp_autolight_data.midu_global_num, 0, 40, 1);
+                    vg_autolight_global_num.Init("数量", temp_autolight_data.midu_global_num, 0, 40, 1, "数量");
                 }
             }
             else

@@ -271,7 +271,7 @@ public class ObjInfoSpellPlateAreaView : ObjInfoBaseView
         }
         // Parameter rows are built even when there is no fill, one per key of the profile built
         // from the first area; the key is used both as the id and as the label.
-        GratingProfileBase profile_temp = GratingProfileBase.Get(first.GetFillWayType(), first.GetFillWayParString());
+        GratingProfileBase profile_temp = GratingProfileBase.Get(first.GetFillWayType(), first.GetFillWayParString(), 0, 0);
         foreach (var item in profile_temp.GetParameterDic())
         {
             string key = item.Key;
