@@ -344,7 +344,7 @@ public class SlidingDoorDesignView : UIBase
         {
             if (isOn && currentDoor != null)
             {
-                componentList.AddCurrentUsed();
+                componentList.AddCurrentUsed(null);
             }
             MaterialFun(isOn);
         });
@@ -704,7 +704,7 @@ public class SlidingDoorDesignView : UIBase
 
         // The door data is rebuilt from the live scene on every record, so currentDoor always
         // reflects the scene at the last recorded step.
-        currentDoor = ModelConvertJson.DoorComponentConvert(modelFrames);
+        currentDoor = ModelConvertJson.DoorComponentConvert(modelFrames, null);
         if (ChangeDoorComponent != null)
         {
             ChangeDoorComponent.Invoke(currentDoor);
@@ -747,7 +747,7 @@ public class SlidingDoorDesignView : UIBase
         }
         else
         {
-            componentList.AddCurrentUsed();
+            componentList.AddCurrentUsed(null);
         }
         QualityManage.Instance.RenderProbe();
     }
