@@ -101,7 +101,7 @@ public class ArkModelInfoWindow : MonoBehaviour
             {
                 if (currentBC != null && currentBC.seller_id != 0 && !ConfigDataManger.Instance.userInfoStatus.info.is_child)
                 {
-                    UIMgr.Instance.Open("ComponentInfoView", value: obj1 =>
+                    UIMgr.Instance.Open("ComponentInfoView", obj1 =>
                     {
                         obj1.GetComponent<ComponentInfoView>().Init(currentBC);
                     });
@@ -162,7 +162,7 @@ public class ArkModelInfoWindow : MonoBehaviour
         ModelViewer.ActivateModelViewer.cameraEvents.enabled = false;
         ModelViewer.ActivateModelViewer.SetModelSelectType(ModelSelectType.None);
         UIDesignCtl.Instance.SetCanvasGroupActivate(false);
-        UIMgr.Instance.Open("PlateEditorView", value: obj =>
+        UIMgr.Instance.Open("PlateEditorView", obj =>
         {
             // Only the first plate-editable board of the first target is edited. Without a stored
             // plate, one is created from the board's rounded size and current texture.
@@ -682,7 +682,7 @@ public class ArkModelInfoWindow : MonoBehaviour
             {
                 valueNumber = item.parentModelGroupCtl.zoomThick - 1;
             }
-            FCLComm.SetModelGroupCtlInfo(item, retreatValue: valueNumber);
+            FCLComm.SetModelGroupCtlInfo(item, retract: valueNumber);
         }
         // The field shows the value after the last target's clamp, which can be tighter than the
         // one entered.
@@ -783,7 +783,7 @@ public class ArkModelInfoWindow : MonoBehaviour
             }
             else
             {
-                FCLComm.SetModelGroupCtlInfo(item, thicknessValue: valueNumber);
+                FCLComm.SetModelGroupCtlInfo(item, thick: valueNumber);
                 int thicknessDiffer = valueNumber - thisThick;
                 Debug.Log("DepthOffset=" + thicknessDiffer);
                 Vector3 dirVec = item.thisTran.parent.InverseTransformDirection(item.transform.forward);
@@ -881,7 +881,7 @@ public class ArkModelInfoWindow : MonoBehaviour
             }
             else
             {
-                FCLComm.SetModelGroupCtlInfo(item, widthValue: valueNumber);
+                FCLComm.SetModelGroupCtlInfo(item, width: valueNumber);
                 int widthDiffer = valueNumber - thisWidth;
                 Vector3 dirVec = item.thisTran.parent.InverseTransformDirection(item.transform.right);
                 if (togLeftLock.isOn)
@@ -962,7 +962,7 @@ public class ArkModelInfoWindow : MonoBehaviour
             {
                 valueNumber = 1;
             }
-            FCLComm.SetModelGroupCtlInfo(item, heightValue: valueNumber);
+            FCLComm.SetModelGroupCtlInfo(item, high: valueNumber);
             int heightDiffer = valueNumber - thisHigh;
             Vector3 dirVec = item.thisTran.parent.InverseTransformDirection(item.transform.up);
             if (togUpLock.isOn)

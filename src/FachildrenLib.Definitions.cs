@@ -88,7 +88,7 @@
 								// at the clicked spot.
 								var point = go_mgc.thisTran.InverseTransformPoint(hit.Value.point);
 								var position = go_mgc.GetLocalPositon() + mgc2.thisTran.InverseTransformDirection(go_mgc.thisTran.right) * point.x;
-								FCLComm.SetModelGroupCtlInfo(go_mgc, setPosition: position);
+								FCLComm.SetModelGroupCtlInfo(go_mgc, pos: position);
 							}
 							if (Call != null)
 								Call(go_mgc);
@@ -146,7 +146,7 @@
 									case ModelClass.ComponentType.酒杯:
 									case ModelClass.ComponentType.食盐存放架_底角柜:
 										{
-											FCLComm.SetModelGroupCtlInfo(go_mgc, zoomThick: mgc2.zoomThick);
+											FCLComm.SetModelGroupCtlInfo(go_mgc, thick: mgc2.zoomThick);
 										}
 										break;
 									case ModelClass.ComponentType.柜脚:
