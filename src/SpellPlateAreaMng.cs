@@ -74,7 +74,7 @@ public class SpellPlateAreaMng : SpellPlateMeshBase
         {
             var fid = infobase.GetProductTextureID();
             mat_name = infobase.GetProductMaterialName();
-            FindMaterail(fid: fid, mat_name: mat_name, target: this,
+            FindMaterail(tid: fid, mat_name: mat_name, target: this,
                 () =>
                 {
                     callback?.Invoke();
