@@ -51,10 +51,7 @@ public class UIAIToolUserInfo : MonoBehaviour
             s.text = $"<sprite=4>{userStatus.diamond_coin}";
 
         //获取vip状态
-        APIRequestNew.Get().RequestPowerCard((r) =>
-        {
-            return r;
-        }, (list, isSuccess) =>
+        APIRequestNew.Get().RequestPowerCard(new { }, (list, isSuccess) =>
         {
             // Children are reused rather than destroyed, so every child is hidden first; any left
             // over from an earlier, longer list stays hidden.
