@@ -154,7 +154,7 @@ public class CustomRootPlaneMesh : CustomPlaneMesh
 
                                 for (int i = 0; i < strPrm.lines.Count; i++)
                                 {
-                                    CustomCutLineMng line = strPrm.lines[i];
+                                    StraightPrismLineMng line = strPrm.lines[i];
                                     if (line == null || line.kit == null) continue;
                                     if (line.kit.zdys_cut.Count == 0)
                                     {

@@ -52,7 +52,7 @@ public class NewDoorWindowGongXingMng : NewDoorWindowMng
         }
         else
         {
-            List<KeyValuePair<string, string>> parmMap = StringHelper.GetMaps(def.par_str);
+            Dictionary<string, string> parmMap = StringHelper.GetMaps(def.par_str);
             foreach (var pair in parmMap)
             {
                 if (pair.Key == key_gongxing_h)
