@@ -286,7 +286,7 @@ public class MaterialManager : MonoBehaviour
         if (_mater.HasProperty("_EmissionColor"))
         {
             _mater.EnableKeyword("_EMISSION");
-            _mater.SetColor("_EmissionColor", color.GetIntensityColor(intensity, area));
+            _mater.SetColor("_EmissionColor", CommColor.GetIntensityColor(color, intensity, area));
         }
         return _mater;
     }
@@ -603,7 +603,7 @@ public class MaterialManager : MonoBehaviour
     {
         // The pool key is the UTF-8 adjusted name; a later lookup must use the same form to find
         // the template.
-        string matName = mater.name.Get_uft8();
+        string matName = CommFuns.Get_uft8(mater.name);
         if (poolMaterial.ContainsKey(matName))
         {
             if (poolMaterial[matName].ContainsKey("0"))

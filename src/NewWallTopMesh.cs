@@ -58,7 +58,7 @@ public class NewWallTopMesh : NewMeshOther
                 {
                     // The new triangle indices are offset by the vertex count before these
                     // vertices are added, so they point at the vertices appended just after.
-                    ts.AddRange(ts_tem.AddNumber(vs.Count));
+                    ts.AddRange(Custom.Helper.HelperGeo.AddNumber(ts_tem, vs.Count));
                     List<Vector3> pos = nbb.Vector2ToVector3UpDown(start_height + height);
                     vs.AddRange(pos);
                     // The 2D outline points are reused directly as UVs, so texture scale follows

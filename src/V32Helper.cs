@@ -7,7 +7,7 @@ public static class V32Helper
     /// <summary>
     /// Drops the height: (x,y,z) becomes (x,z) in the floor plane.
     /// </summary>
-    public static Vector2 Vector3ToVector2UpDown(Vector3 target)
+    public static Vector2 Vector3ToVector2UpDown(this Vector3 target)
     {
         return new Vector2(target.x, target.z);
     }
@@ -37,7 +37,7 @@ public static class V32Helper
     {
         return new Vector3(target.x, y, target.y);
     }
-    public static List<Vector3> Vector2ToVector3UpDown(List<Vector2> target, float y)
+    public static List<Vector3> Vector2ToVector3UpDown(this List<Vector2> target, float y)
     {
         var list = new List<Vector3>();
         for (int i = 0; i < target.Count; i++)
