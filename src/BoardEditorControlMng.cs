@@ -1510,7 +1510,7 @@ public class BoardEditorControlMng : EditorControlMng
     /// </summary>
     public void MoveCloseLineArea(List<GLDrawObj2D> target, Vector2 data_dpos_mm, bool b_his)
     {
-        if (data_dpos_mm.CheckEqual(Vector2.zero, 0.01f)) return;
+        if (GeometryHelper.CheckEqual(data_dpos_mm, Vector2.zero, 0.01f)) return;
 
         if (target == null || target.Count == 0) return;
 

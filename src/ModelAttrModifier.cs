@@ -1077,7 +1077,7 @@ public class ModelAttrModifier : ComponentBase
         try
         {
             base.Init();
-            modelGroupCtl = thisTran.GetComponentForParent<ModelGroupCtl>();
+            modelGroupCtl = ZalreRen.UITools.GetComponentForParent<ModelGroupCtl>(thisTran);
             if (modelGroupCtl != null && modelGroupCtl.transform != thisTran)
             {
                 // The board subscribes to the parent group's resize event, but not when it is
