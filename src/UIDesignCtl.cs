@@ -1445,7 +1445,7 @@ public class UIDesignCtl : MonoBehaviour
                 activateScheme.mazControlH.AddAdsorbPos(new Vector4(point1.x, point1.z, point2.x, point2.z));
                 activateScheme.mazControlZ.AddAdsorbPos(new Vector4(point1.z, point1.y, point2.z, point2.y));
 
-                foreach (ModelGroupCtl item in roomMGC.GetChildsComponent<ModelGroupCtl>(false, firstLayer: true))
+                foreach (ModelGroupCtl item in roomMGC.GetChildsComponent<ModelGroupCtl>(false))
                 {
                     if (item.componentId != 0 && item != mgc)
                     {
