@@ -124,7 +124,7 @@ public class ObjInfoSpellPlateAreaView : ObjInfoBaseView
         // from the last selection never linger.
         ClearParameter(first);
 
-        CSpellPlateAreaFillWayType FillWayType = first.GetFillWayType();
+        CSpellPlateAreaFillWayType FillWayType = (CSpellPlateAreaFillWayType)first.GetFillWayType();
         // Only the plane fill way shows thickness and front and back offsets; every other fill way
         // shows rotation, the reorder button and parameter rows instead.
         if (FillWayType == CSpellPlateAreaFillWayType.plane)
@@ -271,7 +271,7 @@ public class ObjInfoSpellPlateAreaView : ObjInfoBaseView
         }
         // Parameter rows are built even when there is no fill, one per key of the profile built
         // from the first area; the key is used both as the id and as the label.
-        GratingProfileBase profile_temp = GratingProfileBase.Get(first.GetFillWayType(), first.GetFillWayParString());
+        GratingProfileBase profile_temp = GratingProfileBase.Get(first.GetFillWayType(), first.GetFillWayParString(), 0, 0);
         foreach (var item in profile_temp.GetParameterDic())
         {
             string key = item.Key;
