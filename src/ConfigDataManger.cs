@@ -280,11 +280,11 @@ public class ConfigDataManger : MonoBehaviour
     {
         switch(GetUserType())
         {
-            case UserType.Vip:
+            case ConfigDataManger.UserType.Vip:
                 break;
-            case UserType.企业账号:
+            case ConfigDataManger.UserType.企业账号:
                 break;
-            case UserType.子账号:
+            case ConfigDataManger.UserType.子账号:
                 enterpriseConfig.Permission.SetCloudCatalogueMask(ref catalogues);
                 break;
         }
@@ -292,6 +292,25 @@ public class ConfigDataManger : MonoBehaviour
     #endregion
 
     #region 用户相关
+    public enum UserType
+    {
+        /// <summary>
+        /// 空
+        /// </summary>
+        None = 0,
+        /// <summary>
+        /// 会员
+        /// </summary>
+        Vip,
+        /// <summary>
+        /// 企业账号
+        /// </summary>
+        企业账号,
+        /// <summary>
+        /// 子账号
+        /// </summary>
+        子账号,
+    }
 
     /// <summary>
     /// 获取用户类型
