@@ -120,7 +120,7 @@ public class EditorControl2D : EditorControl
 
         ModelClass.CameraInfo camera_info = new ModelClass.CameraInfo();
 
-        camera_info.view_type = (int)EnumUtil.EnumUtilCameraViewType.view_2d;
+        camera_info.view_type = 2;
         camera_info.orthographicSize = size;
         // The camera sits DISTANCE_M metres back along the 2D forward axis from the target centre,
         // so the target stays in front of the near plane.
@@ -256,7 +256,7 @@ public class EditorControl2D : EditorControl
         }
         // Mirrors the live camera back into the current info and notifies listeners on every pan
         // or zoom.
-        curent_camera_info.view_type = (int)EnumUtil.EnumUtilCameraViewType.view_2d;
+        curent_camera_info.view_type = 2;
         curent_camera_info.orthographicSize = camera23D.orthographicSize;
         curent_camera_info.camera_pos = new Data.Common.FPoint3(camera23D.transform.position);
 

@@ -1032,7 +1032,7 @@ public class EditorView : UIBase
         {
             c.ActionResetEventUI = TempFunActionResetEventUI;
             SetCurentControlMng(c, pic);
-        });
+        }, false, false);
     }
 
     #region 墙板

@@ -388,6 +388,15 @@ public enum Scene2DState
     draw_2d,                             // 2D绘制中
     move_room,                           // 移动 房间
     move_norreward_bj,                   // 移动 洞口背景
+    drawright_2d,
+    drawleft_2d,
+    drawcurve_2d,
+    drawarc_2d,
+    drawwall_2d_recta,
+    drawroof_2d_recta,
+    draw_backfloor_2d_recta,
+    drawfloor_2d_recta,
+    draw_ceil_2d_recta,
 }
 
 public enum Scene3DState

@@ -52,9 +52,9 @@ public class NewTJXMesh : NewJXMeshBase
         if (cdata == null) return;
         // Runs only the first time: an invalid type is set to DEFAULT and the linked wall planes
         // drop their cornice flag.
-        if (cdata.type == (long)JXType.invalid)
+        if (cdata.type == -1)
         {
-            cdata.type = (long)JXType.DEFAULT;
+            cdata.type = 0;
 
             NewRoomMng rm = GetBelong<NewRoomMng>();
             if (rm != null)

@@ -237,8 +237,8 @@ public class SceneGL2D : SceneGL3DBase
         mat.SetPass(0);
         GL.Begin(GL.LINES);
 
-        Color col = SkinManage.Instance.GetSkinColor(SkinManageColor.color.draw_area).Value;
-        Color col_1 = SkinManage.Instance.GetSkinColor(SkinManageColor.color.axis_line).Value;
+        Color col = SkinManage.Instance.GetSkinColor(5).Value;
+        Color col_1 = SkinManage.Instance.GetSkinColor(3).Value;
 
         GL.Color(col);
         for (int i = -line_num_h; i <= line_num_h; i++)
@@ -604,7 +604,7 @@ public class SceneGL2D : SceneGL3DBase
         GL.PushMatrix();
         mat.SetPass(0);
         GL.Begin(GL.LINES);
-        GL.Color(SkinManage.Instance.GetSkinColor(SkinManageColor.color.ditu_line).Value);
+        GL.Color(SkinManage.Instance.GetSkinColor(5).Value);
         for (int i = 0;i < pol_all.Count;i++)
         {
             DrawLine_Add_Orthographic(pol_all[i], false, 11000);

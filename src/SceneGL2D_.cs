@@ -38,7 +38,7 @@ public class SceneGL2D_ : SceneGL3DBase
 		OnDrawAway();
 		switch (drawController.drawstate)
 		{
-			case Scene2DState.draw_free:
+			case Scene2DState.free:
 				{
 					OnFreeDraw();
 				}break;
@@ -91,9 +91,9 @@ public class SceneGL2D_ : SceneGL3DBase
 
 		int count_y = Mathf.RoundToInt(25000 / spacing);
 
-		Color color_0 = (Color)SkinManage.Instance.GetSkinColor(SkinType.Scene);
+		Color color_0 = (Color)SkinManage.Instance.GetSkinColor(5);
 
-		Color color_1 = (Color)SkinManage.Instance.GetSkinColor(SkinType.MeasurementFileText);
+		Color color_1 = (Color)SkinManage.Instance.GetSkinColor(3);
 
 		mat.SetPass(0);
 

@@ -551,7 +551,7 @@ public class SceneLabelsMng2D : SceneLabelsMngBase {
         GL.PushMatrix();
         this.mat.SetPass(0);
         GL.Begin(GL.LINES);
-        GL.Color(SkinManage.Instance.GetSkinColor((int)SkinColorType.e_b).Value);
+        GL.Color(SkinManage.Instance.GetSkinColor(3).Value);
         for (int i = 0; i < this.lable_lines.Count; i++) {
             DrawLine_Add_Orthographic(this.lable_lines[i], false, 11000);
         }

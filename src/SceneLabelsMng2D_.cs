@@ -687,7 +687,7 @@ public class SceneLabelsMng2D_ : SceneLabelsMngBase_
         mat.SetPass(0);
         GL.Begin(GL.LINES);
 
-        GL.Color(SkinManage.Instance.GetSkinColor(SkinElement._1304).Value);
+        GL.Color(SkinManage.Instance.GetSkinColor(3).Value);
         for (int i = 0; i < lable_lines.Count; i++)
         {
             // z 11000 puts the guide lines at a fixed depth so they draw over the plan. GL lines

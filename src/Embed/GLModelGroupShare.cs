@@ -100,7 +100,7 @@ namespace Embed
                 p1,
                 p1 + (p2 - p1).normalized * Vector3.Distance(p2, p1) / 6
             };
-            AddPath3D(pol_mm, line_width_sp, default_color, choose_color);
+            AddPath3D(pol_mm, line_width_sp, default_color, choose_color, false);
         }
         /// <summary>
         /// Draws three short strokes out of corner p, toward its two neighbours on the same face
@@ -139,7 +139,7 @@ namespace Embed
             AddLine(m.p4_mm_, m.p1_mm_, m.p3_mm_, m.p4_mm, default_color, choose_color, 2);
             // The centre is the midpoint of the diagonal from p1 to p3_, and the half-extents are
             // half of each zoom dimension.
-            AddFillCube3D((m.p1_mm + m.p3_mm_) * 0.5f, m.forward, m.up, m.right, m.zoomThick * 0.5f, m.zoomHigh * 0.5f, m.zoomWidth * 0.5f);
+            AddFillCube3D((m.p1_mm + m.p3_mm_) * 0.5f, m.forward, m.up, m.right, m.zoomThick * 0.5f, m.zoomHigh * 0.5f, m.zoomWidth * 0.5f, null, null, true);
         }
         public bool CheckIsDZG()
         {

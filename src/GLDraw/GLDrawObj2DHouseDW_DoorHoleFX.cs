@@ -100,7 +100,7 @@ namespace GLDraw
         {
             List<GLDrawObjSubBase> list_lines = this.AddFillAndOutLines2DRect(start2, end2, temp_thickness,
                                                                               GLDrawObjColorType.e_color_white255,GLDrawObjColorType.e_color_white255,true,
-                                                                              GLDrawObjColorType.e_color_153_153_153_255,GLDrawObjColorType.e_color_255_128_64_255,line_second_type:2);
+                                                                              GLDrawObjColorType.e_color_153_153_153_255,GLDrawObjColorType.e_color_255_128_64_255,w_draw_sp: 2);
             
             Vector2 dir = (end2 - start2);
             // dir is not normalised before rotating, so the tick offsets use normal_dir.normalized
@@ -115,7 +115,7 @@ namespace GLDraw
                 GLDrawObjSubBase temp_sub = this.AddPathLine2D(list_paths[i],
                                            GLDrawObjColorType.e_color_153_153_153_255,
                                            GLDrawObjColorType.e_color_255_128_64_255,
-                                           second_type:2);
+                                           w_draw_sp: 2);
                 this.ApplyCurve(temp_sub);
             }
 

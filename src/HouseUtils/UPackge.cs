@@ -67,7 +67,7 @@ namespace HouseUtils {
             foreach (var m in target)
             {
                 // Inactive children are included, so hidden parts are recoloured as well.
-                ds.AddRange(m.GetChildsComponent<ModelAttrModifier>(includeInactive:true, dp:true));
+                ds.AddRange(m.GetChildsComponent<ModelAttrModifier>(isAll: true, containInactive: true));
             }
             JsonConvertModel.Instance.ColorPackageConvert(c, ds, () => {
                 action?.Invoke(true);

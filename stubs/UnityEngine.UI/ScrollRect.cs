@@ -29,8 +29,22 @@ namespace UnityEngine.UI
             {
                 if (m_NormalizedPosition == value) return;
                 m_NormalizedPosition = value;
+                MoveContent(value);
                 onValueChanged.Invoke(value);
             }
+        }
+
+        // Puts the content's hidden part (content size less viewport size) at value along each
+        // axis, the content being a child of the viewport; content smaller than the view stays.
+        void MoveContent(Vector2 value)
+        {
+            RectTransform view = viewport != null ? viewport : transform as RectTransform;
+            if (content == null || view == null) return;
+            Rect v = view.rect, c = content.rect;
+            Vector3 p = content.localPosition;
+            Vector2 hidden = c.size - v.size;
+            content.anchoredPosition += new Vector2(hidden.x > 0f ? v.xMin - value.x * hidden.x - (p.x + c.xMin) : 0f,
+                                                    hidden.y > 0f ? v.yMin - value.y * hidden.y - (p.y + c.yMin) : 0f);
         }
 
         public float horizontalNormalizedPosition
