@@ -654,8 +654,8 @@ public class CustomPlateGL2D : SceneGLBase
         int countx = Mathf.RoundToInt(25000 / len);
         int county = Mathf.RoundToInt(25000 / len);
 
-        Color skin_color = SkinManage.Instance.GetSkinColor(SkinSceneColorType.line_2d).Value;
-        Color skin_color_2 = SkinManage.Instance.GetSkinColor(SkinSceneColorType.line_2d_4).Value;
+        Color skin_color = SkinManage.Instance.GetSkinColor(5).Value;
+        Color skin_color_2 = SkinManage.Instance.GetSkinColor(5).Value;
 
         GL.PushMatrix();
 
