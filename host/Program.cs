@@ -1,7 +1,10 @@
 // The start: does the Unity player's part for this program. It makes the first scene's root objects
 // that the code looks up (the App object with its App component, and the ModelViewer) and runs frames
-// until Application.Quit or the frame count given on the command line.
+// until Application.Quit or the frame count given on the command line. Unless DESIGN_SERVICE_URL
+// names one, it starts the design service's stand-in on this machine with the users given by
+// --user NAME:PASSWORD; --login NAME:PASSWORD types into the login view, as the player's user would.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -9,12 +12,49 @@ public static class Host
 {
     public static int Main(string[] args)
     {
-        int frames = args.Length > 0 ? int.Parse(args[0]) : int.MaxValue;
+        int frames = int.MaxValue;
+        var users = new List<string[]>();
+        string[] login = null;
+        for (int i = 0; i < args.Length; i++)
+        {
+            if (args[i] == "--user") users.Add(args[++i].Split(':', 2));
+            else if (args[i] == "--login") login = args[++i].Split(':', 2);
+            else frames = int.Parse(args[i]);
+        }
+        DesignService.Server service = null;
+        if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DESIGN_SERVICE_URL")))
+        {
+            service = new DesignService.Server();
+            foreach (string[] user in users) service.AddUser(user[0], user[1]);
+            Console.WriteLine("design service: " + service.Start());
+        }
         LoadFirstScene();
-        int run = PlayerLoop.RunFrames(frames);
+        int run = 0;
+        while (run < frames && !PlayerLoop.QuitRequested)
+        {
+            run += PlayerLoop.RunFrames(1);
+            if (login != null && LoginView.Instance != null && LoginView.Instance.loginViewCtl.gameObject.activeInHierarchy)
+            {
+                TypeLogin(LoginView.Instance.loginViewCtl, login[0], login[1]);
+                login = null;
+            }
+        }
         Console.WriteLine("frames: " + run + ", stage: " + StageMgr.Instance.currentStage
             + ", LoginView open: " + UIMgr.Instance.IsOpen("LoginView"));
+        service?.Stop();
         return 0;
+    }
+
+    /// <summary>
+    /// The player's user at the login view: name and password typed, the agreement ticked, Login clicked.
+    /// </summary>
+    public static void TypeLogin(LoginViewCtl view, string name, string password)
+    {
+        Console.WriteLine("login: " + name);
+        view.inputUserName.text = name;
+        view.inputPassword.text = password;
+        view.togAgree.isOn = true;
+        view.btnLogin.onClick.Invoke();
     }
 
     /// <summary>
