@@ -1180,4 +1180,51 @@ public partial class CustomWallController2D : CustomWallControllerBase
                 dimensionX, dimensionY, dimensionZ
                 );
     }
+    /// <summary>
+    /// 联动的线: grows ls with every cut line whose end touches (within 1 mm) a line already in it,
+    /// until no more join, as SpellPlateMng.FindLinesXL does for spell plates.
+    /// </summary>
+    private void GetLinesXL(ref List<DrawObj2Dnew> ls)
+    {
+        if (ls == null || zdy_lines == null)
+        {
+            return;
+        }
+        bool added = true;
+        while (added)
+        {
+            added = false;
+            for (int i = 0; i < zdy_lines.Count; i++)
+            {
+                LineOpen l = GetLineXL(zdy_lines[i]);
+                if (l == null || ls.Contains(zdy_lines[i]))
+                {
+                    continue;
+                }
+                for (int j = 0; j < ls.Count; j++)
+                {
+                    LineOpen item = GetLineXL(ls[j] as CustomLine2D);
+                    if (item == null)
+                    {
+                        continue;
+                    }
+                    if (GeometryHelper.CheckEqual(l.start, item.start, 1f) || GeometryHelper.CheckEqual(l.start, item.end, 1f) ||
+                        GeometryHelper.CheckEqual(l.end, item.start, 1f) || GeometryHelper.CheckEqual(l.end, item.end, 1f))
+                    {
+                        ls.Add(zdy_lines[i]);
+                        added = true;
+                        break;
+                    }
+                }
+            }
+        }
+    }
+    private static LineOpen GetLineXL(CustomLine2D line)
+    {
+        if (line == null || line.mng == null || line.mng.info == null)
+        {
+            return null;
+        }
+        return line.mng.info.template_line;
+    }
 }

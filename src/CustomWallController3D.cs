@@ -861,4 +861,109 @@ public class CustomWallController3D : CustomWallControllerBase
         this.curent_choose = parents;
         if (OnActionChooseObj != null) OnActionChooseObj(this.curent_choose);
     }
+
+    #region 选中面的可用操作
+    // The same rules as the 2D view's checks (CustomWallController2D), read off the faces of the
+    // selected 3D mesh groups.
+    public bool CheckCanUnion()
+    {
+        if (parent == null || parent.kit == null || ChooseToListMesh<CustomCloseLineAreaMesh>().Count != 0)
+        {
+            return false;
+        }
+        return parent.kit.CheckCanUnion(ChooseToListMesh<CustomCutLinePlaneMesh>());
+    }
+    public bool CheckCanSplit()
+    {
+        if (parent == null || parent.kit == null || ChooseToListMesh<CustomCloseLineAreaMesh>().Count != 0)
+        {
+            return false;
+        }
+        return parent.kit.CheckCanSplit<CustomPlaneMesh>(ChooseToListMesh<CustomPlaneMesh>());
+    }
+    /// <summary>
+    /// 0 means not allowed; other values come from the kit.
+    /// </summary>
+    public int CheckCanJunFen()
+    {
+        if (parent == null || parent.kit == null || ChooseToListMesh<CustomCloseLineAreaMesh>().Count != 0)
+        {
+            return 0;
+        }
+        return parent.kit.CheckCanJunFen(ChooseToListMesh<CustomCutLinePlaneMesh>());
+    }
+    /// <summary>
+    /// A tiled (jigsaw) face keeps its own mapping, so filling is offered only without one.
+    /// </summary>
+    public bool CheckCanFillUV()
+    {
+        List<CustomPlaneMesh> meshs = ChooseToListMesh<CustomPlaneMesh>();
+        if (meshs.Count == 0)
+        {
+            return false;
+        }
+        for (int i = 0; i < meshs.Count; i++)
+        {
+            if (meshs[i].CheckIsJigsaw())
+            {
+                return false;
+            }
+        }
+        return true;
+    }
+    public bool CheckCanShowDelete()
+    {
+        if (parent == null || parent.kit == null)
+        {
+            return false;
+        }
+        List<CustomPlaneMesh> meshs = ChooseToListMesh<CustomPlaneMesh>();
+        if (meshs.Count == 0)
+        {
+            return false;
+        }
+        // A face holding a model can always be deleted; a lone root face without one cannot.
+        if (parent.kit.CheckOnePlaneMeshHaveModel(meshs) || meshs.Count >= 2)
+        {
+            return true;
+        }
+        return !(meshs[0] is CustomRootPlaneMesh);
+    }
+    public bool CheckCanTongkuan()
+    {
+        if (parent == null || parent.kit == null)
+        {
+            return false;
+        }
+        return ChooseToListMesh<CustomPlaneMesh>().Count >= 2;
+    }
+    /// <summary>
+    /// The faces of type T in the selected mesh groups; never null.
+    /// </summary>
+    public List<T> ChooseToListMesh<T>() where T : CustomPlaneMesh
+    {
+        List<T> meshs = new List<T>();
+        if (curent_choose == null)
+        {
+            return meshs;
+        }
+        for (int i = 0; i < curent_choose.Count; i++)
+        {
+            MeshObj3D obj = curent_choose[i] as MeshObj3D;
+            if (obj == null || obj.meshs == null)
+            {
+                continue;
+            }
+            for (int j = 0; j < obj.meshs.Count; j++)
+            {
+                T mesh = obj.meshs[j] as T;
+                if (mesh != null && !meshs.Contains(mesh))
+                {
+                    meshs.Add(mesh);
+                }
+            }
+        }
+        return meshs;
+    }
+    #endregion
 }

@@ -273,4 +273,37 @@ public class EditorAnimation : MonoBehaviour
         DoCamera2D(camera23D, target.orthographicSize, target.camera_pos.ToVector3(), target.camera_dir.ToVector3(), c, targetforward, other_h, callback);
 
     }
+
+    /// <summary>
+    /// Hangs the model just created (go) on every selected face: a plane mesh takes it itself, a
+    /// kit on each of its areas, or on its root face when it has none. The model is kept as data
+    /// on each face, which builds its own copy, so go is destroyed.
+    /// </summary>
+    public static void ReceiveModelToSelectMesh<T>(System.Collections.Generic.List<T> targets, GameObject go) where T : class
+    {
+        if (targets == null || go == null) return;
+        ModelGroupCtl controller = go.GetComponent<ModelGroupCtl>();
+        if (controller == null) return;
+        ComponentModel com = ModelConvertJson.ConvertComponent(controller, false);
+        Destroy(go);
+        var meshes = new System.Collections.Generic.List<NewCustomPlaneMesh>();
+        foreach (var target in targets)
+        {
+            if (target is NewCustomPlaneMesh mesh)
+            {
+                meshes.Add(mesh);
+            }
+            else if (target is NewPlaneMeshKit kit)
+            {
+                int count = meshes.Count;
+                if (kit.GetZdyCut() != null) meshes.AddRange(kit.GetZdyCut());
+                if (kit.GetZdyClose() != null) meshes.AddRange(kit.GetZdyClose());
+                if (meshes.Count == count && kit.GetZdyRoot() != null) meshes.Add(kit.GetZdyRoot());
+            }
+        }
+        foreach (var mesh in meshes)
+        {
+            if (mesh != null) mesh.SetMeshModel(Tool.Copy.CopyData(com));
+        }
+    }
 }

@@ -9,7 +9,7 @@ public class PathMeshHelper
     /// Sweeps every cross-section along one path, then caps both ends when the path is open and
     /// fk_jiemians is given.
     /// </summary>
-    public static void GetMeshData(List<Vector3> paths, List<List<Vector2>> jiemians, List<List<Vector2>> fk_jiemians, Vector3 forward, Vector3 prve,Vector3 next, ref List<Vector3> vs, ref List<int> tirs, ref List<Vector2> uvs,float length,float width,float rotate) {
+    public static void GetMeshData(List<Vector3> paths, List<List<Vector2>> jiemians, List<List<Vector2>> fk_jiemians, Vector3 forward, Vector3 prve,Vector3 next, ref List<Vector3> vs, ref List<int> tirs, ref List<Vector2> uvs,float length = 1000,float width = 1000,float rotate = 0) {
         if (paths.Count < 2)
         {
             return;

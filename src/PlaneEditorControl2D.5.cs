@@ -705,7 +705,7 @@ public partial class PlaneEditorControl2D : EditorControl2D
     {
         // On release the preview lines are split against each other, then snapped to integers,
         // before the history entry is written.
-        temp_draw_line_mm = BLL.Plane.Tool.Line.SpirtLines(temp_draw_line_mm);
+        temp_draw_line_mm = Tool.Line.SpirtLines(temp_draw_line_mm);
         ToInt(temp_draw_line_mm);
         CallActionAddHistory();
     }

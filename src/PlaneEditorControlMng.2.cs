@@ -786,4 +786,23 @@ public partial class PlaneEditorControlMng : EditorControlMng
             OnChangeData(false);
         }
     }
+    /// <summary>
+    /// The selected elements of type T that can be mirrored or rotated, grouped by their kit.
+    /// Elements without a kit are left out.
+    /// </summary>
+    private static Dictionary<NewPlaneMeshKit, List<T>> GetObjDic<T>(List<GLDrawObj2D> target) where T : class, IGLMirrorRoate
+    {
+        var dic = new Dictionary<NewPlaneMeshKit, List<T>>();
+        if (target == null) return dic;
+        for (int i = 0; i < target.Count; i++)
+        {
+            var ele = target[i] as T;
+            if (ele == null || !ele.ICheckCanMirrorRotate()) continue;
+            var kit = ele.IGetKit();
+            if (kit == null) continue;
+            if (!dic.ContainsKey(kit)) dic.Add(kit, new List<T>());
+            dic[kit].Add(ele);
+        }
+        return dic;
+    }
 }

@@ -673,9 +673,9 @@ public partial class PlaneEditorControlMng : EditorControlMng
 		}
 		// The editor stays in save state until the success callback returns it to free.
 		SetEditorState(EditorState.save);
-		UITool.SaveCustomCombinationPlaneDataSub.SaveAsScheme(camera23D, null, All_Vector2s: At_Vector2s, belong_type, temp_cplane, TuQuOnCapture,
-		TuQuAfterCapture, success_callback: delegate (BasicComponent com) { SetEditorState(EditorState.free); }, ChangeIDCallBack: OnChangeIDCallBack,
-		cut_out_width: width, cut_out_height: height, price: need_price);
+		UITool.SaveCustomCombinationPlaneDataSub.SaveAsScheme(camera23D, null, At_Vector2s, belong_type, temp_cplane, TuQuOnCapture,
+		TuQuAfterCapture, callback: delegate (BasicComponent com) { SetEditorState(EditorState.free); }, ChangeIDCallBack: OnChangeIDCallBack,
+		width: width, height: height, depth: 0);
 	}
 	/// <summary>
 	/// 提取3D

@@ -4803,7 +4803,7 @@ public class PlaneEditorLabel2D : EditorLabel2D
             {
                 if (close[i] != null)
                 {
-                    close[i].Move(dpos);
+                    close[i].Move(dpos, true);
                 }
             }
         }

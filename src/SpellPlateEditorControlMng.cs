@@ -3350,7 +3350,7 @@ public class SpellPlateEditorControlMng : EditorControlMng
     /// <summary>
     /// 移动门锁孔模块锚点
     /// </summary>
-    public void MngMoveYXMDoorLockAnchor(GLDrawObj2D target, Vector2 mouse_pos_mm, bool b_refrsh)
+    public void MngMoveYXMDoorLockAnchor(GLDrawObj2D target, Vector2 mouse_pos_mm, bool b_refrsh = false)
     {
         if (target == null)
             return;
@@ -3481,7 +3481,7 @@ public class SpellPlateEditorControlMng : EditorControlMng
     /// <summary>
     /// 移动门锁孔模块
     /// </summary>
-    public void MngMoveYXMDoorLock(GLDrawObj2D target, Vector2 mouse_pos_mm, bool b_refrsh)
+    public void MngMoveYXMDoorLock(GLDrawObj2D target, Vector2 mouse_pos_mm, bool b_refrsh = false)
     {
         if (target == null)
             return;

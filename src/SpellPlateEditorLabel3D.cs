@@ -116,8 +116,8 @@ public class SpellPlateEditorLabel3D : EditorLabel3D
     void DrawLableLines()
     {
         if (lable_lines == null) return;
-        // Lines take the skin colour at draw time, so a skin change applies on the next add pass.
-        var color = SkinManage.Instance.GetSkinColor((int)SkinElemetColor.SpellPlate_AreaDoorLock_LableLine).Value;
+        // Lines take the skin's label colour (3, 标注) at draw time, so a skin change applies on the next add pass.
+        var color = SkinManage.Instance.GetSkinColor(3).Value;
         for (int i = 0; i < lable_lines.Count; i++)
         {
             if (lable_lines[i] == null) continue;

@@ -494,10 +494,10 @@ public class UICustomWallPlaneInfo : UIChooseInfoBase
         if (checkbox_zdy_light.btn == null) return;
         checkbox_zdy_light.Click();
 
-        // The branch depends on the checkbox type as it stands after Click(). On the none path a
+        // The branch depends on the checkbox type as it stands after Click(). When the box is now selected a
         // light is created, using the values remembered when it was last removed if there are any,
         // otherwise the configured defaults.
-        if (checkbox_zdy_light.type == CustomLightType.none)
+        if (checkbox_zdy_light.type == CheckBoxType.selected)
         {
 
             //有旧灯光参数传入旧的  没有使用默认
@@ -723,7 +723,7 @@ public class UICustomWallPlaneInfo : UIChooseInfoBase
 
         // The same pattern as the plane light, except the panel is not re-read through InitUI
         // afterwards.
-        if (checkbox_dd.type == CustomLightType.none)
+        if (checkbox_dd.type == CheckBoxType.selected)
         {
 
             //有旧灯光参数传入旧的  没有使用默认
@@ -950,9 +950,9 @@ public class UICustomWallPlaneInfo : UIChooseInfoBase
             if (data.mng == null) continue;
 
 
-            // The type after Click() decides the action. When it is none, the trim is added to
+            // The type after Click() decides the action. When the box is now selected, the trim is added to
             // every selected entry. Otherwise the trim is removed from every selected entry.
-            if (checkbox_yinjx.type == CustomLightType.none)
+            if (checkbox_yinjx.type == CheckBoxType.selected)
             {
                 data.mng.AddYinJiao();
             }
@@ -997,7 +997,7 @@ public class UICustomWallPlaneInfo : UIChooseInfoBase
             if (data.mng == null) continue;
 
 
-            if (checkbox_yangjx.type == CustomLightType.none)
+            if (checkbox_yangjx.type == CheckBoxType.selected)
             {
                 data.mng.AddYangJiao();
             }
@@ -1235,7 +1235,7 @@ public class UICustomWallPlaneInfo : UIChooseInfoBase
         if (checkbox_gt_light.btn == null) return;
         checkbox_gt_light.Click();
 
-        if (checkbox_gt_light.type == CustomLightType.none)
+        if (checkbox_gt_light.type == CheckBoxType.selected)
         {
 
             //有旧灯光参数传入旧的  没有使用默认

@@ -336,8 +336,8 @@ namespace Mng
                                     }
                                     else
                                     {
-                                        List<List<Vector2>> out_values = Mng.ClipperHelper.Intersection(plane.template_outs, points);
-                                        out_values = Mng.ClipperHelper.Difference(plane.last_template_hole, out_values);
+                                        List<List<Vector2>> out_values = ClipperHelper.Intersection(plane.template_outs, points);
+                                        out_values = ClipperHelper.Difference(plane.last_template_hole, out_values);
                                         if (GeometryHelper.GetArea(out_values) > area * 0.5f)
                                         {
                                             area_custom = area_data;

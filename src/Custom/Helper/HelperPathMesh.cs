@@ -16,7 +16,7 @@ namespace Custom.Helper
         /// bevel the first and last joints.
         /// </summary>
         public static void GetMeshData(List<Vector3> paths, List<List<Vector2>> jiemians, List<List<Vector2>> fk_jiemians, Vector3 forward, Vector3 prve, Vector3 next, ref List<Vector3> vs, ref List<int> tirs, ref List<Vector2> uvs, 
-            float length, float width, float rotate)
+            float length = 1000, float width = 1000, float rotate = 0)
         {
             // One point gives no segment, so nothing is appended.
             if (paths.Count < 2)

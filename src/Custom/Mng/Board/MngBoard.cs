@@ -590,7 +590,7 @@ DataBoardValueFloatDescribeGroup x_min
         /// Virtual, so a subclass can change the 2D-to-3D mapping. The list overloads below go
         /// through this method.
         /// </summary>
-        public virtual Vector3 Vector2ToVector3(Vector2 target, float y)
+        public virtual Vector3 Vector2ToVector3(Vector2 target, float y = 0)
         {
             return HelperV32.Vector2ToVector3UpDown(target, y);
         }
