@@ -480,7 +480,7 @@ public class ARShowView : UIBase
                     ARManager.Instance?.SetShow(true, _point);
                 }
             }
-        }, timeStamp: timeStampTicks);
+        }, groupID: timeStampTicks);
     }
 
     /// <summary>

@@ -130,7 +130,7 @@ public class HouseDataHistory
         return new HouseDataHistory()
         {
             fcls = data.fcls,
-            house = data.house.ToServer(),
+            house = Conversion.ToServer(data.house),
             camerainfo = camerainfo,
             sky = data.sky,
             alone = data.alone,

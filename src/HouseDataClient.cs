@@ -37,7 +37,7 @@ public class HouseDataClient : IEditorData
         if (data != null)
         {
             this.fcls = data.fcls;
-            this.house = data.house.ToClient();
+            this.house = Conversion.ToClient(data.house);
             this.sky = data.sky;
             // Stored scene data has no single-component options, so they are always cleared on
             // load.
@@ -50,7 +50,7 @@ public class HouseDataClient : IEditorData
         if (data != null)
         {
             this.fcls = data.fcls;
-            this.house = data.house.ToClient();
+            this.house = Conversion.ToClient(data.house);
             this.sky = data.sky;
             this.alone = data.alone;
         }
@@ -66,7 +66,7 @@ public class HouseDataClient : IEditorData
         {
             type = 1,
             fcls = this.fcls,
-            house = house.ToServer(),
+            house = Conversion.ToServer(house),
             camerainfo = camerainfo,
             sky = this.sky
         };

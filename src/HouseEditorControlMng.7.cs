@@ -377,7 +377,7 @@ public partial class HouseEditorControlMng : EditorControlMng
         long ticks = CommFun.CommFuns.GetTimeStampForDateTime(DateTime.Now);
         // Positions arrive scaled by 1000 and are divided back to scene units; e.g. 2500 becomes
         // 2.5.
-        JsonConvertModel.Instance.AddFCL(addfcl, point: _pos / 1000f, OpenDoor: true, callback_more_ok: (oldRoot, root, lists) =>
+        JsonConvertModel.Instance.AddFCL(addfcl, _offset: _pos / 1000f, useTexture: true, callBack: (oldRoot, root, lists) =>
         {
             if (lists.Count != 0)
             {
@@ -385,7 +385,7 @@ public partial class HouseEditorControlMng : EditorControlMng
                 draw_3dm.Adsorption(_pos / 1000f, Vector3.zero, Quaternion.Euler(_rot.x, _rot.y, _rot.z));
             }
             OnChangeData(false, false, true);
-        }, b_show_pop: false, unit_ticks: ticks, openEditorType: false, mgc_news: mgcs);
+        }, addRoom: false, groupID: ticks, isAsync: false, fclmgcs: mgcs);
     }
 
     //房子动画
@@ -608,7 +608,7 @@ public partial class HouseEditorControlMng : EditorControlMng
                 SetToolView setToolView = g.GetComponent<SetToolView>();
                 if (setToolView != null)
                 {
-                    setToolView.InitShow(paizhao: true, quality: true, yuce: true);
+                    setToolView.InitShow(true, true, true);
                 }
             }
         });
@@ -626,7 +626,7 @@ public partial class HouseEditorControlMng : EditorControlMng
                     return;
 
                 mng.CtrlChangeLayerHeight(cfg.storeyHeight);
-                OnChangeData(id_change: true);
+                OnChangeData(b_refresh_customs: true);
             });
         });
     }

@@ -1365,7 +1365,7 @@ public class NewHouseOneLayerMng : NewDataMng, IMngInit,IMngInitIE, IDiTuHouse
                 {
                     continue;
                 }
-                item.gameObject.SetColliderLayer(layer);
+                SceneInterfaceFunHelper.SetColliderLayer(item.gameObject, layer, false);
             }
         }
         {
@@ -1376,10 +1376,10 @@ public class NewHouseOneLayerMng : NewDataMng, IMngInit,IMngInitIE, IDiTuHouse
                 {
                     continue;
                 }
-                pcs[i].GetStartModels().SetColliderLayer(layer);
-                pcs[i].GetEndModels().SetColliderLayer(layer);
-                pcs[i].GetManModels().SetColliderLayer(layer);
-                pcs[i].GetRepairModels().SetColliderLayer(layer);
+                SceneInterfaceFunHelper.SetColliderLayer(pcs[i].GetStartModels(), layer, false);
+                SceneInterfaceFunHelper.SetColliderLayer(pcs[i].GetEndModels(), layer, false);
+                SceneInterfaceFunHelper.SetColliderLayer(pcs[i].GetManModels(), layer, false);
+                SceneInterfaceFunHelper.SetColliderLayer(pcs[i].GetRepairModels(), layer, false);
             }
         }
     }

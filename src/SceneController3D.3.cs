@@ -337,7 +337,7 @@ public partial class SceneController3D : SceneControllerBase
                 // The copy is built asynchronously. Everything that needs the new parts happens
                 // inside the callback, and nothing happens if no parts come back.
                 JsonConvertModel.Instance.AddFCL
-                                (on_editor_dzg, CustomerPos: p_pos, CreteCall: new System.Action<Dictionary<SchemeDirection,
+                                (on_editor_dzg, _offset: p_pos, callBack: new System.Action<Dictionary<SchemeDirection,
                                  ModelGroupCtl>, ModelGroupCtl, List<ModelGroupCtl>>((oldRoot, root,lists) =>
                 {
                     if (lists.Count != 0)
@@ -358,7 +358,7 @@ public partial class SceneController3D : SceneControllerBase
 
                         CheckChooseState();
                     }
-                }), b_one: false, n_time: n_time);
+                }), addRoom: false, groupID: n_time);
             }
         }
     }

@@ -10,7 +10,7 @@ namespace GLDraw
     /// group's frame, bounds, anchors, moves and sizes are those of DrawObjs.ModelObj3D, which
     /// this shape keeps as its model; the shape draws the bound corners like the other bounds.
     /// </summary>
-    public class GLDrawObj3DHouseModel : GLDrawObj3DHouseBound, IGLDrawObjChooseInfoModel
+    public partial class GLDrawObj3DHouseModel : GLDrawObj3DHouseBound, IGLDrawObjChooseInfoModel
     {
         private const int min_hd = 1;
         private const int max_hd = 50000;
@@ -160,15 +160,22 @@ namespace GLDraw
             InitInfo();
             return b;
         }
-        public void CtrlGroup()
+        /// <summary>
+        /// False when nothing changed: a custom cabinet (DZG) keeps its own group.
+        /// </summary>
+        public bool CtrlGroup()
         {
+            if (model.CheckIsDZG()) return false;
             model.CtrlGroup();
             InitInfo();
+            return true;
         }
-        public void CtrlUpGroup()
+        public bool CtrlUpGroup()
         {
+            if (model.CheckIsDZG()) return false;
             model.CtrlUpGroup();
             InitInfo();
+            return true;
         }
 
         /// <summary>
