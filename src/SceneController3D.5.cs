@@ -49,7 +49,7 @@ public partial class SceneController3D : SceneControllerBase
             Vector3 dir = ScreenToWorldPoint_Perspective(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 1)) - pcamera;
             // The target plane is horizontal at layer start height plus layer height, the ceiling
             // level in millimetres.
-            Vector3 pside = new Vector3(0, info.GetLayerStartHigh() + info.GetLayerHeight(), 0);
+            Vector3 pside = new Vector3(0, this.info.GetLayerStartHigh() + this.info.GetLayerHeight(), 0);
             Vector3 pOut = Vector3.zero;
             // When the ray is parallel to the plane there is no intersection, and alert 128 is
             // shown instead.
@@ -69,7 +69,7 @@ public partial class SceneController3D : SceneControllerBase
                     CustomCombinationDataOffset offset = customData.ConvertClass<CustomCombinationDataOffset>();
                     // The rule is added to the ceiling plane first, then the meshes that depend on
                     // it are flagged and rebuilt.
-                    Rules.ApplyAdd((PlaneInfo)room.ceiling.plane_info, offset, l);
+                    CustomCombination.Rules.ApplyAdd((PlaneInfo)room.ceiling.plane_info, offset, l);
                     if (room.yjx != null)
                     {
                         room.yjx.NotiInitTrue();
@@ -117,9 +117,9 @@ public partial class SceneController3D : SceneControllerBase
         {
             Vector3 pcamera = camera23D.transform.position * 1000;
             Vector3 dir = ScreenToWorldPoint_Perspective(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 1)) - pcamera;
-            // Same plane construction as the ceiling branch, taken from the rule's layer start and
+            // Same plane construction as the ceiling branch, taken from the current layer's start and
             // layer height.
-            Vector3 pside = new Vector3(0, info.GetLayerStartHigh() + info.GetLayerHeight(), 0);
+            Vector3 pside = new Vector3(0, this.info.GetLayerStartHigh() + this.info.GetLayerHeight(), 0);
             Vector3 pOut = Vector3.zero;
             if (GeometryHelper.CalPlaneLineIntersectPoint(Vector3.up, pside, dir, pcamera, ref pOut))
             {
@@ -136,7 +136,7 @@ public partial class SceneController3D : SceneControllerBase
                     CustomCombinationDataOffset offset = customData.ConvertClass<CustomCombinationDataOffset>();
                     // Skirting rules go to the ground plane, and the area excludes half walls and
                     // pillars rather than beams.
-                    Rules.ApplyAdd((PlaneInfo)room.ground.plane_info, offset, l);
+                    CustomCombination.Rules.ApplyAdd((PlaneInfo)room.ground.plane_info, offset, l);
                     if (room.ground != null)
                     {
                         room.ground.NotiInitTrue();
