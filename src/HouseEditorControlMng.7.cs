@@ -477,6 +477,122 @@ public partial class HouseEditorControlMng : EditorControlMng
             ExitAlone(action_alone_ok);
     }
 
+    /// <summary>
+    /// 进入单间: the chosen rooms of the plan become the single-room edit.
+    /// </summary>
+    void EnterAlone(List<GLDraw.GLDrawObj2D> target, Action action_alone_ok)
+    {
+        List<NewRoomMng> rooms = new List<NewRoomMng>();
+        for (int i = 0; target != null && i < target.Count; i++)
+        {
+            NewRoomMng r = (target[i] as GLDraw.GLDrawObj2DHouseRoom)?.mng;
+            if (r != null && !rooms.Contains(r)) rooms.Add(r);
+        }
+        EnterAlone(rooms, action_alone_ok);
+    }
+
+    /// <summary>
+    /// 进入单间: the rooms holding the chosen surfaces and plane kits become the single-room edit.
+    /// </summary>
+    void EnterAlone(List<GLDraw.GLDrawObj3D> target, Action action_alone_ok)
+    {
+        List<NewRoomMng> rooms = new List<NewRoomMng>();
+        for (int i = 0; target != null && i < target.Count; i++)
+        {
+            NewRoomMng r = null;
+            if (target[i] is GLDraw.GLDrawObj3DHouseMesh mesh && mesh.mesh != null)
+                r = mesh.mesh.FindBelongRoomByParents();
+            else if (target[i] is GLDraw.GLDrawObj3DHouseKit kit && kit.mng != null)
+                r = kit.mng.FindBelongRoomByParents();
+            if (r != null && !rooms.Contains(r)) rooms.Add(r);
+        }
+        EnterAlone(rooms, action_alone_ok);
+    }
+
+    /// <summary>
+    /// The rooms and the walls around them are edited alone; the pillars, pipes, flues, platforms,
+    /// beams and half walls outside them are listed to be hidden, and the models outside them are
+    /// left out by name. The change is recorded like any other, so it can be undone.
+    /// </summary>
+    void EnterAlone(List<NewRoomMng> rooms, Action action_alone_ok)
+    {
+        if (rooms.Count == 0 || data == null || data.house == null || mng == null) return;
+        HouseAloneData alone = new HouseAloneData()
+        {
+            rooms_indexs = new List<int>(),
+            walls_indexs = new List<int>(),
+            models_exclude_names = new List<string>(),
+        };
+        for (int i = 0; i < rooms.Count; i++)
+        {
+            int index = data.house.rooms == null ? -1 : data.house.rooms.IndexOf(rooms[i].GetDataRef<CRoom>());
+            if (index >= 0 && !alone.rooms_indexs.Contains(index)) alone.rooms_indexs.Add(index);
+            List<NewWallMng> walls = rooms[i].FindRelateWallMngs();
+            for (int j = 0; j < walls.Count; j++)
+            {
+                int w = data.house.lines == null ? -1 : data.house.lines.IndexOf(walls[j].GetDataRef<CCenterLine>());
+                if (w >= 0 && !alone.walls_indexs.Contains(w)) alone.walls_indexs.Add(w);
+            }
+        }
+        alone.zhuzis_indexs = FindAloneHideIndexs<CZhuZi, NewZhuziMng>(rooms, data.house.zhuzis, mng.GetZhuzis());
+        alone.baoguans_indexs = FindAloneHideIndexs<CBaoGuan, NewBaoGuanMng>(rooms, data.house.baoguans, mng.GetBaoGuans());
+        alone.yandaos_indexs = FindAloneHideIndexs<CYanDao, NewYanDaoMng>(rooms, data.house.yandaos, mng.GetYanDaos());
+        alone.ditais_indexs = FindAloneHideIndexs<CDiTai, NewDiTaiMng>(rooms, data.house.ditais, mng.GetDiTais());
+        alone.hengliangs_indexs = FindAloneHideIndexs<CHengLiang, NewHengLiangMng>(rooms, data.house.hengliang, mng.GetHengLiangs());
+        alone.halfwalls_indexs = FindAloneHideIndexs<CHalfWall, NewHalfWallMng>(rooms, data.house.halfwalls, mng.GetHalfWalls());
+        data.alone = alone;
+
+        // The models are split by the rooms just set: those outside them are named.
+        for (int k = 0; k < 2; k++)
+        {
+            FindAloneModel(k == 1, out List<GLDraw.GLDrawObj3DHouseModel> _, out List<GLDraw.GLDrawObj3DHouseModel> outs);
+            for (int i = 0; i < outs.Count; i++)
+            {
+                for (int j = 0; j < outs[i].list.Count; j++)
+                {
+                    if (outs[i].list[j] != null) alone.models_exclude_names.Add(outs[i].list[j].transform.name);
+                }
+            }
+        }
+
+        OnChangeData(true);
+        action_alone_ok?.Invoke();
+    }
+
+    /// <summary>
+    /// Indexes in datas of the items that lie outside every one of rooms.
+    /// </summary>
+    static List<int> FindAloneHideIndexs<TData, TMng>(List<NewRoomMng> rooms, List<TData> datas, List<TMng> mngs)
+        where TData : Data.Common.DBase where TMng : NewStraightPrismMng
+    {
+        List<int> indexs = new List<int>();
+        if (datas == null || mngs == null) return indexs;
+        List<TMng> ins = new List<TMng>();
+        for (int i = 0; i < rooms.Count; i++)
+        {
+            List<TMng> l = rooms[i].GetInRoomStraightPrismMng(mngs);
+            if (l != null) ins.AddRange(l);
+        }
+        for (int i = 0; i < mngs.Count; i++)
+        {
+            if (mngs[i] == null || ins.Contains(mngs[i])) continue;
+            int index = datas.IndexOf(mngs[i].GetDataRef<TData>());
+            if (index >= 0) indexs.Add(index);
+        }
+        return indexs;
+    }
+
+    /// <summary>
+    /// 退出单间: the whole house is edited again.
+    /// </summary>
+    void ExitAlone(Action action_alone_ok = null)
+    {
+        if (data == null || data.alone == null) return;
+        data.alone = null;
+        OnChangeData(true);
+        action_alone_ok?.Invoke();
+    }
+
     //对齐间拼板
     public void FunActionCmd_AlignmeshtGap(List<GLDraw.GLDrawObj3D> target)
     {

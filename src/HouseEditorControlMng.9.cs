@@ -61,6 +61,56 @@ public partial class HouseEditorControlMng : EditorControlMng
         OperationHistory();
     }
 
+    /// <summary>
+    /// 模型自动吸顶: a model hung by its top (anchored 前上, 上中 or 后上) is settled with its anchor
+    /// on the first surface above it, as the drag of such a model ends in the 3D view. A 2D shape is
+    /// settled through its models. With no target every model of the scene is settled. True when
+    /// a model moved, so that the scene is written back to data.
+    /// </summary>
+    public bool ModelAuto(IGLDrawObjChooseInfoModel target = null)
+    {
+        if (target == null)
+        {
+            List<GLDrawObj3DHouseModel> models = (contrl3d as HouseEditorControl3D)?.gl_models;
+            if (models == null) return false;
+            bool b = false;
+            for (int i = 0; i < models.Count; i++)
+            {
+                if (ModelAutoOne(models[i])) b = true;
+            }
+            return b;
+        }
+        GLDrawObj3DHouseModel m = target as GLDrawObj3DHouseModel;
+        if (m == null)
+        {
+            List<ModelGroupCtl> list = target.IGetModelList();
+            if (list == null || list.Count == 0) return false;
+            m = new GLDrawObj3DHouseModel(contrl3d, list);
+        }
+        return ModelAutoOne(m);
+    }
+
+    private static bool ModelAutoOne(GLDrawObj3DHouseModel m)
+    {
+        if (m == null || m.list == null || m.list.Count == 0) return false;
+        if (m.componentType == ComponentType.外框) return false;
+        if (m._AxisType != AxisType.前上 && m._AxisType != AxisType.上中 && m._AxisType != AxisType.后上) return false;
+        // The model's own parts are switched off so the upward ray, cast from 0.02 below the
+        // anchor so that a ceiling flush with it is still found, cannot land on the model itself.
+        Dictionary<ModelGroupCtl, bool> dd = m.SetActiveFalse();
+        Vector3 a = m.anchor_m;
+        Vector3 y = m.anchor_type - m.anchor_m;
+        bool moved = false;
+        RaycastHit hit;
+        if (Physics.Raycast(a + Vector3.down * 0.02f, Vector3.up, out hit)
+            && Vector3.Distance(hit.point + y, m.anchor_type) > 0.0005f)
+        {
+            moved = m.SetGroupPosition(hit.point + y);
+        }
+        m.SetActiveBack(dd);
+        return moved;
+    }
+
     public override void FunActionChangeView(EditorViewType v)
     {
         // Any view other than 2D is refused while CheckIsClear is true on mng; the alert is shown
