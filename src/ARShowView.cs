@@ -447,7 +447,7 @@ public class ARShowView : UIBase
             });
             return;
         }
-        // The current time is passed to the cabinet load as a timestamp.
+        // The current time is passed to the cabinet load as the group ID of its parts.
         long timeStampTicks = CommFuns.GetTimeStampForDateTime(DateTime.Now);
         JsonConvertModel.Instance.AddFCL(fCL, null, null, true, (roots, _RootMgc, listMgcs) =>
         {
