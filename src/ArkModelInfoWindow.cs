@@ -420,7 +420,7 @@ public class ArkModelInfoWindow : MonoBehaviour
                         // The door is moved forward and thinned by the overlap so it stops at the
                         // board. Dividers (平竖) and parts without a componentId are left alone.
                         targetPosition = doorMGC.GetLocalPositon() + doorMGC.transform.forward * regressValue * (0.5f - doorMGC.GetCenterOffset().z / doorMGC.zoomThick) / 1000;
-                        FCLComm.SetModelGroupCtlInfo(doorMGC, targetPosition, thicknessDiffer: doorMGC.zoomThick - regressValue);
+                        FCLComm.SetModelGroupCtlInfo(doorMGC, targetPosition, thick: doorMGC.zoomThick - regressValue);
                     }
                 }
             }
@@ -451,7 +451,7 @@ public class ArkModelInfoWindow : MonoBehaviour
                     if (regressValue > 0)
                     {
                         targetPosition = doorMGC.GetLocalPositon() + doorMGC.transform.forward * regressValue * (1 - doorMGC.GetLocalPivot().z) / 1000;
-                        FCLComm.SetModelGroupCtlInfo(doorMGC, targetPosition, thicknessDiffer: doorMGC.zoomThick - regressValue);
+                        FCLComm.SetModelGroupCtlInfo(doorMGC, targetPosition, thick: doorMGC.zoomThick - regressValue);
                     }
                 }
             }
@@ -519,7 +519,7 @@ public class ArkModelInfoWindow : MonoBehaviour
                 {
                     foreach (var child in childs)
                     {
-                        FCLComm.SetModelGroupCtlInfo(child, fixedZoomValue: target.zoomThick);
+                        FCLComm.SetModelGroupCtlInfo(child, thick: target.zoomThick);
                     }
                 }
             }

@@ -295,7 +295,7 @@ public class BoardInfoWindow : MonoBehaviour
         // compared with it on the plane facing that board: x/z for top and bottom, z/y for the
         // sides, and x/y for the back and closing panels. A positive relation means the neighbour
         // lies inside that face, so its clearance is adjusted.
-        var boundsMax = mgcTarget.GetBounds(_board.Value, true, set: true);
+        var boundsMax = mgcTarget.GetBounds(_board.Value, true);
         Bounds? boundsItem = null;
         int rect_relation = -1;
         List<ModelAttrModifier> mams = new List<ModelAttrModifier>();
@@ -334,7 +334,7 @@ public class BoardInfoWindow : MonoBehaviour
                         mams = mgcTarget.GetBoardMAMs(bd);
                         if (mams.Count > 0)
                         {
-                            boundsItem = mgcTarget.GetBoardBounds(bd, set: true);
+                            boundsItem = mgcTarget.GetBoardBounds(bd);
                             if (boundsItem.HasValue)
                             {
                                 //查看相交的关系
@@ -399,7 +399,7 @@ public class BoardInfoWindow : MonoBehaviour
                         mams = mgcTarget.GetBoardMAMs(bd);
                         if (mams.Count > 0)
                         {
-                            boundsItem = mgcTarget.GetBoardBounds(bd, set: true);
+                            boundsItem = mgcTarget.GetBoardBounds(bd);
                             if (boundsItem.HasValue)
                             {
                                 //查看相交的关系
@@ -453,7 +453,7 @@ public class BoardInfoWindow : MonoBehaviour
                         mams = mgcTarget.GetBoardMAMs(bd);
                         if (mams.Count > 0)
                         {
-                            boundsItem = mgcTarget.GetBoardBounds(bd, set: true);
+                            boundsItem = mgcTarget.GetBoardBounds(bd);
                             if (boundsItem.HasValue)
                             {
                                 //查看相交的关系
@@ -503,7 +503,7 @@ public class BoardInfoWindow : MonoBehaviour
                         mams = mgcTarget.GetBoardMAMs(bd);
                         if (mams.Count > 0)
                         {
-                            boundsItem = mgcTarget.GetBoardBounds(bd, set: true);
+                            boundsItem = mgcTarget.GetBoardBounds(bd);
                             if (boundsItem.HasValue)
                             {
                                 //查看相交的关系
@@ -567,7 +567,7 @@ public class BoardInfoWindow : MonoBehaviour
                         mams = mgcTarget.GetBoardMAMs(bd);
                         if (mams.Count > 0)
                         {
-                            boundsItem = mgcTarget.GetBoardBounds(bd, set: true);
+                            boundsItem = mgcTarget.GetBoardBounds(bd);
                             if (boundsItem.HasValue)
                             {
                                 //查看相交的关系
@@ -620,7 +620,7 @@ public class BoardInfoWindow : MonoBehaviour
                         mams = mgcTarget.GetBoardMAMs(bd);
                         if (mams.Count > 0)
                         {
-                            boundsItem = mgcTarget.GetBoardBounds(bd, set: true);
+                            boundsItem = mgcTarget.GetBoardBounds(bd);
                             //查看相交的关系
                             rect_relation = FCLComm.GetTwoRectangleRelation(new Vector2(boundsMax.Value.min.x, boundsMax.Value.min.y), new Vector2(boundsMax.Value.max.x, boundsMax.Value.max.y), new Vector2(boundsItem.Value.min.x, boundsItem.Value.min.y), new Vector2(boundsItem.Value.max.x, boundsItem.Value.max.y));
                             //在内部
@@ -648,7 +648,7 @@ public class BoardInfoWindow : MonoBehaviour
                     // The plinth uses the bottom thickness as its baseline and works only through
                     // the bottom board. It does not scan other neighbours.
                     space_zero = mgcTarget.thickness_Down;
-                    boundsItem = mgcTarget.GetBoardBounds(BoardDirection.底板, set: true);
+                    boundsItem = mgcTarget.GetBoardBounds(BoardDirection.底板);
                     mams = mgcTarget.GetBoardMAMs(BoardDirection.底板);
                     if (!boundsItem.HasValue) return;
 

@@ -471,7 +471,7 @@ partial class CustomCutLineInfo
         if (data == null) return false;
         if (data.round == null) return false;
         if (data.round.ebline == null) return false;
-        if (data.round.ebline.type == (long)DCustomLineUserType.None) return false;
+        if (data.round.ebline.type == (long)EdgeBarProfileType.none) return false;
         return data.round.ebline.CheckNeedCreateHole();
     }
 

@@ -198,7 +198,7 @@ public class DrawCADUp : DrawCADBase
             ModelGroupCtl item = fclPage.mgcs[i];
             //矩形点转图像点
             Vector3 point = drawCADPage.originPoint.InverseTransformPoint(item.GetPositon()) * 1000;
-            List<ModelGroupCtl> list_arks = item.GetChildsComponent<ModelGroupCtl>(true, isIncludeMiddle: true);
+            List<ModelGroupCtl> list_arks = item.GetChildsComponent<ModelGroupCtl>(true);
             List<DrawCAD.DrawRect> arkDraws = GetArk(item, point);
             if (arkDraws.Count > 0)
             {
@@ -215,7 +215,7 @@ public class DrawCADUp : DrawCADBase
             Ltype.Add(ModelClass.ComponentType.台面组件);
             // Only these component types get outlines. Groups with componentId 0 are skipped in
             // the loop below.
-            List<ModelGroupCtl> mgcs = item.GetMGCsForChildOnType(Ltype, isExcISensor: true, isContainAico: false,IsByTrans:true);
+            List<ModelGroupCtl> mgcs = item.GetMGCsForChildOnType(Ltype);
             foreach (var mgc in mgcs)
             {
                 if (mgc.componentId > 0)
@@ -243,7 +243,7 @@ public class DrawCADUp : DrawCADBase
             Ltype.Add(ModelClass.ComponentType.柱子);
             Ltype.Add(ModelClass.ComponentType.横梁);
             Ltype.Add(ModelClass.ComponentType.墙体);
-            List<ModelGroupCtl> mgcs = RoomCtrl.Instance.mgc.GetMGCsForChildOnType(Ltype, isExcISensor: true, isContainAico: false, IsByTrans: true);
+            List<ModelGroupCtl> mgcs = RoomCtrl.Instance.mgc.GetMGCsForChildOnType(Ltype);
             foreach (var mgc in mgcs)
             {
                 if (mgc.componentId > 0)

@@ -2494,7 +2494,7 @@ public class DrawObjCtrl : CameraBase
         }
         // The models are turned -90 degrees about Y around that centre so they follow the
         // clockwise rotation of the house.
-        FCLComm.RotateFun(temppos, new Vector3(0, -90, 0));
+        FCLComm.RotateFun(temppos, new Vector3(0, -90, 0), null);
     }
     /// <summary>
     /// 户型左右对称
@@ -2510,7 +2510,7 @@ public class DrawObjCtrl : CameraBase
         {
             temppos = new Vector3(mng.info.center.x, 0, mng.info.center.y) / 1000;
         }
-        FCLComm.MirrorXFun(temppos);
+        FCLComm.MirrorXFun(temppos, null);
     }
 
     /// <summary>
@@ -2527,7 +2527,7 @@ public class DrawObjCtrl : CameraBase
         {
             temppos = new Vector3(mng.info.center.x, 0, mng.info.center.y) / 1000;
         }
-        FCLComm.MirrorZFun(temppos);
+        FCLComm.MirrorZFun(temppos, null);
     }
 
 

@@ -477,7 +477,7 @@
 									{
 										if (go_mgc.GetLP.z - go_mgc.GetLocalPivot().z * go_mgc.zoomThick < FCLComm.addAlidingRetract)
 										{
-											FCLComm.SetModelGroupCtlInfo(go_mgc, zoomMen: Mathf.RoundToInt(FCLComm.addAlidingRetract + go_mgc.GetLocalPivot().z * go_mgc.zoomThick));
+											FCLComm.SetModelGroupCtlInfo(go_mgc, retract: Mathf.RoundToInt(FCLComm.addAlidingRetract + go_mgc.GetLocalPivot().z * go_mgc.zoomThick));
 										}
 									}
 								}
@@ -548,7 +548,7 @@
 					else
 					{
 						//提示  是否添加
-						UIMgr.Instance.Open("AffirmFrameView", false, AffirmAddComponent);
+						UIMgr.Instance.Open("AffirmFrameView", false, new AddModelConfirmContext { designer = this, _obj = _obj, componentModel = componentModel, cm = cm, componentType = componentType, hit = hit }.OnConfirmViewOpened);
 
 					}
 				}

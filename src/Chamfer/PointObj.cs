@@ -99,7 +99,7 @@ namespace Chamfer
         public void TakeCham()
         {
             cham = null;
-            cham_obj = null;
+            this.cham_obj = null;
             if (lines == null || lines.Count != 2)
             {
                 return;

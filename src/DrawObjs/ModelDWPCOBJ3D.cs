@@ -183,7 +183,7 @@ namespace DrawObjs
                     List<int> ts1 = new List<int>();
                     List<List<Vector3>> holes = new List<List<Vector3>>();
                     GetUnLock3D(pos, radius, ref p1, ref ts1, ref holes, fwd);
-                    AddObjControl3D(ControlPointType.open_close_dw, p1, ts1, new List<List<Vector3>>(), p1, ts1, holes, model.transform.position * 1000.0f);
+                    AddObjControl3D(ControlPointType.open_close_dw, p1, ts1, new List<List<Vector3>>(), p1, ts1, holes, model.transform.position * 1000.0f, 2, DrawColorType.color_icon_back, DrawColorType.color_icon_default, DrawColorType.color_icon_back, DrawColorType.color_icon_choose, false);
                 }
                 else
                 {
@@ -191,7 +191,7 @@ namespace DrawObjs
                     List<int> ts1 = new List<int>();
                     List<List<Vector3>> holes = new List<List<Vector3>>();
                     GetLock3D(pos, radius, ref p1, ref ts1, ref holes, fwd);
-                    AddObjControl3D(ControlPointType.open_close_dw, p1, ts1, new List<List<Vector3>>(), p1, ts1, holes, model.transform.position * 1000.0f);
+                    AddObjControl3D(ControlPointType.open_close_dw, p1, ts1, new List<List<Vector3>>(), p1, ts1, holes, model.transform.position * 1000.0f, 2, DrawColorType.color_icon_back, DrawColorType.color_icon_default, DrawColorType.color_icon_back, DrawColorType.color_icon_choose, false);
                 }
             }
             else
