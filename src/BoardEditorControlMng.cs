@@ -81,7 +81,7 @@ public class BoardEditorControlMng : EditorControlMng
         control.Init();
 
         //将视角信息还原
-        control.ApplyDataSaveViewCameraInfo();
+        control.ApplyDataSaveViewCameraInfo(null);
 
         //历史信息
         control.history.BackUpInitHistory(infos);
@@ -339,7 +339,7 @@ public class BoardEditorControlMng : EditorControlMng
     public override Vector3 Vector2ToVector3(Vector2 wp_mm)
     {
         if (mng == null) return Vector3.zero;
-        return mng.Vector2ToVector3(wp_mm);
+        return mng.Vector2ToVector3(wp_mm, 0);
     }
 
     public override Vector2 Vector3ToVector2(Vector3 wp_mm)

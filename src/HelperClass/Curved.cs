@@ -311,7 +311,7 @@ namespace HelperClass
             public void CurvedFill(ref List<Vector2> old_vs_m, ref List<int> old_ts)
             {
                 if (old_vs_m == null || old_ts == null) return;
-                List<Vector3> old_vs_m_v3 = V32Helper.Vector2ToVector3UpDown(old_vs_m);
+                List<Vector3> old_vs_m_v3 = V32Helper.Vector2ToVector3UpDown(old_vs_m, 0);
                 CurvedFill(ref old_vs_m_v3, ref old_ts);
                 old_vs_m = V32Helper.Vector3ToVector2UpDown(old_vs_m_v3);
             }
@@ -346,7 +346,7 @@ namespace HelperClass
             public void CurvedLine(ref List<Vector2> target_path_m)
             {
                 if (target_path_m == null) return;
-                List<Vector3> target_path_v3 = V32Helper.Vector2ToVector3UpDown(target_path_m);
+                List<Vector3> target_path_v3 = V32Helper.Vector2ToVector3UpDown(target_path_m, 0);
                 CurvedLine(ref target_path_v3);
                 target_path_m = V32Helper.Vector3ToVector2UpDown(target_path_v3);
             }
@@ -378,7 +378,7 @@ namespace HelperClass
             /// <returns></returns>
             public Vector2 CurvedPoint(Vector2 v_m)
             {
-                Vector3 v_m3 = V32Helper.Vector2ToVector3UpDown(v_m);
+                Vector3 v_m3 = V32Helper.Vector2ToVector3UpDown(v_m, 0);
                 v_m3 = CurvedPoint(v_m3);
                 return V32Helper.Vector3ToVector2UpDown(v_m3);
             }
