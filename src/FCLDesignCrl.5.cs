@@ -539,16 +539,9 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
                             });
                             return;
                         }
-                       UIMgr.Instance.Open("SplitAreaView", (GameObject obj) =>
-                        {
-                            SplitAreaView splitAreaView=obj.GetComponent<SplitAreaView>();
-                            splitAreaView.SetInit(areaInfo, (AreaInfo info) =>
-                            {
-                                // This path moves parts through SetInterspace and does not call
-                                // RecordUndo itself, unlike the other spacing branches.
-                                FCLComm.SetInterspace(list[0].GetLP, list[0], pos, info);
-                            });
-                        });
+                       // The chosen count splits the free gap into that many shelves, which
+                       // replace the selected one.
+                       UIMgr.Instance.Open("SplitAreaView", new VerticalSplitDialog { areaInfo = areaInfo, result = new VerticalSplitResult { listModelGroup = list, owner = this } }.InitSplitView);
                     }
                     break;
             }
@@ -638,14 +631,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
                             });
                             return;
                         }
-                        UIMgr.Instance.Open("SplitAreaView", (GameObject obj) =>
-                        {
-                            SplitAreaView splitAreaView = obj.GetComponent<SplitAreaView>();
-                            splitAreaView.SetInit(areaInfo, (AreaInfo info) =>
-                            {
-                                FCLComm.SetInterspace(list[0].GetLP, list[0], pos, info);
-                            });
-                        });
+                        UIMgr.Instance.Open("SplitAreaView", new HorizontalSplitDialog { areaInfo = areaInfo, result = new HorizontalSplitResult { listModelGroup = list, owner = this } }.InitSplitView);
                     }
                     break;
                 case ModelClass.ComponentType.外框:

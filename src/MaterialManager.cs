@@ -1042,4 +1042,16 @@ public class MaterialManager : MonoBehaviour
             poolTexture2D.Add(key, obj);
         }
     }
+
+    /// <summary>
+    /// Material of a material component: the component is looked up by id among the loaded
+    /// components and its name picks the preset (unknown names give the default material). An
+    /// unknown id hands on null.
+    /// </summary>
+    public void GetMaterial(long id, Action<Material> call)
+    {
+        BasicComponent bc = ConfigDataManger.Instance.GetLocalComponentDicForID(id);
+        call?.Invoke(bc == null ? null : GetTestMater(bc.name));
+    }
+
 }
