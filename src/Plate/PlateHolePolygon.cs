@@ -25,20 +25,24 @@ namespace Plate
         public ZhenLieInfo zhenlie { get; protected set; }
 
         /// <summary>
-        /// 面积 (mm²) of the outline.
+        /// 面积 (mm²) of the outline, set by InitArea once InitPolygon has built it.
         /// </summary>
-        public float area
+        public float area { get; protected set; }
+
+        /// <summary>
+        /// 计算面积: sums the rings of the outline.
+        /// </summary>
+        protected void InitArea()
         {
-            get
+            float a = 0;
+            if (polygon != null)
             {
-                float a = 0;
-                if (polygon == null) return a;
                 for (int i = 0; i < polygon.Count; i++)
                 {
                     if (polygon[i] != null && polygon[i].Count > 2) a += Mathf.Abs(GeometryHelper.GetArea(polygon[i]));
                 }
-                return a;
             }
+            area = a;
         }
 
         public virtual void Init()
