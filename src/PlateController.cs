@@ -2533,16 +2533,16 @@ public class PlateController : MonoBehaviour
     /// </summary>
     public void SaveScheme()
     {
-        if (fclConfig!=null&& fclConfig.mode != CommonSetting.ComponentMode.Mode_Default)//板件编辑不支持直接修改原方案(第三方打开)
+        if (fclConfig!=null&& fclConfig.mode != BelraDor.BasicComponent.NormalCodeT.Normal)//板件编辑不支持直接修改原方案(第三方打开)
         {
-            if (fclConfig.mode == CommonSetting.ComponentMode.Mode_Local)
+            if (fclConfig.mode == BelraDor.BasicComponent.NormalCodeT.DefaultT)
             {
                 //保存
                 _SaveScheme(fclConfig);
                 return;
             }
 
-            if (fclConfig.mode == CommonSetting.ComponentMode.Mode_NetIn && fclConfig.owner)
+            if (fclConfig.mode == BelraDor.BasicComponent.NormalCodeT.CopyT && fclConfig.owner)
             {
                 UIMgr.Instance.Open("AffirmFrameView", false,
                     delegate(GameObject obj)
@@ -2641,7 +2641,7 @@ public class PlateController : MonoBehaviour
         {
             comp.mode = _fclConfig.mode;
             // Overwriting a network component marks it for upload.
-            if (comp.mode == CommonSetting.ComponentMode.Mode_NetIn)
+            if (comp.mode == BelraDor.BasicComponent.NormalCodeT.CopyT)
             {
                 comp.isNeedUp = true;
             }
@@ -2650,7 +2650,7 @@ public class PlateController : MonoBehaviour
         }
         else
         {
-            comp.mode = CommonSetting.ComponentMode.Mode_Local;
+            comp.mode = BelraDor.BasicComponent.NormalCodeT.DefaultT;
         }
 
         if (clientInfo != null)
