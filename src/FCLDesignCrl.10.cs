@@ -503,7 +503,7 @@ public partial class FCLDesignCrl : MonoBehaviour,IAIScene
                     //材质
                     MaterialManager.Instance.GetMaterial(compontentConfig.id, mat =>
                     {
-                        var selectChild = ModelViewer.ActivateModelViewer.modelCtrl.selectMgr.GetSelectModelGroupCtl();
+                        var selectChild = ModelViewer.ActivateModelViewer.modelCtrl.GetSelectedModelGroups();
 
                         if (selectChild.Count > 0 && mat != null)
                         {

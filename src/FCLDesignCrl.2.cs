@@ -490,6 +490,13 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene{
         // This screen registers with AIMng as an AI scene, if AIMng exists.
         AIMng.instance?.AddScene(this);
     }
+    /// <summary>
+    /// 成功保存提示 once the saved scheme has become the current one.
+    /// </summary>
+    private void OnSaveOKAndChangeScheme()
+    {
+        PopupWindowManage.Instance.HintInfoWindow("9");
+    }
     Coroutine aiCoroutine;
     LoadModelTip loadModelTip=>LoadModelTip.Instance;
     /// <summary>
