@@ -1709,6 +1709,69 @@ namespace Plate {
         }
 
         /// <summary>
+        /// 阵列打散: each shown copy of the array becomes an opening of its own, in this one's place
+        /// in the plate: moved to the copy, turned and sized like it. Hidden copies are dropped.
+        /// Without an array nothing changes.
+        /// </summary>
+        public void BreakUpZhenLie() {
+            if (this.plate == null || this.plate.holes == null || this.data == null || this.data.zl == null) {
+                return;
+            }
+            if (this.zhenlie == null || this.zhenlie.items == null) {
+                return;
+            }
+            int index = this.plate.holes.IndexOf(this.data);
+            if (index < 0) {
+                return;
+            }
+            List<CHole> parts = new List<CHole>();
+            foreach (var item in this.zhenlie.items) {
+                if (item == null || this.zhenlie.CheckIsHide(item.index)) {
+                    continue;
+                }
+                CHole part = Tool.Copy.CopyData(this.data);
+                part.zl = null;
+                Hole h = new Hole(this.plateinfo, this.plate, part);
+                if (item.data != null && item.data.z != 100) {
+                    h.SetPlateHoleLength(h.length * item.data.z / 100f);
+                    h.SetPlateHoleWidth(h.width * item.data.z / 100f);
+                }
+                h.MovePlateHole(item.center - this.center);
+                int a = Mathf.RoundToInt(GetZhenLieItemAngle(this.polygon, this.center, item));
+                if (a != 0) {
+                    h.CtrlRotate(a);
+                }
+                parts.Add(part);
+            }
+            this.plate.holes.RemoveAt(index);
+            this.plate.holes.InsertRange(index, parts);
+        }
+
+        /// <summary>
+        /// The turn of an array copy against the outline it was made from, in degrees, read off the
+        /// first point that is not at the centre.
+        /// </summary>
+        internal static float GetZhenLieItemAngle(List<List<Vector2>> polygon, Vector2 center, ZhenLieItemInfo item) {
+            if (polygon == null || item.polygon == null) {
+                return 0;
+            }
+            for (int i = 0; i < polygon.Count && i < item.polygon.Count; i++) {
+                if (polygon[i] == null || item.polygon[i] == null) {
+                    continue;
+                }
+                for (int j = 0; j < polygon[i].Count && j < item.polygon[i].Count; j++) {
+                    Vector2 v0 = polygon[i][j] - center;
+                    Vector2 v1 = item.polygon[i][j] - item.center;
+                    if (v0.sqrMagnitude < 1 || v1.sqrMagnitude < 1) {
+                        continue;
+                    }
+                    return Vector2.SignedAngle(v0, v1);
+                }
+            }
+            return 0;
+        }
+
+        /// <summary>
         /// Mirrors the outline within its own box, then mirrors the box across the plate's length.
         /// Example: xs 0.2 and xe 0.3 become 0.7 and 0.8. The left and right margins swap, and the
         /// offset and pivot flip.

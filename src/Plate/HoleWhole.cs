@@ -614,6 +614,38 @@ namespace Plate
             return true;
         }
 
+        /// <summary>
+        /// 阵列打散: each shown copy of the array becomes a cut-out of its own, in this one's place
+        /// in the plate: moved to the copy, turned and sized like it. Hidden copies are dropped.
+        /// Without an array nothing changes.
+        /// </summary>
+        public void BreakUpZhenLie()
+        {
+            if (plate == null || plate.holesw == null || data == null || data.zl == null) return;
+            if (zhenlie == null || zhenlie.items == null) return;
+            int index = plate.holesw.IndexOf(data);
+            if (index < 0) return;
+            List<Data.Plate.CHoleWhole> parts = new List<Data.Plate.CHoleWhole>();
+            foreach (var item in zhenlie.items)
+            {
+                if (item == null || zhenlie.CheckIsHide(item.index)) continue;
+                Data.Plate.CHoleWhole part = Tool.Copy.CopyData(data);
+                part.zl = null;
+                HoleWhole h = new HoleWhole(plateinfo, plate, part);
+                if (item.data != null && item.data.z != 100)
+                {
+                    h.SetPlateHoleWholeLength(Mathf.RoundToInt(part.l * item.data.z / 100f));
+                    h.SetPlateHoleWholeWidth(Mathf.RoundToInt(part.w * item.data.z / 100f));
+                }
+                h.MovePlateWholeHole(item.center - center);
+                int a = Mathf.RoundToInt(Hole.GetZhenLieItemAngle(polygon, center, item));
+                if (a != 0) h.SetPlateHoleWholeAngel(part.a + a);
+                parts.Add(part);
+            }
+            plate.holesw.RemoveAt(index);
+            plate.holesw.InsertRange(index, parts);
+        }
+
         public void CtrlRotate()
         {
             if (data == null) return;
