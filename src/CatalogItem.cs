@@ -59,4 +59,14 @@ public class CatalogItem : MonoBehaviour
             name.text = strName;
         }
     }
+
+    /// <summary>
+    /// Called with the catalogue and the toggle's new state whenever the toggle changes.
+    /// </summary>
+    public System.Action<Catalogue, bool> OnClick;
+
+    private void Start()
+    {
+        togOnClick.onValueChanged.AddListener((isOn) => OnClick?.Invoke(currCata, isOn));
+    }
 }

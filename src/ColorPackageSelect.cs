@@ -39,7 +39,7 @@ public class ColorPackageSelect : MonoBehaviour
         if (rootMgc != null)
         {
             List<ModelAttrModifier> listMAMs = new List<ModelAttrModifier>();
-            listMAMs = rootMgc.GetChildsComponent<ModelAttrModifier>(includeSelf: true);
+            listMAMs = rootMgc.GetChildsComponent<ModelAttrModifier>(isAll: true);
             if (listMAMs != null && listMAMs.Count > 0)
             {
                 // One entry is added per key of defaultMatchColor, so the result always has the

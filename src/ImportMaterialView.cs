@@ -400,7 +400,7 @@ public class ImportMaterialView : UIBase
                 {
                     inputHeight.text = texMaterial.height.ToString();
                 }
-            }, flashSize: false);
+            });
         }
 
         /// 加载法线图
@@ -420,7 +420,7 @@ public class ImportMaterialView : UIBase
                     isCreateNormal = false;
                     objInfoMask.gameObject.SetActive(true);
                     SetNorTexture(tex);
-                }, flashSize: false);
+                });
             }
         }
     }

@@ -156,7 +156,7 @@ public class MaterialPreviewView : UIBase
         Material material = MaterialManager.Instance.GetMaterialPool("Standard", "1", MaterialType.Standard);
 
         material.mainTexture = texMaterial;
-        material.SetNormal(texNor);
+        FCLComm.SetNormal(material, texNor);
         return material;
     }
 

@@ -80,14 +80,14 @@ public class ModelEditView : UIBase
         {
             // The material toggle has no isSet guard, so only the texture list is protected from
             // setup-time rebuilds.
-            componentListView.Init(ConfigDataManger.Instance.textureCatalogue, AddComponent, dragCall: DragAddComponent);
+            componentListView.Init(ConfigDataManger.Instance.textureCatalogue, AddComponent, _ActEndDrag_Call: DragAddComponent);
         }
     }
     private void MaterialFun(bool arg0)
     {
         if (arg0)
         {
-            componentListView.Init(ConfigDataManger.Instance.dicMaterialInfo, AddComponent, dragCall: DragAddComponent);
+            componentListView.Init(ConfigDataManger.Instance.dicMaterialInfo, AddComponent, _ActEndDrag_Call: DragAddComponent);
         }
     }
 
@@ -324,7 +324,7 @@ public class ModelEditView : UIBase
         }
         ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected(true);
         ModelViewer.ActivateModelViewer.cameraCtrl.LookAtTarget(LookSpeed.Immediately, LookDirection.TargetReverseDirection, ModelViewer.ActivateModelViewer.modelParent.gameObject);
-        currScheme = targetMGC.ModelEditConvert(_fclConfig, info);
+        currScheme = ModelConvertJson.ModelEditConvert(targetMGC, _fclConfig, info);
         ConfigDataManger.Instance.curBC = currScheme;
         // The UI is hidden during the capture and shown again only inside the callback, so the 512
         // thumbnail holds only the model.

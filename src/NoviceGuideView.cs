@@ -213,7 +213,7 @@ public class NoviceGuideView : UIBase
         }
         if (!string.IsNullOrEmpty(guideStep.guideContent))
         {
-            SingletonMono<SpeechTextManger>.Instance.Speach(GuideManager.Instance.currGuideLists, guideStep);
+            ZalreRen.SingletonMono<SpeechTextManger>.Instance.Speach(GuideManager.Instance.currGuideLists, guideStep);
         }
         SetClosePotion(null);
         switch (guideStep.style)

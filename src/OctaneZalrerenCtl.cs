@@ -87,7 +87,7 @@ public class OctaneZalrerenCtl : MonoBehaviour
             reqRender.device_name = renderDevice.ToString();
             // The degree value sent here is the enum's hash code.
             reqRender.degree = renderDegree.GetHashCode();
-            APIRequest.Instance.APIRequestForJson<BelraDor.ReqRenderTask, BelraDor.RenderTask>(BelraDor.BelraDorInterface.GetNextRenderTaskItem, reqRender, (isOK, data) =>
+            APIRequest.Instance.APIRequestForJson<BelraDor.ReqRenderTask, BelraDor.RenderTask>(BelraDor.APIConfig.GetFullURL(BelraDor.APIConfig.TaskGetNextRenderTaskItem), reqRender, (isOK, data) =>
             {
                 if (isOK && data != null)
                 {

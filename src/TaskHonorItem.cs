@@ -41,7 +41,7 @@ public class TaskHonorItem : MonoBehaviour
                 {
                     grayScript.SetGray(!taskHonor.reached);
                     GetHonor(_taskHonor);
-                }, needSave:true);
+                });
         }
     }
 

@@ -1668,7 +1668,7 @@ public class WoodDoorEditView : UIBase
         Bounds? bounds = modelFrame.GetBounds(modelFrame.childMAMs, false, false);
         // The camera is placed at half the model's bounding height, looking from the front, before
         // the thumbnail is captured.
-        ModelViewer.ActivateModelViewer.cameraCtrl.SetBestLookPoint(new Vector3(0, bounds.Value.size.y / 2, 0), new Vector3(0, 180, 0), null, ModelSpace.LookSpeed.Immediately);
+        ModelViewer.ActivateModelViewer.cameraCtrl.SetBestLookPoint(new Vector3(0, bounds.Value.size.y / 2, 0), new Vector3(0, 180, 0), null, LookSpeed.Immediately);
         config = ModelConvertJson.WoodDoorConvert(modelFrame, _config, name, catalogue, isFixedColor);
         currCatalogue = catalogue;
         // The UI is hidden for the capture and restored in the callback, so the thumbnail shows

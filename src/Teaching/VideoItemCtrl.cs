@@ -47,7 +47,7 @@ namespace Teaching
             addTime.text = TeachingView.startDate.AddSeconds((double)info.add_time).ToShortDateString().Replace('/', '-');
            
             // Init shows the count with units; UpdateViews later writes the plain number over it.
-            views.text = CommFun.CommFuns.GetNumOfUnits(this.info.down_count);
+            views.text = CommFun.CommFuns.GetNumOfUnits(this.info.down_count, null);
             // The date is still filled in but hidden.
             if (hideAddtime)
             {
