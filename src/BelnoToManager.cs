@@ -63,7 +63,7 @@ public class BelnoToManager
                     break;
                 case "Kd":
                     if (mat != null && parts.Length >= 4)
-                        mat.color = new Color(float.Parse(parts[1]), float.Parse(parts[2]), float.Parse(parts[3]));
+                        mat.color = new Color(ParseFloat(parts[1]), ParseFloat(parts[2]), ParseFloat(parts[3]));
                     break;
                 case "map_Kd":
                     string tex = Path.Combine(Path.GetDirectoryName(file), parts[parts.Length - 1]);
@@ -76,5 +76,10 @@ public class BelnoToManager
                     break;
             }
         }
+    }
+
+    private static float ParseFloat(string value)
+    {
+        return float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
     }
 }

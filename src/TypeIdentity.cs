@@ -4,5 +4,5 @@
 /// </summary>
 public enum TypeIdentity
 {
-    Handle = ModelClass.ComponentType.拉手,
+    Handle = (int)ModelClass.ComponentType.拉手,
 }
