@@ -465,7 +465,7 @@ public partial class HouseEditorControlMng : EditorControlMng
                             }
 
                             // 一対一替换
-                            GLDraw.GLDrawObj3D need = nfirst.CloneSelf(((EditorSocketMng)mng).cam);
+                            GLDraw.GLDrawObj3D need = nfirst.CloneSelf(nfirst.cam);
 
                             Config.ComponentPromotionOption cc = DAL.Config.FindComponentPromotion(compontentConfig.id);
 
@@ -473,7 +473,7 @@ public partial class HouseEditorControlMng : EditorControlMng
                             // Ground pieces are never tagged as deletable.
                             if (!(need is GLDraw.GLDrawObj3DHouseGround))
                             {
-                                GameObject_Extension.AddComponentNoRepeat<GLDraw.GLDrawTagCanDelete>(need.obj_extra);
+                                ZalreRen.CommonToolkit.AddMissingComponent<GLDraw.GLDrawTagCanDelete>(need.obj_extra);
                             }
 
                             if (need is GLDraw.GLDrawObj3DHouseKit)
@@ -588,7 +588,7 @@ public partial class HouseEditorControlMng : EditorControlMng
                             if (aidraw != null)
                             {
                                 string aagh = aidraw.name;
-                                GLDraw.GLDrawObj3D needd = aidraw.CloneSelf(((EditorSocketMng)mng).cam);
+                                GLDraw.GLDrawObj3D needd = aidraw.CloneSelf(aidraw.cam);
                                 GLDraw.GLDrawObj3DHouseModel need = needd as GLDraw.GLDrawObj3DHouseModel;
                                 // The clone keeps the original's name.
                                 need.name = aagh;
@@ -790,7 +790,7 @@ public partial class HouseEditorControlMng : EditorControlMng
                     {
                         // callback is called here without a null check and only on success. A
                         // failed swap reports nothing.
-                        callback(new List<ModelGroupCtl>() { empTarget.mng }, null);
+                        callback(new List<ModelGroupCtl>() { empTarget.model }, null);
                     }
                 });
             }
@@ -842,7 +842,7 @@ public partial class HouseEditorControlMng : EditorControlMng
                 {
                     if (b)
                     {
-                        callback(new List<ModelGroupCtl>() { empTarget.mng }, null);
+                        callback(new List<ModelGroupCtl>() { empTarget.model }, null);
                     }
                 });
             }
@@ -856,7 +856,7 @@ public partial class HouseEditorControlMng : EditorControlMng
                 {
                     if (b)
                     {
-                        callback(new List<ModelGroupCtl>() { empTarget.mng }, null);
+                        callback(new List<ModelGroupCtl>() { empTarget.model }, null);
                     }
                 });
             }
@@ -897,8 +897,8 @@ public partial class HouseEditorControlMng : EditorControlMng
                                 // The model is now attached to the editor's model root instead of
                                 // a mesh.
                                 mmm.belongObjFather = null;//原来是mesh，现在是模型
-                                mmm.belongObjMaster = mng.model;
-                                model.transform.parent = mng.model.transform;
+                                mmm.belongObjMaster = SceneInterfaceFunHelper.Model.GetModelRoot();
+                                model.transform.parent = mmm.belongObjMaster.transform;
                                 // Only the height is reset, to 0 under the new parent. x and z
                                 // keep their local values.
                                 model.transform.localPosition = new Vector3(model.transform.localPosition.x, 0, model.transform.localPosition.z);
