@@ -1306,4 +1306,26 @@ public partial class HouseEditorControlMng : EditorControlMng
             }
         }
     }
+
+    /// <summary>
+    /// Puts model in for need's models (b_replace) or beside them, reporting the shape that holds
+    /// it and whether anything changed.
+    /// </summary>
+    private void AddOrReplaceModel(GLDraw.GLDrawObj3DHouseModel need, ModelGroupCtl model, Action<List<GLDraw.GLDrawObj3D>> callback_list, Action<bool> callback_change, bool b_replace, BelraDor.BasicComponent compontentConfig)
+    {
+        if (need == null || model == null || compontentConfig == null)
+        {
+            callback_list?.Invoke(null);
+            callback_change?.Invoke(false);
+            return;
+        }
+        GLDraw.GLDrawObj3DHouseModel add = new GLDraw.GLDrawObj3DHouseModel(need.cam, new List<ModelGroupCtl>() { model });
+        if (b_replace)
+        {
+            need.Replace(add);
+            add = need;
+        }
+        callback_list?.Invoke(new List<GLDraw.GLDrawObj3D>() { add });
+        callback_change?.Invoke(true);
+    }
 }

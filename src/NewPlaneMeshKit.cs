@@ -5581,4 +5581,14 @@ public class NewPlaneMeshKit : NewDataMng, IMngInit, IMngInitIE, IPointParent, I
         return data.CheckHaveCham(p);
     }
     #endregion
+
+    /// <summary>
+    /// 检查合并: drops areas and cut lines left unused after a change and merges the lines that can be merged.
+    /// </summary>
+    public void TitlCheckMerge()
+    {
+        CheckRemoveRedundantArea();
+        DeleteNotUseCutLine();
+        UnionLine();
+    }
 }

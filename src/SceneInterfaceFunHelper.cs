@@ -715,4 +715,15 @@ public class SceneInterfaceFunHelper
         p3_ = center_mm + dirz * z2 + dirx * x2 + diry * y2;
         p4_ = center_mm + dirz * z2 + dirx * x1 + diry * y2;
     }
+
+    /// <summary>
+    /// Shows a short notice in the hint view, for the view's default time.
+    /// </summary>
+    public static void ToastNormalNotice(string msg)
+    {
+        UIMgr.Instance.Open("HintInfoView", false, (obj) =>
+        {
+            obj.GetComponent<HintInfoView>().SetInit(msg);
+        });
+    }
 }

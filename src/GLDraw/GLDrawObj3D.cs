@@ -15,6 +15,11 @@ namespace GLDraw
         public EditorControlPerspective cam { get; protected set; }
 
         /// <summary>
+        /// The scene object this shape stands for, where there is one; the base has none.
+        /// </summary>
+        public virtual GameObject obj_extra => null;
+
+        /// <summary>
         /// Lets a derived shape claim a scene transform as its own; the base claims nothing.
         /// </summary>
         public virtual bool CheckSelf(Transform m)

@@ -618,5 +618,19 @@ namespace GLDraw
         }
 
         #endregion
+
+        public override GameObject obj_extra => mng != null ? mng.gameObject : null;
+
+        /// <summary>
+        /// A new shape over the same kit, drawn in cam; a floor kit gives a ground shape.
+        /// </summary>
+        public GLDrawObj3D CloneSelf(EditorControlPerspective cam)
+        {
+            if (mng is NewPlaneMeshKitUpDownGround)
+            {
+                return new GLDrawObj3DHouseGround(cam, mng);
+            }
+            return new GLDrawObj3DHouseKit(cam, mng);
+        }
     }
 }

@@ -10,7 +10,7 @@ namespace GLDraw
     /// group's frame, bounds, anchors, moves and sizes are those of DrawObjs.ModelObj3D, which
     /// this shape keeps as its model; the shape draws the bound corners like the other bounds.
     /// </summary>
-    public class GLDrawObj3DHouseModel : GLDrawObj3DHouseBound, IGLDrawObjChooseInfoModel
+    public partial class GLDrawObj3DHouseModel : GLDrawObj3DHouseBound, IGLDrawObjChooseInfoModel
     {
         private const int min_hd = 1;
         private const int max_hd = 50000;
@@ -62,6 +62,7 @@ namespace GLDraw
         public override void InitInfo()
         {
             base.InitInfo();
+            InitDoorCtrls();
             bounds = ToBounds(model.bounds);
             if (bounds == null) return;
             InitBoundLine(bounds, null, GLDrawObjColorType.e_color_blue255, 0, 2);

@@ -192,6 +192,14 @@ namespace ModelClass
                     ids.Add(t);
             }
         }
+
+        /// <summary>
+        /// Measured size (mm) and centre of the model the component was read from; not stored.
+        /// </summary>
+        [Newtonsoft.Json.JsonIgnore] public float length;
+        [Newtonsoft.Json.JsonIgnore] public float height;
+        [Newtonsoft.Json.JsonIgnore] public float width;
+        [Newtonsoft.Json.JsonIgnore] public Vector3 center;
     }
 
     /// <summary>
