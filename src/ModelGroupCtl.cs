@@ -4607,4 +4607,18 @@ public class ModelGroupCtl : ComponentBase
         return results;
     }
     #endregion
+
+    /// <summary>
+    /// Puts a copy of the model group obj on target, at target's place, so that each target gets
+    /// its own; null when either is missing or obj holds no model group.
+    /// </summary>
+    public static ModelGroupCtl AddModelsGroupCtlToObj(GameObject target, GameObject obj)
+    {
+        if (target == null || obj == null || obj.GetComponent<ModelGroupCtl>() == null)
+        {
+            return null;
+        }
+        GameObject copy = Instantiate(obj, target.transform, false);
+        return copy.GetComponent<ModelGroupCtl>();
+    }
 }

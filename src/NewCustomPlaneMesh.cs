@@ -2774,4 +2774,34 @@ public class NewCustomPlaneMesh : NewCustomMesh
         return false;
     }
     #endregion
+
+    /// <summary>
+    /// 替换橱柜的模型: cabinet takes the place of the area's model; the old instances go and the
+    /// area data keeps the cabinet's component so that it is saved.
+    /// </summary>
+    public void ChangeMachineModel(BasicComponent compontentConfig, ModelGroupCtl cabinet)
+    {
+        if (compontentConfig == null || cabinet == null || models == null)
+        {
+            return;
+        }
+        CMeshModel model_data = models.Keys.FirstOrDefault();
+        if (model_data == null)
+        {
+            return;
+        }
+        List<ModelGroupCtl> old = models[model_data];
+        if (old != null)
+        {
+            for (int i = 0; i < old.Count; i++)
+            {
+                if (old[i] != null && old[i] != cabinet)
+                {
+                    UnityEngine.Object.DestroyImmediate(old[i].gameObject);
+                }
+            }
+        }
+        models[model_data] = new List<ModelGroupCtl> { cabinet };
+        model_data.com = ModelConvertJson.ConvertComponent(cabinet, false);
+    }
 }
