@@ -62,6 +62,7 @@ namespace GLDraw
         public override void InitInfo()
         {
             base.InitInfo();
+            InitDoorCtrls();
             bounds = ToBounds(model.bounds);
             if (bounds == null) return;
             InitBoundLine(bounds, null, GLDrawObjColorType.e_color_blue255, 0, 2);
