@@ -30,10 +30,23 @@ public static class Host
         }
         LoadFirstScene();
         int run = 0;
+        bool accept = false;
         while (run < frames && !PlayerLoop.QuitRequested)
         {
             run += PlayerLoop.RunFrames(1);
-            if (login != null && LoginView.Instance != null && LoginView.Instance.loginViewCtl.gameObject.activeInHierarchy)
+            if (login == null) continue;
+            if (accept)
+            {
+                // The user reads the agreement the login view asks for on a first start, and accepts it.
+                YHXYAndYSZCView.Instance.togIsOK.isOn = true;
+                YHXYAndYSZCView.Instance.btnConfirm.onClick.Invoke();
+                accept = false;
+            }
+            else if (UIMgr.Instance.IsOpen("YHXYAndYSZCView"))
+            {
+                accept = true;
+            }
+            else if (LoginView.Instance != null && LoginView.Instance.loginViewCtl.gameObject.activeInHierarchy)
             {
                 TypeLogin(LoginView.Instance.loginViewCtl, login[0], login[1]);
                 login = null;

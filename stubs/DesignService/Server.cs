@@ -104,6 +104,8 @@ namespace DesignService
                 ["Payment/queryTradeStatus"] = c => c.User.Paid ? (object)null : throw new Refusal("unpaid"),
                 ["Payment/getChargeHistory"] = c => new JArray(),
                 ["Payment/getConsumeHistory"] = c => new JArray(),
+                // The pay page's quick sign-in: the page itself is outside, opened by Application.OpenURL.
+                ["user/createwebquicklogin"] = c => new JObject { ["token"] = c.Token, ["domain"] = new Uri(Url).Host, ["sign"] = "" },
 
                 ["File/Upload"] = Upload,
             };
