@@ -5,9 +5,9 @@ using UnityEngine;
 
 public static partial class IEnumeratorAwaitExtensions
 {
-    public static TaskAwaiter GetAwaiter(this WaitForEndOfFrame instruction) => PlayerLoop.Await(YieldEndOfFrame(instruction)).GetAwaiter();
+    public static TaskAwaiter GetAwaiter(this WaitForEndOfFrame instruction) => PlayerLoop.Await(YieldOnce(instruction)).GetAwaiter();
 
-    static IEnumerator YieldEndOfFrame(WaitForEndOfFrame instruction)
+    static IEnumerator YieldOnce(object instruction)
     {
         yield return instruction;
     }
