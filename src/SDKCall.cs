@@ -137,7 +137,7 @@ public class SDKCall : MonoBehaviour
 
     public string SaveExcelWindows(string name)
     {
-        return GetSavePath(name, "xlsx");
+        return GetSavePath(name, "xls");
     }
 
     public string SaveDXFWindows()

@@ -349,7 +349,8 @@ namespace OfferQuote
 			rowCus.GetCell(1).SetCellValue(projectInfo.CustomerName);
 			rowCus.GetCell(headerCol).SetCellValue("电话");
 			rowCus.GetCell(headerCol + 1).SetCellValue(projectInfo.CustomerPhone);
-			sheet.AddMergedRegion(new CellRangeAddress(1, 1, headerCol + 1, maxCol - 1));
+			// NPOI refuses a merge of one cell: with the 5 systematic columns the value stands alone in E.
+			if (headerCol + 1 < maxCol - 1) sheet.AddMergedRegion(new CellRangeAddress(1, 1, headerCol + 1, maxCol - 1));
 
 			IRow rowCusName = sheet.GetRow(2);
 			rowCusName.GetCell(0).SetCellValue("地址");
@@ -357,7 +358,7 @@ namespace OfferQuote
 			rowCusName.GetCell(1).SetCellValue(projectInfo.Address);
 			rowCusName.GetCell(headerCol).SetCellValue("日期");
 			rowCusName.GetCell(headerCol + 1).SetCellValue(projectInfo.Date);
-			sheet.AddMergedRegion(new CellRangeAddress(2, 2, headerCol + 1, maxCol - 1));
+			if (headerCol + 1 < maxCol - 1) sheet.AddMergedRegion(new CellRangeAddress(2, 2, headerCol + 1, maxCol - 1));
 
 		}
         //定制报价转化表格，方式2
