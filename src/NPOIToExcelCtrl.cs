@@ -65,9 +65,7 @@ public class NPOIToExcelCtrl : MonoBehaviour
         // freeze pane keeps those four visible.
         rowMax = 4;
         Debug.Log("创建文件");
-        // OpenOrCreate does not truncate, so if the new workbook is shorter than an older file,
-        // trailing bytes of the old file remain after Write.
-        FileStream fs = new FileStream(filePath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+        FileStream fs = new FileStream(filePath, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite);
         HSSFWorkbook workbook = new HSSFWorkbook();
         workbook.CreateSheet(info.proName);
 

@@ -25,6 +25,9 @@ public class ExcelTests
         return path;
     }
 
+    // The file the exports write before they share it (or, on desktop, copy it to the saved path).
+    static string Written() => CommFun.CommFuns.GetFileLoadOutPath(Config.ConfigInfo.OfferDataPath_Customized) + "方案分享.xls";
+
     static IWorkbook Read(string path)
     {
         using (var fs = File.OpenRead(path)) return new HSSFWorkbook(fs);
@@ -69,14 +72,18 @@ public class ExcelTests
         var project = new CabProjectData(new ProjectInformation("Kitchen", "Wang", "139", "Road 1", "2026-12-13", "li", false),
             new List<CabinetInfo> { Cabinet("Base cabinet", false, Line("door", 0.7f, 0.4f, 0.28f, 300), Line("side", 0.7f, 0.5f, 0.35f, 100)) });
 
+        // A longer quote written before leaves nothing behind: the file is written anew.
+        File.WriteAllBytes(Written(), new byte[100000]);
+
         OfferDataCvtJsonToExcelByNPOI.Init<CabProjectData>(project);
 
+        Assert.True(new FileInfo(path).Length < 100000);
         IWorkbook book = Read(path);
         Assert.Equal(new[] { "0_Kitchen_展开报价", "汇总" }, new[] { book.GetSheetName(0), book.GetSheetName(1) });
         ISheet sheet = book.GetSheetAt(0);
         Assert.Equal("Kitchen 展开报价", Value(book, sheet, 0, 0));
         Assert.Equal("Base cabinet", Value(book, sheet, 3, 0));
-        for (int i = 0; i < 9; i++) Assert.Equal(OfferDataCvtJsonToExcelByNPOI.customizedCatalogue[i], Value(book, sheet, 4, i));
+        Assert.Equal(OfferDataCvtJsonToExcelByNPOI.customizedCatalogue, Enumerable.Range(0, 9).Select(c => Value(book, sheet, 4, c)));
         Assert.Equal(new object[] { "door", 0.7, 0.4, 0.28, 1.0, 18.0, 300.0, 84.0, "oak" }, Round(book, sheet, 5, 0, 1, 2, 3, 4, 5, 6, 7, 8));
         // The cabinet's subtotal row, then the sheet's totals over the subtotals.
         Assert.Equal(new object[] { "板件面积小计", 0.63, "价格小计", 119.0 }, Round(book, sheet, 7, 2, 3, 6, 7));
@@ -88,8 +95,9 @@ public class ExcelTests
         Assert.Equal(ConfigDataManger.Instance.userInfoStatus.info.fullname, Value(book, gather, 5, 1));
     }
 
-    // Several schemes: each sheet totals the subtotals of its cabinets, the overview totals the
-    // sheets; a cupboard's column D is a length, a cabinet's an area.
+    // Several schemes, as the gathering view reads them back from the quotes the quote view cached:
+    // each sheet totals the subtotals of its cabinets, the overview totals the sheets; a
+    // cupboard's column D is a length, a cabinet's an area.
     [Fact]
     public void CustomizedSchemesTotalTheirCabinetsAndTheOverviewTotalsTheSchemes()
     {
@@ -100,7 +108,8 @@ public class ExcelTests
         var study = new CabProjectData(new ProjectInformation("Study", offerState: false), new List<CabinetInfo> {
             Cabinet("Desk", false, Line("top", 0.6f, 1.2f, 0.72f, 200)) });
 
-        OfferDataCvtJsonToExcelByNPOI.Init<List<CabProjectData>>(new List<CabProjectData> { hall, study });
+        var cached = new List<CabProjectData> { hall, study }.Select(p => ZalreRen.JsonHelper.ConvertClass<CabProjectData>(ZalreRen.JsonHelper.ConvertJson(p)));
+        OfferDataCvtJsonToExcelByNPOI.Init<List<CabProjectData>>(cached.Select(p => new CabProjectData((object)p)).ToList());
 
         IWorkbook book = Read(path);
         Assert.Equal(new[] { "0_Hall_投影报价", "1_Study_展开报价", "汇总" }, Enumerable.Range(0, 3).Select(book.GetSheetName));
@@ -158,9 +167,13 @@ public class ExcelTests
             new TempData { name = "Wardrobe", classInfo = "handle", count = "4", price = "5元", tip = "brass" },
             new TempData { name = "Desk", classInfo = "top", isPlate = true, area = "0.72", count = "1", price = "200" } } };
 
+        string path = Written();
+        File.WriteAllBytes(path, new byte[100000]);
+
         NPOIToExcelCtrl.Init(data);
 
-        IWorkbook book = Read(CommFun.CommFuns.GetFileLoadOutPath(Config.ConfigInfo.OfferDataPath_Customized) + "方案分享.xls");
+        Assert.True(new FileInfo(path).Length < 100000);
+        IWorkbook book = Read(path);
         ISheet sheet = book.GetSheetAt(0);
         Assert.Equal("Flat展开报价", Value(book, sheet, 0, 0));
         Assert.Equal(new MenuData().unbendList, Enumerable.Range(0, 10).Select(c => Value(book, sheet, 3, c)));

@@ -1151,7 +1151,7 @@ namespace OfferQuote
                 return;
             }
 
-            var fs = new FileStream(filePath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);//创建写入文件 
+            var fs = new FileStream(filePath, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite);//创建写入文件 
 
             NPOIBook.Write(fs);
 
