@@ -109,6 +109,7 @@ namespace DesignService
 
                 ["File/Upload"] = Upload,
             };
+            AddJobRoutes();
         }
 
         /// <summary>Gives the service a user that may sign in (by phone, or by email when the name holds '@').</summary>

@@ -1,0 +1,34 @@
+// Stand-in for the program's design service: the routes of its jobs (schemes, render tasks) that Server.cs lacks or answers in another shape.
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace DesignService
+{
+    public partial class Server
+    {
+        void AddJobRoutes()
+        {
+            // A scheme sent again with the packet_id the service gave it replaces the kept one.
+            m_Routes["Material/UploadComponentItem"] = c =>
+            {
+                JObject saved = (long?)c.Body["id"] > 0 ? UpdateComponent(c) : (JObject)UploadComponent(c);
+                saved["packet_id"] = Items("component").First(i => (long)i["id"] == (long)saved["id"])["packet_id"] = saved["id"];
+                return saved;
+            };
+            // Every caller asks the properties of a category (GetPropertiesReq.cateid): the service's
+            // own items of kind "property" whose cid is that category.
+            m_Routes["Material/getProperties"] = c => new JArray(Items("property").Where(p => (long?)p["cid"] == ((long?)c.Body["cateid"] ?? 0)));
+            // The client's own render request fills in the image and thumbnail of its task.
+            m_Routes["Task/UpdateRenderTaskItem"] = c => { Mine("render", (long)c.Body["id"], c).Merge(c.Body); return null; };
+        }
+
+        JObject UpdateComponent(Call c)
+        {
+            JObject item = Mine("component", (long)c.Body["id"], c);
+            item.Merge(c.Body);
+            item["cid"] = c.Body["cateid"];
+            item["update_time"] = Now();
+            return new JObject { ["id"] = item["id"], ["update_time"] = item["update_time"] };
+        }
+    }
+}

@@ -1,0 +1,147 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using BelraDor;
+using UnityEngine;
+using UnityEngine.Networking;
+using Xunit;
+
+// The jobs that the program runs against its design service, here the stand-in on this machine:
+// signed in through APIRequest.UserLogin, each job goes through the program's own request code.
+public class DesignServiceTests : IDisposable
+{
+    readonly DesignService.Server m_Service = new DesignService.Server();
+    readonly string m_PlayerDir = Environment.GetEnvironmentVariable("UNITY_PLAYER_DIR");
+    readonly GameObject m_App;
+
+    public DesignServiceTests()
+    {
+        Environment.SetEnvironmentVariable("UNITY_PLAYER_DIR", Path.Combine(Path.GetTempPath(), "service-test-" + Guid.NewGuid().ToString("N")));
+        m_Service.AddUser("13800000001", "secret1");
+        m_Service.AddUser("13800000002", "secret2");
+        m_Service.Start();
+        // The App object as the first scene holds it: Awake adds the managers. It stays disabled,
+        // so that its Start does not run the stages.
+        m_App = new GameObject("App");
+        m_App.AddComponent<App>().enabled = false;
+    }
+
+    public void Dispose()
+    {
+        UnityEngine.Object.DestroyImmediate(m_App);
+        m_Service.Stop();
+        Environment.SetEnvironmentVariable("UNITY_PLAYER_DIR", m_PlayerDir);
+    }
+
+    // Runs frames until the request's callback has come.
+    static T Wait<T>(Action<Action<T>> request)
+    {
+        bool done = false;
+        T result = default;
+        request(r => { result = r; done = true; });
+        for (var clock = System.Diagnostics.Stopwatch.StartNew(); !done && clock.Elapsed.TotalSeconds < 20; Thread.Sleep(2))
+            PlayerLoop.RunFrame();
+        Assert.True(done, "no answer");
+        return result;
+    }
+
+    static LoginReturn SignIn(string phone, string password) =>
+        Wait<LoginReturn>(done => APIRequest.Instance.UserLogin(new Login { phone = phone, password = password }, done));
+
+    static List<AlbumData> Albums() =>
+        Wait<List<AlbumData>>(done => APIRequest.Instance.APIRequestForJson<ReqAlbum, List<AlbumData>>(
+            "http://v2.api.shop.example/album/getAlbumList", new ReqAlbum(), (ok, list) => done(list)));
+
+    static AlbumData SaveAlbum(string name) =>
+        Wait<AlbumData>(done => APIRequest.Instance.APIRequestForJson<AlbumData, AlbumData>(
+            "http://v2.api.shop.example/album/saveAlbumItem", new AlbumData { name = name }, (ok, data) => done(data)));
+
+    static bool RemoveAlbum(AlbumData album) =>
+        Wait<bool>(done => APIRequest.Instance.APIRequestForJson<AlbumData, RemoveRetData>(
+            "http://v2.api.example/album/removeAlbumItem", album, (ok, data) => done(ok)));
+
+    static FileData Upload(string name, byte[] data) =>
+        Wait<FileData>(done => APIRequest.Instance.FileUpload(
+            new List<IMultipartFormSection> { new MultipartFormFileSection("file", data, name, "application/octet-stream") }, done));
+
+    // Downloads as the program's download queue does, into a file of the player's folder.
+    string Download(string url)
+    {
+        string path = Path.Combine(Application.persistentDataPath, Guid.NewGuid().ToString("N"));
+        Wait<UnityWebRequest>(done => m_App.AddComponent<DataDownTask>().AddDownItem(url, path, done));
+        return File.ReadAllText(path);
+    }
+
+    [Fact]
+    public void SchemeIsSavedListedAndDownloaded()
+    {
+        SignIn("13800000001", "secret1");
+        FileData file = Upload("scheme.json", Encoding.UTF8.GetBytes("{\"walls\":4}"));
+        var info = new Req_UpoadComponentModel_Info { name = "Kitchen", cateid = 7, storage_path = file.url };
+        Res_UpoadComponentModel_Info saved = Wait<Res_UpoadComponentModel_Info>(done => APIRequest.Instance.Req_UpoadComponentModel(info, done));
+
+        List<BasicComponent> list = Wait<List<BasicComponent>>(done => APIRequest.Instance.GetBackpackComponents(new ReCategory { cateid = 7 }, done));
+        Assert.Equal(new[] { "Kitchen" }, list.Select(c => c.name));
+        BasicComponent scheme = Wait<BasicComponent>(done => APIRequest.Instance.GetComponentItem(new ReComponent(saved.id), done));
+        Assert.Equal("{\"walls\":4}", Download(CommFun.CommFuns.GetUrlForFileName(scheme.storage_path)));
+    }
+
+    [Fact]
+    public void AlbumIsSavedListedAndRemoved()
+    {
+        SignIn("13800000001", "secret1");
+        AlbumData album = SaveAlbum("Living room");
+        Assert.Equal(new[] { "Living room" }, Albums().Select(a => a.name));
+        Assert.True(RemoveAlbum(album));
+        Assert.Empty(Albums());
+    }
+
+    [Fact]
+    public void RenderTaskIsCreatedAndItsStateReadBack()
+    {
+        SignIn("13800000001", "secret1");
+        var render = new ReqCreateRenderTaskItem { name = "Bedroom" };
+        Assert.True(Wait<bool>(done => APIRequestManager.Instance.APIRequestJieTuPanorama(new Render.Project(), render, new Texture2D(8, 4), done)));
+
+        List<RenderTask> tasks = Wait<List<RenderTask>>(done => APIRequest.Instance.GetRenderTaskHistory(new ReqRenderTaskHistory(), (list, data) => done(list)));
+        RenderTask task = Assert.Single(tasks);
+        Assert.Equal(("Bedroom", 2), (task.name, task.status));
+        Assert.Contains("\"render\"", Download(task.project));
+        Assert.NotEmpty(Download(task.output_file));
+    }
+
+    [Fact]
+    public void FileIsUploadedAndServedBackUnderTheFileHost()
+    {
+        SignIn("13800000001", "secret1");
+        FileData file = Upload("note.txt", Encoding.UTF8.GetBytes("hello"));
+        Assert.StartsWith(APIConfig.FileURL, file.url);
+        Assert.Equal("hello", Download(file.url));
+    }
+
+    // A request without a session is answered 10000: ApiRequest signs in again with the account the
+    // login view saved, and sends the request once more.
+    [Fact]
+    public void RequestWithoutSessionSignsInWithTheSavedAccountAndIsSentAgain()
+    {
+        ConfigDataManger.Instance.userConfig.userName = "13800000001";
+        ConfigDataManger.Instance.userConfig.userPassword = CommFun.Crypt.EncryptDES("secret1", APIConfig.Keys);
+        Assert.Equal("Hall", SaveAlbum("Hall").name);
+        Assert.Equal("Hall", Assert.Single(Albums()).name);
+    }
+
+    [Fact]
+    public void SomeoneElsesAlbumIsNeitherListedNorRemoved()
+    {
+        SignIn("13800000002", "secret2");
+        AlbumData theirs = SaveAlbum("Theirs");
+        SignIn("13800000001", "secret1");
+        Assert.Empty(Albums());
+        Assert.False(RemoveAlbum(theirs));
+        SignIn("13800000002", "secret2");
+        Assert.Single(Albums());
+    }
+}
