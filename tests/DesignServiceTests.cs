@@ -75,18 +75,49 @@ public class DesignServiceTests : IDisposable
         return File.ReadAllText(path);
     }
 
+    // Sends a scheme kept on this machine as ExUploadManager does; returns the kept one.
+    static BasicComponent SaveScheme(BasicComponent scheme) =>
+        Wait<BasicComponent>(done => ExUploadManager.instance.UpdataComponent(scheme, (ok, saved) => done(ok ? saved : null)));
+
+    static List<BasicComponent> Backpack() =>
+        Wait<List<BasicComponent>>(done => APIRequest.Instance.GetBackpackComponents(new ReCategory { cateid = 7 }, done));
+
+    // A scheme as SaveGroupModel keeps it on this machine: its item, its file and its thumbnail.
+    BasicComponent LocalScheme(string name, string json)
+    {
+        m_Service.Add("property", new { id = 5, cid = 7, key = "width" });
+        var scheme = new BasicComponent { id = -1001, name = name, cid = 7, mode = -1, dependency = new List<long>(),
+            thumbnail = "Component/-1001_Thumbnail.png", storage_path = "Component/-1001_Path.json" };
+        ConfigDataManger.Instance.AddLocalComponent(scheme, true);
+        CommFun.CommFuns.SaveFile(CommFun.CommFuns.GetFileLoadOutPath(scheme.storage_path), json);
+        CommFun.CommFuns.SaveFile(CommFun.CommFuns.GetFileLoadOutPath(scheme.thumbnail), new Texture2D(4, 4).EncodeToPNG());
+        return scheme;
+    }
+
     [Fact]
     public void SchemeIsSavedListedAndDownloaded()
     {
         SignIn("13800000001", "secret1");
-        FileData file = Upload("scheme.json", Encoding.UTF8.GetBytes("{\"walls\":4}"));
-        var info = new Req_UpoadComponentModel_Info { name = "Kitchen", cateid = 7, storage_path = file.url };
-        Res_UpoadComponentModel_Info saved = Wait<Res_UpoadComponentModel_Info>(done => APIRequest.Instance.Req_UpoadComponentModel(info, done));
+        Assert.NotNull(SaveScheme(LocalScheme("Kitchen", "{\"walls\":4}")));
 
-        List<BasicComponent> list = Wait<List<BasicComponent>>(done => APIRequest.Instance.GetBackpackComponents(new ReCategory { cateid = 7 }, done));
-        Assert.Equal(new[] { "Kitchen" }, list.Select(c => c.name));
-        BasicComponent scheme = Wait<BasicComponent>(done => APIRequest.Instance.GetComponentItem(new ReComponent(saved.id), done));
-        Assert.Equal("{\"walls\":4}", Download(CommFun.CommFuns.GetUrlForFileName(scheme.storage_path)));
+        BasicComponent listed = Assert.Single(Backpack());
+        Assert.Equal("Kitchen", listed.name);
+        BasicComponent item = Wait<BasicComponent>(done => APIRequest.Instance.GetComponentItem(new ReComponent(listed.id), done));
+        Assert.Equal("{\"walls\":4}", Download(CommFun.CommFuns.GetUrlForFileName(item.storage_path)));
+    }
+
+    // Saved again after a change (kept on this machine as SaveGroupModel keeps it), the scheme goes
+    // with its packet_id and replaces the kept one.
+    [Fact]
+    public void SchemeSavedAgainReplacesTheKeptOne()
+    {
+        SignIn("13800000001", "secret1");
+        BasicComponent saved = SaveScheme(LocalScheme("Kitchen", "{}"));
+        saved.name = "Kitchen 2";
+        saved.isNeedUp = true;
+        ConfigDataManger.Instance.AddLocalComponent(saved, true);
+        Assert.NotNull(SaveScheme(saved));
+        Assert.Equal(new[] { "Kitchen 2" }, Backpack().Select(c => c.name));
     }
 
     [Fact]
