@@ -15,11 +15,12 @@ public class DesignServiceTests : IDisposable
 {
     readonly DesignService.Server m_Service = new DesignService.Server();
     readonly string m_PlayerDir = Environment.GetEnvironmentVariable("UNITY_PLAYER_DIR");
+    readonly string m_TestDir = Path.Combine(Path.GetTempPath(), "service-test-" + Guid.NewGuid().ToString("N"));
     readonly GameObject m_App;
 
     public DesignServiceTests()
     {
-        Environment.SetEnvironmentVariable("UNITY_PLAYER_DIR", Path.Combine(Path.GetTempPath(), "service-test-" + Guid.NewGuid().ToString("N")));
+        Environment.SetEnvironmentVariable("UNITY_PLAYER_DIR", m_TestDir);
         m_Service.AddUser("13800000001", "secret1");
         m_Service.AddUser("13800000002", "secret2");
         m_Service.Start();
@@ -59,9 +60,9 @@ public class DesignServiceTests : IDisposable
         Wait<AlbumData>(done => APIRequest.Instance.APIRequestForJson<AlbumData, AlbumData>(
             "http://v2.api.shop.example/album/saveAlbumItem", new AlbumData { name = name }, (ok, data) => done(data)));
 
-    static bool RemoveAlbum(AlbumData album) =>
-        Wait<bool>(done => APIRequest.Instance.APIRequestForJson<AlbumData, RemoveRetData>(
-            "http://v2.api.example/album/removeAlbumItem", album, (ok, data) => done(ok)));
+    static RemoveRetData RemoveAlbum(AlbumData album) =>
+        Wait<RemoveRetData>(done => APIRequest.Instance.APIRequestForJson<AlbumData, RemoveRetData>(
+            "http://v2.api.example/album/removeAlbumItem", album, (ok, data) => done(data)));
 
     static FileData Upload(string name, byte[] data) =>
         Wait<FileData>(done => APIRequest.Instance.FileUpload(
@@ -125,8 +126,15 @@ public class DesignServiceTests : IDisposable
     {
         SignIn("13800000001", "secret1");
         AlbumData album = SaveAlbum("Living room");
+        var image = new ReqAlbumImage { albumId = album.id, title = "Sofa", url = Upload("sofa.png", new byte[] { 1 }).url };
+        Wait<AlbumImage>(done => APIRequest.Instance.APIRequestForJson<ReqAlbumImage, AlbumImage>(
+            "http://api.example/album/saveImageItem", image, (ok, data) => done(data)));
         Assert.Equal(new[] { "Living room" }, Albums().Select(a => a.name));
-        Assert.True(RemoveAlbum(album));
+        List<AlbumImage> images = Wait<List<AlbumImage>>(done => APIRequest.Instance.APIRequestForJson<ReqAlbum, List<AlbumImage>>(
+            "http://v2.api.shop.example/album/getAlbumImageList", new ReqAlbum { albumId = album.id }, (ok, list) => done(list)));
+        Assert.Equal(("Sofa", album.id), (Assert.Single(images).title, images[0].album_id));
+
+        Assert.Equal(1, RemoveAlbum(album).detail_removed_count);
         Assert.Empty(Albums());
     }
 
@@ -171,7 +179,7 @@ public class DesignServiceTests : IDisposable
         AlbumData theirs = SaveAlbum("Theirs");
         SignIn("13800000001", "secret1");
         Assert.Empty(Albums());
-        Assert.False(RemoveAlbum(theirs));
+        Assert.Null(RemoveAlbum(theirs));
         SignIn("13800000002", "secret2");
         Assert.Single(Albums());
     }
