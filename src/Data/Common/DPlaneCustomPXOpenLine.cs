@@ -34,16 +34,23 @@ namespace Data.Common
         }
 
         /// <summary>
-        /// 整体平移: every line of every group, by dpos rounded to whole millimetres.
+        /// 整体平移: every line of every group, and the chamfers keyed by their joins, by dpos
+        /// rounded to whole millimetres.
         /// </summary>
         public void Move(Vector2 dpos)
         {
-            ForEachLine(l => l.Move(Mathf.RoundToInt(dpos.x), Mathf.RoundToInt(dpos.y)));
+            int dx = Mathf.RoundToInt(dpos.x), dy = Mathf.RoundToInt(dpos.y);
+            ForEachLine(l => l.Move(dx, dy));
+            ForEachCham(c => c.SetPointChamCut(c.x + dx, c.y + dy));
         }
-        //对图案拉伸
+        /// <summary>
+        /// 对图案拉伸: the lines, and the chamfers at their joins by the same rule as the line ends.
+        /// </summary>
         public void AdaptZoom(float old_minx, float old_miny, float new_minx, float new_miny, float blx, float bly)
         {
             ForEachLine(l => l.AdaptZoom(old_minx, old_miny, new_minx, new_miny, blx, bly));
+            ForEachCham(c => c.SetPointChamCut(Mathf.RoundToInt(old_minx + (c.x - new_minx) * blx),
+                Mathf.RoundToInt(old_miny + (c.y - new_miny) * bly)));
         }
         /// <summary>
         /// 改变数据 方便模板切换: the lines and, as CPlane does, the chamfers at their joins.
@@ -52,12 +59,17 @@ namespace Data.Common
             float new_minx, float new_maxx, float new_miny, float new_maxy)
         {
             ForEachLine(l => l.DoTransformData(jgg, template_minx, template_maxx, template_miny, template_maxy, new_minx, new_maxx, new_miny, new_maxy));
+            ForEachCham(c => c.DoTransformData(jgg, template_minx, template_maxx, template_miny, template_maxy, new_minx, new_maxx, new_miny, new_maxy));
+        }
+
+        private void ForEachCham(System.Action<CPlaneChamfer> action)
+        {
             if (ls == null) return;
             foreach (var g in ls)
             {
                 if (g?.chams_cut == null) continue;
                 foreach (var c in g.chams_cut)
-                    c?.DoTransformData(jgg, template_minx, template_maxx, template_miny, template_maxy, new_minx, new_maxx, new_miny, new_maxy);
+                    if (c != null) action(c);
             }
         }
 
