@@ -17,7 +17,7 @@ public class CustomWallObserverView : UIBase
     //实物AR柜体观察页面控制器
     [SerializeField] private InfoView InfoView_;
     [SerializeField] private CanvasGroup canvasGroup;
-    [SerializeField] private CustomWallController_ controller;
+    [SerializeField] private CustomWallController controller;
     [SerializeField] private UICustomWallTopGroup_ top_group;
     [SerializeField] private Button btn_draw_exit;
     [SerializeField] private Toggle btn_2D;
