@@ -81,6 +81,7 @@ public class App : MonoBehaviour
         // InitSetting adds ScreenAdaptEvent, so it must run before the resize handler below
         // subscribes to ScreenAdaptEvent.Instance.
         InitSetting();
+        LoadStateSetting();
         // Only desktop players react to window resizing. InitSetting maps macOS to WindowsPlayer
         // as well.
         if (platform == ZalreRenPlatform.WindowsPlayer)

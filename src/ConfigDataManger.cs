@@ -603,14 +603,15 @@ public class ConfigDataManger : MonoBehaviour
     private void SetDefaultAddColumnArk()
     {
         dicDefaultAddColumnArk.Clear();
+        // The names of the blank entries are not in this copy: a repeated blank name keeps the first.
         dicDefaultAddColumnArk.Add("", 30695);
-        dicDefaultAddColumnArk.Add("", 96395);
-        dicDefaultAddColumnArk.Add("", 1168);
+        dicDefaultAddColumnArk.TryAdd("", 96395);
+        dicDefaultAddColumnArk.TryAdd("", 1168);
         dicDefaultAddColumnArk.Add("底柜", 10);
         dicDefaultAddColumnArk.Add("橱柜底柜", 954);
         dicDefaultAddColumnArk.Add("顶柜", 8);
         dicDefaultAddColumnArk.Add("侧柜", 4);
-        dicDefaultAddColumnArk.Add("", 1211);
+        dicDefaultAddColumnArk.TryAdd("", 1211);
     }
 
     public void OnChangeUserInfo()

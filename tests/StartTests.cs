@@ -15,6 +15,35 @@ public class StartTests
         Assert.Contains("stage: Login, LoginView open: True", output);
     }
 
+    // The start with the design service's stand-in that the test runs itself: a wrong password is
+    // refused at Login; the right one of a user the test has marked paid goes on to Main.
+    [Fact]
+    public void LoginIsRefusedWithAWrongPasswordAndReachesMainWithTheRightOne()
+    {
+        var service = new DesignService.Server();
+        service.AddUser("13800000000", "secret1");
+        service.SetPaid("13800000000", DateTime.Now.AddDays(30));
+        // The catalogue and the basic model that the Loading stage requires, with the model's files.
+        long category = service.Add("category", new { name = "Cabinets" });
+        service.Add("component", new { name = "Panel", basic = true, cid = category, thumbnail = "panel.png", storage_path = "panel.zip" });
+        service.PutFile("panel.png", new byte[] { 1 });
+        service.PutFile("panel.zip", new byte[] { 2 });
+        try
+        {
+            string refused = RunHost(service.Start(), "300 --login 13800000000:secret2");
+            Assert.Contains("wrong account or password", refused);
+            Assert.Contains("stage: Login, LoginView open: True", refused);
+
+            string output = RunHost(service.Url, "600 --login 13800000000:secret1");
+            Assert.Contains("Stage: Login -> Loading", output);
+            Assert.Contains("stage: Main,", output);
+        }
+        finally
+        {
+            service.Stop();
+        }
+    }
+
     static string RunHost(string serviceUrl, string arguments)
     {
         string root = AppContext.BaseDirectory;
@@ -35,6 +64,7 @@ public class StartTests
             var error = host.StandardError.ReadToEndAsync();
             string output = host.StandardOutput.ReadToEnd();
             host.WaitForExit();
+            File.WriteAllText("/tmp/hostout.txt", output + "\n-----\n" + error.Result);
             Assert.True(host.ExitCode == 0, output + error.Result);
             Assert.DoesNotContain("Exception:", error.Result);
             return output;

@@ -109,6 +109,7 @@ namespace DesignService
 
                 ["File/Upload"] = Upload,
             };
+            AddLoadingRoutes();
         }
 
         /// <summary>Gives the service a user that may sign in (by phone, or by email when the name holds '@').</summary>
@@ -116,7 +117,7 @@ namespace DesignService
         {
             lock (m_Lock)
             {
-                var info = new JObject { ["id"] = m_NextId++, ["type"] = 1, ["fullname"] = name, ["add_time"] = Now() };
+                var info = new JObject { ["id"] = m_NextId++, ["type"] = 1, ["fullname"] = name, ["add_time"] = Now(), ["degree"] = new JObject { ["degree"] = 0 } };
                 info[name.Contains("@") ? "email" : "phone"] = name;
                 m_Users[name] = new User { Password = password, Info = info };
             }

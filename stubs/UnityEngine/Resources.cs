@@ -1,10 +1,11 @@
-// Stand-in for UnityEngine.Resources: prefabs are built from their component's type, art is a blank placeholder, text comes from the shipped Resources folder.
+// Stand-in for UnityEngine.Resources: prefabs are built from their component's type and shipped layout, art is a blank placeholder, text comes from the shipped Resources folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
 {
@@ -23,6 +24,7 @@ namespace UnityEngine
     public static partial class Resources
     {
         static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
+        static readonly Dictionary<string, JObject> s_Layouts = new Dictionary<string, JObject>();
         static Dictionary<string, Type> s_Components;
         static int s_Assemblies;
 
@@ -50,19 +52,21 @@ namespace UnityEngine
             Type component = ComponentNamed(name);
             if (component != null && (type == typeof(Object) || type == typeof(GameObject) || type.IsAssignableFrom(component)))
             {
-                GameObject prefab = Prefab(name, component);
+                GameObject prefab = Prefab(name, component, path);
                 return type == typeof(Object) || type == typeof(GameObject) ? prefab : prefab.GetComponent(type);
             }
             if (type == typeof(Object)) return LoadText(path);
             return null;
         }
 
-        // A prefab as Unity would hold it: its component, and a child object for each serialized reference.
-        static GameObject Prefab(string name, Type component)
+        // A prefab as Unity would hold it: its component, its layout, and a child object for each serialized reference left.
+        static GameObject Prefab(string name, Type component, string path)
         {
             var go = new GameObject(name, typeof(RectTransform)) { m_IsAsset = true };
             GameObject.s_Roots.Remove(go);
-            Fill(go.AddComponent(component), new HashSet<Type> { component }, 0);
+            Component root = go.AddComponent(component);
+            Lay(go, path);
+            Fill(root, new HashSet<Type> { component }, 0);
             return go;
         }
 
@@ -78,15 +82,76 @@ namespace UnityEngine
                     if (!isGo && (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract || ft.ContainsGenericParameters)) continue;
                     if (f.GetValue(c) is Object existing && existing) continue;
                     if (path.Contains(ft)) continue;
-                    var child = new GameObject(f.Name, typeof(RectTransform));
-                    child.transform.SetParent(c.transform, false);
+                    // A child that the layout already laid out under the field's name is the one it holds.
+                    GameObject child = At(c.transform, f.Name);
                     if (isGo) { f.SetValue(c, child); continue; }
-                    Component held = child.AddComponent(ft);
+                    Component held = child.GetComponent(ft) ?? child.AddComponent(ft);
                     f.SetValue(c, held);
+                    Lay(child, "Prefab/" + ft.Name);
                     path.Add(ft);
                     Fill(held, path, depth + 1);
                     path.Remove(ft);
                 }
+        }
+
+        // A prefab's layout, shipped as the text of its own path (e.g. Prefab/UI/LoadView.json), or of
+        // Prefab/<Component> for a part held by a serialized field: the child objects and components
+        // that its scripts find by search rather than through a serialized field, as
+        // {"child/path": {"Component": {"member": value, or the path of the object it refers to}}}.
+        static void Lay(GameObject prefab, string path)
+        {
+            if (!s_Layouts.TryGetValue(path, out JObject layout))
+                s_Layouts[path] = layout = LoadText(path) is TextAsset text ? JObject.Parse(text.text) : null;
+            if (layout == null) return;
+            var members = new List<Action>();
+            var added = new List<Component>();
+            foreach (JProperty entry in layout.Properties())
+            {
+                GameObject at = At(prefab.transform, entry.Name);
+                foreach (JProperty held in ((JObject)entry.Value).Properties())
+                {
+                    Type type = ComponentNamed(held.Name) ?? typeof(Object).Assembly.GetTypes()
+                        .First(t => t.Name == held.Name && typeof(Component).IsAssignableFrom(t));
+                    Component c = at.GetComponent(type) ?? at.AddComponent(type);
+                    added.Add(c);
+                    foreach (JProperty m in ((JObject)held.Value).Properties())
+                        members.Add(() => Set(c, m.Name, m.Value, prefab.transform));
+                }
+            }
+            foreach (Action set in members) set();
+            foreach (Component c in added) Fill(c, new HashSet<Type> { c.GetType() }, 0);
+        }
+
+        // The object at a path under the prefab's root, made where missing.
+        static GameObject At(Transform root, string path)
+        {
+            foreach (string name in path.Split('/', StringSplitOptions.RemoveEmptyEntries))
+            {
+                Transform child = root.Find(name);
+                if (child == null)
+                {
+                    child = new GameObject(name, typeof(RectTransform)).transform;
+                    child.SetParent(root, false);
+                }
+                root = child;
+            }
+            return root.gameObject;
+        }
+
+        static void Set(Component c, string name, JToken value, Transform root)
+        {
+            const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            PropertyInfo property = c.GetType().GetProperty(name, all);
+            FieldInfo field = property == null ? c.GetType().GetField(name, all) : null;
+            Type type = property?.PropertyType ?? field.FieldType;
+            object v = value.ToObject(typeof(Object).IsAssignableFrom(type) ? typeof(string) : type);
+            if (typeof(Object).IsAssignableFrom(type))
+            {
+                GameObject target = At(root, (string)v);
+                v = type == typeof(GameObject) ? target : (object)target.GetComponent(type);
+            }
+            if (property != null) property.SetValue(c, v);
+            else field.SetValue(c, v);
         }
 
         static Type ComponentNamed(string name)
