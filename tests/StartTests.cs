@@ -64,7 +64,6 @@ public class StartTests
             var error = host.StandardError.ReadToEndAsync();
             string output = host.StandardOutput.ReadToEnd();
             host.WaitForExit();
-            File.WriteAllText("/tmp/hostout.txt", output + "\n-----\n" + error.Result);
             Assert.True(host.ExitCode == 0, output + error.Result);
             Assert.DoesNotContain("Exception:", error.Result);
             return output;
