@@ -44,6 +44,17 @@ public class StartTests
         }
     }
 
+    // The README's command with a user given to the stand-in that the host starts: the user is
+    // unpaid, so the login's pay check sends it to the pay page and the program stays at Login.
+    [Fact]
+    public void AnUnpaidUserIsSentToThePayPageAndStaysAtLogin()
+    {
+        string output = RunHost(null, "300 --user 13800000001:secret1 --login 13800000001:secret1");
+        Assert.Contains("OpenURL: https://pay.", output);
+        Assert.Contains("stage: Login, LoginView open: True", output);
+        Assert.DoesNotContain("Stage: Login -> Loading", output);
+    }
+
     static string RunHost(string serviceUrl, string arguments)
     {
         string root = AppContext.BaseDirectory;
