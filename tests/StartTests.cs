@@ -15,6 +15,46 @@ public class StartTests
         Assert.Contains("stage: Login, LoginView open: True", output);
     }
 
+    // The start with the design service's stand-in that the test runs itself: a wrong password is
+    // refused at Login; the right one of a user the test has marked paid goes on to Main.
+    [Fact]
+    public void LoginIsRefusedWithAWrongPasswordAndReachesMainWithTheRightOne()
+    {
+        var service = new DesignService.Server();
+        service.AddUser("13800000000", "secret1");
+        service.SetPaid("13800000000", DateTime.Now.AddDays(30));
+        // The catalogue and the basic model that the Loading stage requires, with the model's files.
+        long category = service.Add("category", new { name = "Cabinets" });
+        service.Add("component", new { name = "Panel", basic = true, cid = category, thumbnail = "panel.png", storage_path = "panel.zip" });
+        service.PutFile("panel.png", new byte[] { 1 });
+        service.PutFile("panel.zip", new byte[] { 2 });
+        try
+        {
+            string refused = RunHost(service.Start(), "300 --login 13800000000:secret2");
+            Assert.Contains("wrong account or password", refused);
+            Assert.Contains("stage: Login, LoginView open: True", refused);
+
+            string output = RunHost(service.Url, "600 --login 13800000000:secret1");
+            Assert.Contains("Stage: Login -> Loading", output);
+            Assert.Contains("stage: Main,", output);
+        }
+        finally
+        {
+            service.Stop();
+        }
+    }
+
+    // The README's command with a user given to the stand-in that the host starts: the user is
+    // unpaid, so the login's pay check sends it to the pay page and the program stays at Login.
+    [Fact]
+    public void AnUnpaidUserIsSentToThePayPageAndStaysAtLogin()
+    {
+        string output = RunHost(null, "300 --user 13800000001:secret1 --login 13800000001:secret1");
+        Assert.Contains("OpenURL: https://pay.", output);
+        Assert.Contains("stage: Login, LoginView open: True", output);
+        Assert.DoesNotContain("Stage: Login -> Loading", output);
+    }
+
     static string RunHost(string serviceUrl, string arguments)
     {
         string root = AppContext.BaseDirectory;
