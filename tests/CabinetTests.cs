@@ -1,0 +1,133 @@
+using System.Collections.Generic;
+using BelraDor;
+using ModelClass;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+// The made-to-measure cabinet: a component's model put into the design, sized, resized, given a
+// shelf, and the boards the program lists for it.
+public class CabinetTests
+{
+    readonly ITestOutputHelper output;
+    public CabinetTests(ITestOutputHelper o) { output = o; }
+
+    // A cabinet 600 wide, 800 high, 500 deep with 18 mm boards, and a 564 wide shelf: the models
+    // the program gets from a component's bundle (the bundles hold art, so the test makes them).
+    // Each board's mesh hangs from its pivot on the cabinet's outer face; the boards between the
+    // sides stretch across and hand the sides' 18 mm on (front and back stretch).
+    [Fact]
+    public void CabinetFromComponentResizedListsItsBoards()
+    {
+        ModelGroupCtl cabinet = AddCabinet(new Vector3(600, 800, 500));
+        ModelGroupCtl shelf = AddShelf(cabinet);
+
+        FCLComm.SetModelGroupCtlInfo(cabinet, width: 900);
+
+        Dictionary<BoardDirection, Vector3> boards = BoardList(cabinet);
+        output.WriteLine(string.Join("; ", boards));
+        Assert.Equal(new Vector3(864, 500, 18), boards[BoardDirection.顶板]);
+        Assert.Equal(new Vector3(864, 500, 18), boards[BoardDirection.底板]);
+        Assert.Equal(new Vector3(500, 800, 18), boards[BoardDirection.左侧板]);
+        Assert.Equal(new Vector3(500, 800, 18), boards[BoardDirection.右侧板]);
+        Assert.Equal(864, shelf.zoomWidth);
+        Object.DestroyImmediate(cabinet.gameObject);
+    }
+
+    static Dictionary<BoardDirection, Vector3> BoardList(ModelGroupCtl cabinet)
+    {
+        var list = new Dictionary<BoardDirection, Vector3>();
+        foreach (var item in cabinet.boardDic)
+        {
+            list[item.Key] = FCLComm.GetCPlateSize(item.Value[0], item.Key, cabinet.componentType);
+        }
+        return list;
+    }
+
+    static ModelGroupCtl AddCabinet(Vector3 size)
+    {
+        Scene();
+        GameObject shell = Group("柜体", 600, 800, 500);
+        ModelGroupCtl mgc = shell.GetComponent<ModelGroupCtl>();
+        mgc.thickness_Left = mgc.thickness_Right = mgc.thickness_Up = mgc.thickness_Down = 18;
+        Board(shell, "左侧板", new Vector3(-0.3f, 0, 0), new Vector3(0, 0, 0), new Vector3(0.018f, 0.8f, 0.5f), false, true, true);
+        Board(shell, "右侧板", new Vector3(0.3f, 0, 0), new Vector3(-0.018f, 0, 0), new Vector3(0, 0.8f, 0.5f), false, true, true);
+        Board(shell, "顶板", new Vector3(0, 0.8f, 0), new Vector3(-0.282f, -0.018f, 0), new Vector3(0.282f, 0, 0.5f), true, false, true).frontStretch_X = 18;
+        Board(shell, "底板", Vector3.zero, new Vector3(-0.282f, 0, 0), new Vector3(0.282f, 0.018f, 0.5f), true, false, true).frontStretch_X = 18;
+        foreach (var b in shell.GetComponentsInChildren<ModelAttrModifier>()) b.backStretch_X = b.isStretch_X ? 18 : 0;
+        ModelGroupCtl root = JsonConvertModel.Instance.InitRoot(size);
+        ModelViewer.ActivateModelViewer.AddModel(shell, root.transform);
+        JsonConvertModel.Instance.ModelGroupInit(shell, Config(11, "外框"), root, Vector3.zero, size, Vector3.zero);
+        return mgc;
+    }
+
+    static ModelGroupCtl AddShelf(ModelGroupCtl cabinet)
+    {
+        GameObject shelf = Group("层板", 564, 18, 500);
+        Board(shelf, "板", Vector3.zero, new Vector3(-0.282f, -0.009f, 0), new Vector3(0.282f, 0.009f, 0.5f), true, false, true);
+        ModelViewer.ActivateModelViewer.AddModel(shelf, cabinet.transform);
+        JsonConvertModel.Instance.ModelGroupInit(shelf, Config(12, "横板"), cabinet, new Vector3(0, 0.4f, 0));
+        return shelf.GetComponent<ModelGroupCtl>();
+    }
+
+    static BasicComponent Config(long id, string identity) => new BasicComponent { id = id, name = identity, identity = identity };
+
+    static GameObject Group(string name, int w, int h, int d)
+    {
+        var go = new GameObject(name);
+        var mgc = go.AddComponent<ModelGroupCtl>();
+        mgc.realWidth = mgc.zoomWidth = w;
+        mgc.realHigh = mgc.zoomHigh = h;
+        mgc.realThick = mgc.zoomThick = d;
+        mgc.isStretch_X = mgc.isStretch_Y = mgc.isStretch_Z = true;
+        return go;
+    }
+
+    static ModelAttrModifier Board(GameObject shell, string name, Vector3 pivot, Vector3 min, Vector3 max, bool sx, bool sy, bool sz)
+    {
+        var go = new GameObject(name, typeof(MeshFilter), typeof(MeshRenderer));
+        go.transform.SetParent(shell.transform, false);
+        go.transform.localPosition = pivot;
+        var mesh = new Mesh();
+        mesh.vertices = new[] { min, new Vector3(max.x, min.y, min.z), new Vector3(max.x, max.y, min.z), max };
+        mesh.triangles = new[] { 0, 1, 2, 0, 2, 3 };
+        go.GetComponent<MeshFilter>().sharedMesh = mesh;
+        var mam = go.AddComponent<ModelAttrModifier>();
+        Vector3 size = (max - min) * 1000;
+        mam.realWidth = mam.zoomWidth = Mathf.RoundToInt(size.x);
+        mam.realHigh = mam.zoomHigh = Mathf.RoundToInt(size.y);
+        mam.realThick = mam.zoomThick = Mathf.RoundToInt(size.z);
+        mam.isStretch_X = sx; mam.isStretch_Y = sy; mam.isStretch_Z = sz;
+        return mam;
+    }
+
+    // The first scene's objects that a cabinet needs: the ModelViewer its parts are added to, and
+    // the App with its managers (its Start, which runs the stages, is kept off).
+    static void Scene()
+    {
+        if (ModelViewer.ActivateModelViewer == null)
+        {
+            var viewer = new GameObject("ModelViewer");
+            viewer.SetActive(false);
+            Transform events = Child(viewer.transform, "Event");
+            Child(events, "Camera").gameObject.AddComponent<Camera>();
+            Transform panel = Child(Child(events, "EventsCanvas"), "EventsPanel");
+            panel.gameObject.AddComponent<AreaSelector>();
+            panel.gameObject.AddComponent<ClickSelector>();
+            var mv = viewer.AddComponent<ModelViewer>();
+            mv.modelCtrl = viewer.AddComponent<ModelController>();
+            mv.modelParent = mv.FclModelParentRoot = Child(viewer.transform, "ModelParent");
+            mv.imageBJ = Child(viewer.transform, "ImageBJ").gameObject.AddComponent<UnityEngine.UI.Image>();
+            mv.imageDT = Child(viewer.transform, "ImageDT").gameObject.AddComponent<UnityEngine.UI.RawImage>();
+            viewer.SetActive(true);
+        }
+        if (App.Instance == null) new GameObject("App").AddComponent<App>().enabled = false;
+    }
+
+    static Transform Child(Transform parent, string name)
+    {
+        Transform child = new GameObject(name, typeof(RectTransform)).transform;
+        child.SetParent(parent, false);
+        return child;
+    }
+}
