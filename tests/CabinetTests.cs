@@ -25,13 +25,83 @@ public class CabinetTests
         FCLComm.SetModelGroupCtlInfo(cabinet, width: 900);
 
         Dictionary<BoardDirection, Vector3> boards = BoardList(cabinet);
-        output.WriteLine(string.Join("; ", boards));
         Assert.Equal(new Vector3(864, 500, 18), boards[BoardDirection.顶板]);
         Assert.Equal(new Vector3(864, 500, 18), boards[BoardDirection.底板]);
         Assert.Equal(new Vector3(500, 800, 18), boards[BoardDirection.左侧板]);
         Assert.Equal(new Vector3(500, 800, 18), boards[BoardDirection.右侧板]);
         Assert.Equal(864, shelf.zoomWidth);
         Object.DestroyImmediate(cabinet.gameObject);
+    }
+
+    // The free room of a cabinet is the space inside its boards; a shelf put in it divides it into
+    // the gap below and the gap above the shelf.
+    [Fact]
+    public void AShelfDividesTheFreeRoomIntoTheGapsAboveAndBelowIt()
+    {
+        ModelGroupCtl cabinet = AddCabinet(new Vector3(600, 800, 500));
+        var types = new List<ComponentType> { ComponentType.横板 };
+        List<AreaInfo> empty = FCLComm.GetInterspaceForArk(cabinet, types);
+        AddShelf(cabinet);
+        List<AreaInfo> gaps = FCLComm.GetInterspaceForArk(cabinet, types);
+
+        Assert.Equal(new Vector2(564, 764), Assert.Single(empty).Size);
+        Assert.Equal(2, gaps.Count);
+        Assert.Equal(new Vector2(0, 0), gaps[0].minPoint);
+        Assert.Equal(new Vector2(564, 373), gaps[0].maxPoint);
+        Assert.Equal(new Vector2(0, 391), gaps[1].minPoint);
+        Assert.Equal(new Vector2(564, 764), gaps[1].maxPoint);
+        Object.DestroyImmediate(cabinet.gameObject);
+    }
+
+    // A hole cut in a board keeps its place on the board, relative to the board's size, and its
+    // own size when the cabinet is resized.
+    [Fact]
+    public void AHoleInABoardKeepsItsPlaceAndSizeWhenTheCabinetIsResized()
+    {
+        ModelGroupCtl cabinet = AddCabinet(new Vector3(600, 800, 500));
+        ModelAttrModifier top = cabinet.boardDic[BoardDirection.顶板][0];
+        top.SetCPlate(Plate(0.5f, 0.5f, 100, 50));
+        List<Vector2> before = new List<Vector2>(Hole(top));
+        FCLComm.SetModelGroupCtlInfo(cabinet, width: 900);
+        List<Vector2> after = Hole(top);
+
+        Assert.Equal(new Vector2(232, 225), before[0]);
+        Assert.Equal(new Vector2(332, 275), before[2]);
+        Assert.Equal(new Vector2(382, 225), after[0]);
+        Assert.Equal(new Vector2(482, 275), after[2]);
+        Object.DestroyImmediate(cabinet.gameObject);
+    }
+
+    static List<Vector2> Hole(ModelAttrModifier board)
+    {
+        var info = new PlateInfo(board.GetCPlate());
+        info.Init();
+        return info.holes_up[0];
+    }
+
+    // A board's outline with one rectangular hole, as the plate editor draws it: its centre as a
+    // share of the board's length and width, and its own length and width.
+    static Data.Plate.CPlate Plate(float xs, float ys, float length, float width)
+    {
+        var hole = new Data.Plate.CHole();
+        var corners = new[] { new Vector2(-1, -1), new Vector2(1, -1), new Vector2(1, 1), new Vector2(-1, 1) };
+        for (int i = 0; i < 4; i++)
+        {
+            hole.ps.Add(new Data.Plate.CPlatePoint2(i, Mathf.RoundToInt(corners[i].x * length / 2), Mathf.RoundToInt(corners[i].y * width / 2), null));
+            hole.ls.Add(new Data.Plate.CPolygonLine(new List<Data.Common.DParameterInt>
+            {
+                new Data.Common.DParameterInt("t", 1), new Data.Common.DParameterInt("s", i), new Data.Common.DParameterInt("e", (i + 1) % 4),
+            }));
+        }
+        hole.pars = new List<Data.Common.DParameterFloat>
+        {
+            new Data.Common.DParameterFloat("xs", xs), new Data.Common.DParameterFloat("xe", xs),
+            new Data.Common.DParameterFloat("ys", ys), new Data.Common.DParameterFloat("ye", ys),
+            new Data.Common.DParameterFloat("dx", 0), new Data.Common.DParameterFloat("dy", 0),
+            new Data.Common.DParameterFloat("le", length), new Data.Common.DParameterFloat("wi", width),
+            new Data.Common.DParameterFloat("ax", 0.5f), new Data.Common.DParameterFloat("ay", 0.5f),
+        };
+        return new Data.Plate.CPlate { holes = new List<Data.Plate.CHole> { hole } };
     }
 
     static Dictionary<BoardDirection, Vector3> BoardList(ModelGroupCtl cabinet)
