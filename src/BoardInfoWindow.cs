@@ -338,7 +338,7 @@ public class BoardInfoWindow : MonoBehaviour
                             if (boundsItem.HasValue)
                             {
                                 //查看相交的关系
-                                rect_relation = FCLComm.GetTwoRectangleRelation(new Vector2(boundsMax.Value.min.x, boundsMax.Value.min.z), new Vector2(boundsMax.Value.max.x, boundsMax.Value.max.z), new Vector2(boundsItem.Value.min.x, boundsItem.Value.min.z), new Vector2(boundsItem.Value.max.x, boundsItem.Value.max.z));
+                                rect_relation = FCLComm.GetTwoRectangleRelation(new Vector2(boundsMax.Value.min.x, boundsMax.Value.min.z), new Vector2(boundsMax.Value.max.x, boundsMax.Value.max.z), new Vector2(boundsItem.Value.min.x, boundsItem.Value.min.z), new Vector2(boundsItem.Value.max.x, boundsItem.Value.max.z), -0.001f, 0.001f);
                                 //在内部
                                 if (rect_relation > 0)
                                 {
@@ -403,7 +403,7 @@ public class BoardInfoWindow : MonoBehaviour
                             if (boundsItem.HasValue)
                             {
                                 //查看相交的关系
-                                rect_relation = FCLComm.GetTwoRectangleRelation(new Vector2(boundsMax.Value.min.x, boundsMax.Value.min.z), new Vector2(boundsMax.Value.max.x, boundsMax.Value.max.z), new Vector2(boundsItem.Value.min.x, boundsItem.Value.min.z), new Vector2(boundsItem.Value.max.x, boundsItem.Value.max.z));
+                                rect_relation = FCLComm.GetTwoRectangleRelation(new Vector2(boundsMax.Value.min.x, boundsMax.Value.min.z), new Vector2(boundsMax.Value.max.x, boundsMax.Value.max.z), new Vector2(boundsItem.Value.min.x, boundsItem.Value.min.z), new Vector2(boundsItem.Value.max.x, boundsItem.Value.max.z), -0.001f, 0.001f);
                                 //在内部
                                 if (rect_relation > 0)
                                 {
@@ -457,7 +457,7 @@ public class BoardInfoWindow : MonoBehaviour
                             if (boundsItem.HasValue)
                             {
                                 //查看相交的关系
-                                rect_relation = FCLComm.GetTwoRectangleRelation(new Vector2(boundsMax.Value.min.z, boundsMax.Value.min.y), new Vector2(boundsMax.Value.max.z, boundsMax.Value.max.y), new Vector2(boundsItem.Value.min.z, boundsItem.Value.min.y), new Vector2(boundsItem.Value.max.z, boundsItem.Value.max.y));
+                                rect_relation = FCLComm.GetTwoRectangleRelation(new Vector2(boundsMax.Value.min.z, boundsMax.Value.min.y), new Vector2(boundsMax.Value.max.z, boundsMax.Value.max.y), new Vector2(boundsItem.Value.min.z, boundsItem.Value.min.y), new Vector2(boundsItem.Value.max.z, boundsItem.Value.max.y), -0.001f, 0.001f);
                                 //在内部
                                 Debug.Log(bd.ToString() + ":" + rect_relation);
                                 if (rect_relation > 0)
@@ -507,7 +507,7 @@ public class BoardInfoWindow : MonoBehaviour
                             if (boundsItem.HasValue)
                             {
                                 //查看相交的关系
-                                rect_relation = FCLComm.GetTwoRectangleRelation(new Vector2(boundsMax.Value.min.z, boundsMax.Value.min.y), new Vector2(boundsMax.Value.max.z, boundsMax.Value.max.y), new Vector2(boundsItem.Value.min.z, boundsItem.Value.min.y), new Vector2(boundsItem.Value.max.z, boundsItem.Value.max.y));
+                                rect_relation = FCLComm.GetTwoRectangleRelation(new Vector2(boundsMax.Value.min.z, boundsMax.Value.min.y), new Vector2(boundsMax.Value.max.z, boundsMax.Value.max.y), new Vector2(boundsItem.Value.min.z, boundsItem.Value.min.y), new Vector2(boundsItem.Value.max.z, boundsItem.Value.max.y), -0.001f, 0.001f);
                                 //在内部
                                 if (rect_relation > 0)
                                 {
@@ -571,7 +571,7 @@ public class BoardInfoWindow : MonoBehaviour
                             if (boundsItem.HasValue)
                             {
                                 //查看相交的关系
-                                rect_relation = FCLComm.GetTwoRectangleRelation(new Vector2(boundsMax.Value.min.x, boundsMax.Value.min.y), new Vector2(boundsMax.Value.max.x, boundsMax.Value.max.y), new Vector2(boundsItem.Value.min.x, boundsItem.Value.min.y), new Vector2(boundsItem.Value.max.x, boundsItem.Value.max.y));
+                                rect_relation = FCLComm.GetTwoRectangleRelation(new Vector2(boundsMax.Value.min.x, boundsMax.Value.min.y), new Vector2(boundsMax.Value.max.x, boundsMax.Value.max.y), new Vector2(boundsItem.Value.min.x, boundsItem.Value.min.y), new Vector2(boundsItem.Value.max.x, boundsItem.Value.max.y), -0.001f, 0.001f);
                                 //在内部
                                 if (rect_relation > 0)
                                 {
@@ -622,7 +622,7 @@ public class BoardInfoWindow : MonoBehaviour
                         {
                             boundsItem = mgcTarget.GetBoardBounds(bd);
                             //查看相交的关系
-                            rect_relation = FCLComm.GetTwoRectangleRelation(new Vector2(boundsMax.Value.min.x, boundsMax.Value.min.y), new Vector2(boundsMax.Value.max.x, boundsMax.Value.max.y), new Vector2(boundsItem.Value.min.x, boundsItem.Value.min.y), new Vector2(boundsItem.Value.max.x, boundsItem.Value.max.y));
+                            rect_relation = FCLComm.GetTwoRectangleRelation(new Vector2(boundsMax.Value.min.x, boundsMax.Value.min.y), new Vector2(boundsMax.Value.max.x, boundsMax.Value.max.y), new Vector2(boundsItem.Value.min.x, boundsItem.Value.min.y), new Vector2(boundsItem.Value.max.x, boundsItem.Value.max.y), -0.001f, 0.001f);
                             //在内部
                             if (rect_relation > 0)
                             {

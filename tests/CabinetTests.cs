@@ -3,15 +3,11 @@ using BelraDor;
 using ModelClass;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 // The made-to-measure cabinet: a component's model put into the design, sized, resized, given a
 // shelf, and the boards the program lists for it.
 public class CabinetTests
 {
-    readonly ITestOutputHelper output;
-    public CabinetTests(ITestOutputHelper o) { output = o; }
-
     // A cabinet 600 wide, 800 high, 500 deep with 18 mm boards, and a 564 wide shelf: the models
     // the program gets from a component's bundle (the bundles hold art, so the test makes them).
     // Each board's mesh hangs from its pivot on the cabinet's outer face; the boards between the
@@ -102,6 +98,30 @@ public class CabinetTests
             new Data.Common.DParameterFloat("ax", 0.5f), new Data.Common.DParameterFloat("ay", 0.5f),
         };
         return new Data.Plate.CPlate { holes = new List<Data.Plate.CHole> { hole } };
+    }
+
+    // A side board made thicker in the board window takes its room from the inside: the top and
+    // bottom boards and the shelf between the sides narrow by the difference and move off it.
+    [Fact]
+    public void AThickerSideBoardNarrowsTheBoardsAndShelvesBetweenTheSides()
+    {
+        ModelGroupCtl cabinet = AddCabinet(new Vector3(600, 800, 500));
+        ModelGroupCtl shelf = AddShelf(cabinet);
+        var window = Object.Instantiate(Resources.Load<GameObject>("BoardInfoWindow")).GetComponent<BoardInfoWindow>();
+        List<ModelAttrModifier> left = cabinet.boardDic[BoardDirection.左侧板];
+
+        window.SetSpaceThickness(left, 25);
+        window.SetInnerSpace(cabinet, new KeyValuePair<BoardDirection, List<ModelAttrModifier>>(BoardDirection.左侧板, left));
+
+        Dictionary<BoardDirection, Vector3> boards = BoardList(cabinet);
+        Assert.Equal(new Vector3(500, 800, 25), boards[BoardDirection.左侧板]);
+        Assert.Equal(new Vector3(557, 500, 18), boards[BoardDirection.顶板]);
+        Assert.Equal(new Vector3(557, 500, 18), boards[BoardDirection.底板]);
+        Assert.Equal(0.0035f, cabinet.boardDic[BoardDirection.顶板][0].transform.localPosition.x, 4);
+        Assert.Equal(557, shelf.zoomWidth);
+        Assert.Equal(0.0035f, shelf.GetLocalPositon().x, 4);
+        Object.DestroyImmediate(window.gameObject);
+        Object.DestroyImmediate(cabinet.gameObject);
     }
 
     static Dictionary<BoardDirection, Vector3> BoardList(ModelGroupCtl cabinet)
