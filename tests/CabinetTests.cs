@@ -68,6 +68,34 @@ public class CabinetTests
         Object.DestroyImmediate(cabinet.gameObject);
     }
 
+    // A cabinet saved as the scheme saves it and loaded on a fresh copy of its model comes back
+    // with its size, its boards' thicknesses and the hole in its top board.
+    [Fact]
+    public void ASavedCabinetLoadsBackWithItsSizeBoardsAndHole()
+    {
+        ModelGroupCtl cabinet = AddCabinet(new Vector3(600, 800, 500));
+        ModelAttrModifier top = cabinet.boardDic[BoardDirection.顶板][0];
+        top.SetCPlate(Plate(0.25f, 0.5f, 100, 50));
+        cabinet.boardDic[BoardDirection.左侧板][0].Thickness = 25;
+        FCLComm.SetModelGroupCtlInfo(cabinet, width: 900, high: 1000);
+        Dictionary<BoardDirection, Vector3> saved = BoardList(cabinet);
+        List<Vector2> savedHole = Hole(top);
+
+        string json = ZalreRen.JsonHelper.ConvertJson(ModelConvertJson.ConvertComponent(cabinet));
+        ModelGroupCtl root = cabinet.parentModelGroupCtl;
+        Object.DestroyImmediate(cabinet.gameObject);
+        ConfigDataManger.Instance.AddCacheComponentDic(Config(11, "外框"));
+        GameObject model = CabinetModel();
+        ModelViewer.ActivateModelViewer.AddModel(model, root.transform);
+        JsonConvertModel.Instance.ModelGroupInit(model, ZalreRen.JsonHelper.ConvertClass<ComponentModel>(json));
+        ModelGroupCtl loaded = model.GetComponent<ModelGroupCtl>();
+
+        Assert.Equal(new Vector3(900, 1000, 500), loaded.GetSize);
+        Assert.Equal(saved, BoardList(loaded));
+        Assert.Equal(savedHole, Hole(loaded.boardDic[BoardDirection.顶板][0]));
+        Object.DestroyImmediate(model);
+    }
+
     static List<Vector2> Hole(ModelAttrModifier board)
     {
         var info = new PlateInfo(board.GetCPlate());
@@ -137,6 +165,15 @@ public class CabinetTests
     static ModelGroupCtl AddCabinet(Vector3 size)
     {
         Scene();
+        GameObject shell = CabinetModel();
+        ModelGroupCtl root = JsonConvertModel.Instance.InitRoot(size);
+        ModelViewer.ActivateModelViewer.AddModel(shell, root.transform);
+        JsonConvertModel.Instance.ModelGroupInit(shell, Config(11, "外框"), root, Vector3.zero, size, Vector3.zero);
+        return shell.GetComponent<ModelGroupCtl>();
+    }
+
+    static GameObject CabinetModel()
+    {
         GameObject shell = Group("柜体", 600, 800, 500);
         ModelGroupCtl mgc = shell.GetComponent<ModelGroupCtl>();
         mgc.thickness_Left = mgc.thickness_Right = mgc.thickness_Up = mgc.thickness_Down = 18;
@@ -145,10 +182,7 @@ public class CabinetTests
         Board(shell, "顶板", new Vector3(0, 0.8f, 0), new Vector3(-0.282f, -0.018f, 0), new Vector3(0.282f, 0, 0.5f), true, false, true).frontStretch_X = 18;
         Board(shell, "底板", Vector3.zero, new Vector3(-0.282f, 0, 0), new Vector3(0.282f, 0.018f, 0.5f), true, false, true).frontStretch_X = 18;
         foreach (var b in shell.GetComponentsInChildren<ModelAttrModifier>()) b.backStretch_X = b.isStretch_X ? 18 : 0;
-        ModelGroupCtl root = JsonConvertModel.Instance.InitRoot(size);
-        ModelViewer.ActivateModelViewer.AddModel(shell, root.transform);
-        JsonConvertModel.Instance.ModelGroupInit(shell, Config(11, "外框"), root, Vector3.zero, size, Vector3.zero);
-        return mgc;
+        return shell;
     }
 
     static ModelGroupCtl AddShelf(ModelGroupCtl cabinet)
