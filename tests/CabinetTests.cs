@@ -30,15 +30,18 @@ public class CabinetTests
     }
 
     // The free room of a cabinet is the space inside its boards; a shelf put in it divides it into
-    // the gap below and the gap above the shelf.
+    // the gap below and the gap above the shelf, and keeps its share of the height, and its own
+    // thickness, when the cabinet is made higher.
     [Fact]
-    public void AShelfDividesTheFreeRoomIntoTheGapsAboveAndBelowIt()
+    public void AShelfDividesTheFreeRoomIntoGapsThatGrowWithTheCabinet()
     {
         ModelGroupCtl cabinet = AddCabinet(new Vector3(600, 800, 500));
         var types = new List<ComponentType> { ComponentType.横板 };
         List<AreaInfo> empty = FCLComm.GetInterspaceForArk(cabinet, types);
         AddShelf(cabinet);
         List<AreaInfo> gaps = FCLComm.GetInterspaceForArk(cabinet, types);
+        FCLComm.SetModelGroupCtlInfo(cabinet, high: 1000);
+        List<AreaInfo> raised = FCLComm.GetInterspaceForArk(cabinet, types);
 
         Assert.Equal(new Vector2(564, 764), Assert.Single(empty).Size);
         Assert.Equal(2, gaps.Count);
@@ -46,6 +49,9 @@ public class CabinetTests
         Assert.Equal(new Vector2(564, 373), gaps[0].maxPoint);
         Assert.Equal(new Vector2(0, 391), gaps[1].minPoint);
         Assert.Equal(new Vector2(564, 764), gaps[1].maxPoint);
+        Assert.Equal(new Vector2(564, 473), raised[0].maxPoint);
+        Assert.Equal(new Vector2(0, 491), raised[1].minPoint);
+        Assert.Equal(new Vector2(564, 964), raised[1].maxPoint);
         Object.DestroyImmediate(cabinet.gameObject);
     }
 
@@ -188,6 +194,7 @@ public class CabinetTests
     static ModelGroupCtl AddShelf(ModelGroupCtl cabinet)
     {
         GameObject shelf = Group("层板", 564, 18, 500);
+        shelf.GetComponent<ModelGroupCtl>().isStretch_Y = false;
         Board(shelf, "板", Vector3.zero, new Vector3(-0.282f, -0.009f, 0), new Vector3(0.282f, 0.009f, 0.5f), true, false, true);
         ModelViewer.ActivateModelViewer.AddModel(shelf, cabinet.transform);
         JsonConvertModel.Instance.ModelGroupInit(shelf, Config(12, "横板"), cabinet, new Vector3(0, 0.4f, 0));
