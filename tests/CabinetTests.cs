@@ -233,7 +233,7 @@ public class CabinetTests
     }
 
     // The first scene's objects that a cabinet needs: the ModelViewer its parts are added to, and
-    // the App with its managers (its Start, which runs the stages, is kept off).
+    // the App with its managers (the stages that its Start runs are not needed, so it is off).
     static void Scene()
     {
         if (ModelViewer.ActivateModelViewer == null)
@@ -251,6 +251,8 @@ public class CabinetTests
             mv.imageBJ = Child(viewer.transform, "ImageBJ").gameObject.AddComponent<UnityEngine.UI.Image>();
             mv.imageDT = Child(viewer.transform, "ImageDT").gameObject.AddComponent<UnityEngine.UI.RawImage>();
             viewer.SetActive(true);
+            // Its camera and selection are not needed, so it is not started.
+            mv.enabled = false;
         }
         if (App.Instance == null) new GameObject("App").AddComponent<App>().enabled = false;
     }
