@@ -26,7 +26,13 @@ public class ExcelTests
     }
 
     // The file the exports write before they share it (or, on desktop, copy it to the saved path).
-    static string Written() => CommFun.CommFuns.GetFileLoadOutPath(Config.ConfigInfo.OfferDataPath_Customized) + "方案分享.xls";
+    // The folder is the signed-in user's, which another test may have set.
+    static string Written()
+    {
+        string folder = CommFun.CommFuns.GetFileLoadOutPath(Config.ConfigInfo.OfferDataPath_Customized);
+        Directory.CreateDirectory(folder);
+        return folder + "方案分享.xls";
+    }
 
     static IWorkbook Read(string path)
     {
