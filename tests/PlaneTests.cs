@@ -14,7 +14,7 @@ public class PlaneTests : System.IDisposable
     static readonly List<Vector2> Room = new List<Vector2> { new Vector2(0, 0), new Vector2(2000, 0), new Vector2(2000, 1000), new Vector2(0, 1000) };
 
     [Fact]
-    public void CeilingOffsetCutLeavesABorderStripAndTheFilledMaterialSpansTheCeilingOnce()
+    public void CeilingOffsetCutGivesAreasAGroovedCutLineAndAFilledMaterialSpanningTheCeiling()
     {
         var plane = new CPlane();
         PlaneEditorControlCeilingMng editor = Open(plane);
@@ -36,11 +36,20 @@ public class PlaneTests : System.IDisposable
         Assert.All(mesh.vertices, v => Assert.Equal(2.8f, v.y, 3));
         Assert.Equal(1.7f, mesh.uv.Max(u => u.x) - mesh.uv.Min(u => u.x), 3);
 
-        // A material laid on both areas and filled: one tile stretched over the whole ceiling.
+        // A groove laid on the inner area's lower cut line, as picked in the 2D editor: swept along
+        // the line's 1.7 m, 14 mm wide and 5 mm deep into the ceiling.
+        List<GLDraw.GLDrawObj2D> line = ((PlaneEditorControl2D)editor.contrl2d).zdy_lines.Where(l => l.GetLineOpen().start.y == 150 && l.GetLineOpen().end.y == 150).ToList<GLDraw.GLDrawObj2D>();
+        editor.FunActionCmd_Common_ChangeGTType(line, (int)EdgeBarProfileType.e_default);
+        Vector3[] groove = kit.GetComponentsInChildren<NewEdgeBarMesh>(true).Single().GetComponent<MeshFilter>().sharedMesh.vertices;
+        Assert.Equal(new Rect(0.15f, 0.143f, 1.7f, 0.014f), Bounds(groove.Select(v => new Vector2(v.x, v.z)).ToList()));
+        Assert.Equal((2.8f, 2.805f), (groove.Min(v => v.y), groove.Max(v => v.y)));
+
+        // A material laid on both areas and filled: one tile stretched over the whole ceiling (the
+        // inner area now ends 7 mm above its grooved edge).
         foreach (NewCustomCutLinePlaneMesh a in areas) a.GetDataRef<CSingeMesh>().SetProduct(7, "oak");
         editor.FunActionCmd_FillUV(new Dictionary<NewPlaneMeshKit, List<NewCustomPlaneMesh>> { { kit, areas.Cast<NewCustomPlaneMesh>().ToList() } });
         mesh = inner.GetComponent<MeshFilter>().sharedMesh;
-        Assert.Equal(new Rect(0.075f, 0.15f, 0.85f, 0.7f), Bounds(mesh.uv.ToList()));
+        Assert.Equal(new Rect(0.075f, 0.157f, 0.85f, 0.693f), Bounds(mesh.uv.ToList()));
         Close(editor);
     }
 
