@@ -2458,10 +2458,10 @@ public class ConfigDataManger : MonoBehaviour
         {
             if(!v.name.Contains(searchValue))
                 continue;
-            if(result.ContainsKey(v.cid))
-                result[v.cid].Add(v);
+            if(result.ContainsKey(v.GetCID()))
+                result[v.GetCID()].Add(v);
             else
-                result.Add(v.cid, new List<BasicComponent>() { v });
+                result.Add(v.GetCID(), new List<BasicComponent>() { v });
         }
         return result;
     }
