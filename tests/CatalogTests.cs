@@ -64,7 +64,7 @@ public class CatalogTests : IDisposable
     void Component(long id, string name, long cid, string remark = "")
     {
         m_Service.PutFile("c" + id + ".json", new byte[] { (byte)'{', (byte)'}' });
-        m_Service.PutFile("c" + id + ".png", new Texture2D(2, 2).EncodeToPNG());
+        m_Service.PutFile("c" + id + ".png", new Texture2D(16, 16).EncodeToPNG());
         m_Service.Add("component", new { id, name, cid, remark, basic = true, update_time = 1,
             storage_path = DesignService.Server.FileHost + "c" + id + ".json", thumbnail = DesignService.Server.FileHost + "c" + id + ".png" });
     }
@@ -87,8 +87,8 @@ public class CatalogTests : IDisposable
         Click(view, 3);
         Assert.Equal(new[] { "Dining table" }, Shown(view));
 
-        // A design opened sets the material presets up from the material components: a wood
-        // model's material is a copy of the wood preset, with the texture the component names.
+        // A design opened sets the material presets up from the material components: the wood
+        // preset takes the texture that its component names.
         MaterialManager.Instance.Init(false);
         Assert.Equal(42, MaterialManager.Instance.GetDicMaterialToTexture("木纹_亚光").textureId);
         Assert.Equal("木纹_亚光", MaterialManager.Instance.GetBCForMaterialName("木纹_亚光").name);
@@ -151,6 +151,27 @@ public class CatalogTests : IDisposable
         var found = config.GetComponentForSearchCatalogues(new List<Catalogue> { config.GetCatalogueForID(1) }, "o");
         Assert.Equal(new[] { sofa }, found[2]);
         Assert.Equal(new[] { moved }, found[4]);
+    }
+
+    // The enterprise's rights rename categories and hide others with all below them, as the
+    // catalogue view shows its copy of the tree.
+    [Fact]
+    public void EnterpriseRenamesAndMasksCategories()
+    {
+        ConfigDataManger config = Tree();
+        var permission = new EnterprisePermission();
+        permission.SetRename(2, "Sofas");
+        permission.SetRename(3, "Tables");
+        permission.SetRename(3, "");
+        permission.CatalogueMask.Add(4);
+        config.enterpriseConfig = new EnterpriseConfig { Permission = permission };
+        permission.SetRename(ref config.allCatalogueDic);
+
+        List<Catalogue> shown = CommFun.CommFuns.DeepCopyJson(new List<Catalogue> { config.GetCatalogueForID(1) });
+        config.SetCatalogueMask(ref shown);
+        Assert.Equal(new[] { "Sofas", "桌子" }, shown[0].children.Select(c => c.GetName()));
+        Assert.Empty(shown[0].children[1].children);
+        Assert.Single(config.GetCatalogueForID(3).children);
     }
 
     [Fact]
