@@ -1,0 +1,266 @@
+using System.Collections.Generic;
+using BelraDor;
+using ModelClass;
+using UnityEngine;
+using Xunit;
+
+// The made-to-measure cabinet: a component's model put into the design, sized, resized, given a
+// shelf, and the boards the program lists for it.
+public class CabinetTests
+{
+    // A cabinet 600 wide, 800 high, 500 deep with 18 mm boards, and a 564 wide shelf: the models
+    // the program gets from a component's bundle (the bundles hold art, so the test makes them).
+    // Each board's mesh hangs from its pivot on the cabinet's outer face; the boards between the
+    // sides stretch across and hand the sides' 18 mm on (front and back stretch).
+    [Fact]
+    public void CabinetFromComponentResizedListsItsBoards()
+    {
+        ModelGroupCtl cabinet = AddCabinet(new Vector3(600, 800, 500));
+        ModelGroupCtl shelf = AddShelf(cabinet);
+
+        FCLComm.SetModelGroupCtlInfo(cabinet, width: 900);
+
+        Dictionary<BoardDirection, Vector3> boards = BoardList(cabinet);
+        Assert.Equal(new Vector3(864, 500, 18), boards[BoardDirection.顶板]);
+        Assert.Equal(new Vector3(864, 500, 18), boards[BoardDirection.底板]);
+        Assert.Equal(new Vector3(500, 800, 18), boards[BoardDirection.左侧板]);
+        Assert.Equal(new Vector3(500, 800, 18), boards[BoardDirection.右侧板]);
+        Assert.Equal(864, shelf.zoomWidth);
+        Object.DestroyImmediate(cabinet.gameObject);
+    }
+
+    // The free room of a cabinet is the space inside its boards; a shelf put in it divides it into
+    // the gap below and the gap above the shelf, and keeps its share of the height, and its own
+    // thickness, when the cabinet is made higher.
+    [Fact]
+    public void AShelfDividesTheFreeRoomIntoGapsThatGrowWithTheCabinet()
+    {
+        ModelGroupCtl cabinet = AddCabinet(new Vector3(600, 800, 500));
+        var types = new List<ComponentType> { ComponentType.横板 };
+        List<AreaInfo> empty = FCLComm.GetInterspaceForArk(cabinet, types);
+        AddShelf(cabinet);
+        List<AreaInfo> gaps = FCLComm.GetInterspaceForArk(cabinet, types);
+        FCLComm.SetModelGroupCtlInfo(cabinet, high: 1000);
+        List<AreaInfo> raised = FCLComm.GetInterspaceForArk(cabinet, types);
+
+        Assert.Equal(new Vector2(564, 764), Assert.Single(empty).Size);
+        Assert.Equal(2, gaps.Count);
+        Assert.Equal(new Vector2(0, 0), gaps[0].minPoint);
+        Assert.Equal(new Vector2(564, 373), gaps[0].maxPoint);
+        Assert.Equal(new Vector2(0, 391), gaps[1].minPoint);
+        Assert.Equal(new Vector2(564, 764), gaps[1].maxPoint);
+        Assert.Equal(new Vector2(564, 473), raised[0].maxPoint);
+        Assert.Equal(new Vector2(0, 491), raised[1].minPoint);
+        Assert.Equal(new Vector2(564, 964), raised[1].maxPoint);
+        Object.DestroyImmediate(cabinet.gameObject);
+    }
+
+    // A hole cut in a board keeps its place on the board, relative to the board's size, and its
+    // own size when the cabinet is resized.
+    [Fact]
+    public void AHoleInABoardKeepsItsPlaceAndSizeWhenTheCabinetIsResized()
+    {
+        ModelGroupCtl cabinet = AddCabinet(new Vector3(600, 800, 500));
+        ModelAttrModifier top = cabinet.boardDic[BoardDirection.顶板][0];
+        top.SetCPlate(Plate(0.5f, 0.5f, 100, 50));
+        List<Vector2> before = new List<Vector2>(Hole(top));
+        FCLComm.SetModelGroupCtlInfo(cabinet, width: 900);
+        List<Vector2> after = Hole(top);
+
+        Assert.Equal(new Vector2(232, 225), before[0]);
+        Assert.Equal(new Vector2(332, 275), before[2]);
+        Assert.Equal(new Vector2(382, 225), after[0]);
+        Assert.Equal(new Vector2(482, 275), after[2]);
+        Object.DestroyImmediate(cabinet.gameObject);
+    }
+
+    // A cabinet saved as the scheme saves it and loaded on a fresh copy of its model comes back
+    // with its size, its boards' thicknesses and the hole in its top board.
+    [Fact]
+    public void ASavedCabinetLoadsBackWithItsSizeBoardsAndHole()
+    {
+        ModelGroupCtl cabinet = AddCabinet(new Vector3(600, 800, 500));
+        ModelAttrModifier top = cabinet.boardDic[BoardDirection.顶板][0];
+        top.SetCPlate(Plate(0.25f, 0.5f, 100, 50));
+        cabinet.boardDic[BoardDirection.左侧板][0].Thickness = 25;
+        FCLComm.SetModelGroupCtlInfo(cabinet, width: 900, high: 1000);
+        Dictionary<BoardDirection, Vector3> saved = BoardList(cabinet);
+        List<Vector2> savedHole = Hole(top);
+
+        string json = ZalreRen.JsonHelper.ConvertJson(ModelConvertJson.ConvertComponent(cabinet));
+        ModelGroupCtl root = cabinet.parentModelGroupCtl;
+        Object.DestroyImmediate(cabinet.gameObject);
+        ConfigDataManger.Instance.AddCacheComponentDic(Config(11, "外框"));
+        GameObject model = CabinetModel();
+        ModelViewer.ActivateModelViewer.AddModel(model, root.transform);
+        JsonConvertModel.Instance.ModelGroupInit(model, ZalreRen.JsonHelper.ConvertClass<ComponentModel>(json));
+        ModelGroupCtl loaded = model.GetComponent<ModelGroupCtl>();
+
+        Assert.Equal(new Vector3(900, 1000, 500), loaded.GetSize);
+        Assert.Equal(saved, BoardList(loaded));
+        Assert.Equal(savedHole, Hole(loaded.boardDic[BoardDirection.顶板][0]));
+        Object.DestroyImmediate(model);
+    }
+
+    static List<Vector2> Hole(ModelAttrModifier board)
+    {
+        var info = new PlateInfo(board.GetCPlate());
+        info.Init();
+        return info.holes_up[0];
+    }
+
+    // A board's outline with one rectangular hole, as the plate editor draws it: its centre as a
+    // share of the board's length and width, and its own length and width.
+    static Data.Plate.CPlate Plate(float xs, float ys, float length, float width)
+    {
+        var hole = new Data.Plate.CHole();
+        var corners = new[] { new Vector2(-1, -1), new Vector2(1, -1), new Vector2(1, 1), new Vector2(-1, 1) };
+        for (int i = 0; i < 4; i++)
+        {
+            hole.ps.Add(new Data.Plate.CPlatePoint2(i, Mathf.RoundToInt(corners[i].x * length / 2), Mathf.RoundToInt(corners[i].y * width / 2), null));
+            hole.ls.Add(new Data.Plate.CPolygonLine(new List<Data.Common.DParameterInt>
+            {
+                new Data.Common.DParameterInt("t", 1), new Data.Common.DParameterInt("s", i), new Data.Common.DParameterInt("e", (i + 1) % 4),
+            }));
+        }
+        hole.pars = new List<Data.Common.DParameterFloat>
+        {
+            new Data.Common.DParameterFloat("xs", xs), new Data.Common.DParameterFloat("xe", xs),
+            new Data.Common.DParameterFloat("ys", ys), new Data.Common.DParameterFloat("ye", ys),
+            new Data.Common.DParameterFloat("dx", 0), new Data.Common.DParameterFloat("dy", 0),
+            new Data.Common.DParameterFloat("le", length), new Data.Common.DParameterFloat("wi", width),
+            new Data.Common.DParameterFloat("ax", 0.5f), new Data.Common.DParameterFloat("ay", 0.5f),
+        };
+        return new Data.Plate.CPlate { holes = new List<Data.Plate.CHole> { hole } };
+    }
+
+    // A side board made thicker in the board window takes its room from the inside: the top and
+    // bottom boards and the shelf between the sides narrow by the difference and move off it.
+    [Fact]
+    public void AThickerSideBoardNarrowsTheBoardsAndShelvesBetweenTheSides()
+    {
+        ModelGroupCtl cabinet = AddCabinet(new Vector3(600, 800, 500));
+        ModelGroupCtl shelf = AddShelf(cabinet);
+        var window = Object.Instantiate(Resources.Load<GameObject>("BoardInfoWindow")).GetComponent<BoardInfoWindow>();
+        List<ModelAttrModifier> left = cabinet.boardDic[BoardDirection.左侧板];
+
+        window.SetSpaceThickness(left, 25);
+        window.SetInnerSpace(cabinet, new KeyValuePair<BoardDirection, List<ModelAttrModifier>>(BoardDirection.左侧板, left));
+
+        Dictionary<BoardDirection, Vector3> boards = BoardList(cabinet);
+        Assert.Equal(new Vector3(500, 800, 25), boards[BoardDirection.左侧板]);
+        Assert.Equal(new Vector3(557, 500, 18), boards[BoardDirection.顶板]);
+        Assert.Equal(new Vector3(557, 500, 18), boards[BoardDirection.底板]);
+        Assert.Equal(0.0035f, cabinet.boardDic[BoardDirection.顶板][0].transform.localPosition.x, 4);
+        Assert.Equal(557, shelf.zoomWidth);
+        Assert.Equal(0.0035f, shelf.GetLocalPositon().x, 4);
+        Object.DestroyImmediate(window.gameObject);
+        Object.DestroyImmediate(cabinet.gameObject);
+    }
+
+    static Dictionary<BoardDirection, Vector3> BoardList(ModelGroupCtl cabinet)
+    {
+        var list = new Dictionary<BoardDirection, Vector3>();
+        foreach (var item in cabinet.boardDic)
+        {
+            list[item.Key] = FCLComm.GetCPlateSize(item.Value[0], item.Key, cabinet.componentType);
+        }
+        return list;
+    }
+
+    static ModelGroupCtl AddCabinet(Vector3 size)
+    {
+        Scene();
+        GameObject shell = CabinetModel();
+        ModelGroupCtl root = JsonConvertModel.Instance.InitRoot(size);
+        ModelViewer.ActivateModelViewer.AddModel(shell, root.transform);
+        JsonConvertModel.Instance.ModelGroupInit(shell, Config(11, "外框"), root, Vector3.zero, size, Vector3.zero);
+        return shell.GetComponent<ModelGroupCtl>();
+    }
+
+    static GameObject CabinetModel()
+    {
+        GameObject shell = Group("柜体", 600, 800, 500);
+        ModelGroupCtl mgc = shell.GetComponent<ModelGroupCtl>();
+        mgc.thickness_Left = mgc.thickness_Right = mgc.thickness_Up = mgc.thickness_Down = 18;
+        Board(shell, "左侧板", new Vector3(-0.3f, 0, 0), new Vector3(0, 0, 0), new Vector3(0.018f, 0.8f, 0.5f), false, true, true);
+        Board(shell, "右侧板", new Vector3(0.3f, 0, 0), new Vector3(-0.018f, 0, 0), new Vector3(0, 0.8f, 0.5f), false, true, true);
+        Board(shell, "顶板", new Vector3(0, 0.8f, 0), new Vector3(-0.282f, -0.018f, 0), new Vector3(0.282f, 0, 0.5f), true, false, true).frontStretch_X = 18;
+        Board(shell, "底板", Vector3.zero, new Vector3(-0.282f, 0, 0), new Vector3(0.282f, 0.018f, 0.5f), true, false, true).frontStretch_X = 18;
+        foreach (var b in shell.GetComponentsInChildren<ModelAttrModifier>()) b.backStretch_X = b.isStretch_X ? 18 : 0;
+        return shell;
+    }
+
+    static ModelGroupCtl AddShelf(ModelGroupCtl cabinet)
+    {
+        GameObject shelf = Group("层板", 564, 18, 500);
+        shelf.GetComponent<ModelGroupCtl>().isStretch_Y = false;
+        Board(shelf, "板", Vector3.zero, new Vector3(-0.282f, -0.009f, 0), new Vector3(0.282f, 0.009f, 0.5f), true, false, true);
+        ModelViewer.ActivateModelViewer.AddModel(shelf, cabinet.transform);
+        JsonConvertModel.Instance.ModelGroupInit(shelf, Config(12, "横板"), cabinet, new Vector3(0, 0.4f, 0));
+        return shelf.GetComponent<ModelGroupCtl>();
+    }
+
+    static BasicComponent Config(long id, string identity) => new BasicComponent { id = id, name = identity, identity = identity };
+
+    static GameObject Group(string name, int w, int h, int d)
+    {
+        var go = new GameObject(name);
+        var mgc = go.AddComponent<ModelGroupCtl>();
+        mgc.realWidth = mgc.zoomWidth = w;
+        mgc.realHigh = mgc.zoomHigh = h;
+        mgc.realThick = mgc.zoomThick = d;
+        mgc.isStretch_X = mgc.isStretch_Y = mgc.isStretch_Z = true;
+        return go;
+    }
+
+    static ModelAttrModifier Board(GameObject shell, string name, Vector3 pivot, Vector3 min, Vector3 max, bool sx, bool sy, bool sz)
+    {
+        var go = new GameObject(name, typeof(MeshFilter), typeof(MeshRenderer));
+        go.transform.SetParent(shell.transform, false);
+        go.transform.localPosition = pivot;
+        var mesh = new Mesh();
+        mesh.vertices = new[] { min, new Vector3(max.x, min.y, min.z), new Vector3(max.x, max.y, min.z), max };
+        mesh.triangles = new[] { 0, 1, 2, 0, 2, 3 };
+        go.GetComponent<MeshFilter>().sharedMesh = mesh;
+        var mam = go.AddComponent<ModelAttrModifier>();
+        Vector3 size = (max - min) * 1000;
+        mam.realWidth = mam.zoomWidth = Mathf.RoundToInt(size.x);
+        mam.realHigh = mam.zoomHigh = Mathf.RoundToInt(size.y);
+        mam.realThick = mam.zoomThick = Mathf.RoundToInt(size.z);
+        mam.isStretch_X = sx; mam.isStretch_Y = sy; mam.isStretch_Z = sz;
+        return mam;
+    }
+
+    // The first scene's objects that a cabinet needs: the ModelViewer its parts are added to, and
+    // the App with its managers (the stages that its Start runs are not needed, so it is off).
+    static void Scene()
+    {
+        if (ModelViewer.ActivateModelViewer == null)
+        {
+            var viewer = new GameObject("ModelViewer");
+            viewer.SetActive(false);
+            Transform events = Child(viewer.transform, "Event");
+            Child(events, "Camera").gameObject.AddComponent<Camera>();
+            Transform panel = Child(Child(events, "EventsCanvas"), "EventsPanel");
+            panel.gameObject.AddComponent<AreaSelector>();
+            panel.gameObject.AddComponent<ClickSelector>();
+            var mv = viewer.AddComponent<ModelViewer>();
+            mv.modelCtrl = viewer.AddComponent<ModelController>();
+            mv.modelParent = mv.FclModelParentRoot = Child(viewer.transform, "ModelParent");
+            mv.imageBJ = Child(viewer.transform, "ImageBJ").gameObject.AddComponent<UnityEngine.UI.Image>();
+            mv.imageDT = Child(viewer.transform, "ImageDT").gameObject.AddComponent<UnityEngine.UI.RawImage>();
+            viewer.SetActive(true);
+            // Its camera and selection are not needed, so it is not started.
+            mv.enabled = false;
+        }
+        if (App.Instance == null) new GameObject("App").AddComponent<App>().enabled = false;
+    }
+
+    static Transform Child(Transform parent, string name)
+    {
+        Transform child = new GameObject(name, typeof(RectTransform)).transform;
+        child.SetParent(parent, false);
+        return child;
+    }
+}
