@@ -5,17 +5,14 @@ using Data.House.Client;
 using ModelClass;
 using UnityEngine;
 using UnityEngine.Rendering.PostProcessing;
+using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
 using ZalreRen;
 
 // The home-design job: a house drawn as wall lines, saved as the editor saves it and opened again in
 // the house editor, which builds its walls, rooms and doors; then the rules that rest under it.
 public class HouseTests
 {
-    readonly ITestOutputHelper o;
-    public HouseTests(ITestOutputHelper o) { this.o = o; }
-
     [Fact]
     public void SavedHouseOpensInTheEditorWithItsRoomAndTheDoorCutIntoItsWall()
     {
@@ -26,48 +23,78 @@ public class HouseTests
         Object.DestroyImmediate(drawn.gameObject);
 
         HouseEditorControlMng editor = Open(saved);
-        NewHouseOneLayerMng mng = editor.mng;
-        // The room is the inside of the walls: (4000 - 200) x (3000 - 200) mm.
-        Assert.Equal(3800f * 2800f, mng.GetRooms().Single().GetArea(), 0);
-        Assert.Equal(4, mng.GetWalls().Count);
-        NewWallMng front = mng.GetWalls().Single(w => w.GetDWMngs().Count == 1);
-        // The inner face, 3.8 x 2.8 m, less the 0.9 x 2.1 m door opening.
+        PlayerLoop.RunFrame();
+        // The room is the floor inside the walls, (4000 - 200) x (3000 - 200) mm, and the plan
+        // labels it in square metres.
+        Assert.Equal(3800f * 2800f, editor.mng.GetRooms().Single().GetArea(), 0);
+        Assert.Contains(Object.FindObjectsOfType<Text>(), t => t.text == "未命名\n10.64㎡");
+        var plan = (HouseEditorControl2D)editor.contrl2d;
+        Assert.Equal((1, 4, 1), (plan.rooms2D.Count, plan.walllines2D.Count, plan.dws2D.Count));
+        // In 3D the inner face of the front wall, 3.8 x 2.8 m, has the 0.9 x 2.1 m door cut out.
+        NewWallMng front = editor.mng.GetWalls().Single(w => w.GetDWMngs().Count == 1);
         Assert.Equal(3.8 * 2.8 - 0.9 * 2.1, MeshArea(front.GetPlaneUp()), 3);
         Object.DestroyImmediate(editor.gameObject);
     }
 
     [Fact]
-    public void Explore()
+    public void RoomsAreTheFloorsInsideClosedWallsAndAWallMeetingAnotherSplitsIt()
     {
-        var mng = Draw(200, Outline(0, 0, 6000, 0, 6000, 3000, 0, 3000));
+        NewHouseOneLayerMng mng = Draw(200, Outline(0, 0, 6000, 0, 6000, 3000, 0, 3000));
         mng.CtrlAddWallLine(new List<LineOpen> { L(2000, 0, 2000, 3000) }, 200);
         mng.Init();
-        o.WriteLine("delete point (2000,0): " + mng.DeletePoint(new Vector2(2000, 0)));
-        mng.Init();
-        o.WriteLine("delete point (2000,3000): " + mng.DeletePoint(new Vector2(2000, 3000)));
-        mng.Init();
-        Dump(mng);
-        o.WriteLine("delete point (0,3000): " + mng.DeletePoint(new Vector2(0, 3000)));
-        mng.Init();
-        Dump(mng);
-        var h = Draw(200, Outline(0, 0, 4000, 0, 4000, 3000, 0, 3000));
-        var cl = h.GetDataRef<COneLayerHouse>().lines[0];
-        cl.dws.Add(new CDoorWindow { type = (int)DWGJType.e_door_hole_fx, dis = 1000, length = 800, high = 2000 });
-        cl.dws.Add(new CDoorWindow { type = (int)DWGJType.e_win_yz, dis = 3000, length = 1000, high = 1200, start_high = 900 });
-        h.Init();
-        var w = h.GetWalls()[0];
-        o.WriteLine("dws " + w.GetDWMngs().Count + " up " + MeshArea(w.GetPlaneUp()) + " down " + MeshArea(w.GetPlaneDown()));
-        foreach (MeshFilter f in w.GetPlaneUp().GetComponentsInChildren<MeshFilter>()) o.WriteLine(string.Join(" ", f.sharedMesh.vertices.Select(v => v.ToString())));
-        o.WriteLine("delete door " + w.CtrlDelete(cl.dws[0]));
-        h.Init();
-        o.WriteLine("dws " + w.GetDWMngs().Count + " up " + MeshArea(w.GetPlaneUp()) + " down " + MeshArea(w.GetPlaneDown()));
+        Assert.Equal(7, mng.GetWalls().Count);
+        Assert.Contains(mng.GetWalls(), w => w.GetWallLineStart() == new Vector2(2000, 0) && w.GetWallLineEnd() == new Vector2(6000, 0));
+        Assert.Equal(new[] { 1800f * 2800f, 3800f * 2800f }, mng.GetRooms().Select(r => r.GetArea()).OrderBy(a => a));
+        Object.DestroyImmediate(mng.gameObject);
+
+        NewHouseOneLayerMng open = Draw(200, new List<LineOpen> { L(0, 0, 4000, 0), L(4000, 0, 4000, 3000), L(4000, 3000, 0, 3000) });
+        Assert.Empty(open.GetRooms());
+        Object.DestroyImmediate(open.gameObject);
     }
 
-    void Dump(NewHouseOneLayerMng m)
+    [Fact]
+    public void DeletingAPointJoinsTwoStraightWallsAndDropsAllOtherWallsThere()
     {
-        foreach (var w in m.GetWalls()) o.WriteLine("wall " + w.GetWallLineStart() + w.GetWallLineEnd());
-        foreach (var r in m.GetRooms()) o.WriteLine("room " + r.GetArea());
-        o.WriteLine("--");
+        NewHouseOneLayerMng mng = Draw(200, Outline(0, 0, 6000, 0, 6000, 3000, 0, 3000));
+        mng.CtrlAddWallLine(new List<LineOpen> { L(2000, 0, 2000, 3000) }, 200);
+        mng.Init();
+        // Three walls meet at the foot of the T: all three go, and with them both rooms.
+        Assert.True(mng.DeletePoint(new Vector2(2000, 0)));
+        mng.Init();
+        Assert.Equal(4, mng.GetWalls().Count);
+        Assert.Empty(mng.GetRooms());
+        // Two walls in line at the top of the T become one.
+        Assert.True(mng.DeletePoint(new Vector2(2000, 3000)));
+        mng.Init();
+        Assert.Contains(mng.GetWalls(), w => w.GetWallLineStart() == new Vector2(6000, 3000) && w.GetWallLineEnd() == new Vector2(0, 3000));
+        Assert.Equal(3, mng.GetWalls().Count);
+        // Two walls at a corner are both deleted.
+        Assert.True(mng.DeletePoint(new Vector2(0, 3000)));
+        mng.Init();
+        Assert.Equal(new Vector2(6000, 0), mng.GetWalls().Single().GetWallLineStart());
+        Object.DestroyImmediate(mng.gameObject);
+    }
+
+    [Fact]
+    public void DoorsAndWindowsCutTheirOpeningsWhereTheyStandOnTheWall()
+    {
+        NewHouseOneLayerMng mng = Draw(200, Outline(0, 0, 4000, 0, 4000, 3000, 0, 3000));
+        CCenterLine line = mng.GetDataRef<COneLayerHouse>().lines[0];
+        var door = new CDoorWindow { type = (int)DWGJType.e_door_hole_fx, dis = 1000, length = 800, high = 2000 };
+        line.dws.Add(door);
+        line.dws.Add(new CDoorWindow { type = (int)DWGJType.e_win_yz, dis = 3000, length = 1000, high = 1200, start_high = 900 });
+        mng.Init();
+        NewWallMng wall = mng.GetWalls()[0];
+        // dis is the middle of the opening along the wall, start_high its sill.
+        Assert.Equal(3.8 * 2.8 - 0.8 * 2.0 - 1.0 * 1.2, MeshArea(wall.GetPlaneUp()), 3);
+        Vector3[] v = wall.GetPlaneUp().GetComponentsInChildren<MeshFilter>().SelectMany(f => f.sharedMesh.vertices).ToArray();
+        Assert.Contains(v, p => Mathf.Abs(p.x - 0.6f) < 1e-4f && Mathf.Abs(p.y - 2.0f) < 1e-4f);
+        Assert.Contains(v, p => Mathf.Abs(p.x - 3.5f) < 1e-4f && Mathf.Abs(p.y - 0.9f) < 1e-4f);
+        // A deleted door gives its opening back to the wall.
+        Assert.True(wall.CtrlDelete(door));
+        mng.Init();
+        Assert.Equal(3.8 * 2.8 - 1.0 * 1.2, MeshArea(wall.GetPlaneUp()), 3);
+        Object.DestroyImmediate(mng.gameObject);
     }
 
     // The first scene of the player, run for a frame so its managers have started.
@@ -93,13 +120,19 @@ public class HouseTests
     static HouseEditorControlMng Open(string json)
     {
         Scene();
+        // The editor view's objects: its camera with the post effects, its lights, and the label
+        // layer holding the text the labels are copied from.
         Camera camera = new GameObject("Camera23").AddComponent<Camera>();
+        Transform labels = new GameObject("Labels").transform;
+        new GameObject("Text", typeof(RectTransform)).AddComponent<Text>().transform.SetParent(labels);
         camera.gameObject.AddComponent<PostProcessLayer>();
         camera.gameObject.AddComponent<PostProcessVolume>();
         HouseEditorControlMng editor = HouseEditorControlMng.CreateControl(camera.gameObject,
             camera.gameObject.AddComponent<Light>(), new GameObject("Light3DMY").AddComponent<Light>(),
-            new GameObject("Labels").transform, null, json.ConvertClass<SceneData>(), null);
-        editor.CreateMng(true, true, null);
+            labels, null, json.ConvertClass<SceneData>(), null);
+        editor.SetControlActive(true);
+        editor.SwitchView(null, null, true, false);
+        editor.CreateMng(true, true, () => editor.SwitchView(null, null, true, true));
         return editor;
     }
 
