@@ -132,7 +132,10 @@ public class HouseTests
             labels, null, json.ConvertClass<SceneData>(), null);
         editor.SetControlActive(true);
         editor.SwitchView(null, null, true, false);
-        editor.CreateMng(true, true, () => editor.SwitchView(null, null, true, true));
+        bool built = false;
+        editor.CreateMng(false, true, () => { editor.SwitchView(null, null, true, true); built = true; });
+        for (int frame = 0; frame < 100 && !built; frame++) PlayerLoop.RunFrame();
+        Assert.True(built);
         return editor;
     }
 
