@@ -97,6 +97,30 @@ public class HouseTests
         Object.DestroyImmediate(mng.gameObject);
     }
 
+    [Fact]
+    public void ASavedHouseLoadsBackWithEveryValueItWasSavedWith()
+    {
+        COneLayerHouse house = new COneLayerHouse { height = 3000, layer = 2 };
+        house.Add(DAL.Create.CreateCCenterLine(200, 1, new DPoint2(0, 0), new DPoint2(4000, 0)));
+        house.Add(DAL.Create.CreateCCenterLine(120, 1, new DPoint2(4000, 0), new DPoint2(4000, 3000)));
+        house.lines[0].half_h = 100;
+        house.lines[0].dws.Add(DAL.Create.CreateSDoorWindow(DWGJType.e_door_dk, 1000, 800, 2000, 0, true, DWForwardType.rightdown));
+        house.rooms.Add(CRoom.Create(new List<int> { 0, 1 }, new Vector2(1000, 2000)));
+        house.rooms[0].SetRoomName("Kitchen");
+        house.zhuzis.Add(new CZhuZi { start_high = 50, high = 2400 });
+        COneLayerHouse loaded = Reload(house);
+        // Loaded once, a house saves and loads to the same data, as the undo history compares it.
+        Assert.Equal(loaded.ConvertJson(), Reload(loaded).ConvertJson());
+        Assert.Equal((3000, 2, 100, 120), (loaded.height, loaded.layer, loaded.lines[0].half_h, loaded.lines[1].thickness));
+        CDoorWindow door = loaded.lines[0].dws.Single();
+        Assert.Equal((1000, 800, 2000, (int)DWForwardType.rightdown, true), (door.dis, door.length, door.high, door.forward_type, door.b_open));
+        Assert.Equal("Kitchen", loaded.rooms.Single().GetRoomName());
+        Assert.Equal((50, 2400), (loaded.zhuzis[0].start_high, loaded.zhuzis[0].high));
+    }
+
+    static COneLayerHouse Reload(COneLayerHouse house) =>
+        new HouseDataClient(new HouseDataClient { house = house }.ToSceneData(null).ConvertJson().ConvertClass<SceneData>()).house;
+
     // The first scene of the player, run for a frame so its managers have started.
     static void Scene()
     {
