@@ -118,6 +118,29 @@ public class HouseTests
         Assert.Equal((50, 2400), (loaded.zhuzis[0].start_high, loaded.zhuzis[0].high));
     }
 
+    [Fact]
+    public void MirroringAndTurningTheHouseMoveItsWallsDoorsAndRoomsTogether()
+    {
+        NewHouseOneLayerMng mng = Draw(200, Outline(0, 0, 4000, 0, 4000, 3000, 0, 3000));
+        CDoorWindow door = new CDoorWindow { type = (int)DWGJType.e_door_hole_fx, dis = 1000, length = 800, high = 2000, forward_type = 1 };
+        mng.GetDataRef<COneLayerHouse>().lines[0].dws.Add(door);
+        mng.Init();
+        // Mirrored about the middle of the house, the door moves from 1000 to 3000 along its wall
+        // and opens the other way.
+        mng.CtrlMirrorHouse();
+        mng.Init();
+        Assert.Equal((3000, 2), (door.dis, door.forward_type));
+        NewWallMng wall = mng.GetWalls().Single(w => w.GetDWMngs().Count == 1);
+        Assert.Contains(wall.GetPlaneUp().GetComponentsInChildren<MeshFilter>().SelectMany(f => f.sharedMesh.vertices), p => Mathf.Abs(p.x - 2.6f) < 1e-4f);
+        // Turned a quarter about its middle (2000, 1500), the door's wall stands upright.
+        mng.CtrlRotateHouse();
+        mng.Init();
+        wall = mng.GetWalls().Single(w => w.GetDWMngs().Count == 1);
+        Assert.Equal((new Vector2(3500, -500), new Vector2(3500, 3500)), (wall.GetWallLineStart(), wall.GetWallLineEnd()));
+        Assert.Equal(3800f * 2800f, mng.GetRooms().Single().GetArea(), 0);
+        Object.DestroyImmediate(mng.gameObject);
+    }
+
     static COneLayerHouse Reload(COneLayerHouse house) =>
         new HouseDataClient(new HouseDataClient { house = house }.ToSceneData(null).ConvertJson().ConvertClass<SceneData>()).house;
 
