@@ -16,13 +16,15 @@ public class HouseTests
     [Fact]
     public void SavedHouseOpensInTheEditorWithItsRoomAndTheDoorCutIntoItsWall()
     {
-        NewHouseOneLayerMng drawn = Draw(200, Outline(0, 0, 4000, 0, 4000, 3000, 0, 3000));
-        COneLayerHouse house = drawn.GetDataRef<COneLayerHouse>();
-        house.lines[0].dws.Add(new CDoorWindow { type = (int)DWGJType.e_door_hole_fx, dis = 2000, length = 900, high = 2100 });
-        string saved = new HouseDataClient { house = house }.ToSceneData(null).ConvertJson();
-        Object.DestroyImmediate(drawn.gameObject);
+        // A new, empty house in the editor, with four walls drawn in the plan.
+        HouseEditorControlMng drawing = Open(new SceneData { house = new ServerData.SOneLayerHouse() });
+        drawing.MngAddWallLine(Outline(0, 0, 4000, 0, 4000, 3000, 0, 3000), 200);
+        drawing.mng.GetWalls()[0].GetDataRef<CCenterLine>().dws.Add(
+            new CDoorWindow { type = (int)DWGJType.e_door_hole_fx, dis = 2000, length = 900, high = 2100 });
+        string saved = drawing.GetSceneData().ConvertJson();
+        Object.DestroyImmediate(drawing.gameObject);
 
-        HouseEditorControlMng editor = Open(saved);
+        HouseEditorControlMng editor = Open(saved.ConvertClass<SceneData>());
         PlayerLoop.RunFrame();
         // The room is the floor inside the walls, (4000 - 200) x (3000 - 200) mm, and the plan
         // labels it in square metres.
@@ -164,7 +166,7 @@ public class HouseTests
     }
 
     // A saved scene opened as the editor view opens it: the house control made and its meshes built.
-    static HouseEditorControlMng Open(string json)
+    static HouseEditorControlMng Open(SceneData scene)
     {
         Scene();
         // The editor view's objects: its camera with the post effects, its lights, and the label
@@ -176,7 +178,7 @@ public class HouseTests
         camera.gameObject.AddComponent<PostProcessVolume>();
         HouseEditorControlMng editor = HouseEditorControlMng.CreateControl(camera.gameObject,
             camera.gameObject.AddComponent<Light>(), new GameObject("Light3DMY").AddComponent<Light>(),
-            labels, null, json.ConvertClass<SceneData>(), null);
+            labels, null, scene, null);
         editor.SetControlActive(true);
         editor.SwitchView(null, null, true, false);
         bool built = false;
