@@ -14,7 +14,7 @@ using ZalreRen;
 public class HouseTests
 {
     [Fact]
-    public void SavedHouseOpensInTheEditorWithItsRoomAndTheDoorCutIntoItsWall()
+    public void HouseDrawnSavedAndOpenedAgainShowsItsRoomAreaAndTheDoorInItsWall()
     {
         // A new, empty house in the editor, with four walls drawn in the plan.
         HouseEditorControlMng drawing = Open(new SceneData { house = new ServerData.SOneLayerHouse() });
@@ -165,7 +165,8 @@ public class HouseTests
         return mng;
     }
 
-    // A saved scene opened as the editor view opens it: the house control made and its meshes built.
+    // A scene opened as EditorView.InitScene opens it: the house control made, made current, and
+    // its meshes built over the next frames.
     static HouseEditorControlMng Open(SceneData scene)
     {
         Scene();
