@@ -32,9 +32,11 @@ public class HouseTests
         Assert.Contains(Object.FindObjectsOfType<Text>(), t => t.text == "未命名\n10.64㎡");
         var plan = (HouseEditorControl2D)editor.contrl2d;
         Assert.Equal((1, 4, 1), (plan.rooms2D.Count, plan.walllines2D.Count, plan.dws2D.Count));
-        // In 3D the inner face of the front wall, 3.8 x 2.8 m, has the 0.9 x 2.1 m door cut out.
-        NewWallMng front = editor.mng.GetWalls().Single(w => w.GetDWMngs().Count == 1);
-        Assert.Equal(3.8 * 2.8 - 0.9 * 2.1, MeshArea(front.GetPlaneUp()), 3);
+        // The quote takes the areas of the 3D faces: the floor, and the inner face of the front
+        // wall, 3.8 x 2.8 m, with the 0.9 x 2.1 m door cut out.
+        OfferQuote.Systematic.Room quoted = editor.mng.GetBaoJiaInfo().Rooms.Single();
+        Assert.Equal(10.64, quoted.floor.All_SurfaceArea, 3);
+        Assert.Contains(quoted.walls, w => System.Math.Abs(w.All_SurfaceArea - (3.8 * 2.8 - 0.9 * 2.1)) < 1e-3);
         Object.DestroyImmediate(editor.gameObject);
     }
 
