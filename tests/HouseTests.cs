@@ -148,11 +148,10 @@ public class HouseTests
     static COneLayerHouse Reload(COneLayerHouse house) =>
         new HouseDataClient(new HouseDataClient { house = house }.ToSceneData(null).ConvertJson().ConvertClass<SceneData>()).house;
 
-    // The first scene of the player, run for a frame so its managers have started.
+    // The first scene of the player, run for a frame so that its managers have started.
     static void Scene()
     {
-        if (ModelViewer.ActivateModelViewer != null) return;
-        Host.LoadFirstScene();
+        if (ModelViewer.ActivateModelViewer == null) Host.LoadFirstScene();
         PlayerLoop.RunFrame();
     }
 
