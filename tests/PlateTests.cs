@@ -1,0 +1,80 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Data.Common;
+using Data.Plate;
+using netDxf;
+using netDxf.Entities;
+using UnityEngine;
+using Xunit;
+using Vector2 = UnityEngine.Vector2;
+
+public class PlateTests
+{
+    // The home page opens the editor on a 2000 x 1000 x 20 plate.
+    static PlateInfo Info(CPlate data)
+    {
+        var info = new PlateInfo(data);
+        info.Init();
+        return info;
+    }
+
+    // The opening the line tool (PlateController2D.OnDrawLineUpOne) leaves: its points, straight
+    // lines between them and its box on the plate, then added to the plate.
+    static Plate.Hole Draw(PlateInfo info, params Vector2[] ps)
+    {
+        var d = new CHole();
+        for (int i = 0; i < ps.Length; i++)
+        {
+            d.ps.Add(new CPlatePoint2(i, Mathf.RoundToInt(ps[i].x), Mathf.RoundToInt(ps[i].y), null));
+            d.ls.Add(new CPolygonLine(new List<DParameterInt> { new DParameterInt("t", 1), new DParameterInt("s", i), new DParameterInt("e", (i + 1) % ps.Length) }));
+        }
+        float x0 = ps.Min(p => p.x), x1 = ps.Max(p => p.x), y0 = ps.Min(p => p.y), y1 = ps.Max(p => p.y);
+        float xs = (x0 + x1) / 2 / info.data.length, ys = (y0 + y1) / 2 / info.data.width;
+        d.pars = new List<DParameterFloat>
+        {
+            new DParameterFloat("xs", xs), new DParameterFloat("xe", xs), new DParameterFloat("ys", ys), new DParameterFloat("ye", ys),
+            new DParameterFloat("dx", 0), new DParameterFloat("dy", 0), new DParameterFloat("le", x1 - x0), new DParameterFloat("wi", y1 - y0),
+            new DParameterFloat("ax", 0.5f), new DParameterFloat("ay", 0.5f),
+        };
+        var h = new Plate.Hole(info, info.data, d);
+        h.MovePlateHole(Vector2.zero);
+        info.AddHole(d);
+        info.Init();
+        return info.holes.Single(x => x.data == d);
+    }
+
+    static Vector2[] Square(float x, float y, float size) =>
+        new[] { new Vector2(x, y), new Vector2(x + size, y), new Vector2(x + size, y + size), new Vector2(x, y + size) };
+
+    static List<Vector2> Sorted(IEnumerable<Vector2> ps) => ps.OrderBy(p => Mathf.Round(p.x)).ThenBy(p => Mathf.Round(p.y)).ToList();
+
+    [Fact]
+    public void PlateWithCutCornerAndHoleIsSavedAsDxf()
+    {
+        if (UIMgr.Instance == null) new GameObject("UIMgr").AddComponent<UIMgr>();
+        if (SDKCall.instance == null) new GameObject("SDKCall").AddComponent<SDKCall>();
+        if (MultilingualManage.Instance == null) new GameObject("MultilingualManage").AddComponent<MultilingualManage>();
+        // The start downloads the frame template; here one without the frame block.
+        string template = CommFun.CommFuns.GetFileLoadOutPath("SystemConfig/DXFTemplate.dxf");
+        Directory.CreateDirectory(Path.GetDirectoryName(template));
+        new DXFWriter().Save(template);
+
+        var info = Info(new CPlate { length = 2000, width = 1000, thickness = 20 });
+        Assert.True(info.cham_leftdown.SetChamType(ChamferingType.cut, 5));
+        Draw(info, Square(500, 300, 200));
+        Plate.PlateDXF.SaveCAD(SDKCall.instance, info);
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (!File.Exists(ClientFrame.NativeManager.windowsSavePath) && clock.Elapsed.TotalSeconds < 5) PlayerLoop.RunFrame();
+
+        var doc = DxfDocument.Load(ClientFrame.NativeManager.windowsSavePath);
+        var polys = doc.Entities.OfType<LwPolyline>().Where(p => p.Layer.Name == "柜体").ToList();
+        Assert.Equal(new[] { 4, 5 }, polys.Select(p => p.Vertexes.Count).OrderBy(n => n));
+        var outline = polys.Single(p => p.Vertexes.Count == 5).Vertexes.Select(v => new Vector2(Mathf.Round((float)v.Position.X), Mathf.Round((float)v.Position.Y))).ToList();
+        var hole = polys.Single(p => p.Vertexes.Count == 4).Vertexes.Select(v => new Vector2(Mathf.Round((float)v.Position.X), Mathf.Round((float)v.Position.Y))).ToList();
+        Vector2 origin = new Vector2(outline.Min(p => p.x), outline.Min(p => p.y));
+        Assert.Equal(new Vector2(2000, 1000), new Vector2(outline.Max(p => p.x), outline.Max(p => p.y)) - origin);
+        Assert.DoesNotContain(origin, outline);
+        Assert.Equal(Sorted(Square(500, 300, 200)), Sorted(hole.Select(p => p - origin)));
+    }
+}
