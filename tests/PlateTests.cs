@@ -77,4 +77,85 @@ public class PlateTests
         Assert.DoesNotContain(origin, outline);
         Assert.Equal(Sorted(Square(500, 300, 200)), Sorted(hole.Select(p => p - origin)));
     }
+
+    // The corner tools (PlateController2D.ChangeChooseObjChamferingType, ...CutPL, ...CutNL) on the
+    // right-up corner: the outline goes round the corner through the two cut points.
+    [Fact]
+    public void CutChamferTakesTheCornerAtItsTwoLengths()
+    {
+        var info = Info(new CPlate { length = 2000, width = 1000, thickness = 20 });
+        Assert.True(info.cham_rightup.SetChamType(ChamferingType.cut, 5));
+        info.cham_rightup.SetCutPL(100);
+        info.cham_rightup.SetCutNL(50);
+        info.Init();
+
+        var outline = info.outs_up.Single().Select(p => new Vector2(Mathf.Round(p.x), Mathf.Round(p.y))).ToList();
+        Assert.Equal(5, outline.Count);
+        Assert.DoesNotContain(new Vector2(2000, 1000), outline);
+        // The first length runs down the right side, the second along the top.
+        Assert.Contains(new Vector2(2000, 900), outline);
+        Assert.Contains(new Vector2(1950, 1000), outline);
+    }
+
+    // The line tool's arc (PlateController2D.FunActionOnChangeLineType, then the node dragged):
+    // the bottom side of an opening bends through its node, every point on one circle.
+    [Fact]
+    public void ArcLineRunsThroughItsNodeOnOneCircle()
+    {
+        var info = Info(new CPlate { length = 2000, width = 1000, thickness = 20 });
+        var hole = Draw(info, Square(500, 300, 200));
+        hole.lines.Single(l => l.start.point_last.y == 300 && l.end.point_last.y == 300).ChangeLineType(EnumLineType.lineopen_arc);
+        info.Init();
+        info.holes[0].lines.Single(l => l.linetype == EnumLineType.lineopen_arc).MoveArcNode(new Vector2(600, 250));
+        info.Init();
+
+        var arc = info.holes_up.Single().Where(p => p.y < 299).ToList();
+        Assert.True(arc.Count > 3);
+        Assert.Contains(arc, p => Mathf.Abs(p.y - 250) < 1);
+        // Through (500, 300), (600, 250) and (700, 300): centre (600, 375), radius 125.
+        Assert.All(arc, p => Assert.Equal(125f, Vector2.Distance(p, new Vector2(600, 375)), 0));
+    }
+
+    // An opening inside the plate stays a hole; one drawn against its edge notches the outline.
+    [Fact]
+    public void OpeningInsideIsAHoleAndOneOnTheEdgeNotchesTheOutline()
+    {
+        var info = Info(new CPlate { length = 2000, width = 1000, thickness = 20 });
+        Draw(info, Square(500, 300, 200));
+        Draw(info, Square(0, 400, 100));
+
+        Assert.Equal(4, info.holes_up.Single().Count);
+        Assert.All(info.holes_up.Single(), p => Assert.InRange(p.x, 500, 700));
+        var outline = info.outs_up.Single().Select(p => new Vector2(Mathf.Round(p.x), Mathf.Round(p.y))).ToList();
+        Assert.Equal(8, outline.Count);
+        Assert.Contains(new Vector2(100, 400), outline);
+        Assert.Contains(new Vector2(100, 500), outline);
+    }
+
+    // A row of three copies (PlateController2D.FunActionRectArray), the middle one hidden and the
+    // last one turned (PlateHoleZhenLieItem2D), broken up (CtrlZhenLieDaSan): each shown copy
+    // becomes an opening of its own, in its place and turn.
+    [Fact]
+    public void BrokenUpArrayLeavesEachShownCopyInItsPlace()
+    {
+        var info = Info(new CPlate { length = 2000, width = 1000, thickness = 20 });
+        Draw(info, new Vector2(500, 350), new Vector2(700, 350), new Vector2(700, 450), new Vector2(500, 450));
+        info.holes[0].SetRectArray(0, 3, 1, 100, 100);
+        info.Init();
+        info.holes[0].zhenlie.items[1].SetHide(true);
+        info.holes[0].zhenlie.items[2].Angel(90);
+        info.Init();
+        info.holes[0].BreakUpZhenLie();
+        info.Init();
+
+        Assert.Equal(2, info.data.holes.Count);
+        Assert.All(info.holes, h => Assert.False(h.CheckHaveZhenLie()));
+        var boxes = info.holes_up.Select(p => new Rect(p.Min(v => v.x), p.Min(v => v.y), p.Max(v => v.x) - p.Min(v => v.x), p.Max(v => v.y) - p.Min(v => v.y)))
+            .OrderBy(r => r.x).ToList();
+        Assert.Equal(new Rect(500, 350, 200, 100), Round(boxes[0]));
+        Assert.Equal(new Rect(1150, 300, 100, 200), Round(boxes[1]));
+    }
+
+    static Rect Round(Rect r) => new Rect(Mathf.Round(r.x), Mathf.Round(r.y), Mathf.Round(r.width), Mathf.Round(r.height));
 }
+

@@ -1736,11 +1736,13 @@ namespace Plate {
                     h.SetPlateHoleLength(h.length * item.data.z / 100f);
                     h.SetPlateHoleWidth(h.width * item.data.z / 100f);
                 }
-                h.MovePlateHole(item.center - this.center);
+                // Turned before it is moved: CtrlRotate turns the points about the box and then
+                // fits the box to them, which would undo a move made before.
                 int a = Mathf.RoundToInt(GetZhenLieItemAngle(this.polygon, this.center, item));
                 if (a != 0) {
                     h.CtrlRotate(a);
                 }
+                h.MovePlateHole(item.center - h.center);
                 parts.Add(part);
             }
             this.plate.holes.RemoveAt(index);
@@ -1759,9 +1761,12 @@ namespace Plate {
                 if (polygon[i] == null || item.polygon[i] == null) {
                     continue;
                 }
-                for (int j = 0; j < polygon[i].Count && j < item.polygon[i].Count; j++) {
+                // PlateInfo.Init turns the copies' outlines round in place, to cut them as holes.
+                List<Vector2> q = item.polygon[i];
+                bool reversed = GeometryHelper.CheckWiwse(polygon[i]) != GeometryHelper.CheckWiwse(q);
+                for (int j = 0; j < polygon[i].Count && j < q.Count; j++) {
                     Vector2 v0 = polygon[i][j] - center;
-                    Vector2 v1 = item.polygon[i][j] - item.center;
+                    Vector2 v1 = q[reversed ? q.Count - 1 - j : j] - item.center;
                     if (v0.sqrMagnitude < 1 || v1.sqrMagnitude < 1) {
                         continue;
                     }
