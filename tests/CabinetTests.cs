@@ -168,7 +168,7 @@ public class CabinetTests
         return list;
     }
 
-    static ModelGroupCtl AddCabinet(Vector3 size)
+    internal static ModelGroupCtl AddCabinet(Vector3 size)
     {
         Scene();
         GameObject shell = CabinetModel();
