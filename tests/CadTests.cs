@@ -41,7 +41,8 @@ public class CadTests
 
     static void Close(DrawCADView view, params ModelGroupCtl[] cabinets)
     {
-        if (view != null) view.btnClose.onClick.Invoke();
+        view.btnClose.onClick.Invoke();
+        UIMgr.Instance.Close("HintInfoView");
         foreach (var cabinet in cabinets) Object.DestroyImmediate(cabinet.gameObject);
     }
 
@@ -67,7 +68,10 @@ public class CadTests
         Assert.Equal(5, doc.Entities.OfType<Insert>().Count(i => i.Block.Name == "0"));
         Assert.Equal(new[] { "1-1外", "1-1内", "1-1顶", "1-1左", "1-1右" }, doc.Entities.OfType<Text>().Where(t => t.Value.StartsWith("1-1")).Select(t => t.Value));
         List<LwPolyline> boards = doc.Entities.OfType<LwPolyline>().Where(p => p.Layer.Name == "柜体").ToList();
-        Assert.Equal(4, boards.Count(b => b.Vertexes[0].Position.X < 2000));
+        var front = boards.Where(b => b.Vertexes[0].Position.X < 2000).SelectMany(b => b.Vertexes).Select(v => v.Position).ToList();
+        Assert.Equal(16, front.Count);
+        Assert.Equal(600, front.Max(p => p.X) - front.Min(p => p.X));
+        Assert.Equal(800, front.Max(p => p.Y) - front.Min(p => p.Y));
         var dims = doc.Blocks.Where(b => b.Name.StartsWith("*D")).SelectMany(b => b.Entities.OfType<MText>()).Select(t => t.Value).ToList();
         Assert.Contains("600", dims);
         Assert.Contains("800", dims);
