@@ -83,7 +83,8 @@ public class CadTests
 
     // Cabinets standing in a row are one section of a whole cabinet; one turned at its end is a
     // second section, and the whole cabinet gets a top view before its sections. A cabinet
-    // standing apart is a whole cabinet of its own.
+    // standing apart is a whole cabinet of its own. The DXF has the top view's sheet, then each
+    // section's sheets, whole cabinet by whole cabinet.
     [Fact]
     public void TouchingCabinetsAreOneWholeCabinetWithATopView()
     {
@@ -103,6 +104,12 @@ public class CadTests
         Assert.Equal(1200, whole.dicMgc[0].Size.x, 1);
         Assert.Equal(new[] { "顶视图", "分柜1", "分柜2" }, Catalogue(view));
         Assert.Equal("1-0", view.currFclPage.name);
+        view.btnSaveCAD.onClick.Invoke();
+        string dxf = NativeManager.windowsSavePath;
+        RunFramesUntil(() => File.Exists(dxf));
+        var titles = DxfDocument.Load(dxf).Entities.OfType<Text>().Select(t => t.Value).Where(t => t.Length > 3 && t[1] == '-').ToList();
+        Assert.Equal(new[] { "1-0顶", "1-1外", "1-1内", "1-1顶", "1-1左", "1-1右", "1-2外" }, titles.Take(7));
+        Assert.Equal("2-1外", titles[11]);
         Close(view, left, right, turned, apart);
     }
 
