@@ -425,6 +425,8 @@ public class DrawCADView : UIBase
     /// </summary>
     public override void OnOpen()
     {
+        // Set on every open: Close clears it, and a reopened view runs no Start.
+        instance = this;
         togDetailRuler.isOn = true;
         List<ModelGroupCtl> listMgc = new List<ModelGroupCtl>();
         foreach (var temp in ModelViewer.ActivateModelViewer.modelCtrl.dicModel)

@@ -84,11 +84,13 @@ public class CadTests
     // Cabinets standing in a row are one section of a whole cabinet; one turned at its end is a
     // second section, and the whole cabinet gets a top view before its sections. A cabinet
     // standing apart is a whole cabinet of its own. The DXF has the top view's sheet, then each
-    // section's sheets, whole cabinet by whole cabinet.
+    // section's sheets, whole cabinet by whole cabinet, also when the view was open and closed
+    // before the cabinets were added.
     [Fact]
     public void TouchingCabinetsAreOneWholeCabinetWithATopView()
     {
         ModelGroupCtl left = CabinetTests.AddCabinet(new Vector3(600, 800, 500));
+        Close(Open());
         ModelGroupCtl right = CabinetTests.AddCabinet(new Vector3(600, 800, 500));
         ModelGroupCtl turned = CabinetTests.AddCabinet(new Vector3(600, 800, 500));
         ModelGroupCtl apart = CabinetTests.AddCabinet(new Vector3(600, 800, 500));
