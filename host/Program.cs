@@ -96,6 +96,9 @@ public static class Host
         Transform cameraRoot = Child(viewer.transform, "CameraRoot");
         GameObject modelCamera = Child(cameraRoot, "ModelCamera").gameObject;
         modelCamera.AddComponent<Camera>();
+        modelCamera.AddComponent<CameraCtrlLight>().light = Child(modelCamera.transform, "Light").gameObject.AddComponent<Light>();
+        modelCamera.AddComponent<UnityEngine.Rendering.PostProcessing.PostProcessLayer>();
+        modelCamera.AddComponent<UnityEngine.Rendering.PostProcessing.PostProcessVolume>();
         modelViewer.cameraCtrl = modelCamera.AddComponent<CameraCtrl>();
         modelViewer.cameraCtrl.modelViewer = modelViewer;
         modelViewer.cameraCtrl.lookTarget = Child(cameraRoot, "LookTarget");
@@ -107,7 +110,11 @@ public static class Host
         modelViewer.imageDT = Child(modelViewer.bjTran, "ImageDT").gameObject.AddComponent<RawImage>();
         viewer.SetActive(true);
 
-        new GameObject("App").AddComponent<App>();
+        // The scene's App object holds QualityManage with its reflection probe, as the scene sets it.
+        GameObject app = new GameObject("App");
+        typeof(QualityManage).GetField("reflectionProbe", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+            .SetValue(app.AddComponent<QualityManage>(), Child(app.transform, "ReflectionProbe").gameObject.AddComponent<ReflectionProbe>());
+        app.AddComponent<App>();
     }
 
     static Transform Child(Transform parent, string name)

@@ -268,6 +268,7 @@ public class CameraCtrl : MonoBehaviour
         if ((freeCamera = gameObject.GetComponent<DoTweenFreeCamera>()) == null)
         {
             freeCamera = gameObject.AddComponent<DoTweenFreeCamera>();
+            freeCamera.cameraCtrl = this;
         }
         freeCamera.Init(lookTarget);
         // Kept disabled until AutoRotateSwitch(true) enables it.

@@ -1,0 +1,209 @@
+using System.Reflection;
+using BelraDor;
+using ModelClass;
+using UnityEngine;
+using Xunit;
+
+// The wood door: opened from the home page, a door set (frame and casings) and a leaf put in from
+// the catalogue, sized in the view's fields, and the door the view records for saving.
+public class WoodDoorTests
+{
+    [Fact]
+    public void ADoorSetWithALeafSizedInTheViewIsRecorded()
+    {
+        WoodDoorEditView view = Open();
+        Add(view, DoorSet(), Config(21, "套装门"));
+        Add(view, Leaf(), Config(22, "门扇"));
+
+        view.inputWidth.onEndEdit.Invoke("1000");
+        view.inputHeight.onEndEdit.Invoke("2200");
+        PlayerLoop.RunFrames(2);
+
+        ModelGroupCtl leaf = view.modelFrames.GetMGCsForChildOnType(ComponentType.门扇, false, false)[0];
+        Assert.Equal(new Vector3(1000, 2200, 40), view.modelFrames.GetSize);
+        Assert.Equal(new Vector3(880, 2140, 40), leaf.GetSize);
+        Assert.Equal(9, view.currentDoor.type);
+        Assert.Equal(new[] { 21L, 22L }, view.currentDoor.componentIDs.ToArray());
+        Close(view);
+    }
+
+    static void Add(WoodDoorEditView view, GameObject model, BasicComponent config)
+    {
+        // What the catalogue's click hands on once DataPool has loaded the component's model.
+        ConfigDataManger.Instance.AddCacheComponentDic(config);
+        typeof(WoodDoorEditView).GetMethod("AddModel", BindingFlags.Instance | BindingFlags.NonPublic)
+            .Invoke(view, new object[] { model, config, true, null, true });
+        PlayerLoop.RunFrames(1);
+    }
+
+    static WoodDoorEditView Open()
+    {
+        Scene();
+        UIMgr.Instance.Open("WoodDoorEditView");
+        PlayerLoop.RunFrames(1);
+        return WoodDoorEditView.Instance;
+    }
+
+    // The view is dropped with its door (its Return needs the design canvas, not in this scene).
+    static void Close(WoodDoorEditView view)
+    {
+        Object.DestroyImmediate(view.gameObject);
+        ModelViewer.ActivateModelViewer.modelCtrl.DeleteAllModel();
+        PlayerLoop.RunFrames(1);
+    }
+
+    // The toggle opens the leaf about the axis the door set builds for it: a left-opening door
+    // swings it one way, a right-opening one, its mirror, the other.
+    [Fact]
+    public void ARightOpeningDoorSwingsItsLeafTheOtherWay()
+    {
+        WoodDoorEditView view = Open();
+        Add(view, DoorSet(), Config(21, "套装门"));
+        Add(view, Leaf(), Config(22, "门扇"));
+        ModelGroupCtl leaf = view.modelFrames.GetMGCsForChildOnType(ComponentType.门扇, false, false)[0];
+
+        float left = OpenAngle(view, leaf);
+        view.modelFrames.GetComponent<DoorWindowAnimCtl>().doorWindowMode = DoorWindowAnimCtl.DoorWindowMode.右开;
+        float right = OpenAngle(view, leaf);
+
+        Assert.Equal(85, left, 3);
+        Assert.Equal(275, right, 3);
+        Close(view);
+    }
+
+    static float OpenAngle(WoodDoorEditView view, ModelGroupCtl leaf)
+    {
+        view.togOpenDoor.isOn = true;
+        PlayerLoop.RunFrames(120);
+        float angle = leaf.transform.parent.localEulerAngles.y;
+        view.togOpenDoor.isOn = false;
+        PlayerLoop.RunFrames(120);
+        return angle;
+    }
+
+    // A new door set put in place of the first carries the leaf over, sized to its own opening.
+    [Fact]
+    public void AReplacedDoorSetCarriesTheLeafSizedToItsOpening()
+    {
+        WoodDoorEditView view = Open();
+        Add(view, DoorSet(), Config(21, "套装门"));
+        Add(view, Leaf(), Config(22, "门扇"));
+        GameObject wide = DoorSet();
+        wide.GetComponent<ModelGroupCtl>().thickness_Left = 100;
+
+        Add(view, wide, Config(23, "套装门"));
+
+        ModelGroupCtl leaf = Assert.Single(view.modelFrames.GetMGCsForChildOnType(ComponentType.门扇, false, false));
+        Assert.Equal(23, view.modelFrames.componentId);
+        Assert.Equal(new Vector3(740, 2040, 40), leaf.GetSize);
+        Close(view);
+    }
+
+    static BasicComponent Config(long id, string identity) => new BasicComponent { id = id, name = identity, identity = identity };
+
+    // A door set 900 wide, 2100 high and 40 deep: its frame of 60 mm jambs and head.
+    static GameObject DoorSet()
+    {
+        GameObject set = Group("套装门", 900, 2100, 40);
+        ModelGroupCtl mgc = set.GetComponent<ModelGroupCtl>();
+        mgc.thickness_Left = mgc.thickness_Right = mgc.thickness_Up = 60;
+        Board(set, "左框", new Vector3(-0.45f, 0, 0), new Vector3(0, 0, -0.02f), new Vector3(0.06f, 2.1f, 0.02f), false, true, true);
+        Board(set, "右框", new Vector3(0.45f, 0, 0), new Vector3(-0.06f, 0, -0.02f), new Vector3(0, 2.1f, 0.02f), false, true, true);
+        Board(set, "上框", new Vector3(0, 2.1f, 0), new Vector3(-0.39f, -0.06f, -0.02f), new Vector3(0.39f, 0, 0.02f), true, false, true);
+        return set;
+    }
+
+    static GameObject Leaf()
+    {
+        GameObject leaf = Group("门扇", 780, 2040, 40);
+        Board(leaf, "板", Vector3.zero, new Vector3(-0.39f, 0, -0.02f), new Vector3(0.39f, 2.04f, 0.02f), true, true, true);
+        return leaf;
+    }
+
+    static GameObject Group(string name, int w, int h, int d)
+    {
+        var go = new GameObject(name);
+        var mgc = go.AddComponent<ModelGroupCtl>();
+        mgc.realWidth = mgc.zoomWidth = w;
+        mgc.realHigh = mgc.zoomHigh = h;
+        mgc.realThick = mgc.zoomThick = d;
+        mgc.isStretch_X = mgc.isStretch_Y = mgc.isStretch_Z = true;
+        return go;
+    }
+
+    static ModelAttrModifier Board(GameObject parent, string name, Vector3 pivot, Vector3 min, Vector3 max, bool sx, bool sy, bool sz)
+    {
+        var go = new GameObject(name, typeof(MeshFilter), typeof(MeshRenderer));
+        go.transform.SetParent(parent.transform, false);
+        go.transform.localPosition = pivot;
+        var mesh = new Mesh();
+        mesh.vertices = new[] { min, new Vector3(max.x, min.y, min.z), new Vector3(max.x, max.y, min.z), max };
+        mesh.triangles = new[] { 0, 1, 2, 0, 2, 3 };
+        go.GetComponent<MeshFilter>().sharedMesh = mesh;
+        var mam = go.AddComponent<ModelAttrModifier>();
+        Vector3 size = (max - min) * 1000;
+        mam.realWidth = mam.zoomWidth = Mathf.RoundToInt(size.x);
+        mam.realHigh = mam.zoomHigh = Mathf.RoundToInt(size.y);
+        mam.realThick = mam.zoomThick = Mathf.RoundToInt(size.z);
+        mam.isStretch_X = sx; mam.isStretch_Y = sy; mam.isStretch_Z = sz;
+        return mam;
+    }
+
+    // The first scene's objects that the view needs: the ModelViewer its door is added to, and the
+    // App with its managers (the stages that its Start runs are not needed, so it is off).
+    static void Scene()
+    {
+        if (ModelViewer.ActivateModelViewer == null)
+        {
+            var viewer = new GameObject("ModelViewer");
+            viewer.SetActive(false);
+            Transform events = Child(viewer.transform, "Event");
+            Child(events, "Camera").gameObject.AddComponent<Camera>();
+            Transform panel = Child(Child(events, "EventsCanvas"), "EventsPanel");
+            panel.gameObject.AddComponent<AreaSelector>();
+            panel.gameObject.AddComponent<ClickSelector>();
+            var mv = viewer.AddComponent<ModelViewer>();
+            mv.cameraEvents = events.gameObject.AddComponent<CameraEvents>();
+            mv.modelCtrl = viewer.AddComponent<ModelController>();
+            mv.modelParent = mv.FclModelParentRoot = Child(viewer.transform, "ModelParent");
+            mv.SceneModelParentRoot = Child(viewer.transform, "SceneModelParent");
+            mv.referModel = Child(viewer.transform, "ReferModel");
+            mv.referModelDir = Child(mv.referModel, "ReferModelDir");
+            Transform cameraRoot = Child(viewer.transform, "CameraRoot");
+            GameObject camera = Child(cameraRoot, "ModelCamera").gameObject;
+            camera.AddComponent<Camera>();
+            camera.AddComponent<CameraCtrlLight>().light = Child(camera.transform, "Light").gameObject.AddComponent<Light>();
+            camera.AddComponent<UnityEngine.Rendering.PostProcessing.PostProcessLayer>();
+            camera.AddComponent<UnityEngine.Rendering.PostProcessing.PostProcessVolume>();
+            mv.cameraCtrl = camera.AddComponent<CameraCtrl>();
+            mv.cameraCtrl.modelViewer = mv;
+            mv.cameraCtrl.lookTarget = Child(cameraRoot, "LookTarget");
+            mv.cameraCtrl.TargetParent = cameraRoot;
+            mv.bjTran = Child(viewer.transform, "BJ");
+            mv.bjCanvas = mv.bjTran.gameObject.AddComponent<Canvas>();
+            mv.imageBJ = Child(mv.bjTran, "ImageBJ").gameObject.AddComponent<UnityEngine.UI.Image>();
+            mv.imageDT = Child(mv.bjTran, "ImageDT").gameObject.AddComponent<UnityEngine.UI.RawImage>();
+            viewer.SetActive(true);
+            mv.enabled = false;
+        }
+        if (App.Instance == null) new GameObject("App").AddComponent<App>().enabled = false;
+        if (RootManager.Instance == null)
+        {
+            var root = new GameObject("Root").AddComponent<RootManager>();
+            root.eventsCameras.Add(Child(root.transform, "UICamera").gameObject.AddComponent<Camera>());
+            root.eventsCameras.Add(ModelViewer.ActivateModelViewer.transform.Find("Event/Camera").GetComponent<Camera>());
+            root.enabled = false;
+        }
+        // The scene's QualityManage holds its reflection probe.
+        var probe = typeof(QualityManage).GetField("reflectionProbe", BindingFlags.Instance | BindingFlags.NonPublic);
+        if (probe.GetValue(QualityManage.Instance) == null)
+            probe.SetValue(QualityManage.Instance, Child(App.Instance.transform, "ReflectionProbe").gameObject.AddComponent<ReflectionProbe>());
+    }
+
+    static Transform Child(Transform parent, string name)
+    {
+        Transform child = new GameObject(name, typeof(RectTransform)).transform;
+        child.SetParent(parent, false);
+        return child;
+    }
+}
