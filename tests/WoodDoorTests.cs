@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Reflection;
+using Config;
 using BelraDor;
 using ModelClass;
 using UnityEngine;
@@ -8,23 +10,63 @@ using Xunit;
 // the catalogue, sized in the view's fields, and the door the view records for saving.
 public class WoodDoorTests
 {
+    // Opened as the home page opens it: a door set and a leaf put in, the door made 1000 wide and
+    // 2200 high in the view's fields, saved as a new scheme in a catalogue of door sets.
     [Fact]
-    public void ADoorSetWithALeafSizedInTheViewIsRecorded()
+    public void ADoorSetWithALeafSizedInTheViewIsSavedAsAScheme()
     {
         WoodDoorEditView view = Open();
         Add(view, DoorSet(), Config(21, "套装门"));
         Add(view, Leaf(), Config(22, "门扇"));
-
         view.inputWidth.onEndEdit.Invoke("1000");
         view.inputHeight.onEndEdit.Invoke("2200");
-        PlayerLoop.RunFrames(2);
+        Catalogue doors = ConfigDataManger.Instance.suitDoorRoot;
+        ConfigDataManger.Instance.suitDoorRoot = new Catalogue(248, "Door sets", 0, null, new List<Catalogue> { new Catalogue(249, "Oak", 248) });
+        GameObject design = DesignCanvas();
+        try
+        {
+            view.btnSaveAsScheme.onClick.Invoke();
+            PlayerLoop.RunFrames(1);
+            SaveColumnArkView save = UIMgr.Instance.GetUI("SaveColumnArkView").GetComponent<SaveColumnArkView>();
+            save.nameInput.text = "Oak door";
+            save.btnConfirm.onClick.Invoke();
+            // The thumbnail is taken half a second on.
+            Time.captureDeltaTime = 0.1f;
+            PlayerLoop.RunFrames(10);
+        }
+        finally
+        {
+            ConfigDataManger.Instance.suitDoorRoot = doors;
+            Time.captureDeltaTime = 0;
+            Object.DestroyImmediate(design);
+        }
 
-        ModelGroupCtl leaf = view.modelFrames.GetMGCsForChildOnType(ComponentType.门扇, false, false)[0];
-        Assert.Equal(new Vector3(1000, 2200, 40), view.modelFrames.GetSize);
-        Assert.Equal(new Vector3(880, 2140, 40), leaf.GetSize);
-        Assert.Equal(9, view.currentDoor.type);
-        Assert.Equal(new[] { 21L, 22L }, view.currentDoor.componentIDs.ToArray());
+        Assert.Equal(("Oak door", 249L, -1), (view.config.name, view.config.cid, view.config.mode));
+        Assert.True(view.config.id < 0);
+        Assert.Equal(new[] { 21L, 22L }, view.config.dependency.ToArray());
+        ModelEdit door = ZalreRen.JsonHelper.ConvertClass<ModelEdit>(CommFun.CommFuns.ReadJson(CommFun.CommFuns.GetFileLoadOutPath(view.config.storage_path)));
+        Assert.Equal(9, door.type);
+        Assert.Equal(new Vector3(1000, 2200, 40), door.componentModels[0].GetSize);
+        Assert.Equal(new Vector3(880, 2140, 40), door.componentModels[0].components[0].GetSize);
+        Assert.True(System.IO.File.Exists(CommFun.CommFuns.GetFileLoadOutPath(view.config.thumbnail)));
+        Assert.True(UIMgr.Instance.IsOpen("AffirmFrameView"));
+        UIMgr.Instance.Close("AffirmFrameView");
         Close(view);
+    }
+
+    // The scene's design canvas, which the save hides for the thumbnail (its handles, which the
+    // view's opening would build, are not laid out here, so it is added for the save only).
+    static GameObject DesignCanvas()
+    {
+        var design = new GameObject("UIDesign");
+        design.SetActive(false);
+        var ctl = design.AddComponent<UIDesignCtl>();
+        ctl.canvas = Child(design.transform, "Canvas").gameObject.AddComponent<Canvas>();
+        ctl.canvas.gameObject.AddComponent<CanvasGroup>();
+        ctl.markCanvas = Child(design.transform, "MarkCanvas").gameObject.AddComponent<Canvas>();
+        ctl.markCanvas.gameObject.AddComponent<CanvasGroup>();
+        design.SetActive(true);
+        return design;
     }
 
     static void Add(WoodDoorEditView view, GameObject model, BasicComponent config)
@@ -71,13 +113,16 @@ public class WoodDoorTests
         Close(view);
     }
 
+    // The leaf's turn once the toggle has opened the door (a half-second swing), before it closes.
     static float OpenAngle(WoodDoorEditView view, ModelGroupCtl leaf)
     {
+        Time.captureDeltaTime = 0.1f;
         view.togOpenDoor.isOn = true;
-        PlayerLoop.RunFrames(120);
+        PlayerLoop.RunFrames(10);
         float angle = leaf.transform.parent.localEulerAngles.y;
         view.togOpenDoor.isOn = false;
-        PlayerLoop.RunFrames(120);
+        PlayerLoop.RunFrames(10);
+        Time.captureDeltaTime = 0;
         return angle;
     }
 

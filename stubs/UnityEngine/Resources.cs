@@ -55,6 +55,7 @@ namespace UnityEngine
                 GameObject prefab = Prefab(name, component, path);
                 return type == typeof(Object) || type == typeof(GameObject) ? prefab : prefab.GetComponent(type);
             }
+            if (type == typeof(GameObject) && LoadText(path) != null) return LaidOut(name, path);
             if (type == typeof(Object)) return LoadText(path);
             return null;
         }
