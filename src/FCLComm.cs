@@ -431,7 +431,7 @@ public partial class FCLComm
             List<DoorWindowAnimCtl> animCtls = new List<DoorWindowAnimCtl>();
             ark.GetComponents(animCtls);
             //删除无效
-            for (int i = animCtls.Count - 1; i > 0; i--)
+            for (int i = animCtls.Count - 1; i >= 0; i--)
             {
                 if (animCtls[i].target == null)
                 {

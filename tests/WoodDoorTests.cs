@@ -7,7 +7,8 @@ using UnityEngine;
 using Xunit;
 
 // The wood door: opened from the home page, a door set (frame and casings) and a leaf put in from
-// the catalogue, sized in the view's fields, and the door the view records for saving.
+// the catalogue (the models their bundles hold are art, so the test makes them), sized in the
+// view's fields, opened, and saved as a scheme.
 public class WoodDoorTests
 {
     // Opened as the home page opens it: a door set and a leaf put in, the door made 1000 wide and
@@ -124,6 +125,26 @@ public class WoodDoorTests
         PlayerLoop.RunFrames(10);
         Time.captureDeltaTime = 0;
         return angle;
+    }
+
+    // A leaf put in place of the first takes its place and size, and the door set swings only the
+    // new one: the controller of the leaf taken away goes with it.
+    [Fact]
+    public void AReplacedLeafKeepsItsSizeAndIsTheOnlyOneSwung()
+    {
+        WoodDoorEditView view = Open();
+        Add(view, DoorSet(), Config(21, "套装门"));
+        Add(view, Leaf(), Config(22, "门扇"));
+        view.inputWidth.onEndEdit.Invoke("1000");
+
+        Add(view, Leaf(), Config(24, "门扇"));
+        PlayerLoop.RunFrames(2);
+
+        ModelGroupCtl leaf = Assert.Single(view.modelFrames.GetMGCsForChildOnType(ComponentType.门扇, false, false));
+        Assert.Equal(24, leaf.componentId);
+        Assert.Equal(new Vector3(880, 2040, 40), leaf.GetSize);
+        Assert.Same(leaf, Assert.Single(view.modelFrames.GetComponents<DoorWindowAnimCtl>()).target);
+        Close(view);
     }
 
     // A new door set put in place of the first carries the leaf over, sized to its own opening.
