@@ -1,0 +1,176 @@
+using System.Collections.Generic;
+using System.Reflection;
+using BelraDor;
+using ModelClass;
+using UnityEngine;
+using Xunit;
+
+// The sliding-door design page opened from the home page: a frame put in, sized, and the door data
+// the page records for it.
+public class SlidingDoorTests
+{
+    // The page opened as the home page opens it; a frame chosen from the component list is put in,
+    // the width typed in its field resizes it, and each step is recorded as the door's data.
+    [Fact]
+    public void AFramePutInTheDesignIsSizedAndRecordedAsTheDoor()
+    {
+        SlidingDoorDesignView view = Open();
+        Place(view, Frame(), Config(21, "移门框"));
+        view.inputWidth.onEndEdit.Invoke("900");
+
+        Assert.Equal(900, view.modelFrames.zoomWidth);
+        Assert.Equal(900, view.currentDoor.doorComponent.zoomWidth);
+        Assert.Equal("21", view.currentDoor.doorComponent.componentID);
+        Assert.True(view.btnUndo.interactable);
+        Assert.True(view.btnSaveAsScheme.interactable);
+        Close(view);
+    }
+
+    // A panel chosen for a frame that has none fills each gap that the strips leave in the
+    // opening inside the rails: a middle strip 20 wide in an 800 x 2000 frame with 40 mm sides and
+    // 50 mm rails leaves two gaps of 350 x 1900, one panel each, listed as the door's parts.
+    [Fact]
+    public void APanelFillsEachGapThatTheStripsLeaveInTheOpening()
+    {
+        SlidingDoorDesignView view = Open();
+        Place(view, Frame(), Config(21, "移门框"));
+        Place(view, Group("竖条", 20, 1900, 20), Config(22, "竖条"));
+        ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected();
+        Place(view, Group("芯板", 100, 100, 5), Config(23, "芯板"));
+
+        List<ModelGroupCtl> panels = view.modelFrames.GetMGCsForChildOnType(ComponentType.芯板);
+        Assert.Equal(2, panels.Count);
+        Assert.All(panels, p => Assert.Equal(new Vector3(350, 1900, 5), p.GetSize));
+        Assert.Equal(-0.185f, Mathf.Min(panels[0].GetLocalPositon().x, panels[1].GetLocalPositon().x), 3);
+        Assert.Equal(0.185f, Mathf.Max(panels[0].GetLocalPositon().x, panels[1].GetLocalPositon().x), 3);
+        Assert.Equal(3, view.currentDoor.components.Count);
+        Close(view);
+    }
+
+    // A size typed out of the range of its field is held to the range's end; one that is not a
+    // number gives the field's default.
+    [Fact]
+    public void ASizeOutOfRangeIsHeldToTheRangeAndANonNumberGivesTheDefault()
+    {
+        SlidingDoorDesignView view = Open();
+        Place(view, Frame(), Config(21, "移门框"));
+        view.inputWidth.onEndEdit.Invoke("5000");
+        view.inputHeight.onEndEdit.Invoke("100");
+        Assert.Equal(new Vector3(3000, 300, 33), view.modelFrames.GetSize);
+        Assert.Equal("300", view.inputHeight.text);
+
+        view.inputWidth.onEndEdit.Invoke("wide");
+        Assert.Equal(800, view.modelFrames.zoomWidth);
+        Close(view);
+    }
+
+    // The page is taken off without its OnClose: the scene's design overlay (UIDesignCtl) that it
+    // closes is not in this scene.
+    static void Close(SlidingDoorDesignView view)
+    {
+        Object.DestroyImmediate(view.gameObject);
+        ModelViewer.ActivateModelViewer.modelCtrl.DeleteAllModel();
+    }
+
+    // The page as a fresh start opens it: a new frame takes the page's last size, first 800 x 2000 x 33.
+    static SlidingDoorDesignView Open()
+    {
+        Scene();
+        SlidingDoorDesignView.currentWidth = 800;
+        SlidingDoorDesignView.currentHeight = 2000;
+        SlidingDoorDesignView.currentDepth = 33;
+        SlidingDoorDesignView view = null;
+        UIMgr.Instance.Open("SlidingDoorDesignView", false, obj => view = obj.GetComponent<SlidingDoorDesignView>());
+        return view;
+    }
+
+    // What AddModel does with the model DataPool hands it for a clicked component (the bundles
+    // hold art, so the test makes the model).
+    static void Place(SlidingDoorDesignView view, GameObject model, BasicComponent config)
+    {
+        ConfigDataManger.Instance.AddCacheComponentDic(config);
+        typeof(SlidingDoorDesignView).GetMethod("AddModel", BindingFlags.Instance | BindingFlags.NonPublic)
+            .Invoke(view, new object[] { model, ConfigDataManger.Instance.GetComponentType(config), config, true, null, true });
+    }
+
+    static GameObject Frame()
+    {
+        GameObject frame = Group("移门框", 800, 2000, 33);
+        ModelGroupCtl mgc = frame.GetComponent<ModelGroupCtl>();
+        mgc.thickness_Left = mgc.thickness_Right = 40;
+        mgc.thickness_Up = mgc.thickness_Down = 50;
+        return frame;
+    }
+
+    static BasicComponent Config(long id, string identity) => new BasicComponent { id = id, name = identity, identity = identity };
+
+    static GameObject Group(string name, int w, int h, int d)
+    {
+        var go = new GameObject(name);
+        var mgc = go.AddComponent<ModelGroupCtl>();
+        mgc.realWidth = mgc.zoomWidth = w;
+        mgc.realHigh = mgc.zoomHigh = h;
+        mgc.realThick = mgc.zoomThick = d;
+        mgc.isStretch_X = mgc.isStretch_Y = mgc.isStretch_Z = true;
+        return go;
+    }
+
+    // The first scene's objects: the ModelViewer, the App with its managers (its stages are not
+    // run) and the RootManager with its event camera.
+    static void Scene()
+    {
+        if (ModelViewer.ActivateModelViewer == null)
+        {
+            var viewer = new GameObject("ModelViewer");
+            viewer.SetActive(false);
+            Transform events = Child(viewer.transform, "Event");
+            Child(events, "Camera").gameObject.AddComponent<Camera>();
+            Transform panel = Child(Child(events, "EventsCanvas"), "EventsPanel");
+            panel.gameObject.AddComponent<AreaSelector>();
+            panel.gameObject.AddComponent<ClickSelector>();
+            var mv = viewer.AddComponent<ModelViewer>();
+            mv.cameraEvents = events.gameObject.AddComponent<CameraEvents>();
+            mv.modelCtrl = viewer.AddComponent<ModelController>();
+            mv.modelParent = mv.FclModelParentRoot = Child(viewer.transform, "ModelParent");
+            mv.SceneModelParentRoot = Child(viewer.transform, "SceneModelParent");
+            mv.referModel = Child(viewer.transform, "ReferModel");
+            mv.referModelDir = Child(mv.referModel, "ReferModelDir");
+            Transform cameraRoot = Child(viewer.transform, "CameraRoot");
+            GameObject camera = Child(cameraRoot, "ModelCamera").gameObject;
+            camera.AddComponent<Camera>();
+            camera.AddComponent<UnityEngine.Rendering.PostProcessing.PostProcessLayer>();
+            camera.AddComponent<UnityEngine.Rendering.PostProcessing.PostProcessVolume>();
+            mv.cameraCtrl = camera.AddComponent<CameraCtrl>();
+            mv.cameraCtrl.modelViewer = mv;
+            mv.cameraCtrl.lookTarget = Child(cameraRoot, "LookTarget");
+            mv.cameraCtrl.TargetParent = cameraRoot;
+            camera.AddComponent<DoTweenFreeCamera>().cameraCtrl = mv.cameraCtrl;
+            camera.AddComponent<CameraCtrlLight>().light = Child(cameraRoot, "Light").gameObject.AddComponent<Light>();
+            mv.bjTran = Child(viewer.transform, "BJ");
+            mv.imageBJ = Child(mv.bjTran, "ImageBJ").gameObject.AddComponent<UnityEngine.UI.Image>();
+            mv.imageDT = Child(mv.bjTran, "ImageDT").gameObject.AddComponent<UnityEngine.UI.RawImage>();
+            viewer.SetActive(true);
+            mv.enabled = false;
+        }
+        if (App.Instance == null) new GameObject("App").AddComponent<App>().enabled = false;
+        // The scene's App object holds the reflection probe that its QualityManage renders.
+        FieldInfo probe = typeof(QualityManage).GetField("reflectionProbe", BindingFlags.Instance | BindingFlags.NonPublic);
+        if (probe.GetValue(QualityManage.Instance) == null)
+        {
+            probe.SetValue(QualityManage.Instance, Child(App.Instance.transform, "ReflectionProbe").gameObject.AddComponent<ReflectionProbe>());
+        }
+        if (RootManager.Instance == null)
+        {
+            var root = new GameObject("RootManager").AddComponent<RootManager>();
+            root.eventsCameras.Add(Child(root.transform, "UICamera").gameObject.AddComponent<Camera>());
+            root.enabled = false;
+        }
+    }
+
+    static Transform Child(Transform parent, string name)
+    {
+        Transform child = new GameObject(name, typeof(RectTransform)).transform;
+        child.SetParent(parent, false);
+        return child;
+    }
+}
