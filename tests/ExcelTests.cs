@@ -22,6 +22,8 @@ public class ExcelTests
         if (SDKCall.instance == null) new GameObject("SDKCall").AddComponent<SDKCall>();
         string path = SDKCall.instance.SaveExcelWindows("方案分享");
         File.Delete(path);
+        // The folder of the written file, as an earlier export of this user left it.
+        Directory.CreateDirectory(Path.GetDirectoryName(Written()));
         return path;
     }
 

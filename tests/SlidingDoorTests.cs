@@ -26,6 +26,47 @@ public class SlidingDoorTests
         Close(view);
     }
 
+    // Save on a new door asks for a catalogue and a name, then saves the door's data as a local
+    // component of that catalogue and asks whether to upload it; Save again saves over it unasked.
+    [Fact]
+    public void ASavedDoorIsKeptAsALocalComponentAndSavedOverOnTheNextSave()
+    {
+        SlidingDoorDesignView view = Open();
+        GameObject overlay = DesignOverlay();
+        ConfigDataManger.Instance.slidingDoorCatalogue = new List<Config.Catalogue> { new Config.Catalogue(278, "Doors", 0, "移门") };
+        try
+        {
+            Place(view, Frame(), Config(21, "移门框"));
+            view.btnSaveScheme.onClick.Invoke();
+            PlayerLoop.RunFrames(1);
+            var save = UIMgr.Instance.GetUI("SaveColumnArkView").GetComponent<SaveColumnArkView>();
+            save.nameInput.text = "Door A";
+            save.btnConfirm.onClick.Invoke();
+            BasicComponent saved = view.config;
+            view.inputWidth.onEndEdit.Invoke("1000");
+            view.btnSaveScheme.onClick.Invoke();
+            // The thumbnail is taken half a second later, then the page asks whether to upload.
+            Time.captureDeltaTime = 0.1f;
+            PlayerLoop.RunFrames(10);
+
+            Assert.Equal(-1, saved.mode);
+            Assert.Equal(278, saved.cid);
+            Assert.Equal(saved.id, view.config.id);
+            Assert.Equal("Door A", view.config.name);
+            string file = System.IO.File.ReadAllText(CommFun.CommFuns.GetFileLoadOutPath(view.config.storage_path));
+            Assert.Equal(1000, ZalreRen.JsonHelper.ConvertClass<DoorComponent>(file).doorComponent.zoomWidth);
+            Assert.True(System.IO.File.Exists(CommFun.CommFuns.GetFileLoadOutPath(view.config.thumbnail)));
+            Assert.True(UIMgr.Instance.IsOpen("AffirmFrameView"));
+            UIMgr.Instance.Close("AffirmFrameView");
+        }
+        finally
+        {
+            Time.captureDeltaTime = 0;
+            Close(view);
+            Object.DestroyImmediate(overlay);
+        }
+    }
+
     // A panel chosen for a frame that has none fills each gap that the strips leave in the
     // opening inside the rails: a middle strip 20 wide in an 800 x 2000 frame with 40 mm sides and
     // 50 mm rails leaves two gaps of 350 x 1900, one panel each, listed as the door's parts.
@@ -165,6 +206,21 @@ public class SlidingDoorTests
             root.eventsCameras.Add(Child(root.transform, "UICamera").gameObject.AddComponent<Camera>());
             root.enabled = false;
         }
+    }
+
+    // The scene's design overlay that saving hides while the thumbnail is taken; added after the
+    // page opened, as its handle prefabs (UIDesign/*) are not built here.
+    static GameObject DesignOverlay()
+    {
+        var overlay = new GameObject("UIDesignCtl");
+        overlay.SetActive(false);
+        UIDesignCtl design = overlay.AddComponent<UIDesignCtl>();
+        design.canvas = Child(overlay.transform, "Canvas").gameObject.AddComponent<Canvas>();
+        design.markCanvas = Child(overlay.transform, "MarkCanvas").gameObject.AddComponent<Canvas>();
+        design.canvas.gameObject.AddComponent<CanvasGroup>();
+        design.markCanvas.gameObject.AddComponent<CanvasGroup>();
+        overlay.SetActive(true);
+        return overlay;
     }
 
     static Transform Child(Transform parent, string name)

@@ -55,6 +55,7 @@ namespace UnityEngine
                 GameObject prefab = Prefab(name, component, path);
                 return type == typeof(Object) || type == typeof(GameObject) ? prefab : prefab.GetComponent(type);
             }
+            if (type == typeof(GameObject) && LoadText(path) != null) return Prefab(name, null, path);
             if (type == typeof(Object)) return LoadText(path);
             return null;
         }
@@ -64,9 +65,10 @@ namespace UnityEngine
         {
             var go = new GameObject(name, typeof(RectTransform)) { m_IsAsset = true };
             GameObject.s_Roots.Remove(go);
-            Component root = go.AddComponent(component);
+            // A prefab that no component is named after is its shipped layout alone.
+            Component root = component == null ? null : go.AddComponent(component);
             Lay(go, path);
-            Fill(root, new HashSet<Type> { component }, 0);
+            if (root != null) Fill(root, new HashSet<Type> { component }, 0);
             return go;
         }
 
