@@ -1206,7 +1206,7 @@ public class SlidingDoorDesignView : UIBase
                             for (int i = 0; i < mgcs.Count; i++)
                             {
                                 Vector3 point = Vector3.up * interval * (i + 1) / 1000f + (new Vector3(mgcs[i].GetLocalPositon().x, 0, mgcs[i].GetLocalPositon().z)) + startPoint;
-                                FCLComm.SetModelGroupCtlInfo(mgcs[i], point);
+                                FCLComm.SetModelGroupCtlInfo(mgcs[i], point, isLocal: true);
                             }
                             RecordUndo();
                         }
@@ -1275,7 +1275,7 @@ public class SlidingDoorDesignView : UIBase
                 for (int i = 0; i < betweens.Count; i++)
                 {
                     Vector3 point = Vector3.up * interval * (i + 1) + (new Vector3(betweens[i].GetLocalPositon().x, min, betweens[i].GetLocalPositon().z));
-                    FCLComm.SetModelGroupCtlInfo(betweens[i], point);
+                    FCLComm.SetModelGroupCtlInfo(betweens[i], point, isLocal: true);
                 }
                 RecordUndo();
             }
@@ -1297,7 +1297,7 @@ public class SlidingDoorDesignView : UIBase
                 for (int i = 1; i < selectModelGroupCtls.Count - 1; i++)
                 {
                     Vector3 point = Vector3.up * interval * i + (new Vector3(selectModelGroupCtls[i].GetLocalPositon().x, min, selectModelGroupCtls[i].GetLocalPositon().z));
-                    FCLComm.SetModelGroupCtlInfo(selectModelGroupCtls[i], point);
+                    FCLComm.SetModelGroupCtlInfo(selectModelGroupCtls[i], point, isLocal: true);
                 }
                 RecordUndo();
             }
@@ -1338,7 +1338,7 @@ public class SlidingDoorDesignView : UIBase
                             for (int j = 0; j < banJians.Count; j++)
                             {
                                 Vector3 point = Vector3.right * interval * (j + 1) / 1000f + (new Vector3(0, traget.GetLocalPositon().y, traget.GetLocalPositon().z)) + startPoint;
-                                FCLComm.SetModelGroupCtlInfo(banJians[j], point);
+                                FCLComm.SetModelGroupCtlInfo(banJians[j], point, isLocal: true);
                             }
                             break;
                         case GridLayoutGroup.Axis.Vertical:
@@ -1349,7 +1349,7 @@ public class SlidingDoorDesignView : UIBase
                             for (int j = 0; j < banJians.Count; j++)
                             {
                                 Vector3 point = Vector3.up * interval * (j + 1) / 1000f + (new Vector3(traget.GetLocalPositon().x, 0, traget.GetLocalPositon().z)) + startPoint;
-                                FCLComm.SetModelGroupCtlInfo(banJians[j], point);
+                                FCLComm.SetModelGroupCtlInfo(banJians[j], point, isLocal: true);
                             }
                             break;
                     }
@@ -1388,7 +1388,7 @@ public class SlidingDoorDesignView : UIBase
                             for (int i = 0; i < mgcs.Count; i++)
                             {
                                 Vector3 point = Vector3.right * interval * (i + 1) / 1000f + (new Vector3(0, mgcs[i].GetLocalPositon().y, mgcs[i].GetLocalPositon().z)) + startPoint;
-                                FCLComm.SetModelGroupCtlInfo(mgcs[i], point);
+                                FCLComm.SetModelGroupCtlInfo(mgcs[i], point, isLocal: true);
                             }
                             RecordUndo();
                         }
@@ -1454,7 +1454,7 @@ public class SlidingDoorDesignView : UIBase
                 for (int i = 0; i < betweens.Count; i++)
                 {
                     Vector3 point = Vector3.right * interval * (i + 1) + (new Vector3(min, betweens[i].GetLocalPositon().y, betweens[i].GetLocalPositon().z));
-                    FCLComm.SetModelGroupCtlInfo(betweens[i], point);
+                    FCLComm.SetModelGroupCtlInfo(betweens[i], point, isLocal: true);
                 }
                 RecordUndo();
             }
@@ -1473,7 +1473,7 @@ public class SlidingDoorDesignView : UIBase
                 for (int i = 1; i < selectModelGroupCtls.Count - 1; i++)
                 {
                     Vector3 point = Vector3.right * interval * i + (new Vector3(min, selectModelGroupCtls[i].GetLocalPositon().y, selectModelGroupCtls[i].GetLocalPositon().z));
-                    FCLComm.SetModelGroupCtlInfo(selectModelGroupCtls[i], point);
+                    FCLComm.SetModelGroupCtlInfo(selectModelGroupCtls[i], point, isLocal: true);
                 }
                 RecordUndo();
             }
@@ -1515,7 +1515,7 @@ public class SlidingDoorDesignView : UIBase
         for (int i = 0; i < betweens.Count; i++)
         {
             Vector3 point = Vector3.up * interval * (i + 1) + (new Vector3(betweens[i].GetLocalPositon().x, min, betweens[i].GetLocalPositon().z));
-            FCLComm.SetModelGroupCtlInfo(betweens[i], point);
+            FCLComm.SetModelGroupCtlInfo(betweens[i], point, isLocal: true);
         }
         RecordUndo();
     }
@@ -1554,7 +1554,7 @@ public class SlidingDoorDesignView : UIBase
         for (int i = 0; i < betweens.Count; i++)
         {
             Vector3 point = Vector3.up * interval * (i + 1) + (new Vector3(betweens[i].GetLocalPositon().x, min, betweens[i].GetLocalPositon().z));
-            FCLComm.SetModelGroupCtlInfo(betweens[i], point);
+            FCLComm.SetModelGroupCtlInfo(betweens[i], point, isLocal: true);
         }
         RecordUndo();
     }
@@ -1592,7 +1592,7 @@ public class SlidingDoorDesignView : UIBase
         for (int i = 0; i < betweens.Count; i++)
         {
             Vector3 point = Vector3.right * interval * (i + 1) + (new Vector3(min, betweens[i].GetLocalPositon().y, betweens[i].GetLocalPositon().z));
-            FCLComm.SetModelGroupCtlInfo(betweens[i], point);
+            FCLComm.SetModelGroupCtlInfo(betweens[i], point, isLocal: true);
         }
         RecordUndo();
     }
@@ -1631,7 +1631,7 @@ public class SlidingDoorDesignView : UIBase
         for (int i = 0; i < betweens.Count; i++)
         {
             Vector3 point = Vector3.right * interval * (i + 1) + (new Vector3(max, betweens[i].GetLocalPositon().y, betweens[i].GetLocalPositon().z));
-            FCLComm.SetModelGroupCtlInfo(betweens[i], point);
+            FCLComm.SetModelGroupCtlInfo(betweens[i], point, isLocal: true);
         }
         RecordUndo();
     }

@@ -88,6 +88,32 @@ public class SlidingDoorTests
         Close(view);
     }
 
+    // The frame selected, the spread button sets its vertical strips at even steps across the
+    // opening, so that the panels then chosen for it come out of one width: two strips 20 wide in
+    // the 720 mm between the sides leave three panels of 227, 227 and 226.
+    [Fact]
+    public void SpreadingTheStripsOfAFrameGivesPanelsOfOneWidth()
+    {
+        SlidingDoorDesignView view = Open();
+        Place(view, Frame(), Config(21, "移门框"));
+        for (int i = 0; i < 2; i++)
+        {
+            // A strip chosen while the last one is selected would replace it.
+            ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected();
+            Place(view, Group("竖条", 20, 1900, 20), Config(22, "竖条"));
+        }
+        ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected();
+        ModelViewer.ActivateModelViewer.modelCtrl.Select(view.modelFrames, true);
+        view.averageBtnH.onClick.Invoke();
+        ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected();
+        Place(view, Group("芯板", 100, 100, 5), Config(23, "芯板"));
+
+        List<ModelGroupCtl> panels = view.modelFrames.GetMGCsForChildOnType(ComponentType.芯板);
+        panels.Sort((a, b) => a.GetLocalPositon().x.CompareTo(b.GetLocalPositon().x));
+        Assert.Equal(new[] { 227, 227, 226 }, panels.ConvertAll(p => p.zoomWidth));
+        Close(view);
+    }
+
     // A size typed out of the range of its field is held to the range's end; one that is not a
     // number gives the field's default.
     [Fact]
@@ -145,6 +171,7 @@ public class SlidingDoorTests
 
     static BasicComponent Config(long id, string identity) => new BasicComponent { id = id, name = identity, identity = identity };
 
+    // A part's model as its bundle holds it: the group and its one board, centred on the pivot.
     static GameObject Group(string name, int w, int h, int d)
     {
         var go = new GameObject(name);
@@ -153,6 +180,15 @@ public class SlidingDoorTests
         mgc.realHigh = mgc.zoomHigh = h;
         mgc.realThick = mgc.zoomThick = d;
         mgc.isStretch_X = mgc.isStretch_Y = mgc.isStretch_Z = true;
+        var board = new GameObject("板", typeof(MeshFilter), typeof(MeshRenderer));
+        board.transform.SetParent(go.transform, false);
+        Vector3 max = new Vector3(w, h, d) / 2000f;
+        board.GetComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { -max, new Vector3(max.x, -max.y, -max.z), max }, triangles = new[] { 0, 1, 2 } };
+        var mam = board.AddComponent<ModelAttrModifier>();
+        mam.realWidth = mam.zoomWidth = w;
+        mam.realHigh = mam.zoomHigh = h;
+        mam.realThick = mam.zoomThick = d;
+        mam.isStretch_X = mam.isStretch_Y = mam.isStretch_Z = true;
         return go;
     }
 
