@@ -114,6 +114,30 @@ public class SlidingDoorTests
         Close(view);
     }
 
+    // The panels are laid out by the strips, so deleting a strip deletes every panel with it and
+    // the door's parts list is left empty; the frame itself offers no delete.
+    [Fact]
+    public void DeletingAStripDeletesEveryPanelAndTheFrameOffersNoDelete()
+    {
+        SlidingDoorDesignView view = Open();
+        ModelController models = ModelViewer.ActivateModelViewer.modelCtrl;
+        Place(view, Frame(), Config(21, "移门框"));
+        Place(view, Group("竖条", 20, 1900, 20), Config(22, "竖条"));
+        models.ClearSelected();
+        Place(view, Group("芯板", 100, 100, 5), Config(23, "芯板"));
+        models.Select(view.modelFrames, true);
+        bool frameDelete = view.btnDelete.gameObject.activeSelf;
+        models.ClearSelected();
+        models.Select(view.modelFrames.GetMGCsForChildOnType(ComponentType.竖条)[0], true);
+        view.btnDelete.onClick.Invoke();
+
+        Assert.False(frameDelete);
+        Assert.Empty(view.modelFrames.GetMGCsForChildOnType(ComponentType.芯板));
+        Assert.Empty(view.modelFrames.GetMGCsForChildOnType(ComponentType.竖条));
+        Assert.Empty(view.currentDoor.components);
+        Close(view);
+    }
+
     // A size typed out of the range of its field is held to the range's end; one that is not a
     // number gives the field's default.
     [Fact]
