@@ -1,0 +1,292 @@
+using System.Collections.Generic;
+using System.Reflection;
+using BelraDor;
+using ModelClass;
+using UnityEngine;
+using Xunit;
+
+// The sliding-door design page opened from the home page: a frame put in, sized, and the door data
+// the page records for it.
+public class SlidingDoorTests
+{
+    // The page opened as the home page opens it; a frame chosen from the component list is put in,
+    // the width typed in its field resizes it, and each step is recorded as the door's data.
+    [Fact]
+    public void AFramePutInTheDesignIsSizedAndRecordedAsTheDoor()
+    {
+        SlidingDoorDesignView view = Open();
+        Place(view, Frame(), Config(21, "移门框"));
+        view.inputWidth.onEndEdit.Invoke("900");
+
+        Assert.Equal(900, view.modelFrames.zoomWidth);
+        Assert.Equal(900, view.currentDoor.doorComponent.zoomWidth);
+        Assert.Equal("21", view.currentDoor.doorComponent.componentID);
+        Assert.True(view.btnUndo.interactable);
+        Assert.True(view.btnSaveAsScheme.interactable);
+        Close(view);
+    }
+
+    // Save on a new door asks for a catalogue and a name, then saves the door's data as a local
+    // component of that catalogue and asks whether to upload it; Save again saves over it unasked.
+    [Fact]
+    public void ASavedDoorIsKeptAsALocalComponentAndSavedOverOnTheNextSave()
+    {
+        SlidingDoorDesignView view = Open();
+        GameObject overlay = DesignOverlay();
+        ConfigDataManger.Instance.slidingDoorCatalogue = new List<Config.Catalogue> { new Config.Catalogue(278, "Doors", 0, "移门") };
+        try
+        {
+            Place(view, Frame(), Config(21, "移门框"));
+            view.btnSaveScheme.onClick.Invoke();
+            PlayerLoop.RunFrames(1);
+            var save = UIMgr.Instance.GetUI("SaveColumnArkView").GetComponent<SaveColumnArkView>();
+            save.nameInput.text = "Door A";
+            save.btnConfirm.onClick.Invoke();
+            BasicComponent saved = view.config;
+            view.inputWidth.onEndEdit.Invoke("1000");
+            view.btnSaveScheme.onClick.Invoke();
+            // The thumbnail is taken half a second later, then the page asks whether to upload.
+            Time.captureDeltaTime = 0.1f;
+            PlayerLoop.RunFrames(10);
+
+            Assert.Equal(-1, saved.mode);
+            Assert.Equal(278, saved.cid);
+            Assert.Equal(saved.id, view.config.id);
+            Assert.Equal("Door A", view.config.name);
+            string file = System.IO.File.ReadAllText(CommFun.CommFuns.GetFileLoadOutPath(view.config.storage_path));
+            Assert.Equal(1000, ZalreRen.JsonHelper.ConvertClass<DoorComponent>(file).doorComponent.zoomWidth);
+            Assert.True(System.IO.File.Exists(CommFun.CommFuns.GetFileLoadOutPath(view.config.thumbnail)));
+            Assert.True(UIMgr.Instance.IsOpen("AffirmFrameView"));
+            UIMgr.Instance.Close("AffirmFrameView");
+        }
+        finally
+        {
+            Time.captureDeltaTime = 0;
+            Close(view);
+            Object.DestroyImmediate(overlay);
+        }
+    }
+
+    // A panel chosen for a frame that has none fills each gap that the strips leave in the
+    // opening inside the rails: a middle strip 20 wide in an 800 x 2000 frame with 40 mm sides and
+    // 50 mm rails leaves two gaps of 350 x 1900, one panel each, listed as the door's parts.
+    [Fact]
+    public void APanelFillsEachGapThatTheStripsLeaveInTheOpening()
+    {
+        SlidingDoorDesignView view = Open();
+        Place(view, Frame(), Config(21, "移门框"));
+        Place(view, Group("竖条", 20, 1900, 20), Config(22, "竖条"));
+        ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected();
+        Place(view, Group("芯板", 100, 100, 5), Config(23, "芯板"));
+
+        List<ModelGroupCtl> panels = view.modelFrames.GetMGCsForChildOnType(ComponentType.芯板);
+        Assert.Equal(2, panels.Count);
+        Assert.All(panels, p => Assert.Equal(new Vector3(350, 1900, 5), p.GetSize));
+        Assert.Equal(-0.185f, Mathf.Min(panels[0].GetLocalPositon().x, panels[1].GetLocalPositon().x), 3);
+        Assert.Equal(0.185f, Mathf.Max(panels[0].GetLocalPositon().x, panels[1].GetLocalPositon().x), 3);
+        Assert.Equal(3, view.currentDoor.components.Count);
+        Close(view);
+    }
+
+    // The frame selected, the spread button sets its vertical strips at even steps across the
+    // opening, so that the panels then chosen for it come out of one width: two strips 20 wide in
+    // the 720 mm between the sides leave three panels of 227, 227 and 226.
+    [Fact]
+    public void SpreadingTheStripsOfAFrameGivesPanelsOfOneWidth()
+    {
+        SlidingDoorDesignView view = Open();
+        Place(view, Frame(), Config(21, "移门框"));
+        for (int i = 0; i < 2; i++)
+        {
+            // A strip chosen while the last one is selected would replace it.
+            ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected();
+            Place(view, Group("竖条", 20, 1900, 20), Config(22, "竖条"));
+        }
+        ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected();
+        ModelViewer.ActivateModelViewer.modelCtrl.Select(view.modelFrames, true);
+        view.averageBtnH.onClick.Invoke();
+        ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected();
+        Place(view, Group("芯板", 100, 100, 5), Config(23, "芯板"));
+
+        List<ModelGroupCtl> panels = view.modelFrames.GetMGCsForChildOnType(ComponentType.芯板);
+        panels.Sort((a, b) => a.GetLocalPositon().x.CompareTo(b.GetLocalPositon().x));
+        Assert.Equal(new[] { 227, 227, 226 }, panels.ConvertAll(p => p.zoomWidth));
+        Close(view);
+    }
+
+    // The panels are laid out by the strips, so deleting a strip deletes every panel with it and
+    // the door's parts list is left empty; the frame itself offers no delete.
+    [Fact]
+    public void DeletingAStripDeletesEveryPanelAndTheFrameOffersNoDelete()
+    {
+        SlidingDoorDesignView view = Open();
+        ModelController models = ModelViewer.ActivateModelViewer.modelCtrl;
+        Place(view, Frame(), Config(21, "移门框"));
+        Place(view, Group("竖条", 20, 1900, 20), Config(22, "竖条"));
+        models.ClearSelected();
+        Place(view, Group("芯板", 100, 100, 5), Config(23, "芯板"));
+        models.Select(view.modelFrames, true);
+        bool frameDelete = view.btnDelete.gameObject.activeSelf;
+        models.ClearSelected();
+        models.Select(view.modelFrames.GetMGCsForChildOnType(ComponentType.竖条)[0], true);
+        view.btnDelete.onClick.Invoke();
+
+        Assert.False(frameDelete);
+        Assert.Empty(view.modelFrames.GetMGCsForChildOnType(ComponentType.芯板));
+        Assert.Empty(view.modelFrames.GetMGCsForChildOnType(ComponentType.竖条));
+        Assert.Empty(view.currentDoor.components);
+        Close(view);
+    }
+
+    // A size typed out of the range of its field is held to the range's end; one that is not a
+    // number gives the field's default.
+    [Fact]
+    public void ASizeOutOfRangeIsHeldToTheRangeAndANonNumberGivesTheDefault()
+    {
+        SlidingDoorDesignView view = Open();
+        Place(view, Frame(), Config(21, "移门框"));
+        view.inputWidth.onEndEdit.Invoke("5000");
+        view.inputHeight.onEndEdit.Invoke("100");
+        Assert.Equal(new Vector3(3000, 300, 33), view.modelFrames.GetSize);
+        Assert.Equal("300", view.inputHeight.text);
+
+        view.inputWidth.onEndEdit.Invoke("wide");
+        Assert.Equal(800, view.modelFrames.zoomWidth);
+        Close(view);
+    }
+
+    // The page is taken off without its OnClose: the scene's design overlay (UIDesignCtl) that it
+    // closes is not in this scene.
+    static void Close(SlidingDoorDesignView view)
+    {
+        Object.DestroyImmediate(view.gameObject);
+        ModelViewer.ActivateModelViewer.modelCtrl.DeleteAllModel();
+    }
+
+    // The page as a fresh start opens it: a new frame takes the page's last size, first 800 x 2000 x 33.
+    static SlidingDoorDesignView Open()
+    {
+        Scene();
+        SlidingDoorDesignView.currentWidth = 800;
+        SlidingDoorDesignView.currentHeight = 2000;
+        SlidingDoorDesignView.currentDepth = 33;
+        SlidingDoorDesignView view = null;
+        UIMgr.Instance.Open("SlidingDoorDesignView", false, obj => view = obj.GetComponent<SlidingDoorDesignView>());
+        return view;
+    }
+
+    // What AddModel does with the model DataPool hands it for a clicked component (the bundles
+    // hold art, so the test makes the model).
+    static void Place(SlidingDoorDesignView view, GameObject model, BasicComponent config)
+    {
+        ConfigDataManger.Instance.AddCacheComponentDic(config);
+        typeof(SlidingDoorDesignView).GetMethod("AddModel", BindingFlags.Instance | BindingFlags.NonPublic)
+            .Invoke(view, new object[] { model, ConfigDataManger.Instance.GetComponentType(config), config, true, null, true });
+    }
+
+    static GameObject Frame()
+    {
+        GameObject frame = Group("移门框", 800, 2000, 33);
+        ModelGroupCtl mgc = frame.GetComponent<ModelGroupCtl>();
+        mgc.thickness_Left = mgc.thickness_Right = 40;
+        mgc.thickness_Up = mgc.thickness_Down = 50;
+        return frame;
+    }
+
+    static BasicComponent Config(long id, string identity) => new BasicComponent { id = id, name = identity, identity = identity };
+
+    // A part's model as its bundle holds it: the group and its one board, centred on the pivot.
+    static GameObject Group(string name, int w, int h, int d)
+    {
+        var go = new GameObject(name);
+        var mgc = go.AddComponent<ModelGroupCtl>();
+        mgc.realWidth = mgc.zoomWidth = w;
+        mgc.realHigh = mgc.zoomHigh = h;
+        mgc.realThick = mgc.zoomThick = d;
+        mgc.isStretch_X = mgc.isStretch_Y = mgc.isStretch_Z = true;
+        var board = new GameObject("板", typeof(MeshFilter), typeof(MeshRenderer));
+        board.transform.SetParent(go.transform, false);
+        Vector3 max = new Vector3(w, h, d) / 2000f;
+        board.GetComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { -max, new Vector3(max.x, -max.y, -max.z), max }, triangles = new[] { 0, 1, 2 } };
+        var mam = board.AddComponent<ModelAttrModifier>();
+        mam.realWidth = mam.zoomWidth = w;
+        mam.realHigh = mam.zoomHigh = h;
+        mam.realThick = mam.zoomThick = d;
+        mam.isStretch_X = mam.isStretch_Y = mam.isStretch_Z = true;
+        return go;
+    }
+
+    // The first scene's objects: the ModelViewer, the App with its managers (its stages are not
+    // run) and the RootManager with its event camera.
+    static void Scene()
+    {
+        if (ModelViewer.ActivateModelViewer == null)
+        {
+            var viewer = new GameObject("ModelViewer");
+            viewer.SetActive(false);
+            Transform events = Child(viewer.transform, "Event");
+            Child(events, "Camera").gameObject.AddComponent<Camera>();
+            Transform panel = Child(Child(events, "EventsCanvas"), "EventsPanel");
+            panel.gameObject.AddComponent<AreaSelector>();
+            panel.gameObject.AddComponent<ClickSelector>();
+            var mv = viewer.AddComponent<ModelViewer>();
+            mv.cameraEvents = events.gameObject.AddComponent<CameraEvents>();
+            mv.modelCtrl = viewer.AddComponent<ModelController>();
+            mv.modelParent = mv.FclModelParentRoot = Child(viewer.transform, "ModelParent");
+            mv.SceneModelParentRoot = Child(viewer.transform, "SceneModelParent");
+            mv.referModel = Child(viewer.transform, "ReferModel");
+            mv.referModelDir = Child(mv.referModel, "ReferModelDir");
+            Transform cameraRoot = Child(viewer.transform, "CameraRoot");
+            GameObject camera = Child(cameraRoot, "ModelCamera").gameObject;
+            camera.AddComponent<Camera>();
+            camera.AddComponent<UnityEngine.Rendering.PostProcessing.PostProcessLayer>();
+            camera.AddComponent<UnityEngine.Rendering.PostProcessing.PostProcessVolume>();
+            mv.cameraCtrl = camera.AddComponent<CameraCtrl>();
+            mv.cameraCtrl.modelViewer = mv;
+            mv.cameraCtrl.lookTarget = Child(cameraRoot, "LookTarget");
+            mv.cameraCtrl.TargetParent = cameraRoot;
+            camera.AddComponent<DoTweenFreeCamera>().cameraCtrl = mv.cameraCtrl;
+            camera.AddComponent<CameraCtrlLight>().light = Child(cameraRoot, "Light").gameObject.AddComponent<Light>();
+            mv.bjTran = Child(viewer.transform, "BJ");
+            mv.imageBJ = Child(mv.bjTran, "ImageBJ").gameObject.AddComponent<UnityEngine.UI.Image>();
+            mv.imageDT = Child(mv.bjTran, "ImageDT").gameObject.AddComponent<UnityEngine.UI.RawImage>();
+            viewer.SetActive(true);
+            mv.enabled = false;
+        }
+        if (App.Instance == null) new GameObject("App").AddComponent<App>().enabled = false;
+        // The scene's App object holds the reflection probe that its QualityManage renders.
+        FieldInfo probe = typeof(QualityManage).GetField("reflectionProbe", BindingFlags.Instance | BindingFlags.NonPublic);
+        if (probe.GetValue(QualityManage.Instance) == null)
+        {
+            probe.SetValue(QualityManage.Instance, Child(App.Instance.transform, "ReflectionProbe").gameObject.AddComponent<ReflectionProbe>());
+        }
+        if (RootManager.Instance == null)
+        {
+            var root = new GameObject("RootManager").AddComponent<RootManager>();
+            root.eventsCameras.Add(Child(root.transform, "UICamera").gameObject.AddComponent<Camera>());
+            root.enabled = false;
+        }
+    }
+
+    // The scene's design overlay that saving hides while the thumbnail is taken; added after the
+    // page opened, as its handle prefabs (UIDesign/*) are not built here.
+    static GameObject DesignOverlay()
+    {
+        var overlay = new GameObject("UIDesignCtl");
+        overlay.SetActive(false);
+        UIDesignCtl design = overlay.AddComponent<UIDesignCtl>();
+        design.canvas = Child(overlay.transform, "Canvas").gameObject.AddComponent<Canvas>();
+        design.markCanvas = Child(overlay.transform, "MarkCanvas").gameObject.AddComponent<Canvas>();
+        design.canvas.gameObject.AddComponent<CanvasGroup>();
+        design.markCanvas.gameObject.AddComponent<CanvasGroup>();
+        overlay.SetActive(true);
+        return overlay;
+    }
+
+    static Transform Child(Transform parent, string name)
+    {
+        Transform child = new GameObject(name, typeof(RectTransform)).transform;
+        child.SetParent(parent, false);
+        return child;
+    }
+}
