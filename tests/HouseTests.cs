@@ -148,10 +148,12 @@ public class HouseTests
     static COneLayerHouse Reload(COneLayerHouse house) =>
         new HouseDataClient(new HouseDataClient { house = house }.ToSceneData(null).ConvertJson().ConvertClass<SceneData>()).house;
 
-    // The first scene of the player, run for a frame so that its managers have started.
+    // The first scene of the player, run for a frame so that its managers have started. Another
+    // test may have removed its App, whose managers (JsonConvertModel) the editor builds with.
     static void Scene()
     {
         if (ModelViewer.ActivateModelViewer == null) Host.LoadFirstScene();
+        else if (App.Instance == null) new GameObject("App").AddComponent<App>().enabled = false;
         PlayerLoop.RunFrame();
     }
 
