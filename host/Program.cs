@@ -1,5 +1,6 @@
 // The start: does the Unity player's part for this program. It makes the first scene's root objects
-// that the code looks up (the App object with its App component, and the ModelViewer) and runs frames
+// that the code looks up (the App object with its App component, the ModelViewer, the RootManager
+// and the design overlay) and runs frames
 // until Application.Quit or the frame count given on the command line. Unless DESIGN_SERVICE_URL
 // names one, it starts the design service's stand-in on this machine with the users given by
 // --user NAME:PASSWORD; --login NAME:PASSWORD types into the login view, as the player's user would.
@@ -29,9 +30,22 @@ public static class Host
             Console.WriteLine("design service: " + service.Start());
         }
         LoadFirstScene();
+        int run = Run(frames, login);
+        Console.WriteLine("frames: " + run + ", stage: " + StageMgr.Instance.currentStage
+            + ", LoginView open: " + UIMgr.Instance.IsOpen("LoginView"));
+        service?.Stop();
+        return 0;
+    }
+
+    /// <summary>
+    /// Runs frames until Application.Quit, the given count, or done; with a login, the player's user
+    /// accepts the first start's agreement and signs in at the login view. Gives the frames run.
+    /// </summary>
+    public static int Run(int frames, string[] login, Func<bool> done = null)
+    {
         int run = 0;
         bool accept = false;
-        while (run < frames && !PlayerLoop.QuitRequested)
+        while (run < frames && !PlayerLoop.QuitRequested && !(done?.Invoke() ?? false))
         {
             run += PlayerLoop.RunFrames(1);
             if (login == null) continue;
@@ -52,10 +66,7 @@ public static class Host
                 login = null;
             }
         }
-        Console.WriteLine("frames: " + run + ", stage: " + StageMgr.Instance.currentStage
-            + ", LoginView open: " + UIMgr.Instance.IsOpen("LoginView"));
-        service?.Stop();
-        return 0;
+        return run;
     }
 
     /// <summary>
@@ -71,7 +82,8 @@ public static class Host
     }
 
     /// <summary>
-    /// The first scene: the ModelViewer with the children its components find by path, and the App.
+    /// The first scene: the ModelViewer with the children its components find by path, the RootManager,
+    /// the design overlay, and the App.
     /// </summary>
     public static void LoadFirstScene()
     {
@@ -109,6 +121,20 @@ public static class Host
         modelViewer.imageBJ = Child(modelViewer.bjTran, "ImageBJ").gameObject.AddComponent<Image>();
         modelViewer.imageDT = Child(modelViewer.bjTran, "ImageDT").gameObject.AddComponent<RawImage>();
         viewer.SetActive(true);
+
+        // The scene's RootManager with its event cameras (the design UI's, then the viewer's), and
+        // the design overlay with its two canvases.
+        RootManager root = new GameObject("RootManager").AddComponent<RootManager>();
+        root.eventsCameras.Add(Child(root.transform, "UICamera").gameObject.AddComponent<Camera>());
+        root.eventsCameras.Add(events.Find("Camera").GetComponent<Camera>());
+        GameObject design = new GameObject("UIDesign");
+        design.SetActive(false);
+        UIDesignCtl designCtl = design.AddComponent<UIDesignCtl>();
+        designCtl.canvas = Child(design.transform, "Canvas").gameObject.AddComponent<Canvas>();
+        designCtl.canvas.gameObject.AddComponent<CanvasGroup>();
+        designCtl.markCanvas = Child(design.transform, "MarkCanvas").gameObject.AddComponent<Canvas>();
+        designCtl.markCanvas.gameObject.AddComponent<CanvasGroup>();
+        design.SetActive(true);
 
         // The scene's App object holds QualityManage with its reflection probe, as the scene sets it.
         GameObject app = new GameObject("App");

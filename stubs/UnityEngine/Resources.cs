@@ -55,8 +55,8 @@ namespace UnityEngine
                 GameObject prefab = Prefab(name, component, path);
                 return type == typeof(Object) || type == typeof(GameObject) ? prefab : prefab.GetComponent(type);
             }
-            if (type == typeof(GameObject) && LoadText(path) != null) return Prefab(name, null, path);
-            if (type == typeof(Object)) return LoadText(path);
+            // Untyped, as the code loads its prefabs, a path that no component is named after is its layout.
+            if ((type == typeof(GameObject) || type == typeof(Object)) && LoadText(path) != null) return Prefab(name, null, path);
             return null;
         }
 
