@@ -107,6 +107,7 @@ public static class Host
 
         Transform cameraRoot = Child(viewer.transform, "CameraRoot");
         GameObject modelCamera = Child(cameraRoot, "ModelCamera").gameObject;
+        modelCamera.tag = "MainCamera";
         modelCamera.AddComponent<Camera>();
         modelCamera.AddComponent<CameraCtrlLight>().light = Child(modelCamera.transform, "Light").gameObject.AddComponent<Light>();
         modelCamera.AddComponent<UnityEngine.Rendering.PostProcessing.PostProcessLayer>();
