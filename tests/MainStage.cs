@@ -4,24 +4,40 @@ using UnityEngine;
 
 // The program started in the test's own process as host/ starts it, on a fresh player folder, with
 // a design service stand-in holding a paid user, a catalogue category and the basic model that the
-// Loading stage requires: the user signs in and the program is run to its Main stage.
+// Loading stage requires: the user signs in and the program is run to its Main stage. As in one
+// play session, the tests of a class go on in the program and service that the first one started.
 public static class MainStage
 {
+    static DesignService.Server s_Service;
+
     public static DesignService.Server Start(Action<DesignService.Server> fill = null)
     {
+        if (s_Service != null)
+        {
+            fill?.Invoke(s_Service);
+            return s_Service;
+        }
         Environment.SetEnvironmentVariable("UNITY_PLAYER_DIR", Path.Combine(Path.GetTempPath(), "main-test-" + Guid.NewGuid().ToString("N")));
-        var service = new DesignService.Server();
-        service.AddUser("13800000000", "secret1");
-        service.SetPaid("13800000000", DateTime.Now.AddDays(30));
-        long category = service.Add("category", new { name = "Cabinets" });
-        service.Add("component", new { name = "Panel", basic = true, cid = category, thumbnail = "panel.png", storage_path = "panel.zip" });
-        service.PutFile("panel.png", new byte[] { 1 });
-        service.PutFile("panel.zip", new byte[] { 2 });
-        fill?.Invoke(service);
-        service.Start();
+        s_Service = new DesignService.Server();
+        s_Service.AddUser("13800000000", "secret1");
+        s_Service.SetPaid("13800000000", DateTime.Now.AddDays(30));
+        long category = s_Service.Add("category", new { name = "Cabinets" });
+        s_Service.Add("component", new { name = "Panel", basic = true, cid = category, thumbnail = "panel.png", storage_path = "panel.zip" });
+        s_Service.PutFile("panel.png", new byte[] { 1 });
+        s_Service.PutFile("panel.zip", new byte[] { 2 });
+        // The material catalogue, at the id the program looks it up by, with the stone finish whose
+        // texture the default wall style takes.
+        s_Service.Add("category", new { id = 111, name = "Materials", children = new[] { new { id = 112, name = "Stone", pid = 111 } } });
+        s_Service.Add("component", new { name = "石材_亚光", cid = 112, remark = "1", thumbnail = "stone.png", storage_path = "stone.zip" });
+        s_Service.PutFile("stone.png", new byte[] { 1 });
+        s_Service.PutFile("stone.zip", new byte[] { 2 });
+        fill?.Invoke(s_Service);
+        s_Service.Start();
         Host.LoadFirstScene();
         Host.Run(1000, new[] { "13800000000", "secret1" }, () => UIMgr.Instance.IsOpen("HomePageView"));
         if (!UIMgr.Instance.IsOpen("HomePageView")) throw new InvalidOperationException("Main not reached: " + StageMgr.Instance.currentStage);
-        return service;
+        // The home page's first frame, which starts its buttons.
+        PlayerLoop.RunFrames(1);
+        return s_Service;
     }
 }

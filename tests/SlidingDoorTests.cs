@@ -32,7 +32,6 @@ public class SlidingDoorTests
     public void ASavedDoorIsKeptAsALocalComponentAndSavedOverOnTheNextSave()
     {
         SlidingDoorDesignView view = Open();
-        GameObject overlay = DesignOverlay();
         ConfigDataManger.Instance.slidingDoorCatalogue = new List<Config.Catalogue> { new Config.Catalogue(278, "Doors", 0, "移门") };
         try
         {
@@ -63,7 +62,6 @@ public class SlidingDoorTests
         {
             Time.captureDeltaTime = 0;
             Close(view);
-            Object.DestroyImmediate(overlay);
         }
     }
 
@@ -155,24 +153,26 @@ public class SlidingDoorTests
         Close(view);
     }
 
-    // The page is taken off without its OnClose: the scene's design overlay (UIDesignCtl) that it
-    // closes is not in this scene.
+    // The page's return, confirmed, goes back to the home page.
     static void Close(SlidingDoorDesignView view)
     {
-        Object.DestroyImmediate(view.gameObject);
-        ModelViewer.ActivateModelViewer.modelCtrl.DeleteAllModel();
+        view.Return();
+        PlayerLoop.RunFrames(1);
+        AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
+        PlayerLoop.RunFrames(1);
     }
 
-    // The page as a fresh start opens it: a new frame takes the page's last size, first 800 x 2000 x 33.
+    // The home page's sliding door button, from the program run to Main, on a fresh start's
+    // size: a new frame takes the page's last size, first 800 x 2000 x 33.
     static SlidingDoorDesignView Open()
     {
-        Scene();
+        MainStage.Start();
         SlidingDoorDesignView.currentWidth = 800;
         SlidingDoorDesignView.currentHeight = 2000;
         SlidingDoorDesignView.currentDepth = 33;
-        SlidingDoorDesignView view = null;
-        UIMgr.Instance.Open("SlidingDoorDesignView", false, obj => view = obj.GetComponent<SlidingDoorDesignView>());
-        return view;
+        Object.FindObjectOfType<HomePageView>().slidingDoorButton.btnBig.onClick.Invoke();
+        PlayerLoop.RunFrames(1);
+        return UIMgr.Instance.GetUI("SlidingDoorDesignView").GetComponent<SlidingDoorDesignView>();
     }
 
     // What AddModel does with the model DataPool hands it for a clicked component (the bundles
@@ -214,79 +214,5 @@ public class SlidingDoorTests
         mam.realThick = mam.zoomThick = d;
         mam.isStretch_X = mam.isStretch_Y = mam.isStretch_Z = true;
         return go;
-    }
-
-    // The first scene's objects: the ModelViewer, the App with its managers (its stages are not
-    // run) and the RootManager with its event camera.
-    static void Scene()
-    {
-        if (ModelViewer.ActivateModelViewer == null)
-        {
-            var viewer = new GameObject("ModelViewer");
-            viewer.SetActive(false);
-            Transform events = Child(viewer.transform, "Event");
-            Child(events, "Camera").gameObject.AddComponent<Camera>();
-            Transform panel = Child(Child(events, "EventsCanvas"), "EventsPanel");
-            panel.gameObject.AddComponent<AreaSelector>();
-            panel.gameObject.AddComponent<ClickSelector>();
-            var mv = viewer.AddComponent<ModelViewer>();
-            mv.cameraEvents = events.gameObject.AddComponent<CameraEvents>();
-            mv.modelCtrl = viewer.AddComponent<ModelController>();
-            mv.modelParent = mv.FclModelParentRoot = Child(viewer.transform, "ModelParent");
-            mv.SceneModelParentRoot = Child(viewer.transform, "SceneModelParent");
-            mv.referModel = Child(viewer.transform, "ReferModel");
-            mv.referModelDir = Child(mv.referModel, "ReferModelDir");
-            Transform cameraRoot = Child(viewer.transform, "CameraRoot");
-            GameObject camera = Child(cameraRoot, "ModelCamera").gameObject;
-            camera.AddComponent<Camera>();
-            camera.AddComponent<UnityEngine.Rendering.PostProcessing.PostProcessLayer>();
-            camera.AddComponent<UnityEngine.Rendering.PostProcessing.PostProcessVolume>();
-            mv.cameraCtrl = camera.AddComponent<CameraCtrl>();
-            mv.cameraCtrl.modelViewer = mv;
-            mv.cameraCtrl.lookTarget = Child(cameraRoot, "LookTarget");
-            mv.cameraCtrl.TargetParent = cameraRoot;
-            camera.AddComponent<DoTweenFreeCamera>().cameraCtrl = mv.cameraCtrl;
-            camera.AddComponent<CameraCtrlLight>().light = Child(cameraRoot, "Light").gameObject.AddComponent<Light>();
-            mv.bjTran = Child(viewer.transform, "BJ");
-            mv.imageBJ = Child(mv.bjTran, "ImageBJ").gameObject.AddComponent<UnityEngine.UI.Image>();
-            mv.imageDT = Child(mv.bjTran, "ImageDT").gameObject.AddComponent<UnityEngine.UI.RawImage>();
-            viewer.SetActive(true);
-            mv.enabled = false;
-        }
-        if (App.Instance == null) new GameObject("App").AddComponent<App>().enabled = false;
-        // The scene's App object holds the reflection probe that its QualityManage renders.
-        FieldInfo probe = typeof(QualityManage).GetField("reflectionProbe", BindingFlags.Instance | BindingFlags.NonPublic);
-        if (probe.GetValue(QualityManage.Instance) == null)
-        {
-            probe.SetValue(QualityManage.Instance, Child(App.Instance.transform, "ReflectionProbe").gameObject.AddComponent<ReflectionProbe>());
-        }
-        if (RootManager.Instance == null)
-        {
-            var root = new GameObject("RootManager").AddComponent<RootManager>();
-            root.eventsCameras.Add(Child(root.transform, "UICamera").gameObject.AddComponent<Camera>());
-            root.enabled = false;
-        }
-    }
-
-    // The scene's design overlay that saving hides while the thumbnail is taken; added after the
-    // page opened, as its handle prefabs (UIDesign/*) are not built here.
-    static GameObject DesignOverlay()
-    {
-        var overlay = new GameObject("UIDesignCtl");
-        overlay.SetActive(false);
-        UIDesignCtl design = overlay.AddComponent<UIDesignCtl>();
-        design.canvas = Child(overlay.transform, "Canvas").gameObject.AddComponent<Canvas>();
-        design.markCanvas = Child(overlay.transform, "MarkCanvas").gameObject.AddComponent<Canvas>();
-        design.canvas.gameObject.AddComponent<CanvasGroup>();
-        design.markCanvas.gameObject.AddComponent<CanvasGroup>();
-        overlay.SetActive(true);
-        return overlay;
-    }
-
-    static Transform Child(Transform parent, string name)
-    {
-        Transform child = new GameObject(name, typeof(RectTransform)).transform;
-        child.SetParent(parent, false);
-        return child;
     }
 }

@@ -23,7 +23,6 @@ public class WoodDoorTests
         view.inputHeight.onEndEdit.Invoke("2200");
         Catalogue doors = ConfigDataManger.Instance.suitDoorRoot;
         ConfigDataManger.Instance.suitDoorRoot = new Catalogue(248, "Door sets", 0, null, new List<Catalogue> { new Catalogue(249, "Oak", 248) });
-        GameObject design = DesignCanvas();
         try
         {
             view.btnSaveAsScheme.onClick.Invoke();
@@ -39,7 +38,6 @@ public class WoodDoorTests
         {
             ConfigDataManger.Instance.suitDoorRoot = doors;
             Time.captureDeltaTime = 0;
-            Object.DestroyImmediate(design);
         }
 
         Assert.Equal(("Oak door", 249L, -1), (view.config.name, view.config.cid, view.config.mode));
@@ -55,21 +53,6 @@ public class WoodDoorTests
         Close(view);
     }
 
-    // The scene's design canvas, which the save hides for the thumbnail (its handles, which the
-    // view's opening would build, are not laid out here, so it is added for the save only).
-    static GameObject DesignCanvas()
-    {
-        var design = new GameObject("UIDesign");
-        design.SetActive(false);
-        var ctl = design.AddComponent<UIDesignCtl>();
-        ctl.canvas = Child(design.transform, "Canvas").gameObject.AddComponent<Canvas>();
-        ctl.canvas.gameObject.AddComponent<CanvasGroup>();
-        ctl.markCanvas = Child(design.transform, "MarkCanvas").gameObject.AddComponent<Canvas>();
-        ctl.markCanvas.gameObject.AddComponent<CanvasGroup>();
-        design.SetActive(true);
-        return design;
-    }
-
     static void Add(WoodDoorEditView view, GameObject model, BasicComponent config)
     {
         // What the catalogue's click hands on once DataPool has loaded the component's model.
@@ -79,19 +62,21 @@ public class WoodDoorTests
         PlayerLoop.RunFrames(1);
     }
 
+    // The home page's wood door button, from the program run to Main.
     static WoodDoorEditView Open()
     {
-        Scene();
-        UIMgr.Instance.Open("WoodDoorEditView");
+        MainStage.Start();
+        Object.FindObjectOfType<HomePageView>().woodDoorButton.btnBig.onClick.Invoke();
         PlayerLoop.RunFrames(1);
         return WoodDoorEditView.Instance;
     }
 
-    // The view is dropped with its door (its Return needs the design canvas, not in this scene).
+    // The view's return, confirmed, goes back to the home page.
     static void Close(WoodDoorEditView view)
     {
-        Object.DestroyImmediate(view.gameObject);
-        ModelViewer.ActivateModelViewer.modelCtrl.DeleteAllModel();
+        view.Return();
+        PlayerLoop.RunFrames(1);
+        AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
         PlayerLoop.RunFrames(1);
     }
 
@@ -213,63 +198,5 @@ public class WoodDoorTests
         mam.realThick = mam.zoomThick = Mathf.RoundToInt(size.z);
         mam.isStretch_X = sx; mam.isStretch_Y = sy; mam.isStretch_Z = sz;
         return mam;
-    }
-
-    // The first scene's objects that the view needs: the ModelViewer its door is added to, and the
-    // App with its managers (the stages that its Start runs are not needed, so it is off).
-    static void Scene()
-    {
-        if (ModelViewer.ActivateModelViewer == null)
-        {
-            var viewer = new GameObject("ModelViewer");
-            viewer.SetActive(false);
-            Transform events = Child(viewer.transform, "Event");
-            Child(events, "Camera").gameObject.AddComponent<Camera>();
-            Transform panel = Child(Child(events, "EventsCanvas"), "EventsPanel");
-            panel.gameObject.AddComponent<AreaSelector>();
-            panel.gameObject.AddComponent<ClickSelector>();
-            var mv = viewer.AddComponent<ModelViewer>();
-            mv.cameraEvents = events.gameObject.AddComponent<CameraEvents>();
-            mv.modelCtrl = viewer.AddComponent<ModelController>();
-            mv.modelParent = mv.FclModelParentRoot = Child(viewer.transform, "ModelParent");
-            mv.SceneModelParentRoot = Child(viewer.transform, "SceneModelParent");
-            mv.referModel = Child(viewer.transform, "ReferModel");
-            mv.referModelDir = Child(mv.referModel, "ReferModelDir");
-            Transform cameraRoot = Child(viewer.transform, "CameraRoot");
-            GameObject camera = Child(cameraRoot, "ModelCamera").gameObject;
-            camera.AddComponent<Camera>();
-            camera.AddComponent<CameraCtrlLight>().light = Child(camera.transform, "Light").gameObject.AddComponent<Light>();
-            camera.AddComponent<UnityEngine.Rendering.PostProcessing.PostProcessLayer>();
-            camera.AddComponent<UnityEngine.Rendering.PostProcessing.PostProcessVolume>();
-            mv.cameraCtrl = camera.AddComponent<CameraCtrl>();
-            mv.cameraCtrl.modelViewer = mv;
-            mv.cameraCtrl.lookTarget = Child(cameraRoot, "LookTarget");
-            mv.cameraCtrl.TargetParent = cameraRoot;
-            mv.bjTran = Child(viewer.transform, "BJ");
-            mv.bjCanvas = mv.bjTran.gameObject.AddComponent<Canvas>();
-            mv.imageBJ = Child(mv.bjTran, "ImageBJ").gameObject.AddComponent<UnityEngine.UI.Image>();
-            mv.imageDT = Child(mv.bjTran, "ImageDT").gameObject.AddComponent<UnityEngine.UI.RawImage>();
-            viewer.SetActive(true);
-            mv.enabled = false;
-        }
-        if (App.Instance == null) new GameObject("App").AddComponent<App>().enabled = false;
-        if (RootManager.Instance == null)
-        {
-            var root = new GameObject("Root").AddComponent<RootManager>();
-            root.eventsCameras.Add(Child(root.transform, "UICamera").gameObject.AddComponent<Camera>());
-            root.eventsCameras.Add(ModelViewer.ActivateModelViewer.transform.Find("Event/Camera").GetComponent<Camera>());
-            root.enabled = false;
-        }
-        // The scene's QualityManage holds its reflection probe.
-        var probe = typeof(QualityManage).GetField("reflectionProbe", BindingFlags.Instance | BindingFlags.NonPublic);
-        if (probe.GetValue(QualityManage.Instance) == null)
-            probe.SetValue(QualityManage.Instance, Child(App.Instance.transform, "ReflectionProbe").gameObject.AddComponent<ReflectionProbe>());
-    }
-
-    static Transform Child(Transform parent, string name)
-    {
-        Transform child = new GameObject(name, typeof(RectTransform)).transform;
-        child.SetParent(parent, false);
-        return child;
     }
 }
