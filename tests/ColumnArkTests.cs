@@ -11,17 +11,8 @@ public class ColumnArkTests
     [Fact]
     public void ATypeAndSizePickedInTheNewCabinetDialogAreTheCabinetsSize()
     {
-        var service = MainStage.Start(s =>
-        {
-            s.Add("category", new { id = 85, name = "整柜", children = new[] { new { id = 95, name = "衣柜", pid = 85,
-                children = new[] { new { id = 200, name = "单列", pid = 95 }, new { id = 201, name = "多列", pid = 95 } } } } });
-            // Leaving the editor sets the default materials again, the stone one among them.
-            s.Add("category", new { id = 111, name = "材质", children = new[] { new { id = 112, name = "石材", pid = 111 } } });
-            s.Add("component", new { name = "石材_亚光", basic = true, cid = 112, remark = "2237", thumbnail = "stone.png", storage_path = "stone.zip" });
-            s.PutFile("stone.png", new byte[] { 1 });
-            s.PutFile("stone.zip", new byte[] { 2 });
-        });
-        PlayerLoop.RunFrames(1);
+        MainStage.Start(s => s.Add("category", new { id = 85, name = "整柜", children = new[] { new { id = 95, name = "衣柜", pid = 85,
+            children = new[] { new { id = 200, name = "单列", pid = 95 }, new { id = 201, name = "多列", pid = 95 } } } } }));
         UnityEngine.Object.FindObjectOfType<HomePageView>().cabinetButton.btnBig.onClick.Invoke();
         PlayerLoop.RunFrames(1);
         CoumnArkDesignCtl ark = UIMgr.Instance.GetUI("ColumnArkDesignView").GetComponent<CoumnArkDesignCtl>();
@@ -45,6 +36,5 @@ public class ColumnArkTests
         PlayerLoop.RunFrames(1);
         Assert.False(UIMgr.Instance.IsOpen("ColumnArkDesignView"));
         Assert.True(UIMgr.Instance.GetUI("HomePageView").activeSelf);
-        service.Stop();
     }
 }
