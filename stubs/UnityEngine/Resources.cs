@@ -68,13 +68,13 @@ namespace UnityEngine
             // A prefab that no component is named after is its shipped layout alone.
             Component root = component == null ? null : go.AddComponent(component);
             Lay(go, path);
-            if (root != null) Fill(root, new HashSet<Type> { component }, 0);
+            if (root != null) Fill(root, new HashSet<Type> { component });
             return go;
         }
 
-        static void Fill(Component c, HashSet<Type> path, int depth)
+        static void Fill(Component c, HashSet<Type> path)
         {
-            if (depth > 4 || c.GetType().Assembly == typeof(Object).Assembly) return;
+            if (c.GetType().Assembly == typeof(Object).Assembly) return;
             for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
@@ -91,7 +91,7 @@ namespace UnityEngine
                     f.SetValue(c, held);
                     Lay(child, "Prefab/" + ft.Name);
                     path.Add(ft);
-                    Fill(held, path, depth + 1);
+                    Fill(held, path);
                     path.Remove(ft);
                 }
         }
@@ -121,7 +121,7 @@ namespace UnityEngine
                 }
             }
             foreach (Action set in members) set();
-            foreach (Component c in added) Fill(c, new HashSet<Type> { c.GetType() }, 0);
+            foreach (Component c in added) Fill(c, new HashSet<Type> { c.GetType() });
         }
 
         // The object at a path under the prefab's root, made where missing.

@@ -1,0 +1,84 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+// The plane editor opened from the home page: the top wall sized in its size view and built as a
+// wall plane, ready to be cut; the same editor opened on a new house.
+public class PlaneEditorTests
+{
+    // The top wall button asks the size (4000 x 2800 given); the width typed and the view's confirm
+    // open the editor on a wall plane of that size, drawn in 2D with the cut tools, and the
+    // horizontal cut picked in the tool panel readies the 2D editor to cut.
+    [Fact]
+    public void TopWallSizedInItsViewOpensTheEditorOnAWallPlaneOfThatSize()
+    {
+        // The wall catalogue that the size view makes current, as the service's category tree holds it.
+        DesignService.Server service = MainStage.Start(s => s.Add("category", new { id = 499, name = "Wall" }));
+        HomePageView home = Home();
+        List<string> errors = Errors();
+        home.topWallButton.btnBig.onClick.Invoke();
+        var size = UIMgr.Instance.GetUI("CustomSizeView").GetComponent<CustomSizeView>();
+        Assert.Equal(("4000", "2800"), (size.inputFieldWidth.text, size.inputFieldHeight.text));
+        size.inputFieldWidth.onEndEdit.Invoke("3000");
+        size.btnConfirm.onClick.Invoke();
+        PlayerLoop.RunFrames(5);
+
+        Assert.False(UIMgr.Instance.IsOpen("CustomSizeView"));
+        Assert.False(home.gameObject.activeSelf);
+        EditorView view = Editor();
+        var editor = (PlaneEditorControlWallMng)view.GetEditorControl();
+        Assert.Equal((EditorViewType.e_2d, EditorTabType.e_plane_cut, EditorState.free), (editor.viewtype, editor.curent_control.tab_type, editor.state));
+        NewPlaneMeshKit wall = Assert.Single(editor.mngs);
+        Assert.Equal(new[] { new Vector2(0, 0), new Vector2(3000, 0), new Vector2(3000, 2800), new Vector2(0, 2800) }, wall.GetTemplateOuts2());
+        // The wall's surface, in metres, stands upright in the plane z = 0.
+        Bounds mesh = wall.GetComponentInChildren<NewCustomRootPlaneMesh>().GetComponent<MeshFilter>().sharedMesh.bounds;
+        Assert.Equal((Vector3.zero, new Vector3(3, 2.8f, 0)), (mesh.min, mesh.max));
+        Assert.Equal(499, ConfigDataManger.Instance.curCustomCatalogue.id);
+
+        Transform cutH = view.transform.Find("uiright/list_content/list_state/UIEditorRightStatePlane(Clone)/box_cut_h/event_ui");
+        ExecuteEvents.Execute(cutH.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        Assert.Equal(Custom2DState.cut_horizontal, ((PlaneEditorControl2D)editor.contrl2d).drawstate);
+        Assert.Empty(errors);
+        service.Stop();
+    }
+
+    // The design button opens the same editor on a new house: empty, 2.8 m high, drawn in 2D with
+    // the wall tools.
+    [Fact]
+    public void DesignOpensTheEditorOnANewHouse()
+    {
+        DesignService.Server service = MainStage.Start();
+        HomePageView home = Home();
+        List<string> errors = Errors();
+        home.btnQFXT.btnBig.onClick.Invoke();
+        var editor = (HouseEditorControlMng)Editor().GetEditorControl();
+        // The house is built over frames.
+        for (int i = 0; i < 100 && editor.state == EditorState.load; i++) PlayerLoop.RunFrame();
+
+        Assert.Equal((EditorViewType.e_2d, EditorTabType.e_house_2d_wall, EditorState.free), (editor.viewtype, editor.curent_control.tab_type, editor.state));
+        Assert.Equal(2800, editor.GetLayerHouseHeightMM());
+        Assert.Empty(errors);
+        service.Stop();
+    }
+
+    static HomePageView Home()
+    {
+        // Until the first scene's viewer holds it: the pointer input that the editor takes from the viewer's events.
+        GameObject events = ModelViewer.ActivateModelViewer.cameraEvents.gameObject;
+        if (!events.GetComponent<UIInputEvent>()) events.AddComponent<UIInputEvent>();
+        // The home page shown for a frame, as the user sees it before a click: its buttons start.
+        PlayerLoop.RunFrames(1);
+        return UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>();
+    }
+
+    // The exceptions that the views' and editor's scripts throw from here on (the player loop logs them).
+    static List<string> Errors()
+    {
+        var errors = new List<string>();
+        Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Exception) errors.Add(text + stack); };
+        return errors;
+    }
+
+    static EditorView Editor() => UIMgr.Instance.GetUI("EditorView").GetComponent<EditorView>();
+}
