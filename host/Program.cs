@@ -98,6 +98,7 @@ public static class Host
 
         ModelViewer modelViewer = viewer.AddComponent<ModelViewer>();
         modelViewer.cameraEvents = events.gameObject.AddComponent<CameraEvents>();
+        events.gameObject.AddComponent<UIInputEvent>();
         modelViewer.modelCtrl = viewer.AddComponent<ModelController>();
         modelViewer.modelParent = Child(viewer.transform, "ModelParent");
         modelViewer.FclModelParentRoot = modelViewer.modelParent;

@@ -13,8 +13,7 @@ public class PlaneEditorTests
     [Fact]
     public void TopWallSizedInItsViewOpensTheEditorOnAWallPlaneOfThatSize()
     {
-        // The wall catalogue that the size view makes current, as the service's category tree holds it.
-        DesignService.Server service = MainStage.Start(s => s.Add("category", new { id = 499, name = "Wall" }));
+        MainStage.Start(Wall);
         HomePageView home = Home();
         List<string> errors = Errors();
         home.topWallButton.btnBig.onClick.Invoke();
@@ -40,7 +39,6 @@ public class PlaneEditorTests
         ExecuteEvents.Execute(cutH.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
         Assert.Equal(Custom2DState.cut_horizontal, ((PlaneEditorControl2D)editor.contrl2d).drawstate);
         Assert.Empty(errors);
-        service.Stop();
     }
 
     // The design button opens the same editor on a new house: empty, 2.8 m high, drawn in 2D with
@@ -48,7 +46,7 @@ public class PlaneEditorTests
     [Fact]
     public void DesignOpensTheEditorOnANewHouse()
     {
-        DesignService.Server service = MainStage.Start();
+        MainStage.Start(Wall);
         HomePageView home = Home();
         List<string> errors = Errors();
         home.btnQFXT.btnBig.onClick.Invoke();
@@ -59,18 +57,12 @@ public class PlaneEditorTests
         Assert.Equal((EditorViewType.e_2d, EditorTabType.e_house_2d_wall, EditorState.free), (editor.viewtype, editor.curent_control.tab_type, editor.state));
         Assert.Equal(2800, editor.GetLayerHouseHeightMM());
         Assert.Empty(errors);
-        service.Stop();
     }
 
-    static HomePageView Home()
-    {
-        // Until the first scene's viewer holds it: the pointer input that the editor takes from the viewer's events.
-        GameObject events = ModelViewer.ActivateModelViewer.cameraEvents.gameObject;
-        if (!events.GetComponent<UIInputEvent>()) events.AddComponent<UIInputEvent>();
-        // The home page shown for a frame, as the user sees it before a click: its buttons start.
-        PlayerLoop.RunFrames(1);
-        return UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>();
-    }
+    // The wall catalogue that the size view makes current, as the service's category tree holds it.
+    static void Wall(DesignService.Server service) => service.Add("category", new { id = 499, name = "Wall" });
+
+    static HomePageView Home() => UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>();
 
     // The exceptions that the views' and editor's scripts throw from here on (the player loop logs them).
     static List<string> Errors()
