@@ -111,6 +111,7 @@ namespace DesignService
             };
             AddJobRoutes();
             AddLoadingRoutes();
+            AddLibraryRoutes();
         }
 
         /// <summary>Gives the service a user that may sign in (by phone, or by email when the name holds '@').</summary>
@@ -233,6 +234,7 @@ namespace DesignService
                     if (call.User == null && !path.Equals("User/Login", StringComparison.OrdinalIgnoreCase) && !path.Equals("Config/getConfig", StringComparison.OrdinalIgnoreCase))
                         throw new Refusal("not signed in", 10000);
                     object result = route(call);
+                    if (result is Page page) { envelope["recordsFiltered"] = page.Records; envelope["pagecount"] = page.Count; result = page.Items; }
                     envelope["result"] = result == null ? JValue.CreateNull() : JToken.FromObject(result);
                 }
                 catch (Refusal refusal)

@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using System.Linq;
+using Config;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The user's assets and the cloud library, opened from the home page as the user clicks them.
+public class HomeLibraryTests
+{
+    // The roots that the scheme tabs list (whole cabinets 84, scenes 408, shapes 502, spliced
+    // plates 700), the user's own wardrobe and a scene of the service's.
+    static void Schemes(DesignService.Server service)
+    {
+        service.Add("category", new Catalogue(84, "整柜", 0, null, new List<Catalogue> { new Catalogue(86, "衣柜", 84) }));
+        service.Add("category", new Catalogue(408, "场景", 0, null, new List<Catalogue> { new Catalogue(409, "客厅", 408) }));
+        service.Add("category", new Catalogue(502, "造型"));
+        service.Add("category", new Catalogue(700, "异形拼板"));
+        service.PutFile("scene.json", new byte[] { (byte)'{', (byte)'}' });
+        service.PutFile("scene.png", new Texture2D(2, 2).EncodeToPNG());
+        // The user_id is MainStage's user, the first the service was given.
+        service.Add("component", new { name = "My wardrobe", cid = 86, user_id = 1L, owner = true, update_time = 1, storage_path = "scene.json", thumbnail = "scene.png" });
+        service.Add("component", new { name = "Sample living room", cid = 409, update_time = 1, storage_path = "scene.json", thumbnail = "scene.png" });
+    }
+
+    static T Click<T>(System.Func<HomePageView, Button> button) where T : Component
+    {
+        button(Object.FindObjectOfType<HomePageView>()).onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+        return Object.FindObjectOfType<T>();
+    }
+
+    [Fact]
+    public void AssetsListTheUsersSchemes()
+    {
+        DesignService.Server service = MainStage.Start(Schemes);
+        try
+        {
+            MyAssetsView assets = Click<MyAssetsView>(home => home.btnZiChan);
+            var shown = assets.catalogShowSchemeCtl.uiMultiScroller._itemList.Select(i => i.GetComponent<CatalogComItem>().currBC.name);
+            Assert.Equal(new[] { "My wardrobe" }, shown);
+        }
+        finally { service.Stop(); }
+    }
+
+    [Fact]
+    public void CloudLibraryListsTheServicesSchemes()
+    {
+        DesignService.Server service = MainStage.Start(Schemes);
+        try
+        {
+            ScenarioPlanView library = Click<CloudTankView>(home => home.btnYunZiYuan).scenarioPlanView;
+            Assert.Contains("Sample living room", library.GetComponentsInChildren<CommonLibraryItem>().Select(i => i.currBC?.name));
+        }
+        finally { service.Stop(); }
+    }
+}
