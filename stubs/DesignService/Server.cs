@@ -67,6 +67,7 @@ namespace DesignService
                 ["Brand/getMyAssociatedBrandItem"] = c => Document(c, "brand"),
                 ["Brand/updateMyAssociatedBrandItem"] = c => Document(c, "brand", c.Body),
                 ["Notice/getNoticeList"] = c => new JArray(Items("notice")),
+                ["Notice/getNoticeItem"] = c => { JObject n = Item("notice", (long)c.Body["notice_id"], c); n["open_time"] = Now(); return n; },
 
                 ["Material/getCategoryList"] = c => new JObject { ["tree"] = new JArray(Items("category")) },
                 ["Material/GetBasicComponents"] = c => new JArray(Items("component").Where(i => (bool?)i["basic"] == true)),
@@ -118,7 +119,7 @@ namespace DesignService
         {
             lock (m_Lock)
             {
-                var info = new JObject { ["id"] = m_NextId++, ["type"] = 1, ["fullname"] = name, ["add_time"] = Now(), ["degree"] = new JObject { ["degree"] = 0 } };
+                var info = new JObject { ["id"] = m_NextId++, ["type"] = 1, ["fullname"] = name, ["add_time"] = Now(), ["degree"] = new JObject { ["degree"] = 0 }, ["store_pic"] = new JArray() };
                 info[name.Contains("@") ? "email" : "phone"] = name;
                 m_Users[name] = new User { Password = password, Info = info };
             }
@@ -212,6 +213,7 @@ namespace DesignService
             }
             lock (m_Lock)
             {
+                if (AIRoutes.TryGetValue(path, out Func<Call, object> ai)) { AnswerAI(context, ai, body); return; }
                 if (!m_Routes.TryGetValue(path, out Func<Call, object> route))
                 {
                     if (request.HttpMethod == "GET" && m_Files.TryGetValue(Uri.UnescapeDataString(path), out byte[] file))
