@@ -25,7 +25,7 @@ public class HomeLibraryTests
 
     static T Click<T>(System.Func<HomePageView, Button> button) where T : Component
     {
-        button(Object.FindObjectOfType<HomePageView>()).onClick.Invoke();
+        button(UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>()).onClick.Invoke();
         PlayerLoop.RunFrames(30);
         return Object.FindObjectOfType<T>();
     }
@@ -33,25 +33,17 @@ public class HomeLibraryTests
     [Fact]
     public void AssetsListTheUsersSchemes()
     {
-        DesignService.Server service = MainStage.Start(Schemes);
-        try
-        {
-            MyAssetsView assets = Click<MyAssetsView>(home => home.btnZiChan);
-            var shown = assets.catalogShowSchemeCtl.uiMultiScroller._itemList.Select(i => i.GetComponent<CatalogComItem>().currBC.name);
-            Assert.Equal(new[] { "My wardrobe" }, shown);
-        }
-        finally { service.Stop(); }
+        MainStage.Start(Schemes);
+        MyAssetsView assets = Click<MyAssetsView>(home => home.btnZiChan);
+        var shown = assets.catalogShowSchemeCtl.uiMultiScroller._itemList.Select(i => i.GetComponent<CatalogComItem>().currBC.name);
+        Assert.Equal(new[] { "My wardrobe" }, shown);
     }
 
     [Fact]
     public void CloudLibraryListsTheServicesSchemes()
     {
-        DesignService.Server service = MainStage.Start(Schemes);
-        try
-        {
-            ScenarioPlanView library = Click<CloudTankView>(home => home.btnYunZiYuan).scenarioPlanView;
-            Assert.Contains("Sample living room", library.GetComponentsInChildren<CommonLibraryItem>().Select(i => i.currBC?.name));
-        }
-        finally { service.Stop(); }
+        MainStage.Start(Schemes);
+        ScenarioPlanView library = Click<CloudTankView>(home => home.btnYunZiYuan).scenarioPlanView;
+        Assert.Contains("Sample living room", library.GetComponentsInChildren<CommonLibraryItem>().Select(i => i.currBC?.name));
     }
 }
