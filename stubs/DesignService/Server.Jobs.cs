@@ -18,6 +18,20 @@ namespace DesignService
             // Every caller asks the properties of a category (GetPropertiesReq.cateid): the service's
             // own items of kind "property" whose cid is that category.
             m_Routes["Material/getProperties"] = c => new JArray(Items("property").Where(p => (long?)p["cid"] == ((long?)c.Body["cateid"] ?? 0)));
+            // The scheme search: the components of the category whose name or labels hold one of the
+            // keywords and whose size is each size asked (a property of the category keyed width,
+            // height or depth; 0 asks none), a page of them from start, all found counted.
+            m_Routes["material/getGlobalSchemaByTag"] = c =>
+            {
+                string[] keywords = ((string)c.Body["keywords"] ?? "").Split(',', System.StringSplitOptions.RemoveEmptyEntries);
+                var sizes = (c.Body["property"] ?? new JArray()).Where(p => (int)p["value"] != 0)
+                    .Select(p => (key: (string)Items("property").FirstOrDefault(i => (long)i["id"] == (long)p["pid"])?["key"], value: (int)p["value"])).ToList();
+                var found = Items("component").Where(i => Visible(c, i) && InCategory(i, (long?)c.Body["cateid"] ?? 0)
+                    && (keywords.Length == 0 || keywords.Any(k => ((string)i["name"] ?? "").Contains(k) || (i["labels"] ?? new JArray()).Any(l => (string)l == k)))
+                    && sizes.All(s => s.key == null || (int?)i[s.key] == s.value)).ToList();
+                c.Envelope["recordsFiltered"] = found.Count;
+                return new JArray(found.Skip((int?)c.Body["start"] ?? 0).Take((int?)c.Body["pagesize"] ?? 20));
+            };
             // The client's own render request fills in the image and thumbnail of its task.
             m_Routes["Task/UpdateRenderTaskItem"] = c => { Mine("render", (long)c.Body["id"], c).Merge(c.Body); return null; };
         }

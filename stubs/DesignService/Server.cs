@@ -226,6 +226,7 @@ namespace DesignService
                 var call = new Call { Token = request.Headers["Token"], Raw = body, ContentType = request.ContentType };
                 if (call.Token != null) m_Tokens.TryGetValue(call.Token, out call.User);
                 var envelope = new JObject { ["code"] = 0, ["message"] = "" };
+                call.Envelope = envelope;
                 try
                 {
                     string text = Encoding.UTF8.GetString(body);
@@ -395,6 +396,8 @@ namespace DesignService
             public JObject Body;
             public byte[] Raw;
             public string ContentType;
+            // The answer's envelope, for the routes that count beside the result (recordsFiltered).
+            public JObject Envelope;
         }
 
         class Refusal : Exception

@@ -78,7 +78,8 @@ namespace UnityEngine
             for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!SerializedFields.IsSerialized(f)) continue;
+                    // A field hidden from the inspector can't be given a reference there: the prefab holds none.
+                    if (!SerializedFields.IsSerialized(f) || f.IsDefined(typeof(HideInInspector), false)) continue;
                     Type ft = f.FieldType;
                     bool isGo = ft == typeof(GameObject);
                     if (!isGo && (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract || ft.ContainsGenericParameters)) continue;
