@@ -124,11 +124,12 @@ public static class Host
         modelViewer.imageDT = Child(modelViewer.bjTran, "ImageDT").gameObject.AddComponent<RawImage>();
         viewer.SetActive(true);
 
-        // The scene's RootManager with its event cameras (the design UI's, then the viewer's), and
-        // the design overlay with its two canvases.
+        // The scene's RootManager with its event cameras (the design UI's, then the viewer's), the
+        // AR manager, and the design overlay with its two canvases.
         RootManager root = new GameObject("RootManager").AddComponent<RootManager>();
         root.eventsCameras.Add(Child(root.transform, "UICamera").gameObject.AddComponent<Camera>());
         root.eventsCameras.Add(events.Find("Camera").GetComponent<Camera>());
+        new GameObject("ARManager").AddComponent<ARManager>();
         GameObject design = new GameObject("UIDesign");
         design.SetActive(false);
         UIDesignCtl designCtl = design.AddComponent<UIDesignCtl>();
