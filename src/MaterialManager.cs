@@ -180,6 +180,9 @@ public class MaterialManager : MonoBehaviour
             SelectFloat = f;
         }).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.InQuad);
         InitMaters();
+        // The pools start browse-only, as a later reset before sign-in leaves them, so an editor
+        // opened before any reset finds its materials.
+        Init(true);
     }
 
     void InitMaters()

@@ -39,6 +39,8 @@ namespace UnityEngine.EventSystems
         public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
         {
             if (target == null) return false;
+            // A mouse pointer event (ids -1 to -3) happens where the mouse is.
+            if (eventData is PointerEventData pointer && pointer.pointerId < 0) Input.mousePosition = pointer.position;
             var handlers = new List<T>();
             foreach (Component c in target.GetComponents<Component>())
                 if (c is T h && (!(c is Behaviour b) || b.isActiveAndEnabled)) handlers.Add(h);

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Input: no input device, so no key, button or touch is ever reported.
+// Stand-in for UnityEngine.Input: no input device, so no key, button or touch is ever reported; the mouse is where the last mouse pointer event was.
 namespace UnityEngine
 {
     public enum KeyCode
@@ -29,7 +29,7 @@ namespace UnityEngine
 
     public static partial class Input
     {
-        public static Vector3 mousePosition => Vector3.zero;
+        public static Vector3 mousePosition { get; internal set; }
         public static int touchCount => 0;
         public static Touch[] touches => new Touch[0];
         public static Touch GetTouch(int index) => touches[index];

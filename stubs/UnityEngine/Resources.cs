@@ -146,14 +146,25 @@ namespace UnityEngine
             PropertyInfo property = c.GetType().GetProperty(name, all);
             FieldInfo field = property == null ? c.GetType().GetField(name, all) : null;
             Type type = property?.PropertyType ?? field.FieldType;
-            object v = value.ToObject(typeof(Object).IsAssignableFrom(type) ? typeof(string) : type);
-            if (typeof(Object).IsAssignableFrom(type))
+            // A list or array of references is given as the paths of the objects it holds.
+            Type element = type.IsArray ? type.GetElementType() : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
+            object v;
+            if (typeof(Object).IsAssignableFrom(type)) v = Refer(root, (string)value, type);
+            else if (element != null && typeof(Object).IsAssignableFrom(element))
             {
-                GameObject target = At(root, (string)v);
-                v = type == typeof(GameObject) ? target : (object)target.GetComponent(type);
+                var list = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(element));
+                foreach (JToken item in value) list.Add(Refer(root, (string)item, element));
+                v = type.IsArray ? list.GetType().GetMethod("ToArray").Invoke(list, null) : list;
             }
+            else v = value.ToObject(type);
             if (property != null) property.SetValue(c, v);
             else field.SetValue(c, v);
+        }
+
+        static object Refer(Transform root, string path, Type type)
+        {
+            GameObject target = At(root, path);
+            return type == typeof(GameObject) ? target : (object)target.GetComponent(type);
         }
 
         static Type ComponentNamed(string name)

@@ -119,6 +119,9 @@ namespace UnityEngine
         public void SetParent(Transform parent, bool worldPositionStays)
         {
             if (parent == m_Parent) return;
+            // As Unity, a transform is not made a child of itself or of one of its children.
+            for (Transform p = parent; p != null; p = p.m_Parent)
+                if (p == this) { Debug.LogError("Cannot make " + name + " a child of itself or of one of its children"); return; }
             Vector3 pos = position, scale = lossyScale;
             Quaternion rot = rotation;
             if (m_Parent != null) m_Parent.m_Children.Remove(this);
