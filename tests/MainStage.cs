@@ -12,11 +12,9 @@ public static class MainStage
 
     public static DesignService.Server Start(Action<DesignService.Server> fill = null)
     {
-        if (s_Service != null)
-        {
-            fill?.Invoke(s_Service);
-            return s_Service;
-        }
+        // The class's later tests find the program where the earlier left it, with the service's data
+        // that it loaded (so every test of a class gives the same fill).
+        if (s_Service != null) return s_Service;
         Environment.SetEnvironmentVariable("UNITY_PLAYER_DIR", Path.Combine(Path.GetTempPath(), "main-test-" + Guid.NewGuid().ToString("N")));
         s_Service = new DesignService.Server();
         s_Service.AddUser("13800000000", "secret1");
