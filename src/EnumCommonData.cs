@@ -446,9 +446,9 @@ public enum EditorEditorType
     e_render,
     e_record,
     e_liulan,
-    e_on_use,
 
     // Other names the editors use for plain editing.
+    e_on_use = e_editor,
     e_zhengchang = e_editor,
     normal = e_editor,
     No = e_editor,

@@ -113,6 +113,7 @@ namespace DesignService
             AddJobRoutes();
             AddLoadingRoutes();
             AddLibraryRoutes();
+            AddHouseRoutes();
         }
 
         /// <summary>Gives the service a user that may sign in (by phone, or by email when the name holds '@').</summary>

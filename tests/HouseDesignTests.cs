@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BelraDor;
+using ModelClass;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Networking;
+using UnityEngine.UI;
+using Xunit;
+using ZalreRen;
+
+// The house design, the program's main job, from the home page: a room drawn in the new house's plan
+// with the editor's wall tool, and the house saved through the editor's save menu as the user's
+// scheme, kept on this device and uploaded to the service.
+public class HouseDesignTests
+{
+    [Fact]
+    public void ARoomDrawnWithTheWallToolIsSavedAndUploadedAsTheUsersScheme()
+    {
+        // The scheme catalogue (408) that the save dialog files a house under.
+        MainStage.Start(s => s.Add("category", new { id = 408, name = "Schemes", children = new[] { new { id = 409, name = "Homes", pid = 408 } } }));
+        try
+        {
+            Time.captureDeltaTime = 0.1f;
+            UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnQFXT.btnBig.onClick.Invoke();
+            EditorView view = UIMgr.Instance.GetUI("EditorView").GetComponent<EditorView>();
+            var editor = (HouseEditorControlMng)view.GetEditorControl();
+            RunUntil(() => editor.state == EditorState.free);
+            // The errors and exceptions that the editor, its dialogs and their requests log from here on.
+            var errors = new List<string>();
+            Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(text + stack); };
+
+            // The rectangle tool of the wall panel, dragged from (0, 0) to (4000, 3000) mm in the plan.
+            Send(view.transform.Find("uiright/list_content/list_state/UIEditorRightStateHouse(Clone)/box_draw_wall_rect/event_ui").gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
+            var plan = (HouseEditorControl2D)editor.contrl2d;
+            GameObject events = ModelViewer.ActivateModelViewer.cameraEvents.gameObject;
+            Vector2 from = plan.PlanePoint2MMToScreenPoint2(Vector2.zero), to = plan.PlanePoint2MMToScreenPoint2(new Vector2(4000, 3000));
+            Send(events, from, ExecuteEvents.pointerDownHandler);
+            Send(events, (from + to) / 2, ExecuteEvents.dragHandler);
+            Send(events, to, ExecuteEvents.dragHandler);
+            Send(events, to, ExecuteEvents.pointerUpHandler);
+            // Four 200 mm walls on the rectangle close a room of 3800 x 2800 mm inside them.
+            Assert.Equal(4, editor.mng.GetWalls().Count);
+            Assert.Equal(3800f * 2800f, editor.mng.GetRooms().Single().GetArea(), 0);
+
+            // The save menu's save asks the new scheme's name and catalogue, then whether to upload.
+            Send(view.transform.Find("uiright/event_save/event_ui").gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
+            view.transform.Find("uisavemask/btn_save").GetComponent<Button>().onClick.Invoke();
+            var dialog = UIMgr.Instance.GetUI("SceneSaveProjectView").GetComponent<SceneSaveProjectView>();
+            Assert.Equal("Schemes/Homes", dialog.inputProjectType.text);
+            dialog.inputProjectName.text = "My home";
+            dialog.btnSave.onClick.Invoke();
+            RunUntil(() => UIMgr.Instance.IsOpen("AffirmFrameView"));
+            PlayerLoop.RunFrames(1);
+            AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
+            RunUntil(() => editor.state == EditorState.free);
+
+            // The service holds the scheme under its name, and its file is the house with the four walls and the room.
+            List<BasicComponent> mine = null;
+            APIRequest.Instance.GetBackpackComponents(new ReCategory { cateid = 409 }, list => mine = list);
+            RunUntil(() => mine != null);
+            BasicComponent scheme = Assert.Single(mine);
+            Assert.Equal(("My home", true), (scheme.name, scheme.id > 0));
+            UnityWebRequest file = UnityWebRequest.Get(scheme.storage_path);
+            file.SendWebRequest();
+            RunUntil(() => file.isDone);
+            SceneData saved = file.downloadHandler.text.ConvertClass<SceneData>();
+            Assert.Equal((4, 1), (saved.house.lines.Count, saved.house.rooms.Count));
+            Assert.True(editor.b_data_saveed);
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            Time.captureDeltaTime = 0;
+        }
+    }
+
+    static void RunUntil(Func<bool> done)
+    {
+        for (int i = 0; i < 200 && !done(); i++) PlayerLoop.RunFrame();
+        Assert.True(done());
+    }
+
+    static void Send<T>(GameObject target, Vector2 at, ExecuteEvents.EventFunction<T> handler) where T : IEventSystemHandler
+    {
+        ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current) { position = at }, handler);
+        PlayerLoop.RunFrames(1);
+    }
+}
