@@ -114,6 +114,7 @@ namespace DesignService
             AddLoadingRoutes();
             AddLibraryRoutes();
             AddHomeRoutes();
+            AddHouseRoutes();
         }
 
         /// <summary>Gives the service a user that may sign in (by phone, or by email when the name holds '@').</summary>
