@@ -139,10 +139,13 @@ public static class Host
         designCtl.markCanvas.gameObject.AddComponent<CanvasGroup>();
         design.SetActive(true);
 
-        // The scene's App object holds QualityManage with its reflection probe, as the scene sets it.
+        // The scene's App object holds QualityManage with its reflection probe and the group of the rooms' probes, as the scene sets them.
         GameObject app = new GameObject("App");
+        QualityManage quality = app.AddComponent<QualityManage>();
         typeof(QualityManage).GetField("reflectionProbe", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-            .SetValue(app.AddComponent<QualityManage>(), Child(app.transform, "ReflectionProbe").gameObject.AddComponent<ReflectionProbe>());
+            .SetValue(quality, Child(app.transform, "ReflectionProbe").gameObject.AddComponent<ReflectionProbe>());
+        typeof(QualityManage).GetField("objReflectionGroup", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+            .SetValue(quality, Child(app.transform, "ReflectionGroup").gameObject);
         app.AddComponent<App>();
     }
 

@@ -31,15 +31,7 @@ public class HouseDesignTests
             var errors = new List<string>();
             Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(text + stack); };
 
-            // The rectangle tool of the wall panel, dragged from (0, 0) to (4000, 3000) mm in the plan.
-            Send(view.transform.Find("uiright/list_content/list_state/UIEditorRightStateHouse(Clone)/box_draw_wall_rect/event_ui").gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
-            var plan = (HouseEditorControl2D)editor.contrl2d;
-            GameObject events = ModelViewer.ActivateModelViewer.cameraEvents.gameObject;
-            Vector2 from = plan.PlanePoint2MMToScreenPoint2(Vector2.zero), to = plan.PlanePoint2MMToScreenPoint2(new Vector2(4000, 3000));
-            Send(events, from, ExecuteEvents.pointerDownHandler);
-            Send(events, (from + to) / 2, ExecuteEvents.dragHandler);
-            Send(events, to, ExecuteEvents.dragHandler);
-            Send(events, to, ExecuteEvents.pointerUpHandler);
+            DrawRoom(view, editor);
             // Four 200 mm walls on the rectangle close a room of 3800 x 2800 mm inside them.
             Assert.Equal(4, editor.mng.GetWalls().Count);
             Assert.Equal(3800f * 2800f, editor.mng.GetRooms().Single().GetArea(), 0);
@@ -76,13 +68,26 @@ public class HouseDesignTests
         }
     }
 
-    static void RunUntil(Func<bool> done)
+    // The rectangle tool of the wall panel, dragged from (0, 0) to (4000, 3000) mm in the plan.
+    internal static void DrawRoom(EditorView view, HouseEditorControlMng editor)
+    {
+        Send(view.transform.Find("uiright/list_content/list_state/UIEditorRightStateHouse(Clone)/box_draw_wall_rect/event_ui").gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
+        var plan = (HouseEditorControl2D)editor.contrl2d;
+        GameObject events = ModelViewer.ActivateModelViewer.cameraEvents.gameObject;
+        Vector2 from = plan.PlanePoint2MMToScreenPoint2(Vector2.zero), to = plan.PlanePoint2MMToScreenPoint2(new Vector2(4000, 3000));
+        Send(events, from, ExecuteEvents.pointerDownHandler);
+        Send(events, (from + to) / 2, ExecuteEvents.dragHandler);
+        Send(events, to, ExecuteEvents.dragHandler);
+        Send(events, to, ExecuteEvents.pointerUpHandler);
+    }
+
+    internal static void RunUntil(Func<bool> done)
     {
         for (int i = 0; i < 200 && !done(); i++) PlayerLoop.RunFrame();
         Assert.True(done());
     }
 
-    static void Send<T>(GameObject target, Vector2 at, ExecuteEvents.EventFunction<T> handler) where T : IEventSystemHandler
+    internal static void Send<T>(GameObject target, Vector2 at, ExecuteEvents.EventFunction<T> handler) where T : IEventSystemHandler
     {
         ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current) { position = at }, handler);
         PlayerLoop.RunFrames(1);

@@ -115,6 +115,7 @@ namespace DesignService
             AddLibraryRoutes();
             AddHomeRoutes();
             AddHouseRoutes();
+            AddRenderRoutes();
         }
 
         /// <summary>Gives the service a user that may sign in (by phone, or by email when the name holds '@').</summary>
