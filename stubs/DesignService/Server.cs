@@ -91,7 +91,6 @@ namespace DesignService
 
                 ["Render/CreateRenderTaskItem"] = CreateRenderTask,
                 ["Render/GetRenderTaskItem"] = c => Item("render", (long)c.Body["id"], c),
-                ["Render/GetRenderTaskHistory"] = c => new JArray(Items("render").Where(i => Owns(c, i)).Reverse()),
                 ["Render/RemoveRenderTaskItem"] = c => Remove("render", (long)c.Body["id"], c),
                 ["Render/GetTaskProcessValue"] = c => new JObject { ["id"] = c.Body["id"], ["value"] = Item("render", (long)c.Body["id"], c)["percent"] },
                 ["Render/GetUserQueueCount"] = c => new JObject { ["queue_count"] = Items("render").Count(i => Owns(c, i) && (int)i["status"] == 0) },
@@ -116,6 +115,7 @@ namespace DesignService
             AddHomeRoutes();
             AddHouseRoutes();
             AddCustomerRoutes();
+            AddRenderRoutes();
         }
 
         /// <summary>Gives the service a user that may sign in (by phone, or by email when the name holds '@').</summary>
