@@ -41,7 +41,7 @@ public class HouseOpeningTests
             // from the floor, centred 2500 mm along it, and its 3D wall holds the door that cuts it.
             NewWallMng wall = editor.mng.GetWalls().Single(w => w.GetDataRef<CCenterLine>().dws.Count > 0);
             CDoorWindow door = wall.GetDataRef<CCenterLine>().dws.Single();
-            Assert.Equal((4000f, 0f, 0f), (wall.GetWallLineStart().x, wall.GetWallLineEnd().x, wall.GetWallLineStart().y - wall.GetWallLineEnd().y));
+            Assert.Equal((4000f, 0f, 0f, 0f), (wall.GetWallLineStart().x, wall.GetWallLineEnd().x, wall.GetWallLineStart().y, wall.GetWallLineEnd().y));
             Assert.Equal(((int)DWGJType.e_door_dk, 2500, 940, 2050, 0), (door.type, door.dis, door.length, door.high, door.start_high));
             Assert.Same(door, wall.GetDWMngs().Single().GetDataRef<CDoorWindow>());
             Assert.Empty(errors);

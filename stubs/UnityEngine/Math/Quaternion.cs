@@ -41,14 +41,16 @@ namespace UnityEngine
                 float m20 = 2f * (x * z - w * y), m22 = 1f - 2f * (x * x + y * y);
                 float ex, ey, ez;
                 float sx = Mathf.Clamp(-m12, -1f, 1f);
-                ex = (float)Math.Asin(sx);
                 if (Math.Abs(sx) < 0.9999f)
                 {
+                    ex = (float)Math.Asin(sx);
                     ey = (float)Math.Atan2(m02, m22);
                     ez = (float)Math.Atan2(m10, m11);
                 }
                 else
                 {
+                    // Looking straight up or down, x is a right angle, as Unity gives it (asin in float would miss it).
+                    ex = Math.Sign(sx) * Mathf.PI * 0.5f;
                     ey = (float)Math.Atan2(-m20, m00);
                     ez = 0f;
                 }
