@@ -83,6 +83,10 @@ public class ColorPackageView : UIBase
             info.cid = catalogue.id;
             info.mode = -1;//本地保存的物件
             info.storage_path = "Component/" + info.id + "_Path.json";
+            // The card and the upload take a thumbnail; the package has no picture of its own, so
+            // it is a blank image.
+            info.thumbnail = "Component/" + info.id + "_Thumbnail.png";
+            CommFuns.SaveFile(CommFuns.GetFileLoadOutPath(info.thumbnail), new UnityEngine.Texture2D(64, 64).EncodeToPNG());
         }
         else if (info.mode == 1)
         {
