@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's physics: no solver runs, so a ray hits nothing; colliders and bodies keep their values.
+// Stand-in for UnityEngine's physics: no solver runs; a ray hits the mesh colliders of its layers on active objects; colliders and bodies keep their values.
 namespace UnityEngine
 {
     public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
@@ -41,18 +41,31 @@ namespace UnityEngine
     {
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
-        public static bool Raycast(Ray ray) => false;
-        public static bool Raycast(Ray ray, float maxDistance) => false;
-        public static bool Raycast(Ray ray, float maxDistance, int layerMask) => false;
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default; return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default; return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction) => false;
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => false;
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => false;
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { hitInfo = default; return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default; return false; }
+        public const int DefaultRaycastLayers = ~(1 << 2);
+        public static bool Raycast(Ray ray) => Raycast(ray, out _);
+        public static bool Raycast(Ray ray, float maxDistance) => Raycast(ray, out _, maxDistance);
+        public static bool Raycast(Ray ray, float maxDistance, int layerMask) => Raycast(ray, out _, maxDistance, layerMask);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, float.PositiveInfinity);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
+        // The nearest hit of the enabled colliders on active objects in the mask's layers.
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            hitInfo = default;
+            bool found = false;
+            foreach (Collider c in Object.FindObjectsOfType<Collider>())
+                if (c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0 && c.Raycast(ray, out RaycastHit hit, found ? hitInfo.distance : maxDistance))
+                {
+                    hitInfo = hit;
+                    found = true;
+                }
+            return found;
+        }
+        public static bool Raycast(Vector3 origin, Vector3 direction) => Raycast(new Ray(origin, direction));
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => Raycast(new Ray(origin, direction), maxDistance);
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => Raycast(new Ray(origin, direction), maxDistance, layerMask);
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) => Raycast(new Ray(origin, direction), out hitInfo);
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) => Raycast(new Ray(origin, direction), out hitInfo, maxDistance);
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) => Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
         public static RaycastHit[] RaycastAll(Ray ray) => new RaycastHit[0];
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) => new RaycastHit[0];
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) => new RaycastHit[0];
@@ -66,7 +79,26 @@ namespace UnityEngine
         public bool isTrigger { get; set; }
         public Material material { get; set; }
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
+        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        {
+            hitInfo = default;
+            foreach (Vector3[] t in Triangles())
+            {
+                // The ray against each triangle's front (clockwise) face, as Unity's queries leave out
+                // back faces (Moller-Trumbore), the nearest within reach kept.
+                Vector3 e1 = t[1] - t[0], e2 = t[2] - t[0], p = Vector3.Cross(ray.direction, e2);
+                float det = Vector3.Dot(e1, p);
+                if (det < 1e-9f) continue;
+                Vector3 o = ray.origin - t[0], q = Vector3.Cross(o, e1);
+                float u = Vector3.Dot(o, p) / det, v = Vector3.Dot(ray.direction, q) / det, d = Vector3.Dot(e2, q) / det;
+                if (u < 0 || v < 0 || u + v > 1 || d < 0 || d > maxDistance) continue;
+                maxDistance = d;
+                hitInfo = new RaycastHit { point = ray.GetPoint(d), normal = Vector3.Cross(e2, e1).normalized, distance = d, collider = this };
+            }
+            return hitInfo.collider != null;
+        }
+        // The collider's surface as world-space triangles.
+        protected virtual System.Collections.Generic.IEnumerable<Vector3[]> Triangles() { yield break; }
     }
 
     public partial class BoxCollider : Collider
@@ -101,6 +133,17 @@ namespace UnityEngine
                 if (sharedMesh == null) return base.bounds;
                 Bounds b = sharedMesh.bounds;
                 return new Bounds(transform.TransformPoint(b.center), Vector3.Scale(b.size, transform.lossyScale));
+            }
+        }
+        protected override System.Collections.Generic.IEnumerable<Vector3[]> Triangles()
+        {
+            if (sharedMesh == null) yield break;
+            Vector3[] v = sharedMesh.vertices;
+            for (int m = 0; m < sharedMesh.subMeshCount; m++)
+            {
+                int[] t = sharedMesh.GetTriangles(m);
+                for (int i = 0; i + 2 < t.Length; i += 3)
+                    yield return new[] { transform.TransformPoint(v[t[i]]), transform.TransformPoint(v[t[i + 1]]), transform.TransformPoint(v[t[i + 2]]) };
             }
         }
     }

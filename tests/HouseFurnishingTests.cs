@@ -1,0 +1,87 @@
+using System.Collections.Generic;
+using System.Linq;
+using Config;
+using ModelClass;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+using static HouseDesignTests;
+
+// The designed house furnished from the home page: a room drawn in the house editor, its 3D view
+// opened from the view group, and a sofa of the service's catalogue dragged from the editor's
+// catalogue panel onto the room's floor, where the house data keeps it.
+public class HouseFurnishingTests
+{
+    // The catalogue roots that the 3D view's catalogue panel reads: models (1) with its finished
+    // (347, holding the sofas 349 with the service's sofa), hard-decoration (210), appliance (447)
+    // and ornament (448) branches, textures (60), schemes (83) with the custom cabinets (84), and
+    // the user's own models (745).
+    static void Catalogues(DesignService.Server service)
+    {
+        service.Add("category", new Catalogue(1, "Models", 0, null, new List<Catalogue> { new Catalogue(347, "Finished", 1, null, new List<Catalogue> { new Catalogue(349, "Sofas", 347) }), new Catalogue(210, "Hard", 1), new Catalogue(447, "Appliances", 1), new Catalogue(448, "Ornaments", 1) }));
+        service.Add("category", new Catalogue(60, "Textures"));
+        service.Add("category", new Catalogue(83, "Schemes", 0, null, new List<Catalogue> { new Catalogue(84, "Cabinets", 83) }));
+        service.Add("category", new Catalogue(745, "Mine"));
+        service.PutFile("sofa.bundle", new byte[] { 1 });
+        service.PutFile("sofa.png", new Texture2D(16, 16).EncodeToPNG());
+        service.Add("component", new { id = 21L, name = "Sofa", cid = 349, update_time = 1, storage_path = "sofa.bundle", thumbnail = "sofa.png" });
+    }
+
+    [Fact]
+    public void ASofaDraggedFromTheCatalogueIntoTheRoomIsKeptInTheHouse()
+    {
+        MainStage.Start(Catalogues);
+        try
+        {
+            Time.captureDeltaTime = 0.1f;
+            UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnQFXT.btnBig.onClick.Invoke();
+            EditorView view = UIMgr.Instance.GetUI("EditorView").GetComponent<EditorView>();
+            var editor = (HouseEditorControlMng)view.GetEditorControl();
+            RunUntil(() => editor.state == EditorState.free);
+            DrawRoom(view, editor);
+            // The errors and exceptions that the editor and its panels log from here on.
+            var errors = new List<string>();
+            Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(text + stack); };
+            Send(view.transform.Find("uiright/view_group/tog_3d/event_ui").gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
+            RunUntil(() => editor.viewtype == EditorViewType.e_3d && editor.state == EditorState.free);
+
+            // The catalogue panel opens on the finished tab's first leaf, which lists the sofa.
+            ComponentItem sofa = null;
+            RunUntil(() => (sofa = view.GetComponentsInChildren<ComponentItem>().SingleOrDefault(i => i.textName.text == "Sofa")) != null);
+            // The downloaded bundle holds art: the model's group, 2000 wide, 800 high and 900 deep,
+            // is made on the object its load gives, as DataPool keeps it.
+            AssetBundle art = AssetBundle.LoadFromFile(CommFun.CommFuns.GetFileLoadOutPath(CommFun.CommFuns.GetComponentPath(ConfigDataManger.Instance.GetLocalComponentDicForID(21))));
+            GameObject model = (GameObject)art.LoadAllAssets()[0];
+            var mgc = model.AddComponent<ModelGroupCtl>();
+            mgc.realWidth = mgc.zoomWidth = 2000;
+            mgc.realHigh = mgc.zoomHigh = 800;
+            mgc.realThick = mgc.zoomThick = 900;
+            var board = new GameObject("board", typeof(MeshFilter), typeof(MeshRenderer));
+            board.transform.SetParent(model.transform, false);
+            board.GetComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { new Vector3(-1, 0, -0.45f), new Vector3(1, 0.8f, 0.45f) } };
+            var mam = board.AddComponent<ModelAttrModifier>();
+            mam.realWidth = mam.zoomWidth = 2000;
+            mam.realHigh = mam.zoomHigh = 800;
+            mam.realThick = mam.zoomThick = 900;
+            DataPool.Instance.AddData(21, art);
+
+            // Dragged sideways out of the list and dropped on the floor at (2000, 2000) mm.
+            Vector2 drop = editor.GetComponent<Camera>().WorldToScreenPoint(new Vector3(2, 0, 2));
+            ExecuteEvents.Execute(sofa.gameObject, new PointerEventData(EventSystem.current) { delta = new Vector2(10, 0) }, ExecuteEvents.beginDragHandler);
+            ExecuteEvents.Execute(sofa.gameObject, new PointerEventData(EventSystem.current) { position = drop }, ExecuteEvents.dragHandler);
+            ExecuteEvents.Execute(sofa.gameObject, new PointerEventData(EventSystem.current) { position = drop }, ExecuteEvents.endDragHandler);
+            PlayerLoop.RunFrames(2);
+
+            // The house's models hold the sofa, inside the room's 3800 x 2800 mm floor.
+            ComponentModel placed = Assert.Single(Assert.Single(editor.GetSceneData().fcls).otherComponents);
+            Assert.Equal("21", placed.componentID);
+            Assert.InRange(placed.localP_x, 100, 3900);
+            Assert.InRange(placed.localP_z, 100, 2900);
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            Time.captureDeltaTime = 0;
+        }
+    }
+}
