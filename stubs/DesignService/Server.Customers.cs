@@ -1,4 +1,5 @@
 // Stand-in for the program's design service: the routes of the user's customers (the customer form and the assets' customer tab).
+using System.Linq;
 using Newtonsoft.Json.Linq;
 
 namespace DesignService
@@ -7,6 +8,8 @@ namespace DesignService
     {
         void AddCustomerRoutes()
         {
+            // The customer tab and the scheme save dialog list the user's own items of kind "customer".
+            m_Routes["Customer/getCustomers"] = c => new JArray(Items("customer").Where(i => Owns(c, i)));
             // A customer as the form sends it: a new one (id "" or "0") is kept with its add_time, an
             // edit replaces the user's own and keeps the add_time it had; answered with the kept customer.
             m_Routes["Customer/saveCustomerItem"] = c =>

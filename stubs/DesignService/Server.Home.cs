@@ -21,8 +21,7 @@ namespace DesignService
                 var found = Items("brand").Where(b => (cate <= 0 || (b["cate_id"] ?? new JArray()).Any(id => (long)id == cate))
                     && ((string)b["sellerName"] ?? "").Contains(keywords)
                     && new[] { "province", "city", "region" }.All(k => ((long?)c.Body[k] ?? 0) == 0 || (long?)b[k] == (long)c.Body[k])).ToList();
-                int size = (int?)c.Body["pagesize"] ?? 100;
-                return new Page { Items = new JArray(found.Skip((int?)c.Body["start"] ?? 0).Take(size)), Records = found.Count, Count = (found.Count + size - 1) / size };
+                return PageOf(found, c, (int?)c.Body["pagesize"] ?? 100);
             };
             // The teaching videos: each category of attachments with the first row_number of its own.
             m_Routes["Notice/GetSuggestionAttachments"] = c => new JArray(Items("attachment_category").Select(k => new JObject(k)

@@ -29,8 +29,7 @@ namespace DesignService
                 var found = Items("component").Where(i => Visible(c, i) && InCategory(i, (long?)c.Body["cateid"] ?? 0)
                     && (keywords.Length == 0 || keywords.Any(k => ((string)i["name"] ?? "").Contains(k) || (i["labels"] ?? new JArray()).Any(l => (string)l == k)))
                     && sizes.All(s => s.key == null || (int?)i[s.key] == s.value)).ToList();
-                int size = (int?)c.Body["pagesize"] ?? 20;
-                return new Page { Items = new JArray(found.Skip((int?)c.Body["start"] ?? 0).Take(size)), Records = found.Count, Count = (found.Count + size - 1) / size };
+                return PageOf(found, c, (int?)c.Body["pagesize"] ?? 20);
             };
             // The client's own render request fills in the image and thumbnail of its task.
             m_Routes["Task/UpdateRenderTaskItem"] = c => { Mine("render", (long)c.Body["id"], c).Merge(c.Body); return null; };

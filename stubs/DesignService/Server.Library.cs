@@ -18,8 +18,7 @@ namespace DesignService
                 List<JObject> found = Items("component").Where(i => i["user_id"] == null && InCategory(i, (long?)c.Body["cateid"] ?? 0)
                     && ((string)i["name"] ?? "").Contains(keywords)).ToList();
                 int size = (int?)c.Body["pagesize"] ?? 0;
-                if (size <= 0) size = Math.Max(found.Count, 1);
-                return new Page { Items = new JArray(found.Skip((int?)c.Body["start"] ?? 0).Take(size)), Records = found.Count, Count = (found.Count + size - 1) / size };
+                return PageOf(found, c, size <= 0 ? Math.Max(found.Count, 1) : size);
             };
         }
 
@@ -29,6 +28,12 @@ namespace DesignService
             public JArray Items;
             public int Records;
             public int Count;
+        }
+
+        // size of the found items from the call's start, with how many were found, in how many pages.
+        static Page PageOf(List<JObject> found, Call c, int size)
+        {
+            return new Page { Items = new JArray(found.Skip((int?)c.Body["start"] ?? 0).Take(size)), Records = found.Count, Count = (found.Count + size - 1) / size };
         }
     }
 }

@@ -17,8 +17,7 @@ namespace DesignService
                 long material = (long?)c.Body["material_id"] ?? 0;
                 var found = Items("render").Where(i => Owns(c, i) && (type == -1 || (int?)i["render_type"] == type)
                     && ((string)i["name"] ?? "").Contains(keywords) && (material == 0 || (long?)i["material_id"] == material)).Reverse().ToList();
-                int size = (int?)c.Body["pagesize"] ?? 40;
-                return new Page { Items = new JArray(found.Skip((int?)c.Body["start"] ?? 0).Take(size)), Records = found.Count, Count = (found.Count + size - 1) / size };
+                return PageOf(found, c, (int?)c.Body["pagesize"] ?? 40);
             };
         }
     }

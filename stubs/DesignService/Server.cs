@@ -113,7 +113,6 @@ namespace DesignService
             AddLoadingRoutes();
             AddLibraryRoutes();
             AddHomeRoutes();
-            AddHouseRoutes();
             AddCustomerRoutes();
             AddRenderRoutes();
         }
