@@ -28,8 +28,7 @@ public class HouseDesignTests
             var editor = (HouseEditorControlMng)view.GetEditorControl();
             RunUntil(() => editor.state == EditorState.free);
             // The errors and exceptions that the editor, its dialogs and their requests log from here on.
-            var errors = new List<string>();
-            Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(text + stack); };
+            List<string> errors = MainStage.Logged(LogType.Exception, LogType.Error);
 
             DrawRoom(view, editor);
 

@@ -39,8 +39,7 @@ public class HouseFurnishingTests
             RunUntil(() => editor.state == EditorState.free);
             DrawRoom(view, editor);
             // The errors and exceptions that the editor and its panels log from here on.
-            var errors = new List<string>();
-            Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(text + stack); };
+            List<string> errors = MainStage.Logged(LogType.Exception, LogType.Error);
             Send(view.transform.Find("uiright/view_group/tog_3d/event_ui").gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
             RunUntil(() => editor.viewtype == EditorViewType.e_3d && editor.state == EditorState.free);
 

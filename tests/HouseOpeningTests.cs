@@ -21,8 +21,7 @@ public class HouseOpeningTests
             EditorView view = UIMgr.Instance.GetUI("EditorView").GetComponent<EditorView>();
             var editor = (HouseEditorControlMng)view.GetEditorControl();
             RunUntil(() => editor.state == EditorState.free);
-            var errors = new List<string>();
-            Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(text + stack); };
+            List<string> errors = MainStage.Logged(LogType.Exception, LogType.Error);
             DrawRoom(view, editor);
 
             // The door tab, then the single door's icon dragged left out of the panel onto the

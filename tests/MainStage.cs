@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
@@ -37,5 +38,14 @@ public static class MainStage
         // The home page's first frame, which starts its buttons.
         PlayerLoop.RunFrames(1);
         return s_Service;
+    }
+
+    // The messages of the given types that the program logs from here on (the player loop logs the
+    // exceptions of its scripts).
+    public static List<string> Logged(params LogType[] types)
+    {
+        var logged = new List<string>();
+        Application.logMessageReceived += (text, stack, type) => { if (Array.IndexOf(types, type) >= 0) logged.Add(text + stack); };
+        return logged;
     }
 }

@@ -15,7 +15,7 @@ public class PlaneEditorTests
     {
         MainStage.Start(Wall);
         HomePageView home = Home();
-        List<string> errors = Errors();
+        List<string> errors = MainStage.Logged(LogType.Exception);
         home.topWallButton.btnBig.onClick.Invoke();
         var size = UIMgr.Instance.GetUI("CustomSizeView").GetComponent<CustomSizeView>();
         Assert.Equal(("4000", "2800"), (size.inputFieldWidth.text, size.inputFieldHeight.text));
@@ -48,7 +48,7 @@ public class PlaneEditorTests
     {
         MainStage.Start(Wall);
         HomePageView home = Home();
-        List<string> errors = Errors();
+        List<string> errors = MainStage.Logged(LogType.Exception);
         home.btnQFXT.btnBig.onClick.Invoke();
         var editor = (HouseEditorControlMng)Editor().GetEditorControl();
         // The house is built over frames.
@@ -63,14 +63,6 @@ public class PlaneEditorTests
     static void Wall(DesignService.Server service) => service.Add("category", new { id = 499, name = "Wall" });
 
     static HomePageView Home() => UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>();
-
-    // The exceptions that the views' and editor's scripts throw from here on (the player loop logs them).
-    static List<string> Errors()
-    {
-        var errors = new List<string>();
-        Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Exception) errors.Add(text + stack); };
-        return errors;
-    }
 
     static EditorView Editor() => UIMgr.Instance.GetUI("EditorView").GetComponent<EditorView>();
 }

@@ -38,8 +38,7 @@ public class RecordModeTests
             RecordData data = editor.curent_control.RecordDataGet();
             Assert.True(data.CheckViewIsClear());
             // The errors and exceptions that the record panel and its shots log from here on.
-            var errors = new List<string>();
-            Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(text + stack); };
+            List<string> errors = MainStage.Logged(LogType.Exception, LogType.Error);
 
             // The timeline's add button takes the first shot: a new camera path holding the camera's view.
             Send(custom.transform.Find("uicenterdown/event_add_singe/event_ui").gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);

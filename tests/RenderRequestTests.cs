@@ -25,8 +25,7 @@ public class RenderRequestTests
             RunUntil(() => editor.state == EditorState.free);
             DrawRoom(view, editor);
             // The errors and exceptions that the editor, the render panel and their requests log from here on.
-            var errors = new List<string>();
-            Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(text + stack); };
+            List<string> errors = MainStage.Logged(LogType.Exception, LogType.Error);
 
             // The top bar's render button walks into the house and opens the render panel.
             view.transform.Find("uitop/top_group/btn_render").GetComponent<Button>().onClick.Invoke();
