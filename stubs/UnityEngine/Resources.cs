@@ -82,7 +82,9 @@ namespace UnityEngine
                     if (!SerializedFields.IsSerialized(f) || f.IsDefined(typeof(HideInInspector), false)) continue;
                     Type ft = f.FieldType;
                     bool isGo = ft == typeof(GameObject);
-                    if (!isGo && (!typeof(Component).IsAssignableFrom(ft) || ft.IsAbstract || ft.ContainsGenericParameters)) continue;
+                    if (!isGo && (!typeof(Component).IsAssignableFrom(ft) || ft.ContainsGenericParameters)) continue;
+                    // An abstract type (TMP_Text) holds the one concrete component that can stand there (TextMeshProUGUI).
+                    if (ft.IsAbstract && (ft = Concrete(ft)) == null) continue;
                     if (f.GetValue(c) is Object existing && existing) continue;
                     if (path.Contains(ft)) continue;
                     // A child that the layout already laid out under the field's name is the one it holds.
@@ -113,6 +115,8 @@ namespace UnityEngine
                 GameObject at = At(prefab.transform, entry.Name);
                 foreach (JProperty held in ((JObject)entry.Value).Properties())
                 {
+                    // "active": false marks the child inactive, as a template the code clones and shows.
+                    if (held.Name == "active") { at.SetActive((bool)held.Value); continue; }
                     Type type = ComponentNamed(held.Name) ?? typeof(Object).Assembly.GetTypes()
                         .First(t => t.Name == held.Name && typeof(Component).IsAssignableFrom(t));
                     Component c = at.GetComponent(type) ?? at.AddComponent(type);
@@ -123,6 +127,14 @@ namespace UnityEngine
             }
             foreach (Action set in members) set();
             foreach (Component c in added) Fill(c, new HashSet<Type> { c.GetType() });
+        }
+
+        static Type Concrete(Type type)
+        {
+            ComponentNamed(""); // the components of the project's assemblies, gathered once
+            Type[] found = typeof(Object).Assembly.GetTypes().Concat(s_Components.Values)
+                .Where(t => type.IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters).Distinct().Take(2).ToArray();
+            return found.Length == 1 ? found[0] : null;
         }
 
         // The object at a path under the prefab's root, made where missing.
@@ -141,25 +153,35 @@ namespace UnityEngine
             return root.gameObject;
         }
 
-        static void Set(Component c, string name, JToken value, Transform root)
+        static void Set(object target, string name, JToken value, Transform root)
         {
             const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-            PropertyInfo property = c.GetType().GetProperty(name, all);
-            FieldInfo field = property == null ? c.GetType().GetField(name, all) : null;
-            Type type = property?.PropertyType ?? field.FieldType;
-            // A list or array of references is given as the paths of the objects it holds.
+            PropertyInfo property = target.GetType().GetProperty(name, all);
+            FieldInfo field = property == null ? target.GetType().GetField(name, all) : null;
+            object v = Value(property?.PropertyType ?? field.FieldType, value, root);
+            if (property != null) property.SetValue(target, v);
+            else field.SetValue(target, v);
+        }
+
+        // A reference is given as the path of the object it refers to, a list or array by its items, and a
+        // [Serializable] struct or class (one holding references) member by member.
+        static object Value(Type type, JToken value, Transform root)
+        {
             Type element = type.IsArray ? type.GetElementType() : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
-            object v;
-            if (typeof(Object).IsAssignableFrom(type)) v = Refer(root, (string)value, type);
-            else if (element != null && typeof(Object).IsAssignableFrom(element))
+            if (typeof(Object).IsAssignableFrom(type)) return Refer(root, (string)value, type);
+            if (element != null && value is JArray items)
             {
                 var list = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(element));
-                foreach (JToken item in value) list.Add(Refer(root, (string)item, element));
-                v = type.IsArray ? list.GetType().GetMethod("ToArray").Invoke(list, null) : list;
+                foreach (JToken item in items) list.Add(Value(element, item, root));
+                return type.IsArray ? list.GetType().GetMethod("ToArray").Invoke(list, null) : list;
             }
-            else v = value.ToObject(type);
-            if (property != null) property.SetValue(c, v);
-            else field.SetValue(c, v);
+            if (value is JObject members && type.IsDefined(typeof(SerializableAttribute), false))
+            {
+                object made = Activator.CreateInstance(type);
+                foreach (JProperty m in members.Properties()) Set(made, m.Name, m.Value, root);
+                return made;
+            }
+            return value.ToObject(type);
         }
 
         static object Refer(Transform root, string path, Type type)
