@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AssetBundle: Unity's packed asset format is not read; a bundle that can be had holds one blank placeholder object.
+// Stand-in for UnityEngine.AssetBundle: a bundle written as a prefab layout (the JSON that the Resources stand-in reads) holds that object; Unity's packed format is art, not read: such a bundle holds one blank placeholder object.
 using System.Collections.Generic;
 using System.IO;
 
@@ -12,8 +12,12 @@ namespace UnityEngine
         internal static AssetBundle FromBytes(byte[] data, string name)
         {
             if (data == null || data.Length == 0) return null;
-            var asset = new GameObject(name) { m_IsAsset = true };
-            GameObject.s_Roots.Remove(asset);
+            GameObject asset = Resources.Laid(name, data);
+            if (asset == null)
+            {
+                asset = new GameObject(name) { m_IsAsset = true };
+                GameObject.s_Roots.Remove(asset);
+            }
             var bundle = new AssetBundle { name = name, m_Asset = asset };
             s_Loaded.Add(bundle);
             return bundle;

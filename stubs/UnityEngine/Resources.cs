@@ -107,7 +107,23 @@ namespace UnityEngine
         {
             if (!s_Layouts.TryGetValue(path, out JObject layout))
                 s_Layouts[path] = layout = LoadText(path) is TextAsset text ? JObject.Parse(text.text) : null;
-            if (layout == null) return;
+            if (layout != null) Lay(prefab, layout);
+        }
+
+        // An asset bundle's object, written as a prefab layout (AssetBundle); null for other bytes, which are art.
+        internal static GameObject Laid(string name, byte[] data)
+        {
+            JObject layout;
+            try { layout = JObject.Parse(Encoding.UTF8.GetString(data)); }
+            catch (Newtonsoft.Json.JsonReaderException) { return null; }
+            var go = new GameObject(name) { m_IsAsset = true };
+            GameObject.s_Roots.Remove(go);
+            Lay(go, layout);
+            return go;
+        }
+
+        static void Lay(GameObject prefab, JObject layout)
+        {
             var members = new List<Action>();
             var added = new List<Component>();
             foreach (JProperty entry in layout.Properties())
@@ -145,7 +161,7 @@ namespace UnityEngine
                 Transform child = root.Find(name);
                 if (child == null)
                 {
-                    child = new GameObject(name, typeof(RectTransform)).transform;
+                    child = new GameObject(name, root is RectTransform ? new[] { typeof(RectTransform) } : new Type[0]).transform;
                     child.SetParent(root, false);
                 }
                 root = child;
@@ -163,19 +179,19 @@ namespace UnityEngine
             else field.SetValue(target, v);
         }
 
-        // A reference is given as the path of the object it refers to, a list or array by its items, and a
-        // [Serializable] struct or class (one holding references) member by member.
+        // A reference is given as the path of the object it refers to, a list or array by its items, and an
+        // asset of its own (a mesh) or a [Serializable] struct or class (one holding references) member by member.
         static object Value(Type type, JToken value, Transform root)
         {
             Type element = type.IsArray ? type.GetElementType() : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
-            if (typeof(Object).IsAssignableFrom(type)) return Refer(root, (string)value, type);
+            if (typeof(Object).IsAssignableFrom(type) && !(value is JObject)) return Refer(root, (string)value, type);
             if (element != null && value is JArray items)
             {
                 var list = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(element));
                 foreach (JToken item in items) list.Add(Value(element, item, root));
                 return type.IsArray ? list.GetType().GetMethod("ToArray").Invoke(list, null) : list;
             }
-            if (value is JObject members && type.IsDefined(typeof(SerializableAttribute), false))
+            if (value is JObject members && (typeof(Object).IsAssignableFrom(type) || type.IsDefined(typeof(SerializableAttribute), false)))
             {
                 object made = Activator.CreateInstance(type);
                 foreach (JProperty m in members.Properties()) Set(made, m.Name, m.Value, root);
