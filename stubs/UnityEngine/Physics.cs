@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's physics: no solver runs, so a ray hits nothing; colliders and bodies keep their values.
+// Stand-in for UnityEngine's physics: no solver runs and bodies keep their values; a ray hits the box, sphere and mesh colliders in the loaded scene.
 namespace UnityEngine
 {
     public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
@@ -41,21 +41,36 @@ namespace UnityEngine
     {
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
-        public static bool Raycast(Ray ray) => false;
-        public static bool Raycast(Ray ray, float maxDistance) => false;
-        public static bool Raycast(Ray ray, float maxDistance, int layerMask) => false;
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default; return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default; return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction) => false;
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => false;
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => false;
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { hitInfo = default; return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default; return false; }
-        public static RaycastHit[] RaycastAll(Ray ray) => new RaycastHit[0];
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) => new RaycastHit[0];
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) => new RaycastHit[0];
+        // Every layer but "Ignore Raycast" (2), as Unity's default.
+        const int DefaultRaycastLayers = ~(1 << 2);
+        public static bool Raycast(Ray ray) => Raycast(ray, out _);
+        public static bool Raycast(Ray ray, float maxDistance) => Raycast(ray, out _, maxDistance);
+        public static bool Raycast(Ray ray, float maxDistance, int layerMask) => Raycast(ray, out _, maxDistance, layerMask);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, float.PositiveInfinity);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            RaycastHit[] hits = RaycastAll(ray, maxDistance, layerMask);
+            hitInfo = hits.Length > 0 ? hits[0] : default;
+            return hits.Length > 0;
+        }
+        public static bool Raycast(Vector3 origin, Vector3 direction) => Raycast(new Ray(origin, direction));
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => Raycast(new Ray(origin, direction), maxDistance);
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => Raycast(new Ray(origin, direction), maxDistance, layerMask);
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) => Raycast(new Ray(origin, direction), out hitInfo);
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) => Raycast(new Ray(origin, direction), out hitInfo, maxDistance);
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) => Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
+        public static RaycastHit[] RaycastAll(Ray ray) => RaycastAll(ray, float.PositiveInfinity);
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) => RaycastAll(ray, maxDistance, DefaultRaycastLayers);
+        // Each enabled collider on an active object of the mask's layers that the ray meets within reach, nearest first.
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
+        {
+            var hits = new System.Collections.Generic.List<RaycastHit>();
+            foreach (Collider c in Object.FindObjectsOfType<Collider>())
+                if (c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0 && c.Raycast(ray, out RaycastHit hit, maxDistance)) hits.Add(hit);
+            hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+            return hits.ToArray();
+        }
         public static void IgnoreCollision(Collider collider1, Collider collider2) { }
         public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore) { }
     }
@@ -66,7 +81,15 @@ namespace UnityEngine
         public bool isTrigger { get; set; }
         public Material material { get; set; }
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
+        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        {
+            hitInfo = default;
+            if (!Hit(ray, out float distance, out Vector3 normal) || distance > maxDistance) return false;
+            hitInfo = new RaycastHit { point = ray.GetPoint(distance), normal = normal, distance = distance, collider = this };
+            return true;
+        }
+        // Where the ray, from outside, first meets the collider's surface, and the surface's normal there.
+        internal virtual bool Hit(Ray ray, out float distance, out Vector3 normal) { distance = 0f; normal = Vector3.zero; return false; }
     }
 
     public partial class BoxCollider : Collider
@@ -74,12 +97,38 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
         public override Bounds bounds => new Bounds(transform.TransformPoint(center), Vector3.Scale(size, transform.lossyScale));
+        // The box in the object's space: the ray there crosses the three pairs of faces (slabs).
+        internal override bool Hit(Ray ray, out float distance, out Vector3 normal)
+        {
+            Vector3 o = transform.InverseTransformPoint(ray.origin) - center, d = transform.InverseTransformVector(ray.direction), face = Vector3.zero;
+            float near = float.NegativeInfinity, far = float.PositiveInfinity;
+            for (int i = 0; i < 3; i++)
+            {
+                float h = size[i] * 0.5f;
+                if (d[i] == 0f) { if (o[i] < -h || o[i] > h) far = -1f; continue; }
+                float a = (-h - o[i]) / d[i], b = (h - o[i]) / d[i];
+                if (Mathf.Min(a, b) > near) { near = Mathf.Min(a, b); face = Vector3.zero; face[i] = -Mathf.Sign(d[i]); }
+                far = Mathf.Min(far, Mathf.Max(a, b));
+            }
+            distance = near;
+            normal = (transform.rotation * face).normalized;
+            return near >= 0f && near <= far;
+        }
     }
 
     public partial class SphereCollider : Collider
     {
         public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
+        internal override bool Hit(Ray ray, out float distance, out Vector3 normal)
+        {
+            Vector3 c = transform.TransformPoint(center), s = transform.lossyScale, oc = ray.origin - c;
+            float r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z));
+            float b = Vector3.Dot(oc, ray.direction), disc = b * b - (oc.sqrMagnitude - r * r);
+            distance = disc < 0f ? -1f : -b - Mathf.Sqrt(disc);
+            normal = (ray.GetPoint(distance) - c).normalized;
+            return distance >= 0f;
+        }
     }
 
     public partial class CapsuleCollider : Collider
@@ -102,6 +151,32 @@ namespace UnityEngine
                 Bounds b = sharedMesh.bounds;
                 return new Bounds(transform.TransformPoint(b.center), Vector3.Scale(b.size, transform.lossyScale));
             }
+        }
+        // As in Unity, a mesh collider added beside a mesh filter takes the filter's mesh.
+        internal override void OnStandInAwake() { if (sharedMesh == null) sharedMesh = GetComponent<MeshFilter>()?.sharedMesh; }
+        // The front (clockwise) faces of the mesh's triangles, as Unity's queries leave out back faces (Moller-Trumbore).
+        internal override bool Hit(Ray ray, out float distance, out Vector3 normal)
+        {
+            distance = float.PositiveInfinity;
+            normal = Vector3.zero;
+            if (sharedMesh == null) return false;
+            Vector3[] v = sharedMesh.vertices;
+            for (int m = 0; m < sharedMesh.subMeshCount; m++)
+            {
+                int[] t = sharedMesh.GetTriangles(m);
+                for (int i = 0; i + 2 < t.Length; i += 3)
+                {
+                    Vector3 a = transform.TransformPoint(v[t[i]]), e1 = transform.TransformPoint(v[t[i + 1]]) - a, e2 = transform.TransformPoint(v[t[i + 2]]) - a;
+                    Vector3 p = Vector3.Cross(ray.direction, e2), o = ray.origin - a, q = Vector3.Cross(o, e1);
+                    float det = Vector3.Dot(e1, p);
+                    if (det < 1e-12f) continue;
+                    float u = Vector3.Dot(o, p) / det, w = Vector3.Dot(ray.direction, q) / det, d = Vector3.Dot(e2, q) / det;
+                    if (u < 0f || w < 0f || u + w > 1f || d < 0f || d >= distance) continue;
+                    distance = d;
+                    normal = Vector3.Cross(e1, e2).normalized;
+                }
+            }
+            return !float.IsPositiveInfinity(distance);
         }
     }
 
