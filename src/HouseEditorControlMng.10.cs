@@ -886,7 +886,7 @@ public partial class HouseEditorControlMng : EditorControlMng
                 if (callback != null)
                 {
                     // The follow-up action is handed to the caller. It runs only when the caller
-                    // invokes it, and then reparents the model.
+                    // invokes it, and then reparents the model and writes the scene's models to the house data.
                     callback(new List<ModelGroupCtl>() { model }, () =>
                     {
                         if (model != null)
@@ -904,6 +904,7 @@ public partial class HouseEditorControlMng : EditorControlMng
                                 model.transform.localPosition = new Vector3(model.transform.localPosition.x, 0, model.transform.localPosition.z);
                             }
                         }
+                        OnChangeData(false, false, true);
                     });
                 }
             });

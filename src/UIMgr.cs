@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// One view that UIMgr has loaded: its name, its object and its layer. It stays in the cache
-/// after the view closes, so instance is null only once the view has been destroyed.
+/// One view that UIMgr has loaded: its name, its object and its layer. It leaves the cache when
+/// the view is closed and destroyed; instance is null only when its object was destroyed otherwise.
 /// </summary>
 public class UICfg
 {
@@ -15,7 +15,7 @@ public class UICfg
 }
 
 /// <summary>
-/// Opens views by name from their prefabs under Resources/UI, keeps one cached instance of each,
+/// Opens views by name from their prefabs under Resources/UI, keeps one instance of each until closed,
 /// and tells the views through the UIBase hooks when they open, close, or stop being the top one.
 /// Normal pages, popups and top views each have their own layer, drawn in that order.
 /// </summary>
@@ -163,7 +163,8 @@ public class UIMgr : MonoBehaviour
     }
 
     /// <summary>
-    /// Closes an open view; it stays cached, hidden, for the next Open.
+    /// Closes an open view and destroys it: the next Open makes it anew, as the views that destroy
+    /// on close the parts they took out of themselves (EditorView's camera and lights) need.
     /// </summary>
     public void Close(string name)
     {
@@ -172,7 +173,7 @@ public class UIMgr : MonoBehaviour
         {
             return;
         }
-        CloseUI(cfg, false, false);
+        CloseUI(cfg, false, true);
         TopChanged();
     }
 
@@ -201,6 +202,7 @@ public class UIMgr : MonoBehaviour
         }
         if (isDestroy)
         {
+            cfg.instance.SetActive(false);
             Destroy(cfg.instance);
             cacheUIs.Remove(cfg.name);
         }
