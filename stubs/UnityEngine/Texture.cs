@@ -130,18 +130,18 @@ namespace UnityEngine
         public byte[] EncodeToJPG(int quality) => Encode(SKEncodedImageFormat.Jpeg, quality);
         byte[] Encode(SKEncodedImageFormat fmt, int quality)
         {
-            using (var bmp = new SKBitmap(Math.Max(width, 1), Math.Max(height, 1), SKColorType.Rgba8888, SKAlphaType.Unpremul))
-            {
-                for (int y = 0; y < height; y++)
-                    for (int x = 0; x < width; x++)
-                    {
-                        Color32 c = m_Pixels[y * width + x];
-                        bmp.SetPixel(x, height - 1 - y, new SKColor(c.r, c.g, c.b, c.a));
-                    }
-                using (SKImage img = SKImage.FromBitmap(bmp))
-                using (SKData data = img.Encode(fmt, quality))
-                    return data.ToArray();
-            }
+            var info = new SKImageInfo(Math.Max(width, 1), Math.Max(height, 1), SKColorType.Rgba8888, SKAlphaType.Unpremul);
+            var raw = new byte[info.BytesSize];
+            for (int y = 0; y < height; y++)
+                for (int x = 0; x < width; x++)
+                {
+                    Color32 c = m_Pixels[y * width + x];
+                    int i = ((height - 1 - y) * info.Width + x) * 4;
+                    raw[i] = c.r; raw[i + 1] = c.g; raw[i + 2] = c.b; raw[i + 3] = c.a;
+                }
+            using (SKImage img = SKImage.FromPixelCopy(info, raw))
+            using (SKData data = img.Encode(fmt, quality))
+                return data.ToArray();
         }
     }
 
