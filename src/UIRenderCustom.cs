@@ -938,6 +938,32 @@ public class UIRenderCustom : UISubViewBase
 
     private void RenderBatchShotVR()
     {
+        CheckViewShotVR((b_ok) =>
+        {
+            if (b_ok == false) return;
+            var pro = new Render.Project();
+            pro.rt = 2;
+            pro.scene = render_scene;
+            pro.render.bgid = BackgroundManage.Instance.GetCurrID;
+
+            var render = new ReqCreateRenderTaskItem();
+            render.resolution = (int)legibity_type;
+            render.degree = App.Instance.isBeta ? 2 : 0;
+            render.render_type = (int)Render.RenderType.全景截图;
+            render.material_id = material_id;
+
+            Camera shot_camera = Instantiate(shot_camera_paf.gameObject).GetComponent<Camera>();
+            SetState(RenderState.shot_screening);
+            UIMgr.Instance.Open("LoadingView", false, (g) =>
+            {
+                RenderBatchShotVR(shot_camera, 0, pro, render, () =>
+                {
+                    GameObject.Destroy(shot_camera.gameObject);
+                    UIMgr.Instance.Close("LoadingView");
+                    SetState(RenderState.free);
+                }, g.GetComponent<LoadingView>());
+            });
+        });
     }
 
     protected void RenderBatchShotVR(Camera shot_camera, int index, Render.Project pro, ReqCreateRenderTaskItem render, System.Action action, LoadingView ui)

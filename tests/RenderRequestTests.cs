@@ -19,18 +19,9 @@ public class RenderRequestTests
         try
         {
             Time.captureDeltaTime = 0.1f;
-            UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnQFXT.btnBig.onClick.Invoke();
-            EditorView view = UIMgr.Instance.GetUI("EditorView").GetComponent<EditorView>();
-            var editor = (HouseEditorControlMng)view.GetEditorControl();
-            RunUntil(() => editor.state == EditorState.free);
-            DrawRoom(view, editor);
             // The errors and exceptions that the editor, the render panel and their requests log from here on.
-            List<string> errors = MainStage.Logged(LogType.Exception, LogType.Error);
-
-            // The top bar's render button walks into the house and opens the render panel.
-            view.transform.Find("uitop/top_group/btn_render").GetComponent<Button>().onClick.Invoke();
-            RunUntil(() => editor.editor_editor_type == EditorEditorType.e_render && view.GetComponentInChildren<UIRenderCustom>() != null);
-            var panel = view.GetComponentInChildren<UIRenderCustom>();
+            List<string> errors;
+            UIRenderCustom panel = OpenRenderPanel(out errors);
             panel.transform.Find("ui_down_right/btn_render").GetComponent<Button>().onClick.Invoke();
             RunUntil(() => UIMgr.Instance.IsOpen("RenderRequestView"));
             var request = UIMgr.Instance.GetUI("RenderRequestView").GetComponent<RenderRequestView>();
@@ -59,6 +50,64 @@ public class RenderRequestTests
             RunUntil(() => album.textAll.text == "1");
             RenderAlbumItem item = Assert.Single(album.uiScroller._itemList).GetComponent<RenderAlbumItem>();
             Assert.Equal("Living room", item.textName.text);
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            Time.captureDeltaTime = 0;
+        }
+    }
+
+    // From the home page, a room drawn in the house editor and its top bar's render button, which
+    // walks into the house and opens the render panel.
+    internal static UIRenderCustom OpenRenderPanel(out List<string> errors)
+    {
+        UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnQFXT.btnBig.onClick.Invoke();
+        EditorView view = UIMgr.Instance.GetUI("EditorView").GetComponent<EditorView>();
+        var editor = (HouseEditorControlMng)view.GetEditorControl();
+        RunUntil(() => editor.state == EditorState.free);
+        DrawRoom(view, editor);
+        errors = MainStage.Logged(LogType.Exception, LogType.Error);
+        view.transform.Find("uitop/top_group/btn_render").GetComponent<Button>().onClick.Invoke();
+        RunUntil(() => editor.editor_editor_type == EditorEditorType.e_render && view.GetComponentInChildren<UIRenderCustom>() != null);
+        return view.GetComponentInChildren<UIRenderCustom>();
+    }
+}
+
+// The panorama of the designed house, from the render panel: the panorama shot of the view the user
+// names, captured on this machine and kept by the service as a done task with its picture.
+public class PanoramaRequestTests
+{
+    [Fact]
+    public void APanoramaOfTheDrawnHouseIsShotAndKeptAsTheUsersDoneTask()
+    {
+        MainStage.Start();
+        try
+        {
+            Time.captureDeltaTime = 0.1f;
+            UIRenderCustom panel = RenderRequestTests.OpenRenderPanel(out List<string> errors);
+            // With no view kept yet, the shot asks the view's name first.
+            panel.transform.Find("ui_down_right/btn_vr_shot").GetComponent<Button>().onClick.Invoke();
+            RunUntil(() => UIMgr.Instance.IsOpen("SaveViewView"));
+            var name = UIMgr.Instance.GetUI("SaveViewView").GetComponent<SaveViewView>();
+            name.inputCustomerName.onEndEdit.Invoke("Hall");
+            name.btnOk.onClick.Invoke();
+            List<RenderTask> tasks = null;
+            RunUntil(() =>
+            {
+                APIRequest.Instance.GetRenderTaskHistory(new ReqRenderTaskHistory(), (list, data) => tasks = list);
+                PlayerLoop.RunFrames(2);
+                return tasks?.Count == 1 && tasks[0].status == 2;
+            });
+            Assert.Equal(("Hall", (int)Render.RenderType.全景截图), (tasks[0].name, tasks[0].render_type));
+            // Its picture is the 2:1 panorama taken from the view.
+            UnityWebRequest file = UnityWebRequest.Get(tasks[0].output_file);
+            file.SendWebRequest();
+            RunUntil(() => file.isDone);
+            var picture = new Texture2D(2, 2);
+            Assert.True(picture.LoadImage(file.downloadHandler.data));
+            Assert.Equal((4096, 2048), (picture.width, picture.height));
+            RunUntil(() => !UIMgr.Instance.IsOpen("LoadingView"));
             Assert.Empty(errors);
         }
         finally
