@@ -1,4 +1,6 @@
-// Stand-in for the program's design service: the render album's history, a page of the user's render tasks with the count found.
+// Stand-in for the program's design service: the render album's history, a page of the user's render tasks with the count found; the AI panoramas.
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -18,6 +20,27 @@ namespace DesignService
                 var found = Items("render").Where(i => Owns(c, i) && (type == -1 || (int?)i["render_type"] == type)
                     && ((string)i["name"] ?? "").Contains(keywords) && (material == 0 || (long?)i["material_id"] == material)).Reverse().ToList();
                 return PageOf(found, c, (int?)c.Body["pagesize"] ?? 40);
+            };
+        }
+
+        // The AI panoramas (AI envelope): the pictures uploaded through render.php, and the tasks made of
+        // them, kept as sent (the client sends them done) and listed as the album's history asks.
+        void AddAIRenderRoutes(Dictionary<string, Func<Call, object>> routes)
+        {
+            routes["render.php"] = AIUpload;
+            routes["legacy/render/create"] = c =>
+            {
+                JObject task = (JObject)c.Body.DeepClone();
+                task["id"] = 0;
+                task["created_at"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                return Save("ai_render", task, c);
+            };
+            routes["legacy/render/list"] = c =>
+            {
+                int type = (int?)c.Body["render_type"] ?? 0;
+                long material = (long?)c.Body["material_id"] ?? 0;
+                return AIPageOf(Items("ai_render").Where(i => Owns(c, i) && (type == 0 || (int?)i["render_type"] == type) && (material == 0 || (long?)i["material_id"] == material)
+                    && ((string)i["title"] ?? "").Contains((string)c.Body["title"] ?? "")).Reverse().ToList(), c);
             };
         }
     }
