@@ -186,6 +186,8 @@ namespace UnityEngine
 
         static object Refer(Transform root, string path, Type type)
         {
+            // Art (a sprite) is named by its Resources path, and loads as the blank placeholder.
+            if (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type)) return Load(path, type);
             GameObject target = At(root, path);
             return type == typeof(GameObject) ? target : (object)target.GetComponent(type);
         }
