@@ -203,6 +203,12 @@ namespace UnityEngine
                 foreach (object e in list) nl.Add(MapValue(e, map));
                 return nl;
             }
+            // A [Serializable] struct of the project's (UIAIToolViewNew.UIAIType) is copied member by member.
+            Type t = v?.GetType();
+            if (t != null && t.IsValueType && !t.IsPrimitive && !t.IsEnum && t.Assembly != typeof(Object).Assembly && t.Assembly != typeof(object).Assembly && t.IsDefined(typeof(SerializableAttribute), false))
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) f.SetValue(v, MapValue(f.GetValue(v), map));
+            }
             return v;
         }
     }
