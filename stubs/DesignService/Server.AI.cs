@@ -81,11 +81,14 @@ namespace DesignService
             JObject card = Items("power_card").FirstOrDefault(i => Owns(c, i) && ((int?)i["ai_total_times"] ?? 0) > ((int?)i["ai_usage_times"] ?? 0))
                 ?? throw new Refusal("not enough power", area == "image" ? 4018 : 4020);
             card["ai_usage_times"] = ((int?)card["ai_usage_times"] ?? 0) + 1;
+            // The task as the result reads it: the request's own fields (the sign and the caller's
+            // material id aside), its source images by the result's names.
             JObject task = (JObject)c.Body.DeepClone();
+            foreach (string field in new[] { "phone", "action", "sign", "size", "material_id" }) task.Remove(field);
+            for (int i = 1; i <= 3; i++) { task["source_image" + i] = task["source_image_" + i]; task.Remove("source_image_" + i); }
             task["id"] = 0;
             task["area"] = area;
             task["task_no"] = Guid.NewGuid().ToString("N");
-            for (int i = 1; i <= 3; i++) task["source_image" + i] = c.Body["source_image_" + i];
             task["status"] = 2;
             task["result_image"] = task["source_image1"];
             task["result_video"] = task["first_frame"];
