@@ -1,3 +1,4 @@
+using CommFun;
 using System.Collections.Generic;
 using BelraDor;
 using UnityEngine;
@@ -74,14 +75,20 @@ public class RenderRequestTests
     }
 }
 
-// The panorama of the designed house, from the render panel: the panorama shot of the view the user
-// names, captured on this machine and kept by the service as a done task with its picture.
+// The panoramas of the designed house, from the render panel: the panorama shot of the view the user
+// names, captured on this machine and kept by the service as a done task with its picture; then the
+// AI panorama of that view, confirmed in its dialog, kept by the AI service with its picture.
 public class PanoramaRequestTests
 {
     [Fact]
-    public void APanoramaOfTheDrawnHouseIsShotAndKeptAsTheUsersDoneTask()
+    public void APanoramaAndAnAIPanoramaOfTheDrawnHouseAreKeptWithTheirPictures()
     {
-        MainStage.Start();
+        // The AI panorama's price (type 4) and the user's power card that pays for it.
+        MainStage.Start(s =>
+        {
+            s.Add("ai_price", new { type = 4, power = 1, diamond = 0 });
+            s.Add("power_card", new { user_id = 1L, level = "S", ai_total_times = 1, ai_usage_times = 0 });
+        });
         try
         {
             Time.captureDeltaTime = 0.1f;
@@ -101,18 +108,35 @@ public class PanoramaRequestTests
             });
             Assert.Equal(("Hall", (int)Render.RenderType.全景截图), (tasks[0].name, tasks[0].render_type));
             // Its picture is the 2:1 panorama taken from the view.
-            UnityWebRequest file = UnityWebRequest.Get(tasks[0].output_file);
-            file.SendWebRequest();
-            RunUntil(() => file.isDone);
-            var picture = new Texture2D(2, 2);
-            Assert.True(picture.LoadImage(file.downloadHandler.data));
-            Assert.Equal((4096, 2048), (picture.width, picture.height));
+            AssertPanorama(tasks[0].output_file);
             RunUntil(() => !UIMgr.Instance.IsOpen("LoadingView"));
+
+            // The AI panorama of the kept view, confirmed in its dialog.
+            panel.transform.Find("ui_down_right/btn_render_ai").GetComponent<Button>().onClick.Invoke();
+            RunUntil(() => UIMgr.Instance.IsOpen("RenderRequestBatchAIView"));
+            UIMgr.Instance.GetUI("RenderRequestBatchAIView").GetComponent<RenderRequestBatchAIView>().btnConfirm.onClick.Invoke();
+            RunUntil(() => UIMgr.Instance.IsOpen("AffirmFrameView"));
+            List<ResultRenderSingleC> ai = null;
+            APIRequestNew.Get().RequestRenderList(new RequestRenderListC { render_type = (int)Render.RenderType.AI全景, pagesize = 10 }, (list, page, ok) => ai = list);
+            RunUntil(() => ai != null);
+            ResultRenderSingleC kept = Assert.Single(ai);
+            Assert.Equal(("Hall", 2), (kept.title, kept.status));
+            AssertPanorama(kept.output.GetUrlForFileName());
             Assert.Empty(errors);
         }
         finally
         {
             Time.captureDeltaTime = 0;
         }
+    }
+
+    static void AssertPanorama(string url)
+    {
+        UnityWebRequest file = UnityWebRequest.Get(url);
+        file.SendWebRequest();
+        RunUntil(() => file.isDone);
+        var picture = new Texture2D(2, 2);
+        Assert.True(picture.LoadImage(file.downloadHandler.data));
+        Assert.Equal((4096, 2048), (picture.width, picture.height));
     }
 }

@@ -75,12 +75,17 @@ namespace DesignService
 
         IEnumerable<JObject> Tasks(Call c, string area) => Items("ai_task").Where(t => Owns(c, t) && (string)t["area"] == area);
 
-        // A generation takes one use of the user's power cards (none until a test gives one), else it is refused.
-        JObject Generate(Call c, string area)
+        // A paid piece of work takes one use of the user's power cards (none until a test gives one), else it is refused.
+        void UsePower(Call c, int refusal)
         {
             JObject card = Items("power_card").FirstOrDefault(i => Owns(c, i) && ((int?)i["ai_total_times"] ?? 0) > ((int?)i["ai_usage_times"] ?? 0))
-                ?? throw new Refusal("not enough power", area == "image" ? 4018 : 4020);
+                ?? throw new Refusal("not enough power", refusal);
             card["ai_usage_times"] = ((int?)card["ai_usage_times"] ?? 0) + 1;
+        }
+
+        JObject Generate(Call c, string area)
+        {
+            UsePower(c, area == "image" ? 4018 : 4020);
             // The task as the result reads it: the request's own fields (the sign and the caller's
             // material id aside), its source images by the result's names.
             JObject task = (JObject)c.Body.DeepClone();

@@ -24,12 +24,14 @@ namespace DesignService
         }
 
         // The AI panoramas (AI envelope): the pictures uploaded through render.php, and the tasks made of
-        // them, kept as sent (the client sends them done) and listed as the album's history asks.
+        // them (each taking a use of the user's power), kept as sent (the client sends them done) and
+        // listed as the album's history asks.
         void AddAIRenderRoutes(Dictionary<string, Func<Call, object>> routes)
         {
             routes["render.php"] = AIUpload;
             routes["legacy/render/create"] = c =>
             {
+                UsePower(c, 4025);
                 JObject task = (JObject)c.Body.DeepClone();
                 task["id"] = 0;
                 task["created_at"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
