@@ -39,6 +39,8 @@ namespace DesignService
         readonly Dictionary<string, JToken> m_Documents = new Dictionary<string, JToken>();
         readonly Dictionary<string, byte[]> m_Files = new Dictionary<string, byte[]>(StringComparer.OrdinalIgnoreCase);
         readonly Dictionary<string, Func<Call, object>> m_Routes;
+        // The routes answered without a signed-in user.
+        readonly HashSet<string> m_Open = new HashSet<string>(StringComparer.OrdinalIgnoreCase) { "User/Login", "Config/getConfig" };
         long m_NextId = 1;
         HttpListener m_Listener;
 
@@ -99,7 +101,8 @@ namespace DesignService
                 ["Payment/getChargePackets"] = c => new JArray(Items("charge_packet")),
                 ["Payment/getPayMethods"] = c => new JArray(Items("pay_method")),
                 ["Payment/getuserlevelslist"] = c => new JArray(Items("user_level")),
-                ["Payment/getAppleRechargePlan"] = c => new JArray(Items("charge_packet")),
+                // The one store plan that the service offers an iOS user (the first "apple_recharge" given).
+                ["Payment/getAppleRechargePlan"] = c => (object)Items("apple_recharge").FirstOrDefault() ?? throw new Refusal("no Apple recharge plan"),
                 ["Payment/createTrade"] = c => Save("trade", c.Body, c),
                 ["Payment/queryTradeStatus"] = c => c.User.Paid ? (object)null : throw new Refusal("unpaid"),
                 ["Payment/getChargeHistory"] = c => new JArray(),
@@ -115,6 +118,7 @@ namespace DesignService
             AddHomeRoutes();
             AddCustomerRoutes();
             AddRenderRoutes();
+            AddAccountRoutes();
         }
 
         /// <summary>Gives the service a user that may sign in (by phone, or by email when the name holds '@').</summary>
@@ -122,7 +126,7 @@ namespace DesignService
         {
             lock (m_Lock)
             {
-                var info = new JObject { ["id"] = m_NextId++, ["type"] = 1, ["fullname"] = name, ["add_time"] = Now(), ["degree"] = new JObject { ["degree"] = 0 }, ["store_pic"] = new JArray() };
+                var info = new JObject { ["id"] = m_NextId++, ["type"] = 1, ["fullname"] = name, ["avatar"] = "", ["add_time"] = Now(), ["degree"] = new JObject { ["degree"] = 0 }, ["store_pic"] = new JArray() };
                 info[name.Contains("@") ? "email" : "phone"] = name;
                 m_Users[name] = new User { Password = password, Info = info };
             }
@@ -235,7 +239,7 @@ namespace DesignService
                 {
                     string text = Encoding.UTF8.GetString(body);
                     call.Body = text.TrimStart().StartsWith("{") ? JObject.Parse(text) : new JObject();
-                    if (call.User == null && !path.Equals("User/Login", StringComparison.OrdinalIgnoreCase) && !path.Equals("Config/getConfig", StringComparison.OrdinalIgnoreCase))
+                    if (call.User == null && !m_Open.Contains(path))
                         throw new Refusal("not signed in", 10000);
                     object result = route(call);
                     if (result is Page page) { envelope["recordsFiltered"] = page.Records; envelope["pagecount"] = page.Count; result = page.Items; }
