@@ -44,6 +44,7 @@ public class AddrFrameView : UIBase
         dropListSheng.onValueChanged.AddListener(ListenValueChanged);
         dropListShi.onValueChanged.AddListener(ListenValueChanged2);
         
+        ConfigDataManger.Instance.InitAddrData();
         addShenList = ConfigDataManger.Instance.adrrList;
         // A saved value such as "A/B/C" preselects only the top level. A value without "/" falls
         // back to the first entry.
