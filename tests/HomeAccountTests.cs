@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The home page's account buttons, clicked from the Main stage that the program reaches with a
@@ -10,8 +11,12 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
 {
     public class Main : IDisposable
     {
+        // The user is an enterprise account with room for one child account, as the service keeps it.
         public readonly DesignService.Server Service = MainStage.Start(s =>
-            s.Add("notice", new { title = "Price list", content = "New prices from May", is_manual = true, add_time = 1700000000, open_time = 0 }));
+        {
+            s.Add("notice", new { title = "Price list", content = "New prices from May", is_manual = true, add_time = 1700000000, open_time = 0 });
+            s.SetInfo("13800000000", new { enterprise = true, max_children = 1 });
+        });
 
         public void Dispose() => Service.Stop();
     }
@@ -70,5 +75,73 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
         Transform card = Field<Transform>(info, "vipParent").GetChild(0);
         Assert.True(card.gameObject.activeSelf);
         Assert.Equal("<sprite=3>7", Field<TMPro.TextMeshProUGUI[]>(card.GetComponent<UIAIToolVipItem>(), "texts")[0].text);
+    }
+
+    // My account, opened from the settings by the enterprise user, shows its plan with the time it
+    // is paid until.
+    [Fact]
+    public void MyAccountOpensForAnEnterpriseUser()
+    {
+        var settings = Open<AboutAppView>(h => h.btnSZ);
+        settings.togWDZH.isOn = true;
+        PlayerLoop.RunFrames(5);
+        Assert.True(settings.wdzhView.gameObject.activeInHierarchy);
+        Assert.True(settings.wdzhView.btnMDB.gameObject.activeSelf);
+        string until = settings.wdzhView.btnMDB.transform.Find("到期时间/Time").GetComponent<Text>().text;
+        Assert.InRange(DateTime.Parse(until), DateTime.Now.AddDays(29), DateTime.Now.AddDays(31));
+        settings.togWDZH.isOn = false;
+        settings.btnClose.onClick.Invoke();
+    }
+
+    // The enterprise user makes a child account in the settings' account management with the code
+    // sent to the child's phone, and sees it listed; one more, past the user's limit, is refused
+    // and its form stays open.
+    [Fact]
+    public void AnEnterpriseUserMakesAChildAccountAndOnePastTheLimitIsRefused()
+    {
+        var settings = Open<AboutAppView>(h => h.btnSZ);
+        settings.togZHGL.isOn = true;
+        PlayerLoop.RunFrames(30);
+        ZHGLView accounts = settings.zhglView;
+        CreateChildrenAccountView form = NewChild(accounts, "13700000003");
+        form.btnConfirm.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+
+        Assert.False(UIMgr.Instance.IsOpen("CreateChildrenAccountView"));
+        ChildrenAccountItem row = accounts.itemList.Where(i => i.gameObject.activeSelf).Single();
+        Assert.Equal("13700000003", row.phoneNum.text);
+        Assert.Equal("广州市/天河区", row.city.text);
+        Assert.Equal("已使用1/1", accounts.text_Used.text);
+
+        form = NewChild(accounts, "13700000004");
+        form.btnConfirm.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+        Assert.Equal("no more child accounts allowed", HintFrameView.Instance.textHint.text);
+        HintFrameView.Instance.btnConfirm.onClick.Invoke();
+        Assert.True(UIMgr.Instance.IsOpen("CreateChildrenAccountView"));
+        Assert.Single(accounts.itemList, i => i.gameObject.activeSelf);
+        form.btnClose.onClick.Invoke();
+        settings.togZHGL.isOn = false;
+        settings.btnClose.onClick.Invoke();
+    }
+
+    // The child account form filled as the user does: the account, the code the service sent to it,
+    // a password, and the city chosen in the address picker.
+    CreateChildrenAccountView NewChild(ZHGLView accounts, string phone)
+    {
+        accounts.btnCreateNewAccount.onClick.Invoke();
+        PlayerLoop.RunFrames(5);
+        var form = UnityEngine.Object.FindObjectOfType<CreateChildrenAccountView>();
+        form.inputAccount.text = phone;
+        form.btnVerifyBtn.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+        form.verifyCodeInput.text = m_Service.CodeSentTo(phone);
+        form.passWordInput.text = "child1";
+        form.btnChooseCity.onClick.Invoke();
+        PlayerLoop.RunFrames(5);
+        UnityEngine.Object.FindObjectOfType<AddrFrameView>().getAddrBtn.onClick.Invoke();
+        PlayerLoop.RunFrames(5);
+        Assert.True(form.btnConfirm.interactable);
+        return form;
     }
 }

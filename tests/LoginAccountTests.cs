@@ -1,0 +1,191 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+// The accounts at the login view: the program is run to Main as one play session (MainStage) and
+// logged out from the settings' about panel; each test starts at Login and ends there. The design
+// service's stand-in makes the verification codes, and a test reads them as the user reads the
+// message.
+public class LoginAccountTests : IClassFixture<LoginAccountTests.AtLogin>
+{
+    public class AtLogin : IDisposable
+    {
+        // Users that reset a password (unpaid), close their account (paid) and sign in on iOS
+        // (unpaid), with the store plan that the service offers.
+        public readonly DesignService.Server Service = MainStage.Start(s =>
+        {
+            s.AddUser("13800000001", "secret1");
+            s.AddUser("13800000002", "secret1");
+            s.SetPaid("13800000002", DateTime.Now.AddDays(30));
+            s.AddUser("13800000003", "secret1");
+            s.Add("apple_recharge", new { identity = "com.MiriVan.DnGI.Activate1", provisional = true });
+        });
+
+        public AtLogin() { LogOut(); }
+
+        public void Dispose() => Service.Stop();
+    }
+
+    readonly DesignService.Server m_Service;
+
+    public LoginAccountTests(AtLogin login) { m_Service = login.Service; }
+
+    static LoginViewCtl Login => LoginView.Instance.loginViewCtl;
+
+    static void SignIn(string name, string password)
+    {
+        Assert.Equal(EStage.Login, StageMgr.Instance.currentStage);
+        Host.TypeLogin(Login, name, password);
+        Host.Run(1000, null, () => UIMgr.Instance.IsOpen("HomePageView") || UIMgr.Instance.IsOpen("HintFrameView") || UIMgr.Instance.IsOpen("ExternalPayView") || UIMgr.Instance.IsOpen("PurchasingView"));
+        PlayerLoop.RunFrames(1);
+    }
+
+    // The text of the hint the program shows, which the user then closes.
+    static string Hint()
+    {
+        Assert.True(UIMgr.Instance.IsOpen("HintFrameView"));
+        string text = HintFrameView.Instance.textHint.text;
+        HintFrameView.Instance.btnConfirm.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        return text;
+    }
+
+    // The settings' about panel, from the home page.
+    static AboutAppFun About()
+    {
+        UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnSZ.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        AboutAppView settings = UnityEngine.Object.FindObjectOfType<AboutAppView>();
+        settings.togAboutApp.isOn = true;
+        PlayerLoop.RunFrames(2);
+        return settings.aboutAppFun;
+    }
+
+    static void Confirm()
+    {
+        AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
+        Host.Run(100, null, () => LoginView.Instance != null && Login.gameObject.activeInHierarchy);
+        PlayerLoop.RunFrames(2);
+    }
+
+    static void LogOut()
+    {
+        About().btnQuit.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        Confirm();
+        Assert.Equal(EStage.Login, StageMgr.Instance.currentStage);
+    }
+
+    // The new user asks for a code and registers from the login view's register button: a wrong code
+    // is refused, the right one makes the account, which signs in and, unpaid, is sent to the pay page.
+    [Fact]
+    public void ANewAccountRegisteredFromTheLoginViewSignsIn()
+    {
+        Login.btnRegister.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        RegisterViewCtl register = LoginView.Instance.registerViewCtl;
+        register.inputAccount.text = "13900000002";
+        register.btnGetVerification.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+        register.inputVerification.text = "000000";
+        register.inputPassword.text = register.InputAffirmPassword.text = "newpw22";
+        register.togAgree.isOn = true;
+        register.btnRegister.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+        Assert.Equal("wrong verification code", Hint());
+
+        register.inputVerification.text = m_Service.CodeSentTo("13900000002");
+        register.btnRegister.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+        Confirm();
+        SignIn("13900000002", "newpw22");
+
+        Assert.Equal("13900000002", ConfigDataManger.Instance.userInfoStatus.info.phone);
+        Assert.True(UIMgr.Instance.IsOpen("ExternalPayView"));
+        Assert.Equal(EStage.Login, StageMgr.Instance.currentStage);
+        UnityEngine.Object.FindObjectOfType<ExternalPayView>().btnClose.onClick.Invoke();
+    }
+
+    // The forgotten password is reset with the code sent to the phone: the new one signs in, the
+    // old one is refused.
+    [Fact]
+    public void AResetPasswordSignsInAndTheOldOneIsRefused()
+    {
+        Login.btnRetrieve.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        RetrieveViewCtl retrieve = LoginView.Instance.retrieveViewCtl;
+        retrieve.inputAccount.text = "13800000001";
+        retrieve.btnGetVerification.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+        retrieve.inputVerification.text = m_Service.CodeSentTo("13800000001");
+        retrieve.inputPassword.text = retrieve.InputAffirmPassword.text = "secret9";
+        retrieve.btnAffirm.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+        Confirm();
+
+        SignIn("13800000001", "secret1");
+        Assert.Equal("wrong account or password", Hint());
+        SignIn("13800000001", "secret9");
+        Assert.Equal("13800000001", ConfigDataManger.Instance.userInfoStatus.info.phone);
+        Assert.True(UIMgr.Instance.IsOpen("ExternalPayView"));
+        UnityEngine.Object.FindObjectOfType<ExternalPayView>().btnClose.onClick.Invoke();
+    }
+
+    // The user closes the account from the settings' about panel: a wrong password is refused, the
+    // right one closes it and logs out, and the account can't sign in any more.
+    [Fact]
+    public void AClosedAccountCantSignIn()
+    {
+        SignIn("13800000002", "secret1");
+        Assert.True(UIMgr.Instance.IsOpen("HomePageView"));
+        About().btnLogoutAccount.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
+        PlayerLoop.RunFrames(5);
+        LogoutAccountView close = UnityEngine.Object.FindObjectOfType<LogoutAccountView>();
+        close.inputNew.text = "secret2";
+        close.btnAffirm.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+        Assert.Equal("wrong password", Hint());
+        Assert.Equal(EStage.Main, StageMgr.Instance.currentStage);
+
+        close.inputNew.text = "secret1";
+        close.btnAffirm.onClick.Invoke();
+        Host.Run(100, null, () => LoginView.Instance != null && Login.gameObject.activeInHierarchy);
+        Assert.Equal(EStage.Login, StageMgr.Instance.currentStage);
+        SignIn("13800000002", "secret1");
+        Assert.Equal("wrong account or password", Hint());
+    }
+
+    // After the log out that started the class, the user signs in again and reaches Main through a
+    // second Loading; a log out returns to Login.
+    [Fact]
+    public void SigningInAgainAfterALogOutReachesMain()
+    {
+        SignIn("13800000000", "secret1");
+        Assert.Equal(EStage.Main, StageMgr.Instance.currentStage);
+        Assert.True(UIMgr.Instance.IsOpen("HomePageView"));
+        LogOut();
+    }
+
+    // On iOS an unpaid user that signs in is offered the store plan that the service names: the
+    // purchasing view opens on its activation plan.
+    [Fact]
+    public void AnUnpaidIOSUserIsOfferedTheServicesApplePlan()
+    {
+        ZalreRenPlatform platform = App.Instance.platform;
+        App.Instance.platform = ZalreRenPlatform.IOS;
+        try
+        {
+            SignIn("13800000003", "secret1");
+            Assert.True(UIMgr.Instance.IsOpen("PurchasingView"));
+            PurchasingView purchase = UnityEngine.Object.FindObjectOfType<PurchasingView>();
+            Assert.True(purchase.objActivate.activeSelf);
+            purchase.btnClose.onClick.Invoke();
+        }
+        finally
+        {
+            App.Instance.platform = platform;
+        }
+    }
+}
