@@ -182,10 +182,11 @@ namespace UnityEngine
 
     public static partial class RectTransformUtility
     {
-        // Screen point to world point on the rect's plane: overlay canvases take screen pixels as world units.
+        // Screen point to world point on the rect's plane: overlay canvases, and camera canvases that the
+        // stand-in lays out over the screen as it does overlays, take screen pixels as world units.
         public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
         {
-            if (cam == null) { worldPoint = new Vector3(screenPoint.x, screenPoint.y, rect.position.z); return true; }
+            if (cam == null || rect.GetComponentInParent<Canvas>() is Canvas canvas && canvas.rootCanvas.renderMode == RenderMode.ScreenSpaceCamera) { worldPoint = new Vector3(screenPoint.x, screenPoint.y, rect.position.z); return true; }
             Ray ray = cam.ScreenPointToRay(screenPoint);
             var plane = new Plane(rect.rotation * Vector3.back, rect.position);
             if (plane.Raycast(ray, out float enter)) { worldPoint = ray.GetPoint(enter); return true; }
