@@ -84,7 +84,7 @@ namespace DesignService
                 ["album/getAlbumList"] = c => new JArray(Items("album").Where(i => Owns(c, i))),
                 ["album/saveAlbumItem"] = c => Save("album", c.Body, c),
                 ["album/removeAlbumItem"] = c => new JObject { ["detail_removed_count"] = RemoveAlbum(c) },
-                ["album/getAlbumImageList"] = c => new JArray(Items("image").Where(i => Owns(c, i) && (long)i["album_id"] == ((long?)c.Body["albumId"] ?? 0))),
+                ["album/getAlbumImageList"] = c => new JArray(Items("image").Where(i => Owns(c, i) && (long)i["album_id"] == ((long?)c.Body["albumId"] ?? 0)).OrderByDescending(i => (long?)i["sort_id"] ?? 0)),
                 ["album/saveImageItem"] = SaveImage,
                 ["album/getImageItem"] = c => Item("image", (long)c.Body["id"], c),
                 ["album/removeImageItem"] = c => Remove("image", (long)c.Body["id"], c),
@@ -115,6 +115,7 @@ namespace DesignService
             AddHomeRoutes();
             AddCustomerRoutes();
             AddRenderRoutes();
+            AddAlbumRoutes();
         }
 
         /// <summary>Gives the service a user that may sign in (by phone, or by email when the name holds '@').</summary>
