@@ -1,6 +1,6 @@
 // The start: does the Unity player's part for this program. It makes the first scene's root objects
-// that the code looks up (the App object with its App component, the ModelViewer, the RootManager
-// and the design overlay) and runs frames
+// that the code looks up (the App object with its App component, the ModelViewer, the RootManager,
+// the ARManager and the design overlay) and runs frames
 // until Application.Quit or the frame count given on the command line. Unless DESIGN_SERVICE_URL
 // names one, it starts the design service's stand-in on this machine with the users given by
 // --user NAME:PASSWORD; --login NAME:PASSWORD types into the login view, as the player's user would.
@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.XR.ARFoundation;
 
 public static class Host
 {
@@ -129,7 +130,21 @@ public static class Host
         RootManager root = new GameObject("RootManager").AddComponent<RootManager>();
         root.eventsCameras.Add(Child(root.transform, "UICamera").gameObject.AddComponent<Camera>());
         root.eventsCameras.Add(events.Find("Camera").GetComponent<Camera>());
-        new GameObject("ARManager").AddComponent<ARManager>();
+        // The AR manager holds the scene's AR rig (an instance of the ARFoundation prefab, off until AR
+        // is entered) with its managers, session and screen UI, its ground marker, and the viewer's
+        // parts that AR moves and hides: the models, the camera root, and the viewer that takes the rig.
+        ARManager ar = new GameObject("ARManager").AddComponent<ARManager>();
+        ar.arRoot = UnityEngine.Object.Instantiate(UIMgr.LoadPrefab("ARFoundation"), viewer.transform);
+        ar.arRoot.SetActive(false);
+        ar.arRaycastManager = ar.arRoot.GetComponentInChildren<ARRaycastManager>(true);
+        ar.arPlaneManager = ar.arRoot.GetComponentInChildren<ARPlaneManager>(true);
+        ar.session = ar.arRoot.GetComponentInChildren<ARSession>(true);
+        ar.uiMana = ar.arRoot.GetComponentInChildren<UIManager>(true);
+        ar.arShow = Child(ar.transform, "ARGround").gameObject;
+        ar.arShow.SetActive(false);
+        ar.modelRoot = modelViewer.modelParent.gameObject;
+        ar.modelViewRoot = cameraRoot.gameObject;
+        ar.modelView = viewer.transform;
         GameObject design = new GameObject("UIDesign");
         design.SetActive(false);
         UIDesignCtl designCtl = design.AddComponent<UIDesignCtl>();

@@ -1,0 +1,72 @@
+using System.Collections.Generic;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.XR.ARFoundation;
+using Xunit;
+
+// AR from the home page, on a device that a test gives the AR Foundation stand-in (its session runs
+// and it tracks the floor): ARShowView enters AR, and a catalogue model dragged from its list onto the
+// camera feed stands on the floor where the drop's ray meets it.
+public class ARTests
+{
+    [Fact]
+    public void OnAnARDeviceTheModelDroppedOnTheFeedStandsOnTheFloor()
+    {
+        MainStage.Start(s =>
+        {
+            ARDevice.Give();
+            // The finished products (347) with their sofas (349), holding the service's sofa, whose
+            // model is a bundle holding its component.
+            s.Add("category", new Config.Catalogue(1, "Models", 0, null, new List<Config.Catalogue> { new Config.Catalogue(347, "Finished", 1, null, new List<Config.Catalogue> { new Config.Catalogue(349, "Sofas", 347) }) }));
+            s.PutFile("sofa.bundle", Encoding.UTF8.GetBytes("{ \"\": { \"ModelGroupCtl\": {} } }"));
+            s.PutFile("sofa.png", new Texture2D(16, 16).EncodeToPNG());
+            s.Add("component", new { id = 21L, name = "Sofa", cid = 349, update_time = 1, storage_path = "sofa.bundle", thumbnail = "sofa.png" });
+        });
+        List<string> errors = MainStage.Logged(LogType.Exception);
+        Time.captureDeltaTime = 0.1f;
+        try
+        {
+            HomePageView home = UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>();
+            Assert.True(home.btnAR.gameObject.activeSelf);
+            home.btnAR.onClick.Invoke();
+            PlayerLoop.RunFrames(5);
+            Assert.True(ARManager.Instance.isAR);
+            ARShowView view = UIMgr.Instance.GetUI("ARShowView").GetComponent<ARShowView>();
+
+            // The finished products' list shows the sofa; it is dragged out onto the middle of the screen.
+            ComponentItem sofa = null;
+            FclDesignTests.Until(() => (sofa = System.Array.Find(view.GetComponentsInChildren<ComponentItem>(), i => i.textName.text == "Sofa")) != null);
+            Vector2 drop = new Vector2(Screen.width, Screen.height) / 2;
+            var drag = new PointerEventData(EventSystem.current) { position = new Vector2(1700, 500), delta = new Vector2(-30, 0), pointerId = -1 };
+            ExecuteEvents.Execute(sofa.gameObject, drag, ExecuteEvents.beginDragHandler);
+            drag.position = drop;
+            ExecuteEvents.Execute(sofa.gameObject, drag, ExecuteEvents.dragHandler);
+            ExecuteEvents.Execute(sofa.gameObject, drag, ExecuteEvents.endDragHandler);
+            ModelGroupCtl placed = null;
+            FclDesignTests.Until(() => (placed = System.Array.Find(view.rootMgc.GetComponentsInChildren<ModelGroupCtl>(), m => m != view.rootMgc)) != null);
+
+            Vector3 floor = ARManager.Instance.GetARRaycastPointForScreenPoint(drop).Value;
+            Assert.Equal(0f, floor.y, 3);
+            Assert.Equal(floor, placed.transform.position);
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            Time.captureDeltaTime = 0;
+        }
+    }
+}
+
+// With no AR device, as on this machine, the AR session is unsupported and the home page hides its
+// AR button.
+public class ARWithoutADeviceTests
+{
+    [Fact]
+    public void WithNoARDeviceTheHomePageHidesTheARButton()
+    {
+        MainStage.Start();
+        Assert.False(App.Instance.arCheck.isAvailable);
+        Assert.False(UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnAR.gameObject.activeSelf);
+    }
+}
