@@ -1,3 +1,4 @@
+using CommFun;
 using System.Collections.Generic;
 using BelraDor;
 using UnityEngine;
@@ -19,18 +20,9 @@ public class RenderRequestTests
         try
         {
             Time.captureDeltaTime = 0.1f;
-            UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnQFXT.btnBig.onClick.Invoke();
-            EditorView view = UIMgr.Instance.GetUI("EditorView").GetComponent<EditorView>();
-            var editor = (HouseEditorControlMng)view.GetEditorControl();
-            RunUntil(() => editor.state == EditorState.free);
-            DrawRoom(view, editor);
             // The errors and exceptions that the editor, the render panel and their requests log from here on.
-            List<string> errors = MainStage.Logged(LogType.Exception, LogType.Error);
-
-            // The top bar's render button walks into the house and opens the render panel.
-            view.transform.Find("uitop/top_group/btn_render").GetComponent<Button>().onClick.Invoke();
-            RunUntil(() => editor.editor_editor_type == EditorEditorType.e_render && view.GetComponentInChildren<UIRenderCustom>() != null);
-            var panel = view.GetComponentInChildren<UIRenderCustom>();
+            List<string> errors;
+            UIRenderCustom panel = OpenRenderPanel(out errors);
             panel.transform.Find("ui_down_right/btn_render").GetComponent<Button>().onClick.Invoke();
             RunUntil(() => UIMgr.Instance.IsOpen("RenderRequestView"));
             var request = UIMgr.Instance.GetUI("RenderRequestView").GetComponent<RenderRequestView>();
@@ -65,5 +57,86 @@ public class RenderRequestTests
         {
             Time.captureDeltaTime = 0;
         }
+    }
+
+    // From the home page, a room drawn in the house editor and its top bar's render button, which
+    // walks into the house and opens the render panel.
+    internal static UIRenderCustom OpenRenderPanel(out List<string> errors)
+    {
+        UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnQFXT.btnBig.onClick.Invoke();
+        EditorView view = UIMgr.Instance.GetUI("EditorView").GetComponent<EditorView>();
+        var editor = (HouseEditorControlMng)view.GetEditorControl();
+        RunUntil(() => editor.state == EditorState.free);
+        DrawRoom(view, editor);
+        errors = MainStage.Logged(LogType.Exception, LogType.Error);
+        view.transform.Find("uitop/top_group/btn_render").GetComponent<Button>().onClick.Invoke();
+        RunUntil(() => editor.editor_editor_type == EditorEditorType.e_render && view.GetComponentInChildren<UIRenderCustom>() != null);
+        return view.GetComponentInChildren<UIRenderCustom>();
+    }
+}
+
+// The panoramas of the designed house, from the render panel: the panorama shot of the view the user
+// names, captured on this machine and kept by the service as a done task with its picture; then the
+// AI panorama of that view, confirmed in its dialog, kept by the AI service with its picture.
+public class PanoramaRequestTests
+{
+    [Fact]
+    public void APanoramaAndAnAIPanoramaOfTheDrawnHouseAreKeptWithTheirPictures()
+    {
+        // The AI panorama's price (type 4) and the user's power card that pays for it.
+        MainStage.Start(s =>
+        {
+            s.Add("ai_price", new { type = 4, power = 1, diamond = 0 });
+            s.Add("power_card", new { user_id = 1L, level = "S", ai_total_times = 1, ai_usage_times = 0 });
+        });
+        try
+        {
+            Time.captureDeltaTime = 0.1f;
+            UIRenderCustom panel = RenderRequestTests.OpenRenderPanel(out List<string> errors);
+            // With no view kept yet, the shot asks the view's name first.
+            panel.transform.Find("ui_down_right/btn_vr_shot").GetComponent<Button>().onClick.Invoke();
+            RunUntil(() => UIMgr.Instance.IsOpen("SaveViewView"));
+            var name = UIMgr.Instance.GetUI("SaveViewView").GetComponent<SaveViewView>();
+            name.inputCustomerName.onEndEdit.Invoke("Hall");
+            name.btnOk.onClick.Invoke();
+            List<RenderTask> tasks = null;
+            RunUntil(() =>
+            {
+                APIRequest.Instance.GetRenderTaskHistory(new ReqRenderTaskHistory(), (list, data) => tasks = list);
+                PlayerLoop.RunFrames(2);
+                return tasks?.Count == 1 && tasks[0].status == 2;
+            });
+            Assert.Equal(("Hall", (int)Render.RenderType.全景截图), (tasks[0].name, tasks[0].render_type));
+            // Its picture is the 2:1 panorama taken from the view.
+            AssertPanorama(tasks[0].output_file);
+            RunUntil(() => !UIMgr.Instance.IsOpen("LoadingView"));
+
+            // The AI panorama of the kept view, confirmed in its dialog.
+            panel.transform.Find("ui_down_right/btn_render_ai").GetComponent<Button>().onClick.Invoke();
+            RunUntil(() => UIMgr.Instance.IsOpen("RenderRequestBatchAIView"));
+            UIMgr.Instance.GetUI("RenderRequestBatchAIView").GetComponent<RenderRequestBatchAIView>().btnConfirm.onClick.Invoke();
+            RunUntil(() => UIMgr.Instance.IsOpen("AffirmFrameView"));
+            List<ResultRenderSingleC> ai = null;
+            APIRequestNew.Get().RequestRenderList(new RequestRenderListC { render_type = (int)Render.RenderType.AI全景, pagesize = 10 }, (list, page, ok) => ai = list);
+            RunUntil(() => ai != null);
+            ResultRenderSingleC kept = Assert.Single(ai);
+            Assert.Equal(("Hall", 2), (kept.title, kept.status));
+            AssertPanorama(kept.output.GetUrlForFileName());
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            Time.captureDeltaTime = 0;
+        }
+    }
+
+    static void AssertPanorama(string url)
+    {
+        UnityWebRequest file = UnityWebRequest.Get(url);
+        file.SendWebRequest();
+        RunUntil(() => file.isDone);
+        var picture = new Texture2D(2, 2);
+        Assert.True(picture.LoadImage(file.downloadHandler.data));
+        Assert.Equal((4096, 2048), (picture.width, picture.height));
     }
 }
