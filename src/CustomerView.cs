@@ -19,10 +19,16 @@ public class CustomerView : UIBase
     public CustomerInfo currCustomer;
     public Action<CustomerInfo> onCreateComplete;
 
+    void Awake()
+    {
+        InitEvent();
+    }
+
     public override void OnOpen()
     {
-
-        InitEvent();
+        // The view is reused: each open is a new customer until ModifyCustomer makes it an edit.
+        currState = State.Create;
+        currCustomer = null;
     }
 
     public void CreateCustomer()
@@ -98,8 +104,7 @@ public class CustomerView : UIBase
     }
 
     /// <summary>
-    /// Listeners are added on every OnOpen, so reopening the same instance would stack them and
-    /// submit more than once per click.
+    /// Listeners are added once, in Awake, so reopening the same instance submits once per click.
     /// </summary>
     void InitEvent()
     {

@@ -6,15 +6,16 @@ using UnityEngine;
 using Xunit;
 
 // The user's customers, on the customer tab of the assets opened from the home page: those the
-// service holds, one opened to the schemes linked to it, and a new one that the service keeps.
+// service holds, one opened to the schemes linked to it, new ones and an edit that the service
+// keeps; and one picked for a scheme in its save dialog.
 public class CustomerTests
 {
-    // A customer of MainStage's user (the first the service was given) and the user's scene linked
-    // to it, under the roots that the assets' scheme tabs list (whole cabinets 84, scenes 408,
+    // A customer of MainStage's user (the first the service was given), the user's scene linked to
+    // it and a wardrobe linked to none, under the roots that the assets' scheme tabs list (whole cabinets 84, scenes 408,
     // shapes 502, spliced plates 700).
     static void Fill(DesignService.Server service)
     {
-        service.Add("category", new Catalogue(84, "整柜"));
+        service.Add("category", new Catalogue(84, "整柜", 0, null, new List<Catalogue> { new Catalogue(86, "衣柜", 84) }));
         service.Add("category", new Catalogue(408, "场景", 0, null, new List<Catalogue> { new Catalogue(409, "客厅", 408) }));
         service.Add("category", new Catalogue(502, "造型"));
         service.Add("category", new Catalogue(700, "异形拼板"));
@@ -22,14 +23,20 @@ public class CustomerTests
         service.PutFile("scene.json", new byte[] { (byte)'{', (byte)'}' });
         service.PutFile("scene.png", new Texture2D(16, 16).EncodeToPNG());
         service.Add("component", new { name = "Wang's living room", cid = 409, user_id = 1L, owner = true, update_time = 1, customer_id = customer.ToString(), storage_path = "scene.json", thumbnail = "scene.png" });
+        service.Add("component", new { name = "Corner wardrobe", cid = 86, user_id = 1L, owner = true, update_time = 1, storage_path = "scene.json", thumbnail = "scene.png" });
     }
 
-    static CustomerShowSchemeCtl OpenTab()
+    static MyAssetsView OpenAssets()
     {
         MainStage.Start(Fill);
         UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnZiChan.onClick.Invoke();
         PlayerLoop.RunFrames(30);
-        MyAssetsView assets = Object.FindObjectOfType<MyAssetsView>();
+        return Object.FindObjectOfType<MyAssetsView>();
+    }
+
+    static CustomerShowSchemeCtl OpenTab()
+    {
+        MyAssetsView assets = OpenAssets();
         assets.togCustomers.isOn = true;
         PlayerLoop.RunFrames(30);
         return assets.customerShowSchemeCtl;
@@ -51,22 +58,57 @@ public class CustomerTests
         Assert.Equal(new[] { "Wang's living room" }, schemes.uiMultiScroller._itemList.Select(i => i.GetComponent<CatalogComItem>().currBC.name));
     }
 
+    // The form is one view, opened again for each customer: each save sends one request, and a
+    // new customer after an edit is a new one.
     [Fact]
-    public void ANewCustomerIsKeptByTheServiceAndListed()
+    public void NewCustomersAndAnEditAreEachKeptOnceAsTyped()
     {
         CustomerShowSchemeCtl tab = OpenTab();
-        tab.btnNewCustomer.onClick.Invoke();
-        PlayerLoop.RunFrames(5);
-        CustomerView form = Object.FindObjectOfType<CustomerView>();
-        form.inputName.text = "Ms Li";
-        form.inputPhone.text = "13700000000";
-        form.inputAddress.text = "River Street 2";
-        form.btnConfirm.onClick.Invoke();
-        PlayerLoop.RunFrames(30);
-        Assert.Contains("Ms Li", Shown(tab).Select(i => i.textName.text));
+        Save(tab, "Ms Li", "13700000000", "River Street 2");
+        Save(tab, "Mr Zhao", "13500000000", "Hill Road 3");
+        CustomerSchemeItem zhao = Shown(tab).Single(i => i.textName.text == "Mr Zhao");
+        zhao.btnOpenFunList.onClick.Invoke();
+        zhao.btnEdit.onClick.Invoke();
+        Save(tab, "Mr Zhao", "13511111111", "Hill Road 3");
+        Save(tab, "Mrs Wu", "13400000000", "Lake Lane 4");
+
+        Assert.Contains("Mrs Wu", Shown(tab).Select(i => i.textName.text));
         List<CustomerInfo> held = null;
         APIRequest.Instance.GetCustomers(list => held = list);
         PlayerLoop.RunFrames(30);
-        Assert.Contains(held, c => c.name == "Ms Li" && c.phone == "13700000000" && c.address == "River Street 2" && c.id != "0");
+        Assert.Equal(new[] { ("Ms Li", "13700000000", "River Street 2"), ("Mr Zhao", "13511111111", "Hill Road 3"), ("Mrs Wu", "13400000000", "Lake Lane 4") },
+            held.Where(c => c.name != "Mr Wang").Select(c => (c.name, c.phone, c.address)));
+    }
+
+    // The form opened from the tab's new button, or already open for an edit, typed and confirmed.
+    static void Save(CustomerShowSchemeCtl tab, string name, string phone, string address)
+    {
+        if (!UIMgr.Instance.IsOpen("CustomerView")) tab.btnNewCustomer.onClick.Invoke();
+        PlayerLoop.RunFrames(5);
+        CustomerView form = Object.FindObjectOfType<CustomerView>();
+        form.inputName.text = name;
+        form.inputPhone.text = phone;
+        form.inputAddress.text = address;
+        form.btnConfirm.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+    }
+
+    // The save dialog of the user's wardrobe, opened from its card on the assets' first tab: its
+    // customer search lists the user's customers, and the one clicked fills the dialog.
+    [Fact]
+    public void ACustomerIsPickedInTheSaveDialog()
+    {
+        OpenAssets().catalogShowSchemeCtl.uiMultiScroller._itemList.Single().GetComponent<CatalogComItem>().btnAmendName.onClick.Invoke();
+        PlayerLoop.RunFrames(5);
+        SaveProjectView dialog = Object.FindObjectOfType<SaveProjectView>();
+        dialog.btnSearchCustomer.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+        CustomerItem[] rows = dialog.customerManager.customerUIScroller._itemList.Select(i => i.GetComponent<CustomerItem>()).ToArray();
+        rows.Single(r => r.textName.text == "Mr Wang").btnItem.isOn = true;
+        PlayerLoop.RunFrames(2);
+
+        Assert.False(dialog.customerManager.gameObject.activeSelf);
+        Assert.Equal(("Mr Wang", "13900000000", "Garden Road 1"), (dialog.inputCustomerName.text, dialog.inputPhone.text, dialog.inputAddress.text));
+        dialog.btnCancle.onClick.Invoke();
     }
 }
