@@ -60,7 +60,7 @@ public class FclDesignTests
     // one scheme's item is returned once its thumbnail has come.
     internal static PreviewProjectItem Choose()
     {
-        UnityEngine.Object.FindObjectOfType<HomePageView>().btnDZXT.btnBig.onClick.Invoke();
+        UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnDZXT.btnBig.onClick.Invoke();
         FCLSimpleCtl chooser = FCLSelectView.Instance.simpleTR;
         Until(() => chooser.uiMultiScroller._itemList.Count == 1);
         chooser.simple_Input01.onEndEdit.Invoke("1200");

@@ -1,17 +1,20 @@
 using System.Linq;
 using BelraDor;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
 // The settings, opened from the home page: the about panel's buttons open the default colours, kept
-// in the user's config on the service, and the quality, kept in the player's prefs.
+// in the user's config on the service, the quality, kept in the player's prefs, and the theme; the
+// cabinet design's tools open the view angle.
 public class SettingsTests
 {
-    // The stone finish's thumbnail as an image the rows can show.
+    // The stone finish's thumbnail as an image the rows can show, and a wardrobe scheme to design.
     static void Fill(DesignService.Server service)
     {
         service.PutFile("stone.png", new Texture2D(16, 16).EncodeToPNG());
+        FclDesignTests.Fill(service);
     }
 
     static T OpenSetting<T>(System.Func<AboutAppFun, Button> button) where T : Component
@@ -59,5 +62,56 @@ public class SettingsTests
 
         Assert.Equal(AppQuality.高, QualityManage.Instance.currentQuality);
         Assert.Equal((int)AppQuality.高, PlayerPrefs.GetInt(QualityManage.PlayerPrefsQualityKeyValue));
+    }
+
+    // The theme view shows the skin of the skin file with its colours; clicked, it stays chosen and
+    // is the skin applied, the design's background taking its colour.
+    [Fact]
+    public void TheThemeViewShowsAndAppliesItsSkin()
+    {
+        ThemeSetView theme = OpenSetting<ThemeSetView>(fun => fun.btnThemeSet);
+        SkinStyle skin = SkinManage.Instance.dicSkinStyle.Values.Single();
+        Color background = SkinManage.Instance.StringToColor(skin.Colors[2].color);
+        Toggle tile = theme.rectTemp.parent.GetComponentsInChildren<Toggle>().Single();
+        Assert.Equal((skin.Name, background), (tile.transform.Find("down/Name").GetComponent<Text>().text, tile.transform.Find("di").GetComponent<Image>().color));
+        Click(tile);
+
+        Assert.True(tile.isOn);
+        Assert.Equal((skin.ID, background), (SkinManage.Instance.currentSkinValue, ModelViewer.ActivateModelViewer.imageBJ.color));
+    }
+
+    // In the cabinet design's tools the view angle is 60 or 30 degrees, each one click, and the
+    // model camera takes it.
+    [Fact]
+    public void TheViewAngleTakesEachLevelWithOneClick()
+    {
+        MainStage.Start(Fill);
+        Time.captureDeltaTime = 0.1f;
+        try
+        {
+            FclDesignTests.Choose().btnFull.onClick.Invoke();
+            FclDesignTests.Until(() => FCLDesignCrl.Instance?.fclConfig != null);
+        }
+        finally
+        {
+            Time.captureDeltaTime = 0;
+        }
+        FCLDesignCrl.Instance.btnQuality.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        Object.FindObjectOfType<SetToolView>().btnViewSet.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        ViewSetView view = Object.FindObjectOfType<ViewSetView>();
+        Camera camera = ModelViewer.ActivateModelViewer.cameraCtrl.ModelCamera;
+
+        Click(view.togLevel2);
+        Assert.Equal((60, 60f, false), (QualityManage.Instance.currentViewFOV, camera.fieldOfView, view.togLevel1.isOn));
+        Click(view.togLevel1);
+        Assert.Equal((30, 30f, false), (QualityManage.Instance.currentViewFOV, camera.fieldOfView, view.togLevel2.isOn));
+    }
+
+    static void Click(Toggle toggle)
+    {
+        ExecuteEvents.Execute(toggle.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        PlayerLoop.RunFrames(2);
     }
 }
