@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -6,7 +7,7 @@ using Xunit;
 // The brand hall, achievements and teaching videos, opened from the home page as the user clicks them.
 public class HomeExtrasTests
 {
-    // A region and a brand of a sub-category, an honour, and a teaching video with its cover; each
+    // A region and a brand of a sub-category, an honour, and two teaching videos of a category; each
     // test's fill gives the same ids again, so the service keeps one of each.
     static void Fill(DesignService.Server service)
     {
@@ -15,9 +16,11 @@ public class HomeExtrasTests
         service.Add("brand", new { id = 55, sellerId = 55, sellerName = "Oak House", cate_id = new[] { 901 } });
         service.Add("honor", new { id = 60, name = "First design", icon = "honor.png", exp = 10, points = 3 });
         service.Add("attachment_category", new { id = 70, name = "Basics" });
-        service.Add("attachment", new { id = 71, cate_id = 70, title = "Draw a wall", cover = "wall.png", add_time = 1 });
+        service.Add("attachment", new { id = 71, cate_id = 70, title = "Draw a wall", cover = "wall.png", add_time = 1, url = "wall.mp4" });
+        service.Add("attachment", new { id = 72, cate_id = 70, title = "Paint a wall", cover = "wall.png", add_time = 2, url = "paint.mp4" });
         service.PutFile("honor.png", new Texture2D(16, 16).EncodeToPNG());
         service.PutFile("wall.png", new Texture2D(16, 16).EncodeToPNG());
+        service.PutFile("wall.mp4", new byte[] { 1 });
     }
 
     static T Click<T>(System.Func<HomePageView, Button> button) where T : Component
@@ -47,5 +50,21 @@ public class HomeExtrasTests
     {
         TeachingView teaching = Click<TeachingView>(home => home.btnJiaoXue);
         Assert.Contains("Draw a wall", teaching.scrollRect.content.GetComponentsInChildren<Teaching.VideoItemCtrl>().Select(i => i.description.text));
+    }
+
+    // A video clicked opens its detail, playing it and listing the videos of its category.
+    [Fact]
+    public void ATeachingVideosDetailListsItsCategorysVideos()
+    {
+        TeachingView teaching = Click<TeachingView>(home => home.btnJiaoXue);
+        List<string> errors = MainStage.Logged(LogType.Error);
+        teaching.scrollRect.content.GetComponentsInChildren<Teaching.VideoItemCtrl>().First(i => i.description.text == "Draw a wall").linkButton.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+
+        var detail = Object.FindObjectOfType<Teaching.VideoPlayDetailView>();
+        Assert.Equal("Draw a wall", detail.videoTitle.text);
+        Assert.Equal(new[] { "Draw a wall", "Paint a wall" }, detail.listRect.GetComponentsInChildren<VideoItemNameCtrl>().Select(i => i.currVideoInfo.title));
+        // Its requests of the video and of its category are answered.
+        Assert.DoesNotContain(errors, e => e.Contains("404"));
     }
 }

@@ -28,6 +28,9 @@ namespace DesignService
             {
                 ["attachments"] = new JArray(Items("attachment").Where(a => (long?)a["cate_id"] == (long)k["id"]).Take((int?)c.Body["row_number"] ?? int.MaxValue))
             }));
+            // A video's detail: the attachment itself, and the attachments of its category.
+            m_Routes["Notice/GetAttachmentItem"] = c => Item("attachment", (long)c.Body["id"], c);
+            m_Routes["Notice/GetAttachmentList"] = c => new JArray(Items("attachment").Where(a => (long?)a["cate_id"] == (long)c.Body["cate_id"]));
         }
     }
 }
