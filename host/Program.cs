@@ -146,6 +146,8 @@ public static class Host
             .SetValue(quality, Child(app.transform, "ReflectionProbe").gameObject.AddComponent<ReflectionProbe>());
         typeof(QualityManage).GetField("objReflectionGroup", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
             .SetValue(quality, Child(app.transform, "ReflectionGroup").gameObject);
+        // And the voice of the novice guide, with its audio source.
+        app.AddComponent<SpeechTextManger>().audioSource = app.AddComponent<AudioSource>();
         app.AddComponent<App>();
     }
 

@@ -11,7 +11,7 @@ public static class MainStage
 {
     static DesignService.Server s_Service;
 
-    public static DesignService.Server Start(Action<DesignService.Server> fill = null)
+    public static DesignService.Server Start(Action<DesignService.Server> fill = null, bool guide = false)
     {
         // The class's later tests find the program where the earlier left it, with the service's data
         // that it loaded (so every test of a class gives the same fill).
@@ -35,8 +35,15 @@ public static class MainStage
         Host.LoadFirstScene();
         Host.Run(1000, new[] { "13800000000", "secret1" }, () => UIMgr.Instance.IsOpen("HomePageView"));
         if (!UIMgr.Instance.IsOpen("HomePageView")) throw new InvalidOperationException("Main not reached: " + StageMgr.Instance.currentStage);
-        // The home page's first frame, which starts its buttons.
-        PlayerLoop.RunFrames(1);
+        // The home page's first frames, which start its buttons and the first start's novice guide;
+        // the user closes the guide unless the test follows it.
+        PlayerLoop.RunFrames(5);
+        if (!guide)
+        {
+            UnityEngine.Object.FindObjectOfType<NoviceGuideView>().close.onClick.Invoke();
+            PlayerLoop.RunFrames(1);
+            AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
+        }
         return s_Service;
     }
 

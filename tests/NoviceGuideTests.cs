@@ -1,0 +1,32 @@
+using UnityEngine;
+using Xunit;
+
+// The novice guide of a first start: shown over the home page once Main is reached, and stepped
+// from its first step to its last on the home page's own buttons.
+public class NoviceGuideTests
+{
+    [Fact]
+    public void AFirstStartShowsTheGuideAndItStepsToItsEnd()
+    {
+        MainStage.Start(guide: true);
+        GuideManager guide = GuideManager.Instance;
+        NoviceGuideView view = Object.FindObjectOfType<NoviceGuideView>();
+        HomePageView home = Object.FindObjectOfType<HomePageView>();
+        Assert.Equal(1, guide.currGuideStep.id);
+
+        // The welcome, then the page toggle and the teaching button, each highlighted and clicked.
+        view.style1.btnNext.onClick.Invoke();
+        PlayerLoop.RunFrames(5);
+        Assert.Equal((2, home.togTurnPage.transform.position), (guide.currGuideStep.id, view.style1.guideMask._rectTrans.position));
+        view.style1.guideMask.btnMask.onClick.Invoke();
+        PlayerLoop.RunFrames(5);
+        Assert.True(home.togTurnPage.isOn);
+        Assert.Equal((3, home.btnJiaoXue.transform.position), (guide.currGuideStep.id, view.style1.guideMask._rectTrans.position));
+        view.style1.guideMask.btnMask.onClick.Invoke();
+        PlayerLoop.RunFrames(5);
+
+        Assert.True(UIMgr.Instance.IsOpen("TeachingView"));
+        Assert.False(guide.IsGuide);
+        Assert.False(UIMgr.Instance.IsOpen("NoviceGuideView"));
+    }
+}
