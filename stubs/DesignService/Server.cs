@@ -115,6 +115,7 @@ namespace DesignService
             AddHomeRoutes();
             AddCustomerRoutes();
             AddRenderRoutes();
+            AddShareRoutes();
         }
 
         /// <summary>Gives the service a user that may sign in (by phone, or by email when the name holds '@').</summary>
