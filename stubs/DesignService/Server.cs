@@ -120,6 +120,7 @@ namespace DesignService
             AddRenderRoutes();
             AddAccountRoutes();
             AddAlbumRoutes();
+            AddShareRoutes();
         }
 
         /// <summary>Gives the service a user that may sign in (by phone, or by email when the name holds '@').</summary>
