@@ -1,6 +1,9 @@
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 // The plane editor opened from the home page: the top wall sized in its size view and built as a
@@ -38,6 +41,40 @@ public class PlaneEditorTests
         Transform cutH = view.transform.Find("uiright/list_content/list_state/UIEditorRightStatePlane(Clone)/box_cut_h/event_ui");
         ExecuteEvents.Execute(cutH.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
         Assert.Equal(Custom2DState.cut_horizontal, ((PlaneEditorControl2D)editor.contrl2d).drawstate);
+        Assert.Empty(errors);
+    }
+
+    // The wall cut across at 1000 and 1800 mm with the horizontal cut (the tool clicked again makes
+    // the cuts), a piece clicked in the plan shows its panel with the piece's size.
+    [Fact]
+    public void APieceOfTheCutWallClickedShowsItsPanel()
+    {
+        MainStage.Start(Wall);
+        List<string> errors = MainStage.Logged(LogType.Exception);
+        Home().topWallButton.btnBig.onClick.Invoke();
+        UIMgr.Instance.GetUI("CustomSizeView").GetComponent<CustomSizeView>().btnConfirm.onClick.Invoke();
+        PlayerLoop.RunFrames(5);
+        EditorView view = Editor();
+        var plane = (PlaneEditorControl2D)view.GetEditorControl().contrl2d;
+        GameObject events = ModelViewer.ActivateModelViewer.cameraEvents.gameObject;
+        void Click(Vector2 mm)
+        {
+            var at = new PointerEventData(EventSystem.current) { position = plane.PlanePoint2MMToScreenPoint2(mm) };
+            ExecuteEvents.Execute(events, at, ExecuteEvents.pointerDownHandler);
+            ExecuteEvents.Execute(events, at, ExecuteEvents.pointerUpHandler);
+            PlayerLoop.RunFrames(1);
+        }
+        GameObject cutH = view.transform.Find("uiright/list_content/list_state/UIEditorRightStatePlane(Clone)/box_cut_h/event_ui").gameObject;
+        ExecuteEvents.Execute(cutH, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        Click(new Vector2(1500, 1000));
+        Click(new Vector2(1500, 1800));
+        ExecuteEvents.Execute(cutH, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        PlayerLoop.RunFrames(3);
+
+        Click(new Vector2(1500, 500));
+        ObjInfoPlaneAreaView panel = view.GetComponentsInChildren<ObjInfoPlaneAreaView>().Single();
+        string Size(string field) => ((Component)typeof(ObjInfoPlaneAreaView).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel)).GetComponentInChildren<InputField>().text;
+        Assert.Equal(("4000", "1000"), (Size("input_tog_size_h"), Size("input_tog_size_v")));
         Assert.Empty(errors);
     }
 

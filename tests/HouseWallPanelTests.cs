@@ -1,0 +1,51 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Data.House.Client;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+// The wall's panel of the house editor (its layout gives it the scroll view above its content).
+public class HouseWallPanelTests
+{
+    // A wall of a room drawn in a new house's plan, clicked there, shows its panel; a thickness typed
+    // on the panel changes that wall alone, and one that is not a number changes nothing.
+    [Fact]
+    public void AThicknessTypedInTheWallsPanelChangesThatWall()
+    {
+        MainStage.Start();
+        try
+        {
+            Time.captureDeltaTime = 0.1f;
+            UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnQFXT.btnBig.onClick.Invoke();
+            EditorView view = UIMgr.Instance.GetUI("EditorView").GetComponent<EditorView>();
+            var editor = (HouseEditorControlMng)view.GetEditorControl();
+            HouseDesignTests.RunUntil(() => editor.state == EditorState.free);
+            List<string> errors = MainStage.Logged(LogType.Exception, LogType.Error);
+            HouseDesignTests.DrawRoom(view, editor);
+
+            // The front wall, on y = 0, clicked in the plan.
+            GameObject events = ModelViewer.ActivateModelViewer.cameraEvents.gameObject;
+            Vector2 at = ((HouseEditorControl2D)editor.contrl2d).PlanePoint2MMToScreenPoint2(new Vector2(2000, 0));
+            HouseDesignTests.Send(events, at, ExecuteEvents.pointerDownHandler);
+            HouseDesignTests.Send(events, at, ExecuteEvents.pointerUpHandler);
+            ObjInfoHouseWallView panel = view.GetComponentsInChildren<ObjInfoHouseWallView>().Single();
+            var up = (InputField)typeof(ObjInfoHouseWallView).GetField("input_wall_hd_up", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
+            Assert.Equal("100", up.text);
+
+            up.text = "150";
+            up.onEndEdit.Invoke(up.text);
+            Assert.Equal(new[] { 200, 200, 200, 300 }, Thicknesses(editor));
+            up.text = "abc";
+            up.onEndEdit.Invoke(up.text);
+            Assert.Equal(new[] { 200, 200, 200, 300 }, Thicknesses(editor));
+            Assert.Empty(errors);
+        }
+        finally { Time.captureDeltaTime = 0; }
+    }
+
+    // The walls' thicknesses in the order drawn: left, back, right, front.
+    static int[] Thicknesses(HouseEditorControlMng editor) => editor.mng.GetWalls().Select(w => (int)w.GetDataRef<CCenterLine>().thickness).ToArray();
+}
