@@ -1,18 +1,19 @@
 public partial class CoumnArkDesignCtl
 {
     /// <summary>
-    /// Column-cabinet part kinds, by the catalogue identity that names them.
+    /// Column-cabinet part kinds, by the catalogue identity that names them (as FCLDesignCrl reads
+    /// the same kinds).
     /// </summary>
     public static class CabinetData
     {
-        public enum CoumnArkType
+        public static class CoumnArkType
         {
-            WaiKuang,   //外框
-            ChouMian,   //抽面
-            PingKaiMen, //平开门
-            YiMen,      //移门
-            LvBoMen,
-            LaShou,     //拉手
+            public const string WaiKuang = "106";   //外框
+            public const string ChouMian = "108";   //抽面
+            public const string PingKaiMen = "104"; //平开门
+            public const string YiMen = "105";      //移门
+            public const string LvBoMen = "126";
+            public const string LaShou = "109";     //拉手
         }
     }
 }

@@ -1,27 +1,43 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using Config;
+using ModelClass;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 // The column cabinet editor, opened from the home page: a cabinet type picked in its new-cabinet
 // dialog from the service's cabinet catalogue (85) with the sizes the program holds for it, a size
-// picked from the type's list, and the editor left for the home page.
+// picked from the type's list, the cabinet's frame and parts picked from the parts' catalogue (2,
+// under the models' root 1) whose models the service serves, and the editor left for the home page.
 public class ColumnArkTests
 {
+    // The catalogues, and the parts' models: a frame of 18 mm boards (its catalogue's identity 106
+    // is the frames' kind), a shelf, a door (104), a drawer front (108) and a drawer.
+    static void Fill(DesignService.Server s)
+    {
+        s.Add("category", new { id = 85, name = "整柜", children = new[] { new { id = 95, name = "衣柜", pid = 85,
+            children = new[] { new { id = 200, name = "单列", pid = 95 }, new { id = 201, name = "多列", pid = 95 } } } } });
+        s.Add("category", new Catalogue(1, "Models", 0, null, new List<Catalogue> { new Catalogue(2, "Parts", 1, null, new List<Catalogue> {
+            new Catalogue(311, "Frames", 2, "106"), new Catalogue(312, "Shelves", 2), new Catalogue(313, "Doors", 2, "104"),
+            new Catalogue(314, "Fronts", 2, "108"), new Catalogue(315, "Drawers", 2) }) }));
+        Model.Cabinet(1600, 2100, 550).Give(s, 3101, "Frame", 311, "外框");
+        Model.Cabinet(800, 2000, 500).Give(s, 3106, "Narrow frame", 311, "外框");
+        Model.Shelf(564, 500).Give(s, 3102, "Shelf", 312, "横板");
+        Model.Panel(500, 2000, 18).Give(s, 3103, "Door", 313, "平开门");
+        Model.Panel(500, 200, 18).Give(s, 3104, "Front", 314, "抽面");
+        Model.Panel(500, 200, 450).Give(s, 3105, "Drawer", 315, "外抽");
+    }
+
     [Fact]
     public void ATypeAndSizePickedInTheNewCabinetDialogAreTheCabinetsSize()
     {
-        MainStage.Start(s => s.Add("category", new { id = 85, name = "整柜", children = new[] { new { id = 95, name = "衣柜", pid = 85,
-            children = new[] { new { id = 200, name = "单列", pid = 95 }, new { id = 201, name = "多列", pid = 95 } } } } }));
-        UnityEngine.Object.FindObjectOfType<HomePageView>().cabinetButton.btnBig.onClick.Invoke();
-        PlayerLoop.RunFrames(1);
-        CoumnArkDesignCtl ark = UIMgr.Instance.GetUI("ColumnArkDesignView").GetComponent<CoumnArkDesignCtl>();
+        CoumnArkDesignCtl ark = Open();
         Assert.True(ark.rectNewCoumnArk.gameObject.activeSelf);
         Assert.Equal("衣柜", Assert.Single(ark.dropDownCatalogue.options).text);
 
-        Toggle[] types = ark.togCoumnArkItem.transform.parent.GetComponentsInChildren<Toggle>();
-        Array.Find(types, t => t.name == "多列").isOn = true;
-        ark.btnNewSave.onClick.Invoke();
+        New(ark, "多列");
         Assert.False(ark.rectNewCoumnArk.gameObject.activeSelf);
         Assert.Equal(("衣柜", "多列", "1600", "2100", "550"), (ark.textCatalogueInfo.text, ark.textNameInfo.text,
             ark.inputWidthInfo.text, ark.inputHeightInfo.text, ark.inputThickInfo.text));
@@ -29,11 +45,103 @@ public class ColumnArkTests
         ark.redactDropDown.value = 1;
         Assert.Equal(("三门", "2400"), (ark.redactDropDown.options[1].text, ark.inputWidthInfo.text));
         Assert.Equal((2400, 2100, 550), (CoumnArkDesignCtl.currentWidth, CoumnArkDesignCtl.currentHeight, CoumnArkDesignCtl.currentThick));
+        Close(ark);
+    }
 
+    // A one-column cabinet (450 x 2100 x 550) gets its frame, then a shelf, a door, a drawer and its
+    // front from the catalogue, each fitted to the frame, the part selected with its info window
+    // open, and each add ends in the cabinet's record, which lists the parts' components.
+    [Fact]
+    public void ACabinetGetsItsFrameAShelfADoorAndADrawerFromTheCatalogue()
+    {
+        CoumnArkDesignCtl ark = Open();
+        List<string> errors = MainStage.Logged(LogType.Exception);
+        New(ark, "单列");
+
+        Pick(ark, "Frames", "Frame");
+        ModelGroupCtl frame = Frame(ark);
+        Assert.Equal((3101, new Vector3(450, 2100, 550)), (frame.componentId, frame.GetSize));
+        Pick(ark, "Shelves", "Shelf");
+        Pick(ark, "Doors", "Door");
+        Pick(ark, "Drawers", "Drawer");
+        Pick(ark, "Fronts", "Front");
+
+        Assert.Equal(new Vector3(414, 18, 550), Part(frame, ComponentType.横板).GetSize);
+        Assert.Equal(new Vector3(450, 2100, 18), Part(frame, ComponentType.平开门).GetSize);
+        Assert.Equal(414, Part(frame, ComponentType.外抽).zoomWidth);
+        ModelGroupCtl front = Part(frame, ComponentType.抽面);
+        Assert.Equal(new Vector3(414, 200, 18), front.GetSize);
+        Assert.Contains(front.childMAMs[0], ModelViewer.ActivateModelViewer.modelCtrl.selectMgr.SelectList);
+        Assert.True(ark.modelInfoWindow.gameObject.activeInHierarchy);
+        Assert.Equal(new long[] { 3101, 3102, 3103, 3104, 3105 }, ark.currentColumnArk.componentIDs.OrderBy(id => id));
+        Assert.Empty(errors);
+        Close(ark);
+    }
+
+    // A frame picked for a cabinet that has one asks to replace it, and confirmed, is the cabinet's
+    // one frame.
+    [Fact]
+    public void AnotherFramePickedReplacesTheCabinetsFrame()
+    {
+        CoumnArkDesignCtl ark = Open();
+        New(ark, "单列");
+        Pick(ark, "Frames", "Frame");
+
+        Pick(ark, "Frames", "Narrow frame");
+        AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+
+        ModelGroupCtl frame = Assert.Single(UnityEngine.Object.FindObjectsOfType<ModelGroupCtl>(), m => m.componentType == ComponentType.外框);
+        Assert.Same(frame, Frame(ark));
+        Assert.Equal(3106, frame.componentId);
+        Close(ark);
+    }
+
+    // The home page's cabinet button, from the program run to Main.
+    static CoumnArkDesignCtl Open()
+    {
+        MainStage.Start(Fill);
+        UnityEngine.Object.FindObjectOfType<HomePageView>().cabinetButton.btnBig.onClick.Invoke();
+        PlayerLoop.RunFrames(1);
+        // The parts' size labels turn to the camera a tenth of a second after they show.
+        Time.captureDeltaTime = 0.1f;
+        return UIMgr.Instance.GetUI("ColumnArkDesignView").GetComponent<CoumnArkDesignCtl>();
+    }
+
+    // A type picked in the new-cabinet dialog and saved.
+    static void New(CoumnArkDesignCtl ark, string type)
+    {
+        Array.Find(ark.togCoumnArkItem.transform.parent.GetComponentsInChildren<Toggle>(), t => t.name == type).isOn = true;
+        ark.btnNewSave.onClick.Invoke();
+        PlayerLoop.RunFrames(1);
+    }
+
+    // The model tab's parts list: the catalogue's tab, then its item clicked; the component's model
+    // is downloaded and put in.
+    static void Pick(CoumnArkDesignCtl ark, string catalogue, string item)
+    {
+        ark.togModel.isOn = true;
+        ark.togJCComponent.isOn = true;
+        ark.componentListView.GetComponentsInChildren<CatalogItem>().Single(c => c.name.StartsWith(catalogue)).GetComponent<Toggle>().isOn = true;
+        PlayerLoop.RunFrames(1);
+        ark.componentListView.GetComponentsInChildren<ComponentItem>().Single(i => i.textName.text == item).btnClik.onClick.Invoke();
+        FclDesignTests.Until(() => !UIMgr.Instance.IsOpen("LoadingView"));
+        PlayerLoop.RunFrames(1);
+    }
+
+    static ModelGroupCtl Frame(CoumnArkDesignCtl ark) => (ModelGroupCtl)typeof(CoumnArkDesignCtl)
+        .GetField("modelFrames", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(ark);
+
+    static ModelGroupCtl Part(ModelGroupCtl frame, ComponentType type) => Assert.Single(frame.GetMGCsForChildOnType(type, true, false));
+
+    // The editor's return, confirmed, goes back to the home page.
+    static void Close(CoumnArkDesignCtl ark)
+    {
         ark.returnBtn.onClick.Invoke();
         PlayerLoop.RunFrames(1);
         AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
         PlayerLoop.RunFrames(1);
+        Time.captureDeltaTime = 0;
         Assert.False(UIMgr.Instance.IsOpen("ColumnArkDesignView"));
         Assert.True(UIMgr.Instance.GetUI("HomePageView").activeSelf);
     }
