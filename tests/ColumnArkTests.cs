@@ -13,17 +13,22 @@ using Xunit;
 // under the models' root 1) whose models the service serves, and the editor left for the home page.
 public class ColumnArkTests
 {
-    // The catalogues, and the parts' models: a frame of 18 mm boards (its catalogue's identity 106
-    // is the frames' kind), a shelf, a door (104), a drawer front (108) and a drawer.
     static void Fill(DesignService.Server s)
     {
         s.Add("category", new { id = 85, name = "整柜", children = new[] { new { id = 95, name = "衣柜", pid = 85,
             children = new[] { new { id = 200, name = "单列", pid = 95 }, new { id = 201, name = "多列", pid = 95 } } } } });
+        Parts(s);
+    }
+
+    // The parts' catalogue and models: a frame of 18 mm boards (of the cabinets' catalogue 15, whose
+    // identity 106 is the frames' kind), a shelf, a door (104), a drawer front (108) and a drawer.
+    internal static void Parts(DesignService.Server s)
+    {
         s.Add("category", new Catalogue(1, "Models", 0, null, new List<Catalogue> { new Catalogue(2, "Parts", 1, null, new List<Catalogue> {
-            new Catalogue(311, "Frames", 2, "106"), new Catalogue(312, "Shelves", 2), new Catalogue(313, "Doors", 2, "104"),
+            new Catalogue(15, "Frames", 2, "106"), new Catalogue(312, "Shelves", 2), new Catalogue(313, "Doors", 2, "104"),
             new Catalogue(314, "Fronts", 2, "108"), new Catalogue(315, "Drawers", 2) }) }));
-        Model.Cabinet(1600, 2100, 550).Give(s, 3101, "Frame", 311, "外框");
-        Model.Cabinet(800, 2000, 500).Give(s, 3106, "Narrow frame", 311, "外框");
+        Model.Cabinet(1200, 2400, 600).Give(s, 3101, "Frame", 15, "外框");
+        Model.Cabinet(800, 2000, 500).Give(s, 3106, "Narrow frame", 15, "外框");
         Model.Shelf(564, 500).Give(s, 3102, "Shelf", 312, "横板");
         Model.Panel(500, 2000, 18).Give(s, 3103, "Door", 313, "平开门");
         Model.Panel(500, 200, 18).Give(s, 3104, "Front", 314, "抽面");

@@ -1,49 +1,64 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading;
 using Config;
+using ModelClass;
+using PELDALIA.RoomScene;
 using UIClass;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The made-to-measure cabinet: picked in the scheme chooser that the home page opens, and opened
-// in its design view.
+// in its design view in its room, where a cabinet is picked from the parts' catalogue, sized and
+// given a shelf. The tests of the class go on in the one design view.
 public class FclDesignTests
 {
     // From Main, the home page's button opens the chooser on the cabinets' first category and type,
     // which lists the service's schemes of that type; the user types the size, asks again, and
-    // clicks the scheme, whose file is fetched and opened in the design view at that size.
+    // clicks the scheme, whose file is fetched and opened in the design view at that size, in the
+    // room that the service's component 2513 models, its 100 mm walls around the design.
     [Fact]
     public void ASchemePickedInTheChooserOpensInTheDesignView()
     {
-        var errors = new List<string>();
-        MainStage.Start(Fill);
-        Application.LogCallback log = (message, stack, type) => { if (type == LogType.Exception) errors.Add(message + "\n" + stack); };
-        Application.logMessageReceived += log;
-        Time.captureDeltaTime = 0.1f;
-        try
-        {
-            PreviewProjectItem item = Choose();
-            Assert.Equal("Wardrobe", item.text_ProjectName.text);
+        List<string> errors = Open();
 
-            item.btnFull.onClick.Invoke();
-            PlayerLoop.RunFrames(20);
-
-            Assert.True(UIMgr.Instance.IsOpen("FCLDesignView"));
-            Assert.Same(UIMgr.Instance.GetUI("FCLDesignView").GetComponent<FCLDesignCrl>(), FCLDesignCrl.Instance);
-            Assert.Equal(500, FCLDesignCrl.Instance.fclConfig.id);
-            Assert.Equal(new Vector3(1200, 2400, 600), FCLDesignCrl.Instance.rootMgc.GetSize);
-            Assert.Empty(errors);
-        }
-        finally
-        {
-            Time.captureDeltaTime = 0;
-            Application.logMessageReceived -= log;
-        }
+        Assert.True(UIMgr.Instance.IsOpen("FCLDesignView"));
+        Assert.Same(UIMgr.Instance.GetUI("FCLDesignView").GetComponent<FCLDesignCrl>(), FCLDesignCrl.Instance);
+        Assert.Equal(500, FCLDesignCrl.Instance.fclConfig.id);
+        Assert.Equal(new Vector3(1200, 2400, 600), FCLDesignCrl.Instance.rootMgc.GetSize);
+        Assert.Equal((2513, new Vector3(1400, 2600, 800)), (RoomCtrl.Instance.mgc.componentId, RoomCtrl.Instance.mgc.GetSize));
+        Assert.Empty(errors);
     }
 
-    // The cabinets' category and type, and a 1200 x 2400 x 600 wardrobe scheme of that type.
+    // A cabinet picked from the model tab's parts and confirmed stands in the design, selected; the
+    // width typed in the design's info window stretches it and its boards; a shelf picked for it
+    // goes in between its sides, and follows the next width.
+    [Fact]
+    public void ACabinetPickedFromTheCatalogueIsStretchedByTheDesignsWidthAndGetsAShelf()
+    {
+        List<string> errors = Open();
+        FCLDesignCrl fcl = FCLDesignCrl.Instance;
+        ModelGroupCtl cabinet = AddCabinet(fcl);
+        Assert.Equal((3101, new Vector3(1200, 2400, 600)), (cabinet.componentId, cabinet.GetSize));
+
+        Width(fcl, "1500");
+        Assert.Equal(new Vector3(1500, 2400, 600), cabinet.GetSize);
+        Assert.Equal(1464, cabinet.boardDic[BoardDirection.顶板][0].zoomWidth);
+        ModelViewer.ActivateModelViewer.modelCtrl.Select(cabinet, true);
+        Pick(fcl, "Shelves", "Shelf");
+        ModelGroupCtl shelf = Assert.Single(cabinet.GetMGCsForChildOnType(ComponentType.横板));
+        Assert.Equal(new Vector3(1464, 18, 600), shelf.GetSize);
+        Width(fcl, "1800");
+        Assert.Equal(1764, shelf.zoomWidth);
+        Assert.Empty(errors);
+        ModelViewer.ActivateModelViewer.modelCtrl.Delete(cabinet);
+    }
+
+    // The cabinets' category and type, and a 1200 x 2400 x 600 wardrobe scheme of that type; the
+    // parts' catalogue, as the column cabinet reads it, and the design's room.
     internal static void Fill(DesignService.Server s)
     {
         s.Add("category", new Catalogue(84, "整柜", 0, null, new List<Catalogue>
@@ -54,6 +69,22 @@ public class FclDesignTests
         s.PutFile("wardrobe.png", new Texture2D(16, 16).EncodeToPNG());
         s.Add("component", new { id = 500, name = "Wardrobe", cid = 87, update_time = 1, width = 1200, height = 2400, depth = 600,
             storage_path = DesignService.Server.FileHost + "wardrobe.json", thumbnail = DesignService.Server.FileHost + "wardrobe.png" });
+        ColumnArkTests.Parts(s);
+        Model.Room().Give(s, 2513, "Room", 1, null, true);
+    }
+
+    // The wardrobe picked in the chooser and opened in the design view, once for the class; the
+    // exceptions logged from there on.
+    internal static List<string> Open()
+    {
+        MainStage.Start(Fill);
+        Time.captureDeltaTime = 0.1f;
+        if (!UIMgr.Instance.IsOpen("FCLDesignView"))
+        {
+            Choose().btnFull.onClick.Invoke();
+            PlayerLoop.RunFrames(20);
+        }
+        return MainStage.Logged(LogType.Exception);
     }
 
     // The home page's button opens the chooser; the size typed, the search is asked again and its
@@ -70,6 +101,38 @@ public class FclDesignTests
         Until(() => chooser.uiMultiScroller._itemList.Count == 1
             && (item = chooser.uiMultiScroller._itemList[0].GetComponent<PreviewProjectItem>()).btnFull.enabled);
         return item;
+    }
+
+    // The frame picked with nothing selected, and its adding to the design confirmed.
+    internal static ModelGroupCtl AddCabinet(FCLDesignCrl fcl)
+    {
+        ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected();
+        Pick(fcl, "Frames", "Frame");
+        AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        return Assert.Single(fcl.rootMgc.GetMGCsForChildOnType(ComponentType.外框, false));
+    }
+
+    // The model tab's parts: the catalogue's tab, then its item clicked; the component's model is
+    // downloaded and put in.
+    internal static void Pick(FCLDesignCrl fcl, string catalogue, string item)
+    {
+        fcl.togModel.isOn = true;
+        fcl.togComponent.isOn = true;
+        fcl.componentListView.GetComponentsInChildren<CatalogItem>().Single(c => c.name.StartsWith(catalogue)).GetComponent<Toggle>().isOn = true;
+        PlayerLoop.RunFrames(1);
+        fcl.componentListView.GetComponentsInChildren<ComponentItem>().Single(i => i.textName.text == item).btnClik.onClick.Invoke();
+        Until(() => !UIMgr.Instance.IsOpen("LoadingView"));
+        PlayerLoop.RunFrames(2);
+    }
+
+    // The design's width typed in its info window, with nothing selected.
+    static void Width(FCLDesignCrl fcl, string width)
+    {
+        ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected();
+        fcl.btnFCLInfo.onClick.Invoke();
+        fcl.fclInfoWindow.inputAllWidth.onEndEdit.Invoke(width);
+        fcl.fclInfoWindow.btnClose.onClick.Invoke();
     }
 
     // Runs frames until the condition holds, the service's answers coming in between.

@@ -16,9 +16,9 @@ public class FclOutputTests
     static readonly List<string> s_Errors = new List<string>();
 
     // The wardrobe picked in the chooser and opened in the design view, as FclDesignTests does, with
-    // the drawing template that the loading stage downloads (its block "0" is the frame). The
-    // scheme's frame model comes in a bundle, which holds art: the test makes the frame, filling
-    // the design's root. The tests of the class go on in the one design view.
+    // the drawing template that the loading stage downloads (its block "0" is the frame), and a
+    // 1200 x 2400 x 600 cabinet picked from the parts' catalogue, filling the design. The tests of
+    // the class go on in the one design view.
     static void Open()
     {
         MainStage.Start(s =>
@@ -36,7 +36,7 @@ public class FclOutputTests
         Time.captureDeltaTime = 0.1f;
         FclDesignTests.Choose().btnFull.onClick.Invoke();
         PlayerLoop.RunFrames(20);
-        CabinetTests.AddCabinet(FCLDesignCrl.Instance.rootMgc.GetSize);
+        FclDesignTests.AddCabinet(FCLDesignCrl.Instance);
     }
 
     // The drawing of the open 1200 x 2400 x 600 wardrobe is saved as DXF with its sizes as

@@ -76,11 +76,32 @@ internal sealed class Model
     }
 
     // The model given to the service as the file of a component of the catalogue cid.
-    internal void Give(DesignService.Server service, long id, string name, long cid, string identity = null)
+    // The made-to-measure design's room: a box of six 100 mm walls around a 1000 mm cube, each wall a
+    // group named for its side.
+    internal static Model Room()
+    {
+        var room = new Model(1200, 1200, 1200, new { thickness_Left = 100, thickness_Right = 100, thickness_Up = 100, thickness_Down = 100, thickness_Front = 100, thickness_Back = 100 });
+        var sides = new (string name, Vector3 at, Vector3 half)[]
+        {
+            ("Left", new Vector3(-0.55f, 0.6f, 0.6f), new Vector3(0.05f, 0.6f, 0.6f)), ("Right", new Vector3(0.55f, 0.6f, 0.6f), new Vector3(0.05f, 0.6f, 0.6f)),
+            ("Down", new Vector3(0, 0.05f, 0.6f), new Vector3(0.6f, 0.05f, 0.6f)), ("Up", new Vector3(0, 1.15f, 0.6f), new Vector3(0.6f, 0.05f, 0.6f)),
+            ("Front", new Vector3(0, 0.6f, 0.05f), new Vector3(0.6f, 0.6f, 0.05f)), ("Behind", new Vector3(0, 0.6f, 1.15f), new Vector3(0.6f, 0.6f, 0.05f)),
+        };
+        foreach (var (name, at, half) in sides)
+        {
+            Vector3 size = half * 2000;
+            room.Group(name, at, Mathf.RoundToInt(size.x), Mathf.RoundToInt(size.y), Mathf.RoundToInt(size.z))
+                .Board(name + "/墙", Vector3.zero, -half, half, true, true, true);
+        }
+        return room;
+    }
+
+    // A basic component's file is downloaded when the program loads.
+    internal void Give(DesignService.Server service, long id, string name, long cid, string identity = null, bool basic = false)
     {
         service.PutFile("model" + id + ".bundle", Encoding.UTF8.GetBytes(m_Layout.ToString()));
         service.PutFile("model" + id + ".png", new Texture2D(16, 16).EncodeToPNG());
-        service.Add("component", new { id, name, cid, identity, update_time = 1, storage_path = "model" + id + ".bundle", thumbnail = "model" + id + ".png" });
+        service.Add("component", new { id, name, cid, identity, basic, update_time = 1, storage_path = "model" + id + ".bundle", thumbnail = "model" + id + ".png" });
     }
 
     // The twelve triangles of a box's six faces, on its corners numbered by x, y and z bits.
