@@ -36,7 +36,7 @@ internal sealed class Model
         {
             ["Transform"] = new JObject { ["localPosition"] = Vector(pivot) },
             ["MeshFilter"] = new JObject { ["sharedMesh"] = new JObject { ["vertices"] = corners, ["triangles"] = new JArray(s_Box) } },
-            ["MeshRenderer"] = new JObject(),
+            ["MeshRenderer"] = new JObject { ["sharedMaterial"] = new JObject { ["name"] = "亚光" } },
             ["ModelAttrModifier"] = board,
         };
         return this;

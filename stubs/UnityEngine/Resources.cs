@@ -118,11 +118,12 @@ namespace UnityEngine
             catch (Newtonsoft.Json.JsonReaderException) { return null; }
             var go = new GameObject(name) { m_IsAsset = true };
             GameObject.s_Roots.Remove(go);
-            Lay(go, layout);
+            // A model holds only the references that its layout gives: the others are none.
+            Lay(go, layout, false);
             return go;
         }
 
-        static void Lay(GameObject prefab, JObject layout)
+        static void Lay(GameObject prefab, JObject layout, bool fill = true)
         {
             var members = new List<Action>();
             var added = new List<Component>();
@@ -142,7 +143,7 @@ namespace UnityEngine
                 }
             }
             foreach (Action set in members) set();
-            foreach (Component c in added) Fill(c, new HashSet<Type> { c.GetType() });
+            if (fill) foreach (Component c in added) Fill(c, new HashSet<Type> { c.GetType() });
         }
 
         static Type Concrete(Type type)
@@ -193,7 +194,8 @@ namespace UnityEngine
             }
             if (value is JObject members && (typeof(Object).IsAssignableFrom(type) || type.IsDefined(typeof(SerializableAttribute), false)))
             {
-                object made = Activator.CreateInstance(type);
+                // A material, which Unity makes only from a shader, starts from none.
+                object made = type == typeof(Material) ? new Material((Shader)null) : Activator.CreateInstance(type);
                 foreach (JProperty m in members.Properties()) Set(made, m.Name, m.Value, root);
                 return made;
             }
