@@ -57,15 +57,20 @@ public class FclDesignTests
         ModelViewer.ActivateModelViewer.modelCtrl.Delete(cabinet);
     }
 
-    // The cabinets' category and type, and a 1200 x 2400 x 600 wardrobe scheme of that type; the
-    // parts' catalogue, as the column cabinet reads it, and the design's room.
-    internal static void Fill(DesignService.Server s)
+    // The cabinets' category and type, and a 1200 x 2400 x 600 wardrobe scheme of that type (its
+    // file the scheme given, else an empty frame); the parts' catalogue, as the column cabinet
+    // reads it, and the design's room.
+    internal static void Fill(DesignService.Server s) => Fill(s, null);
+
+    internal static void Fill(DesignService.Server s, FCL scheme)
     {
         s.Add("category", new Catalogue(84, "整柜", 0, null, new List<Catalogue>
         {
             new Catalogue(86, "衣柜", 84, null, new List<Catalogue> { new Catalogue(87, "一字型", 86, "0") })
         }));
-        s.PutFile("wardrobe.json", System.Text.Encoding.UTF8.GetBytes("{\"version\":2,\"frames\":{\"zoomWidth\":1200,\"zoomHigh\":2400,\"zoomThick\":600}}"));
+        scheme = scheme ?? new FCL { version = 2, frames = new ComponentModel() };
+        scheme.frames.SetSize(new Vector3(1200, 2400, 600));
+        s.PutFile("wardrobe.json", System.Text.Encoding.UTF8.GetBytes(ZalreRen.JsonHelper.ConvertJson(scheme)));
         s.PutFile("wardrobe.png", new Texture2D(16, 16).EncodeToPNG());
         s.Add("component", new { id = 500, name = "Wardrobe", cid = 87, update_time = 1, width = 1200, height = 2400, depth = 600,
             storage_path = DesignService.Server.FileHost + "wardrobe.json", thumbnail = DesignService.Server.FileHost + "wardrobe.png" });
