@@ -34,9 +34,10 @@ public class FclColourTests
         s.Add("component", new { id = 602, name = "Walnut", basic = true, cid = 112, remark = "1", thumbnail = "walnut.png", storage_path = "walnut.png" });
     }
 
-    // With the texture tab on, the selected cabinet's panel has a tab for each side with textures
-    // and their swatches; walnut clicked on the left side's tab textures the left side and the right
-    // side linked to it, not the top; oak clicked on the right side's tab textures it alone.
+    // With the texture tab on, the cabinet clicked shows its panel, which has a tab for each side
+    // with textures and their swatches; walnut clicked on the left side's tab textures the left
+    // side and the right side linked to it, not the top; oak clicked on the right side's tab
+    // textures it alone.
     [Fact]
     public void ASwatchPickedForASideTexturesItAndTheSideLinkedToIt()
     {
@@ -44,8 +45,8 @@ public class FclColourTests
         List<string> errors = FclDesignTests.Open();
         FCLDesignCrl fcl = FCLDesignCrl.Instance;
         ModelGroupCtl cabinet = Assert.Single(fcl.rootMgc.GetMGCsForChildOnType(ComponentType.外框, false));
-        ModelViewer.ActivateModelViewer.modelCtrl.Select(cabinet, true);
         fcl.togTexture.isOn = true;
+        FclDesignTests.Click(cabinet.childMAMs[0]);
         PlayerLoop.RunFrames(1);
 
         BlendentShowCtrl panel = fcl.blendentView.blendentShowCtrl;

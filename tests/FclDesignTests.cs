@@ -8,6 +8,7 @@ using ModelClass;
 using PELDALIA.RoomScene;
 using UIClass;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -33,9 +34,10 @@ public class FclDesignTests
         Assert.Empty(errors);
     }
 
-    // A cabinet picked from the model tab's parts and confirmed stands in the design, selected; the
-    // width typed in the design's info window stretches it and its boards; a shelf picked for it
-    // goes in between its sides, and follows the next width.
+    // A cabinet picked from the model tab's parts and confirmed stands in the design; the width
+    // typed in the design's info window stretches it and its boards; clicked, it shows its info;
+    // a shelf picked for it goes in between its sides and follows the next width, and the shelf
+    // clicked shows its own info.
     [Fact]
     public void ACabinetPickedFromTheCatalogueIsStretchedByTheDesignsWidthAndGetsAShelf()
     {
@@ -47,14 +49,31 @@ public class FclDesignTests
         Width(fcl, "1500");
         Assert.Equal(new Vector3(1500, 2400, 600), cabinet.GetSize);
         Assert.Equal(1464, cabinet.boardDic[BoardDirection.顶板][0].zoomWidth);
-        ModelViewer.ActivateModelViewer.modelCtrl.Select(cabinet, true);
+        Click(cabinet.boardDic[BoardDirection.左侧板][0]);
+        Assert.Equal(("Frame", "1500"), (fcl.modelInfoWindow.titleName.text, fcl.modelInfoWindow.inputWidth.text));
         Pick(fcl, "Shelves", "Shelf");
         ModelGroupCtl shelf = Assert.Single(cabinet.GetMGCsForChildOnType(ComponentType.横板));
         Assert.Equal(new Vector3(1464, 18, 600), shelf.GetSize);
         Width(fcl, "1800");
         Assert.Equal(1764, shelf.zoomWidth);
+        Click(shelf.childMAMs[0]);
+        Assert.True(fcl.modelInfoWindow.gameObject.activeInHierarchy);
+        Assert.Equal(("Shelf", "1764", "18"), (fcl.modelInfoWindow.titleName.text, fcl.modelInfoWindow.inputWidth.text, fcl.modelInfoWindow.inputHeight.text));
         Assert.Empty(errors);
         ModelViewer.ActivateModelViewer.modelCtrl.Delete(cabinet);
+    }
+
+    // A click in the 3D view on the middle of a board, with nothing selected before.
+    internal static void Click(ModelAttrModifier board)
+    {
+        ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected();
+        Camera camera = ModelViewer.ActivateModelViewer.cameraCtrl.ModelCamera;
+        var click = new PointerEventData(EventSystem.current) { position = camera.WorldToScreenPoint(board.GetComponent<MeshRenderer>().bounds.center) };
+        GameObject view = ModelViewer.ActivateModelViewer.modelCtrl.ClickSelect.gameObject;
+        ExecuteEvents.Execute(view, click, ExecuteEvents.pointerDownHandler);
+        ExecuteEvents.Execute(view, click, ExecuteEvents.pointerUpHandler);
+        ExecuteEvents.Execute(view, click, ExecuteEvents.pointerClickHandler);
+        PlayerLoop.RunFrames(1);
     }
 
     // The cabinets' category and type, and a 1200 x 2400 x 600 wardrobe scheme of that type (its
