@@ -1,14 +1,15 @@
 using System.Collections.Generic;
-using System.Reflection;
+using System.Linq;
 using Config;
 using BelraDor;
 using ModelClass;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
-// The wood door: opened from the home page, a door set (frame and casings) and a leaf put in from
-// the catalogue (the models their bundles hold are art, so the test makes them), sized in the
-// view's fields, opened, and saved as a scheme.
+// The wood door: opened from the home page, a door set (frame and casings) and a leaf picked from
+// the model tab's catalogues (door sets 737 and leaves 738, under the models' root 1), whose
+// models the service serves, sized in the view's fields, opened, and saved as a scheme.
 public class WoodDoorTests
 {
     // Opened as the home page opens it: a door set and a leaf put in, the door made 1000 wide and
@@ -17,8 +18,8 @@ public class WoodDoorTests
     public void ADoorSetWithALeafSizedInTheViewIsSavedAsAScheme()
     {
         WoodDoorEditView view = Open();
-        Add(view, DoorSet(), Config(21, "套装门"));
-        Add(view, Leaf(), Config(22, "门扇"));
+        Pick(view, "Door sets", "Door set");
+        Pick(view, "Leaves", "Leaf");
         view.inputWidth.onEndEdit.Invoke("1000");
         view.inputHeight.onEndEdit.Invoke("2200");
         Catalogue doors = ConfigDataManger.Instance.suitDoorRoot;
@@ -53,19 +54,45 @@ public class WoodDoorTests
         Close(view);
     }
 
-    static void Add(WoodDoorEditView view, GameObject model, BasicComponent config)
+    // The leaf clicked in the 3D view is selected, which shows the edit button; the button opens the
+    // spell-plate editor on the leaf's panel, and its OK brings the door back.
+    [Fact]
+    public void ALeafClickedIsSelectedAndItsPanelOpensInTheSpellPlateEditor()
     {
-        // What the catalogue's click hands on once DataPool has loaded the component's model.
-        ConfigDataManger.Instance.AddCacheComponentDic(config);
-        typeof(WoodDoorEditView).GetMethod("AddModel", BindingFlags.Instance | BindingFlags.NonPublic)
-            .Invoke(view, new object[] { model, config, true, null, true });
+        WoodDoorEditView view = Open();
+        Pick(view, "Door sets", "Door set");
+        Pick(view, "Leaves", "Leaf");
+        ModelGroupCtl leaf = view.modelFrames.GetMGCsForChildOnType(ComponentType.门扇, false, false)[0];
+
+        FclDesignTests.Click(leaf.childMAMs[0]);
+        Assert.Equal(leaf.childMAMs, ModelViewer.ActivateModelViewer.modelCtrl.selectMgr.SelectList);
+        Assert.True(view.btnEdit.gameObject.activeSelf);
+        view.btnEdit.onClick.Invoke();
+        PlayerLoop.RunFrames(10);
+        EditorView editor = UIMgr.Instance.GetUI("EditorView").GetComponent<EditorView>();
+        Assert.IsType<SpellPlateEditorControlMng>(editor.GetEditorControl());
+        UnityEngine.EventSystems.ExecuteEvents.Execute(editor.transform.Find("uiright/event_ok/event_ui").gameObject,
+            new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current), UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
+        PlayerLoop.RunFrames(10);
+        Assert.True(UIMgr.Instance.GetUI("WoodDoorEditView").activeSelf);
+        Close(view);
+    }
+
+    // The model tab's catalogue, then its item clicked; the component's model is downloaded and put in.
+    static void Pick(WoodDoorEditView view, string catalogue, string item)
+    {
+        view.togModel.isOn = true;
+        view.componentList.GetComponentsInChildren<CatalogItem>().Single(c => c.name.StartsWith(catalogue)).GetComponent<Toggle>().isOn = true;
+        PlayerLoop.RunFrames(1);
+        view.componentList.GetComponentsInChildren<ComponentItem>().Single(i => i.textName.text == item).btnClik.onClick.Invoke();
+        FclDesignTests.Until(() => !UIMgr.Instance.IsOpen("LoadingView"));
         PlayerLoop.RunFrames(1);
     }
 
     // The home page's wood door button, from the program run to Main.
     static WoodDoorEditView Open()
     {
-        MainStage.Start();
+        MainStage.Start(Fill);
         Object.FindObjectOfType<HomePageView>().woodDoorButton.btnBig.onClick.Invoke();
         PlayerLoop.RunFrames(1);
         return WoodDoorEditView.Instance;
@@ -86,8 +113,8 @@ public class WoodDoorTests
     public void ARightOpeningDoorSwingsItsLeafTheOtherWay()
     {
         WoodDoorEditView view = Open();
-        Add(view, DoorSet(), Config(21, "套装门"));
-        Add(view, Leaf(), Config(22, "门扇"));
+        Pick(view, "Door sets", "Door set");
+        Pick(view, "Leaves", "Leaf");
         ModelGroupCtl leaf = view.modelFrames.GetMGCsForChildOnType(ComponentType.门扇, false, false)[0];
 
         float left = OpenAngle(view, leaf);
@@ -118,11 +145,11 @@ public class WoodDoorTests
     public void AReplacedLeafKeepsItsSizeAndIsTheOnlyOneSwung()
     {
         WoodDoorEditView view = Open();
-        Add(view, DoorSet(), Config(21, "套装门"));
-        Add(view, Leaf(), Config(22, "门扇"));
+        Pick(view, "Door sets", "Door set");
+        Pick(view, "Leaves", "Leaf");
         view.inputWidth.onEndEdit.Invoke("1000");
 
-        Add(view, Leaf(), Config(24, "门扇"));
+        Pick(view, "Leaves", "Flat leaf");
         PlayerLoop.RunFrames(2);
 
         ModelGroupCtl leaf = Assert.Single(view.modelFrames.GetMGCsForChildOnType(ComponentType.门扇, false, false));
@@ -137,12 +164,10 @@ public class WoodDoorTests
     public void AReplacedDoorSetCarriesTheLeafSizedToItsOpening()
     {
         WoodDoorEditView view = Open();
-        Add(view, DoorSet(), Config(21, "套装门"));
-        Add(view, Leaf(), Config(22, "门扇"));
-        GameObject wide = DoorSet();
-        wide.GetComponent<ModelGroupCtl>().thickness_Left = 100;
+        Pick(view, "Door sets", "Door set");
+        Pick(view, "Leaves", "Leaf");
 
-        Add(view, wide, Config(23, "套装门"));
+        Pick(view, "Door sets", "Wide door set");
 
         ModelGroupCtl leaf = Assert.Single(view.modelFrames.GetMGCsForChildOnType(ComponentType.门扇, false, false));
         Assert.Equal(23, view.modelFrames.componentId);
@@ -150,53 +175,22 @@ public class WoodDoorTests
         Close(view);
     }
 
-    static BasicComponent Config(long id, string identity) => new BasicComponent { id = id, name = identity, identity = identity };
-
-    // A door set 900 wide, 2100 high and 40 deep: its frame of 60 mm jambs and head.
-    static GameObject DoorSet()
+    // The catalogues, and their models: a door set 900 wide, 2100 high and 40 deep with 60 mm jambs
+    // and head, the same with a 100 mm left jamb, and two leaves.
+    static void Fill(DesignService.Server s)
     {
-        GameObject set = Group("套装门", 900, 2100, 40);
-        ModelGroupCtl mgc = set.GetComponent<ModelGroupCtl>();
-        mgc.thickness_Left = mgc.thickness_Right = mgc.thickness_Up = 60;
-        Board(set, "左框", new Vector3(-0.45f, 0, 0), new Vector3(0, 0, -0.02f), new Vector3(0.06f, 2.1f, 0.02f), false, true, true);
-        Board(set, "右框", new Vector3(0.45f, 0, 0), new Vector3(-0.06f, 0, -0.02f), new Vector3(0, 2.1f, 0.02f), false, true, true);
-        Board(set, "上框", new Vector3(0, 2.1f, 0), new Vector3(-0.39f, -0.06f, -0.02f), new Vector3(0.39f, 0, 0.02f), true, false, true);
-        return set;
+        s.Add("category", new Catalogue(1, "Models", 0, null, new List<Catalogue> { new Catalogue(737, "Door sets", 1), new Catalogue(738, "Leaves", 1) }));
+        DoorSet(60).Give(s, 21, "Door set", 737, "套装门");
+        DoorSet(100).Give(s, 23, "Wide door set", 737, "套装门");
+        Leaf().Give(s, 22, "Leaf", 738, "门扇");
+        Leaf().Give(s, 24, "Flat leaf", 738, "门扇");
     }
 
-    static GameObject Leaf()
-    {
-        GameObject leaf = Group("门扇", 780, 2040, 40);
-        Board(leaf, "板", Vector3.zero, new Vector3(-0.39f, 0, -0.02f), new Vector3(0.39f, 2.04f, 0.02f), true, true, true);
-        return leaf;
-    }
+    static Model DoorSet(int left) => new Model(900, 2100, 40, new { thickness_Left = left, thickness_Right = 60, thickness_Up = 60 })
+        .Board("左框", new Vector3(-0.45f, 0, 0), new Vector3(0, 0, -0.02f), new Vector3(0.06f, 2.1f, 0.02f), false, true, true)
+        .Board("右框", new Vector3(0.45f, 0, 0), new Vector3(-0.06f, 0, -0.02f), new Vector3(0, 2.1f, 0.02f), false, true, true)
+        .Board("上框", new Vector3(0, 2.1f, 0), new Vector3(-0.39f, -0.06f, -0.02f), new Vector3(0.39f, 0, 0.02f), true, false, true);
 
-    static GameObject Group(string name, int w, int h, int d)
-    {
-        var go = new GameObject(name);
-        var mgc = go.AddComponent<ModelGroupCtl>();
-        mgc.realWidth = mgc.zoomWidth = w;
-        mgc.realHigh = mgc.zoomHigh = h;
-        mgc.realThick = mgc.zoomThick = d;
-        mgc.isStretch_X = mgc.isStretch_Y = mgc.isStretch_Z = true;
-        return go;
-    }
-
-    static ModelAttrModifier Board(GameObject parent, string name, Vector3 pivot, Vector3 min, Vector3 max, bool sx, bool sy, bool sz)
-    {
-        var go = new GameObject(name, typeof(MeshFilter), typeof(MeshRenderer));
-        go.transform.SetParent(parent.transform, false);
-        go.transform.localPosition = pivot;
-        var mesh = new Mesh();
-        mesh.vertices = new[] { min, new Vector3(max.x, min.y, min.z), new Vector3(max.x, max.y, min.z), max };
-        mesh.triangles = new[] { 0, 1, 2, 0, 2, 3 };
-        go.GetComponent<MeshFilter>().sharedMesh = mesh;
-        var mam = go.AddComponent<ModelAttrModifier>();
-        Vector3 size = (max - min) * 1000;
-        mam.realWidth = mam.zoomWidth = Mathf.RoundToInt(size.x);
-        mam.realHigh = mam.zoomHigh = Mathf.RoundToInt(size.y);
-        mam.realThick = mam.zoomThick = Mathf.RoundToInt(size.z);
-        mam.isStretch_X = sx; mam.isStretch_Y = sy; mam.isStretch_Z = sz;
-        return mam;
-    }
+    static Model Leaf() => new Model(780, 2040, 40)
+        .Board("板", Vector3.zero, new Vector3(-0.39f, 0, -0.02f), new Vector3(0.39f, 2.04f, 0.02f), true, true, true);
 }
