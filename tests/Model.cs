@@ -69,10 +69,10 @@ internal sealed class Model
         .Board("板", Vector3.zero, new Vector3(-width / 2000f, -0.009f, 0), new Vector3(width / 2000f, 0.009f, thick / 1000f), true, false, true);
 
     // A part of one board about its centre (a door, a drawer, a panel).
-    internal static Model Panel(int width, int high, int thick)
+    internal static Model Panel(int width, int high, int thick, object members = null)
     {
         Vector3 max = new Vector3(width, high, thick) / 2000f;
-        return new Model(width, high, thick).Board("板", Vector3.zero, -max, max, true, true, true);
+        return new Model(width, high, thick, members).Board("板", Vector3.zero, -max, max, true, true, true);
     }
 
     // The model given to the service as the file of a component of the catalogue cid.

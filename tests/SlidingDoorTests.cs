@@ -1,12 +1,14 @@
 using System.Collections.Generic;
-using System.Reflection;
+using System.Linq;
 using BelraDor;
 using ModelClass;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
-// The sliding-door design page opened from the home page: a frame put in, sized, and the door data
-// the page records for it.
+// The sliding-door design page opened from the home page: a frame, strips and panels picked from its
+// model tab's catalogues (frames 278, and the parts' 324, under the models' root 1), whose models
+// the service serves, sized, and the door data the page records for it.
 public class SlidingDoorTests
 {
     // The page opened as the home page opens it; a frame chosen from the component list is put in,
@@ -15,7 +17,7 @@ public class SlidingDoorTests
     public void AFramePutInTheDesignIsSizedAndRecordedAsTheDoor()
     {
         SlidingDoorDesignView view = Open();
-        Place(view, Frame(), Config(21, "移门框"));
+        Pick(view, view.togFrame, "Frames", "Frame");
         view.inputWidth.onEndEdit.Invoke("900");
 
         Assert.Equal(900, view.modelFrames.zoomWidth);
@@ -35,7 +37,7 @@ public class SlidingDoorTests
         ConfigDataManger.Instance.slidingDoorCatalogue = new List<Config.Catalogue> { new Config.Catalogue(278, "Doors", 0, "移门") };
         try
         {
-            Place(view, Frame(), Config(21, "移门框"));
+            Pick(view, view.togFrame, "Frames", "Frame");
             view.btnSaveScheme.onClick.Invoke();
             PlayerLoop.RunFrames(1);
             var save = UIMgr.Instance.GetUI("SaveColumnArkView").GetComponent<SaveColumnArkView>();
@@ -72,10 +74,10 @@ public class SlidingDoorTests
     public void APanelFillsEachGapThatTheStripsLeaveInTheOpening()
     {
         SlidingDoorDesignView view = Open();
-        Place(view, Frame(), Config(21, "移门框"));
-        Place(view, Group("竖条", 20, 1900, 20), Config(22, "竖条"));
+        Pick(view, view.togFrame, "Frames", "Frame");
+        Pick(view, view.togJCComponent, "Strips", "Strip");
         ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected();
-        Place(view, Group("芯板", 100, 100, 5), Config(23, "芯板"));
+        Pick(view, view.togJCComponent, "Panels", "Panel");
 
         List<ModelGroupCtl> panels = view.modelFrames.GetMGCsForChildOnType(ComponentType.芯板);
         Assert.Equal(2, panels.Count);
@@ -93,18 +95,18 @@ public class SlidingDoorTests
     public void SpreadingTheStripsOfAFrameGivesPanelsOfOneWidth()
     {
         SlidingDoorDesignView view = Open();
-        Place(view, Frame(), Config(21, "移门框"));
+        Pick(view, view.togFrame, "Frames", "Frame");
         for (int i = 0; i < 2; i++)
         {
             // A strip chosen while the last one is selected would replace it.
             ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected();
-            Place(view, Group("竖条", 20, 1900, 20), Config(22, "竖条"));
+            Pick(view, view.togJCComponent, "Strips", "Strip");
         }
         ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected();
         ModelViewer.ActivateModelViewer.modelCtrl.Select(view.modelFrames, true);
         view.averageBtnH.onClick.Invoke();
         ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected();
-        Place(view, Group("芯板", 100, 100, 5), Config(23, "芯板"));
+        Pick(view, view.togJCComponent, "Panels", "Panel");
 
         List<ModelGroupCtl> panels = view.modelFrames.GetMGCsForChildOnType(ComponentType.芯板);
         panels.Sort((a, b) => a.GetLocalPositon().x.CompareTo(b.GetLocalPositon().x));
@@ -119,10 +121,10 @@ public class SlidingDoorTests
     {
         SlidingDoorDesignView view = Open();
         ModelController models = ModelViewer.ActivateModelViewer.modelCtrl;
-        Place(view, Frame(), Config(21, "移门框"));
-        Place(view, Group("竖条", 20, 1900, 20), Config(22, "竖条"));
+        Pick(view, view.togFrame, "Frames", "Frame");
+        Pick(view, view.togJCComponent, "Strips", "Strip");
         models.ClearSelected();
-        Place(view, Group("芯板", 100, 100, 5), Config(23, "芯板"));
+        Pick(view, view.togJCComponent, "Panels", "Panel");
         models.Select(view.modelFrames, true);
         bool frameDelete = view.btnDelete.gameObject.activeSelf;
         models.ClearSelected();
@@ -142,7 +144,7 @@ public class SlidingDoorTests
     public void ASizeOutOfRangeIsHeldToTheRangeAndANonNumberGivesTheDefault()
     {
         SlidingDoorDesignView view = Open();
-        Place(view, Frame(), Config(21, "移门框"));
+        Pick(view, view.togFrame, "Frames", "Frame");
         view.inputWidth.onEndEdit.Invoke("5000");
         view.inputHeight.onEndEdit.Invoke("100");
         Assert.Equal(new Vector3(3000, 300, 33), view.modelFrames.GetSize);
@@ -166,7 +168,7 @@ public class SlidingDoorTests
     // size: a new frame takes the page's last size, first 800 x 2000 x 33.
     static SlidingDoorDesignView Open()
     {
-        MainStage.Start();
+        MainStage.Start(Fill);
         SlidingDoorDesignView.currentWidth = 800;
         SlidingDoorDesignView.currentHeight = 2000;
         SlidingDoorDesignView.currentDepth = 33;
@@ -175,44 +177,26 @@ public class SlidingDoorTests
         return UIMgr.Instance.GetUI("SlidingDoorDesignView").GetComponent<SlidingDoorDesignView>();
     }
 
-    // What AddModel does with the model DataPool hands it for a clicked component (the bundles
-    // hold art, so the test makes the model).
-    static void Place(SlidingDoorDesignView view, GameObject model, BasicComponent config)
+    // The model tab's kind of part and its catalogue, then its item clicked; the component's model
+    // is downloaded and put in.
+    static void Pick(SlidingDoorDesignView view, Toggle kind, string catalogue, string item)
     {
-        ConfigDataManger.Instance.AddCacheComponentDic(config);
-        typeof(SlidingDoorDesignView).GetMethod("AddModel", BindingFlags.Instance | BindingFlags.NonPublic)
-            .Invoke(view, new object[] { model, ConfigDataManger.Instance.GetComponentType(config), config, true, null, true });
+        view.togModel.isOn = true;
+        kind.isOn = true;
+        view.componentList.GetComponentsInChildren<CatalogItem>().Single(c => c.name.StartsWith(catalogue)).GetComponent<Toggle>().isOn = true;
+        PlayerLoop.RunFrames(1);
+        view.componentList.GetComponentsInChildren<ComponentItem>().Single(i => i.textName.text == item).btnClik.onClick.Invoke();
+        FclDesignTests.Until(() => !UIMgr.Instance.IsOpen("LoadingView"));
     }
 
-    static GameObject Frame()
+    // The catalogues, and their models: an 800 x 2000 x 33 frame with 40 mm sides and 50 mm rails, a
+    // strip and a panel, each of one board about its centre.
+    static void Fill(DesignService.Server s)
     {
-        GameObject frame = Group("移门框", 800, 2000, 33);
-        ModelGroupCtl mgc = frame.GetComponent<ModelGroupCtl>();
-        mgc.thickness_Left = mgc.thickness_Right = 40;
-        mgc.thickness_Up = mgc.thickness_Down = 50;
-        return frame;
-    }
-
-    static BasicComponent Config(long id, string identity) => new BasicComponent { id = id, name = identity, identity = identity };
-
-    // A part's model as its bundle holds it: the group and its one board, centred on the pivot.
-    static GameObject Group(string name, int w, int h, int d)
-    {
-        var go = new GameObject(name);
-        var mgc = go.AddComponent<ModelGroupCtl>();
-        mgc.realWidth = mgc.zoomWidth = w;
-        mgc.realHigh = mgc.zoomHigh = h;
-        mgc.realThick = mgc.zoomThick = d;
-        mgc.isStretch_X = mgc.isStretch_Y = mgc.isStretch_Z = true;
-        var board = new GameObject("板", typeof(MeshFilter), typeof(MeshRenderer));
-        board.transform.SetParent(go.transform, false);
-        Vector3 max = new Vector3(w, h, d) / 2000f;
-        board.GetComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { -max, new Vector3(max.x, -max.y, -max.z), max }, triangles = new[] { 0, 1, 2 } };
-        var mam = board.AddComponent<ModelAttrModifier>();
-        mam.realWidth = mam.zoomWidth = w;
-        mam.realHigh = mam.zoomHigh = h;
-        mam.realThick = mam.zoomThick = d;
-        mam.isStretch_X = mam.isStretch_Y = mam.isStretch_Z = true;
-        return go;
+        s.Add("category", new Config.Catalogue(1, "Models", 0, null, new List<Config.Catalogue> { new Config.Catalogue(278, "Frames", 1),
+            new Config.Catalogue(324, "Parts", 1, null, new List<Config.Catalogue> { new Config.Catalogue(325, "Strips", 324), new Config.Catalogue(326, "Panels", 324) }) }));
+        Model.Panel(800, 2000, 33, new { thickness_Left = 40, thickness_Right = 40, thickness_Up = 50, thickness_Down = 50 }).Give(s, 21, "Frame", 278, "移门框");
+        Model.Panel(20, 1900, 20).Give(s, 22, "Strip", 325, "竖条");
+        Model.Panel(100, 100, 5).Give(s, 23, "Panel", 326, "芯板");
     }
 }
