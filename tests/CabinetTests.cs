@@ -4,18 +4,17 @@ using ModelClass;
 using UnityEngine;
 using Xunit;
 
-// The made-to-measure cabinet: a component's model put into the design, sized, resized, given a
-// shelf, and the boards the program lists for it.
+// The made-to-measure cabinet: a cabinet 600 wide, 800 high, 500 deep with 18 mm boards and a 564
+// wide shelf, picked from the parts' catalogue of the design opened from the home page (their
+// models served by the service), sized, resized, and the boards the program lists for it. Each
+// board's mesh hangs from its pivot on the cabinet's outer face; the boards between the sides
+// stretch across and hand the sides' 18 mm on (front and back stretch).
 public class CabinetTests
 {
-    // A cabinet 600 wide, 800 high, 500 deep with 18 mm boards, and a 564 wide shelf: the models
-    // the program gets from a component's bundle (the bundles hold art, so the test makes them).
-    // Each board's mesh hangs from its pivot on the cabinet's outer face; the boards between the
-    // sides stretch across and hand the sides' 18 mm on (front and back stretch).
     [Fact]
     public void CabinetFromComponentResizedListsItsBoards()
     {
-        ModelGroupCtl cabinet = AddCabinet(new Vector3(600, 800, 500));
+        ModelGroupCtl cabinet = PickCabinet();
         ModelGroupCtl shelf = AddShelf(cabinet);
 
         FCLComm.SetModelGroupCtlInfo(cabinet, width: 900);
@@ -26,7 +25,7 @@ public class CabinetTests
         Assert.Equal(new Vector3(500, 800, 18), boards[BoardDirection.左侧板]);
         Assert.Equal(new Vector3(500, 800, 18), boards[BoardDirection.右侧板]);
         Assert.Equal(864, shelf.zoomWidth);
-        Object.DestroyImmediate(cabinet.gameObject);
+        Remove(cabinet);
     }
 
     // The free room of a cabinet is the space inside its boards; a shelf put in it divides it into
@@ -35,7 +34,7 @@ public class CabinetTests
     [Fact]
     public void AShelfDividesTheFreeRoomIntoGapsThatGrowWithTheCabinet()
     {
-        ModelGroupCtl cabinet = AddCabinet(new Vector3(600, 800, 500));
+        ModelGroupCtl cabinet = PickCabinet();
         var types = new List<ComponentType> { ComponentType.横板 };
         List<AreaInfo> empty = FCLComm.GetInterspaceForArk(cabinet, types);
         AddShelf(cabinet);
@@ -52,7 +51,7 @@ public class CabinetTests
         Assert.Equal(new Vector2(564, 473), raised[0].maxPoint);
         Assert.Equal(new Vector2(0, 491), raised[1].minPoint);
         Assert.Equal(new Vector2(564, 964), raised[1].maxPoint);
-        Object.DestroyImmediate(cabinet.gameObject);
+        Remove(cabinet);
     }
 
     // A hole cut in a board keeps its place on the board, relative to the board's size, and its
@@ -60,7 +59,7 @@ public class CabinetTests
     [Fact]
     public void AHoleInABoardKeepsItsPlaceAndSizeWhenTheCabinetIsResized()
     {
-        ModelGroupCtl cabinet = AddCabinet(new Vector3(600, 800, 500));
+        ModelGroupCtl cabinet = PickCabinet();
         ModelAttrModifier top = cabinet.boardDic[BoardDirection.顶板][0];
         top.SetCPlate(Plate(0.5f, 0.5f, 100, 50));
         List<Vector2> before = new List<Vector2>(Hole(top));
@@ -71,15 +70,16 @@ public class CabinetTests
         Assert.Equal(new Vector2(332, 275), before[2]);
         Assert.Equal(new Vector2(382, 225), after[0]);
         Assert.Equal(new Vector2(482, 275), after[2]);
-        Object.DestroyImmediate(cabinet.gameObject);
+        Remove(cabinet);
     }
 
-    // A cabinet saved as the scheme saves it and loaded on a fresh copy of its model comes back
-    // with its size, its boards' thicknesses and the hole in its top board.
+    // A cabinet saved as the scheme saves it and loaded on a fresh copy of its model, from the
+    // program's pool of downloaded models, comes back with its size, its boards' thicknesses and the
+    // hole in its top board.
     [Fact]
     public void ASavedCabinetLoadsBackWithItsSizeBoardsAndHole()
     {
-        ModelGroupCtl cabinet = AddCabinet(new Vector3(600, 800, 500));
+        ModelGroupCtl cabinet = PickCabinet();
         ModelAttrModifier top = cabinet.boardDic[BoardDirection.顶板][0];
         top.SetCPlate(Plate(0.25f, 0.5f, 100, 50));
         cabinet.boardDic[BoardDirection.左侧板][0].Thickness = 25;
@@ -89,9 +89,10 @@ public class CabinetTests
 
         string json = ZalreRen.JsonHelper.ConvertJson(ModelConvertJson.ConvertComponent(cabinet));
         ModelGroupCtl root = cabinet.parentModelGroupCtl;
-        Object.DestroyImmediate(cabinet.gameObject);
-        ConfigDataManger.Instance.AddCacheComponentDic(Config(11, "外框"));
-        GameObject model = CabinetModel();
+        Remove(cabinet);
+        GameObject model = null;
+        DataPool.Instance.GetData(3108, bundle => model = Object.Instantiate((GameObject)bundle));
+        FclDesignTests.Until(() => model != null);
         ModelViewer.ActivateModelViewer.AddModel(model, root.transform);
         JsonConvertModel.Instance.ModelGroupInit(model, ZalreRen.JsonHelper.ConvertClass<ComponentModel>(json));
         ModelGroupCtl loaded = model.GetComponent<ModelGroupCtl>();
@@ -99,7 +100,7 @@ public class CabinetTests
         Assert.Equal(new Vector3(900, 1000, 500), loaded.GetSize);
         Assert.Equal(saved, BoardList(loaded));
         Assert.Equal(savedHole, Hole(loaded.boardDic[BoardDirection.顶板][0]));
-        Object.DestroyImmediate(model);
+        Remove(loaded);
     }
 
     static List<Vector2> Hole(ModelAttrModifier board)
@@ -139,7 +140,7 @@ public class CabinetTests
     [Fact]
     public void AThickerSideBoardNarrowsTheBoardsAndShelvesBetweenTheSides()
     {
-        ModelGroupCtl cabinet = AddCabinet(new Vector3(600, 800, 500));
+        ModelGroupCtl cabinet = PickCabinet();
         ModelGroupCtl shelf = AddShelf(cabinet);
         var window = Object.Instantiate(Resources.Load<GameObject>("BoardInfoWindow")).GetComponent<BoardInfoWindow>();
         List<ModelAttrModifier> left = cabinet.boardDic[BoardDirection.左侧板];
@@ -155,7 +156,7 @@ public class CabinetTests
         Assert.Equal(557, shelf.zoomWidth);
         Assert.Equal(0.0035f, shelf.GetLocalPositon().x, 4);
         Object.DestroyImmediate(window.gameObject);
-        Object.DestroyImmediate(cabinet.gameObject);
+        Remove(cabinet);
     }
 
     static Dictionary<BoardDirection, Vector3> BoardList(ModelGroupCtl cabinet)
@@ -168,6 +169,39 @@ public class CabinetTests
         return list;
     }
 
+    // The design opened, and the small cabinet picked with nothing selected and its adding
+    // confirmed.
+    static ModelGroupCtl PickCabinet()
+    {
+        MainStage.Start(Fill);
+        FclDesignTests.Open();
+        FCLDesignCrl fcl = FCLDesignCrl.Instance;
+        ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected();
+        FclDesignTests.Pick(fcl, "Frames", "Small frame");
+        AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        return Assert.Single(fcl.rootMgc.GetMGCsForChildOnType(ComponentType.外框, false));
+    }
+
+    // The shelf picked for the cabinet clicked in the design's 3D view.
+    static ModelGroupCtl AddShelf(ModelGroupCtl cabinet)
+    {
+        FclDesignTests.Click(cabinet.boardDic[BoardDirection.左侧板][0]);
+        FclDesignTests.Pick(FCLDesignCrl.Instance, "Shelves", "Shelf");
+        return Assert.Single(cabinet.GetMGCsForChildOnType(ComponentType.横板));
+    }
+
+    static void Remove(ModelGroupCtl cabinet) => ModelViewer.ActivateModelViewer.modelCtrl.Delete(cabinet);
+
+    // The design's data, with the small cabinet among the frames.
+    static void Fill(DesignService.Server s)
+    {
+        FclDesignTests.Fill(s);
+        Model.Cabinet(600, 800, 500).Give(s, 3108, "Small frame", 15, "外框");
+    }
+
+    // A cabinet of the same size made by the test and put straight into a root, as the CAD and quote
+    // summary tests take it.
     internal static ModelGroupCtl AddCabinet(Vector3 size)
     {
         Scene();
@@ -189,16 +223,6 @@ public class CabinetTests
         Board(shell, "底板", Vector3.zero, new Vector3(-0.282f, 0, 0), new Vector3(0.282f, 0.018f, 0.5f), true, false, true).frontStretch_X = 18;
         foreach (var b in shell.GetComponentsInChildren<ModelAttrModifier>()) b.backStretch_X = b.isStretch_X ? 18 : 0;
         return shell;
-    }
-
-    static ModelGroupCtl AddShelf(ModelGroupCtl cabinet)
-    {
-        GameObject shelf = Group("层板", 564, 18, 500);
-        shelf.GetComponent<ModelGroupCtl>().isStretch_Y = false;
-        Board(shelf, "板", Vector3.zero, new Vector3(-0.282f, -0.009f, 0), new Vector3(0.282f, 0.009f, 0.5f), true, false, true);
-        ModelViewer.ActivateModelViewer.AddModel(shelf, cabinet.transform);
-        JsonConvertModel.Instance.ModelGroupInit(shelf, Config(12, "横板"), cabinet, new Vector3(0, 0.4f, 0));
-        return shelf.GetComponent<ModelGroupCtl>();
     }
 
     static BasicComponent Config(long id, string identity) => new BasicComponent { id = id, name = identity, identity = identity };
