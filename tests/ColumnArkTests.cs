@@ -121,17 +121,12 @@ public class ColumnArkTests
         PlayerLoop.RunFrames(1);
     }
 
-    // The model tab's parts list: the catalogue's tab, then its item clicked; the component's model
-    // is downloaded and put in.
+    // A part picked from the model tab's parts list.
     static void Pick(CoumnArkDesignCtl ark, string catalogue, string item)
     {
         ark.togModel.isOn = true;
         ark.togJCComponent.isOn = true;
-        ark.componentListView.GetComponentsInChildren<CatalogItem>().Single(c => c.name.StartsWith(catalogue)).GetComponent<Toggle>().isOn = true;
-        PlayerLoop.RunFrames(1);
-        ark.componentListView.GetComponentsInChildren<ComponentItem>().Single(i => i.textName.text == item).btnClik.onClick.Invoke();
-        FclDesignTests.Until(() => !UIMgr.Instance.IsOpen("LoadingView"));
-        PlayerLoop.RunFrames(1);
+        Model.Pick(ark.componentListView, catalogue, item);
     }
 
     static ModelGroupCtl Frame(CoumnArkDesignCtl ark) => (ModelGroupCtl)typeof(CoumnArkDesignCtl)

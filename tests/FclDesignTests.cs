@@ -137,17 +137,12 @@ public class FclDesignTests
         return Assert.Single(fcl.rootMgc.GetMGCsForChildOnType(ComponentType.外框, false));
     }
 
-    // The model tab's parts: the catalogue's tab, then its item clicked; the component's model is
-    // downloaded and put in.
+    // A part picked from the model tab's parts.
     internal static void Pick(FCLDesignCrl fcl, string catalogue, string item)
     {
         fcl.togModel.isOn = true;
         fcl.togComponent.isOn = true;
-        fcl.componentListView.GetComponentsInChildren<CatalogItem>().Single(c => c.name.StartsWith(catalogue)).GetComponent<Toggle>().isOn = true;
-        PlayerLoop.RunFrames(1);
-        fcl.componentListView.GetComponentsInChildren<ComponentItem>().Single(i => i.textName.text == item).btnClik.onClick.Invoke();
-        Until(() => !UIMgr.Instance.IsOpen("LoadingView"));
-        PlayerLoop.RunFrames(2);
+        Model.Pick(fcl.componentListView, catalogue, item);
     }
 
     // The design's width typed in its info window, with nothing selected.

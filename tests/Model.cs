@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 
 // The catalogue's models as the service serves them: a component's file is a bundle, written here
 // in the prefab layout form that the bundle stand-in loads (its objects, their components and
@@ -102,6 +103,17 @@ internal sealed class Model
         service.PutFile("model" + id + ".bundle", Encoding.UTF8.GetBytes(m_Layout.ToString()));
         service.PutFile("model" + id + ".png", new Texture2D(16, 16).EncodeToPNG());
         service.Add("component", new { id, name, cid, identity, basic, update_time = 1, storage_path = "model" + id + ".bundle", thumbnail = "model" + id + ".png" });
+    }
+
+    // A model picked from a view's catalogue list: the catalogue's tab, then its item clicked; the
+    // component's model is downloaded and put in.
+    internal static void Pick(ComponentListView list, string catalogue, string item)
+    {
+        list.GetComponentsInChildren<CatalogItem>().Single(c => c.name.StartsWith(catalogue)).GetComponent<Toggle>().isOn = true;
+        PlayerLoop.RunFrames(1);
+        list.GetComponentsInChildren<ComponentItem>().Single(i => i.textName.text == item).btnClik.onClick.Invoke();
+        FclDesignTests.Until(() => !UIMgr.Instance.IsOpen("LoadingView"));
+        PlayerLoop.RunFrames(2);
     }
 
     // The twelve triangles of a box's six faces, on its corners numbered by x, y and z bits.

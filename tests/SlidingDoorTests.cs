@@ -177,16 +177,12 @@ public class SlidingDoorTests
         return UIMgr.Instance.GetUI("SlidingDoorDesignView").GetComponent<SlidingDoorDesignView>();
     }
 
-    // The model tab's kind of part and its catalogue, then its item clicked; the component's model
-    // is downloaded and put in.
+    // A part picked from the model tab's kind of part.
     static void Pick(SlidingDoorDesignView view, Toggle kind, string catalogue, string item)
     {
         view.togModel.isOn = true;
         kind.isOn = true;
-        view.componentList.GetComponentsInChildren<CatalogItem>().Single(c => c.name.StartsWith(catalogue)).GetComponent<Toggle>().isOn = true;
-        PlayerLoop.RunFrames(1);
-        view.componentList.GetComponentsInChildren<ComponentItem>().Single(i => i.textName.text == item).btnClik.onClick.Invoke();
-        FclDesignTests.Until(() => !UIMgr.Instance.IsOpen("LoadingView"));
+        Model.Pick(view.componentList, catalogue, item);
     }
 
     // The catalogues, and their models: an 800 x 2000 x 33 frame with 40 mm sides and 50 mm rails, a

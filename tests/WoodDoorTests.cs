@@ -1,10 +1,8 @@
 using System.Collections.Generic;
-using System.Linq;
 using Config;
 using BelraDor;
 using ModelClass;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 // The wood door: opened from the home page, a door set (frame and casings) and a leaf picked from
@@ -17,9 +15,7 @@ public class WoodDoorTests
     [Fact]
     public void ADoorSetWithALeafSizedInTheViewIsSavedAsAScheme()
     {
-        WoodDoorEditView view = Open();
-        Pick(view, "Door sets", "Door set");
-        Pick(view, "Leaves", "Leaf");
+        WoodDoorEditView view = OpenWithDoor();
         view.inputWidth.onEndEdit.Invoke("1000");
         view.inputHeight.onEndEdit.Invoke("2200");
         Catalogue doors = ConfigDataManger.Instance.suitDoorRoot;
@@ -59,9 +55,7 @@ public class WoodDoorTests
     [Fact]
     public void ALeafClickedIsSelectedAndItsPanelOpensInTheSpellPlateEditor()
     {
-        WoodDoorEditView view = Open();
-        Pick(view, "Door sets", "Door set");
-        Pick(view, "Leaves", "Leaf");
+        WoodDoorEditView view = OpenWithDoor();
         ModelGroupCtl leaf = view.modelFrames.GetMGCsForChildOnType(ComponentType.门扇, false, false)[0];
 
         FclDesignTests.Click(leaf.childMAMs[0]);
@@ -78,23 +72,22 @@ public class WoodDoorTests
         Close(view);
     }
 
-    // The model tab's catalogue, then its item clicked; the component's model is downloaded and put in.
+    // A part picked from the model tab.
     static void Pick(WoodDoorEditView view, string catalogue, string item)
     {
         view.togModel.isOn = true;
-        view.componentList.GetComponentsInChildren<CatalogItem>().Single(c => c.name.StartsWith(catalogue)).GetComponent<Toggle>().isOn = true;
-        PlayerLoop.RunFrames(1);
-        view.componentList.GetComponentsInChildren<ComponentItem>().Single(i => i.textName.text == item).btnClik.onClick.Invoke();
-        FclDesignTests.Until(() => !UIMgr.Instance.IsOpen("LoadingView"));
-        PlayerLoop.RunFrames(1);
+        Model.Pick(view.componentList, catalogue, item);
     }
 
-    // The home page's wood door button, from the program run to Main.
-    static WoodDoorEditView Open()
+    // The home page's wood door button, from the program run to Main; the door set and its leaf
+    // picked.
+    static WoodDoorEditView OpenWithDoor()
     {
         MainStage.Start(Fill);
         Object.FindObjectOfType<HomePageView>().woodDoorButton.btnBig.onClick.Invoke();
         PlayerLoop.RunFrames(1);
+        Pick(WoodDoorEditView.Instance, "Door sets", "Door set");
+        Pick(WoodDoorEditView.Instance, "Leaves", "Leaf");
         return WoodDoorEditView.Instance;
     }
 
@@ -112,9 +105,7 @@ public class WoodDoorTests
     [Fact]
     public void ARightOpeningDoorSwingsItsLeafTheOtherWay()
     {
-        WoodDoorEditView view = Open();
-        Pick(view, "Door sets", "Door set");
-        Pick(view, "Leaves", "Leaf");
+        WoodDoorEditView view = OpenWithDoor();
         ModelGroupCtl leaf = view.modelFrames.GetMGCsForChildOnType(ComponentType.门扇, false, false)[0];
 
         float left = OpenAngle(view, leaf);
@@ -144,9 +135,7 @@ public class WoodDoorTests
     [Fact]
     public void AReplacedLeafKeepsItsSizeAndIsTheOnlyOneSwung()
     {
-        WoodDoorEditView view = Open();
-        Pick(view, "Door sets", "Door set");
-        Pick(view, "Leaves", "Leaf");
+        WoodDoorEditView view = OpenWithDoor();
         view.inputWidth.onEndEdit.Invoke("1000");
 
         Pick(view, "Leaves", "Flat leaf");
@@ -163,9 +152,7 @@ public class WoodDoorTests
     [Fact]
     public void AReplacedDoorSetCarriesTheLeafSizedToItsOpening()
     {
-        WoodDoorEditView view = Open();
-        Pick(view, "Door sets", "Door set");
-        Pick(view, "Leaves", "Leaf");
+        WoodDoorEditView view = OpenWithDoor();
 
         Pick(view, "Door sets", "Wide door set");
 
