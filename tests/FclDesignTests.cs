@@ -1,59 +1,114 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading;
 using Config;
+using ModelClass;
+using PELDALIA.RoomScene;
 using UIClass;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 // The made-to-measure cabinet: picked in the scheme chooser that the home page opens, and opened
-// in its design view.
+// in its design view in its room, where a cabinet is picked from the parts' catalogue, sized and
+// given a shelf. The tests of the class go on in the one design view.
 public class FclDesignTests
 {
     // From Main, the home page's button opens the chooser on the cabinets' first category and type,
     // which lists the service's schemes of that type; the user types the size, asks again, and
-    // clicks the scheme, whose file is fetched and opened in the design view at that size.
+    // clicks the scheme, whose file is fetched and opened in the design view at that size, in the
+    // room that the service's component 2513 models, its 100 mm walls around the design.
     [Fact]
     public void ASchemePickedInTheChooserOpensInTheDesignView()
     {
-        var errors = new List<string>();
-        MainStage.Start(Fill);
-        Application.LogCallback log = (message, stack, type) => { if (type == LogType.Exception) errors.Add(message + "\n" + stack); };
-        Application.logMessageReceived += log;
-        Time.captureDeltaTime = 0.1f;
-        try
-        {
-            PreviewProjectItem item = Choose();
-            Assert.Equal("Wardrobe", item.text_ProjectName.text);
+        List<string> errors = Open();
 
-            item.btnFull.onClick.Invoke();
-            PlayerLoop.RunFrames(20);
-
-            Assert.True(UIMgr.Instance.IsOpen("FCLDesignView"));
-            Assert.Same(UIMgr.Instance.GetUI("FCLDesignView").GetComponent<FCLDesignCrl>(), FCLDesignCrl.Instance);
-            Assert.Equal(500, FCLDesignCrl.Instance.fclConfig.id);
-            Assert.Equal(new Vector3(1200, 2400, 600), FCLDesignCrl.Instance.rootMgc.GetSize);
-            Assert.Empty(errors);
-        }
-        finally
-        {
-            Time.captureDeltaTime = 0;
-            Application.logMessageReceived -= log;
-        }
+        Assert.True(UIMgr.Instance.IsOpen("FCLDesignView"));
+        Assert.Same(UIMgr.Instance.GetUI("FCLDesignView").GetComponent<FCLDesignCrl>(), FCLDesignCrl.Instance);
+        Assert.Equal(500, FCLDesignCrl.Instance.fclConfig.id);
+        Assert.Equal(new Vector3(1200, 2400, 600), FCLDesignCrl.Instance.rootMgc.GetSize);
+        Assert.Equal((2513, new Vector3(1400, 2600, 800)), (RoomCtrl.Instance.mgc.componentId, RoomCtrl.Instance.mgc.GetSize));
+        Assert.Empty(errors);
     }
 
-    // The cabinets' category and type, and a 1200 x 2400 x 600 wardrobe scheme of that type.
-    internal static void Fill(DesignService.Server s)
+    // A cabinet picked from the model tab's parts and confirmed stands in the design; the width
+    // typed in the design's info window stretches it and its boards; clicked, it shows its info;
+    // a shelf picked for it goes in between its sides and follows the next width, and the shelf
+    // clicked shows its own info.
+    [Fact]
+    public void ACabinetPickedFromTheCatalogueIsStretchedByTheDesignsWidthAndGetsAShelf()
+    {
+        List<string> errors = Open();
+        FCLDesignCrl fcl = FCLDesignCrl.Instance;
+        ModelGroupCtl cabinet = AddCabinet(fcl);
+        Assert.Equal((3101, new Vector3(1200, 2400, 600)), (cabinet.componentId, cabinet.GetSize));
+
+        Width(fcl, "1500");
+        Assert.Equal(new Vector3(1500, 2400, 600), cabinet.GetSize);
+        Assert.Equal(1464, cabinet.boardDic[BoardDirection.顶板][0].zoomWidth);
+        Click(cabinet.boardDic[BoardDirection.左侧板][0]);
+        Assert.Equal(("Frame", "1500"), (fcl.modelInfoWindow.titleName.text, fcl.modelInfoWindow.inputWidth.text));
+        Pick(fcl, "Shelves", "Shelf");
+        ModelGroupCtl shelf = Assert.Single(cabinet.GetMGCsForChildOnType(ComponentType.横板));
+        Assert.Equal(new Vector3(1464, 18, 600), shelf.GetSize);
+        Width(fcl, "1800");
+        Assert.Equal(1764, shelf.zoomWidth);
+        Click(shelf.childMAMs[0]);
+        Assert.True(fcl.modelInfoWindow.gameObject.activeInHierarchy);
+        Assert.Equal(("Shelf", "1764", "18"), (fcl.modelInfoWindow.titleName.text, fcl.modelInfoWindow.inputWidth.text, fcl.modelInfoWindow.inputHeight.text));
+        Assert.Empty(errors);
+        ModelViewer.ActivateModelViewer.modelCtrl.Delete(cabinet);
+    }
+
+    // A click in the 3D view on the middle of a board, with nothing selected before.
+    internal static void Click(ModelAttrModifier board)
+    {
+        ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected();
+        Camera camera = ModelViewer.ActivateModelViewer.cameraCtrl.ModelCamera;
+        var click = new PointerEventData(EventSystem.current) { position = camera.WorldToScreenPoint(board.GetComponent<MeshRenderer>().bounds.center) };
+        GameObject view = ModelViewer.ActivateModelViewer.modelCtrl.ClickSelect.gameObject;
+        ExecuteEvents.Execute(view, click, ExecuteEvents.pointerDownHandler);
+        ExecuteEvents.Execute(view, click, ExecuteEvents.pointerUpHandler);
+        ExecuteEvents.Execute(view, click, ExecuteEvents.pointerClickHandler);
+        PlayerLoop.RunFrames(1);
+    }
+
+    // The cabinets' category and type, and a 1200 x 2400 x 600 wardrobe scheme of that type (its
+    // file the scheme given, else an empty frame); the parts' catalogue, as the column cabinet
+    // reads it, and the design's room.
+    internal static void Fill(DesignService.Server s) => Fill(s, null);
+
+    internal static void Fill(DesignService.Server s, FCL scheme)
     {
         s.Add("category", new Catalogue(84, "整柜", 0, null, new List<Catalogue>
         {
             new Catalogue(86, "衣柜", 84, null, new List<Catalogue> { new Catalogue(87, "一字型", 86, "0") })
         }));
-        s.PutFile("wardrobe.json", System.Text.Encoding.UTF8.GetBytes("{\"version\":2,\"frames\":{\"zoomWidth\":1200,\"zoomHigh\":2400,\"zoomThick\":600}}"));
+        scheme = scheme ?? new FCL { version = 2, frames = new ComponentModel() };
+        scheme.frames.SetSize(new Vector3(1200, 2400, 600));
+        s.PutFile("wardrobe.json", System.Text.Encoding.UTF8.GetBytes(ZalreRen.JsonHelper.ConvertJson(scheme)));
         s.PutFile("wardrobe.png", new Texture2D(16, 16).EncodeToPNG());
         s.Add("component", new { id = 500, name = "Wardrobe", cid = 87, update_time = 1, width = 1200, height = 2400, depth = 600,
             storage_path = DesignService.Server.FileHost + "wardrobe.json", thumbnail = DesignService.Server.FileHost + "wardrobe.png" });
+        ColumnArkTests.Parts(s);
+        Model.Room().Give(s, 2513, "Room", 1, null, true);
+    }
+
+    // The wardrobe picked in the chooser and opened in the design view, once for the class; the
+    // exceptions logged from there on.
+    internal static List<string> Open()
+    {
+        MainStage.Start(Fill);
+        Time.captureDeltaTime = 0.1f;
+        if (!UIMgr.Instance.IsOpen("FCLDesignView"))
+        {
+            Choose().btnFull.onClick.Invoke();
+            PlayerLoop.RunFrames(20);
+        }
+        return MainStage.Logged(LogType.Exception);
     }
 
     // The home page's button opens the chooser; the size typed, the search is asked again and its
@@ -70,6 +125,33 @@ public class FclDesignTests
         Until(() => chooser.uiMultiScroller._itemList.Count == 1
             && (item = chooser.uiMultiScroller._itemList[0].GetComponent<PreviewProjectItem>()).btnFull.enabled);
         return item;
+    }
+
+    // The frame picked with nothing selected, and its adding to the design confirmed.
+    internal static ModelGroupCtl AddCabinet(FCLDesignCrl fcl)
+    {
+        ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected();
+        Pick(fcl, "Frames", "Frame");
+        AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        return Assert.Single(fcl.rootMgc.GetMGCsForChildOnType(ComponentType.外框, false));
+    }
+
+    // A part picked from the model tab's parts.
+    internal static void Pick(FCLDesignCrl fcl, string catalogue, string item)
+    {
+        fcl.togModel.isOn = true;
+        fcl.togComponent.isOn = true;
+        Model.Pick(fcl.componentListView, catalogue, item);
+    }
+
+    // The design's width typed in its info window, with nothing selected.
+    static void Width(FCLDesignCrl fcl, string width)
+    {
+        ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected();
+        fcl.btnFCLInfo.onClick.Invoke();
+        fcl.fclInfoWindow.inputAllWidth.onEndEdit.Invoke(width);
+        fcl.fclInfoWindow.btnClose.onClick.Invoke();
     }
 
     // Runs frames until the condition holds, the service's answers coming in between.
