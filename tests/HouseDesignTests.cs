@@ -23,10 +23,7 @@ public class HouseDesignTests
         try
         {
             Time.captureDeltaTime = 0.1f;
-            UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnQFXT.btnBig.onClick.Invoke();
-            EditorView view = UIMgr.Instance.GetUI("EditorView").GetComponent<EditorView>();
-            var editor = (HouseEditorControlMng)view.GetEditorControl();
-            RunUntil(() => editor.state == EditorState.free);
+            EditorView view = OpenEditor(out HouseEditorControlMng editor);
             // The errors and exceptions that the editor, its dialogs and their requests log from here on.
             List<string> errors = MainStage.Logged(LogType.Exception, LogType.Error);
 
@@ -62,6 +59,18 @@ public class HouseDesignTests
         {
             Time.captureDeltaTime = 0;
         }
+    }
+
+    // The home page's house design button, which opens the house editor on a new house: its view,
+    // and its editor once ready.
+    internal static EditorView OpenEditor(out HouseEditorControlMng editor)
+    {
+        UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnQFXT.btnBig.onClick.Invoke();
+        EditorView view = UIMgr.Instance.GetUI("EditorView").GetComponent<EditorView>();
+        var opened = (HouseEditorControlMng)view.GetEditorControl();
+        RunUntil(() => opened.state == EditorState.free);
+        editor = opened;
+        return view;
     }
 
     // The rectangle tool of the wall panel, dragged from (0, 0) to (4000, 3000) mm in the plan.

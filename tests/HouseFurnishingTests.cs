@@ -71,10 +71,7 @@ public class HouseFurnishingTests
         try
         {
             Time.captureDeltaTime = 0.1f;
-            UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnQFXT.btnBig.onClick.Invoke();
-            EditorView view = UIMgr.Instance.GetUI("EditorView").GetComponent<EditorView>();
-            var editor = (HouseEditorControlMng)view.GetEditorControl();
-            RunUntil(() => editor.state == EditorState.free);
+            EditorView view = OpenEditor(out HouseEditorControlMng editor);
             DrawRoom(view, editor);
             // The errors and exceptions that the editor and its panels log from here on.
             List<string> errors = MainStage.Logged(LogType.Exception, LogType.Error);

@@ -17,10 +17,7 @@ public class HouseOpeningTests
         try
         {
             Time.captureDeltaTime = 0.1f;
-            UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnQFXT.btnBig.onClick.Invoke();
-            EditorView view = UIMgr.Instance.GetUI("EditorView").GetComponent<EditorView>();
-            var editor = (HouseEditorControlMng)view.GetEditorControl();
-            RunUntil(() => editor.state == EditorState.free);
+            EditorView view = OpenEditor(out HouseEditorControlMng editor);
             List<string> errors = MainStage.Logged(LogType.Exception, LogType.Error);
             DrawRoom(view, editor);
 

@@ -19,10 +19,7 @@ public class HouseWallPanelTests
         try
         {
             Time.captureDeltaTime = 0.1f;
-            UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnQFXT.btnBig.onClick.Invoke();
-            EditorView view = UIMgr.Instance.GetUI("EditorView").GetComponent<EditorView>();
-            var editor = (HouseEditorControlMng)view.GetEditorControl();
-            HouseDesignTests.RunUntil(() => editor.state == EditorState.free);
+            EditorView view = HouseDesignTests.OpenEditor(out HouseEditorControlMng editor);
             List<string> errors = MainStage.Logged(LogType.Exception, LogType.Error);
             HouseDesignTests.DrawRoom(view, editor);
 

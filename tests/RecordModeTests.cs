@@ -19,10 +19,7 @@ public class RecordModeTests
         try
         {
             Time.captureDeltaTime = 0.1f;
-            UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnQFXT.btnBig.onClick.Invoke();
-            EditorView view = UIMgr.Instance.GetUI("EditorView").GetComponent<EditorView>();
-            var editor = (HouseEditorControlMng)view.GetEditorControl();
-            RunUntil(() => editor.state == EditorState.free);
+            EditorView view = OpenEditor(out HouseEditorControlMng editor);
             DrawRoom(view, editor);
             Send(view.transform.Find("uiright/view_group/tog_my/event_ui").gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
             RunUntil(() => editor.viewtype == EditorViewType.e_my && editor.state == EditorState.free);

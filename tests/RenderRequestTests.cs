@@ -63,10 +63,7 @@ public class RenderRequestTests
     // walks into the house and opens the render panel.
     internal static UIRenderCustom OpenRenderPanel(out List<string> errors)
     {
-        UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnQFXT.btnBig.onClick.Invoke();
-        EditorView view = UIMgr.Instance.GetUI("EditorView").GetComponent<EditorView>();
-        var editor = (HouseEditorControlMng)view.GetEditorControl();
-        RunUntil(() => editor.state == EditorState.free);
+        EditorView view = OpenEditor(out HouseEditorControlMng editor);
         DrawRoom(view, editor);
         errors = MainStage.Logged(LogType.Exception, LogType.Error);
         view.transform.Find("uitop/top_group/btn_render").GetComponent<Button>().onClick.Invoke();

@@ -42,10 +42,7 @@ public class SchemeDownloadTests
         try
         {
             Time.captureDeltaTime = 0.1f;
-            UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnQFXT.btnBig.onClick.Invoke();
-            EditorView view = UIMgr.Instance.GetUI("EditorView").GetComponent<EditorView>();
-            var editor = (HouseEditorControlMng)view.GetEditorControl();
-            RunUntil(() => editor.state == EditorState.free);
+            EditorView view = OpenEditor(out HouseEditorControlMng editor);
             DrawRoom(view, editor);
             Send(view.transform.Find("uiright/view_group/tog_3d/event_ui").gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
             RunUntil(() => editor.viewtype == EditorViewType.e_3d && editor.state == EditorState.free);
