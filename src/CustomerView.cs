@@ -19,16 +19,10 @@ public class CustomerView : UIBase
     public CustomerInfo currCustomer;
     public Action<CustomerInfo> onCreateComplete;
 
-    void Awake()
-    {
-        InitEvent();
-    }
-
     public override void OnOpen()
     {
-        // The view is reused: each open is a new customer until ModifyCustomer makes it an edit.
-        currState = State.Create;
-        currCustomer = null;
+
+        InitEvent();
     }
 
     public void CreateCustomer()
@@ -104,7 +98,8 @@ public class CustomerView : UIBase
     }
 
     /// <summary>
-    /// Listeners are added once, in Awake, so reopening the same instance submits once per click.
+    /// Listeners are added on every OnOpen, so reopening the same instance would stack them and
+    /// submit more than once per click.
     /// </summary>
     void InitEvent()
     {

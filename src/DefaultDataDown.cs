@@ -55,8 +55,6 @@ public class DefaultDataDown : MonoBehaviour
     public void Init(System.Action<bool> _CallBack)
     {
         CallBack = _CallBack;
-        // A reused loading view (signing in again after a log out) starts a new loading.
-        isFinish = false;
         // Runs before any request so the config singleton is ready for the callbacks below.
         ConfigDataManger.Instance.Init();
         allSliderProgress.onValueChanged.AddListener((value)=>

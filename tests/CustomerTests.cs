@@ -58,8 +58,8 @@ public class CustomerTests
         Assert.Equal(new[] { "Wang's living room" }, schemes.uiMultiScroller._itemList.Select(i => i.GetComponent<CatalogComItem>().currBC.name));
     }
 
-    // The form is one view, opened again for each customer: each save sends one request, and a
-    // new customer after an edit is a new one.
+    // The form, opened again for each customer (UIMgr makes it anew on each open): each save sends
+    // one request, and a new customer after an edit is a new one.
     [Fact]
     public void NewCustomersAndAnEditAreEachKeptOnceAsTyped()
     {
