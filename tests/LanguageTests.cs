@@ -12,13 +12,7 @@ public class LanguageTests
     public void TheLoginMistakesAndTheCupboardImportsEmptySizesShowTheirTexts()
     {
         Environment.SetEnvironmentVariable("UNITY_PLAYER_DIR", Path.Combine(Path.GetTempPath(), "language-test-" + Guid.NewGuid().ToString("N")));
-        var service = new DesignService.Server();
-        service.AddUser("13800000000", "secret1");
-        service.SetPaid("13800000000", DateTime.Now.AddDays(30));
-        long category = service.Add("category", new { name = "Cabinets" });
-        service.Add("component", new { name = "Panel", basic = true, cid = category, thumbnail = "panel.png", storage_path = "panel.zip" });
-        service.PutFile("panel.png", new byte[] { 1 });
-        service.PutFile("panel.zip", new byte[] { 2 });
+        var service = MainStage.PaidUserService();
         service.Start();
         try
         {

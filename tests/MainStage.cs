@@ -17,13 +17,7 @@ public static class MainStage
         // that it loaded (so every test of a class gives the same fill).
         if (s_Service != null) return s_Service;
         Environment.SetEnvironmentVariable("UNITY_PLAYER_DIR", Path.Combine(Path.GetTempPath(), "main-test-" + Guid.NewGuid().ToString("N")));
-        s_Service = new DesignService.Server();
-        s_Service.AddUser("13800000000", "secret1");
-        s_Service.SetPaid("13800000000", DateTime.Now.AddDays(30));
-        long category = s_Service.Add("category", new { name = "Cabinets" });
-        s_Service.Add("component", new { name = "Panel", basic = true, cid = category, thumbnail = "panel.png", storage_path = "panel.zip" });
-        s_Service.PutFile("panel.png", new byte[] { 1 });
-        s_Service.PutFile("panel.zip", new byte[] { 2 });
+        s_Service = PaidUserService();
         // The material catalogue, at the id the program looks it up by, with the stone finish whose
         // texture the default wall style takes.
         s_Service.Add("category", new { id = 111, name = "Materials", children = new[] { new { id = 112, name = "Stone", pid = 111 } } });
@@ -45,6 +39,20 @@ public static class MainStage
             AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
         }
         return s_Service;
+    }
+
+    // A design service stand-in holding a paid user, and the catalogue category and basic model,
+    // with its files, that the Loading stage requires.
+    public static DesignService.Server PaidUserService()
+    {
+        var service = new DesignService.Server();
+        service.AddUser("13800000000", "secret1");
+        service.SetPaid("13800000000", DateTime.Now.AddDays(30));
+        long category = service.Add("category", new { name = "Cabinets" });
+        service.Add("component", new { name = "Panel", basic = true, cid = category, thumbnail = "panel.png", storage_path = "panel.zip" });
+        service.PutFile("panel.png", new byte[] { 1 });
+        service.PutFile("panel.zip", new byte[] { 2 });
+        return service;
     }
 
     // The messages of the given types that the program logs from here on (the player loop logs the

@@ -20,14 +20,7 @@ public class StartTests
     [Fact]
     public void LoginIsRefusedWithAWrongPasswordAndReachesMainWithTheRightOne()
     {
-        var service = new DesignService.Server();
-        service.AddUser("13800000000", "secret1");
-        service.SetPaid("13800000000", DateTime.Now.AddDays(30));
-        // The catalogue and the basic model that the Loading stage requires, with the model's files.
-        long category = service.Add("category", new { name = "Cabinets" });
-        service.Add("component", new { name = "Panel", basic = true, cid = category, thumbnail = "panel.png", storage_path = "panel.zip" });
-        service.PutFile("panel.png", new byte[] { 1 });
-        service.PutFile("panel.zip", new byte[] { 2 });
+        var service = MainStage.PaidUserService();
         try
         {
             string refused = RunHost(service.Start(), "300 --login 13800000000:secret2");
