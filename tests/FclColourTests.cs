@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using ModelClass;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 // The made-to-measure design's colour matching: the wardrobe scheme opened from the home page holds
@@ -37,7 +39,8 @@ public class FclColourTests
     // With the texture tab on, the cabinet clicked shows its panel, which has a tab for each side
     // with textures and their swatches; walnut clicked on the left side's tab textures the left
     // side and the right side linked to it, not the top; oak clicked on the right side's tab
-    // textures it alone.
+    // textures it alone, and oak clicked after the left side's tab is clicked again textures the
+    // left side, and the right with it.
     [Fact]
     public void ASwatchPickedForASideTexturesItAndTheSideLinkedToIt()
     {
@@ -45,7 +48,7 @@ public class FclColourTests
         List<string> errors = FclDesignTests.Open();
         FCLDesignCrl fcl = FCLDesignCrl.Instance;
         ModelGroupCtl cabinet = Assert.Single(fcl.rootMgc.GetMGCsForChildOnType(ComponentType.外框, false));
-        fcl.togTexture.isOn = true;
+        Click(fcl.togTexture);
         FclDesignTests.Click(cabinet.childMAMs[0]);
         PlayerLoop.RunFrames(1);
 
@@ -54,10 +57,19 @@ public class FclColourTests
         Assert.Equal(new[] { "左侧板", "右侧板" }, tabs.Select(t => t.listNames[0].text));
         Swatch(panel, "Walnut");
         Assert.Equal((602L, 602L, 0L), Textures(cabinet));
-        tabs[1].togOnClick.isOn = true;
+        Click(tabs[1].togOnClick);
         Swatch(panel, "Oak");
         Assert.Equal((602L, 601L, 0L), Textures(cabinet));
+        Click(tabs[0].togOnClick);
+        Swatch(panel, "Oak");
+        Assert.Equal((601L, 601L, 0L), Textures(cabinet));
         Assert.Empty(errors);
+    }
+
+    static void Click(Toggle toggle)
+    {
+        ExecuteEvents.Execute(toggle.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        PlayerLoop.RunFrames(1);
     }
 
     // A swatch of the panel's open tab clicked; its texture is downloaded and put on.
