@@ -127,14 +127,16 @@ public class FclDesignTests
         return item;
     }
 
-    // The frame picked with nothing selected, and its adding to the design confirmed.
-    internal static ModelGroupCtl AddCabinet(FCLDesignCrl fcl)
+    // A frame (by default "Frame") picked with nothing selected, and its adding to the design
+    // confirmed; the cabinet it adds.
+    internal static ModelGroupCtl AddCabinet(FCLDesignCrl fcl, string frame = "Frame")
     {
+        List<ModelGroupCtl> before = fcl.rootMgc.GetMGCsForChildOnType(ComponentType.外框, false);
         ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected();
-        Pick(fcl, "Frames", "Frame");
+        Pick(fcl, "Frames", frame);
         AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
         PlayerLoop.RunFrames(2);
-        return Assert.Single(fcl.rootMgc.GetMGCsForChildOnType(ComponentType.外框, false));
+        return Assert.Single(fcl.rootMgc.GetMGCsForChildOnType(ComponentType.外框, false).Except(before));
     }
 
     // A part picked from the model tab's parts.

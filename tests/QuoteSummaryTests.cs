@@ -16,8 +16,8 @@ public class QuoteSummaryTests
 {
     static readonly List<string> s_Errors = new List<string>();
 
-    // The wardrobe of FclDesignTests opened in the design view, its frame filled by a cabinet, and
-    // its quote opened by the quote button, as FclOutputTests does.
+    // The wardrobe of FclDesignTests opened in the design view, its frame filled by a cabinet picked
+    // from the parts' catalogue, and its quote opened by the quote button, as FclOutputTests does.
     static OfferPriceViewNew Quote()
     {
         MainStage.Start(FclDesignTests.Fill);
@@ -27,7 +27,7 @@ public class QuoteSummaryTests
             Time.captureDeltaTime = 0.1f;
             FclDesignTests.Choose().btnFull.onClick.Invoke();
             PlayerLoop.RunFrames(20);
-            CabinetTests.AddCabinet(FCLDesignCrl.Instance.rootMgc.GetSize);
+            FclDesignTests.AddCabinet(FCLDesignCrl.Instance);
         }
         if (!UIMgr.Instance.IsOpen("OfferPriceViewNew")) FCLDesignCrl.Instance.btnQuote.onClick.Invoke();
         PlayerLoop.RunFrames(2);
