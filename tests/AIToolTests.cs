@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using BelraDor;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -11,31 +13,31 @@ using Xunit;
 // generator and listed in the tool's history of sessions.
 public class AIToolTests
 {
+    // The scene tool's prompts (type 1) and the rough-to-finished tool's (type 3), each one required
+    // style; the image price; the user's power card.
+    static void Fill(DesignService.Server s)
+    {
+        s.Add("image_prompt", new { type = 1, id = 6, title = "风格", is_required = 1, prompt_content = new[] { new { title = "北欧", content = "nordic" }, new { title = "中式", content = "chinese" } } });
+        s.Add("image_prompt", new { type = 3, id = 7, title = "风格", is_required = 1, prompt_content = new[] { new { title = "现代", content = "modern" } } });
+        s.Add("ai_price", new { type = 1, diamond = 2 });
+        s.Add("power_card", new { user_id = 1L, level = "S", ai_total_times = 5, ai_usage_times = 0 });
+    }
+
     [Fact]
     public void AnImageToolMakesATaskOfTheUploadedPictureListedInTheSessions()
     {
-        MainStage.Start(s =>
-        {
-            // The rough-to-finished tool's prompts (type 3): one required style; its price; the user's power card.
-            s.Add("image_prompt", new { type = 3, id = 7, title = "风格", is_required = 1, prompt_content = new[] { new { title = "现代", content = "modern" } } });
-            s.Add("ai_price", new { type = 1, diamond = 2 });
-            s.Add("power_card", new { user_id = 1L, level = "S", ai_total_times = 5, ai_usage_times = 0 });
-        });
+        MainStage.Start(Fill);
         List<string> errors = MainStage.Logged(LogType.Exception);
         Time.captureDeltaTime = 0.1f;
         try
         {
-            UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnAITool.onClick.Invoke();
-            PlayerLoop.RunFrames(5);
-            Transform view = UIMgr.Instance.GetUI("UIAIToolViewNew").transform;
-            view.Find("tools/毛胚精装").GetComponent<Toggle>().isOn = true;
-            FclDesignTests.Until(() => view.GetComponentsInChildren<UIAIPromptItem>().Length == 1);
+            Transform view = Open();
+            Click(view.Find("tools/毛胚精装"));
+            FclDesignTests.Until(() => Chips(view) == "现代");
 
             // The picture the user picks (the player's import folder) fills the slot.
-            Directory.CreateDirectory(SDKCall.ImportPath);
-            File.WriteAllBytes(Path.Combine(SDKCall.ImportPath, "room.png"), new Texture2D(1024, 768).EncodeToPNG());
-            view.Find("uploadImage/localImage/uploadBtn").GetComponent<Button>().onClick.Invoke();
-            view.GetComponentInChildren<UIAIPromptItem>().GetComponent<Toggle>().isOn = true;
+            Upload(view);
+            Click(Chip(view, "现代"));
             view.Find("toolInput/submitBtn").GetComponent<Button>().onClick.Invoke();
             // The task is made at once: its result shows the uploaded picture beside the generated one.
             FclDesignTests.Until(() => view.GetComponentsInChildren<ImageComparator>().Length == 1);
@@ -48,11 +50,79 @@ public class AIToolTests
             FclDesignTests.Until(() => view.GetComponentsInChildren<AIToolHistoryItem>().Length == 1);
             string session = view.GetComponentInChildren<AIToolHistoryItem>().GetComponentInChildren<TextMeshProUGUI>().text;
             Assert.InRange(System.DateTime.Parse(session), System.DateTime.Now.AddMinutes(-2), System.DateTime.Now);
+            view.Find("closeBtn").GetComponent<Button>().onClick.Invoke();
             Assert.Empty(errors);
         }
         finally
         {
             Time.captureDeltaTime = 0;
         }
+    }
+
+    // The tool shown on opening builds its chips once; a submit without its required style shows the
+    // hint that asks for it; the prompt sent holds the chip clicked, once, and not the chip chosen in
+    // the tool visited before.
+    [Fact]
+    public void ATaskIsSentWithTheChosenStyleAloneAndOnlyOnceItIsChosen()
+    {
+        MainStage.Start(Fill);
+        Time.captureDeltaTime = 0.1f;
+        try
+        {
+            Transform view = Open();
+            FclDesignTests.Until(() => Chips(view) != "");
+            for (int i = 0; i < 50; i++) { PlayerLoop.RunFrame(); System.Threading.Thread.Sleep(5); }
+            Assert.Equal("北欧,中式", Chips(view));
+            Click(view.Find("tools/毛胚精装"));
+            FclDesignTests.Until(() => Chips(view) == "现代");
+            Click(Chip(view, "现代"));
+            Click(view.Find("tools/场景渲染"));
+            FclDesignTests.Until(() => Chips(view) == "北欧,中式");
+
+            Upload(view);
+            PlayerLoop.RunFrames(3);
+            view.Find("toolInput/submitBtn").GetComponent<Button>().onClick.Invoke();
+            Assert.Equal("请先选择风格", UIMgr.Instance.IsOpen("HintInfoView") ? HintInfoView.Instance.textHint.text : null);
+            UIMgr.Instance.Close("HintInfoView");
+            Click(Chip(view, "北欧"));
+            view.Find("toolInput/submitBtn").GetComponent<Button>().onClick.Invoke();
+            FclDesignTests.Until(() => view.GetComponentsInChildren<ImageComparator>().Length == 1);
+
+            List<ResultAISessionItem> sessions = null;
+            APIRequestNew.Get().RequestAIImageSessionList(new RequestAIImageSessionListC { task_type = 1, page = 1, pagesize = 10 }, (list, page, ok) => sessions = list);
+            FclDesignTests.Until(() => sessions != null);
+            ResultAIImageResultC task = Assert.Single(Assert.Single(sessions).tasks);
+            Assert.Equal(("北欧", "nordic"), (task.prompt_title, task.prompt));
+            view.Find("closeBtn").GetComponent<Button>().onClick.Invoke();
+        }
+        finally
+        {
+            Time.captureDeltaTime = 0;
+        }
+    }
+
+    static Transform Open()
+    {
+        UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnAITool.onClick.Invoke();
+        PlayerLoop.RunFrames(5);
+        return UIMgr.Instance.GetUI("UIAIToolViewNew").transform;
+    }
+
+    static void Upload(Transform view)
+    {
+        Directory.CreateDirectory(SDKCall.ImportPath);
+        File.WriteAllBytes(Path.Combine(SDKCall.ImportPath, "room.png"), new Texture2D(1024, 768).EncodeToPNG());
+        view.Find("uploadImage/localImage/uploadBtn").GetComponent<Button>().onClick.Invoke();
+    }
+
+    // The chips shown, by their text.
+    static string Chips(Transform view) => string.Join(",", view.GetComponentsInChildren<UIAIPromptItem>().Select(c => c.GetComponentInChildren<TextMeshProUGUI>().text));
+
+    static Component Chip(Transform view, string text) => view.GetComponentsInChildren<UIAIPromptItem>().First(c => c.GetComponentInChildren<TextMeshProUGUI>().text == text);
+
+    static void Click(Component toggle)
+    {
+        ExecuteEvents.Execute(toggle.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        PlayerLoop.RunFrames(2);
     }
 }
