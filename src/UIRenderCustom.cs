@@ -678,9 +678,11 @@ public class UIRenderCustom : UISubViewBase
                 var renderRequestView = obj.GetComponent<RenderRequestView>();
                 (renderRequestView as RenderRequestView).SetInit((info, _legibity_type) =>
                 {
-                    if (info == null)
+                    // A cancelled dialog gives a null name, and nothing is submitted; an empty name
+                    // falls back to a default title.
+                    if (info == null) return;
+                    if (info == "")
                     {
-                        // A null name from the dialog falls back to a default title.
                         v.view_name = "未命名渲染";
                     }
                     else

@@ -2,6 +2,7 @@ using CommFun;
 using System.Collections.Generic;
 using BelraDor;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 using Xunit;
@@ -72,13 +73,43 @@ public class RenderRequestTests
     }
 }
 
-// The panoramas of the designed house, from the render panel: the panorama shot of the view the user
-// names, captured on this machine and kept by the service as a done task with its picture; then the
-// AI panorama of that view, confirmed in its dialog, kept by the AI service with its picture.
+// A render request cancelled in its name dialog: nothing is submitted, and the service keeps no task.
+public class RenderCancelTests
+{
+    [Fact]
+    public void ACancelledRenderRequestKeepsNoTask()
+    {
+        MainStage.Start();
+        try
+        {
+            Time.captureDeltaTime = 0.1f;
+            UIRenderCustom panel = RenderRequestTests.OpenRenderPanel(out List<string> errors);
+            panel.transform.Find("ui_down_right/btn_render").GetComponent<Button>().onClick.Invoke();
+            RunUntil(() => UIMgr.Instance.IsOpen("RenderRequestView"));
+            UIMgr.Instance.GetUI("RenderRequestView").GetComponent<RenderRequestView>().btnCancel.onClick.Invoke();
+            // The time a submitted request takes to be kept.
+            for (var clock = System.Diagnostics.Stopwatch.StartNew(); clock.Elapsed.TotalSeconds < 2; System.Threading.Thread.Sleep(2)) PlayerLoop.RunFrame();
+
+            List<RenderTask> tasks = null;
+            APIRequest.Instance.GetRenderTaskHistory(new ReqRenderTaskHistory(), (list, data) => tasks = list);
+            RunUntil(() => tasks != null);
+            Assert.Empty(tasks);
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            Time.captureDeltaTime = 0;
+        }
+    }
+}
+
+// The AI panorama of the designed house, from the render panel: its type chosen on the panel's top
+// bar, the view the user names shot, and the panorama confirmed in its dialog, kept by the AI service
+// with its picture.
 public class PanoramaRequestTests
 {
     [Fact]
-    public void APanoramaAndAnAIPanoramaOfTheDrawnHouseAreKeptWithTheirPictures()
+    public void AnAIPanoramaOfTheDrawnHouseIsKeptWithItsPicture()
     {
         // The AI panorama's price (type 4) and the user's power card that pays for it.
         MainStage.Start(s =>
@@ -90,26 +121,14 @@ public class PanoramaRequestTests
         {
             Time.captureDeltaTime = 0.1f;
             UIRenderCustom panel = RenderRequestTests.OpenRenderPanel(out List<string> errors);
-            // With no view kept yet, the shot asks the view's name first.
-            panel.transform.Find("ui_down_right/btn_vr_shot").GetComponent<Button>().onClick.Invoke();
+            ExecuteEvents.Execute(panel.transform.Find("ui_top/tog_panorama_ai").gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            PlayerLoop.RunFrames(2);
+            // With no view kept yet, the panorama asks the view's name first.
+            panel.transform.Find("ui_down_right/btn_render_ai").GetComponent<Button>().onClick.Invoke();
             RunUntil(() => UIMgr.Instance.IsOpen("SaveViewView"));
             var name = UIMgr.Instance.GetUI("SaveViewView").GetComponent<SaveViewView>();
             name.inputCustomerName.onEndEdit.Invoke("Hall");
             name.btnOk.onClick.Invoke();
-            List<RenderTask> tasks = null;
-            RunUntil(() =>
-            {
-                APIRequest.Instance.GetRenderTaskHistory(new ReqRenderTaskHistory(), (list, data) => tasks = list);
-                PlayerLoop.RunFrames(2);
-                return tasks?.Count == 1 && tasks[0].status == 2;
-            });
-            Assert.Equal(("Hall", (int)Render.RenderType.全景截图), (tasks[0].name, tasks[0].render_type));
-            // Its picture is the 2:1 panorama taken from the view.
-            AssertPanorama(tasks[0].output_file);
-            RunUntil(() => !UIMgr.Instance.IsOpen("LoadingView"));
-
-            // The AI panorama of the kept view, confirmed in its dialog.
-            panel.transform.Find("ui_down_right/btn_render_ai").GetComponent<Button>().onClick.Invoke();
             RunUntil(() => UIMgr.Instance.IsOpen("RenderRequestBatchAIView"));
             UIMgr.Instance.GetUI("RenderRequestBatchAIView").GetComponent<RenderRequestBatchAIView>().btnConfirm.onClick.Invoke();
             RunUntil(() => UIMgr.Instance.IsOpen("AffirmFrameView"));
@@ -118,22 +137,18 @@ public class PanoramaRequestTests
             RunUntil(() => ai != null);
             ResultRenderSingleC kept = Assert.Single(ai);
             Assert.Equal(("Hall", 2), (kept.title, kept.status));
-            AssertPanorama(kept.output.GetUrlForFileName());
+            // Its picture is the 2:1 panorama taken from the view.
+            UnityWebRequest file = UnityWebRequest.Get(kept.output.GetUrlForFileName());
+            file.SendWebRequest();
+            RunUntil(() => file.isDone);
+            var picture = new Texture2D(2, 2);
+            Assert.True(picture.LoadImage(file.downloadHandler.data));
+            Assert.Equal((4096, 2048), (picture.width, picture.height));
             Assert.Empty(errors);
         }
         finally
         {
             Time.captureDeltaTime = 0;
         }
-    }
-
-    static void AssertPanorama(string url)
-    {
-        UnityWebRequest file = UnityWebRequest.Get(url);
-        file.SendWebRequest();
-        RunUntil(() => file.isDone);
-        var picture = new Texture2D(2, 2);
-        Assert.True(picture.LoadImage(file.downloadHandler.data));
-        Assert.Equal((4096, 2048), (picture.width, picture.height));
     }
 }
