@@ -23,8 +23,8 @@ public class SettingsTests
         UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnSZ.onClick.Invoke();
         PlayerLoop.RunFrames(2);
         AboutAppView settings = Object.FindObjectOfType<AboutAppView>();
-        settings.togAboutApp.isOn = true;
-        PlayerLoop.RunFrames(2);
+        // The about tab, clicked unless a test before left it shown.
+        if (!settings.togAboutApp.isOn) Click(settings.togAboutApp);
         button(settings.aboutAppFun).onClick.Invoke();
         PlayerLoop.RunFrames(2);
         return Object.FindObjectOfType<T>();
@@ -52,16 +52,19 @@ public class SettingsTests
         Assert.Contains(kept.config.defaultTexture.defaultColors, c => c.MaterialName == "石材_亚光" && c.textureId == stone.id);
     }
 
+    // The three levels are one group: the level clicked is applied, kept in the player's prefs and
+    // shown alone, and clicked again it stays chosen.
     [Fact]
     public void QualityIsAppliedAndKeptInThePlayersPrefs()
     {
         QualitySetView quality = OpenSetting<QualitySetView>(fun => fun.btnQualitySet);
         Assert.True(quality.togLevel2.isOn);
-        quality.togLevel3.isOn = true;
-        PlayerLoop.RunFrames(2);
+        Click(quality.togLevel3);
+        Assert.Equal((AppQuality.高, (int)AppQuality.高, false), (QualityManage.Instance.currentQuality, PlayerPrefs.GetInt(QualityManage.PlayerPrefsQualityKeyValue), quality.togLevel2.isOn));
 
-        Assert.Equal(AppQuality.高, QualityManage.Instance.currentQuality);
-        Assert.Equal((int)AppQuality.高, PlayerPrefs.GetInt(QualityManage.PlayerPrefsQualityKeyValue));
+        Click(quality.togLevel2);
+        Click(quality.togLevel2);
+        Assert.Equal((AppQuality.中, true, false), (QualityManage.Instance.currentQuality, quality.togLevel2.isOn, quality.togLevel3.isOn));
     }
 
     // The theme view shows the skin of the skin file with its colours; clicked, it stays chosen and
@@ -109,7 +112,8 @@ public class SettingsTests
         Assert.Equal((30, 30f, false), (QualityManage.Instance.currentViewFOV, camera.fieldOfView, view.togLevel2.isOn));
     }
 
-    static void Click(Toggle toggle)
+    // A toggle clicked as the user clicks it.
+    internal static void Click(Toggle toggle)
     {
         ExecuteEvents.Execute(toggle.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
         PlayerLoop.RunFrames(2);
