@@ -63,6 +63,33 @@ public class FclDesignTests
         ModelViewer.ActivateModelViewer.modelCtrl.Delete(cabinet);
     }
 
+    // The chooser's cloud, local and company tabs are one group: the local tab clicked lists alone
+    // the schemes that the start downloaded, not one that the service has published since.
+    [Fact]
+    public void TheChoosersLocalTabListsTheDownloadedSchemesAlone()
+    {
+        MainStage.Start(Fill).Add("component", new { name = "New wardrobe", cid = 87, update_time = 2, width = 1200, height = 2400, depth = 600,
+            storage_path = DesignService.Server.FileHost + "wardrobe.json", thumbnail = DesignService.Server.FileHost + "wardrobe.png" });
+        // The chooser, opened from the home page, or shown again when the design that the class's
+        // other tests open from it is closed, unsaved; the cloud tab lists both schemes of the size.
+        if (UIMgr.Instance.IsOpen("FCLDesignView"))
+        {
+            UIMgr.Instance.GetUI("FCLDesignView").GetComponent<FCLDesignView>().CloseButton.onClick.Invoke();
+            PlayerLoop.RunFrames(2);
+            (UIMgr.Instance.IsOpen("SaveAffirmFrameView") ? SaveAffirmFrameView.Instance.btnCancel : AffirmFrameView.Instance.btnConfirm).onClick.Invoke();
+        }
+        else UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnDZXT.btnBig.onClick.Invoke();
+        FCLSimpleCtl chooser = FCLSelectView.Instance.simpleTR;
+        chooser.simple_Input01.onEndEdit.Invoke("1200");
+        chooser.simple_Input02.onEndEdit.Invoke("2400");
+        chooser.btn_GetProject.onClick.Invoke();
+        Until(() => chooser.CurrPreviewListDatas.Count == 2);
+        SettingsTests.Click(chooser.togLocality);
+
+        Assert.Equal(new[] { "Wardrobe" }, chooser.CurrPreviewListDatas.Select(b => b.name));
+        FCLSelectView.Instance.CloseBtn.onClick.Invoke();
+    }
+
     // A click in the 3D view on the middle of a board, with nothing selected before.
     internal static void Click(ModelAttrModifier board)
     {
@@ -111,19 +138,19 @@ public class FclDesignTests
         return MainStage.Logged(LogType.Exception);
     }
 
-    // The home page's button opens the chooser; the size typed, the search is asked again and its
-    // one scheme's item is returned once its thumbnail has come.
+    // The home page's button opens the chooser; the size typed, the search is asked again and the
+    // wardrobe's item is returned once its thumbnail has come.
     internal static PreviewProjectItem Choose()
     {
         UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnDZXT.btnBig.onClick.Invoke();
         FCLSimpleCtl chooser = FCLSelectView.Instance.simpleTR;
-        Until(() => chooser.uiMultiScroller._itemList.Count == 1);
+        Until(() => chooser.uiMultiScroller._itemList.Count > 0);
         chooser.simple_Input01.onEndEdit.Invoke("1200");
         chooser.simple_Input02.onEndEdit.Invoke("2400");
         chooser.btn_GetProject.onClick.Invoke();
         PreviewProjectItem item = null;
-        Until(() => chooser.uiMultiScroller._itemList.Count == 1
-            && (item = chooser.uiMultiScroller._itemList[0].GetComponent<PreviewProjectItem>()).btnFull.enabled);
+        Until(() => (item = chooser.uiMultiScroller._itemList.Select(i => i.GetComponent<PreviewProjectItem>())
+            .FirstOrDefault(p => p.text_ProjectName.text == "Wardrobe")) != null && item.btnFull.enabled);
         return item;
     }
 
