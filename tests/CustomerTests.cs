@@ -45,17 +45,22 @@ public class CustomerTests
     static CustomerSchemeItem[] Shown(CustomerShowSchemeCtl tab) =>
         tab.uiMultiScroller._itemList.Select(i => i.GetComponent<CustomerSchemeItem>()).ToArray();
 
+    // Closed, the customer's scheme list brings back the assets, which refresh their open tab alone.
     [Fact]
     public void TheServicesCustomersAreListedAndOneOpensToItsSchemes()
     {
         // The entry of the schemes with no customer heads the list.
         CustomerSchemeItem[] shown = Shown(OpenTab());
+        List<string> errors = MainStage.Logged(LogType.Exception);
         Assert.Equal("未分类", shown[0].textName.text);
         shown.Single(i => i.textName.text == "Mr Wang").btnFull.onClick.Invoke();
         PlayerLoop.RunFrames(30);
         SchemeView schemes = Object.FindObjectOfType<SchemeView>();
         Assert.Equal("13900000000", schemes.textPhone.text);
         Assert.Equal(new[] { "Wang's living room" }, schemes.uiMultiScroller._itemList.Select(i => i.GetComponent<CatalogComItem>().currBC.name));
+        schemes.btnClose.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+        Assert.Empty(errors);
     }
 
     // The form, opened again for each customer (UIMgr makes it anew on each open): each save sends
