@@ -61,6 +61,43 @@ public class HouseDesignTests
         }
     }
 
+    // A room clicked inside in the plan shows its panel, with its name, and a name typed there
+    // renames the room.
+    [Fact]
+    public void ARoomClickedInThePlanShowsItsPanelWhereItIsRenamed()
+    {
+        MainStage.Start(s => s.Add("category", new { id = 408, name = "Schemes", children = new[] { new { id = 409, name = "Homes", pid = 408 } } }));
+        CloseEditor();
+        EditorView view = OpenEditor(out HouseEditorControlMng editor);
+        List<string> errors = MainStage.Logged(LogType.Exception, LogType.Error);
+        DrawRoom(view, editor);
+        GameObject events = ModelViewer.ActivateModelViewer.cameraEvents.gameObject;
+        Vector2 inside = ((HouseEditorControl2D)editor.contrl2d).PlanePoint2MMToScreenPoint2(new Vector2(2000, 1500));
+        Send(events, inside, ExecuteEvents.pointerDownHandler);
+        Send(events, inside, ExecuteEvents.pointerUpHandler);
+        ObjInfoHouseRoomView panel = Assert.Single(view.GetComponentsInChildren<ObjInfoHouseRoomView>());
+        InputField name = panel.transform.Find("input_room_tile").GetComponent<InputField>();
+        Assert.Equal(editor.mng.GetRooms().Single().GetRoomName(), name.text);
+        name.text = "Kitchen";
+        name.onEndEdit.Invoke(name.text);
+        PlayerLoop.RunFrames(2);
+        Assert.Equal("Kitchen", editor.mng.GetRooms().Single().GetRoomName());
+        Assert.Empty(errors);
+        CloseEditor();
+    }
+
+    // The editor left by its exit button, unsaved changes dropped, when a test left it open.
+    internal static void CloseEditor()
+    {
+        if (!UIMgr.Instance.IsOpen("EditorView")) return;
+        Send(UIMgr.Instance.GetUI("EditorView").transform.Find("uiright/event_exit/event_ui").gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
+        RunUntil(() => UIMgr.Instance.IsOpen("SaveAffirmFrameView") || UIMgr.Instance.IsOpen("AffirmFrameView"));
+        PlayerLoop.RunFrames(1);
+        if (UIMgr.Instance.IsOpen("SaveAffirmFrameView")) SaveAffirmFrameView.Instance.btnCancel.onClick.Invoke();
+        else AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
+        RunUntil(() => !UIMgr.Instance.IsOpen("EditorView"));
+    }
+
     // The home page's house design button, which opens the house editor on a new house: its view,
     // and its editor once ready.
     internal static EditorView OpenEditor(out HouseEditorControlMng editor)

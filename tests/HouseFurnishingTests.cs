@@ -64,6 +64,55 @@ public class HouseFurnishingTests
 
     static ModelGroupCtl[] Sofas() => Object.FindObjectsOfType<ModelGroupCtl>().Where(m => m.componentId == 21).ToArray();
 
+    // The room's floor clicked in the 3D view shows its panel, whose cove line box (阴角线) clicked
+    // gives the floor its cove line.
+    [Fact]
+    public void TheFloorClickedIn3DShowsItsPanel()
+    {
+        MainStage.Start(Catalogues);
+        CloseEditor();
+        try
+        {
+            Time.captureDeltaTime = 0.1f;
+            EditorView view = Open3D(out HouseEditorControlMng editor, out List<string> errors);
+            Click(editor.GetComponent<Camera>().WorldToScreenPoint(new Vector3(2f, 0f, 1.5f)));
+            var floor = Assert.IsAssignableFrom<GLDraw.IGLDrawObjChooseInfoPlane>(Assert.Single(((HouseEditorControl3D)editor.contrl3d).curent_choose));
+            ObjInfoHousePlaneView panel = Assert.Single(view.GetComponentsInChildren<ObjInfoHousePlaneView>());
+            UICheckBox cove = panel.transform.Find("rect_content/yjx/checkbox_yjx").GetComponent<UICheckBox>();
+            Assert.Equal((0, CheckBoxType.uncheck), (floor.GetHaveYJX(), cove.type));
+            cove.btn.onClick.Invoke();
+            PlayerLoop.RunFrames(3);
+            Assert.Equal((1, CheckBoxType.selected), (floor.GetHaveYJX(), cove.type));
+            Assert.Empty(errors);
+            CloseEditor();
+        }
+        finally
+        {
+            Time.captureDeltaTime = 0;
+        }
+    }
+
+    // The house editor opened from the home page, a room drawn, and its 3D view.
+    static EditorView Open3D(out HouseEditorControlMng editor, out List<string> errors)
+    {
+        EditorView view = OpenEditor(out editor);
+        DrawRoom(view, editor);
+        errors = MainStage.Logged(LogType.Exception, LogType.Error);
+        Send(view.transform.Find("uiright/view_group/tog_3d/event_ui").gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
+        HouseEditorControlMng opened = editor;
+        RunUntil(() => opened.viewtype == EditorViewType.e_3d && opened.state == EditorState.free);
+        return view;
+    }
+
+    // A click in the 3D view at a point of the screen.
+    static void Click(Vector2 at)
+    {
+        GameObject events = ModelViewer.ActivateModelViewer.cameraEvents.gameObject;
+        Send(events, at, ExecuteEvents.pointerDownHandler);
+        Send(events, at, ExecuteEvents.pointerUpHandler);
+        PlayerLoop.RunFrames(2);
+    }
+
     [Fact]
     public void ASofaDroppedOnTheRoomsFloorStandsThereAndStaysInTheSavedHouse()
     {
