@@ -16,10 +16,10 @@ using static HouseDesignTests;
 public class HouseFurnishingTests
 {
     // The catalogue roots that the 3D view's catalogue panel reads: models (1) with its finished
-    // (347, holding the sofas 349 with the service's sofa), hard-decoration (210), appliance (447)
-    // and ornament (448) branches, textures (60), schemes (83) with the custom cabinets (84), and
-    // the user's own models (745); and the scheme roots that the assets list and the save files the
-    // house under: scenes (408, its homes 409), shapes (502) and spliced plates (700).
+    // (347, holding the sofas 349 with the service's sofa and armchair), hard-decoration (210),
+    // appliance (447) and ornament (448) branches, textures (60), schemes (83) with the custom
+    // cabinets (84), and the user's own models (745); and the scheme roots that the assets list and
+    // the save files the house under: scenes (408, its homes 409), shapes (502) and spliced plates (700).
     static void Catalogues(DesignService.Server service)
     {
         service.Add("category", new Catalogue(1, "Models", 0, null, new List<Catalogue> { new Catalogue(347, "Finished", 1, null, new List<Catalogue> { new Catalogue(349, "Sofas", 347) }), new Catalogue(210, "Hard", 1), new Catalogue(447, "Appliances", 1), new Catalogue(448, "Ornaments", 1) }));
@@ -32,6 +32,7 @@ public class HouseFurnishingTests
         service.PutFile("sofa.bundle", Encoding.UTF8.GetBytes(Newtonsoft.Json.JsonConvert.SerializeObject(SofaModel())));
         service.PutFile("blank.png", new Texture2D(16, 16).EncodeToPNG());
         service.Add("component", new { id = 21L, name = "Sofa", cid = 349, update_time = 1, storage_path = "sofa.bundle", thumbnail = "blank.png" });
+        new Model(800, 950, 800).Board("body", Vector3.zero, new Vector3(-0.4f, 0, -0.4f), new Vector3(0.4f, 0.95f, 0.4f), true, true, true).Give(service, 22, "Armchair", 349);
         // The textures that the house's surfaces take by default, which the saved house depends on:
         // a wood (2237) and a ceramic (5158).
         service.Add("component", new { id = 2237L, name = "Wood", cid = 60, update_time = 1, storage_path = "blank.png", thumbnail = "blank.png" });
@@ -83,6 +84,45 @@ public class HouseFurnishingTests
             cove.btn.onClick.Invoke();
             PlayerLoop.RunFrames(3);
             Assert.Equal((1, CheckBoxType.selected), (floor.GetHaveYJX(), cove.type));
+            Assert.Empty(errors);
+            CloseEditor();
+        }
+        finally
+        {
+            Time.captureDeltaTime = 0;
+        }
+    }
+
+    // A model clicked in the 3D view shows its size in its panel, and a second one clicked with it
+    // the bounds of the two.
+    [Fact]
+    public void AModelClickedIn3DShowsItsSizeAndTwoTheirJointBounds()
+    {
+        MainStage.Start(Catalogues);
+        CloseEditor();
+        try
+        {
+            Time.captureDeltaTime = 0.1f;
+            EditorView view = Open3D(out HouseEditorControlMng editor, out List<string> errors);
+            ComponentItem sofa = null;
+            RunUntil(() => (sofa = view.GetComponentsInChildren<ComponentItem>().SingleOrDefault(i => i.textName.text == "Sofa")) != null);
+            Camera camera = editor.GetComponent<Camera>();
+            Drop(sofa, camera.WorldToScreenPoint(new Vector3(2f, 0f, 2f)));
+            Drop(view.GetComponentsInChildren<ComponentItem>().Single(i => i.textName.text == "Armchair"), camera.WorldToScreenPoint(new Vector3(1f, 0f, 2.5f)));
+            ModelGroupCtl placedSofa = Assert.Single(Sofas()), chair = Object.FindObjectsOfType<ModelGroupCtl>().Single(m => m.componentId == 22);
+            Vector3 Size() => new Vector3(Read("input_width"), Read("input_high"), Read("input_thick"));
+            float Read(string input) => float.Parse(view.GetComponentsInChildren<ObjInfoHouseModelView>().Single().transform.Find(input).GetComponent<InputField>().text);
+            Vector2 At(ModelGroupCtl m) => camera.WorldToScreenPoint(m.GetComponentInChildren<MeshRenderer>().bounds.center);
+
+            // The armchair, chosen as it was dropped, clicked off; the sofa clicked alone.
+            Click(At(chair));
+            Click(At(placedSofa));
+            Assert.Equal(new Vector3(2000, 800, 900), Size());
+            // The armchair clicked too: the two models' joint bounds, to the millimetre.
+            Click(At(chair));
+            Bounds both = placedSofa.GetComponentInChildren<MeshRenderer>().bounds;
+            both.Encapsulate(chair.GetComponentInChildren<MeshRenderer>().bounds);
+            Assert.True((Size() - both.size * 1000).magnitude <= 1, Size() + " for " + both.size * 1000);
             Assert.Empty(errors);
             CloseEditor();
         }

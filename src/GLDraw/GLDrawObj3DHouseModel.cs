@@ -62,6 +62,7 @@ namespace GLDraw
         public override void InitInfo()
         {
             base.InitInfo();
+            model.InitInfo();
             InitDoorCtrls();
             bounds = ToBounds(model.bounds);
             if (bounds == null) return;
