@@ -1170,8 +1170,8 @@ public class HomePageView : UIBase
 
         userInfo.Init(true);
 
-        // A pending backup prompt takes priority. It suppresses the notice pop-up and the
-        // first-run guide for this open.
+        // A pending backup prompt takes priority. It suppresses the notice pop-up, the first-run
+        // guide and the introduction video for this open.
         bool isTrueBackup = CheckBackup();
 
         SetNotice(!isTrueBackup);
@@ -1196,6 +1196,7 @@ public class HomePageView : UIBase
                     }
                 }, null);
             }
+            SetJiaoXueShiPing();
         }
 
         GuideManager.Instance.ReqTaskCategories();

@@ -78,7 +78,7 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
     }
 
     // My account, opened from the settings by the enterprise user, shows its plan with the time it
-    // is paid until.
+    // is paid until; the plan clicked tells that it is renewed through customer service.
     [Fact]
     public void MyAccountOpensForAnEnterpriseUser()
     {
@@ -89,6 +89,10 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
         Assert.True(settings.wdzhView.btnMDB.gameObject.activeSelf);
         string until = settings.wdzhView.btnMDB.transform.Find("到期时间/Time").GetComponent<Text>().text;
         Assert.InRange(DateTime.Parse(until), DateTime.Now.AddDays(29), DateTime.Now.AddDays(31));
+        settings.wdzhView.btnMDB.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        Assert.Equal("企业版和门店版请联系客服续费", HintFrameView.Instance.textHint.text);
+        HintFrameView.Instance.btnConfirm.onClick.Invoke();
         settings.togWDZH.isOn = false;
         settings.btnClose.onClick.Invoke();
     }

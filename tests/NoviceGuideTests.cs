@@ -2,13 +2,20 @@ using UnityEngine;
 using Xunit;
 
 // The novice guide of a first start: shown over the home page once Main is reached, and stepped
-// from its first step to its last on the home page's own buttons.
+// from its first step to its last on the home page's own buttons; and the first start's
+// introduction video, which the service's app config names.
 public class NoviceGuideTests
 {
+    static void Introduction(DesignService.Server service)
+    {
+        service.AppConfig["introduce_url"] = DesignService.Server.FileHost + "introduction.mp4";
+        service.PutFile("introduction.mp4", new byte[] { 1 });
+    }
+
     [Fact]
     public void AFirstStartShowsTheGuideAndItStepsToItsEnd()
     {
-        MainStage.Start(guide: true);
+        MainStage.Start(Introduction, guide: true);
         GuideManager guide = GuideManager.Instance;
         NoviceGuideView view = Object.FindObjectOfType<NoviceGuideView>();
         HomePageView home = Object.FindObjectOfType<HomePageView>();
@@ -28,5 +35,17 @@ public class NoviceGuideTests
         Assert.True(UIMgr.Instance.IsOpen("TeachingView"));
         Assert.False(guide.IsGuide);
         Assert.False(UIMgr.Instance.IsOpen("NoviceGuideView"));
+    }
+
+    // The introduction plays at the first start; closed, it tells that it can be watched again
+    // from the teaching videos.
+    [Fact]
+    public void TheFirstStartsIntroductionTellsWhereToWatchItAgain()
+    {
+        MainStage.Start(Introduction, guide: true);
+        Object.FindObjectOfType<VideoPlayView>().btnClose.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        Assert.Equal("介绍视频可在教学视频中再次观看", HintFrameView.Instance.textHint.text);
+        HintFrameView.Instance.btnConfirm.onClick.Invoke();
     }
 }
