@@ -25,6 +25,8 @@ public class TeachingView : UIBase
     public Text resultTitle;
     public ScrollRect resultViews;
     public static DateTime startDate = new DateTime(1970, 1, 1);
+    // The videos listed, which a search looks through.
+    private List<BelraDor.VideoInfo> videos = new List<BelraDor.VideoInfo>();
 
 
     void Start()
@@ -43,6 +45,7 @@ public class TeachingView : UIBase
         for (int j = 0; j < videosList.Count; j++)
         {
             BelraDor.VideoInfo videoInfo = videosList[j];
+            videos.Add(videoInfo);
             // Clones are appended under the list content and existing items are never removed, so
             // each call adds to what is already listed.
             GameObject obj = Instantiate(itemTemplate, scrollRect.content).gameObject;
@@ -109,6 +112,12 @@ public class TeachingView : UIBase
     private void ClearResults()
     {
         resultTitle.text = "";
+        // Taken out of the list at once, as Destroy waits for the frame's end.
+        foreach (Transform item in resultViews.content)
+        {
+            item.SetParent(null);
+            Destroy(item.gameObject);
+        }
     }
 
     /// <summary>
@@ -118,6 +127,15 @@ public class TeachingView : UIBase
     private void Search(string msg)
     {
         ClearConsole();
+        ClearResults();
+        // The listed videos whose title holds the text, cloned as InitList does.
+        foreach (BelraDor.VideoInfo videoInfo in videos)
+        {
+            if (videoInfo.title == null || !videoInfo.title.Contains(msg)) continue;
+            GameObject obj = Instantiate(itemTemplate, resultViews.content).gameObject;
+            obj.SetActive(true);
+            obj.GetComponent<Teaching.VideoItemCtrl>().Init(videoInfo, false);
+        }
         searchResult.SetActive(true);
         // Whether the "no result" panel shows depends only on whether the results list has any
         // child objects.

@@ -112,9 +112,15 @@ namespace UnityEngine
         public bool LoadImage(byte[] data, bool markNonReadable)
         {
             if (data == null || data.Length == 0) return false;
-            using (SKBitmap bmp = SKBitmap.Decode(data))
+            using (SKCodec codec = SKCodec.Create(new SKMemoryStream(data)))
+            using (SKBitmap bmp = codec == null ? null : SKBitmap.Decode(codec))
             {
-                if (bmp == null) return false;
+                // Bytes that are no picture leave Unity's small placeholder (8 x 8) and answer false.
+                if (bmp == null)
+                {
+                    Reinitialize(8, 8);
+                    return false;
+                }
                 Reinitialize(bmp.Width, bmp.Height, format == TextureFormat.RGB24 ? TextureFormat.RGB24 : TextureFormat.RGBA32, false);
                 for (int y = 0; y < height; y++)
                     for (int x = 0; x < width; x++)
