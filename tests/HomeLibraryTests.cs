@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Config;
+using ModelClass;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -19,9 +20,13 @@ public class HomeLibraryTests
         service.Add("category", new Catalogue(502, "造型"));
         service.Add("category", new Catalogue(700, "异形拼板"));
         service.PutFile("scene.json", new byte[] { (byte)'{', (byte)'}' });
-        service.PutFile("scene.png", new Texture2D(2, 2).EncodeToPNG());
-        // The user_id is MainStage's user, the first the service was given.
-        service.Add("component", new { name = "My wardrobe", cid = 86, user_id = 1L, owner = true, update_time = 1, storage_path = "scene.json", thumbnail = "scene.png" });
+        service.PutFile("scene.png", new Texture2D(16, 16).EncodeToPNG());
+        var wardrobe = new FCL { version = 2, frames = new ComponentModel() };
+        wardrobe.frames.SetSize(new Vector3(1200, 2400, 600));
+        service.PutFile("wardrobe.json", System.Text.Encoding.UTF8.GetBytes(ZalreRen.JsonHelper.ConvertJson(wardrobe)));
+        // The user_id is MainStage's user, the first the service was given; the wardrobe is uploaded
+        // (mode 1) in its own packet, as the program saves a scheme.
+        service.Add("component", new { id = 510, packet_id = 510, mode = 1, name = "My wardrobe", cid = 86, user_id = 1L, owner = true, update_time = 1, storage_path = "wardrobe.json", thumbnail = "scene.png" });
         service.Add("component", new { name = "Sample living room", cid = 409, update_time = 1, storage_path = "scene.json", thumbnail = "scene.png" });
     }
 
@@ -66,13 +71,16 @@ public class HomeLibraryTests
     }
 
     // The share button of the user's scheme shows its link as a QR code; scanned from the photos
-    // with the home page's scanner, the code opens the share list holding the scheme.
+    // with the home page's scanner, the code opens the share list holding the scheme, whose open
+    // button opens it in the design view.
     [Fact]
-    public void ASharedSchemesQrCodeOpensItInTheShareList()
+    public void ASharedSchemesQrCodeOpensItInTheShareListAndItsDesign()
     {
         MainStage.Start(Schemes);
         MyAssetsView assets = Click<MyAssetsView>(home => home.btnZiChan);
-        assets.catalogShowSchemeCtl.uiMultiScroller._itemList.Single().GetComponent<CatalogComItem>().btnShare.onClick.Invoke();
+        Button share = assets.catalogShowSchemeCtl.uiMultiScroller._itemList.Single().GetComponent<CatalogComItem>().btnShare;
+        Assert.True(share.gameObject.activeInHierarchy);
+        share.onClick.Invoke();
         FclDesignTests.Until(() => UIMgr.Instance.IsOpen("ShowUrlView"));
         var code = (Texture2D)Object.FindObjectOfType<ShowUrlView>().rawImage.texture;
         Directory.CreateDirectory(SDKCall.ImportPath);
@@ -82,8 +90,28 @@ public class HomeLibraryTests
         scanner.togQuickMark.isOn = true;
         scanner.btnPhotos.onClick.Invoke();
         FclDesignTests.Until(() => UIMgr.Instance.IsOpen("GetMultiShareView"));
-        GetMultiShareView shared = Object.FindObjectOfType<GetMultiShareView>();
-        Assert.Equal(new[] { "My wardrobe" }, shared.uiScroller._itemList.Select(i => i.GetComponent<ShareDataItem>().text_ProjectName.text));
-        shared.btnClose.onClick.Invoke();
+        ShareDataItem shared = Object.FindObjectOfType<GetMultiShareView>().uiScroller._itemList.Single().GetComponent<ShareDataItem>();
+        Assert.Equal("My wardrobe", shared.text_ProjectName.text);
+        FclDesignTests.Until(() => shared.btn_DownLoad.gameObject.activeInHierarchy);
+        shared.btn_DownLoad.onClick.Invoke();
+        FclDesignTests.Until(() => FCLDesignCrl.Instance?.fclConfig != null && !UIMgr.Instance.IsOpen("LoadingView"));
+        Assert.Equal((510, new Vector3(1200, 2400, 600)), (FCLDesignCrl.Instance.fclConfig.id, FCLDesignCrl.Instance.rootMgc.GetSize));
+    }
+
+    // The newest photo, picked in the home page's scanner, is no picture: it is read as none, and
+    // the scanner stays open with nothing else.
+    [Fact]
+    public void APhotoThatIsNoPictureOpensNothing()
+    {
+        MainStage.Start(Schemes);
+        List<string> errors = MainStage.Logged(LogType.Exception);
+        Directory.CreateDirectory(SDKCall.ImportPath);
+        File.WriteAllBytes(Path.Combine(SDKCall.ImportPath, "broken.png"), new byte[] { 1, 2, 3 });
+        QuickMarkView scanner = Click<QuickMarkView>(home => home.btnQuickMark);
+        scanner.btnPhotos.onClick.Invoke();
+        PlayerLoop.RunFrames(5);
+        Assert.Empty(errors);
+        Assert.Equal(new[] { "QuickMarkView" }, new[] { "QuickMarkView", "GetMultiShareView", "HintFrameView" }.Where(UIMgr.Instance.IsOpen));
+        scanner.btnClose.onClick.Invoke();
     }
 }

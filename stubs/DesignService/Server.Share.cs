@@ -1,4 +1,4 @@
-// Stand-in for the program's design service: the routes of sharing schemes (the share link and its QR code, and a shared link opened again).
+// Stand-in for the program's design service: the routes of sharing schemes (the share link and its QR code, a shared link opened again, and a shared scheme opened).
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -36,6 +36,19 @@ namespace DesignService
                 {
                     ["id"] = share["id"],
                     ["shared_data"] = new JArray(share["property"].Select(p => new JObject { ["id"] = p["id"], ["text"] = p["text"], ["image"] = p["image"] }))
+                };
+            };
+            // A scheme of a share opened by the id its share lists it under (its packet_id): the scheme
+            // and the components kept in its packet, the scheme among them.
+            m_Routes["union/getshare"] = c =>
+            {
+                long id = (long)c.Body["id"];
+                if (!Items("share").Any(s => s["property"].Any(p => (long)p["id"] == id))) throw new Refusal("no share holds scheme " + id);
+                var packet = Items("component").Where(i => (long?)i["packet_id"] == id).ToList();
+                return new JObject
+                {
+                    ["data"] = packet.FirstOrDefault(i => (long)i["id"] == id) ?? throw new Refusal("scheme " + id + " not found"),
+                    ["components"] = new JArray(packet)
                 };
             };
         }
