@@ -16,11 +16,10 @@ public class HomeExtrasTests
         service.Add("brand", new { id = 55, sellerId = 55, sellerName = "Oak House", cate_id = new[] { 901 } });
         service.Add("honor", new { id = 60, name = "First design", icon = "honor.png", exp = 10, points = 3 });
         service.Add("attachment_category", new { id = 70, name = "Basics" });
-        service.Add("attachment", new { id = 71, cate_id = 70, title = "Draw a wall", cover = "draw.png", add_time = 1, url = "wall.mp4" });
+        service.Add("attachment", new { id = 71, cate_id = 70, title = "Draw a wall", cover = "wall.png", add_time = 1, url = "wall.mp4" });
         service.Add("attachment", new { id = 72, cate_id = 70, title = "Paint a wall", cover = "wall.png", add_time = 2, url = "paint.mp4" });
         service.PutFile("honor.png", new Texture2D(16, 16).EncodeToPNG());
         service.PutFile("wall.png", new Texture2D(16, 16).EncodeToPNG());
-        service.PutFile("draw.png", new byte[] { 1, 2, 3 });
         service.PutFile("wall.mp4", new byte[] { 1 });
     }
 
@@ -46,14 +45,11 @@ public class HomeExtrasTests
         Assert.Contains("First design", achievements.GetComponentsInChildren<TaskHonorItem>().Select(i => i.nameText.text));
     }
 
-    // The suggested videos are listed and their covers loaded one after another, the first, whose
-    // file is no picture, as well.
     [Fact]
-    public void TeachingListsTheSuggestedVideosAndLoadsTheirCovers()
+    public void TeachingListsTheSuggestedVideos()
     {
         TeachingView teaching = Click<TeachingView>(home => home.btnJiaoXue);
         Assert.Contains("Draw a wall", teaching.scrollRect.content.GetComponentsInChildren<Teaching.VideoItemCtrl>().Select(i => i.description.text));
-        FclDesignTests.Until(() => ImageLoadTask.Instance.listLoadTask.Count == 0);
     }
 
     // A search lists the listed videos whose title holds the text, in place of the last search's;

@@ -115,12 +115,8 @@ namespace UnityEngine
             using (SKCodec codec = SKCodec.Create(new SKMemoryStream(data)))
             using (SKBitmap bmp = codec == null ? null : SKBitmap.Decode(codec))
             {
-                // Bytes that are no picture leave Unity's small placeholder (8 x 8) and answer false.
-                if (bmp == null)
-                {
-                    Reinitialize(8, 8);
-                    return false;
-                }
+                // Bytes that are no picture answer false and leave the texture as it was.
+                if (bmp == null) return false;
                 Reinitialize(bmp.Width, bmp.Height, format == TextureFormat.RGB24 ? TextureFormat.RGB24 : TextureFormat.RGBA32, false);
                 for (int y = 0; y < height; y++)
                     for (int x = 0; x < width; x++)
