@@ -52,6 +52,27 @@ public class HomeExtrasTests
         Assert.Contains("Draw a wall", teaching.scrollRect.content.GetComponentsInChildren<Teaching.VideoItemCtrl>().Select(i => i.description.text));
     }
 
+    // A search lists the listed videos whose title holds the text, in place of the last search's;
+    // a text that none holds shows "no result".
+    [Fact]
+    public void ATeachingSearchListsTheVideosWhoseTitleHoldsTheText()
+    {
+        TeachingView teaching = Click<TeachingView>(home => home.btnJiaoXue);
+        Assert.Equal(new[] { "Draw a wall", "Paint a wall" }, Search(teaching, "wall"));
+        Assert.Equal(new[] { "Paint a wall" }, Search(teaching, "Paint"));
+        Assert.False(teaching.nullInfo.activeSelf);
+        Assert.Empty(Search(teaching, "door"));
+        Assert.True(teaching.nullInfo.activeSelf);
+    }
+
+    // The text typed in the teaching view's search field: the titles of the results listed.
+    static IEnumerable<string> Search(TeachingView teaching, string text)
+    {
+        teaching.searchFiled.text = text;
+        teaching.searchFiled.onEndEdit.Invoke(text);
+        return teaching.resultViews.content.GetComponentsInChildren<Teaching.VideoItemCtrl>().Select(i => i.description.text).ToList();
+    }
+
     // A video clicked opens its detail, playing it and listing the videos of its category.
     [Fact]
     public void ATeachingVideosDetailListsItsCategorysVideos()

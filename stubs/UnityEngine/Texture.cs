@@ -112,8 +112,10 @@ namespace UnityEngine
         public bool LoadImage(byte[] data, bool markNonReadable)
         {
             if (data == null || data.Length == 0) return false;
-            using (SKBitmap bmp = SKBitmap.Decode(data))
+            using (SKCodec codec = SKCodec.Create(new SKMemoryStream(data)))
+            using (SKBitmap bmp = codec == null ? null : SKBitmap.Decode(codec))
             {
+                // Bytes that are no picture answer false and leave the texture as it was.
                 if (bmp == null) return false;
                 Reinitialize(bmp.Width, bmp.Height, format == TextureFormat.RGB24 ? TextureFormat.RGB24 : TextureFormat.RGBA32, false);
                 for (int y = 0; y < height; y++)
