@@ -4,7 +4,6 @@ using System.Linq;
 using BelraDor;
 using TMPro;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -32,12 +31,12 @@ public class AIToolTests
         try
         {
             Transform view = Open();
-            Click(view.Find("tools/毛胚精装"));
+            MainStage.Click(view.Find("tools/毛胚精装"));
             FclDesignTests.Until(() => Chips(view) == "现代");
 
             // The picture the user picks (the player's import folder) fills the slot.
             Upload(view);
-            Click(Chip(view, "现代"));
+            MainStage.Click(Chip(view, "现代"));
             view.Find("toolInput/submitBtn").GetComponent<Button>().onClick.Invoke();
             // The task is made at once: its result shows the uploaded picture beside the generated one.
             FclDesignTests.Until(() => view.GetComponentsInChildren<ImageComparator>().Length == 1);
@@ -73,10 +72,10 @@ public class AIToolTests
             FclDesignTests.Until(() => Chips(view) != "");
             for (int i = 0; i < 50; i++) { PlayerLoop.RunFrame(); System.Threading.Thread.Sleep(5); }
             Assert.Equal("北欧,中式", Chips(view));
-            Click(view.Find("tools/毛胚精装"));
+            MainStage.Click(view.Find("tools/毛胚精装"));
             FclDesignTests.Until(() => Chips(view) == "现代");
-            Click(Chip(view, "现代"));
-            Click(view.Find("tools/场景渲染"));
+            MainStage.Click(Chip(view, "现代"));
+            MainStage.Click(view.Find("tools/场景渲染"));
             FclDesignTests.Until(() => Chips(view) == "北欧,中式");
 
             Upload(view);
@@ -84,7 +83,7 @@ public class AIToolTests
             view.Find("toolInput/submitBtn").GetComponent<Button>().onClick.Invoke();
             Assert.Equal("请先选择风格", UIMgr.Instance.IsOpen("HintInfoView") ? HintInfoView.Instance.textHint.text : null);
             UIMgr.Instance.Close("HintInfoView");
-            Click(Chip(view, "北欧"));
+            MainStage.Click(Chip(view, "北欧"));
             view.Find("toolInput/submitBtn").GetComponent<Button>().onClick.Invoke();
             FclDesignTests.Until(() => view.GetComponentsInChildren<ImageComparator>().Length == 1);
 
@@ -119,10 +118,4 @@ public class AIToolTests
     static string Chips(Transform view) => string.Join(",", view.GetComponentsInChildren<UIAIPromptItem>().Select(c => c.GetComponentInChildren<TextMeshProUGUI>().text));
 
     static Component Chip(Transform view, string text) => view.GetComponentsInChildren<UIAIPromptItem>().First(c => c.GetComponentInChildren<TextMeshProUGUI>().text == text);
-
-    static void Click(Component toggle)
-    {
-        ExecuteEvents.Execute(toggle.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-        PlayerLoop.RunFrames(2);
-    }
 }

@@ -84,7 +84,7 @@ public class FclDesignTests
         chooser.simple_Input02.onEndEdit.Invoke("2400");
         chooser.btn_GetProject.onClick.Invoke();
         Until(() => chooser.CurrPreviewListDatas.Count == 2);
-        SettingsTests.Click(chooser.togLocality);
+        MainStage.Click(chooser.togLocality);
 
         Assert.Equal(new[] { "Wardrobe" }, chooser.CurrPreviewListDatas.Select(b => b.name));
         FCLSelectView.Instance.CloseBtn.onClick.Invoke();

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 // The program started in the test's own process as host/ starts it, on a fresh player folder, with
 // a design service stand-in holding a paid user, a catalogue category and the basic model that the
@@ -62,5 +63,12 @@ public static class MainStage
         var logged = new List<string>();
         Application.logMessageReceived += (text, stack, type) => { if (Array.IndexOf(types, type) >= 0) logged.Add(text + stack); };
         return logged;
+    }
+
+    // A pointer click on a toggle or button, as the user's, and the frames that follow it.
+    public static void Click(Component target)
+    {
+        ExecuteEvents.Execute(target.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        PlayerLoop.RunFrames(2);
     }
 }

@@ -1,7 +1,6 @@
 using System.Linq;
 using BelraDor;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -24,7 +23,7 @@ public class SettingsTests
         PlayerLoop.RunFrames(2);
         AboutAppView settings = Object.FindObjectOfType<AboutAppView>();
         // The about tab, clicked unless a test before left it shown.
-        if (!settings.togAboutApp.isOn) Click(settings.togAboutApp);
+        if (!settings.togAboutApp.isOn) MainStage.Click(settings.togAboutApp);
         button(settings.aboutAppFun).onClick.Invoke();
         PlayerLoop.RunFrames(2);
         return Object.FindObjectOfType<T>();
@@ -59,11 +58,11 @@ public class SettingsTests
     {
         QualitySetView quality = OpenSetting<QualitySetView>(fun => fun.btnQualitySet);
         Assert.True(quality.togLevel2.isOn);
-        Click(quality.togLevel3);
+        MainStage.Click(quality.togLevel3);
         Assert.Equal((AppQuality.高, (int)AppQuality.高, false), (QualityManage.Instance.currentQuality, PlayerPrefs.GetInt(QualityManage.PlayerPrefsQualityKeyValue), quality.togLevel2.isOn));
 
-        Click(quality.togLevel2);
-        Click(quality.togLevel2);
+        MainStage.Click(quality.togLevel2);
+        MainStage.Click(quality.togLevel2);
         Assert.Equal((AppQuality.中, true, false), (QualityManage.Instance.currentQuality, quality.togLevel2.isOn, quality.togLevel3.isOn));
     }
 
@@ -77,7 +76,7 @@ public class SettingsTests
         Color background = SkinManage.Instance.StringToColor(skin.Colors[2].color);
         Toggle tile = theme.rectTemp.parent.GetComponentsInChildren<Toggle>().Single();
         Assert.Equal((skin.Name, background), (tile.transform.Find("down/Name").GetComponent<Text>().text, tile.transform.Find("di").GetComponent<Image>().color));
-        Click(tile);
+        MainStage.Click(tile);
 
         Assert.True(tile.isOn);
         Assert.Equal((skin.ID, background), (SkinManage.Instance.currentSkinValue, ModelViewer.ActivateModelViewer.imageBJ.color));
@@ -106,16 +105,9 @@ public class SettingsTests
         ViewSetView view = Object.FindObjectOfType<ViewSetView>();
         Camera camera = ModelViewer.ActivateModelViewer.cameraCtrl.ModelCamera;
 
-        Click(view.togLevel2);
+        MainStage.Click(view.togLevel2);
         Assert.Equal((60, 60f, false), (QualityManage.Instance.currentViewFOV, camera.fieldOfView, view.togLevel1.isOn));
-        Click(view.togLevel1);
+        MainStage.Click(view.togLevel1);
         Assert.Equal((30, 30f, false), (QualityManage.Instance.currentViewFOV, camera.fieldOfView, view.togLevel2.isOn));
-    }
-
-    // A toggle clicked as the user clicks it.
-    internal static void Click(Toggle toggle)
-    {
-        ExecuteEvents.Execute(toggle.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-        PlayerLoop.RunFrames(2);
     }
 }
