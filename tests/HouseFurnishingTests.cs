@@ -68,61 +68,60 @@ public class HouseFurnishingTests
     // The room's floor clicked in the 3D view shows its panel, whose cove line box (阴角线) clicked
     // gives the floor its cove line.
     [Fact]
-    public void TheFloorClickedIn3DShowsItsPanel()
+    public void TheFloorClickedIn3DShowsItsPanel() => In3D((view, editor) =>
     {
-        MainStage.Start(Catalogues);
-        CloseEditor();
-        try
-        {
-            Time.captureDeltaTime = 0.1f;
-            EditorView view = Open3D(out HouseEditorControlMng editor, out List<string> errors);
-            Click(editor.GetComponent<Camera>().WorldToScreenPoint(new Vector3(2f, 0f, 1.5f)));
-            var floor = Assert.IsAssignableFrom<GLDraw.IGLDrawObjChooseInfoPlane>(Assert.Single(((HouseEditorControl3D)editor.contrl3d).curent_choose));
-            ObjInfoHousePlaneView panel = Assert.Single(view.GetComponentsInChildren<ObjInfoHousePlaneView>());
-            UICheckBox cove = panel.transform.Find("rect_content/yjx/checkbox_yjx").GetComponent<UICheckBox>();
-            Assert.Equal((0, CheckBoxType.uncheck), (floor.GetHaveYJX(), cove.type));
-            cove.btn.onClick.Invoke();
-            PlayerLoop.RunFrames(3);
-            Assert.Equal((1, CheckBoxType.selected), (floor.GetHaveYJX(), cove.type));
-            Assert.Empty(errors);
-            CloseEditor();
-        }
-        finally
-        {
-            Time.captureDeltaTime = 0;
-        }
-    }
+        Click(editor.GetComponent<Camera>().WorldToScreenPoint(new Vector3(2f, 0f, 1.5f)));
+        var floor = Assert.IsAssignableFrom<GLDraw.IGLDrawObjChooseInfoPlane>(Assert.Single(((HouseEditorControl3D)editor.contrl3d).curent_choose));
+        ObjInfoHousePlaneView panel = Assert.Single(view.GetComponentsInChildren<ObjInfoHousePlaneView>());
+        UICheckBox cove = panel.transform.Find("rect_content/yjx/checkbox_yjx").GetComponent<UICheckBox>();
+        Assert.Equal((0, CheckBoxType.uncheck), (floor.GetHaveYJX(), cove.type));
+        cove.btn.onClick.Invoke();
+        PlayerLoop.RunFrames(3);
+        Assert.Equal((1, CheckBoxType.selected), (floor.GetHaveYJX(), cove.type));
+    });
 
     // A model clicked in the 3D view shows its size in its panel, and a second one clicked with it
     // the bounds of the two.
     [Fact]
-    public void AModelClickedIn3DShowsItsSizeAndTwoTheirJointBounds()
+    public void AModelClickedIn3DShowsItsSizeAndTwoTheirJointBounds() => In3D((view, editor) =>
+    {
+        ComponentItem sofa = null;
+        RunUntil(() => (sofa = view.GetComponentsInChildren<ComponentItem>().SingleOrDefault(i => i.textName.text == "Sofa")) != null);
+        Camera camera = editor.GetComponent<Camera>();
+        Drop(sofa, camera.WorldToScreenPoint(new Vector3(2f, 0f, 2f)));
+        Drop(view.GetComponentsInChildren<ComponentItem>().Single(i => i.textName.text == "Armchair"), camera.WorldToScreenPoint(new Vector3(1f, 0f, 2.5f)));
+        ModelGroupCtl placedSofa = Assert.Single(Sofas()), chair = Object.FindObjectsOfType<ModelGroupCtl>().Single(m => m.componentId == 22);
+        Vector3 Size() => new Vector3(Read("input_width"), Read("input_high"), Read("input_thick"));
+        float Read(string input) => float.Parse(view.GetComponentsInChildren<ObjInfoHouseModelView>().Single().transform.Find(input).GetComponent<InputField>().text);
+        Vector2 At(ModelGroupCtl m) => camera.WorldToScreenPoint(m.GetComponentInChildren<MeshRenderer>().bounds.center);
+
+        // The armchair, chosen as it was dropped, clicked off; the sofa clicked alone.
+        Click(At(chair));
+        Click(At(placedSofa));
+        Assert.Equal(new Vector3(2000, 800, 900), Size());
+        // The armchair clicked too: the two models' joint bounds, to the millimetre.
+        Click(At(chair));
+        Bounds both = placedSofa.GetComponentInChildren<MeshRenderer>().bounds;
+        both.Encapsulate(chair.GetComponentInChildren<MeshRenderer>().bounds);
+        Assert.True((Size() - both.size * 1000).magnitude <= 1, Size() + " for " + both.size * 1000);
+    });
+
+    // The house editor opened from the home page, a room drawn, and its 3D view opened from the view
+    // group, where the test acts; the editor logs no error or exception from the 3D view's opening on,
+    // and is left, unsaved, at the end.
+    static void In3D(System.Action<EditorView, HouseEditorControlMng> act)
     {
         MainStage.Start(Catalogues);
         CloseEditor();
         try
         {
             Time.captureDeltaTime = 0.1f;
-            EditorView view = Open3D(out HouseEditorControlMng editor, out List<string> errors);
-            ComponentItem sofa = null;
-            RunUntil(() => (sofa = view.GetComponentsInChildren<ComponentItem>().SingleOrDefault(i => i.textName.text == "Sofa")) != null);
-            Camera camera = editor.GetComponent<Camera>();
-            Drop(sofa, camera.WorldToScreenPoint(new Vector3(2f, 0f, 2f)));
-            Drop(view.GetComponentsInChildren<ComponentItem>().Single(i => i.textName.text == "Armchair"), camera.WorldToScreenPoint(new Vector3(1f, 0f, 2.5f)));
-            ModelGroupCtl placedSofa = Assert.Single(Sofas()), chair = Object.FindObjectsOfType<ModelGroupCtl>().Single(m => m.componentId == 22);
-            Vector3 Size() => new Vector3(Read("input_width"), Read("input_high"), Read("input_thick"));
-            float Read(string input) => float.Parse(view.GetComponentsInChildren<ObjInfoHouseModelView>().Single().transform.Find(input).GetComponent<InputField>().text);
-            Vector2 At(ModelGroupCtl m) => camera.WorldToScreenPoint(m.GetComponentInChildren<MeshRenderer>().bounds.center);
-
-            // The armchair, chosen as it was dropped, clicked off; the sofa clicked alone.
-            Click(At(chair));
-            Click(At(placedSofa));
-            Assert.Equal(new Vector3(2000, 800, 900), Size());
-            // The armchair clicked too: the two models' joint bounds, to the millimetre.
-            Click(At(chair));
-            Bounds both = placedSofa.GetComponentInChildren<MeshRenderer>().bounds;
-            both.Encapsulate(chair.GetComponentInChildren<MeshRenderer>().bounds);
-            Assert.True((Size() - both.size * 1000).magnitude <= 1, Size() + " for " + both.size * 1000);
+            EditorView view = OpenEditor(out HouseEditorControlMng editor);
+            DrawRoom(view, editor);
+            List<string> errors = MainStage.Logged(LogType.Exception, LogType.Error);
+            Send(view.transform.Find("uiright/view_group/tog_3d/event_ui").gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
+            RunUntil(() => editor.viewtype == EditorViewType.e_3d && editor.state == EditorState.free);
+            act(view, editor);
             Assert.Empty(errors);
             CloseEditor();
         }
@@ -130,18 +129,6 @@ public class HouseFurnishingTests
         {
             Time.captureDeltaTime = 0;
         }
-    }
-
-    // The house editor opened from the home page, a room drawn, and its 3D view.
-    static EditorView Open3D(out HouseEditorControlMng editor, out List<string> errors)
-    {
-        EditorView view = OpenEditor(out editor);
-        DrawRoom(view, editor);
-        errors = MainStage.Logged(LogType.Exception, LogType.Error);
-        Send(view.transform.Find("uiright/view_group/tog_3d/event_ui").gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
-        HouseEditorControlMng opened = editor;
-        RunUntil(() => opened.viewtype == EditorViewType.e_3d && opened.state == EditorState.free);
-        return view;
     }
 
     // A click in the 3D view at a point of the screen.
@@ -154,73 +141,56 @@ public class HouseFurnishingTests
     }
 
     [Fact]
-    public void ASofaDroppedOnTheRoomsFloorStandsThereAndStaysInTheSavedHouse()
+    public void ASofaDroppedOnTheRoomsFloorStandsThereAndStaysInTheSavedHouse() => In3D((view, editor) =>
     {
-        MainStage.Start(Catalogues);
-        try
-        {
-            Time.captureDeltaTime = 0.1f;
-            EditorView view = OpenEditor(out HouseEditorControlMng editor);
-            DrawRoom(view, editor);
-            // The errors and exceptions that the editor and its panels log from here on.
-            List<string> errors = MainStage.Logged(LogType.Exception, LogType.Error);
-            Send(view.transform.Find("uiright/view_group/tog_3d/event_ui").gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
-            RunUntil(() => editor.viewtype == EditorViewType.e_3d && editor.state == EditorState.free);
+        // The catalogue panel opens on the finished tab's first leaf, which lists the sofa.
+        ComponentItem sofa = null;
+        RunUntil(() => (sofa = view.GetComponentsInChildren<ComponentItem>().SingleOrDefault(i => i.textName.text == "Sofa")) != null);
+        Camera camera = editor.GetComponent<Camera>();
 
-            // The catalogue panel opens on the finished tab's first leaf, which lists the sofa.
-            ComponentItem sofa = null;
-            RunUntil(() => (sofa = view.GetComponentsInChildren<ComponentItem>().SingleOrDefault(i => i.textName.text == "Sofa")) != null);
-            Camera camera = editor.GetComponent<Camera>();
+        // Dropped where no floor is, above the walls, the sofa is not placed.
+        Drop(sofa, camera.WorldToScreenPoint(new Vector3(2f, 10f, 2f)));
+        Assert.Empty(Sofas());
 
-            // Dropped where no floor is, above the walls, the sofa is not placed.
-            Drop(sofa, camera.WorldToScreenPoint(new Vector3(2f, 10f, 2f)));
-            Assert.Empty(Sofas());
+        // Dropped on the floor at (2000, 2000) mm, seen over the front wall, it stands there, moved
+        // against the right wall, 900 mm off its side, as the drop draws a model to a wall near it.
+        Drop(sofa, camera.WorldToScreenPoint(new Vector3(2f, 0f, 2f)));
+        Vector3 standing = new Vector3(2.9f, 0f, 2f);
+        Assert.True((Assert.Single(Sofas()).transform.position - standing).magnitude < 0.001f);
+        ComponentModel kept = Assert.Single(Assert.Single(editor.GetSceneData().fcls).otherComponents);
+        Assert.Equal("21", kept.componentID);
 
-            // Dropped on the floor at (2000, 2000) mm, seen over the front wall, it stands there, moved
-            // against the right wall, 900 mm off its side, as the drop draws a model to a wall near it.
-            Drop(sofa, camera.WorldToScreenPoint(new Vector3(2f, 0f, 2f)));
-            Vector3 standing = new Vector3(2.9f, 0f, 2f);
-            Assert.True((Assert.Single(Sofas()).transform.position - standing).magnitude < 0.001f);
-            ComponentModel kept = Assert.Single(Assert.Single(editor.GetSceneData().fcls).otherComponents);
-            Assert.Equal("21", kept.componentID);
+        // Saved as the user's scheme, the editor closed, and the scheme opened again from the
+        // assets' scenes tab: the house holds the sofa where it stood.
+        Send(view.transform.Find("uiright/event_save/event_ui").gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
+        view.transform.Find("uisavemask/btn_save").GetComponent<Button>().onClick.Invoke();
+        var dialog = UIMgr.Instance.GetUI("SceneSaveProjectView").GetComponent<SceneSaveProjectView>();
+        dialog.inputProjectName.text = "Living room";
+        dialog.btnSave.onClick.Invoke();
+        RunUntil(() => UIMgr.Instance.IsOpen("AffirmFrameView"));
+        PlayerLoop.RunFrames(1);
+        AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
+        RunUntil(() => editor.state == EditorState.free && editor.b_data_saveed);
+        Send(view.transform.Find("uiright/event_exit/event_ui").gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
+        RunUntil(() => UIMgr.Instance.IsOpen("AffirmFrameView"));
+        AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
+        RunUntil(() => !UIMgr.Instance.IsOpen("EditorView"));
+        Assert.Empty(Sofas());
 
-            // Saved as the user's scheme, the editor closed, and the scheme opened again from the
-            // assets' scenes tab: the house holds the sofa where it stood.
-            Send(view.transform.Find("uiright/event_save/event_ui").gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
-            view.transform.Find("uisavemask/btn_save").GetComponent<Button>().onClick.Invoke();
-            var dialog = UIMgr.Instance.GetUI("SceneSaveProjectView").GetComponent<SceneSaveProjectView>();
-            dialog.inputProjectName.text = "Living room";
-            dialog.btnSave.onClick.Invoke();
-            RunUntil(() => UIMgr.Instance.IsOpen("AffirmFrameView"));
-            PlayerLoop.RunFrames(1);
-            AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
-            RunUntil(() => editor.state == EditorState.free && editor.b_data_saveed);
-            Send(view.transform.Find("uiright/event_exit/event_ui").gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
-            RunUntil(() => UIMgr.Instance.IsOpen("AffirmFrameView"));
-            AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
-            RunUntil(() => !UIMgr.Instance.IsOpen("EditorView"));
-            Assert.Empty(Sofas());
-
-            UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnZiChan.onClick.Invoke();
-            PlayerLoop.RunFrames(30);
-            CatalogShowSchemeCtl schemes = Object.FindObjectOfType<MyAssetsView>().catalogShowSchemeCtl;
-            schemes.rectHomeCatalogueItem.parent.GetComponentsInChildren<CatalogItem>().Single(c => c.currCata?.id == 408).togOnClick.isOn = true;
-            PlayerLoop.RunFrames(10);
-            CatalogComItem item = schemes.uiMultiScroller._itemList.Single().GetComponent<CatalogComItem>();
-            var tap = new PointerEventData(EventSystem.current);
-            ExecuteEvents.Execute(item.longPress.gameObject, tap, ExecuteEvents.pointerDownHandler);
-            ExecuteEvents.Execute(item.longPress.gameObject, tap, ExecuteEvents.pointerUpHandler);
-            RunUntil(() => UIMgr.Instance.IsOpen("EditorView") && !UIMgr.Instance.IsOpen("LoadingView"));
-            editor = (HouseEditorControlMng)UIMgr.Instance.GetUI("EditorView").GetComponent<EditorView>().GetEditorControl();
-            RunUntil(() => editor.state == EditorState.free);
-            ComponentModel reopened = Assert.Single(Assert.Single(editor.GetSceneData().fcls).otherComponents);
-            Assert.Equal(("21", kept.localP_x, kept.localP_z), (reopened.componentID, reopened.localP_x, reopened.localP_z));
-            Assert.True((Assert.Single(Sofas()).transform.position - standing).magnitude < 0.001f);
-            Assert.Empty(errors);
-        }
-        finally
-        {
-            Time.captureDeltaTime = 0;
-        }
-    }
+        UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnZiChan.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+        CatalogShowSchemeCtl schemes = Object.FindObjectOfType<MyAssetsView>().catalogShowSchemeCtl;
+        schemes.rectHomeCatalogueItem.parent.GetComponentsInChildren<CatalogItem>().Single(c => c.currCata?.id == 408).togOnClick.isOn = true;
+        PlayerLoop.RunFrames(10);
+        CatalogComItem item = schemes.uiMultiScroller._itemList.Single().GetComponent<CatalogComItem>();
+        var tap = new PointerEventData(EventSystem.current);
+        ExecuteEvents.Execute(item.longPress.gameObject, tap, ExecuteEvents.pointerDownHandler);
+        ExecuteEvents.Execute(item.longPress.gameObject, tap, ExecuteEvents.pointerUpHandler);
+        RunUntil(() => UIMgr.Instance.IsOpen("EditorView") && !UIMgr.Instance.IsOpen("LoadingView"));
+        editor = (HouseEditorControlMng)UIMgr.Instance.GetUI("EditorView").GetComponent<EditorView>().GetEditorControl();
+        RunUntil(() => editor.state == EditorState.free);
+        ComponentModel reopened = Assert.Single(Assert.Single(editor.GetSceneData().fcls).otherComponents);
+        Assert.Equal(("21", kept.localP_x, kept.localP_z), (reopened.componentID, reopened.localP_x, reopened.localP_z));
+        Assert.True((Assert.Single(Sofas()).transform.position - standing).magnitude < 0.001f);
+    });
 }
