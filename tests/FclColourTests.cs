@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ModelClass;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -48,7 +47,7 @@ public class FclColourTests
         List<string> errors = FclDesignTests.Open();
         FCLDesignCrl fcl = FCLDesignCrl.Instance;
         ModelGroupCtl cabinet = Assert.Single(fcl.rootMgc.GetMGCsForChildOnType(ComponentType.外框, false));
-        Click(fcl.togTexture);
+        MainStage.Click(fcl.togTexture);
         FclDesignTests.Click(cabinet.childMAMs[0]);
         PlayerLoop.RunFrames(1);
 
@@ -57,19 +56,13 @@ public class FclColourTests
         Assert.Equal(new[] { "左侧板", "右侧板" }, tabs.Select(t => t.listNames[0].text));
         Swatch(panel, "Walnut");
         Assert.Equal((602L, 602L, 0L), Textures(cabinet));
-        Click(tabs[1].togOnClick);
+        MainStage.Click(tabs[1].togOnClick);
         Swatch(panel, "Oak");
         Assert.Equal((602L, 601L, 0L), Textures(cabinet));
-        Click(tabs[0].togOnClick);
+        MainStage.Click(tabs[0].togOnClick);
         Swatch(panel, "Oak");
         Assert.Equal((601L, 601L, 0L), Textures(cabinet));
         Assert.Empty(errors);
-    }
-
-    static void Click(Toggle toggle)
-    {
-        ExecuteEvents.Execute(toggle.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-        PlayerLoop.RunFrames(1);
     }
 
     // A swatch of the panel's open tab clicked; its texture is downloaded and put on.

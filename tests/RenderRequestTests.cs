@@ -2,7 +2,6 @@ using CommFun;
 using System.Collections.Generic;
 using BelraDor;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 using Xunit;
@@ -121,8 +120,7 @@ public class PanoramaRequestTests
         {
             Time.captureDeltaTime = 0.1f;
             UIRenderCustom panel = RenderRequestTests.OpenRenderPanel(out List<string> errors);
-            ExecuteEvents.Execute(panel.transform.Find("ui_top/tog_panorama_ai").gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-            PlayerLoop.RunFrames(2);
+            MainStage.Click(panel.transform.Find("ui_top/tog_panorama_ai"));
             // With no view kept yet, the panorama asks the view's name first.
             panel.transform.Find("ui_down_right/btn_render_ai").GetComponent<Button>().onClick.Invoke();
             RunUntil(() => UIMgr.Instance.IsOpen("SaveViewView"));
