@@ -77,15 +77,18 @@ public class CatalogTests : IDisposable
         DefaultDataDown loader = UnityEngine.Object.Instantiate(Resources.Load<DefaultDataDown>("DefaultDataDown"));
         Assert.True(Wait<bool>(done => loader.Init(done)));
 
-        // The asset view as the home page opens it; a click on its model tab lists the catalogue.
+        // The asset view as the home page opens it; a click on its model tab lists the catalogue, and a
+        // click on a category, even one shown before, lists its models.
         MyAssetsView assets = Wait<GameObject>(done => UIMgr.Instance.Open("MyAssetsView", done)).GetComponent<MyAssetsView>();
         assets.Init(true, true, true, true, true);
-        assets.togModel.isOn = true;
+        MainStage.Click(assets.togModel);
         CatalogComView view = assets.catalogComView;
         Click(view, 2);
         Assert.Equal(new[] { "Sofa" }, Shown(view));
         Click(view, 3);
         Assert.Equal(new[] { "Dining table" }, Shown(view));
+        Click(view, 2);
+        Assert.Equal(new[] { "Sofa" }, Shown(view));
 
         // A design opened sets the material presets up from the material components: the wood
         // preset takes the texture that its component names.
@@ -194,7 +197,7 @@ public class CatalogTests : IDisposable
     }
 
     static void Click(CatalogComView view, long id) =>
-        view.GetComponentsInChildren<CatalogItem>().First(i => i.currCata?.id == id).togOnClick.isOn = true;
+        MainStage.Click(view.GetComponentsInChildren<CatalogItem>().First(i => i.currCata?.id == id).togOnClick);
 
     static IEnumerable<string> Shown(CatalogComView view) =>
         view.uiMultiScroller._itemList.Select(i => i.GetComponent<CatalogComItem>().currBC.name);

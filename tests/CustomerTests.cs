@@ -37,8 +37,9 @@ public class CustomerTests
     static CustomerShowSchemeCtl OpenTab()
     {
         MyAssetsView assets = OpenAssets();
-        assets.togCustomers.isOn = true;
+        MainStage.Click(assets.togCustomers);
         PlayerLoop.RunFrames(30);
+        Assert.True(assets.customerShowSchemeCtl.gameObject.activeSelf);
         return assets.customerShowSchemeCtl;
     }
 
@@ -109,7 +110,7 @@ public class CustomerTests
         dialog.btnSearchCustomer.onClick.Invoke();
         PlayerLoop.RunFrames(30);
         CustomerItem[] rows = dialog.customerManager.customerUIScroller._itemList.Select(i => i.GetComponent<CustomerItem>()).ToArray();
-        rows.Single(r => r.textName.text == "Mr Wang").btnItem.isOn = true;
+        MainStage.Click(rows.Single(r => r.textName.text == "Mr Wang").btnItem);
         PlayerLoop.RunFrames(2);
 
         Assert.False(dialog.customerManager.gameObject.activeSelf);
