@@ -184,7 +184,7 @@ public class AlbumTests
     public void ASavedShoppingListIsListedInTheSummary()
     {
         AlbumImageWindow window = Images("Bedroom", "Lamp").albumImageWindow;
-        window.togViewItem.isOn = true;
+        MainStage.Click(window.togViewItem);
         Assert.Single(window.uiScroller_product._itemList).GetComponent<AlbumProductItem>().btnShop.onClick.Invoke();
         // The product flies to the list's button for half a second.
         PlayerLoop.RunFrames(10);

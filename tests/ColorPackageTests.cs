@@ -30,10 +30,10 @@ public class ColorPackageTests
         UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnZiChan.onClick.Invoke();
         PlayerLoop.RunFrames(30);
         MyAssetsView assets = Object.FindObjectOfType<MyAssetsView>();
-        assets.togTexture.isOn = true;
+        MainStage.Click(assets.togTexture);
         PlayerLoop.RunFrames(5);
         CatalogComView catalog = assets.catalogComView;
-        catalog.GetComponentsInChildren<CatalogItem>().First(i => i.currCata != null && i.currCata.id == 209).togOnClick.isOn = true;
+        MainStage.Click(catalog.GetComponentsInChildren<CatalogItem>().First(i => i.currCata != null && i.currCata.id == 209).togOnClick);
         PlayerLoop.RunFrames(5);
 
         catalog.btnNewColorPackage.onClick.Invoke();

@@ -87,7 +87,7 @@ public class HomeLibraryTests
         File.WriteAllBytes(Path.Combine(SDKCall.ImportPath, "share.png"), code.EncodeToPNG());
 
         QuickMarkView scanner = Click<QuickMarkView>(home => home.btnQuickMark);
-        scanner.togQuickMark.isOn = true;
+        MainStage.Click(scanner.togQuickMark);
         scanner.btnPhotos.onClick.Invoke();
         FclDesignTests.Until(() => UIMgr.Instance.IsOpen("GetMultiShareView"));
         ShareDataItem shared = Object.FindObjectOfType<GetMultiShareView>().uiScroller._itemList.Single().GetComponent<ShareDataItem>();

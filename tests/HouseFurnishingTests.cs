@@ -204,7 +204,7 @@ public class HouseFurnishingTests
             UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnZiChan.onClick.Invoke();
             PlayerLoop.RunFrames(30);
             CatalogShowSchemeCtl schemes = Object.FindObjectOfType<MyAssetsView>().catalogShowSchemeCtl;
-            schemes.rectHomeCatalogueItem.parent.GetComponentsInChildren<CatalogItem>().Single(c => c.currCata?.id == 408).togOnClick.isOn = true;
+            MainStage.Click(schemes.rectHomeCatalogueItem.parent.GetComponentsInChildren<CatalogItem>().Single(c => c.currCata?.id == 408).togOnClick);
             PlayerLoop.RunFrames(10);
             CatalogComItem item = schemes.uiMultiScroller._itemList.Single().GetComponent<CatalogComItem>();
             var tap = new PointerEventData(EventSystem.current);

@@ -109,7 +109,7 @@ internal sealed class Model
     // component's model is downloaded and put in.
     internal static void Pick(ComponentListView list, string catalogue, string item)
     {
-        list.GetComponentsInChildren<CatalogItem>().Single(c => c.name.StartsWith(catalogue)).GetComponent<Toggle>().isOn = true;
+        MainStage.Click(list.GetComponentsInChildren<CatalogItem>().Single(c => c.name.StartsWith(catalogue)).GetComponent<Toggle>());
         PlayerLoop.RunFrames(1);
         list.GetComponentsInChildren<ComponentItem>().Single(i => i.textName.text == item).btnClik.onClick.Invoke();
         FclDesignTests.Until(() => !UIMgr.Instance.IsOpen("LoadingView"));

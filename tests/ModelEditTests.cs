@@ -31,12 +31,12 @@ public class ModelEditTests
             UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnZiChan.onClick.Invoke();
             PlayerLoop.RunFrames(30);
             MyAssetsView assets = Object.FindObjectOfType<MyAssetsView>();
-            assets.togModel.isOn = true;
+            MainStage.Click(assets.togModel);
             PlayerLoop.RunFrames(5);
             CatalogComView catalog = assets.catalogComView;
-            catalog.GetComponentsInChildren<CatalogItem>().Single(i => i.currCata?.id == 347).togOnClick.isOn = true;
+            MainStage.Click(catalog.GetComponentsInChildren<CatalogItem>().Single(i => i.currCata?.id == 347).togOnClick);
             PlayerLoop.RunFrames(5);
-            catalog.GetComponentsInChildren<CatalogItem>().Single(i => i.currCata?.id == 348).togOnClick.isOn = true;
+            MainStage.Click(catalog.GetComponentsInChildren<CatalogItem>().Single(i => i.currCata?.id == 348).togOnClick);
             PlayerLoop.RunFrames(5);
             CatalogComItem card = catalog.uiMultiScroller._itemList.Select(i => i.GetComponent<CatalogComItem>()).Single(i => i.currBC.name == "Wardrobe model");
             card.btnEdit.onClick.Invoke();

@@ -27,8 +27,8 @@ public class ModelShowTests
         UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnYunZiYuan.onClick.Invoke();
         PlayerLoop.RunFrames(30);
         CloudTankView library = Object.FindObjectOfType<CloudTankView>();
-        library.togModel.isOn = true;
-        library.commonLibraryView.GetComponentsInChildren<Toggle>().Single(t => t.name == "沙发").isOn = true;
+        MainStage.Click(library.togModel);
+        MainStage.Click(library.commonLibraryView.GetComponentsInChildren<Toggle>().Single(t => t.name == "沙发"));
         PlayerLoop.RunFrames(30);
         CommonLibraryItem sofa = library.commonLibraryView.GetComponentsInChildren<CommonLibraryItem>().Single(i => i.currBC?.name == "Sofa");
 
@@ -57,7 +57,7 @@ public class ModelShowTests
 
         // The measure toggle marks the shown model's width, depth and height.
         Assert.Empty(Object.FindObjectsOfType<SizeMarkingTemp>());
-        view.togSizeMark.isOn = true;
+        MainStage.Click(view.togSizeMark);
         PlayerLoop.RunFrames(2);
         SizeMarkingTemp[] marks = Object.FindObjectsOfType<SizeMarkingTemp>();
         Assert.Equal(new[] { "", "2000", "900" }, marks.Select(m => m.texDown.text).Distinct().OrderBy(t => t));

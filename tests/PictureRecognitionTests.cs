@@ -21,7 +21,7 @@ public class PictureRecognitionTests
         UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnQuickMark.onClick.Invoke();
         PlayerLoop.RunFrames(2);
         var scan = UIMgr.Instance.GetUI("QuickMarkView").GetComponent<QuickMarkView>();
-        mode(scan).isOn = true;
+        MainStage.Click(mode(scan));
         scan.btnPhotos.onClick.Invoke();
         PlayerLoop.RunFrames(5);
         Assert.False(UIMgr.Instance.IsOpen("QuickMarkView"));

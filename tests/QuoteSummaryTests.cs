@@ -65,7 +65,7 @@ public class QuoteSummaryTests
         Assert.True(UIMgr.Instance.IsOpen("HintInfoView"));
         Assert.False(File.Exists(path));
 
-        foreach (FileTemplateCtrlNew item in items) item.select.isOn = true;
+        foreach (FileTemplateCtrlNew item in items) MainStage.Click(item.select);
         summary.gatherShare.onClick.Invoke();
         IWorkbook book;
         using (var fs = File.OpenRead(path)) book = new HSSFWorkbook(fs);
