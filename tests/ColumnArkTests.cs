@@ -116,16 +116,16 @@ public class ColumnArkTests
     // A type picked in the new-cabinet dialog and saved.
     static void New(CoumnArkDesignCtl ark, string type)
     {
-        Array.Find(ark.togCoumnArkItem.transform.parent.GetComponentsInChildren<Toggle>(), t => t.name == type).isOn = true;
+        MainStage.Click(Array.Find(ark.togCoumnArkItem.transform.parent.GetComponentsInChildren<Toggle>(), t => t.name == type));
         ark.btnNewSave.onClick.Invoke();
         PlayerLoop.RunFrames(1);
     }
 
-    // A part picked from the model tab's parts list.
+    // A part picked from the model tab's parts list, each tab clicked unless it shows.
     static void Pick(CoumnArkDesignCtl ark, string catalogue, string item)
     {
-        ark.togModel.isOn = true;
-        ark.togJCComponent.isOn = true;
+        if (!ark.togModel.isOn) MainStage.Click(ark.togModel);
+        if (!ark.togJCComponent.isOn) MainStage.Click(ark.togJCComponent);
         Model.Pick(ark.componentListView, catalogue, item);
     }
 

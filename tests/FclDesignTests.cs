@@ -166,11 +166,11 @@ public class FclDesignTests
         return Assert.Single(fcl.rootMgc.GetMGCsForChildOnType(ComponentType.外框, false).Except(before));
     }
 
-    // A part picked from the model tab's parts.
+    // A part picked from the model tab's parts, each tab clicked unless it shows.
     internal static void Pick(FCLDesignCrl fcl, string catalogue, string item)
     {
-        fcl.togModel.isOn = true;
-        fcl.togComponent.isOn = true;
+        if (!fcl.togModel.isOn) MainStage.Click(fcl.togModel);
+        if (!fcl.togComponent.isOn) MainStage.Click(fcl.togComponent);
         Model.Pick(fcl.componentListView, catalogue, item);
     }
 

@@ -55,7 +55,7 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
         Assert.Equal("Price list", item.textTitle.text);
         Assert.True(item.rectHint.gameObject.activeSelf);
 
-        item.togSelect.isOn = true;
+        MainStage.Click(item.togSelect);
         PlayerLoop.RunFrames(30);
         Assert.True(view.infoShow.gameObject.activeInHierarchy);
         Assert.Equal("New prices from May", view.infoShow.textContent.text);
@@ -83,7 +83,7 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
     public void MyAccountOpensForAnEnterpriseUser()
     {
         var settings = Open<AboutAppView>(h => h.btnSZ);
-        settings.togWDZH.isOn = true;
+        MainStage.Click(settings.togWDZH);
         PlayerLoop.RunFrames(5);
         Assert.True(settings.wdzhView.gameObject.activeInHierarchy);
         Assert.True(settings.wdzhView.btnMDB.gameObject.activeSelf);
@@ -93,7 +93,6 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
         PlayerLoop.RunFrames(2);
         Assert.Equal("企业版和门店版请联系客服续费", HintFrameView.Instance.textHint.text);
         HintFrameView.Instance.btnConfirm.onClick.Invoke();
-        settings.togWDZH.isOn = false;
         settings.btnClose.onClick.Invoke();
     }
 
@@ -104,7 +103,7 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
     public void AnEnterpriseUserMakesAChildAccountAndOnePastTheLimitIsRefused()
     {
         var settings = Open<AboutAppView>(h => h.btnSZ);
-        settings.togZHGL.isOn = true;
+        MainStage.Click(settings.togZHGL);
         PlayerLoop.RunFrames(30);
         ZHGLView accounts = settings.zhglView;
         CreateChildrenAccountView form = NewChild(accounts, "13700000003");
@@ -125,7 +124,6 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
         Assert.True(UIMgr.Instance.IsOpen("CreateChildrenAccountView"));
         Assert.Single(accounts.itemList, i => i.gameObject.activeSelf);
         form.btnClose.onClick.Invoke();
-        settings.togZHGL.isOn = false;
         settings.btnClose.onClick.Invoke();
     }
 

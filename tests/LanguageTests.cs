@@ -20,7 +20,7 @@ public class LanguageTests
             // At Login, the first start's agreement read and accepted.
             Host.Run(300, null, () => UIMgr.Instance.IsOpen("YHXYAndYSZCView"));
             PlayerLoop.RunFrames(2);
-            YHXYAndYSZCView.Instance.togIsOK.isOn = true;
+            if (!YHXYAndYSZCView.Instance.togIsOK.isOn) MainStage.Click(YHXYAndYSZCView.Instance.togIsOK);
             YHXYAndYSZCView.Instance.btnConfirm.onClick.Invoke();
             Host.Run(100, null, () => LoginView.Instance != null && LoginView.Instance.loginViewCtl.gameObject.activeInHierarchy);
 
@@ -47,7 +47,7 @@ public class LanguageTests
         LoginViewCtl login = LoginView.Instance.loginViewCtl;
         login.inputUserName.text = name;
         login.inputPassword.text = password;
-        login.togAgree.isOn = agreed;
+        if (login.togAgree.isOn != agreed) MainStage.Click(login.togAgree);
         login.btnLogin.onClick.Invoke();
         PlayerLoop.RunFrames(2);
         Assert.True(UIMgr.Instance.IsOpen("HintFrameView"));

@@ -56,7 +56,7 @@ public class LoginAccountTests : IClassFixture<LoginAccountTests.AtLogin>
         UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnSZ.onClick.Invoke();
         PlayerLoop.RunFrames(2);
         AboutAppView settings = UnityEngine.Object.FindObjectOfType<AboutAppView>();
-        settings.togAboutApp.isOn = true;
+        MainStage.Click(settings.togAboutApp);
         PlayerLoop.RunFrames(2);
         return settings.aboutAppFun;
     }
@@ -89,7 +89,7 @@ public class LoginAccountTests : IClassFixture<LoginAccountTests.AtLogin>
         PlayerLoop.RunFrames(30);
         register.inputVerification.text = "000000";
         register.inputPassword.text = register.InputAffirmPassword.text = "newpw22";
-        register.togAgree.isOn = true;
+        if (!register.togAgree.isOn) MainStage.Click(register.togAgree);
         register.btnRegister.onClick.Invoke();
         PlayerLoop.RunFrames(30);
         Assert.Equal("wrong verification code", Hint());

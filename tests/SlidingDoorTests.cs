@@ -177,11 +177,11 @@ public class SlidingDoorTests
         return UIMgr.Instance.GetUI("SlidingDoorDesignView").GetComponent<SlidingDoorDesignView>();
     }
 
-    // A part picked from the model tab's kind of part.
+    // A part picked from the model tab's kind of part, each tab clicked unless it shows.
     static void Pick(SlidingDoorDesignView view, Toggle kind, string catalogue, string item)
     {
-        view.togModel.isOn = true;
-        kind.isOn = true;
+        if (!view.togModel.isOn) MainStage.Click(view.togModel);
+        if (!kind.isOn) MainStage.Click(kind);
         Model.Pick(view.componentList, catalogue, item);
     }
 

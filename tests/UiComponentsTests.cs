@@ -58,7 +58,7 @@ public class UiComponentsTests
         Assert.Equal(new Vector2(0, -450), ((RectTransform)view.uiScroller._itemList.Single(i => i.Index == 9).transform).anchoredPosition);
 
         // The cabinet tab rebuilds the same scroller from the top.
-        view.togAnGuiXing.isOn = true;
+        MainStage.Click(view.togAnGuiXing);
         Assert.Equal(new[] { "衣柜", "酒柜", "书柜", "衣帽间" }, Rows(view.uiScroller));
     }
 

@@ -72,10 +72,10 @@ public class WoodDoorTests
         Close(view);
     }
 
-    // A part picked from the model tab.
+    // A part picked from the model tab, clicked unless it shows.
     static void Pick(WoodDoorEditView view, string catalogue, string item)
     {
-        view.togModel.isOn = true;
+        if (!view.togModel.isOn) MainStage.Click(view.togModel);
         Model.Pick(view.componentList, catalogue, item);
     }
 
@@ -121,11 +121,11 @@ public class WoodDoorTests
     static float OpenAngle(WoodDoorEditView view, ModelGroupCtl leaf)
     {
         Time.captureDeltaTime = 0.1f;
-        view.togOpenDoor.isOn = true;
-        PlayerLoop.RunFrames(10);
+        MainStage.Click(view.togOpenDoor);
+        PlayerLoop.RunFrames(8);
         float angle = leaf.transform.parent.localEulerAngles.y;
-        view.togOpenDoor.isOn = false;
-        PlayerLoop.RunFrames(10);
+        MainStage.Click(view.togOpenDoor);
+        PlayerLoop.RunFrames(8);
         Time.captureDeltaTime = 0;
         return angle;
     }
