@@ -53,6 +53,17 @@ public class ColumnArkTests
         Close(ark);
     }
 
+    // The dialog's types are one group: the first, clicked again after another, is the new cabinet's.
+    [Fact]
+    public void TheTypeClickedLastInTheNewCabinetDialogIsTheCabinets()
+    {
+        CoumnArkDesignCtl ark = Open();
+        MainStage.Click(Type(ark, "多列"));
+        New(ark, "单列");
+        Assert.Equal("单列", ark.textNameInfo.text);
+        Close(ark);
+    }
+
     // A one-column cabinet (450 x 2100 x 550) gets its frame, then a shelf, a door, a drawer and its
     // front from the catalogue, each fitted to the frame, the part selected with its info window
     // open, and each add ends in the cabinet's record, which lists the parts' components.
@@ -116,10 +127,13 @@ public class ColumnArkTests
     // A type picked in the new-cabinet dialog and saved.
     static void New(CoumnArkDesignCtl ark, string type)
     {
-        MainStage.Click(Array.Find(ark.togCoumnArkItem.transform.parent.GetComponentsInChildren<Toggle>(), t => t.name == type));
+        MainStage.Click(Type(ark, type));
         ark.btnNewSave.onClick.Invoke();
         PlayerLoop.RunFrames(1);
     }
+
+    static Toggle Type(CoumnArkDesignCtl ark, string type) =>
+        Array.Find(ark.togCoumnArkItem.transform.parent.GetComponentsInChildren<Toggle>(), t => t.name == type);
 
     // A part picked from the model tab's parts list, each tab clicked unless it shows.
     static void Pick(CoumnArkDesignCtl ark, string catalogue, string item)
