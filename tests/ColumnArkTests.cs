@@ -138,8 +138,8 @@ public class ColumnArkTests
     // A part picked from the model tab's parts list, each tab clicked unless it shows.
     static void Pick(CoumnArkDesignCtl ark, string catalogue, string item)
     {
-        if (!ark.togModel.isOn) MainStage.Click(ark.togModel);
-        if (!ark.togJCComponent.isOn) MainStage.Click(ark.togJCComponent);
+        MainStage.TurnOn(ark.togModel);
+        MainStage.TurnOn(ark.togJCComponent);
         Model.Pick(ark.componentListView, catalogue, item);
     }
 

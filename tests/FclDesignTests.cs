@@ -169,8 +169,8 @@ public class FclDesignTests
     // A part picked from the model tab's parts, each tab clicked unless it shows.
     internal static void Pick(FCLDesignCrl fcl, string catalogue, string item)
     {
-        if (!fcl.togModel.isOn) MainStage.Click(fcl.togModel);
-        if (!fcl.togComponent.isOn) MainStage.Click(fcl.togComponent);
+        MainStage.TurnOn(fcl.togModel);
+        MainStage.TurnOn(fcl.togComponent);
         Model.Pick(fcl.componentListView, catalogue, item);
     }
 

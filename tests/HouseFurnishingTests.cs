@@ -63,6 +63,15 @@ public class HouseFurnishingTests
         PlayerLoop.RunFrames(5);
     }
 
+    // A model of the editor's catalogue panel, by its name, once listed: the panel opens on the
+    // finished tab's first leaf, which lists the sofa and the armchair.
+    static ComponentItem Item(EditorView view, string name)
+    {
+        ComponentItem item = null;
+        RunUntil(() => (item = view.GetComponentsInChildren<ComponentItem>().SingleOrDefault(i => i.textName.text == name)) != null);
+        return item;
+    }
+
     static ModelGroupCtl[] Sofas() => Object.FindObjectsOfType<ModelGroupCtl>().Where(m => m.componentId == 21).ToArray();
 
     // The room's floor clicked in the 3D view shows its panel, whose cove line box (阴角线) clicked
@@ -85,11 +94,9 @@ public class HouseFurnishingTests
     [Fact]
     public void AModelClickedIn3DShowsItsSizeAndTwoTheirJointBounds() => In3D((view, editor) =>
     {
-        ComponentItem sofa = null;
-        RunUntil(() => (sofa = view.GetComponentsInChildren<ComponentItem>().SingleOrDefault(i => i.textName.text == "Sofa")) != null);
         Camera camera = editor.GetComponent<Camera>();
-        Drop(sofa, camera.WorldToScreenPoint(new Vector3(2f, 0f, 2f)));
-        Drop(view.GetComponentsInChildren<ComponentItem>().Single(i => i.textName.text == "Armchair"), camera.WorldToScreenPoint(new Vector3(1f, 0f, 2.5f)));
+        Drop(Item(view, "Sofa"), camera.WorldToScreenPoint(new Vector3(2f, 0f, 2f)));
+        Drop(Item(view, "Armchair"), camera.WorldToScreenPoint(new Vector3(1f, 0f, 2.5f)));
         ModelGroupCtl placedSofa = Assert.Single(Sofas()), chair = Object.FindObjectsOfType<ModelGroupCtl>().Single(m => m.componentId == 22);
         Vector3 Size() => new Vector3(Read("input_width"), Read("input_high"), Read("input_thick"));
         float Read(string input) => float.Parse(view.GetComponentsInChildren<ObjInfoHouseModelView>().Single().transform.Find(input).GetComponent<InputField>().text);
@@ -143,9 +150,7 @@ public class HouseFurnishingTests
     [Fact]
     public void ASofaDroppedOnTheRoomsFloorStandsThereAndStaysInTheSavedHouse() => In3D((view, editor) =>
     {
-        // The catalogue panel opens on the finished tab's first leaf, which lists the sofa.
-        ComponentItem sofa = null;
-        RunUntil(() => (sofa = view.GetComponentsInChildren<ComponentItem>().SingleOrDefault(i => i.textName.text == "Sofa")) != null);
+        ComponentItem sofa = Item(view, "Sofa");
         Camera camera = editor.GetComponent<Camera>();
 
         // Dropped where no floor is, above the walls, the sofa is not placed.

@@ -20,7 +20,7 @@ public class LanguageTests
             // At Login, the first start's agreement read and accepted.
             Host.Run(300, null, () => UIMgr.Instance.IsOpen("YHXYAndYSZCView"));
             PlayerLoop.RunFrames(2);
-            if (!YHXYAndYSZCView.Instance.togIsOK.isOn) MainStage.Click(YHXYAndYSZCView.Instance.togIsOK);
+            MainStage.TurnOn(YHXYAndYSZCView.Instance.togIsOK);
             YHXYAndYSZCView.Instance.btnConfirm.onClick.Invoke();
             Host.Run(100, null, () => LoginView.Instance != null && LoginView.Instance.loginViewCtl.gameObject.activeInHierarchy);
 

@@ -89,7 +89,7 @@ public class LoginAccountTests : IClassFixture<LoginAccountTests.AtLogin>
         PlayerLoop.RunFrames(30);
         register.inputVerification.text = "000000";
         register.inputPassword.text = register.InputAffirmPassword.text = "newpw22";
-        if (!register.togAgree.isOn) MainStage.Click(register.togAgree);
+        MainStage.TurnOn(register.togAgree);
         register.btnRegister.onClick.Invoke();
         PlayerLoop.RunFrames(30);
         Assert.Equal("wrong verification code", Hint());

@@ -65,6 +65,12 @@ public static class MainStage
         return logged;
     }
 
+    // A toggle clicked unless it is on already, as by the user who wants it on.
+    public static void TurnOn(UnityEngine.UI.Toggle toggle)
+    {
+        if (!toggle.isOn) Click(toggle);
+    }
+
     // A pointer click on a toggle or button, as the user's, and the frames that follow it.
     public static void Click(Component target)
     {

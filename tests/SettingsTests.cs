@@ -23,7 +23,7 @@ public class SettingsTests
         PlayerLoop.RunFrames(2);
         AboutAppView settings = Object.FindObjectOfType<AboutAppView>();
         // The about tab, clicked unless a test before left it shown.
-        if (!settings.togAboutApp.isOn) MainStage.Click(settings.togAboutApp);
+        MainStage.TurnOn(settings.togAboutApp);
         button(settings.aboutAppFun).onClick.Invoke();
         PlayerLoop.RunFrames(2);
         return Object.FindObjectOfType<T>();

@@ -180,8 +180,8 @@ public class SlidingDoorTests
     // A part picked from the model tab's kind of part, each tab clicked unless it shows.
     static void Pick(SlidingDoorDesignView view, Toggle kind, string catalogue, string item)
     {
-        if (!view.togModel.isOn) MainStage.Click(view.togModel);
-        if (!kind.isOn) MainStage.Click(kind);
+        MainStage.TurnOn(view.togModel);
+        MainStage.TurnOn(kind);
         Model.Pick(view.componentList, catalogue, item);
     }
 

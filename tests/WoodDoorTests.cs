@@ -75,7 +75,7 @@ public class WoodDoorTests
     // A part picked from the model tab, clicked unless it shows.
     static void Pick(WoodDoorEditView view, string catalogue, string item)
     {
-        if (!view.togModel.isOn) MainStage.Click(view.togModel);
+        MainStage.TurnOn(view.togModel);
         Model.Pick(view.componentList, catalogue, item);
     }
 
