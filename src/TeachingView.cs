@@ -113,8 +113,9 @@ public class TeachingView : UIBase
     {
         resultTitle.text = "";
         // Taken out of the list at once, as Destroy waits for the frame's end.
-        foreach (Transform item in resultViews.content)
+        for (int i = resultViews.content.childCount - 1; i >= 0; i--)
         {
+            Transform item = resultViews.content.GetChild(i);
             item.SetParent(null);
             Destroy(item.gameObject);
         }

@@ -153,7 +153,11 @@ namespace UnityEngine
             return t;
         }
 
-        public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
+        // As Unity, by index over the live children: a child taken out in a foreach shifts the rest.
+        public IEnumerator GetEnumerator()
+        {
+            for (int i = 0; i < m_Children.Count; i++) yield return m_Children[i];
+        }
 
         internal IEnumerable<Transform> SelfAndDescendants()
         {
