@@ -9,8 +9,9 @@ using ZalreRen;
 using static HouseDesignTests;
 
 // A render of the designed house, from the home page: a room drawn in the house editor, the editor's
-// render mode entered from its top bar, and a render of the current view requested through the
-// render panel's request dialog; the service keeps the task (it renders nothing).
+// render mode entered from its top bar, and a render of the current view, framed square on the panel,
+// requested in high definition through the render panel's request dialog; the service keeps the task
+// (it renders nothing).
 public class RenderRequestTests
 {
     [Fact]
@@ -23,10 +24,16 @@ public class RenderRequestTests
             // The errors and exceptions that the editor, the render panel and their requests log from here on.
             List<string> errors;
             UIRenderCustom panel = OpenRenderPanel(out errors);
+            // The panel's first frame starts its buttons; the view framed square.
+            PlayerLoop.RunFrames(1);
+            MainStage.Click(panel.transform.Find("ui_down_left/group_goutu/e_1_1/btn"));
             panel.transform.Find("ui_down_right/btn_render").GetComponent<Button>().onClick.Invoke();
             RunUntil(() => UIMgr.Instance.IsOpen("RenderRequestView"));
             var request = UIMgr.Instance.GetUI("RenderRequestView").GetComponent<RenderRequestView>();
             request.transform.Find("inputInfo").GetComponent<InputField>().text = "Living room";
+            // The dialog's first frame starts its buttons.
+            PlayerLoop.RunFrames(1);
+            MainStage.Click(request.transform.Find("group_qxd/高清/btn"));
             request.transform.Find("btnConfirm").GetComponent<Button>().onClick.Invoke();
             RunUntil(() => UIMgr.Instance.IsOpen("AffirmFrameView"));
 
@@ -34,7 +41,8 @@ public class RenderRequestTests
             APIRequest.Instance.GetRenderTaskHistory(new ReqRenderTaskHistory(), (list, data) => tasks = list);
             RunUntil(() => tasks != null);
             RenderTask task = Assert.Single(tasks);
-            Assert.Equal(("Living room", 0), (task.name, task.status));
+            Assert.Equal(("Living room", 0, (int)Render.LegibilityType.高清), (task.name, task.status, task.resolution));
+            Assert.Equal((1920, 1920), (task.GetSeting().resolutionx, task.GetSeting().resolutiony));
             // The project the task renders is the drawn house, seen from the panel's camera.
             UnityWebRequest file = UnityWebRequest.Get(task.project);
             file.SendWebRequest();
