@@ -28,6 +28,9 @@ public class HomeLibraryTests
         // (mode 1) in its own packet, as the program saves a scheme.
         service.Add("component", new { id = 510, packet_id = 510, mode = 1, name = "My wardrobe", cid = 86, user_id = 1L, owner = true, update_time = 1, storage_path = "wardrobe.json", thumbnail = "scene.png" });
         service.Add("component", new { name = "Sample living room", cid = 409, update_time = 1, storage_path = "scene.json", thumbnail = "scene.png" });
+        // The user's renders that the assets' album lists: a standard one and a panorama.
+        service.Add("render", new { user_id = 1L, name = "Living room render", render_type = 0, status = 2 });
+        service.Add("render", new { user_id = 1L, name = "Bedroom panorama", render_type = 1, status = 2 });
     }
 
     static T Click<T>(System.Func<HomePageView, Button> button) where T : Component
@@ -68,6 +71,26 @@ public class HomeLibraryTests
         found.button.onClick.Invoke();
         PlayerLoop.RunFrames(30);
         Assert.Equal(new[] { "My wardrobe" }, schemes.uiMultiScroller._itemList.Select(i => i.GetComponent<CatalogComItem>().currBC.name));
+    }
+
+    // The assets' album opens on its standard tab; the panorama tab, clicked again after the all
+    // tab, lists the panoramas alone, the one tab on.
+    [Fact]
+    public void TheAlbumsPanoramaTabListsThePanoramasAlone()
+    {
+        MainStage.Start(Schemes);
+        MyAssetsView assets = Click<MyAssetsView>(home => home.btnZiChan);
+        MainStage.Click(assets.togAlbum);
+        RenderAlbumView album = assets.renderAlbumView;
+        Toggle[] tabs = { album.togAll, album.togStandard, album.togPanorama, album.togAirview, album.togPanoramicScreenshot, album.togPanoramicAI };
+        Assert.Equal(new[] { album.togStandard }, tabs.Where(t => t.isOn));
+        MainStage.Click(album.togPanorama);
+        MainStage.Click(album.togAll);
+        MainStage.Click(album.togPanorama);
+        PlayerLoop.RunFrames(30);
+        Assert.Equal(new[] { "Bedroom panorama" }, album.uiScroller._itemList.Select(i => i.GetComponent<RenderAlbumItem>().textName.text));
+        Assert.Equal(new[] { album.togPanorama }, tabs.Where(t => t.isOn));
+        MainStage.Click(assets.togSheme);
     }
 
     // The share button of the user's scheme shows its link as a QR code; scanned from the photos
