@@ -121,8 +121,10 @@ public class PanoramaRequestTests
             Time.captureDeltaTime = 0.1f;
             UIRenderCustom panel = RenderRequestTests.OpenRenderPanel(out List<string> errors);
             MainStage.Click(panel.transform.Find("ui_top/tog_panorama_ai"));
-            // With no view kept yet, the panorama asks the view's name first.
-            panel.transform.Find("ui_down_right/btn_render_ai").GetComponent<Button>().onClick.Invoke();
+            // The type chosen shows its button; with no view kept yet, the panorama asks the view's name first.
+            Button render = panel.transform.Find("ui_down_right/btn_render_ai").GetComponent<Button>();
+            Assert.True(render.gameObject.activeInHierarchy);
+            MainStage.Click(render);
             RunUntil(() => UIMgr.Instance.IsOpen("SaveViewView"));
             var name = UIMgr.Instance.GetUI("SaveViewView").GetComponent<SaveViewView>();
             name.inputCustomerName.onEndEdit.Invoke("Hall");
@@ -142,6 +144,16 @@ public class PanoramaRequestTests
             var picture = new Texture2D(2, 2);
             Assert.True(picture.LoadImage(file.downloadHandler.data));
             Assert.Equal((4096, 2048), (picture.width, picture.height));
+
+            // The panel's album, on its AI panorama tab, shows it with its thumbnail.
+            AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
+            MainStage.Click(panel.transform.Find("ui_down_right/btn_photo"));
+            RunUntil(() => UIMgr.Instance.IsOpen("RenderAlbumView"));
+            var album = UIMgr.Instance.GetUI("RenderAlbumView").GetComponent<RenderAlbumView>();
+            MainStage.TurnOn(album.togPanoramicAI);
+            RunUntil(() => album.uiScroller._itemList.Count == 1 && album.uiScroller._itemList[0].GetComponent<RenderAlbumItem>().image.texture != null);
+            Texture thumbnail = album.uiScroller._itemList[0].GetComponent<RenderAlbumItem>().image.texture;
+            Assert.Equal((256, 128), (thumbnail.width, thumbnail.height));
             Assert.Empty(errors);
         }
         finally

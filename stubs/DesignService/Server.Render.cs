@@ -24,8 +24,8 @@ namespace DesignService
         }
 
         // The AI panoramas (AI envelope): the pictures uploaded through render.php, and the tasks made of
-        // them (each taking a use of the user's power), kept as sent (the client sends them done) and
-        // listed as the album's history asks.
+        // them (each taking a use of the user's power), kept as sent (the client sends them done) with
+        // their thumbnail's url, and listed as the album's history asks.
         void AddAIRenderRoutes(Dictionary<string, Func<Call, object>> routes)
         {
             routes["render.php"] = AIUpload;
@@ -35,6 +35,7 @@ namespace DesignService
                 JObject task = (JObject)c.Body.DeepClone();
                 task["id"] = 0;
                 task["created_at"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+                task["thumbnail_url"] = FileHost + task["thumbnail"];
                 return Save("ai_render", task, c);
             };
             routes["legacy/render/list"] = c =>
