@@ -78,6 +78,46 @@ public class PlaneEditorTests
         Assert.Empty(errors);
     }
 
+    // The wall cut across at 1000 mm, its points shown by the top bar's point box: its lower left
+    // corner clicked shows the chamfer panel, where the arc chosen and a radius of 200 typed make
+    // the corner that arc.
+    [Fact]
+    public void AWallCornerChamferedAsAnArcTakesTheRadiusTyped()
+    {
+        MainStage.Start(Wall);
+        List<string> errors = MainStage.Logged(LogType.Exception);
+        Home().topWallButton.btnBig.onClick.Invoke();
+        UIMgr.Instance.GetUI("CustomSizeView").GetComponent<CustomSizeView>().btnConfirm.onClick.Invoke();
+        PlayerLoop.RunFrames(5);
+        EditorView view = Editor();
+        var plane = (PlaneEditorControl2D)view.GetEditorControl().contrl2d;
+        GameObject events = ModelViewer.ActivateModelViewer.cameraEvents.gameObject;
+        void Click(Vector2 mm)
+        {
+            var at = new PointerEventData(EventSystem.current) { position = plane.PlanePoint2MMToScreenPoint2(mm) };
+            ExecuteEvents.Execute(events, at, ExecuteEvents.pointerDownHandler);
+            ExecuteEvents.Execute(events, at, ExecuteEvents.pointerUpHandler);
+            PlayerLoop.RunFrames(1);
+        }
+        GameObject cutH = view.transform.Find("uiright/list_content/list_state/UIEditorRightStatePlane(Clone)/box_cut_h/event_ui").gameObject;
+        ExecuteEvents.Execute(cutH, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        Click(new Vector2(1500, 1000));
+        ExecuteEvents.Execute(cutH, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        PlayerLoop.RunFrames(3);
+        MainStage.Click(view.GetComponentsInChildren<UICheckBox>().Single(b => b.name == "box_show_point").btn);
+        Click(Vector2.zero);
+
+        ObjInfoPlaneChamView panel = view.GetComponentsInChildren<ObjInfoPlaneChamView>().Single();
+        MainStage.Click(panel.GetComponentsInChildren<UIEditorChamTypeGroupItem>().Single(i => i.name == "arc").GetComponent<Button>());
+        panel.GetComponentsInChildren<InputField>().Single(i => i.name == "input_arc_r").onEndEdit.Invoke("200");
+        PlayerLoop.RunFrames(2);
+        var corner = (GLDraw.GLDrawObj2DPlanePointCut)plane.curent_choose.Single();
+        int r = 0, n = 0;
+        ChamferingArc.ParsingString(corner.IGetChamParameterString(), ref r, ref n);
+        Assert.Equal((Data.Common.ChamferingType.arc, 200), (corner.IGetChamType(), r));
+        Assert.Empty(errors);
+    }
+
     // The design button opens the same editor on a new house: empty, 2.8 m high, drawn in 2D with
     // the wall tools.
     [Fact]

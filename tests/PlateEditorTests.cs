@@ -12,7 +12,7 @@ public class PlateEditorTests
     [Fact]
     public void ARectangleDrawnOnThePlateBecomesAHoleThatUndoRemoves()
     {
-        MainStage.Start();
+        MainStage.Start(Wood);
         GameObject events = ModelViewer.ActivateModelViewer.cameraEvents.gameObject;
         try
         {
@@ -42,6 +42,42 @@ public class PlateEditorTests
             Time.captureDeltaTime = 0;
         }
     }
+
+    // The plate clicked shows its panel, whose arc chamfer rounds the plate's four corners; none
+    // chosen after takes the chamfer away, and the editor's close, confirmed, leaves it.
+    [Fact]
+    public void ThePlateChamferedAsAnArcRoundsItsFourCorners()
+    {
+        MainStage.Start(Wood);
+        try
+        {
+            Object.FindObjectOfType<HomePageView>().plateButton.btnBig.onClick.Invoke();
+            Time.captureDeltaTime = 0.1f;
+            PlayerLoop.RunFrames(30);
+            PlateController plate = Object.FindObjectOfType<PlateController>();
+            Vector2 at = plate.GetPlateController2D().WorldToScreenPoint_Orthographic(new Vector2(1000, 500));
+            Send(ModelViewer.ActivateModelViewer.cameraEvents.gameObject, at, ExecuteEvents.pointerDownHandler);
+            Send(ModelViewer.ActivateModelViewer.cameraEvents.gameObject, at, ExecuteEvents.pointerUpHandler);
+            Button Item(string type) => Object.FindObjectOfType<PlatePlateInfo>().GetComponentsInChildren<UIChamferingGroupItem>().Single(i => i.name == type).GetComponent<Button>();
+            PlateInfo info = plate.mng.info;
+            var corners = new[] { info.cham_leftdown, info.cham_leftup, info.cham_rightdown, info.cham_rightup };
+
+            MainStage.Click(Item("arc"));
+            Assert.All(corners, c => Assert.Equal(Data.Common.ChamferingType.arc, (Data.Common.ChamferingType)c.cham.t));
+            MainStage.Click(Item("none"));
+            Assert.All(corners, c => Assert.Equal(Data.Common.ChamferingType.none, (Data.Common.ChamferingType)c.cham.t));
+            MainStage.Click(Object.FindObjectOfType<PlateEditorView>().transform.Find("btn_close_cha").GetComponent<Button>());
+            AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
+            Assert.False(UIMgr.Instance.IsOpen("PlateEditorView"));
+        }
+        finally
+        {
+            Time.captureDeltaTime = 0;
+        }
+    }
+
+    // The wood finish that a plate opened again takes by default, beside the materials' stone.
+    static void Wood(DesignService.Server service) => service.Add("component", new { name = "木纹_亚光", cid = 112, remark = "1", thumbnail = "stone.png", storage_path = "stone.zip" });
 
     static void Send<T>(GameObject target, Vector2 at, ExecuteEvents.EventFunction<T> handler) where T : IEventSystemHandler
     {
