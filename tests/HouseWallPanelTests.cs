@@ -43,6 +43,28 @@ public class HouseWallPanelTests
         finally { Time.captureDeltaTime = 0; }
     }
 
+    // The front wall clicked in the plan, its panel's arc button makes it an arc in the house that
+    // the editor saves; the other walls stay straight.
+    [Fact]
+    public void AWallTurnedIntoAnArcOnItsPanelIsSavedAsAnArc()
+    {
+        MainStage.Start();
+        HouseDesignTests.CloseEditor();
+        EditorView view = HouseDesignTests.OpenEditor(out HouseEditorControlMng editor);
+        List<string> errors = MainStage.Logged(LogType.Exception, LogType.Error);
+        HouseDesignTests.DrawRoom(view, editor);
+        GameObject events = ModelViewer.ActivateModelViewer.cameraEvents.gameObject;
+        Vector2 at = ((HouseEditorControl2D)editor.contrl2d).PlanePoint2MMToScreenPoint2(new Vector2(2000, 0));
+        HouseDesignTests.Send(events, at, ExecuteEvents.pointerDownHandler);
+        HouseDesignTests.Send(events, at, ExecuteEvents.pointerUpHandler);
+        ObjInfoHouseWallView panel = view.GetComponentsInChildren<ObjInfoHouseWallView>().Single();
+        MainStage.Click(panel.transform.Find("line_type_group/arc/btn").GetComponent<Button>());
+
+        Assert.Equal(new[] { 1, 1, 1, 2 }, editor.GetSceneData().house.lines.Select(l => l.line.type));
+        Assert.Empty(errors);
+        HouseDesignTests.CloseEditor();
+    }
+
     // The walls' thicknesses in the order drawn: left, back, right, front.
     static int[] Thicknesses(HouseEditorControlMng editor) => editor.mng.GetWalls().Select(w => (int)w.GetDataRef<CCenterLine>().thickness).ToArray();
 }

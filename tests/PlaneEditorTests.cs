@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Data.Common;
+using Data.House.Client;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -75,6 +77,42 @@ public class PlaneEditorTests
         ObjInfoPlaneAreaView panel = view.GetComponentsInChildren<ObjInfoPlaneAreaView>().Single();
         string Size(string field) => ((Component)typeof(ObjInfoPlaneAreaView).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel)).GetComponentInChildren<InputField>().text;
         Assert.Equal(("4000", "1000"), (Size("input_tog_size_h"), Size("input_tog_size_v")));
+        Assert.Empty(errors);
+    }
+
+    // The wall cut across at 1000 mm, the cut line clicked in the plan shows its panel, whose arc
+    // button makes the line an arc in the plane that the editor saves.
+    [Fact]
+    public void ACutLineTurnedIntoAnArcIsSavedAsAnArc()
+    {
+        MainStage.Start(Wall);
+        List<string> errors = MainStage.Logged(LogType.Exception);
+        Home().topWallButton.btnBig.onClick.Invoke();
+        UIMgr.Instance.GetUI("CustomSizeView").GetComponent<CustomSizeView>().btnConfirm.onClick.Invoke();
+        PlayerLoop.RunFrames(5);
+        EditorView view = Editor();
+        var editor = (PlaneEditorControlWallMng)view.GetEditorControl();
+        var plane = (PlaneEditorControl2D)editor.contrl2d;
+        GameObject events = ModelViewer.ActivateModelViewer.cameraEvents.gameObject;
+        void Click(Vector2 mm)
+        {
+            var at = new PointerEventData(EventSystem.current) { position = plane.PlanePoint2MMToScreenPoint2(mm) };
+            ExecuteEvents.Execute(events, at, ExecuteEvents.pointerDownHandler);
+            ExecuteEvents.Execute(events, at, ExecuteEvents.pointerUpHandler);
+            PlayerLoop.RunFrames(1);
+        }
+        GameObject cutH = view.transform.Find("uiright/list_content/list_state/UIEditorRightStatePlane(Clone)/box_cut_h/event_ui").gameObject;
+        ExecuteEvents.Execute(cutH, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        Click(new Vector2(1500, 1000));
+        ExecuteEvents.Execute(cutH, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        PlayerLoop.RunFrames(3);
+
+        Click(new Vector2(1500, 1000));
+        ObjInfoPlaneCutLineView panel = view.GetComponentsInChildren<ObjInfoPlaneCutLineView>().Single();
+        MainStage.Click(panel.transform.Find("line_type_group/arc/btn").GetComponent<Button>());
+        PlaneData saved = (PlaneData)typeof(PlaneEditorControlMng).GetProperty("data", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(editor);
+        CPlaneCustomCutLine cut = saved.ToSaveData(editor.belong_type).plane.ls.Single(l => l.line.start.y == 1000 && l.line.end.y == 1000);
+        Assert.Equal(EnumLineType.lineopen_arc, (EnumLineType)cut.line.type);
         Assert.Empty(errors);
     }
 
