@@ -1,6 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Data.Common;
+using Data.House.Client;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -51,27 +54,9 @@ public class PlaneEditorTests
     {
         MainStage.Start(Wall);
         List<string> errors = MainStage.Logged(LogType.Exception);
-        Home().topWallButton.btnBig.onClick.Invoke();
-        UIMgr.Instance.GetUI("CustomSizeView").GetComponent<CustomSizeView>().btnConfirm.onClick.Invoke();
-        PlayerLoop.RunFrames(5);
-        EditorView view = Editor();
-        var plane = (PlaneEditorControl2D)view.GetEditorControl().contrl2d;
-        GameObject events = ModelViewer.ActivateModelViewer.cameraEvents.gameObject;
-        void Click(Vector2 mm)
-        {
-            var at = new PointerEventData(EventSystem.current) { position = plane.PlanePoint2MMToScreenPoint2(mm) };
-            ExecuteEvents.Execute(events, at, ExecuteEvents.pointerDownHandler);
-            ExecuteEvents.Execute(events, at, ExecuteEvents.pointerUpHandler);
-            PlayerLoop.RunFrames(1);
-        }
-        GameObject cutH = view.transform.Find("uiright/list_content/list_state/UIEditorRightStatePlane(Clone)/box_cut_h/event_ui").gameObject;
-        ExecuteEvents.Execute(cutH, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-        Click(new Vector2(1500, 1000));
-        Click(new Vector2(1500, 1800));
-        ExecuteEvents.Execute(cutH, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-        PlayerLoop.RunFrames(3);
+        EditorView view = CutWall(out Action<Vector2> click, 1000, 1800);
 
-        Click(new Vector2(1500, 500));
+        click(new Vector2(1500, 500));
         ObjInfoPlaneAreaView panel = view.GetComponentsInChildren<ObjInfoPlaneAreaView>().Single();
         string Size(string field) => ((Component)typeof(ObjInfoPlaneAreaView).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel)).GetComponentInChildren<InputField>().text;
         Assert.Equal(("4000", "1000"), (Size("input_tog_size_h"), Size("input_tog_size_v")));
@@ -86,35 +71,37 @@ public class PlaneEditorTests
     {
         MainStage.Start(Wall);
         List<string> errors = MainStage.Logged(LogType.Exception);
-        Home().topWallButton.btnBig.onClick.Invoke();
-        UIMgr.Instance.GetUI("CustomSizeView").GetComponent<CustomSizeView>().btnConfirm.onClick.Invoke();
-        PlayerLoop.RunFrames(5);
-        EditorView view = Editor();
-        var plane = (PlaneEditorControl2D)view.GetEditorControl().contrl2d;
-        GameObject events = ModelViewer.ActivateModelViewer.cameraEvents.gameObject;
-        void Click(Vector2 mm)
-        {
-            var at = new PointerEventData(EventSystem.current) { position = plane.PlanePoint2MMToScreenPoint2(mm) };
-            ExecuteEvents.Execute(events, at, ExecuteEvents.pointerDownHandler);
-            ExecuteEvents.Execute(events, at, ExecuteEvents.pointerUpHandler);
-            PlayerLoop.RunFrames(1);
-        }
-        GameObject cutH = view.transform.Find("uiright/list_content/list_state/UIEditorRightStatePlane(Clone)/box_cut_h/event_ui").gameObject;
-        ExecuteEvents.Execute(cutH, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-        Click(new Vector2(1500, 1000));
-        ExecuteEvents.Execute(cutH, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-        PlayerLoop.RunFrames(3);
+        EditorView view = CutWall(out Action<Vector2> click, 1000);
         MainStage.Click(view.GetComponentsInChildren<UICheckBox>().Single(b => b.name == "box_show_point").btn);
-        Click(Vector2.zero);
+        click(Vector2.zero);
 
         ObjInfoPlaneChamView panel = view.GetComponentsInChildren<ObjInfoPlaneChamView>().Single();
         MainStage.Click(panel.GetComponentsInChildren<UIEditorChamTypeGroupItem>().Single(i => i.name == "arc").GetComponent<Button>());
         panel.GetComponentsInChildren<InputField>().Single(i => i.name == "input_arc_r").onEndEdit.Invoke("200");
         PlayerLoop.RunFrames(2);
-        var corner = (GLDraw.GLDrawObj2DPlanePointCut)plane.curent_choose.Single();
+        var corner = (GLDraw.GLDrawObj2DPlanePointCut)((PlaneEditorControl2D)view.GetEditorControl().contrl2d).curent_choose.Single();
         int r = 0, n = 0;
         ChamferingArc.ParsingString(corner.IGetChamParameterString(), ref r, ref n);
-        Assert.Equal((Data.Common.ChamferingType.arc, 200), (corner.IGetChamType(), r));
+        Assert.Equal((ChamferingType.arc, 200), (corner.IGetChamType(), r));
+        Assert.Empty(errors);
+    }
+
+    // The wall cut across at 1000 mm, the cut line clicked in the plan shows its panel, whose arc
+    // button makes the line an arc in the plane that the editor saves.
+    [Fact]
+    public void ACutLineTurnedIntoAnArcIsSavedAsAnArc()
+    {
+        MainStage.Start(Wall);
+        List<string> errors = MainStage.Logged(LogType.Exception);
+        EditorView view = CutWall(out Action<Vector2> click, 1000);
+        var editor = (PlaneEditorControlWallMng)view.GetEditorControl();
+
+        click(new Vector2(1500, 1000));
+        ObjInfoPlaneCutLineView panel = view.GetComponentsInChildren<ObjInfoPlaneCutLineView>().Single();
+        MainStage.Click(panel.transform.Find("line_type_group/arc/btn").GetComponent<Button>());
+        PlaneData saved = (PlaneData)typeof(PlaneEditorControlMng).GetProperty("data", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(editor);
+        CPlaneCustomCutLine cut = saved.ToSaveData(editor.belong_type).plane.ls.Single(l => l.line.start.y == 1000 && l.line.end.y == 1000);
+        Assert.Equal(EnumLineType.lineopen_arc, (EnumLineType)cut.line.type);
         Assert.Empty(errors);
     }
 
@@ -138,6 +125,32 @@ public class PlaneEditorTests
 
     // The wall catalogue that the size view makes current, as the service's category tree holds it.
     static void Wall(DesignService.Server service) => service.Add("category", new { id = 499, name = "Wall" });
+
+    // The top wall opened in the editor at its given size and cut across at each height given, in mm
+    // (the horizontal cut picked in the tool panel, the cuts clicked, the tool clicked again makes
+    // them); click is a click in the plan at a point in mm.
+    static EditorView CutWall(out Action<Vector2> click, params float[] heights)
+    {
+        Home().topWallButton.btnBig.onClick.Invoke();
+        UIMgr.Instance.GetUI("CustomSizeView").GetComponent<CustomSizeView>().btnConfirm.onClick.Invoke();
+        PlayerLoop.RunFrames(5);
+        EditorView view = Editor();
+        var plane = (PlaneEditorControl2D)view.GetEditorControl().contrl2d;
+        GameObject events = ModelViewer.ActivateModelViewer.cameraEvents.gameObject;
+        click = mm =>
+        {
+            var at = new PointerEventData(EventSystem.current) { position = plane.PlanePoint2MMToScreenPoint2(mm) };
+            ExecuteEvents.Execute(events, at, ExecuteEvents.pointerDownHandler);
+            ExecuteEvents.Execute(events, at, ExecuteEvents.pointerUpHandler);
+            PlayerLoop.RunFrames(1);
+        };
+        GameObject cutH = view.transform.Find("uiright/list_content/list_state/UIEditorRightStatePlane(Clone)/box_cut_h/event_ui").gameObject;
+        ExecuteEvents.Execute(cutH, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        foreach (float y in heights) click(new Vector2(1500, y));
+        ExecuteEvents.Execute(cutH, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        PlayerLoop.RunFrames(3);
+        return view;
+    }
 
     static HomePageView Home() => UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>();
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -13,29 +14,19 @@ public class PlateEditorTests
     public void ARectangleDrawnOnThePlateBecomesAHoleThatUndoRemoves()
     {
         MainStage.Start(Wood);
-        GameObject events = ModelViewer.ActivateModelViewer.cameraEvents.gameObject;
         try
         {
-            Object.FindObjectOfType<HomePageView>().plateButton.btnBig.onClick.Invoke();
-            // The camera moves into the 2D view in 0.3 s tweens; the tools work once it is there.
-            Time.captureDeltaTime = 0.1f;
-            PlayerLoop.RunFrames(30);
-            PlateController plate = Object.FindObjectOfType<PlateController>();
+            PlateController plate = Open();
             Assert.True(UIMgr.Instance.IsOpen("PlateEditorView"));
             Assert.Equal((2000, 1000, 20), (plate.mng.info.data.length, plate.mng.info.data.width, plate.mng.info.data.thickness));
 
-            Send(Object.FindObjectsOfType<UIPlateCtrlGroupItem>().First(i => i.type == PlateGroupType.draw_rect).tog.gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
-            PlateController2D view = plate.GetPlateController2D();
-            Vector2 from = view.WorldToScreenPoint_Orthographic(new Vector2(500, 300)), to = view.WorldToScreenPoint_Orthographic(new Vector2(900, 600));
-            Send(events, from, ExecuteEvents.pointerDownHandler);
-            Send(events, (from + to) / 2, ExecuteEvents.dragHandler);
-            Send(events, to, ExecuteEvents.dragHandler);
-            Send(events, to, ExecuteEvents.pointerUpHandler);
+            DrawHole(plate);
             var hole = Assert.Single(plate.mng.info.data.holes);
             Assert.Equal(new[] { (500, 300), (500, 600), (900, 600), (900, 300) }, hole.ps.Select(p => (p.x, p.y)));
 
             Object.FindObjectOfType<UIPlateTopCtrlGroup>().transform.Find("btn_chexiao").GetComponent<Button>().onClick.Invoke();
             Assert.Empty(plate.mng.info.data.holes);
+            Close();
         }
         finally
         {
@@ -51,13 +42,8 @@ public class PlateEditorTests
         MainStage.Start(Wood);
         try
         {
-            Object.FindObjectOfType<HomePageView>().plateButton.btnBig.onClick.Invoke();
-            Time.captureDeltaTime = 0.1f;
-            PlayerLoop.RunFrames(30);
-            PlateController plate = Object.FindObjectOfType<PlateController>();
-            Vector2 at = plate.GetPlateController2D().WorldToScreenPoint_Orthographic(new Vector2(1000, 500));
-            Send(ModelViewer.ActivateModelViewer.cameraEvents.gameObject, at, ExecuteEvents.pointerDownHandler);
-            Send(ModelViewer.ActivateModelViewer.cameraEvents.gameObject, at, ExecuteEvents.pointerUpHandler);
+            PlateController plate = Open();
+            Click(plate, new Vector2(1000, 500));
             Button Item(string type) => Object.FindObjectOfType<PlatePlateInfo>().GetComponentsInChildren<UIChamferingGroupItem>().Single(i => i.name == type).GetComponent<Button>();
             PlateInfo info = plate.mng.info;
             var corners = new[] { info.cham_leftdown, info.cham_leftup, info.cham_rightdown, info.cham_rightup };
@@ -66,8 +52,7 @@ public class PlateEditorTests
             Assert.All(corners, c => Assert.Equal(Data.Common.ChamferingType.arc, (Data.Common.ChamferingType)c.cham.t));
             MainStage.Click(Item("none"));
             Assert.All(corners, c => Assert.Equal(Data.Common.ChamferingType.none, (Data.Common.ChamferingType)c.cham.t));
-            MainStage.Click(Object.FindObjectOfType<PlateEditorView>().transform.Find("btn_close_cha").GetComponent<Button>());
-            AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
+            Close();
             Assert.False(UIMgr.Instance.IsOpen("PlateEditorView"));
         }
         finally
@@ -76,7 +61,73 @@ public class PlateEditorTests
         }
     }
 
-    // The wood finish that a plate opened again takes by default, beside the materials' stone.
+    // A rectangle drawn on the plate, its hole clicked and then its lower edge shows the line's
+    // panel, whose arc button makes that edge an arc of the plate; the editor is closed unsaved.
+    [Fact]
+    public void AHolesEdgeTurnedIntoAnArcOnItsPanelIsAnArcOfThePlate()
+    {
+        MainStage.Start(Wood);
+        List<string> errors = MainStage.Logged(LogType.Exception);
+        try
+        {
+            PlateController plate = Open();
+            DrawHole(plate);
+            Click(plate, new Vector2(700, 450));
+            Click(plate, new Vector2(700, 300));
+            MainStage.Click(Object.FindObjectOfType<PlateLineInfo>().transform.Find("linegroup/arc/btn").GetComponent<Button>());
+
+            // The hole's edges run round it from (500, 300); the last, back along y = 300, is the arc.
+            var hole = Assert.Single(plate.mng.info.data.holes);
+            Assert.Equal(new[] { 1, 1, 1, 2 }, hole.ls.Select(l => l.pars.Single(p => p.k == "t").v));
+            Assert.Empty(errors);
+            Close();
+        }
+        finally
+        {
+            Time.captureDeltaTime = 0;
+        }
+    }
+
+    // The editor opened by the home page's plate button. The camera moves into the 2D view in 0.3 s
+    // tweens; the tools work once it is there.
+    static PlateController Open()
+    {
+        UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().plateButton.btnBig.onClick.Invoke();
+        Time.captureDeltaTime = 0.1f;
+        PlayerLoop.RunFrames(30);
+        return Object.FindObjectOfType<PlateController>();
+    }
+
+    // A rectangle dragged from (500, 300) to (900, 600) mm with the rectangle tool.
+    static void DrawHole(PlateController plate)
+    {
+        Send(Object.FindObjectsOfType<UIPlateCtrlGroupItem>().First(i => i.type == PlateGroupType.draw_rect).tog.gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
+        PlateController2D view = plate.GetPlateController2D();
+        GameObject events = ModelViewer.ActivateModelViewer.cameraEvents.gameObject;
+        Vector2 from = view.WorldToScreenPoint_Orthographic(new Vector2(500, 300)), to = view.WorldToScreenPoint_Orthographic(new Vector2(900, 600));
+        Send(events, from, ExecuteEvents.pointerDownHandler);
+        Send(events, (from + to) / 2, ExecuteEvents.dragHandler);
+        Send(events, to, ExecuteEvents.dragHandler);
+        Send(events, to, ExecuteEvents.pointerUpHandler);
+    }
+
+    // A click in the 2D view at a point of the plate, in mm.
+    static void Click(PlateController plate, Vector2 mm)
+    {
+        Vector2 at = plate.GetPlateController2D().WorldToScreenPoint_Orthographic(mm);
+        Send(ModelViewer.ActivateModelViewer.cameraEvents.gameObject, at, ExecuteEvents.pointerDownHandler);
+        Send(ModelViewer.ActivateModelViewer.cameraEvents.gameObject, at, ExecuteEvents.pointerUpHandler);
+    }
+
+    // The editor's close, confirmed in the dialog it asks.
+    static void Close()
+    {
+        MainStage.Click(Object.FindObjectOfType<PlateEditorView>().transform.Find("btn_close_cha").GetComponent<Button>());
+        AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
+    }
+
+    // The wood finish that a new plate takes (PlateMng.InitMaterial), which the material list holds
+    // after the editor's close only when the service has it (App.ExitModelShow reads the list anew).
     static void Wood(DesignService.Server service) => service.Add("component", new { name = "木纹_亚光", cid = 112, remark = "1", thumbnail = "stone.png", storage_path = "stone.zip" });
 
     static void Send<T>(GameObject target, Vector2 at, ExecuteEvents.EventFunction<T> handler) where T : IEventSystemHandler
