@@ -3,6 +3,7 @@ using System.Linq;
 using Data.House.Client;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 using static HouseDesignTests;
 
@@ -20,18 +21,7 @@ public class HouseOpeningTests
             EditorView view = OpenEditor(out HouseEditorControlMng editor);
             List<string> errors = MainStage.Logged(LogType.Exception, LogType.Error);
             DrawRoom(view, editor);
-
-            // The door tab, then the single door's icon dragged left out of the panel onto the
-            // front wall, (0, 0) to (4000, 0) mm, at 1500 mm.
-            Send(view.transform.Find("uiright/tab_group/rect_content/UIEditorRightTabHouse(Clone)/box_house_2d_door/event_ui").gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
-            GameObject tool = view.transform.Find("uiright/list_content/list_state/UIEditorRightStateHouse(Clone)/event_door_dk/event_ui").gameObject;
-            var plan = (HouseEditorControl2D)editor.contrl2d;
-            Vector2 at = plan.PlanePoint2MMToScreenPoint2(new Vector2(1500, 0));
-            Send(tool, at + new Vector2(600, 0), ExecuteEvents.pointerDownHandler);
-            Send(tool, at, ExecuteEvents.beginDragHandler);
-            Send(tool, at, ExecuteEvents.dragHandler);
-            Send(tool, at, ExecuteEvents.endDragHandler);
-            Send(tool, at, ExecuteEvents.pointerUpHandler);
+            DropDoor(view, editor);
 
             // The front wall runs from x = 4000 to 0: its opening is the single door, 940 x 2050 mm
             // from the floor, centred 2500 mm along it, and its 3D wall holds the door that cuts it.
@@ -46,5 +36,60 @@ public class HouseOpeningTests
         {
             Time.captureDeltaTime = 0;
         }
+    }
+
+    // The door clicked in the plan shows its panel, where a height from the floor typed raises the
+    // door off the floor.
+    [Fact]
+    public void ADoorClickedInThePlanShowsItsPanelWhereItsHeightFromTheFloorIsTyped()
+    {
+        MainStage.Start();
+        CloseEditor();
+        try
+        {
+            Time.captureDeltaTime = 0.1f;
+            EditorView view = OpenEditor(out HouseEditorControlMng editor);
+            List<string> errors = MainStage.Logged(LogType.Exception, LogType.Error);
+            DrawRoom(view, editor);
+            DropDoor(view, editor);
+            void ClickPlan(Vector2 mm)
+            {
+                Vector2 at = ((HouseEditorControl2D)editor.contrl2d).PlanePoint2MMToScreenPoint2(mm);
+                Send(ModelViewer.ActivateModelViewer.cameraEvents.gameObject, at, ExecuteEvents.pointerDownHandler);
+                Send(ModelViewer.ActivateModelViewer.cameraEvents.gameObject, at, ExecuteEvents.pointerUpHandler);
+            }
+            // The door, chosen as it was dropped, clicked off outside the house, then clicked at
+            // its middle.
+            ClickPlan(new Vector2(2000, 5000));
+            Assert.Empty(view.GetComponentsInChildren<ObjInfoHouseDWView>());
+            ClickPlan(new Vector2(1500, 0));
+            ObjInfoHouseDWView panel = Assert.Single(view.GetComponentsInChildren<ObjInfoHouseDWView>());
+            InputField ldg = panel.transform.Find("input_ldg").GetComponent<InputField>();
+            Assert.Equal("0", ldg.text);
+            ldg.text = "300";
+            ldg.onEndEdit.Invoke(ldg.text);
+            PlayerLoop.RunFrames(2);
+            Assert.Equal(300, editor.mng.GetWalls().SelectMany(w => w.GetDataRef<CCenterLine>().dws).Single().start_high);
+            Assert.Empty(errors);
+            CloseEditor();
+        }
+        finally
+        {
+            Time.captureDeltaTime = 0;
+        }
+    }
+
+    // The door tab, then the single door's icon dragged left out of the panel onto the front wall,
+    // (0, 0) to (4000, 0) mm, at 1500 mm.
+    static void DropDoor(EditorView view, HouseEditorControlMng editor)
+    {
+        Send(view.transform.Find("uiright/tab_group/rect_content/UIEditorRightTabHouse(Clone)/box_house_2d_door/event_ui").gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
+        GameObject tool = view.transform.Find("uiright/list_content/list_state/UIEditorRightStateHouse(Clone)/event_door_dk/event_ui").gameObject;
+        Vector2 at = ((HouseEditorControl2D)editor.contrl2d).PlanePoint2MMToScreenPoint2(new Vector2(1500, 0));
+        Send(tool, at + new Vector2(600, 0), ExecuteEvents.pointerDownHandler);
+        Send(tool, at, ExecuteEvents.beginDragHandler);
+        Send(tool, at, ExecuteEvents.dragHandler);
+        Send(tool, at, ExecuteEvents.endDragHandler);
+        Send(tool, at, ExecuteEvents.pointerUpHandler);
     }
 }
