@@ -74,19 +74,19 @@ public class HouseFurnishingTests
 
     static ModelGroupCtl[] Sofas() => Object.FindObjectsOfType<ModelGroupCtl>().Where(m => m.componentId == 21).ToArray();
 
-    // The room's floor clicked in the 3D view shows its panel, whose cove line box (阴角线) clicked
-    // gives the floor its cove line.
+    // The room's floor clicked in the 3D view, past the front wall, shows its panel: no cove line
+    // row (阴角线), and its skirting box (踢脚线) clicked gives the room's walls their skirting.
     [Fact]
     public void TheFloorClickedIn3DShowsItsPanel() => In3D((view, editor) =>
     {
-        Click(editor.GetComponent<Camera>().WorldToScreenPoint(new Vector3(2f, 0f, 1.5f)));
+        Click(editor.GetComponent<Camera>().WorldToScreenPoint(new Vector3(2f, 0f, 2f)));
         var floor = Assert.IsAssignableFrom<GLDraw.IGLDrawObjChooseInfoPlane>(Assert.Single(((HouseEditorControl3D)editor.contrl3d).curent_choose));
         ObjInfoHousePlaneView panel = Assert.Single(view.GetComponentsInChildren<ObjInfoHousePlaneView>());
-        UICheckBox cove = panel.transform.Find("rect_content/yjx/checkbox_yjx").GetComponent<UICheckBox>();
-        Assert.Equal((0, CheckBoxType.uncheck), (floor.GetHaveYJX(), cove.type));
-        cove.btn.onClick.Invoke();
-        PlayerLoop.RunFrames(3);
-        Assert.Equal((1, CheckBoxType.selected), (floor.GetHaveYJX(), cove.type));
+        UICheckBox skirting = panel.transform.Find("rect_content/tjx/checkbox_tjx").GetComponent<UICheckBox>();
+        Assert.Equal((null, false), (floor.GetHaveYJX(), panel.transform.Find("rect_content/yjx").gameObject.activeSelf));
+        Assert.Equal((0, CheckBoxType.uncheck), (floor.GetHaveTJX(), skirting.type));
+        MainStage.Click(skirting.btn);
+        Assert.Equal((1, CheckBoxType.selected), (floor.GetHaveTJX(), skirting.type));
     });
 
     // A model clicked in the 3D view shows its size in its panel, and a second one clicked with it
