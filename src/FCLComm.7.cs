@@ -60,13 +60,14 @@ public partial class FCLComm
         List<ModelGroupCtl> doorHeaders = door.GetMGCsForChildOnType(ModelClass.ComponentType.门楣, false, false);
         foreach (var item in doorHeaders)
         {
-            // The back header, with negative local Z, fills v2.x and the front one fills v2.y. A
-            // header at exactly Z=0 fills neither, and later matches overwrite earlier ones.
-            if (item.GetLP_Z < 0)
+            // The front header, with positive local Z as SetDoorCover takes it, fills v2.x and the
+            // back one fills v2.y. A header at exactly Z=0 fills neither, and later matches
+            // overwrite earlier ones.
+            if (item.GetLP_Z > 0)
             {
                 v2.x = item.zoomHigh;
             }
-            if (item.GetLP_Z > 0)
+            if (item.GetLP_Z < 0)
             {
                 v2.y = item.zoomHigh;
             }

@@ -232,7 +232,7 @@ public class NewDoorWindowMng : NewDWPCBaseMng, IMngInit
         // Front cover uses the front direction and back cover the back direction. Both go through
         // the same write-back.
         FCLComm.SetDoorCover(model, h, ModelClass.DirectionWorld.Front);
-        data.coms = ModelConvertJson.ConvertComponent(model);
+        data.coms = ModelConvertJson.ConvertComponent(model, true);
     }
     public void SetMenMeiHouH(int h)
     {
@@ -242,7 +242,7 @@ public class NewDoorWindowMng : NewDWPCBaseMng, IMngInit
         if (model == null) { return; }
 
         FCLComm.SetDoorCover(model, h, ModelClass.DirectionWorld.Back);
-        data.coms = ModelConvertJson.ConvertComponent(model);
+        data.coms = ModelConvertJson.ConvertComponent(model, true);
     }
     protected CDWMesh FindCreateCDWMesh(DoorWindowRoundPlaneType type)
     {

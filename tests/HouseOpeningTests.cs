@@ -8,13 +8,14 @@ using Xunit;
 using static HouseDesignTests;
 
 // The next step of the house design from the home page: with a room drawn, a door dragged from the
-// editor's door tool onto one of its walls stands in that wall as an opening.
+// editor's door tool onto one of its walls stands in that wall as an opening, and its panel sets the
+// headers of its door set.
 public class HouseOpeningTests
 {
     [Fact]
     public void ADoorDraggedFromTheDoorToolOntoAWallStandsInItsOpening()
     {
-        MainStage.Start();
+        MainStage.Start(DoorSet);
         try
         {
             Time.captureDeltaTime = 0.1f;
@@ -38,12 +39,12 @@ public class HouseOpeningTests
         }
     }
 
-    // The door clicked in the plan shows its panel, where a height from the floor typed raises the
-    // door off the floor.
+    // The door clicked in the plan shows its panel, whose header rows show its door set's front
+    // and back header heights, and a front height typed changes the front header.
     [Fact]
-    public void ADoorClickedInThePlanShowsItsPanelWhereItsHeightFromTheFloorIsTyped()
+    public void ADoorClickedInThePlanShowsItsPanelWhereAHeaderHeightIsTyped()
     {
-        MainStage.Start();
+        MainStage.Start(DoorSet);
         CloseEditor();
         try
         {
@@ -64,12 +65,18 @@ public class HouseOpeningTests
             Assert.Empty(view.GetComponentsInChildren<ObjInfoHouseDWView>());
             ClickPlan(new Vector2(1500, 0));
             ObjInfoHouseDWView panel = Assert.Single(view.GetComponentsInChildren<ObjInfoHouseDWView>());
-            InputField ldg = panel.transform.Find("input_ldg").GetComponent<InputField>();
-            Assert.Equal("0", ldg.text);
-            ldg.text = "300";
-            ldg.onEndEdit.Invoke(ldg.text);
+            // Its header rows show, the arch height's row (a door set has no arch) is hidden.
+            InputField Input(string name) => panel.GetComponentsInChildren<InputField>(true).Single(i => i.name == name);
+            InputField front = Input("input_menmei_h_qian"), back = Input("input_menmei_h_hou");
+            Assert.Equal((true, false), (front.gameObject.activeInHierarchy, Input("input_gx_h").gameObject.activeInHierarchy));
+            Assert.Equal(("100", "80"), (front.text, back.text));
+            front.text = "150";
+            front.onEndEdit.Invoke(front.text);
             PlayerLoop.RunFrames(2);
-            Assert.Equal(300, editor.mng.GetWalls().SelectMany(w => w.GetDataRef<CCenterLine>().dws).Single().start_high);
+            // The door, made again from its data, keeps both headers, the front one 150 high.
+            ModelGroupCtl model = editor.mng.GetWalls().SelectMany(w => w.GetDWMngs()).Single().GetModel();
+            Assert.Equal(new[] { 150, 80 }, model.GetMGCsForChildOnType(ModelClass.ComponentType.门楣, false, false).Select(h => h.zoomHigh));
+            Assert.Equal(("150", "80"), (front.text, back.text));
             Assert.Empty(errors);
             CloseEditor();
         }
@@ -77,6 +84,22 @@ public class HouseOpeningTests
         {
             Time.captureDeltaTime = 0;
         }
+    }
+
+    // The service's single door (3715), which the door tool's door takes: a door set as the wood
+    // door saves it, its frame (3716, the door's 940 x 2050 in a 200 mm wall) with a casing on each
+    // face, under a header (3717) 100 high on the front (+z) and 80 on the back.
+    static void DoorSet(DesignService.Server s)
+    {
+        s.Add("category", new { id = 737, name = "Door sets" });
+        var casing = new { componentType = "套线", thickness_Left = 60, thickness_Right = 60, thickness_Up = 60 };
+        new Model(940, 2050, 200).Group("前套线", new Vector3(0, 0, 0.09f), 940, 2050, 20, casing).Group("后套线", new Vector3(0, 0, -0.09f), 940, 2050, 20, casing)
+            .Give(s, 3716, "Frame", 737, "套装门");
+        Model.Panel(820, 100, 20).Give(s, 3717, "Header", 737, "门楣");
+        object Header(string name, int high, int z) => new { componentID = "3717", name, zoomWidth = 820, zoomHigh = high, zoomThick = 20, localP_y = 2050, localP_z = z };
+        var door = new { type = 9, componentIDs = new[] { 3716 }, componentModels = new[] { new { componentID = "3716", name = "Door set", zoomWidth = 940, zoomHigh = 2050, zoomThick = 200, components = new[] { Header("前门楣", 100, 90), Header("后门楣", 80, -90) } } } };
+        s.PutFile("door3715.json", System.Text.Encoding.UTF8.GetBytes(Newtonsoft.Json.JsonConvert.SerializeObject(door)));
+        s.Add("component", new { id = 3715L, name = "Door", cid = 737, basic = true, update_time = 1, storage_path = "door3715.json", thumbnail = "model3716.png" });
     }
 
     // The door tab, then the single door's icon dragged left out of the panel onto the front wall,
