@@ -71,10 +71,7 @@ public class HouseDesignTests
         EditorView view = OpenEditor(out HouseEditorControlMng editor);
         List<string> errors = MainStage.Logged(LogType.Exception, LogType.Error);
         DrawRoom(view, editor);
-        GameObject events = ModelViewer.ActivateModelViewer.cameraEvents.gameObject;
-        Vector2 inside = ((HouseEditorControl2D)editor.contrl2d).PlanePoint2MMToScreenPoint2(new Vector2(2000, 1500));
-        Send(events, inside, ExecuteEvents.pointerDownHandler);
-        Send(events, inside, ExecuteEvents.pointerUpHandler);
+        ClickPlan(editor, new Vector2(2000, 1500));
         ObjInfoHouseRoomView panel = Assert.Single(view.GetComponentsInChildren<ObjInfoHouseRoomView>());
         InputField name = panel.transform.Find("input_room_tile").GetComponent<InputField>();
         Assert.Equal(editor.mng.GetRooms().Single().GetRoomName(), name.text);
@@ -124,6 +121,14 @@ public class HouseDesignTests
         // Four 200 mm walls on the rectangle close a room of 3800 x 2800 mm inside them.
         Assert.Equal(4, editor.mng.GetWalls().Count);
         Assert.Equal(3800f * 2800f, editor.mng.GetRooms().Single().GetArea(), 0);
+    }
+
+    // A click in the plan at a point in mm.
+    internal static void ClickPlan(HouseEditorControlMng editor, Vector2 mm)
+    {
+        Vector2 at = ((HouseEditorControl2D)editor.contrl2d).PlanePoint2MMToScreenPoint2(mm);
+        Send(ModelViewer.ActivateModelViewer.cameraEvents.gameObject, at, ExecuteEvents.pointerDownHandler);
+        Send(ModelViewer.ActivateModelViewer.cameraEvents.gameObject, at, ExecuteEvents.pointerUpHandler);
     }
 
     internal static void RunUntil(Func<bool> done)

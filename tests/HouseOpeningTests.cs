@@ -53,17 +53,11 @@ public class HouseOpeningTests
             List<string> errors = MainStage.Logged(LogType.Exception, LogType.Error);
             DrawRoom(view, editor);
             DropDoor(view, editor);
-            void ClickPlan(Vector2 mm)
-            {
-                Vector2 at = ((HouseEditorControl2D)editor.contrl2d).PlanePoint2MMToScreenPoint2(mm);
-                Send(ModelViewer.ActivateModelViewer.cameraEvents.gameObject, at, ExecuteEvents.pointerDownHandler);
-                Send(ModelViewer.ActivateModelViewer.cameraEvents.gameObject, at, ExecuteEvents.pointerUpHandler);
-            }
             // The door, chosen as it was dropped, clicked off outside the house, then clicked at
             // its middle.
-            ClickPlan(new Vector2(2000, 5000));
+            ClickPlan(editor, new Vector2(2000, 5000));
             Assert.Empty(view.GetComponentsInChildren<ObjInfoHouseDWView>());
-            ClickPlan(new Vector2(1500, 0));
+            ClickPlan(editor, new Vector2(1500, 0));
             ObjInfoHouseDWView panel = Assert.Single(view.GetComponentsInChildren<ObjInfoHouseDWView>());
             // Its header rows show, the arch height's row (a door set has no arch) is hidden.
             InputField Input(string name) => panel.GetComponentsInChildren<InputField>(true).Single(i => i.name == name);

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Reflection;
 using Data.House.Client;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -24,10 +23,7 @@ public class HouseWallPanelTests
             HouseDesignTests.DrawRoom(view, editor);
 
             // The front wall, on y = 0, clicked in the plan.
-            GameObject events = ModelViewer.ActivateModelViewer.cameraEvents.gameObject;
-            Vector2 at = ((HouseEditorControl2D)editor.contrl2d).PlanePoint2MMToScreenPoint2(new Vector2(2000, 0));
-            HouseDesignTests.Send(events, at, ExecuteEvents.pointerDownHandler);
-            HouseDesignTests.Send(events, at, ExecuteEvents.pointerUpHandler);
+            HouseDesignTests.ClickPlan(editor, new Vector2(2000, 0));
             ObjInfoHouseWallView panel = view.GetComponentsInChildren<ObjInfoHouseWallView>().Single();
             var up = (InputField)typeof(ObjInfoHouseWallView).GetField("input_wall_hd_up", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
             Assert.Equal("100", up.text);
@@ -53,10 +49,7 @@ public class HouseWallPanelTests
         EditorView view = HouseDesignTests.OpenEditor(out HouseEditorControlMng editor);
         List<string> errors = MainStage.Logged(LogType.Exception, LogType.Error);
         HouseDesignTests.DrawRoom(view, editor);
-        GameObject events = ModelViewer.ActivateModelViewer.cameraEvents.gameObject;
-        Vector2 at = ((HouseEditorControl2D)editor.contrl2d).PlanePoint2MMToScreenPoint2(new Vector2(2000, 0));
-        HouseDesignTests.Send(events, at, ExecuteEvents.pointerDownHandler);
-        HouseDesignTests.Send(events, at, ExecuteEvents.pointerUpHandler);
+        HouseDesignTests.ClickPlan(editor, new Vector2(2000, 0));
         ObjInfoHouseWallView panel = view.GetComponentsInChildren<ObjInfoHouseWallView>().Single();
         MainStage.Click(panel.transform.Find("line_type_group/arc/btn").GetComponent<Button>());
 
