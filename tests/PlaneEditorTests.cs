@@ -76,7 +76,7 @@ public class PlaneEditorTests
         click(Vector2.zero);
 
         ObjInfoPlaneChamView panel = view.GetComponentsInChildren<ObjInfoPlaneChamView>().Single();
-        MainStage.Click(panel.GetComponentsInChildren<UIEditorChamTypeGroupItem>().Single(i => i.name == "arc").GetComponent<Button>());
+        MainStage.Click(panel.transform.Find("cham_type_group/arc/btn").GetComponent<Button>());
         panel.GetComponentsInChildren<InputField>().Single(i => i.name == "input_arc_r").onEndEdit.Invoke("200");
         PlayerLoop.RunFrames(2);
         var corner = (GLDraw.GLDrawObj2DPlanePointCut)((PlaneEditorControl2D)view.GetEditorControl().contrl2d).curent_choose.Single();

@@ -44,7 +44,7 @@ public class PlateEditorTests
         {
             PlateController plate = Open();
             Click(plate, new Vector2(1000, 500));
-            Button Item(string type) => Object.FindObjectOfType<PlatePlateInfo>().GetComponentsInChildren<UIChamferingGroupItem>().Single(i => i.name == type).GetComponent<Button>();
+            Button Item(string type) => Object.FindObjectOfType<PlatePlateInfo>().transform.Find("uIChamferingGroup/" + type + "/btn").GetComponent<Button>();
             PlateInfo info = plate.mng.info;
             var corners = new[] { info.cham_leftdown, info.cham_leftup, info.cham_rightdown, info.cham_rightup };
 
