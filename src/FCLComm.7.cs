@@ -244,7 +244,7 @@ public partial class FCLComm
                         {
                             offset = new Vector3(0, door.zoomHigh + newSeamV3.y / 2f - seam.thickness_Up, door.zoomThick / 2f) / 1000f;
                         }
-                        SetModelGroupCtlInfo(doorHeader, offset, newSeamV3.x, newSeamV3.y, newSeamV3.z);
+                        SetModelGroupCtlInfo(doorHeader, offset, newSeamV3.x, newSeamV3.y, newSeamV3.z, isLocal: true);
                     }
                 }
             }

@@ -218,9 +218,9 @@ public class NewDoorWindowMng : NewDWPCBaseMng, IMngInit
         if (model == null) { return; }
 
         FCLComm.SetDoorLock(model, _pos);
-        // The component data is written back after every model change so the saved state follows
-        // the model.
-        data.coms = ModelConvertJson.ConvertComponent(model);
+        // The component data, with the child parts, is written back after every model change so
+        // the saved state follows the model.
+        data.coms = ModelConvertJson.ConvertComponent(model, true);
     }
     public void SetMenMeiQianH(int h)
     {
