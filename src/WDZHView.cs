@@ -33,6 +33,11 @@ public class WDZHView : MonoBehaviour {
         {
             btnRecharge.gameObject.SetActive(ConfigDataManger.Instance.userInfoStatus.status.diamond_coin<200);
         }
+        Refresh();
+    }
+
+    void Start()
+    {
         btnRecharge.onClick.AddListener(delegate
         {
             PopupWindowManage.Instance.PayWindow(false);     
@@ -63,7 +68,6 @@ public class WDZHView : MonoBehaviour {
                 obj.GetComponent<HintFrameView>().SetInit(MultilingualManage.Instance.GetLanguageValueForID("96"), null);
             });
         });
-        Refresh();
     }
 
     public void GetChargeHistory()

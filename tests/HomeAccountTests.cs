@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -78,12 +79,19 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
     }
 
     // My account, opened from the settings by the enterprise user, shows its plan with the time it
-    // is paid until; the plan clicked tells that it is renewed through customer service.
+    // is paid until; the plan clicked tells that it is renewed through customer service. The side
+    // tabs are one choice, each click turning the tab before off; my account opened again, a
+    // recharge opens one pay page.
     [Fact]
     public void MyAccountOpensForAnEnterpriseUser()
     {
         var settings = Open<AboutAppView>(h => h.btnSZ);
         MainStage.Click(settings.togWDZH);
+        Assert.False(settings.togAboutApp.isOn);
+        MainStage.Click(settings.togAboutApp);
+        Assert.False(settings.togWDZH.isOn || settings.wdzhView.gameObject.activeSelf);
+        MainStage.Click(settings.togWDZH);
+        Assert.False(settings.togAboutApp.isOn || settings.aboutAppFun.gameObject.activeSelf);
         PlayerLoop.RunFrames(5);
         Assert.True(settings.wdzhView.gameObject.activeInHierarchy);
         Assert.True(settings.wdzhView.btnMDB.gameObject.activeSelf);
@@ -93,6 +101,11 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
         PlayerLoop.RunFrames(2);
         Assert.Equal("企业版和门店版请联系客服续费", HintFrameView.Instance.textHint.text);
         HintFrameView.Instance.btnConfirm.onClick.Invoke();
+        List<string> log = MainStage.Logged(LogType.Log);
+        MainStage.Click(settings.wdzhView.btnRecharge);
+        PlayerLoop.RunFrames(30);
+        Assert.Single(log, l => l.StartsWith("OpenURL: ") && l.Contains("type=coin"));
+        UnityEngine.Object.FindObjectOfType<ExternalPayView>().btnClose.onClick.Invoke();
         settings.btnClose.onClick.Invoke();
     }
 

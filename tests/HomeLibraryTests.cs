@@ -40,12 +40,19 @@ public class HomeLibraryTests
         return Object.FindObjectOfType<T>();
     }
 
+    // The catalogue tabs are one choice: the scenes' clicked, then the cabinets', the cabinets'
+    // alone is on and lists the user's schemes again.
     [Fact]
     public void AssetsListTheUsersSchemes()
     {
         MainStage.Start(Schemes);
-        MyAssetsView assets = Click<MyAssetsView>(home => home.btnZiChan);
-        var shown = assets.catalogShowSchemeCtl.uiMultiScroller._itemList.Select(i => i.GetComponent<CatalogComItem>().currBC.name);
+        CatalogShowSchemeCtl schemes = Click<MyAssetsView>(home => home.btnZiChan).catalogShowSchemeCtl;
+        var shown = schemes.uiMultiScroller._itemList.Select(i => i.GetComponent<CatalogComItem>().currBC.name);
+        Assert.Equal(new[] { "My wardrobe" }, shown);
+        CatalogItem[] tabs = schemes.rectHomeCatalogueItem.parent.GetComponentsInChildren<CatalogItem>().Where(c => c.currCata.pid == 0).ToArray();
+        MainStage.Click(tabs.Single(c => c.currCata.id == 408).togOnClick);
+        MainStage.Click(tabs.Single(c => c.currCata.id == 84).togOnClick);
+        Assert.Equal(new long[] { 84 }, tabs.Where(c => c.togOnClick.isOn).Select(c => c.currCata.id));
         Assert.Equal(new[] { "My wardrobe" }, shown);
     }
 
