@@ -24,6 +24,12 @@ namespace DesignService
             lock (m_Lock) m_Users[name].Info.Merge(JObject.FromObject(info));
         }
 
+        /// <summary>Gives a user's standing as the service keeps it (balances: diamond_coin, gold_coin).</summary>
+        public void SetStatus(string name, object status)
+        {
+            lock (m_Lock) m_Users[name].Status.Merge(JObject.FromObject(status));
+        }
+
         void AddAccountRoutes()
         {
             m_Open.UnionWith(new[] { "User/SendPhoneRegisterVerifyCode", "User/SendMailRegisterVerifyCode", "User/Register", "User/ResetPassword" });

@@ -28,6 +28,8 @@ namespace DesignService
             public string Password;
             public JObject Info;
             public bool Paid;
+            // The user's balances and other standing that the service works out (diamond_coin, gold_coin, ...).
+            public JObject Status = new JObject { ["diamond_coin"] = 0, ["gold_coin"] = 0 };
         }
 
         readonly object m_Lock = new object();
@@ -286,7 +288,7 @@ namespace DesignService
         static JObject LoginReturn(User user) => new JObject
         {
             ["info"] = user.Info,
-            ["status"] = new JObject { ["activated"] = user.Paid },
+            ["status"] = new JObject(user.Status) { ["activated"] = user.Paid },
             ["is_sellevel"] = 0
         };
 
