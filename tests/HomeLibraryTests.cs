@@ -4,6 +4,7 @@ using System.Linq;
 using Config;
 using ModelClass;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -28,9 +29,17 @@ public class HomeLibraryTests
         // (mode 1) in its own packet, as the program saves a scheme.
         service.Add("component", new { id = 510, packet_id = 510, mode = 1, name = "My wardrobe", cid = 86, user_id = 1L, owner = true, update_time = 1, storage_path = "wardrobe.json", thumbnail = "scene.png" });
         service.Add("component", new { name = "Sample living room", cid = 409, update_time = 1, storage_path = "scene.json", thumbnail = "scene.png" });
-        // The user's renders that the assets' album lists: a standard one and a panorama.
-        service.Add("render", new { user_id = 1L, name = "Living room render", render_type = 0, status = 2 });
+        // A scene of the user's; the user's renders that the assets' album lists: a standard one, a top
+        // view and a view from below of that scene (each taken at its camera's place), and a panorama.
+        long lake = service.Add("component", new { name = "Lake house", cid = 409, user_id = 1L, owner = true, update_time = 1, storage_path = "scene.json", thumbnail = "scene.png" });
+        service.PutFile("render.jpg", new Texture2D(64, 32).EncodeToJPG());
+        service.PutFile("top.jpg", new Texture2D(120, 60).EncodeToJPG());
+        service.Add("render", new { user_id = 1L, name = "Living room render", render_type = 0, status = 2, output_file = "render.jpg", thumbnail = "scene.png", material_id = lake });
         service.Add("render", new { user_id = 1L, name = "Bedroom panorama", render_type = 1, status = 2 });
+        service.Add("render", new { user_id = 1L, name = "Hall top view", render_type = 2, status = 2, output_file = "top.jpg", thumbnail = "scene.png", material_id = lake,
+            settings = "{\"cameraX\":1,\"cameraY\":1.5,\"cameraZ\":2}" });
+        service.Add("render", new { user_id = 1L, name = "Porch view", render_type = 3, status = 2, output_file = "top.jpg", thumbnail = "scene.png", material_id = lake,
+            settings = "{\"cameraX\":4,\"cameraY\":1.5,\"cameraZ\":2}" });
     }
 
     static T Click<T>(System.Func<HomePageView, Button> button) where T : Component
@@ -98,6 +107,95 @@ public class HomeLibraryTests
         Assert.Equal(new[] { "Bedroom panorama" }, album.uiScroller._itemList.Select(i => i.GetComponent<RenderAlbumItem>().textName.text));
         Assert.Equal(new[] { album.togPanorama }, tabs.Where(t => t.isOn));
         MainStage.Click(assets.togSheme);
+    }
+
+    // The album's render, clicked, shows its picture full screen, fitted to the view; its top view
+    // opens in the panorama view with its picture, which a drag turns.
+    [Fact]
+    public void TheAlbumsRenderShowsFullScreenAndItsTopViewTurns()
+    {
+        MainStage.Start(Schemes);
+        List<string> errors = MainStage.Logged(LogType.Exception);
+        MyAssetsView assets = Click<MyAssetsView>(home => home.btnZiChan);
+        MainStage.Click(assets.togAlbum);
+        RenderAlbumView album = assets.renderAlbumView;
+        MainStage.Click(album.togAll);
+        PlayerLoop.RunFrames(30);
+        Button Full(string name) => album.uiScroller._itemList.Select(i => i.GetComponent<RenderAlbumItem>()).Single(i => i.textName.text == name).btnFull;
+        Full("Living room render").onClick.Invoke();
+        FullScreenView full = Object.FindObjectOfType<FullScreenView>();
+        FclDesignTests.Until(() => full.image.texture?.width == 64);
+        Assert.Equal(new Vector2(100, 50), full.image.rectTransform.sizeDelta);
+        full.btnClose.onClick.Invoke();
+
+        Full("Hall top view").onClick.Invoke();
+        SkyBoxView view = Object.FindObjectOfType<SkyBoxView>();
+        FclDesignTests.Until(() => view.skybox.sharedMaterial.GetTexture("_MainTex")?.width == 120);
+        Assert.Equal(90f, Turned(view.thisCamera), 2);
+        view.btnClose.onClick.Invoke();
+        MainStage.Click(album.togStandard);
+        MainStage.Click(assets.togSheme);
+        Assert.Empty(errors);
+    }
+
+    // The details of the user's scene show its renders in the photo strip, the newest of its two
+    // views first: tapped, it opens in the roaming panorama, marking where the other view was taken,
+    // and a drag turns it; swiped to the last, the render, tapped, shows full screen.
+    [Fact]
+    public void ASchemesPhotosArePagedAndOpened()
+    {
+        MainStage.Start(Schemes);
+        List<string> errors = MainStage.Logged(LogType.Exception);
+        CatalogShowSchemeCtl schemes = Click<MyAssetsView>(home => home.btnZiChan).catalogShowSchemeCtl;
+        CatalogItem[] tabs = schemes.rectHomeCatalogueItem.parent.GetComponentsInChildren<CatalogItem>().Where(c => c.currCata.pid == 0).ToArray();
+        MainStage.Click(tabs.Single(c => c.currCata.id == 408).togOnClick);
+        schemes.uiMultiScroller._itemList.Select(i => i.GetComponent<CatalogComItem>()).Single(i => i.currBC.name == "Lake house").btnDetails.onClick.Invoke();
+        FclDesignTests.Until(() => UIMgr.Instance.IsOpen("PlanDetailsView") && !UIMgr.Instance.IsOpen("LoadingView"));
+        PlanDetailsView details = Object.FindObjectOfType<PlanDetailsView>();
+        PhotosCtl photos = details.photosCtl;
+        string Page() => photos.textCurrent.text + "/" + photos.textAll.text;
+        Assert.Equal("1/3", Page());
+        Touch(photos, 0);
+        SkyBoxRoamingView roaming = Object.FindObjectOfType<SkyBoxRoamingView>();
+        FclDesignTests.Until(() => roaming.skybox.sharedMaterial.GetTexture("_MainTex")?.width == 120);
+        Assert.Equal("Hall top view", roaming.objPoints.GetComponentsInChildren<PointTemp>().Single().nameText.text);
+        Assert.Equal(90f, Turned(roaming.thisCamera), 2);
+        // Closed, it shows the details again, which load their renders anew.
+        roaming.btnClose.onClick.Invoke();
+        FclDesignTests.Until(() => !UIMgr.Instance.IsOpen("LoadingView"));
+
+        Touch(photos, -200);
+        FclDesignTests.Until(() => Page() == "2/3");
+        Touch(photos, -200);
+        FclDesignTests.Until(() => Page() == "3/3");
+        Touch(photos, 0);
+        FullScreenView full = Object.FindObjectOfType<FullScreenView>();
+        FclDesignTests.Until(() => full.image.texture?.width == 64);
+        full.btnClose.onClick.Invoke();
+        details.btnClose.onClick.Invoke();
+        MainStage.Click(tabs.Single(c => c.currCata.id == 84).togOnClick);
+        Assert.Empty(errors);
+    }
+
+    // A drag over the 3D view a quarter of the screen wide: a panorama's camera turns a quarter round.
+    static float Turned(Camera camera)
+    {
+        var drag = new PointerEventData(EventSystem.current) { delta = new Vector2(Screen.width / 4f, 0) };
+        ExecuteEvents.Execute(ModelViewer.ActivateModelViewer.cameraEvents.gameObject, drag, ExecuteEvents.dragHandler);
+        return camera.transform.eulerAngles.y;
+    }
+
+    // The user's finger put down on the photo strip and lifted: moved by the distance, a swipe, or
+    // not moved, a tap.
+    static void Touch(PhotosCtl photos, float distance)
+    {
+        var down = new PointerEventData(EventSystem.current) { position = new Vector2(400, 300) };
+        var up = new PointerEventData(EventSystem.current) { position = new Vector2(400 + distance, 300), delta = new Vector2(distance, 0) };
+        ExecuteEvents.Execute(photos.gameObject, down, ExecuteEvents.pointerDownHandler);
+        if (distance != 0) ExecuteEvents.Execute(photos.gameObject, up, ExecuteEvents.dragHandler);
+        ExecuteEvents.Execute(photos.gameObject, up, ExecuteEvents.pointerUpHandler);
+        if (distance == 0) ExecuteEvents.Execute(photos.gameObject, up, ExecuteEvents.pointerClickHandler);
+        PlayerLoop.RunFrames(2);
     }
 
     // The share button of the user's scheme shows its link as a QR code; scanned from the photos
