@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -130,6 +131,32 @@ public class AlbumTests
         Assert.Equal("Red bed", edit.inputName.text);
         var kept = Assert.Single(AlbumView.currAlbumImage.GetLabels());
         Assert.Equal(("Bed Oslo", 0.7f, 0.4f), (kept.name, (float)System.Math.Round(kept.x, 3), (float)System.Math.Round(kept.y, 3)));
+        edit.btnClose.onClick.Invoke();
+        View<AlbumManageView>().btnClose.onClick.Invoke();
+    }
+
+    // The lamp's cover picked from the gallery shows in the cover view in its shape; chosen for both
+    // the picture and its thumbnail, it is uploaded, and the edit view, opened anew, shows it.
+    [Fact]
+    public void AnImagesCoverPickedFromTheGalleryIsKeptByTheService()
+    {
+        AlbumManageItem lamp = Tile(Manage("Bedroom"), "Lamp");
+        lamp.btnEditPicture.onClick.Invoke();
+        PlayerLoop.RunFrames(20);
+        Directory.CreateDirectory(SDKCall.ImportPath);
+        File.WriteAllBytes(Path.Combine(SDKCall.ImportPath, "cover.png"), new Texture2D(64, 48).EncodeToPNG());
+        View<AlbumImageManageView>().rawCover.GetComponent<Button>().onClick.Invoke();
+        PlayerLoop.RunFrames(5);
+        SetAlbumImageView cover = View<SetAlbumImageView>();
+        Assert.Equal(64f / 48, cover.image.GetComponent<AspectRatioFitter>().aspectRatio);
+        cover.btnBoth.onClick.Invoke();
+        PlayerLoop.RunFrames(40);
+        View<AlbumImageManageView>().btnClose.onClick.Invoke();
+
+        lamp.btnEditPicture.onClick.Invoke();
+        AlbumImageManageView edit = View<AlbumImageManageView>();
+        FclDesignTests.Until(() => edit.rawCover.texture?.width == 64);
+        Assert.Equal(48, edit.rawCover.texture.height);
         edit.btnClose.onClick.Invoke();
         View<AlbumManageView>().btnClose.onClick.Invoke();
     }
