@@ -78,6 +78,30 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
         Assert.Equal("<sprite=3>7", Field<TMPro.TextMeshProUGUI[]>(card.GetComponent<UIAIToolVipItem>(), "texts")[0].text);
     }
 
+    // The settings open on the about panel alone, and each side tab shown, clicked, shows its own
+    // panel alone (my account with its invite page).
+    [Fact]
+    public void EachSettingsTabShowsOnlyItsOwnPanel()
+    {
+        List<string> errors = MainStage.Logged(LogType.Exception);
+        var settings = Open<AboutAppView>(h => h.btnSZ);
+        MonoBehaviour[] panels = { settings.aboutAppFun, settings.suggestFun, settings.wdzlView, settings.ppjsView, settings.xgmmView,
+            settings.wdzhView, settings.tgzxView, settings.rjysView, settings.zhglView, settings.ztszView };
+        (Toggle tab, MonoBehaviour[] shown)[] tabs = { (settings.togJianYi, new[] { settings.suggestFun }), (settings.togWDZL, new[] { settings.wdzlView }),
+            (settings.togPPJS, new[] { settings.ppjsView }), (settings.togXGMM, new[] { settings.xgmmView }),
+            (settings.togWDZH, new MonoBehaviour[] { settings.wdzhView, settings.tgzxView }), (settings.togRJYS, new[] { settings.rjysView }),
+            (settings.togZHGL, new[] { settings.zhglView }), (settings.togAboutApp, new[] { settings.aboutAppFun }) };
+        Assert.Equal(new MonoBehaviour[] { settings.aboutAppFun }, panels.Where(p => p.gameObject.activeSelf));
+        foreach (var (tab, shown) in tabs.Where(t => t.tab.gameObject.activeSelf))
+        {
+            MainStage.Click(tab);
+            PlayerLoop.RunFrames(5);
+            Assert.Equal(shown, panels.Where(p => p.gameObject.activeSelf));
+        }
+        settings.btnClose.onClick.Invoke();
+        Assert.Empty(errors);
+    }
+
     // My account, opened from the settings by the enterprise user, shows its plan with the time it
     // is paid until; the plan clicked tells that it is renewed through customer service. The side
     // tabs are one choice, each click turning the tab before off; my account opened again, a
