@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using BelraDor;
 using ClientFrame;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
@@ -90,6 +91,30 @@ public class QuoteSummaryTests
 
         Assert.Equal(new byte[] { 0xFF, 0xD8 }, File.ReadAllBytes(jpg).Take(2));
         Assert.True(quote.saveToPicture.gameObject.activeInHierarchy);
+        Assert.Empty(s_Errors);
+    }
+
+    // A preset of the cabinet line's size, added in the view that the quote's preset button opens
+    // and saved by its back button, is read by the quote opened again: the line of that size takes
+    // its price and name.
+    [Fact]
+    public void APresetSavedFromTheQuotePricesItsLineWhenTheQuoteOpensAgain()
+    {
+        OfferPriceViewNew quote = Quote();
+        string size = quote.scrollRect.content.GetComponentInChildren<CabLineCtrl>().sizeIpt.text;
+        MainStage.Click(quote.preSettingButton);
+        OfferPriceSettingViewNew presets = OfferPriceSettingViewNew.Instance;
+        presets.materialInput.text = "Carcass";
+        presets.sizeInput.text = size;
+        presets.priceInput.text = "999";
+        presets.addLabel.onClick.Invoke();
+        presets.goBack.onClick.Invoke();
+        QuoteConfig kept = ConfigDataManger.Instance.defaultConfig.config.quote;
+        FclDesignTests.Until(() => ConfigDataManger.Instance.defaultConfig.config.quote != kept);
+        quote.goBack.onClick.Invoke();
+
+        CabLineCtrl line = Quote().scrollRect.content.GetComponentInChildren<CabLineCtrl>();
+        Assert.Equal(new[] { size, "999.00", "Carcass" }, new[] { line.sizeIpt.text, line.unitPriceIpt.text, line.noteIpt.text });
         Assert.Empty(s_Errors);
     }
 }
