@@ -1,8 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using BelraDor;
 using ModelClass;
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
+using OfferQuote.Systematic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Networking;
@@ -80,6 +84,39 @@ public class HouseDesignTests
         PlayerLoop.RunFrames(2);
         Assert.Equal("Kitchen", editor.mng.GetRooms().Single().GetRoomName());
         Assert.Empty(errors);
+        CloseEditor();
+    }
+
+    // The save menu's quote lists the drawn room with a line for each wall, its ceiling and its
+    // floor; a unit price typed on the floor sums into the reference price, and the document button
+    // saves the quote as a workbook holding the room's lines.
+    [Fact]
+    public void TheSaveMenusQuoteListsTheRoomsSurfacesAndSavesThemAsAWorkbook()
+    {
+        MainStage.Start(s => s.Add("category", new { id = 408, name = "Schemes", children = new[] { new { id = 409, name = "Homes", pid = 408 } } }));
+        CloseEditor();
+        EditorView view = OpenEditor(out HouseEditorControlMng editor);
+        List<string> errors = MainStage.Logged(LogType.Exception, LogType.Error);
+        DrawRoom(view, editor);
+        Send(view.transform.Find("uiright/event_save/event_ui").gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
+        MainStage.Click(view.transform.Find("uisavemask/btn_baojia").GetComponent<Button>());
+
+        var quote = UIMgr.Instance.GetUI("HouseOfferPriceView").GetComponent<HouseOfferPriceView>();
+        HouseOfferLineCtrl[] lines = Assert.Single(quote.scrollRect.content.GetComponentsInChildren<HouseOfferReginCtrl>()).GetComponentsInChildren<HouseOfferLineCtrl>();
+        Assert.Equal(new[] { "墙1", "墙2", "墙3", "墙4", "房顶", "地面" }, lines.Select(l => l.classInput.text));
+        HouseOfferLineCtrl floor = lines.Last();
+        floor.unitPriceInput.text = "50";
+        floor.unitPriceInput.onEndEdit.Invoke("50");
+        Assert.Equal("￥532.0", quote.referencePrice.text);
+
+        string path = SDKCall.instance.SaveExcelWindows("方案分享");
+        File.Delete(path);
+        MainStage.Click(quote.saveToDocument);
+        ISheet sheet;
+        using (var fs = File.OpenRead(path)) sheet = new HSSFWorkbook(fs).GetSheetAt(0);
+        Assert.Equal(new[] { "地面", "10.640m²", "50.00元", "532.0元" }, Enumerable.Range(0, 4).Select(c => sheet.GetRow(10).GetCell(c).ToString()));
+        Assert.Empty(errors);
+        quote.goBack.onClick.Invoke();
         CloseEditor();
     }
 
