@@ -100,6 +100,29 @@ public class AIToolTests
         }
     }
 
+    // The picture uploaded into the tool's slot, previewed, shows in the big window under the
+    // original's title, with its one thumbnail in the window's list.
+    [Fact]
+    public void TheSlotsPreviewShowsTheUploadedPictureInTheBigWindow()
+    {
+        MainStage.Start(Fill);
+        List<string> errors = MainStage.Logged(LogType.Exception);
+        Transform view = Open();
+        Upload(view);
+        PlayerLoop.RunFrames(3);
+        MainStage.Click(view.Find("uploadImage/localImage").GetComponent<UIAIToolLocalImage>().previewBtn);
+
+        Transform big = UIMgr.Instance.GetUI("UIAIBigWindowView").transform;
+        Texture shown = big.GetComponentInChildren<UIAIBigWindowBig>().image.texture;
+        Assert.Equal((1024, 768), (shown.width, shown.height));
+        Assert.Equal("原始图", big.Find("text_title").GetComponent<Text>().text);
+        Assert.Same(shown, Assert.Single(big.GetComponentsInChildren<UIAIBigWindowItem>()).transform.Find("image").GetComponent<RawImage>().texture);
+        MainStage.Click(big.Find("btn_close").GetComponent<Button>());
+        Assert.False(UIMgr.Instance.IsOpen("UIAIBigWindowView"));
+        view.Find("closeBtn").GetComponent<Button>().onClick.Invoke();
+        Assert.Empty(errors);
+    }
+
     static Transform Open()
     {
         UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnAITool.onClick.Invoke();
