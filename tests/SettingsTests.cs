@@ -66,6 +66,19 @@ public class SettingsTests
         Assert.Equal((AppQuality.中, true, false), (QualityManage.Instance.currentQuality, quality.togLevel2.isOn, quality.togLevel3.isOn));
     }
 
+    // The save settings' two thumbnail angles are one choice: the angle clicked is kept in the
+    // player's prefs and ticked alone.
+    [Fact]
+    public void TheThumbnailAngleClickedIsKeptAndTickedAlone()
+    {
+        ThumbnailAngleSetView angle = OpenSetting<ThumbnailAngleSetView>(fun => fun.btnSaveSet);
+        MainStage.Click(angle.togLevel2);
+        Assert.Equal((ThumbnailAngle.自选角度, (int)ThumbnailAngle.自选角度, false), (QualityManage.Instance.currentThumbnailAngle, PlayerPrefs.GetInt(QualityManage.PlayerPrefsThumbnailAngleValue), angle.togLevel1.isOn));
+        MainStage.Click(angle.togLevel1);
+        Assert.Equal((ThumbnailAngle.默认角度, false), (QualityManage.Instance.currentThumbnailAngle, angle.togLevel2.isOn));
+        angle.btnClose.onClick.Invoke();
+    }
+
     // The theme view shows the skin of the skin file with its colours; clicked, it stays chosen and
     // is the skin applied, the design's background taking its colour.
     [Fact]
