@@ -56,6 +56,21 @@ public class HomeLibraryTests
         Assert.Equal(new[] { "My wardrobe" }, shown);
     }
 
+    // The gallery's edit lists the scheme catalogues to add: the wardrobes' clicked and the edit
+    // finished, the home page shows it as its gallery's category.
+    [Fact]
+    public void AGalleryCategoryAddedInItsEditShowsOnTheHomePage()
+    {
+        MainStage.Start(Schemes);
+        GallerySelectView gallery = Click<GallerySelectView>(home => home.btnEditGalleryCatalog);
+        MainStage.Click(gallery.GetComponentsInChildren<CalleryCatalogueItem>().Single(i => i.currCata.id == 86).GetComponent<Button>());
+        gallery.btnEditFinish.onClick.Invoke();
+        FclDesignTests.Until(() => !UIMgr.Instance.IsOpen("GallerySelectView"));
+
+        HomePageView home = UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>();
+        Assert.Equal(new[] { "衣柜" }, home.tempCatas.Select(c => c.currCata.name));
+    }
+
     [Fact]
     public void CloudLibraryListsTheServicesSchemes()
     {
