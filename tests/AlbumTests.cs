@@ -88,6 +88,18 @@ public class AlbumTests
         Assert.DoesNotContain("Hall", names);
     }
 
+    // The last album put at the top from its menu: the album list opened again lists it first.
+    [Fact]
+    public void AnAlbumPutAtTheTopIsListedFirst()
+    {
+        AlbumComItem last = Shown(Open()).Last();
+        string name = last.textName.text;
+        last.btnOpenFunList.onClick.Invoke();
+        last.btnUp.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+        Assert.Equal(name, Shown(Open()).First().textName.text);
+    }
+
     // The bed renamed in its edit view and given a product label, saved; then, in the label view
     // that the edit view's label button opens, its marker dragged on the picture and saved: the
     // service keeps the name, the product and where it stands.

@@ -1,4 +1,4 @@
-// Stand-in for the program's design service: the album management's reordering, the sort ids of an album's images.
+// Stand-in for the program's design service: the sort ids of the albums and of an album's images (the album management's reordering).
 using System.Text;
 using Newtonsoft.Json.Linq;
 
@@ -16,6 +16,8 @@ namespace DesignService
                     Mine("image", (long)image["id"], c)["sort_id"] = image["sort_id"];
                 return null;
             };
+            // An album put at the top keeps the sort_id sent (the album list puts the highest first).
+            m_Routes["Album/updateSortId"] = c => { Mine("album", (long)c.Body["id"], c)["sort_id"] = c.Body["sort_id"]; return null; };
         }
     }
 }

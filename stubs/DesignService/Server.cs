@@ -85,7 +85,7 @@ namespace DesignService
                 ["Material/getProperties"] = c => Item("component", (long)c.Body["component_id"], c)["property"] ?? new JArray(),
                 ["Material/GetComponentsNumber"] = c => new JObject { ["plan_count"] = Items("component").Count(i => Owns(c, i)) },
 
-                ["album/getAlbumList"] = c => new JArray(Items("album").Where(i => Owns(c, i))),
+                ["album/getAlbumList"] = c => new JArray(Items("album").Where(i => Owns(c, i)).OrderByDescending(i => (long?)i["sort_id"] ?? 0)),
                 ["album/saveAlbumItem"] = c => Save("album", c.Body, c),
                 ["album/removeAlbumItem"] = c => new JObject { ["detail_removed_count"] = RemoveAlbum(c) },
                 ["album/getAlbumImageList"] = c => new JArray(Items("image").Where(i => Owns(c, i) && (long)i["album_id"] == ((long?)c.Body["albumId"] ?? 0)).OrderByDescending(i => (long?)i["sort_id"] ?? 0)),
