@@ -12,11 +12,16 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
 {
     public class Main : IDisposable
     {
-        // The user is an enterprise account with room for one child account, as the service keeps it.
+        // The user is an enterprise account with room for one child account and 200 diamonds, as the
+        // service keeps it; the app config changes a diamond into 20 gold coins. The made-to-measure
+        // catalogue's root lists a child's schemes.
         public readonly DesignService.Server Service = MainStage.Start(s =>
         {
             s.Add("notice", new { title = "Price list", content = "New prices from May", is_manual = true, add_time = 1700000000, open_time = 0 });
             s.SetInfo("13800000000", new { enterprise = true, max_children = 1 });
+            s.SetStatus("13800000000", new { diamond_coin = 200 });
+            s.AppConfig["diamond_to_gold_conversion_rate"] = 20;
+            s.Add("category", new Config.Catalogue(84, "整柜"));
         });
 
         public void Dispose() => Service.Stop();
@@ -44,6 +49,7 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
         var profile = Open<CompanyProfileView>(h => h.btnHead);
         Assert.Equal("13800000000", profile.textName.text);
         Assert.Equal("13800000000", profile.textPhone.text);
+        profile.btnClose.onClick.Invoke();
     }
 
     // The message centre lists the service's notice, unread; opening it shows its text and the
@@ -138,6 +144,73 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
         Assert.Single(accounts.itemList, i => i.gameObject.activeSelf);
         form.btnClose.onClick.Invoke();
         settings.btnClose.onClick.Invoke();
+    }
+
+    // A child account's row (the one the user made): the child's scheme, as the service keeps it, listed
+    // by its examine button; 30 of the user's diamonds given to it, which the list shows when opened
+    // again and the user has no more; the child deleted.
+    [Fact]
+    public void AChildsSchemesAreListedDiamondsGivenAndTheChildDeleted()
+    {
+        var settings = Open<AboutAppView>(h => h.btnSZ);
+        MainStage.Click(settings.togZHGL);
+        PlayerLoop.RunFrames(30);
+        if (!settings.zhglView.itemList.Any(i => i.gameObject.activeSelf))
+        {
+            NewChild(settings.zhglView, "13700000003").btnConfirm.onClick.Invoke();
+            PlayerLoop.RunFrames(30);
+        }
+        ChildrenAccountItem row = settings.zhglView.itemList.Single(i => i.gameObject.activeSelf);
+        m_Service.Add("component", new { name = "Kitchen", cid = 84, user_id = (long)Field<BelraDor.CreateChildrenData>(row, "currData").id, mode = 1, thumbnail = "panel.png", storage_path = "panel.zip" });
+        row.btnExamine.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+        var schemes = UnityEngine.Object.FindObjectOfType<ChildAccountProjectView>();
+        Assert.Equal(new[] { "Kitchen" }, schemes.uiMultiScroller._itemList.Where(i => i.gameObject.activeSelf).Select(i => i.GetComponent<CatalogComItem>().currBC.name));
+        schemes.btnClose.onClick.Invoke();
+
+        double diamonds = ConfigDataManger.Instance.userInfoStatus.status.diamond_coin;
+        row.btnGivingThem.onClick.Invoke();
+        PlayerLoop.RunFrames(5);
+        var give = UnityEngine.Object.FindObjectOfType<GivingDiamondView>();
+        give.inputGivingAmount.text = "30";
+        give.btnConfirm.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+        Assert.Equal(diamonds - 30, ConfigDataManger.Instance.userInfoStatus.status.diamond_coin);
+        settings.btnClose.onClick.Invoke();
+        settings = Open<AboutAppView>(h => h.btnSZ);
+        MainStage.Click(settings.togZHGL);
+        PlayerLoop.RunFrames(30);
+        row = settings.zhglView.itemList.Single(i => i.gameObject.activeSelf);
+        Assert.Equal("30", row.diamond.text);
+
+        row.btnDelete.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+        Assert.DoesNotContain(settings.zhglView.itemList, i => i.gameObject.activeSelf);
+        Assert.Equal("已使用0/1", settings.zhglView.text_Used.text);
+        settings.btnClose.onClick.Invoke();
+    }
+
+    // The profile's gold coins: 50 diamonds chosen show their 1000 gold coins at the app config's rate
+    // and are changed; the profile opened again shows both balances that the service keeps.
+    [Fact]
+    public void FiftyDiamondsAreChangedToGold()
+    {
+        var profile = Open<CompanyProfileView>(h => h.btnHead);
+        int diamonds = int.Parse(profile.textDiamondCoin.text), gold = int.Parse(profile.textGoldCoin.text);
+        profile.btnGoldCoin.onClick.Invoke();
+        PlayerLoop.RunFrames(5);
+        var conversion = UnityEngine.Object.FindObjectOfType<ConversionView>();
+        conversion.dropDown.value = 1;
+        Assert.Equal("1000", conversion.textGold.text);
+        conversion.btnConversion.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+        Assert.False(UIMgr.Instance.IsOpen("ConversionView"));
+        profile.btnClose.onClick.Invoke();
+        profile = Open<CompanyProfileView>(h => h.btnHead);
+        Assert.Equal(((diamonds - 50).ToString(), (gold + 1000).ToString()), (profile.textDiamondCoin.text, profile.textGoldCoin.text));
+        profile.btnClose.onClick.Invoke();
     }
 
     // The child account form filled as the user does: the account, the code the service sent to it,

@@ -100,7 +100,9 @@ namespace DesignService
         static string NameOf(JObject body) =>
             string.IsNullOrEmpty((string)body["phone"]) ? (string)body["email"] ?? "" : (string)body["phone"];
 
+        // The user's children, each with its diamonds.
         List<JObject> Children(Call c) =>
-            m_Users.Values.Select(u => u.Info).Where(i => (long?)i["parent_id"] == (long)c.User.Info["id"]).OrderBy(i => (long)i["id"]).ToList();
+            m_Users.Values.Where(u => (long?)u.Info["parent_id"] == (long)c.User.Info["id"]).OrderBy(u => (long)u.Info["id"])
+                .Select(u => new JObject(u.Info) { ["diamond_coin"] = u.Status["diamond_coin"] }).ToList();
     }
 }
