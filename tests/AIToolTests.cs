@@ -13,13 +13,17 @@ using Xunit;
 public class AIToolTests
 {
     // The scene tool's prompts (type 1) and the rough-to-finished tool's (type 3), each one required
-    // style; the image price; the user's power card.
+    // style; the image price; the user's power card, current; the power plans of a day and of a month.
     static void Fill(DesignService.Server s)
     {
         s.Add("image_prompt", new { type = 1, id = 6, title = "风格", is_required = 1, prompt_content = new[] { new { title = "北欧", content = "nordic" }, new { title = "中式", content = "chinese" } } });
         s.Add("image_prompt", new { type = 3, id = 7, title = "风格", is_required = 1, prompt_content = new[] { new { title = "现代", content = "modern" } } });
         s.Add("ai_price", new { type = 1, diamond = 2 });
-        s.Add("power_card", new { user_id = 1L, level = "S", ai_total_times = 5, ai_usage_times = 0 });
+        s.Add("power_card", new { user_id = 1L, level = "S", ai_total_times = 5, ai_usage_times = 0,
+            power_start_at = System.DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss"), power_expire_at = System.DateTime.Now.AddDays(30).ToString("yyyy-MM-dd HH:mm:ss") });
+        s.Add("power_plan", new { plan_key = "ai_power_day", ai_power_plan_key = "d1", title = "Day pass", vip_type = "day", price = 9.9, original_price = 12 });
+        s.Add("power_plan", new { plan_key = "ai_power_month", ai_power_plan_key = "m1", title = "Month pass", vip_type = "month", price = 30, original_price = 45 });
+        s.Add("power_plan", new { plan_key = "ai_power_month", ai_power_plan_key = "m3", title = "Season pass", vip_type = "month", price = 80, original_price = 135 });
     }
 
     [Fact]
@@ -98,6 +102,42 @@ public class AIToolTests
         {
             Time.captureDeltaTime = 0;
         }
+    }
+
+    // The user's power card opens the power plans: the month's on opening, the day's on the day tab,
+    // each with its price; the month tab again, its second plan chosen is ordered, and the order, not
+    // paid, is told so when the pay panel is closed.
+    [Fact]
+    public void ThePlansOfEachPeriodAreListedAndOneChosenIsOrdered()
+    {
+        MainStage.Start(Fill);
+        Transform cards = Open().GetComponentInChildren<UIAIToolUserInfo>().transform.Find("vipParent");
+        FclDesignTests.Until(() => cards.childCount == 1);
+        cards.GetChild(0).Find("btn").GetComponent<Button>().onClick.Invoke();
+        Transform view = UIMgr.Instance.GetUI("UIAIExpandView").transform;
+        string Plans() => string.Join(",", view.Find("plans").GetComponentsInChildren<UIAIExpandItem>().Select(i => i.transform.Find("titleTxt").GetComponent<TextMeshProUGUI>().text));
+        string Price() => view.Find("priceTxt").GetComponent<TextMeshProUGUI>().text;
+        FclDesignTests.Until(() => Plans() == "Month pass,Season pass");
+        Assert.Equal("￥30", Price());
+        Assert.False(view.Find("payGo").gameObject.activeSelf);
+        MainStage.Click(view.Find("dayToggle"));
+        FclDesignTests.Until(() => Plans() == "Day pass");
+        Assert.Equal(("￥9.9", false), (Price(), view.Find("monthToggle").GetComponent<Toggle>().isOn));
+
+        MainStage.Click(view.Find("monthToggle"));
+        FclDesignTests.Until(() => Plans() == "Month pass,Season pass");
+        List<string> log = MainStage.Logged(LogType.Log);
+        // The cards shown start on the next frame, before the user's click.
+        PlayerLoop.RunFrame();
+        MainStage.Click(view.Find("plans/1"));
+        Assert.Equal("￥80", Price());
+        view.Find("submitBtn").GetComponent<Button>().onClick.Invoke();
+        FclDesignTests.Until(() => view.Find("payGo").gameObject.activeSelf);
+        Assert.Single(log, l => l.StartsWith("OpenURL: ") && l.Contains("/pay/"));
+        view.Find("payCancelBtn").GetComponent<Button>().onClick.Invoke();
+        FclDesignTests.Until(() => UIMgr.Instance.IsOpen("HintInfoView") && HintInfoView.Instance.textHint.text == "订单待支付");
+        view.Find("closeBtn").GetComponent<Button>().onClick.Invoke();
+        UIMgr.Instance.GetUI("UIAIToolViewNew").transform.Find("closeBtn").GetComponent<Button>().onClick.Invoke();
     }
 
     static Transform Open()

@@ -27,14 +27,15 @@ namespace DesignService
                 // test gives it by Add("ai_price", {type, diamond, power}).
                 ["legacy/price/diamond"] = c => Items("ai_price").FirstOrDefault(p => (int?)p["type"] == (int?)c.Body["type"]) ?? throw new Refusal("no price for this type", 4001),
                 ["legacy/upload/file"] = AIUpload,
-                // The power plans are what a test gives (Add("power_plan", ...)); an order made of one stays unpaid.
-                ["legacy/power/plan"] = c => new JArray(Items("power_plan")),
+                // The power plans of the plan_key asked (ai_power_day, ai_power_month, ai_power_card) are what a test
+                // gives (Add("power_plan", {plan_key, ...})); an order made of one stays unpaid.
+                ["legacy/power/plan"] = c => new JArray(Items("power_plan").Where(p => (string)p["plan_key"] == (string)c.Body["plan_key"])),
                 ["legacy/power/pay"] = c =>
                 {
                     JObject order = Save("power_order", new JObject { ["plan"] = c.Body["ai_power_plan_key"], ["pay_num"] = c.Body["pay_num"] }, c);
                     return new JObject { ["pay_no"] = order["id"].ToString(), ["pay_url"] = Url + "pay/" + order["id"] };
                 },
-                ["legacy/power/order/status"] = c => { Mine("power_order", long.Parse((string)c.Body["pay_no"]), c); return new JObject { ["pay_status"] = 0 }; },
+                ["legacy/power/order/status"] = c => { Mine("power_order", long.TryParse((string)c.Body["pay_no"], out long no) ? no : 0, c); return new JObject { ["pay_status"] = 0 }; },
             };
             // The image and video generators: prompts are what a test gives (Add("image_prompt"|"video_prompt",
             // {type, id, title, prompt_content, ...})); a task is kept and done at once, its result the uploaded picture.
