@@ -16,8 +16,8 @@ namespace DG.Tweening
 
     public static partial class TweenExtensions
     {
-        /// <summary>Stops the tween for good; with complete it first jumps to its end and calls OnComplete.</summary>
-        public static void Kill(this Tween t, bool complete = false) { t.DoKill(complete); }
+        /// <summary>Stops the tween for good; with complete it first jumps to its end and calls OnComplete. A null tween is let be, as DOTween does.</summary>
+        public static void Kill(this Tween t, bool complete = false) { t?.DoKill(complete); }
         public static T Pause<T>(this T t) where T : Tween { t.DoPause(); return t; }
         public static T Play<T>(this T t) where T : Tween { t.isPlaying = true; return t; }
     }
