@@ -91,6 +91,30 @@ public class CadTests
         ModelViewer.ActivateModelViewer.modelCtrl.Delete(narrow);
     }
 
+    // The ruler settings' label colour opens the colour panel, where blue set on its RGB page and
+    // confirmed is the labels' colour; the settings confirmed, the user's config keeps it.
+    [Fact]
+    public void TheRulersLabelColourPickedInTheColourPanelIsKept()
+    {
+        List<string> errors = Open();
+        ModelGroupCtl frame = FclDesignTests.AddCabinet(FCLDesignCrl.Instance);
+        DrawCADView view = Draw();
+        view.btnSetRulerInfo.onClick.Invoke();
+        view.setRulerInfo.btnLabelColor.onClick.Invoke();
+        ColorPanelNewView panel = UIMgr.Instance.GetUI("ColorPanelNewView").GetComponent<ColorPanelNewView>();
+        MainStage.Click(panel.togRGB);
+        panel.colorRGBCtrl.rSlider.value = 0;
+        panel.colorRGBCtrl.gSlider.value = 0;
+        panel.colorRGBCtrl.bSlider.value = 255;
+        panel.btnOK.onClick.Invoke();
+        Assert.Equal(Color.blue, view.setRulerInfo.btnLabelColor.GetComponent<UnityEngine.UI.Image>().color);
+        view.setRulerInfo.btnAffirm.onClick.Invoke();
+        Assert.Equal("0,0,255,255", ConfigDataManger.Instance.userConfig.cADRulerData.colorInfo);
+        Assert.Empty(errors);
+        view.btnClose.onClick.Invoke();
+        ModelViewer.ActivateModelViewer.modelCtrl.Delete(frame);
+    }
+
     static IEnumerable<string> Catalogue(DrawCADView view) =>
         view.catalogue_Two.transform.parent.GetComponentsInChildren<CatalogItem>(true)
             .Where(c => c.gameObject.activeSelf).Select(c => c.listNames[0].text);

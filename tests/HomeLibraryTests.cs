@@ -1,14 +1,17 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using BelraDor;
 using Config;
 using ModelClass;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
 // The user's assets and the cloud library, opened from the home page as the user clicks them: the
-// assets' search, and a scheme shared from them and opened again from its QR code.
+// assets' search, a scheme shared from them and opened again from its QR code, and the textures'
+// import, sort and browser.
 public class HomeLibraryTests
 {
     // The roots that the scheme tabs list (whole cabinets 84, scenes 408, shapes 502, spliced
@@ -31,6 +34,13 @@ public class HomeLibraryTests
         // The user's renders that the assets' album lists: a standard one and a panorama.
         service.Add("render", new { user_id = 1L, name = "Living room render", render_type = 0, status = 2 });
         service.Add("render", new { user_id = 1L, name = "Bedroom panorama", render_type = 1, status = 2 });
+        // The textures' root (60) with two classes, two textures of the service in the first, and
+        // the tiles' root (703) with a class.
+        service.Add("category", new Catalogue(60, "Textures", 0, null, new List<Catalogue> { new Catalogue(61, "Woods", 60), new Catalogue(62, "Stones", 60) }));
+        service.Add("category", new Catalogue(703, "Tiles", 0, null, new List<Catalogue> { new Catalogue(704, "Floor tiles", 703) }));
+        service.PutFile("grain.png", new Texture2D(16, 16).EncodeToPNG());
+        service.Add("component", new { name = "Ash grain", cid = 61, update_time = 1, width = 800, height = 600, thumbnail = "grain.png", storage_path = "grain.png" });
+        service.Add("component", new { name = "Maple grain", cid = 61, update_time = 1, width = 600, height = 600, thumbnail = "grain.png", storage_path = "grain.png" });
     }
 
     static T Click<T>(System.Func<HomePageView, Button> button) where T : Component
@@ -143,5 +153,150 @@ public class HomeLibraryTests
         Assert.Empty(errors);
         Assert.Equal(new[] { "QuickMarkView" }, new[] { "QuickMarkView", "GetMultiShareView", "HintFrameView" }.Where(UIMgr.Instance.IsOpen));
         scanner.btnClose.onClick.Invoke();
+    }
+
+    // The assets' textures tab, and the catalogue items of the given ids clicked in turn.
+    static CatalogComView Textures(params long[] ids)
+    {
+        MyAssetsView assets = Click<MyAssetsView>(home => home.btnZiChan);
+        MainStage.TurnOn(assets.togTexture);
+        foreach (long id in ids)
+            MainStage.Click(assets.catalogComView.GetComponentsInChildren<CatalogItem>().Single(c => c.currCata?.id == id).togOnClick);
+        return assets.catalogComView;
+    }
+
+    static CatalogComItem[] Cards(CatalogComView view) =>
+        view.uiMultiScroller._itemList.Where(i => i.gameObject.activeSelf).Select(i => i.GetComponent<CatalogComItem>()).ToArray();
+
+    // Pictures of the given sizes, the photos that the import picks.
+    static void Pictures(params (int width, int height)[] sizes)
+    {
+        Directory.CreateDirectory(SDKCall.ImportPath);
+        foreach (string file in Directory.GetFiles(SDKCall.ImportPath)) File.Delete(file);
+        for (int i = 0; i < sizes.Length; i++)
+            File.WriteAllBytes(Path.Combine(SDKCall.ImportPath, "picture" + i + ".png"), new Texture2D(sizes[i].width, sizes[i].height).EncodeToPNG());
+    }
+
+    static void Type(InputField input, string text)
+    {
+        input.text = text;
+        input.onEndEdit.Invoke(text);
+    }
+
+    // A press held a second and a half before its release.
+    static void LongPress(LongPressOrClickEventTrigger trigger, System.Action whileHeld = null)
+    {
+        var press = new PointerEventData(EventSystem.current);
+        ExecuteEvents.Execute(trigger.gameObject, press, ExecuteEvents.pointerDownHandler);
+        PlayerLoop.RunFrames(15);
+        whileHeld?.Invoke();
+        ExecuteEvents.Execute(trigger.gameObject, press, ExecuteEvents.pointerUpHandler);
+        PlayerLoop.RunFrames(2);
+    }
+
+    // A 300 x 150 picture picked in the stones' import names the texture after its file and gives
+    // its size; the sizes typed are those it is saved with, the class listing it.
+    [Fact]
+    public void ATextureImportedIsSavedWithTheSizesTyped()
+    {
+        MainStage.Start(Schemes);
+        List<string> errors = MainStage.Logged(LogType.Exception);
+        CatalogComView textures = Textures(60, 62);
+        textures.btnImportTexture.onClick.Invoke();
+        ImportMaterialView import = Object.FindObjectOfType<ImportMaterialView>();
+        Pictures((300, 150));
+        import.btnImage.onClick.Invoke();
+        Assert.Equal(("picture0", "300", "150"), (import.inputName.text, import.inputWidth.text, import.inputHeight.text));
+        Type(import.inputWidth, "1200");
+        Type(import.inputHeight, "600");
+        import.btnConfirm.onClick.Invoke();
+        FclDesignTests.Until(() => !UIMgr.Instance.IsOpen("ImportMaterialView"));
+        BasicComponent saved = Cards(textures).Single().currBC;
+        Assert.Equal(("picture0", 62L, 1200, 600), (saved.name, saved.cid, saved.width, saved.height));
+        Assert.Empty(errors);
+    }
+
+    // Two pictures added in the tiles' import are the set's two tiles, saved with the name and
+    // the tile size typed.
+    [Fact]
+    public void ATileSetOfTwoPicturesIsSavedWithTheSizeTyped()
+    {
+        MainStage.Start(Schemes);
+        List<string> errors = MainStage.Logged(LogType.Exception);
+        CatalogComView textures = Textures(703, 704);
+        textures.btnImportMuiTexture.onClick.Invoke();
+        ImportMuiMaterialView import = Object.FindObjectOfType<ImportMuiMaterialView>();
+        Pictures((200, 200), (200, 100));
+        import.btnAdd.onClick.Invoke();
+        Assert.Equal(2, import.materialItems.Count);
+        import.inputName.text = "Grey tiles";
+        Type(import.inputWidth, "600");
+        Type(import.inputHeight, "300");
+        import.btnSave.onClick.Invoke();
+        FclDesignTests.Until(() => !UIMgr.Instance.IsOpen("ImportMuiMaterialView"));
+        BasicComponent saved = Cards(textures).Single().currBC;
+        Assert.Equal(("Grey tiles", 704L, 600, 300), (saved.name, saved.cid, saved.width, saved.height));
+        Assert.Empty(errors);
+    }
+
+    // A long press on a card opens the sort, where the last card, pressed long and dropped on the
+    // first, comes first; saved, the class lists it first.
+    [Fact]
+    public void ACardDroppedOnTheFirstInTheSortIsListedFirst()
+    {
+        MainStage.Start(Schemes);
+        List<string> errors = MainStage.Logged(LogType.Exception);
+        Time.captureDeltaTime = 0.1f;
+        try
+        {
+            CatalogComView textures = Textures(60, 61);
+            string[] names = Cards(textures).Select(c => c.currBC.name).ToArray();
+            LongPress(Cards(textures)[0].longPress);
+            ComponentSortView sort = Object.FindObjectOfType<ComponentSortView>();
+            CatalogComItem[] items = sort.scrollRect.content.GetComponentsInChildren<CatalogComItem>().Where(c => c.currBC != null).ToArray();
+            Assert.Equal(names, items.Select(c => c.currBC.name));
+            LongPress(items[1].longPress, () =>
+            {
+                var drag = new PointerEventData(EventSystem.current) { pointerCurrentRaycast = new RaycastResult { gameObject = items[0].gameObject } };
+                ExecuteEvents.Execute(items[1].gameObject, drag, ExecuteEvents.beginDragHandler);
+                ExecuteEvents.Execute(items[1].gameObject, drag, ExecuteEvents.dragHandler);
+                ExecuteEvents.Execute(items[1].gameObject, drag, ExecuteEvents.endDragHandler);
+            });
+            sort.btnSave.onClick.Invoke();
+            FclDesignTests.Until(() => !UIMgr.Instance.IsOpen("LoadingView"));
+            PlayerLoop.RunFrames(2);
+            Assert.Equal(Enumerable.Reverse(names), Cards(textures).Select(c => c.currBC.name));
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            Time.captureDeltaTime = 0;
+        }
+    }
+
+    // A texture card clicked shows the texture in the browser, with its name; flicked to the left,
+    // the browser shows the class's next texture.
+    [Fact]
+    public void ATextureCardClickedIsBrowsedAndFlickedToTheNext()
+    {
+        MainStage.Start(Schemes);
+        List<string> errors = MainStage.Logged(LogType.Exception);
+        CatalogComView textures = Textures(60, 61);
+        string[] names = Cards(textures).Select(c => c.currBC.name).ToArray();
+        var tap = new PointerEventData(EventSystem.current);
+        ExecuteEvents.Execute(Cards(textures)[0].longPress.gameObject, tap, ExecuteEvents.pointerDownHandler);
+        ExecuteEvents.Execute(Cards(textures)[0].longPress.gameObject, tap, ExecuteEvents.pointerUpHandler);
+        FclDesignTests.Until(() => UIMgr.Instance.IsOpen("BrowsingModeView"));
+        BrowsingModeView browser = Object.FindObjectOfType<BrowsingModeView>();
+        Assert.Equal((names[0], 0), (browser.infoWin.text.text, browser.currentIndex));
+
+        BrowseItemCtrl face = browser.faceItem;
+        ExecuteEvents.Execute(face.gameObject, new PointerEventData(EventSystem.current) { position = new Vector2(900, 500) }, ExecuteEvents.pointerDownHandler);
+        ExecuteEvents.Execute(face.gameObject, new PointerEventData(EventSystem.current) { position = new Vector2(300, 500) }, ExecuteEvents.endDragHandler);
+        FclDesignTests.Until(() => browser.infoWin.text.text != names[0]);
+        Assert.Equal((names[1], 1), (browser.infoWin.text.text, browser.currentIndex));
+        Assert.NotNull(browser.faceItem.rawImage.texture);
+        browser.closeButton.onClick.Invoke();
+        Assert.Empty(errors);
     }
 }

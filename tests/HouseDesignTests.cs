@@ -83,6 +83,28 @@ public class HouseDesignTests
         CloseEditor();
     }
 
+    // The save dialog's date button opens the date picker on today's date, whose confirm sets
+    // that date as the scheme's install date in the dialog.
+    [Fact]
+    public void TheSaveDialogsDatePickerSetsTheInstallDate()
+    {
+        MainStage.Start(s => s.Add("category", new { id = 408, name = "Schemes", children = new[] { new { id = 409, name = "Homes", pid = 408 } } }));
+        CloseEditor();
+        EditorView view = OpenEditor(out HouseEditorControlMng editor);
+        List<string> errors = MainStage.Logged(LogType.Exception, LogType.Error);
+        DrawRoom(view, editor);
+        Send(view.transform.Find("uiright/event_save/event_ui").gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
+        view.transform.Find("uisavemask/btn_save").GetComponent<Button>().onClick.Invoke();
+        var dialog = UIMgr.Instance.GetUI("SceneSaveProjectView").GetComponent<SceneSaveProjectView>();
+        dialog.btnDateSelect.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        UIMgr.Instance.GetUI("DateSelectView").GetComponent<DateSelectView>().btnAffirm.onClick.Invoke();
+        Assert.Equal((DateTime.Now.ToString("yyyy-M-d"), false), (dialog.inputInstallTime.text, UIMgr.Instance.IsOpen("DateSelectView")));
+        Assert.Empty(errors);
+        dialog.btnCancle.onClick.Invoke();
+        CloseEditor();
+    }
+
     // The editor left by its exit button, unsaved changes dropped, when a test left it open.
     internal static void CloseEditor()
     {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -80,6 +81,39 @@ public class PlateEditorTests
             var hole = Assert.Single(plate.mng.info.data.holes);
             Assert.Equal(new[] { 1, 1, 1, 2 }, hole.ls.Select(l => l.pars.Single(p => p.k == "t").v));
             Assert.Empty(errors);
+            Close();
+        }
+        finally
+        {
+            Time.captureDeltaTime = 0;
+        }
+    }
+
+    // The outline tool opens the contour view on the newest picture; one of the sizes it takes
+    // (900 x 600) switches it on: the picture's frame shown, the anchor choice on with its red line
+    // in place of its diamond, the whole-shape choice off, and the edge, preview and submit buttons
+    // usable. (The outline itself is OpenCV's work, which follows and, where OpenCV does not load,
+    // stops the view's start before its buttons are wired: the view is closed for the user.)
+    [Fact]
+    public void APictureOfTheSizesItTakesSwitchesTheOutlineViewOn()
+    {
+        MainStage.Start(Wood);
+        try
+        {
+            Open();
+            Directory.CreateDirectory(SDKCall.ImportPath);
+            foreach (string file in Directory.GetFiles(SDKCall.ImportPath)) File.Delete(file);
+            File.WriteAllBytes(Path.Combine(SDKCall.ImportPath, "outline.png"), new Texture2D(900, 600).EncodeToPNG());
+            Send(Object.FindObjectsOfType<UIPlateCtrlGroupItem>().First(i => i.type == PlateGroupType.draw_custom_polygon).tog.gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
+            PlayerLoop.RunFrames(2);
+
+            var view = UIMgr.Instance.GetUI("ContourRecognitionView").GetComponent<VelviTra.ContourRecognitionView.ContourRecognitionView>();
+            bool[] Shown(Toggle toggle) => new[] { toggle.transform.GetChild(0).gameObject.activeSelf, toggle.transform.GetChild(1).gameObject.activeSelf };
+            Assert.True(view.srcImg.transform.parent.gameObject.activeSelf);
+            Assert.Equal((true, false), (view.selectToggle.isOn, view.allSelectToggle.isOn));
+            Assert.Equal(new[] { true, false, false, true }, Shown(view.selectToggle).Concat(Shown(view.allSelectToggle)));
+            Assert.True(view.showEdgesButton.interactable && view.previewToggle.interactable && view.SumitButton.interactable);
+            UIMgr.Instance.Close("ContourRecognitionView");
             Close();
         }
         finally

@@ -9,11 +9,14 @@ using Xunit;
 // cabinet design's tools open the view angle.
 public class SettingsTests
 {
-    // The stone finish's thumbnail as an image the rows can show, and a wardrobe scheme to design.
+    // The stone finish's thumbnail as an image the rows can show, a wardrobe scheme to design, and
+    // the textures' root (60) with a class holding an oak texture, which the colour picker lists.
     static void Fill(DesignService.Server service)
     {
         service.PutFile("stone.png", new Texture2D(16, 16).EncodeToPNG());
         FclDesignTests.Fill(service);
+        service.Add("category", new { id = 60, name = "Textures", children = new[] { new { id = 61, name = "Woods", pid = 60 } } });
+        service.Add("component", new { name = "Oak", cid = 61, update_time = 1, thumbnail = "stone.png", storage_path = "stone.png" });
     }
 
     static T OpenSetting<T>(System.Func<AboutAppFun, Button> button) where T : Component
@@ -33,22 +36,32 @@ public class SettingsTests
     public void DefaultColoursAreSavedInTheUsersConfig()
     {
         DefaultColorsView colours = OpenSetting<DefaultColorsView>(fun => fun.btnDefaultColorSet);
-        BasicComponent stone = ConfigDataManger.Instance.GetLocalComponentForCID(112).Single();
-        // Each row's header takes the stone finish for all its parts, as a pick in the catalogue does.
+        BasicComponent oak = ConfigDataManger.Instance.GetLocalComponentForCID(61).Single();
+        // Each row's header takes the oak texture for all its parts, picked in the textures that
+        // its change button lists: the oak card clicked, then confirmed.
         DefaultColorsItem[] rows = colours.GetComponentsInChildren<DefaultColorsItem>();
         Assert.Contains(rows, r => r.name == "石材");
-        foreach (DefaultColorsItem row in rows) row.defaultColorsItem1.CallBack(row.name, stone);
+        foreach (DefaultColorsItem row in rows)
+        {
+            row.defaultColorsItem1.btnChange.onClick.Invoke();
+            ComSelectView picker = Object.FindObjectOfType<ComSelectView>();
+            CatalogComItem card = picker.uiMultiScroller._itemList.Select(i => i.GetComponent<CatalogComItem>()).Single();
+            Assert.Equal("Oak", card.currBC.name);
+            MainStage.Click(card.GetComponent<Toggle>());
+            picker.btnConfirm.onClick.Invoke();
+            Assert.Equal("Oak", row.defaultColorsItem1.textureName.text);
+        }
         colours.btnSave.onClick.Invoke();
         PlayerLoop.RunFrames(30);
 
         Assert.False(UIMgr.Instance.IsOpen("DefaultColorsView"));
-        Assert.Equal(stone.id, MaterialManager.Instance.GetDicMaterialToTexture("木纹_亚光").textureId);
+        Assert.Equal(oak.id, MaterialManager.Instance.GetDicMaterialToTexture("木纹_亚光").textureId);
         // The next start reads it back from the service as the loading does.
         RetDefaultConfig kept = null;
         APIRequest.Instance.APIRequestForJson<System.DBNull, RetDefaultConfig>("http://v2.api.example/User/getConfig", null, (isOK, data) => kept = data);
         PlayerLoop.RunFrames(30);
-        Assert.Equal(new[] { stone.id }, kept.config.defaultTexture.textureIDs);
-        Assert.Contains(kept.config.defaultTexture.defaultColors, c => c.MaterialName == "石材_亚光" && c.textureId == stone.id);
+        Assert.Equal(new[] { oak.id }, kept.config.defaultTexture.textureIDs);
+        Assert.Contains(kept.config.defaultTexture.defaultColors, c => c.MaterialName == "石材_亚光" && c.textureId == oak.id);
     }
 
     // The three levels are one group: the level clicked is applied, kept in the player's prefs and
