@@ -240,10 +240,7 @@ public partial class FCLDesignCrl : MonoBehaviour,IAIScene
             }
             Vector2Int? seamValue = Vector2Int.zero;
 
-            // The split values worked out above are not passed on; the dialog only opens.
-            UIMgr.Instance.Open("SplitSelectFrameView", false, (obj) =>
-            {
-            });
+            UIMgr.Instance.Open("SplitSelectFrameView", false, new SplitFrameSetup { rect = rect, rowNum = rowNum, RankNum = RankNum, seamValue = seamValue, split = new DrawerFaceSplit { selectTargets = selectTargets, owner = this } }.InitFrameView);
         }
         else
         {

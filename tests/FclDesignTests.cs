@@ -90,6 +90,32 @@ public class FclDesignTests
         FCLSelectView.Instance.CloseBtn.onClick.Invoke();
     }
 
+    // A cabinet's door (1200 x 2400) clicked and split by average, 2 rows by 2 columns typed in the
+    // dialog that the split button opens: the door is four doors of 600 x 1200, one in each quarter.
+    [Fact]
+    public void ADoorSplitByAverageIsADoorInEachRowAndColumn()
+    {
+        List<string> errors = Open();
+        FCLDesignCrl fcl = FCLDesignCrl.Instance;
+        ModelGroupCtl cabinet = AddCabinet(fcl);
+        Click(cabinet.boardDic[BoardDirection.左侧板][0]);
+        Pick(fcl, "Doors", "Door");
+        Click(Assert.Single(cabinet.GetMGCsForChildOnType(ComponentType.平开门, true, false)).childMAMs[0]);
+        fcl.btnSplit.onClick.Invoke();
+        SplitSelectFrameView split = UIMgr.Instance.GetUI("SplitSelectFrameView").GetComponent<SplitSelectFrameView>();
+        split.inputFieldRow.onEndEdit.Invoke("2");
+        split.inputFieldRank.onEndEdit.Invoke("2");
+        split.btnConfirm.onClick.Invoke();
+        PlayerLoop.RunFrames(3);
+
+        List<ModelGroupCtl> doors = cabinet.GetMGCsForChildOnType(ComponentType.平开门, true, false);
+        Assert.All(doors, d => Assert.Equal(new Vector3(600, 1200, 18), d.GetSize));
+        Assert.Equal(new[] { (-300, 600), (-300, 1800), (300, 600), (300, 1800) }, doors.Select(d =>
+            (Mathf.RoundToInt(d.GetLocalPositon().x * 1000), Mathf.RoundToInt(d.GetLocalPositon().y * 1000))).OrderBy(p => p));
+        Assert.Empty(errors);
+        ModelViewer.ActivateModelViewer.modelCtrl.Delete(cabinet);
+    }
+
     // A click in the 3D view on the middle of a board, with nothing selected before.
     internal static void Click(ModelAttrModifier board)
     {
