@@ -366,6 +366,16 @@ public partial class FCLComm
         return true;
     }
     /// <summary>
+    /// 复制部件，由拆分所在的编辑器复制：列柜设计打开时是它，否则是定制设计
+    /// </summary>
+    public static void CopyComponent(ModelGroupCtl target, bool includeChilds, Action<ModelGroupCtl> Call)
+    {
+        if (CoumnArkDesignCtl.Instance != null)
+            CoumnArkDesignCtl.Instance.CopyComponent(target, Call);
+        else
+            FCLDesignCrl.Instance.CopyComponent(target, includeChilds, Call);
+    }
+    /// <summary>
     /// 物体组件是否包含左右子物体
     /// </summary>
     /// <param name="allmgcs"></param>

@@ -2849,7 +2849,7 @@ public class UIDesignCtl : MonoBehaviour
                 // The copy is made through a callback, so the copy adds itself to returnTargets
                 // only after the callback runs. The order of the list assumes CopyComponent calls
                 // back before returning.
-                FCLDesignCrl.Instance.CopyComponent(target, !target.IsColumnArk, (mgc) =>
+                FCLComm.CopyComponent(target, !target.IsColumnArk, (mgc) =>
                 {
                     mgc.name = type.ToString() + "_" + CommFun.CommFuns.GetStringForTimeForMS();
                     // The new piece starts above the kept piece and the kerf, so it takes the top
@@ -2874,7 +2874,7 @@ public class UIDesignCtl : MonoBehaviour
                 FCLComm.SetModelGroupCtlInfo(target, new Vector3?(pos), null, residue, null, null, true);
                 returnTargets.Add(target);
 
-                FCLDesignCrl.Instance.CopyComponent(target, !target.IsColumnArk, (mgc) =>
+                FCLComm.CopyComponent(target, !target.IsColumnArk, (mgc) =>
                 {
                     mgc.name = type.ToString() + "_" + CommFun.CommFuns.GetStringForTimeForMS();
                     pos = (rect.GetPos() + (isArk ? target.thisTran.up : Vector3.up) * (target.GetLocalPivot().y * Value)) / 1000;
@@ -2906,7 +2906,7 @@ public class UIDesignCtl : MonoBehaviour
 
                 }
                 returnTargets.Add(target);
-                FCLDesignCrl.Instance.CopyComponent(target, !target.IsColumnArk, (mgc) =>
+                FCLComm.CopyComponent(target, !target.IsColumnArk, (mgc) =>
                 {
                     mgc.name = type.ToString() + "_" + CommFun.CommFuns.GetStringForTimeForMS();
                     // The new left piece is centred (width + Value)/2 + steam to the left of the
@@ -2938,7 +2938,7 @@ public class UIDesignCtl : MonoBehaviour
                 }
                 returnTargets.Add(target);
 
-                FCLDesignCrl.Instance.CopyComponent(target, !target.IsColumnArk, (mgc) =>
+                FCLComm.CopyComponent(target, !target.IsColumnArk, (mgc) =>
                 {
                     mgc.name = type.ToString() + "_" + CommFun.CommFuns.GetStringForTimeForMS();
                     pos = (target.GetLP + (isArk ? target.thisTran.right : Vector3.right) * ((target.zoomWidth + Value) / 2f + steam)) / 1000;
@@ -3052,7 +3052,7 @@ public class UIDesignCtl : MonoBehaviour
                 /*前 k 列、前 j 行的尺寸和是基础位置的偏移，k * steamH、j * steamV 是锯口的偏移*/
                 point = new Vector3(CalculateSum(rankNums, k) + k * steamH
                     , CalculateSum(rowNums, j) + j * steamV, 0);
-                FCLDesignCrl.Instance.CopyComponent(columnArk, !columnArk.IsColumnArk, (mgc) =>
+                FCLComm.CopyComponent(columnArk, !columnArk.IsColumnArk, (mgc) =>
                 {
                     // Corrects for the pivot. A centred pivot needs the offset between the full
                     // size and the cell size, so each cell sits at its own slot and not the part's

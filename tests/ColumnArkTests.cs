@@ -113,6 +113,52 @@ public class ColumnArkTests
         Close(ark);
     }
 
+    // A cabinet's door (450 x 2100) clicked and split by average, 3 rows by 2 columns typed in the
+    // dialog that the split button opens: six doors of 225 x 700; the bottom left one split by size,
+    // 250 from the bottom: it keeps its upper 450 and a door of 250 stands under it.
+    [Fact]
+    public void ADoorSplitByAverageAndBySizeIsThePiecesTyped()
+    {
+        CoumnArkDesignCtl ark = Open();
+        List<string> errors = MainStage.Logged(LogType.Exception);
+        New(ark, "单列");
+        Pick(ark, "Frames", "Frame");
+        Pick(ark, "Doors", "Door");
+        ModelGroupCtl frame = Frame(ark);
+
+        SplitSelectFrameView split = Split(ark, Part(frame, ComponentType.平开门));
+        split.inputFieldRow.onEndEdit.Invoke("3");
+        split.inputFieldRank.onEndEdit.Invoke("2");
+        split.btnConfirm.onClick.Invoke();
+        PlayerLoop.RunFrames(3);
+        Assert.Equal(new[] { (225, 700, -112, 350), (225, 700, -112, 1050), (225, 700, -112, 1750),
+            (225, 700, 112, 350), (225, 700, 112, 1050), (225, 700, 112, 1750) }, Doors(frame));
+
+        split = Split(ark, frame.GetMGCsForChildOnType(ComponentType.平开门, true, false).OrderBy(d => d.GetLocalPositon().x + d.GetLocalPositon().y).First());
+        MainStage.Click(split.togDimension);
+        MainStage.Click(split.togDown);
+        split.inputFieldSize.onEndEdit.Invoke("250");
+        split.btnConfirm.onClick.Invoke();
+        PlayerLoop.RunFrames(3);
+        Assert.Equal(new[] { (225, 250, -112, 125), (225, 450, -112, 475), (225, 700, -112, 1050), (225, 700, -112, 1750),
+            (225, 700, 112, 350), (225, 700, 112, 1050), (225, 700, 112, 1750) }, Doors(frame));
+        Assert.Empty(errors);
+        Close(ark);
+    }
+
+    // The frame's doors: width, height and the centre's x and y in the frame, in mm, left to right and
+    // bottom to top.
+    static IEnumerable<(int, int, int, int)> Doors(ModelGroupCtl frame) => frame.GetMGCsForChildOnType(ComponentType.平开门, true, false)
+        .Select(d => (d.zoomWidth, d.zoomHigh, Mathf.RoundToInt(d.GetLocalPositon().x * 1000), Mathf.RoundToInt(d.GetLocalPositon().y * 1000))).OrderBy(d => (d.Item3, d.Item4));
+
+    // A part clicked in the 3D view and the split button clicked: the split dialog.
+    static SplitSelectFrameView Split(CoumnArkDesignCtl ark, ModelGroupCtl part)
+    {
+        FclDesignTests.Click(part.childMAMs[0]);
+        ark.btnSplit.onClick.Invoke();
+        return UIMgr.Instance.GetUI("SplitSelectFrameView").GetComponent<SplitSelectFrameView>();
+    }
+
     // The home page's cabinet button, from the program run to Main.
     static CoumnArkDesignCtl Open()
     {
