@@ -2579,10 +2579,10 @@ public class PlateController : MonoBehaviour
                 Debug.Log("Open ok--SavePlateView");
 
                 obj.GetComponent<SavePlateView>().InitView(null, ConfigDataManger.Instance.cPlateCatalogueRoot,
-                    (ProjectInfo info) =>
+                    (ProjectInfo info, Config.Catalogue catalogue) =>
                     {
                         //保存
-                        _SaveScheme(null, info);
+                        _SaveScheme(null, info, catalogue);
                     });
             });
     }
@@ -2591,7 +2591,7 @@ public class PlateController : MonoBehaviour
     /// <summary>
     /// 实际保存操作
     /// </summary>
-    private void _SaveScheme(BasicComponent _fclConfig = null, ProjectInfo clientInfo = null)
+    private void _SaveScheme(BasicComponent _fclConfig = null, ProjectInfo clientInfo = null, Config.Catalogue catalogue = null)
     {
         if (mng == null || mng.info == null || mng.info.data == null)
         {
@@ -2619,8 +2619,8 @@ public class PlateController : MonoBehaviour
         {
             convertTimeCreate = convertTimeChange;
             this_id = -convertTimeChange; //负数表示本地添加
-            temp_cid = ConfigDataManger.Instance.cPlateCatalogueRoot.id;
-            // Only reached from Save As, which always passes clientInfo.
+            temp_cid = catalogue.id;
+            // Only reached from Save As, which always passes clientInfo and the chosen catalogue.
             temp_name = clientInfo.projectName;
         }
 

@@ -84,7 +84,7 @@ public class SavePlateView : UIBase
     /// </summary>
     /// <param name="com"></param>
     /// <param name="_currCatalogue"></param>
-    public void InitView(BasicComponent com, Catalogue _currCatalogue, Action<ProjectInfo> callBack = null)
+    public void InitView(BasicComponent com, Catalogue _currCatalogue, Action<ProjectInfo, Catalogue> callBack = null)
     {
         this.callBack = callBack;
         currComponent = com;
@@ -154,7 +154,7 @@ public class SavePlateView : UIBase
             {
                 // The picker hands its chosen catalogue back through InitSchemeType, which updates
                 // both the type text and the save target.
-                ca.gameObject.GetComponent<CatalogueFrameView>().Init(ConfigDataManger.Instance.furnitureGroupCatalogues, null, this.InitSchemeType);
+                ca.gameObject.GetComponent<CatalogueFrameView>().Init(ConfigDataManger.Instance.cPlateCatalogueRoot.children, null, this.InitSchemeType);
             });
         });
 
@@ -185,13 +185,10 @@ public class SavePlateView : UIBase
     }
 
     /// <summary>
-    /// Also writes the shared cPlateCatalogueRoot, so choosing a type here changes it for other
-    /// screens. Shows "Parent/Child" when a parent exists, e.g. "Kitchen/Cabinets", else just the
-    /// name.
+    /// Shows "Parent/Child" when a parent exists, e.g. "Kitchen/Cabinets", else just the name.
     /// </summary>
     private void InitSchemeType(Catalogue _currCatalogue)
     {
-        ConfigDataManger.Instance.cPlateCatalogueRoot = _currCatalogue;
         currCatalogue = _currCatalogue;
         Catalogue parentCatalogue = ConfigDataManger.Instance.GetCatalogueForID(currCatalogue.pid);
         if (parentCatalogue != null)
@@ -228,7 +225,7 @@ public class SavePlateView : UIBase
             inputAddress.text = "";
         }
     }
-    Action<ProjectInfo> callBack;
+    Action<ProjectInfo, Catalogue> callBack;
     /// <summary>
     /// 保存
     /// </summary>
@@ -294,7 +291,7 @@ public class SavePlateView : UIBase
         }
         if (callBack != null)
         {
-            callBack(info);
+            callBack(info, currCatalogue);
         }
         CloseView();
     }

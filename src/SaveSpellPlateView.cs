@@ -132,7 +132,7 @@ public class SaveSpellPlateView : UIBase
                 (GameObject ca) =>
                 {
                     ca.gameObject.GetComponent<CatalogueFrameView>().Init(
-                        ConfigDataManger.Instance.furnitureGroupCatalogues, null
+                        ConfigDataManger.Instance.cSpellPlateCatalogueRoot.children, null
                         , InitSchemeType);
                 });
         });

@@ -13,7 +13,7 @@ public class PlateEditorTests
     [Fact]
     public void ARectangleDrawnOnThePlateBecomesAHoleThatUndoRemoves()
     {
-        MainStage.Start(Wood);
+        MainStage.Start(Fill);
         try
         {
             PlateController plate = Open();
@@ -39,7 +39,7 @@ public class PlateEditorTests
     [Fact]
     public void ThePlateChamferedAsAnArcRoundsItsFourCorners()
     {
-        MainStage.Start(Wood);
+        MainStage.Start(Fill);
         try
         {
             PlateController plate = Open();
@@ -66,7 +66,7 @@ public class PlateEditorTests
     [Fact]
     public void AHolesEdgeTurnedIntoAnArcOnItsPanelIsAnArcOfThePlate()
     {
-        MainStage.Start(Wood);
+        MainStage.Start(Fill);
         List<string> errors = MainStage.Logged(LogType.Exception);
         try
         {
@@ -79,6 +79,44 @@ public class PlateEditorTests
             // The hole's edges run round it from (500, 300); the last, back along y = 300, is the arc.
             var hole = Assert.Single(plate.mng.info.data.holes);
             Assert.Equal(new[] { 1, 1, 1, 2 }, hole.ls.Select(l => l.pars.Single(p => p.k == "t").v));
+            Assert.Empty(errors);
+            Close();
+        }
+        finally
+        {
+            Time.captureDeltaTime = 0;
+        }
+    }
+
+    // The plate saved with the plates' class "Back plates" chosen in its save dialog, and its upload
+    // confirmed, is listed in that class of the editor's template tab, which still lists the plates'
+    // catalogue and its classes.
+    [Fact]
+    public void APlateSavedInAChosenClassIsListedInIt()
+    {
+        MainStage.Start(Fill);
+        List<string> errors = MainStage.Logged(LogType.Exception);
+        try
+        {
+            Open();
+            MainStage.Click(Object.FindObjectOfType<PlateEditorView>().transform.Find("btn_save").GetComponent<Button>());
+            SavePlateView save = Object.FindObjectOfType<SavePlateView>();
+            MainStage.Click(save.btnSetSaveCatalogue);
+            CatalogueFrameView classes = Object.FindObjectOfType<CatalogueFrameView>();
+            classes.oneDropdown.value = classes.oneDropdown.options.FindIndex(o => o.text == "Back plates");
+            MainStage.Click(classes.btnConfirm);
+            save.inputProjectName.text = "Shelf with holes";
+            MainStage.Click(save.btnSave);
+            FclDesignTests.Until(() => UIMgr.Instance.IsOpen("AffirmFrameView"));
+            PlayerLoop.RunFrames(1);
+            MainStage.Click(AffirmFrameView.Instance.btnConfirm);
+            FclDesignTests.Until(() => UIMgr.Instance.IsOpen("HintInfoView"));
+
+            Send(Object.FindObjectsOfType<UIPlateCtrlGroupItem>().First(i => i.type == PlateGroupType.tab_mb).tog.gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
+            ComponentListView list = Object.FindObjectOfType<UIPlateRight>().GetComponentInChildren<ComponentListView>();
+            Assert.Equal(new[] { "Plates(658)", "Shelf plates(659)", "Back plates(660)" }, list.GetComponentsInChildren<CatalogItem>().Select(c => c.name));
+            MainStage.Click(list.GetComponentsInChildren<CatalogItem>().Single(c => c.name.StartsWith("Back plates")).GetComponent<Toggle>());
+            Assert.Contains("Shelf with holes", list.GetComponentsInChildren<ComponentItem>().Select(i => i.textName.text));
             Assert.Empty(errors);
             Close();
         }
@@ -129,6 +167,13 @@ public class PlateEditorTests
     // The wood finish that a new plate takes (PlateMng.InitMaterial), which the material list holds
     // after the editor's close only when the service has it (App.ExitModelShow reads the list anew).
     static void Wood(DesignService.Server service) => service.Add("component", new { name = "木纹_亚光", cid = 112, remark = "1", thumbnail = "stone.png", storage_path = "stone.zip" });
+
+    // The wood finish and the plates' catalogue (658) with two classes.
+    static void Fill(DesignService.Server service)
+    {
+        Wood(service);
+        service.Add("category", new Config.Catalogue(658, "Plates", 0, null, new List<Config.Catalogue> { new Config.Catalogue(659, "Shelf plates", 658), new Config.Catalogue(660, "Back plates", 658) }));
+    }
 
     static void Send<T>(GameObject target, Vector2 at, ExecuteEvents.EventFunction<T> handler) where T : IEventSystemHandler
     {
