@@ -241,6 +241,8 @@ public class EnterprisePermissionView : UIBase
         togPingPaiGuang_off.isOn = !config.Permission.PingPaiGuang;
         togYunFanAn.isOn = config.Permission.YunFanAn;
         togYunFanAn_off.isOn = !config.Permission.YunFanAn;
+        togYunSuCai.isOn = config.Permission.YunSuCai;
+        togYunSuCai_off.isOn = !config.Permission.YunSuCai;
 
         togArk.isOn = config.Permission.Editor.Ark;
         togWoodDoor.isOn = config.Permission.Editor.WoodDoor;

@@ -12,9 +12,11 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
 {
     public class Main : IDisposable
     {
-        // The user is an enterprise account with room for one child account, as the service keeps it.
+        // The user is an enterprise account with room for one child account, as the service keeps it;
+        // the models', textures' and tiles' roots are the catalogues its permissions list.
         public readonly DesignService.Server Service = MainStage.Start(s =>
         {
+            foreach (var (id, name) in new[] { (1, "Models"), (60, "Textures"), (703, "Tiles") }) s.Add("category", new { id, name });
             s.Add("notice", new { title = "Price list", content = "New prices from May", is_manual = true, add_time = 1700000000, open_time = 0 });
             s.SetInfo("13800000000", new { enterprise = true, max_children = 1 });
         });
@@ -137,6 +139,30 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
         Assert.True(UIMgr.Instance.IsOpen("CreateChildrenAccountView"));
         Assert.Single(accounts.itemList, i => i.gameObject.activeSelf);
         form.btnClose.onClick.Invoke();
+        settings.btnClose.onClick.Invoke();
+    }
+
+    // The enterprise user turns its cloud material off in the account management's permissions and
+    // saves; the permissions opened again read it off.
+    [Fact]
+    public void TheCloudMaterialPermissionSavedOffReadsBackOff()
+    {
+        var settings = Open<AboutAppView>(h => h.btnSZ);
+        MainStage.Click(settings.togZHGL);
+        PlayerLoop.RunFrames(30);
+        settings.zhglView.btnPermission.onClick.Invoke();
+        PlayerLoop.RunFrames(5);
+        var permissions = UnityEngine.Object.FindObjectOfType<EnterprisePermissionView>();
+        MainStage.Click(permissions.togYunSuCai_off);
+        permissions.btnSave.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+        Assert.False(UIMgr.Instance.IsOpen("EnterprisePermissionView"));
+
+        settings.zhglView.btnPermission.onClick.Invoke();
+        PlayerLoop.RunFrames(5);
+        permissions = UnityEngine.Object.FindObjectOfType<EnterprisePermissionView>();
+        Assert.Equal((false, true), (permissions.togYunSuCai.isOn, permissions.togYunSuCai_off.isOn));
+        permissions.btnClose.onClick.Invoke();
         settings.btnClose.onClick.Invoke();
     }
 
