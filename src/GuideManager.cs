@@ -476,6 +476,8 @@ public class GuideManager : SingletonMono<GuideManager>
         // failure.
         CallBack = _CallBack;
         _currGuideLists = _GuideLists;
+        // GuideComplete commits the guide's task as the service lists it.
+        ReqAllTaskList();
         // Always begins at index 0, so guideSteps must be non-empty.
         StartCoroutine(StartGuide(currGuideLists.guideSteps[0]));
     }
@@ -699,6 +701,8 @@ public class GuideManager : SingletonMono<GuideManager>
                     if (isOK)
                     {
                         Debug.Log("任务完成" + guideList.name);
+                        // The categories asked again, so their counts and awards take the task.
+                        ReqTaskCategories();
                         CallBack?.Invoke(true);
                     }
                 });

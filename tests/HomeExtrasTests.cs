@@ -18,6 +18,12 @@ public class HomeExtrasTests
         service.Add("attachment_category", new { id = 70, name = "Basics" });
         service.Add("attachment", new { id = 71, cate_id = 70, title = "Draw a wall", cover = "wall.png", add_time = 1, url = "wall.mp4" });
         service.Add("attachment", new { id = 72, cate_id = 70, title = "Paint a wall", cover = "wall.png", add_time = 2, url = "paint.mp4" });
+        // A basic and an advanced task category, each with one task, whose id is that of a guide of
+        // its list (the basic guides', the advanced guides').
+        service.Add("task_category", new { id = 1, name = "基础任务", award_value = 50, award_enabled = true, visible = true });
+        service.Add("task_category", new { id = 2, name = "进阶任务", award_value = 80, award_enabled = true, visible = true });
+        service.Add("task", new { id = 101, cate_id = 1, enabled = true, perform_count = 1, coin_type = 1, coin_value = 5, empirical_value = 2 });
+        service.Add("task", new { id = 201, cate_id = 2, enabled = true, perform_count = 1, coin_type = 1, coin_value = 8, empirical_value = 3 });
         service.PutFile("honor.png", new Texture2D(16, 16).EncodeToPNG());
         service.PutFile("wall.png", new Texture2D(16, 16).EncodeToPNG());
         service.PutFile("wall.mp4", new byte[] { 1 });
@@ -43,6 +49,90 @@ public class HomeExtrasTests
     {
         AchievementView achievements = Click<AchievementView>(home => home.btnChengJiu);
         Assert.Contains("First design", achievements.GetComponentsInChildren<TaskHonorItem>().Select(i => i.nameText.text));
+    }
+
+    // An honour whose points reach its exp offers itself when the achievements open; collected, it
+    // is reached and its gold is the user's.
+    [Fact]
+    public void AReachedHonourIsCollectedAndGivesItsGold()
+    {
+        MainStage.Start(Fill).Add("honor", new { id = 61, name = "Ten designs", icon = "honor.png", exp = 10, points = 10, coin_type = 0, coin_value = 20 });
+        AchievementView achievements = Click<AchievementView>(home => home.btnChengJiu);
+        Object.FindObjectOfType<GainHonorView>().btnGain.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+        Assert.False(UIMgr.Instance.IsOpen("GainHonorView"));
+        achievements.btnClose.onClick.Invoke();
+        Assert.Equal("20", Balance(profile => profile.textGoldCoin));
+    }
+
+    // The basic tasks' tab lists the service's task under its guide's name; started, its guide runs
+    // on the home page and, done, counts the task done; the category's award is then collected, once,
+    // and its diamonds are the user's.
+    [Fact]
+    public void ABasicTasksGuideCountsItDoneAndItsAwardIsCollected()
+    {
+        GuideTaskItem task = Task(achievements => achievements.togJCRW);
+        Assert.Equal("翻页查看设计工具", task.nameText.text);
+        task.btnStart.onClick.Invoke();
+        PlayerLoop.RunFrames(5);
+        NoviceGuideView guide = Object.FindObjectOfType<NoviceGuideView>();
+        guide.style1.btnNext.onClick.Invoke();
+        PlayerLoop.RunFrames(5);
+        guide.style1.guideMask.btnMask.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+        Assert.False(GuideManager.Instance.IsGuide);
+
+        task = Task(achievements => achievements.togJCRW);
+        AchievementTaskList list = Object.FindObjectOfType<AchievementView>().achievementTaskList;
+        Assert.Equal((true, "1"), (task.textComplete.gameObject.activeSelf, list.completeTaskText.text));
+        list.btnGetAwards.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+        Assert.Equal("50", Object.FindObjectOfType<GainDiamondView>().textAmount.text);
+        Assert.False(list.btnGetAwards.interactable);
+        Object.FindObjectOfType<GainDiamondView>().btnConfirm.onClick.Invoke();
+        Object.FindObjectOfType<AchievementView>().btnClose.onClick.Invoke();
+        Assert.Equal("50", Balance(profile => profile.textDiamondCoin));
+    }
+
+    // The advanced tasks' tab lists its task; its guide ends by opening the teaching videos, which
+    // counts the task done.
+    [Fact]
+    public void AnAdvancedTasksGuideOpensTheTeachingVideosAndCountsItDone()
+    {
+        GuideTaskItem task = Task(achievements => achievements.togJJRW);
+        Assert.Equal("观看教学视频", task.nameText.text);
+        task.btnStart.onClick.Invoke();
+        PlayerLoop.RunFrames(5);
+        NoviceGuideView guide = Object.FindObjectOfType<NoviceGuideView>();
+        guide.style1.btnNext.onClick.Invoke();
+        PlayerLoop.RunFrames(5);
+        guide.style1.guideMask.btnMask.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+        Assert.True(UIMgr.Instance.IsOpen("TeachingView"));
+        Assert.False(GuideManager.Instance.IsGuide);
+        Object.FindObjectOfType<TeachingView>().goHomePageBtn.onClick.Invoke();
+
+        task = Task(achievements => achievements.togJJRW);
+        Assert.Equal((true, "1"), (task.textComplete.gameObject.activeSelf, Object.FindObjectOfType<AchievementView>().achievementTaskList.completeTaskText.text));
+        Object.FindObjectOfType<AchievementView>().btnClose.onClick.Invoke();
+    }
+
+    // The one task that a tab of the achievements lists.
+    static GuideTaskItem Task(System.Func<AchievementView, Toggle> tab)
+    {
+        AchievementView achievements = Click<AchievementView>(home => home.btnChengJiu);
+        MainStage.Click(tab(achievements));
+        PlayerLoop.RunFrames(30);
+        return achievements.achievementTaskList.GetComponentsInChildren<GuideTaskItem>().Single();
+    }
+
+    // A balance that the user's profile, opened from the home page's head, shows.
+    static string Balance(System.Func<CompanyProfileView, Text> balance)
+    {
+        CompanyProfileView profile = Click<CompanyProfileView>(home => home.btnHead);
+        string shown = balance(profile).text;
+        profile.btnClose.onClick.Invoke();
+        return shown;
     }
 
     [Fact]

@@ -9,8 +9,6 @@ namespace DesignService
         {
             // A layout the user never set is an empty one: the caller reads the answer as an object.
             m_Routes["Layout/getLayoutSetting"] = c => Document(c, "layout") ?? new JObject();
-            // The Main stage's guide asks the task categories: the service's own, none until given by Add.
-            m_Routes["Task/getTaskCategories"] = c => new JArray(Items("task_category"));
         }
     }
 }

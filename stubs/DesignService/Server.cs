@@ -123,6 +123,7 @@ namespace DesignService
             AddAccountRoutes();
             AddAlbumRoutes();
             AddShareRoutes();
+            AddTaskRoutes();
         }
 
         /// <summary>Gives the service a user that may sign in (by phone, or by email when the name holds '@').</summary>
