@@ -17,6 +17,10 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
         {
             s.Add("notice", new { title = "Price list", content = "New prices from May", is_manual = true, add_time = 1700000000, open_time = 0 });
             s.SetInfo("13800000000", new { enterprise = true, max_children = 1 });
+            // The industries (a tree) and identities that my profile offers.
+            s.Add("industry", new { id = 1, name = "家居", children = new[] { new { id = 9, parent_id = 1, name = "全屋定制" }, new { id = 10, parent_id = 1, name = "橱柜" } } });
+            s.Add("identity", new { id = 1, name = "设计师" });
+            s.Add("identity", new { id = 2, name = "店长" });
         });
 
         public void Dispose() => Service.Stop();
@@ -106,6 +110,48 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
         PlayerLoop.RunFrames(30);
         Assert.Single(log, l => l.StartsWith("OpenURL: ") && l.Contains("type=coin"));
         UnityEngine.Object.FindObjectOfType<ExternalPayView>().btnClose.onClick.Invoke();
+        settings.btnClose.onClick.Invoke();
+    }
+
+    // My profile offers the service's industries and identities; saved with a business and an
+    // identity chosen, they are the user's as the service answers the user's info again.
+    [Fact]
+    public void MyProfileIsSavedWithAnIndustryAndIdentity()
+    {
+        var settings = Open<AboutAppView>(h => h.btnSZ);
+        MainStage.Click(settings.togWDZL);
+        PlayerLoop.RunFrames(30);
+        WDZLView me = settings.wdzlView;
+        Assert.Equal(new[] { "设计师", "店长" }, me.dropdown_Identity.options.Select(o => o.text));
+        me.dropdown_Business.value = 1;
+        me.dropdown_Identity.value = 1;
+        me.inputPhone.text = "13900001111";
+        me.btnSave.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+
+        Assert.Equal("修改成功", HintInfoView.Instance.textHint.text);
+        BelraDor.UserInfo info = ConfigDataManger.Instance.userInfoStatus.info;
+        Assert.Equal((10, 2, "13900001111"), (info.industry_id, info.identity_id, info.store_phone));
+        Assert.Equal(("家居", "橱柜", "店长"), (me.dropdown_Industry.captionText.text, me.dropdown_Business.captionText.text, me.dropdown_Identity.captionText.text));
+        settings.btnClose.onClick.Invoke();
+    }
+
+    // A suggestion sent from the settings' suggestion tab is taken with thanks, and the form is
+    // cleared.
+    [Fact]
+    public void ASuggestionIsSent()
+    {
+        var settings = Open<AboutAppView>(h => h.btnSZ);
+        MainStage.Click(settings.togJianYi);
+        SuggestFun suggestion = settings.suggestFun;
+        suggestion.inputTitle.text = "Door sizes";
+        suggestion.inputContent.text = "Please allow 2.4 m doors.";
+        suggestion.btnSubmit.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+
+        Assert.Equal("提交成功，感谢您的反馈", HintFrameView.Instance.textHint.text);
+        HintFrameView.Instance.btnConfirm.onClick.Invoke();
+        Assert.Equal("", suggestion.inputTitle.text + suggestion.inputContent.text);
         settings.btnClose.onClick.Invoke();
     }
 

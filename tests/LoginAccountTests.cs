@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -19,6 +20,14 @@ public class LoginAccountTests : IClassFixture<LoginAccountTests.AtLogin>
             s.SetPaid("13800000002", DateTime.Now.AddDays(30));
             s.AddUser("13800000003", "secret1");
             s.Add("apple_recharge", new { identity = "com.MiriVan.DnGI.Activate1", provisional = true });
+            // The login view's cases: a share of a wardrobe, named by the app config.
+            var wardrobe = new ModelClass.FCL { version = 2, frames = new ModelClass.ComponentModel() };
+            wardrobe.frames.SetSize(new Vector3(1200, 2400, 600));
+            s.PutFile("case.json", System.Text.Encoding.UTF8.GetBytes(ZalreRen.JsonHelper.ConvertJson(wardrobe)));
+            s.PutFile("case.png", new Texture2D(16, 16).EncodeToPNG());
+            s.Add("component", new { id = 620, packet_id = 620, mode = 1, name = "Oslo wardrobe", storage_path = "case.json", thumbnail = "case.png" });
+            long share = s.Add("share", new { hash = "c0ffee12", property = new[] { new { id = 620, text = "Oslo wardrobe", image = "case.png" } } });
+            s.AppConfig["case_swiper_url"] = "https://share.example/s?id=" + share + "&hash=c0ffee12";
         });
 
         public AtLogin() { LogOut(); }
@@ -166,6 +175,49 @@ public class LoginAccountTests : IClassFixture<LoginAccountTests.AtLogin>
         Assert.Equal(EStage.Main, StageMgr.Instance.currentStage);
         Assert.True(UIMgr.Instance.IsOpen("HomePageView"));
         LogOut();
+    }
+
+    // The login view's get-code button sends a code to the phone typed: signing in with another code
+    // is refused, with the one sent it reaches Main.
+    [Fact]
+    public void TheLoginViewsCodeSentToThePhoneSignsIn()
+    {
+        Login.inputUserName.text = "13800000000";
+        Login.btnGetVerification.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+        Assert.False(Login.btnGetVerification.gameObject.activeSelf);
+        Login.inputVerification.text = "000000";
+        SignIn("13800000000", "secret1");
+        Assert.Equal("wrong verification code", Hint());
+        Login.inputVerification.text = m_Service.CodeSentTo("13800000000");
+        SignIn("13800000000", "secret1");
+        Assert.Equal(EStage.Main, StageMgr.Instance.currentStage);
+        LogOut();
+        Login.inputVerification.text = "";
+    }
+
+    // The login view's cases list the schemes of the share that the app config names; one opened
+    // shows its wardrobe, before any sign-in.
+    [Fact]
+    public void ACaseOfTheLoginViewOpensItsScheme()
+    {
+        LoginView.Instance.btnCaseShow.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+        ShareDataItem item = UnityEngine.Object.FindObjectOfType<CaseShowView>().uiScroller._itemList.Single().GetComponent<ShareDataItem>();
+        Assert.Equal("Oslo wardrobe", item.text_ProjectName.text);
+        FclDesignTests.Until(() => item.btn_DownLoad.gameObject.activeInHierarchy);
+        item.btn_DownLoad.onClick.Invoke();
+        FclDesignTests.Until(() => UIMgr.Instance.IsOpen("FCLShowView") && !UIMgr.Instance.IsOpen("LoadingView"));
+        FCLShowView shown = UnityEngine.Object.FindObjectOfType<FCLShowView>();
+        Assert.Equal((new Vector3(1200, 2400, 600), EStage.Login), (shown.rootMgc.GetSize, StageMgr.Instance.currentStage));
+
+        shown.CloseButton.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        UnityEngine.Object.FindObjectOfType<CaseShowView>().btnClose.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        Assert.True(Login.gameObject.activeInHierarchy);
     }
 
     // On iOS an unpaid user that signs in is offered the store plan that the service names: the

@@ -32,8 +32,8 @@ namespace DesignService
 
         void AddAccountRoutes()
         {
-            m_Open.UnionWith(new[] { "User/SendPhoneRegisterVerifyCode", "User/SendMailRegisterVerifyCode", "User/Register", "User/ResetPassword" });
-            m_Routes["User/SendPhoneRegisterVerifyCode"] = c => SendCode((string)c.Body["phone"]);
+            m_Open.UnionWith(new[] { "User/SendPhoneRegisterVerifyCode", "User/SendMailRegisterVerifyCode", "User/Register", "User/ResetPassword", "User/SendForceLoginVerifyCode" });
+            m_Routes["User/SendPhoneRegisterVerifyCode"] = m_Routes["User/SendForceLoginVerifyCode"] = c => SendCode((string)c.Body["phone"]);
             m_Routes["User/SendMailRegisterVerifyCode"] = c => SendCode((string)c.Body["email"]);
             // A new account, unpaid as every user of the service, made with the code sent to its phone or mail.
             m_Routes["User/Register"] = c => { NewUser(c.Body); return null; };

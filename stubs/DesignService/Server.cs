@@ -124,6 +124,7 @@ namespace DesignService
             AddAlbumRoutes();
             AddShareRoutes();
             AddTaskRoutes();
+            AddProfileRoutes();
         }
 
         /// <summary>Gives the service a user that may sign in (by phone, or by email when the name holds '@').</summary>
@@ -277,6 +278,8 @@ namespace DesignService
             string password = (string)c.Body["password"];
             if (string.IsNullOrEmpty(name) || string.IsNullOrEmpty(password)) throw new Refusal("account and password are required");
             if (!m_Users.TryGetValue(name, out User user) || user.Password != password) throw new Refusal("wrong account or password");
+            // A code typed in the login view must be the one sent to the account (User/SendForceLoginVerifyCode).
+            if (!string.IsNullOrEmpty((string)c.Body["code"]) && m_Codes.GetValueOrDefault(name) != (string)c.Body["code"]) throw new Refusal("wrong verification code");
             if (c.User != user)
             {
                 string token = Guid.NewGuid().ToString("N");
