@@ -63,6 +63,35 @@ public class FclDesignTests
         ModelViewer.ActivateModelViewer.modelCtrl.Delete(cabinet);
     }
 
+    // A door hung on a cabinet's side and bent along a path in its deform window: each corner type
+    // clicked rebuilds the bend from the door's untouched board, so six edits keep its vertex count.
+    [Fact]
+    public void ADoorBentSixTimesKeepsItsVertexCount()
+    {
+        List<string> errors = Open();
+        FCLDesignCrl fcl = FCLDesignCrl.Instance;
+        ModelGroupCtl cabinet = AddCabinet(fcl);
+        Click(cabinet.boardDic[BoardDirection.左侧板][0]);
+        Pick(fcl, "Doors", "Door");
+        ModelGroupCtl door = Assert.Single(cabinet.GetMGCsForChildOnType(ComponentType.平开门, true, false));
+        Click(door.childMAMs[0]);
+        MeshFilter board = door.childMAMs[0].GetComponent<MeshFilter>();
+        int flat = board.sharedMesh.vertices.Length;
+        fcl.modelInfoWindow.btnDeformed.onClick.Invoke();
+        PlayerLoop.RunFrames(3);
+        BendingPointItem bend = fcl.modelInfoWindow.deformedInfoWindow.bendPointItem;
+        MainStage.Click(bend.togPath);
+        int bent = board.sharedMesh.vertices.Length;
+        Assert.NotEqual(flat, bent);
+        foreach (Toggle corner in new[] { bend.togArcCorner, bend.togCutCorner, bend.togArcUnCorner, bend.togNoneCorner, bend.togArcCorner })
+        {
+            MainStage.Click(corner);
+            Assert.Equal(bent, board.sharedMesh.vertices.Length);
+        }
+        Assert.Empty(errors);
+        ModelViewer.ActivateModelViewer.modelCtrl.Delete(cabinet);
+    }
+
     // The chooser's cloud, local and company tabs are one group: the local tab clicked lists alone
     // the schemes that the start downloaded, not one that the service has published since.
     [Fact]

@@ -261,7 +261,8 @@ namespace UnityEngine
         [NonSerialized] Mesh m_Own;
         public Mesh sharedMesh { get => m_Mesh; set => m_Mesh = value; }
 
-        // As in Unity, reading mesh gives this filter its own copy of a shared mesh.
+        // As in Unity, reading mesh gives this filter its own copy of a mesh it did not make itself
+        // (one assigned to it is shared with whoever holds it), the first time it is read.
         public Mesh mesh
         {
             get
@@ -270,7 +271,7 @@ namespace UnityEngine
                 else if (m_Mesh != m_Own) { Mesh copy = Instantiate(m_Mesh); copy.name = m_Mesh.name + " Instance"; m_Mesh = m_Own = copy; }
                 return m_Mesh;
             }
-            set => m_Mesh = m_Own = value;
+            set => m_Mesh = value;
         }
     }
 }
