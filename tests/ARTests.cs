@@ -7,22 +7,25 @@ using Xunit;
 
 // AR from the home page, on a device that a test gives the AR Foundation stand-in (its session runs
 // and it tracks the floor): ARShowView enters AR, and a catalogue model dragged from its list onto the
-// camera feed stands on the floor where the drop's ray meets it.
+// camera feed stands on the floor where the drop's ray meets it; a finger's first tap on the floor
+// opens the AR info.
 public class ARTests
 {
+    static void Fill(DesignService.Server s)
+    {
+        ARDevice.Give();
+        // The finished products (347) with their sofas (349), holding the service's sofa, whose
+        // model is a bundle holding its component.
+        s.Add("category", new Config.Catalogue(1, "Models", 0, null, new List<Config.Catalogue> { new Config.Catalogue(347, "Finished", 1, null, new List<Config.Catalogue> { new Config.Catalogue(349, "Sofas", 347) }) }));
+        s.PutFile("sofa.bundle", Encoding.UTF8.GetBytes("{ \"\": { \"ModelGroupCtl\": {} } }"));
+        s.PutFile("sofa.png", new Texture2D(16, 16).EncodeToPNG());
+        s.Add("component", new { id = 21L, name = "Sofa", cid = 349, update_time = 1, storage_path = "sofa.bundle", thumbnail = "sofa.png" });
+    }
+
     [Fact]
     public void OnAnARDeviceTheModelDroppedOnTheFeedStandsOnTheFloor()
     {
-        MainStage.Start(s =>
-        {
-            ARDevice.Give();
-            // The finished products (347) with their sofas (349), holding the service's sofa, whose
-            // model is a bundle holding its component.
-            s.Add("category", new Config.Catalogue(1, "Models", 0, null, new List<Config.Catalogue> { new Config.Catalogue(347, "Finished", 1, null, new List<Config.Catalogue> { new Config.Catalogue(349, "Sofas", 347) }) }));
-            s.PutFile("sofa.bundle", Encoding.UTF8.GetBytes("{ \"\": { \"ModelGroupCtl\": {} } }"));
-            s.PutFile("sofa.png", new Texture2D(16, 16).EncodeToPNG());
-            s.Add("component", new { id = 21L, name = "Sofa", cid = 349, update_time = 1, storage_path = "sofa.bundle", thumbnail = "sofa.png" });
-        });
+        MainStage.Start(Fill);
         List<string> errors = MainStage.Logged(LogType.Exception);
         Time.captureDeltaTime = 0.1f;
         try
@@ -55,6 +58,35 @@ public class ARTests
         {
             Time.captureDeltaTime = 0;
         }
+    }
+
+    // Entered anew, AR's first tap of a finger on the floor in the camera feed sets the scene there
+    // and opens the AR info panel (its light and size); the user then leaves AR.
+    [Fact]
+    public void TheFirstTapOnTheFloorOpensTheARInfo()
+    {
+        MainStage.Start(Fill);
+        if (UIMgr.Instance.IsOpen("ARShowView")) Leave();
+        UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnAR.onClick.Invoke();
+        PlayerLoop.RunFrames(5);
+        var tap = new PointerEventData(EventSystem.current) { position = new Vector2(Screen.width, Screen.height) / 2, pointerId = 0 };
+        GameObject feed = ModelViewer.ActivateModelViewer.cameraEvents.gameObject;
+        ExecuteEvents.Execute(feed, tap, ExecuteEvents.pointerDownHandler);
+        ExecuteEvents.Execute(feed, tap, ExecuteEvents.pointerUpHandler);
+        PlayerLoop.RunFrames(2);
+
+        Assert.True(UIMgr.Instance.IsOpen("ARInfoView"));
+        Assert.Equal(ARManager.Instance.GetARRaycastPointForScreenPoint(tap.position), ARManager.Instance.spawnedObject.transform.position);
+        Leave();
+    }
+
+    // The AR view's close button, confirmed.
+    static void Leave()
+    {
+        UIMgr.Instance.GetUI("ARShowView").GetComponent<ARShowView>().btnClose.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
     }
 }
 

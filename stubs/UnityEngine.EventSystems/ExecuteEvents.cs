@@ -39,8 +39,11 @@ namespace UnityEngine.EventSystems
         public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
         {
             if (target == null) return false;
-            // A mouse pointer event (ids -1 to -3) happens where the mouse is.
+            // A mouse pointer event (ids -1 to -3) happens where the mouse is; a finger's (id 0 and up)
+            // press touches the screen where it happens, until its release.
             if (eventData is PointerEventData pointer && pointer.pointerId < 0) Input.mousePosition = pointer.position;
+            else if (eventData is PointerEventData finger && (typeof(T) == typeof(IPointerDownHandler) || typeof(T) == typeof(IPointerUpHandler)))
+                Input.Finger(finger.pointerId, finger.position, typeof(T) == typeof(IPointerDownHandler));
             var handlers = new List<T>();
             foreach (Component c in target.GetComponents<Component>())
                 if (c is T h && (!(c is Behaviour b) || b.isActiveAndEnabled)) handlers.Add(h);

@@ -1,4 +1,6 @@
-// Stand-in for UnityEngine.Input: no input device, so no key, button or touch is ever reported; the mouse is where the last mouse pointer event was.
+// Stand-in for UnityEngine.Input: no input device, so no key or button is ever reported; the mouse is where the last mouse pointer event was, and a finger touches the screen from its pointer down to its pointer up.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public enum KeyCode
@@ -30,8 +32,10 @@ namespace UnityEngine
     public static partial class Input
     {
         public static Vector3 mousePosition { get; internal set; }
-        public static int touchCount => 0;
-        public static Touch[] touches => new Touch[0];
+        // The fingers on the screen: none but those that a test's own finger pointer events (id 0 and up) put down.
+        static readonly List<Touch> s_Touches = new List<Touch>();
+        public static int touchCount => s_Touches.Count;
+        public static Touch[] touches => s_Touches.ToArray();
         public static Touch GetTouch(int index) => touches[index];
         public static bool multiTouchEnabled { get; set; }
         public static bool anyKeyDown => false;
@@ -47,5 +51,12 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => false;
         public static bool GetMouseButtonUp(int button) => false;
         public static float GetAxis(string axisName) => 0f;
+
+        // A finger put down where its pointer down happens, or lifted by its pointer up.
+        internal static void Finger(int id, Vector2 position, bool down)
+        {
+            s_Touches.RemoveAll(t => t.fingerId == id);
+            if (down) s_Touches.Add(new Touch { fingerId = id, position = position, phase = TouchPhase.Began });
+        }
     }
 }
