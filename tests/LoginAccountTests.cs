@@ -1,5 +1,8 @@
 using System;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
+using Vuplex.WebView;
 using Xunit;
 
 // The accounts at the login view: the program is run to Main as one play session (MainStage) and
@@ -19,12 +22,22 @@ public class LoginAccountTests : IClassFixture<LoginAccountTests.AtLogin>
             s.SetPaid("13800000002", DateTime.Now.AddDays(30));
             s.AddUser("13800000003", "secret1");
             s.Add("apple_recharge", new { identity = "com.MiriVan.DnGI.Activate1", provisional = true });
+            // A reseller's enterprise account (paid) with two shops, and the made-to-measure scheme
+            // that its shop's page binds a photo to.
+            s.AddUser("13800000004", "secret1");
+            s.SetPaid("13800000004", DateTime.Now.AddDays(30));
+            s.SetInfo("13800000004", new { enterprise = true });
+            s.SetSellevel("13800000004", new { sellevel_token = "t4", shop_url = Shop + "1", shop_list = new[] {
+                new { shopId = 1, shopCode = "N1", shopName = "North", shop_url = Shop + "1" }, new { shopId = 2, shopCode = "S2", shopName = "South", shop_url = Shop + "2" } } });
+            FclDesignTests.Fill(s);
         });
 
         public AtLogin() { LogOut(); }
 
         public void Dispose() => Service.Stop();
     }
+
+    const string Shop = "https://shop.homeplanner.example/";
 
     readonly DesignService.Server m_Service;
 
@@ -166,6 +179,49 @@ public class LoginAccountTests : IClassFixture<LoginAccountTests.AtLogin>
         Assert.Equal(EStage.Main, StageMgr.Instance.currentStage);
         Assert.True(UIMgr.Instance.IsOpen("HomePageView"));
         LogOut();
+    }
+
+    // A reseller's account chooses the second of its shops at sign-in and reaches Main with that
+    // shop's page open, which the home page's shop button opens again. The page's message to bind a
+    // photo has the user pick a scheme for it; its message for the photo's scheme opens that scheme.
+    [Fact]
+    public void AResellerChoosesAShopAtSignInAndItsPageBindsAPhotoToASchemeThatItOpens()
+    {
+        Host.TypeLogin(Login, "13800000004", "secret1");
+        Host.Run(1000, null, () => UIMgr.Instance.IsOpen("SellevelLoginView"));
+        var errors = MainStage.Logged(LogType.Exception);
+        SellevelLoginView shops = UnityEngine.Object.FindObjectOfType<SellevelLoginView>();
+        Assert.Equal(new[] { "North", "South" }, shops.shopItems.Select(i => i.textName.text));
+        MainStage.Click(shops.shopItems[1].togSelect);
+        shops.btnConfirm.onClick.Invoke();
+        Host.Run(1000, null, () => UIMgr.Instance.IsOpen("HomePageView"));
+        PlayerLoop.RunFrames(5);
+        Assert.Equal(Shop + "2", UnityEngine.Object.FindObjectOfType<CanvasWebViewPrefab>().InitialUrl);
+
+        UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnShangCheng.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        CanvasWebViewPrefab shop = UnityEngine.Object.FindObjectOfType<CanvasWebViewPrefab>();
+        Assert.Equal(Shop + "2", shop.InitialUrl);
+        var page = (StandInWebView)shop.WebView;
+        page.Emit("{\"code\":2,\"result\":{\"id\":7}}");
+        PlayerLoop.RunFrames(2);
+        ComSelectView select = UnityEngine.Object.FindObjectOfType<ComSelectView>();
+        MainStage.Click(select.uiMultiScroller._itemList.Single(i => i.GetComponent<CatalogComItem>().textName.text == "Wardrobe").GetComponent<Toggle>());
+        select.btnConfirm.onClick.Invoke();
+        Host.Run(100, null, () => UIMgr.Instance.IsOpen("HintFrameView"));
+        PlayerLoop.RunFrames(1);
+        Hint();
+        Assert.True(shop.gameObject.activeSelf);
+
+        page.Emit("{\"code\":3,\"result\":{\"id\":7}}");
+        FclDesignTests.Until(() => UIMgr.Instance.IsOpen("FCLDesignView"));
+        Assert.Equal(500, FCLDesignCrl.Instance.fclConfig.id);
+        UIMgr.Instance.GetUI("FCLDesignView").GetComponent<FCLDesignView>().CloseButton.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        (UIMgr.Instance.IsOpen("SaveAffirmFrameView") ? SaveAffirmFrameView.Instance.btnCancel : AffirmFrameView.Instance.btnConfirm).onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        LogOut();
+        Assert.Empty(errors);
     }
 
     // On iOS an unpaid user that signs in is offered the store plan that the service names: the

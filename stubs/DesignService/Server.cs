@@ -30,6 +30,7 @@ namespace DesignService
             public bool Paid;
             // The user's balances and other standing that the service works out (diamond_coin, gold_coin, ...).
             public JObject Status = new JObject { ["diamond_coin"] = 0, ["gold_coin"] = 0 };
+            public JObject Sellevel; // a reseller's shops, token and urls (SetSellevel); null for other users
         }
 
         readonly object m_Lock = new object();
@@ -123,6 +124,7 @@ namespace DesignService
             AddAccountRoutes();
             AddAlbumRoutes();
             AddShareRoutes();
+            AddResellerRoutes();
         }
 
         /// <summary>Gives the service a user that may sign in (by phone, or by email when the name holds '@').</summary>
@@ -289,7 +291,8 @@ namespace DesignService
         {
             ["info"] = user.Info,
             ["status"] = new JObject(user.Status) { ["activated"] = user.Paid },
-            ["is_sellevel"] = 0
+            ["is_sellevel"] = user.Sellevel == null ? 0 : 1,
+            ["sellevel"] = user.Sellevel
         };
 
         object UpdateProfile(Call c)

@@ -42,8 +42,11 @@ namespace Vuplex.WebView
         Task WaitForNextPageLoadToFinish();
     }
 
-    /// <summary>The web view: a page load is reported as started and finished on the next frame.</summary>
-    internal sealed class StandInWebView : IWebView
+    /// <summary>
+    /// The web view: a page load is reported as started and finished on the next frame. The page
+    /// itself is outside: only a test's own Emit sends the program a message, as the page's script would.
+    /// </summary>
+    public sealed class StandInWebView : IWebView
     {
         public event EventHandler<EventArgs<string>> MessageEmitted;
         public event EventHandler<ProgressChangedEventArgs> LoadProgressChanged;
@@ -57,6 +60,7 @@ namespace Vuplex.WebView
         internal StandInWebView(string url) { this.url = url; loading = true; }
 
         public void PostMessage(string message) { posted.Add(message); }
+        public void Emit(string message) => MessageEmitted?.Invoke(this, new EventArgs<string>(message));
         public Task WaitForNextPageLoadToFinish() => pageLoad.Task;
 
         internal void Step(object sender)
