@@ -262,7 +262,8 @@ public class CommonLibraryView : UIBase
 
     /// <summary>
     /// Before any request, this checks that something is selected and that the plan space can hold
-    /// the selection. With plan_count 8, max 10 and 3 selected, the download is refused.
+    /// the selection. With plan_count 8, max 10 and 3 selected, the download is refused; with no
+    /// space info yet (none before the session's first upload), no limit is checked.
     /// </summary>
     void Down()
     {
@@ -274,7 +275,7 @@ public class CommonLibraryView : UIBase
             });
             return;
         }
-        if (selectComponent.Count + ConfigDataManger.Instance.planSpaceInfo.plan_count > ConfigDataManger.Instance.planSpaceInfo.max_plan_count)
+        if (ConfigDataManger.Instance.planSpaceInfo != null && selectComponent.Count + ConfigDataManger.Instance.planSpaceInfo.plan_count > ConfigDataManger.Instance.planSpaceInfo.max_plan_count)
         {
             UIMgr.Instance.Open("HintFrameView", false, obj =>
            {

@@ -28,6 +28,13 @@ public class HomeLibraryTests
         // (mode 1) in its own packet, as the program saves a scheme.
         service.Add("component", new { id = 510, packet_id = 510, mode = 1, name = "My wardrobe", cid = 86, user_id = 1L, owner = true, update_time = 1, storage_path = "wardrobe.json", thumbnail = "scene.png" });
         service.Add("component", new { name = "Sample living room", cid = 409, update_time = 1, storage_path = "scene.json", thumbnail = "scene.png" });
+        // The model tab's column cabinets and plates, and a model of the library's sofas, at 20 gold
+        // coins, with the user's gold.
+        service.Add("category", new Catalogue(85, "列柜"));
+        service.Add("category", new Catalogue(658, "板件"));
+        service.Add("category", new Catalogue(1, "Models", 0, null, new List<Catalogue> { new Catalogue(347, "Finished", 1, null, new List<Catalogue> { new Catalogue(349, "Sofas", 347) }) }));
+        service.Add("component", new { id = 520, name = "Oak chair", cid = 349, gold_coin = 20, update_time = 1, storage_path = "scene.json", thumbnail = "scene.png" });
+        service.SetStatus("13800000000", new { gold_coin = 30 });
         // The user's renders that the assets' album lists: a standard one and a panorama.
         service.Add("render", new { user_id = 1L, name = "Living room render", render_type = 0, status = 2 });
         service.Add("render", new { user_id = 1L, name = "Bedroom panorama", render_type = 1, status = 2 });
@@ -62,6 +69,32 @@ public class HomeLibraryTests
         MainStage.Start(Schemes);
         ScenarioPlanView library = Click<CloudTankView>(home => home.btnYunZiYuan).scenarioPlanView;
         Assert.Contains("Sample living room", library.GetComponentsInChildren<CommonLibraryItem>().Select(i => i.currBC?.name));
+    }
+
+    // The library of a model catalogue, opened from the assets' model tab, lists the catalogue's
+    // models; one ticked is bought for its gold coins and downloaded, and shows as downloaded.
+    [Fact]
+    public void ALibraryModelOfAnAssetsCatalogueIsBoughtAndDownloaded()
+    {
+        MainStage.Start(Schemes);
+        List<string> errors = MainStage.Logged(LogType.Exception);
+        MyAssetsView assets = Click<MyAssetsView>(home => home.btnZiChan);
+        MainStage.Click(assets.togModel);
+        foreach (long id in new long[] { 347, 349 })
+            MainStage.TurnOn(assets.catalogComView.GetComponentsInChildren<CatalogItem>().Single(i => i.currCata?.id == id).togOnClick);
+        assets.catalogComView.btnLibrary.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+        var library = Object.FindObjectOfType<CommonLibraryView>();
+        System.Func<CommonLibraryItem> chair = () => library.GetComponentsInChildren<CommonLibraryItem>().Single(i => i.currBC.name == "Oak chair");
+        MainStage.Click(chair().togSelect);
+        library.btnDown.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
+        FclDesignTests.Until(() => ConfigDataManger.Instance._localComponentDic.ContainsKey(520) && !UIMgr.Instance.IsOpen("DownComponentView"));
+        Assert.True(chair().objAlreadyDownloaded.activeSelf);
+        Assert.Empty(errors);
+        library.btnClose.onClick.Invoke();
+        MainStage.Click(assets.togSheme);
     }
 
     // A keyword lists the catalogues whose models hold it, with their counts; the one picked lists

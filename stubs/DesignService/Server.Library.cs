@@ -1,4 +1,4 @@
-// Stand-in for the program's design service: the cloud library, the service's own components shown a page at a time.
+// Stand-in for the program's design service: the cloud library, the service's own components shown a page at a time, bought and counted in the user's plan space.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,7 +20,36 @@ namespace DesignService
                 int size = (int?)c.Body["pagesize"] ?? 0;
                 return PageOf(found, c, size <= 0 ? Math.Max(found.Count, 1) : size);
             };
+            // Components of the library bought into the user's directory_id (0: their own
+            // catalogue): their gold_coin is spent from the user's gold, they join its backpack and
+            // are answered to be downloaded.
+            m_Routes["Material/buyGlobalComponent"] = c =>
+            {
+                List<JObject> bought = c.Body["id"].Select(id => Item("component", (long)id, c)).ToList();
+                long price = bought.Sum(i => (long?)i["gold_coin"] ?? 0), gold = (long)c.User.Status["gold_coin"];
+                if (price > gold) throw new Refusal("not enough gold coins");
+                c.User.Status["gold_coin"] = gold - price;
+                long directory = (long?)c.Body["directory_id"] ?? 0;
+                JObject purchase = Save("purchase", new JObject { ["component_id"] = new JArray(bought.Select(i => i["id"])), ["directory_id"] = directory }, c);
+                return new JObject
+                {
+                    ["id"] = purchase["id"], ["piece"] = bought.Count, ["used_coin"] = price, ["balance"] = gold - price, ["download_list"] = purchase["component_id"],
+                    ["components"] = new JArray(bought.Select(i => directory == 0 ? i : new JObject(i) { ["directory_id"] = directory }))
+                };
+            };
+            // The user's plan space: its own components and those it bought, of its allowance
+            // (max_plan_count, given by a test's SetStatus; none given, no limit).
+            m_Routes["Material/GetComponentsNumber"] = c => new JObject
+            {
+                ["plan_count"] = Items("component").Count(i => Owns(c, i)) + Bought(c).Count,
+                ["max_plan_count"] = c.User.Status["max_plan_count"] ?? int.MaxValue
+            };
         }
+
+        HashSet<long> Bought(Call c) => new HashSet<long>(Items("purchase").Where(p => Owns(c, p)).SelectMany(p => p["component_id"]).Select(id => (long)id));
+
+        // The service's components at a price are in a user's backpack once bought; the others are everyone's.
+        bool InBackpack(Call c, JObject item) => ((long?)item["gold_coin"] ?? 0) == 0 || item["user_id"] != null || Bought(c).Contains((long)item["id"]);
 
         // A page of a list; the rest goes in the envelope beside the result.
         class Page

@@ -75,7 +75,7 @@ namespace DesignService
 
                 ["Material/getCategoryList"] = c => new JObject { ["tree"] = new JArray(Items("category")) },
                 ["Material/GetBasicComponents"] = c => new JArray(Items("component").Where(i => (bool?)i["basic"] == true)),
-                ["Material/getComponents"] = c => new JArray(Items("component").Where(i => Visible(c, i) && InCategory(i, (long?)c.Body["cateid"] ?? 0))),
+                ["Material/getComponents"] = c => new JArray(Items("component").Where(i => Visible(c, i) && InBackpack(c, i) && InCategory(i, (long?)c.Body["cateid"] ?? 0))),
                 ["Material/GetSpecifiedComponents"] = c => new JArray(c.Body["component_id"].Select(id => Item("component", (long)id, c))),
                 ["Material/getComponentItem"] = c => Item("component", (long?)c.Body["mid"] ?? 0, c),
                 ["Material/UploadComponentItem"] = UploadComponent,
@@ -83,7 +83,6 @@ namespace DesignService
                 ["Material/RemarkComponentItem"] = c => { Mine("component", (long)c.Body["id"], c).Merge(c.Body); return null; },
                 ["Material/DeleteComponentsItem"] = c => Remove("component", (long)c.Body["id"], c),
                 ["Material/getProperties"] = c => Item("component", (long)c.Body["component_id"], c)["property"] ?? new JArray(),
-                ["Material/GetComponentsNumber"] = c => new JObject { ["plan_count"] = Items("component").Count(i => Owns(c, i)) },
 
                 ["album/getAlbumList"] = c => new JArray(Items("album").Where(i => Owns(c, i))),
                 ["album/saveAlbumItem"] = c => Save("album", c.Body, c),
