@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Config;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -8,12 +9,17 @@ using Xunit;
 public class HomeExtrasTests
 {
     // A region and a brand of a sub-category, an honour, and two teaching videos of a category; each
-    // test's fill gives the same ids again, so the service keeps one of each.
+    // test's fill gives the same ids again, so the service keeps one of each. The brand, in the
+    // region, is a second user's, open to the members it agrees to, with a sofa among its products.
     static void Fill(DesignService.Server service)
     {
         service.Add("region", new { id = 11, name = "Hangzhou", sname = "Hangzhou", level = 2, pinyin = "hangzhou" });
         service.Add("brand_category", new { id = 900, name = "Sofas", children = new[] { new { id = 901, name = "Leather", parent_id = 900 } } });
-        service.Add("brand", new { id = 55, sellerId = 55, sellerName = "Oak House", cate_id = new[] { 901 } });
+        service.AddUser("13900000000", "secret2");
+        service.SetPaid("13900000000", System.DateTime.Now.AddDays(30));
+        service.SetBrand("13900000000", new { id = 55, sellerId = 55, sellerName = "Oak House", cate_id = new[] { 901 }, city = 11, permission = 1 });
+        service.Add("category", new Catalogue(1, "Models", 0, null, new List<Catalogue> { new Catalogue(347, "Finished", 1, null, new List<Catalogue> { new Catalogue(349, "Sofas", 347) }) }));
+        service.Add("component", new { name = "Oak sofa", cid = 349, seller_id = 55, thumbnail = "wall.png", storage_path = "wall.mp4" });
         service.Add("honor", new { id = 60, name = "First design", icon = "honor.png", exp = 10, points = 3 });
         service.Add("attachment_category", new { id = 70, name = "Basics" });
         service.Add("attachment", new { id = 71, cate_id = 70, title = "Draw a wall", cover = "wall.png", add_time = 1, url = "wall.mp4" });
@@ -36,6 +42,84 @@ public class HomeExtrasTests
     {
         BrandListView brands = Click<BrandListView>(home => home.btnPPG);
         Assert.Equal(new[] { "Oak House" }, brands.uiMultiScroller._itemList.Select(i => i.GetComponent<BrandInfoItem>().currInfo.sellerName));
+    }
+
+    // The place button's picker: a name typed lists the places that hold it, and the one picked is
+    // the brand list's place, whose brands it lists.
+    [Fact]
+    public void APlacePickedInTheBrandHallListsItsBrands()
+    {
+        BrandListView brands = Click<BrandListView>(home => home.btnPPG);
+        brands.btnLocation.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        AreaSelectView places = Object.FindObjectOfType<AreaSelectView>();
+        places.inputSearch.text = "Hang";
+        places.scrollRectAreas.content.GetComponentsInChildren<Button>().First(b => b.GetComponentInChildren<Text>().text == "Hangzhou").onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+        Assert.Equal("Hangzhou", brands.btnLocation.transform.Find("Text").GetComponent<Text>().text);
+        Assert.Equal(new[] { "Oak House" }, brands.uiMultiScroller._itemList.Select(i => i.GetComponent<BrandInfoItem>().currInfo.sellerName));
+        brands.btnClose.onClick.Invoke();
+    }
+
+    // A user asks for access to the brand from the brand hall. Its owner, signed in, agrees in the
+    // brand's pavilion, finds the user among the members and removes it, saves the brand open to
+    // all, which the pavilion shows, and lists the brand's products in the library.
+    [Fact]
+    public void ABrandsOwnerAgreesToARequestRemovesTheMemberAndOpensTheBrand()
+    {
+        BrandListView brands = Click<BrandListView>(home => home.btnPPG);
+        MainStage.Click(brands.uiMultiScroller._itemList.Select(i => i.GetComponent<BrandInfoItem>()).First(i => i.currInfo.sellerName == "Oak House").togSelect);
+        PlayerLoop.RunFrames(30);
+        Assert.Equal("Oak House", brands.textBrandName.text);
+        brands.btnApplyPermission.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+        brands.btnClose.onClick.Invoke();
+        try
+        {
+            SignIn("13900000000", "secret2");
+            BrandPavilionView pavilion = Click<BrandPavilionView>(home => home.btnPPG);
+            System.Func<IEnumerable<AccessibleItemCtl>> rows = () => pavilion.uiScroller._itemList.Select(i => i.GetComponent<AccessibleItemCtl>());
+            AccessibleItemCtl request = rows().Single();
+            Assert.Equal("13800000000", request.phoneText.text);
+            MainStage.Click(request.btnAgree);
+            PlayerLoop.RunFrames(30);
+            MainStage.Click(pavilion.togAlreadyPermission);
+            PlayerLoop.RunFrames(30);
+            MainStage.Click(rows().Single(m => m.phoneText.text == "13800000000").btnClose);
+            PlayerLoop.RunFrames(30);
+            MainStage.Click(pavilion.togApplyPermission);
+            MainStage.Click(pavilion.togAlreadyPermission);
+            PlayerLoop.RunFrames(30);
+            Assert.Empty(rows());
+
+            MainStage.Click(pavilion.togOpen);
+            pavilion.btnSave.onClick.Invoke();
+            PlayerLoop.RunFrames(2);
+            AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
+            PlayerLoop.RunFrames(30);
+            // The brand answered is shown again: open to all, its members masked.
+            Assert.True(pavilion.rectMask.gameObject.activeSelf);
+            pavilion.btnOpenProduct.onClick.Invoke();
+            PlayerLoop.RunFrames(30);
+            Assert.Equal(new[] { "Oak sofa" }, Object.FindObjectOfType<CommonLibraryView>().GetComponentsInChildren<CommonLibraryItem>().Select(i => i.currBC.name));
+            Object.FindObjectOfType<CommonLibraryView>().btnClose.onClick.Invoke();
+            pavilion.btnClose.onClick.Invoke();
+            pavilion = Click<BrandPavilionView>(home => home.btnPPG);
+            Assert.Equal(("Oak House", true, false), (pavilion.textBrandName.text, pavilion.togOpen.isOn, pavilion.btnSave.interactable));
+            pavilion.btnClose.onClick.Invoke();
+        }
+        finally
+        {
+            SignIn("13800000000", "secret1");
+        }
+    }
+
+    // The user logs out from the settings and signs in with another account, to its home page.
+    static void SignIn(string name, string password)
+    {
+        LoginAccountTests.LogOut();
+        LoginAccountTests.SignIn(name, password);
+        PlayerLoop.RunFrames(5);
     }
 
     [Fact]

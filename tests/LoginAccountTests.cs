@@ -32,7 +32,7 @@ public class LoginAccountTests : IClassFixture<LoginAccountTests.AtLogin>
 
     static LoginViewCtl Login => LoginView.Instance.loginViewCtl;
 
-    static void SignIn(string name, string password)
+    internal static void SignIn(string name, string password)
     {
         Assert.Equal(EStage.Login, StageMgr.Instance.currentStage);
         Host.TypeLogin(Login, name, password);
@@ -68,7 +68,7 @@ public class LoginAccountTests : IClassFixture<LoginAccountTests.AtLogin>
         PlayerLoop.RunFrames(2);
     }
 
-    static void LogOut()
+    internal static void LogOut()
     {
         About().btnQuit.onClick.Invoke();
         PlayerLoop.RunFrames(2);

@@ -68,8 +68,6 @@ namespace DesignService
                 ["Layout/setLayoutSetting"] = c => Document(c, "layout", c.Body),
                 ["Enterprise/GetGlobalRights"] = c => Document(c, "rights"),
                 ["Enterprise/UpdateGlobalRights"] = c => Document(c, "rights", c.Body),
-                ["Brand/getMyAssociatedBrandItem"] = c => Document(c, "brand"),
-                ["Brand/updateMyAssociatedBrandItem"] = c => Document(c, "brand", c.Body),
                 ["Notice/getNoticeList"] = c => new JArray(Items("notice")),
                 ["Notice/getNoticeItem"] = c => { JObject n = Item("notice", (long)c.Body["notice_id"], c); n["open_time"] = Now(); return n; },
 
@@ -122,6 +120,7 @@ namespace DesignService
             AddAccountRoutes();
             AddAlbumRoutes();
             AddShareRoutes();
+            AddBrandRoutes();
         }
 
         /// <summary>Gives the service a user that may sign in (by phone, or by email when the name holds '@').</summary>
