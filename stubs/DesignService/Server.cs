@@ -69,14 +69,12 @@ namespace DesignService
                 ["Layout/setLayoutSetting"] = c => Document(c, "layout", c.Body),
                 ["Enterprise/GetGlobalRights"] = c => Document(c, "rights"),
                 ["Enterprise/UpdateGlobalRights"] = c => Document(c, "rights", c.Body),
-                ["Brand/getMyAssociatedBrandItem"] = c => Document(c, "brand"),
-                ["Brand/updateMyAssociatedBrandItem"] = c => Document(c, "brand", c.Body),
                 ["Notice/getNoticeList"] = c => new JArray(Items("notice")),
                 ["Notice/getNoticeItem"] = c => { JObject n = Item("notice", (long)c.Body["notice_id"], c); n["open_time"] = Now(); return n; },
 
                 ["Material/getCategoryList"] = c => new JObject { ["tree"] = new JArray(Items("category")) },
                 ["Material/GetBasicComponents"] = c => new JArray(Items("component").Where(i => (bool?)i["basic"] == true)),
-                ["Material/getComponents"] = c => new JArray(Items("component").Where(i => Visible(c, i) && InCategory(i, (long?)c.Body["cateid"] ?? 0))),
+                ["Material/getComponents"] = c => new JArray(Items("component").Where(i => Visible(c, i) && InBackpack(c, i) && InCategory(i, (long?)c.Body["cateid"] ?? 0))),
                 ["Material/GetSpecifiedComponents"] = c => new JArray(c.Body["component_id"].Select(id => Item("component", (long)id, c))),
                 ["Material/getComponentItem"] = c => Item("component", (long?)c.Body["mid"] ?? 0, c),
                 ["Material/UploadComponentItem"] = UploadComponent,
@@ -84,7 +82,6 @@ namespace DesignService
                 ["Material/RemarkComponentItem"] = c => { Mine("component", (long)c.Body["id"], c).Merge(c.Body); return null; },
                 ["Material/DeleteComponentsItem"] = c => Remove("component", (long)c.Body["id"], c),
                 ["Material/getProperties"] = c => Item("component", (long)c.Body["component_id"], c)["property"] ?? new JArray(),
-                ["Material/GetComponentsNumber"] = c => new JObject { ["plan_count"] = Items("component").Count(i => Owns(c, i)) },
 
                 ["album/getAlbumList"] = c => new JArray(Items("album").Where(i => Owns(c, i)).OrderByDescending(i => (long?)i["sort_id"] ?? 0)),
                 ["album/saveAlbumItem"] = c => Save("album", c.Body, c),
@@ -128,6 +125,7 @@ namespace DesignService
             AddTaskRoutes();
             AddProfileRoutes();
             AddResellerRoutes();
+            AddBrandRoutes();
         }
 
         /// <summary>Gives the service a user that may sign in (by phone, or by email when the name holds '@').</summary>
