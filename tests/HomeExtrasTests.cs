@@ -157,13 +157,7 @@ public class HomeExtrasTests
     {
         GuideTaskItem task = Task(achievements => achievements.togJCRW);
         Assert.Equal("翻页查看设计工具", task.nameText.text);
-        task.btnStart.onClick.Invoke();
-        PlayerLoop.RunFrames(5);
-        NoviceGuideView guide = Object.FindObjectOfType<NoviceGuideView>();
-        guide.style1.btnNext.onClick.Invoke();
-        PlayerLoop.RunFrames(5);
-        guide.style1.guideMask.btnMask.onClick.Invoke();
-        PlayerLoop.RunFrames(30);
+        Follow(task);
         Assert.False(GuideManager.Instance.IsGuide);
 
         task = Task(achievements => achievements.togJCRW);
@@ -185,13 +179,7 @@ public class HomeExtrasTests
     {
         GuideTaskItem task = Task(achievements => achievements.togJJRW);
         Assert.Equal("观看教学视频", task.nameText.text);
-        task.btnStart.onClick.Invoke();
-        PlayerLoop.RunFrames(5);
-        NoviceGuideView guide = Object.FindObjectOfType<NoviceGuideView>();
-        guide.style1.btnNext.onClick.Invoke();
-        PlayerLoop.RunFrames(5);
-        guide.style1.guideMask.btnMask.onClick.Invoke();
-        PlayerLoop.RunFrames(30);
+        Follow(task);
         Assert.True(UIMgr.Instance.IsOpen("TeachingView"));
         Assert.False(GuideManager.Instance.IsGuide);
         Object.FindObjectOfType<TeachingView>().goHomePageBtn.onClick.Invoke();
@@ -208,6 +196,18 @@ public class HomeExtrasTests
         MainStage.Click(tab(achievements));
         PlayerLoop.RunFrames(30);
         return achievements.achievementTaskList.GetComponentsInChildren<GuideTaskItem>().Single();
+    }
+
+    // A task started and its guide followed as the user does: past its message, then on the button it points at.
+    static void Follow(GuideTaskItem task)
+    {
+        task.btnStart.onClick.Invoke();
+        PlayerLoop.RunFrames(5);
+        NoviceGuideView guide = Object.FindObjectOfType<NoviceGuideView>();
+        guide.style1.btnNext.onClick.Invoke();
+        PlayerLoop.RunFrames(5);
+        guide.style1.guideMask.btnMask.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
     }
 
     // A balance that the user's profile, opened from the home page's head, shows.

@@ -93,12 +93,7 @@ public class HouseDesignTests
     [Fact]
     public void TheSaveMenusQuoteListsTheRoomsSurfacesAndSavesThemAsAWorkbook()
     {
-        MainStage.Start(s => s.Add("category", new { id = 408, name = "Schemes", children = new[] { new { id = 409, name = "Homes", pid = 408 } } }));
-        CloseEditor();
-        EditorView view = OpenEditor(out HouseEditorControlMng editor);
-        List<string> errors = MainStage.Logged(LogType.Exception, LogType.Error);
-        DrawRoom(view, editor);
-        Send(view.transform.Find("uiright/event_save/event_ui").gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
+        EditorView view = SaveMenu(out List<string> errors);
         MainStage.Click(view.transform.Find("uisavemask/btn_baojia").GetComponent<Button>());
 
         var quote = UIMgr.Instance.GetUI("HouseOfferPriceView").GetComponent<HouseOfferPriceView>();
@@ -125,12 +120,7 @@ public class HouseDesignTests
     [Fact]
     public void TheSaveDialogsDatePickerSetsTheInstallDate()
     {
-        MainStage.Start(s => s.Add("category", new { id = 408, name = "Schemes", children = new[] { new { id = 409, name = "Homes", pid = 408 } } }));
-        CloseEditor();
-        EditorView view = OpenEditor(out HouseEditorControlMng editor);
-        List<string> errors = MainStage.Logged(LogType.Exception, LogType.Error);
-        DrawRoom(view, editor);
-        Send(view.transform.Find("uiright/event_save/event_ui").gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
+        EditorView view = SaveMenu(out List<string> errors);
         view.transform.Find("uisavemask/btn_save").GetComponent<Button>().onClick.Invoke();
         var dialog = UIMgr.Instance.GetUI("SceneSaveProjectView").GetComponent<SceneSaveProjectView>();
         dialog.btnDateSelect.onClick.Invoke();
@@ -140,6 +130,18 @@ public class HouseDesignTests
         Assert.Empty(errors);
         dialog.btnCancle.onClick.Invoke();
         CloseEditor();
+    }
+
+    // The save menu of a room drawn in the editor opened anew, and the errors logged from the opening on.
+    static EditorView SaveMenu(out List<string> errors)
+    {
+        MainStage.Start(s => s.Add("category", new { id = 408, name = "Schemes", children = new[] { new { id = 409, name = "Homes", pid = 408 } } }));
+        CloseEditor();
+        EditorView view = OpenEditor(out HouseEditorControlMng editor);
+        errors = MainStage.Logged(LogType.Exception, LogType.Error);
+        DrawRoom(view, editor);
+        Send(view.transform.Find("uiright/event_save/event_ui").gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
+        return view;
     }
 
     // The editor left by its exit button, unsaved changes dropped, when a test left it open.
