@@ -1,4 +1,4 @@
-// Stand-in for the program's design service: an enterprise user's child accounts (their schemes, the diamonds given to them, their deletion) and the diamonds changed to gold.
+// Stand-in for the program's design service: an enterprise user's child accounts (their schemes, the diamonds given to them, their deletion) and the diamonds changed to gold; a user's balances credited and spent (Credit, Spend).
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -27,7 +27,7 @@ namespace DesignService
                 User child = Child(c, "user_id");
                 int amount = (int?)c.Body["amount"] ?? 0;
                 TakeDiamonds(c.User, amount);
-                child.Status["diamond_coin"] = (int)child.Status["diamond_coin"] + amount;
+                Credit(child, "diamond_coin", amount);
                 return null;
             };
             // Diamonds changed to gold at the app config's rate: the record of the change with both balances.
@@ -35,10 +35,9 @@ namespace DesignService
             {
                 int value = (int?)c.Body["value"] ?? 0;
                 int gold = value * ((int?)AppConfig["diamond_to_gold_conversion_rate"] ?? 0);
-                TakeDiamonds(c.User, value);
-                c.User.Status["gold_coin"] = (int)c.User.Status["gold_coin"] + gold;
+                int diamonds = TakeDiamonds(c.User, value);
                 JObject change = Save("diamond_to_gold", new JObject { ["goldcoin"] = gold, ["diamoncoin"] = value }, c);
-                return new JObject(change) { ["diamond_balance"] = c.User.Status["diamond_coin"], ["gold_balance"] = c.User.Status["gold_coin"] };
+                return new JObject(change) { ["diamond_balance"] = diamonds, ["gold_balance"] = Credit(c.User, "gold_coin", gold) };
             };
         }
 
@@ -47,10 +46,19 @@ namespace DesignService
             m_Users.Values.FirstOrDefault(u => (long?)u.Info["parent_id"] == (long)c.User.Info["id"] && (long?)u.Info["id"] == (long?)c.Body[field])
             ?? throw new Refusal("no such child account");
 
-        static void TakeDiamonds(User user, int amount)
+        // Diamonds given or changed: a positive amount, no more than the user's own; answers what is left.
+        static int TakeDiamonds(User user, int amount) =>
+            amount <= 0 ? throw new Refusal("not enough diamonds") : Spend(user, "diamond_coin", amount, "not enough diamonds");
+
+        // Adds to the user's balance of that kind (diamond_coin, gold_coin); answers the new balance.
+        static int Credit(User user, string balance, int amount)
         {
-            if (amount <= 0 || amount > (int)user.Status["diamond_coin"]) throw new Refusal("not enough diamonds");
-            user.Status["diamond_coin"] = (int)user.Status["diamond_coin"] - amount;
+            user.Status[balance] = ((int?)user.Status[balance] ?? 0) + amount;
+            return (int)user.Status[balance];
         }
+
+        // Takes from the user's balance of that kind, refused past it; answers the new balance.
+        static int Spend(User user, string balance, int amount, string refusal) =>
+            amount > ((int?)user.Status[balance] ?? 0) ? throw new Refusal(refusal) : Credit(user, balance, -amount);
     }
 }

@@ -26,14 +26,12 @@ namespace DesignService
             m_Routes["Material/buyGlobalComponent"] = c =>
             {
                 List<JObject> bought = c.Body["id"].Select(id => Item("component", (long)id, c)).ToList();
-                long price = bought.Sum(i => (long?)i["gold_coin"] ?? 0), gold = (long)c.User.Status["gold_coin"];
-                if (price > gold) throw new Refusal("not enough gold coins");
-                c.User.Status["gold_coin"] = gold - price;
+                int price = bought.Sum(i => (int?)i["gold_coin"] ?? 0), balance = Spend(c.User, "gold_coin", price, "not enough gold coins");
                 long directory = (long?)c.Body["directory_id"] ?? 0;
                 JObject purchase = Save("purchase", new JObject { ["component_id"] = new JArray(bought.Select(i => i["id"])), ["directory_id"] = directory }, c);
                 return new JObject
                 {
-                    ["id"] = purchase["id"], ["piece"] = bought.Count, ["used_coin"] = price, ["balance"] = gold - price, ["download_list"] = purchase["component_id"],
+                    ["id"] = purchase["id"], ["piece"] = bought.Count, ["used_coin"] = price, ["balance"] = balance, ["download_list"] = purchase["component_id"],
                     ["components"] = new JArray(bought.Select(i => directory == 0 ? i : new JObject(i) { ["directory_id"] = directory }))
                 };
             };

@@ -37,7 +37,7 @@ namespace DesignService
                     throw new Refusal("the award of category " + category["id"] + " can't be collected");
                 m_Awarded.Add(UserKey(c, category));
                 int amount = (int?)category["award_value"] ?? 0;
-                return new JObject { ["amount"] = amount, ["balance"] = Credit(c, "diamond_coin", amount) };
+                return new JObject { ["amount"] = amount, ["balance"] = Credit(c.User, "diamond_coin", amount) };
             };
             // An honour (the service's own, its points as given) whose points reach its exp: reached, as a
             // notice read is marked opened, its coins given (coin_type 1 diamonds, else gold); the honours.
@@ -46,7 +46,7 @@ namespace DesignService
                 JObject honor = Item("honor", (long)c.Body["id"], c);
                 if ((bool?)honor["reached"] == true || ((int?)honor["points"] ?? 0) < ((int?)honor["exp"] ?? 0)) throw new Refusal("honour " + honor["id"] + " is not reached");
                 honor["reached"] = true;
-                Credit(c, (int?)honor["coin_type"] == 1 ? "diamond_coin" : "gold_coin", (int?)honor["coin_value"] ?? 0);
+                Credit(c.User, (int?)honor["coin_type"] == 1 ? "diamond_coin" : "gold_coin", (int?)honor["coin_value"] ?? 0);
                 return new JArray(Items("honor"));
             };
         }
@@ -72,13 +72,6 @@ namespace DesignService
                 ["completed_task"] = tasks.Count(Done),
                 ["reached"] = m_Awarded.Contains(UserKey(c, category))
             };
-        }
-
-        // Adds to the user's balance of that kind; answers the new balance.
-        int Credit(Call c, string balance, int amount)
-        {
-            c.User.Status[balance] = ((int?)c.User.Status[balance] ?? 0) + amount;
-            return (int)c.User.Status[balance];
         }
     }
 }
