@@ -61,14 +61,15 @@ public class ARTests
     }
 
     // Entered anew, AR's first tap of a finger on the floor in the camera feed sets the scene there
-    // and opens the AR info panel (its light and size); the user then leaves AR.
+    // and opens the AR info panel at the scene's full size and the light as it was; 150 typed as the
+    // size makes the scene one and a half times as big; the user then leaves AR.
     [Fact]
     public void TheFirstTapOnTheFloorOpensTheARInfo()
     {
         MainStage.Start(Fill);
-        if (UIMgr.Instance.IsOpen("ARShowView")) Leave();
-        UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnAR.onClick.Invoke();
-        PlayerLoop.RunFrames(5);
+        Enter();
+        Light light = ARManager.Instance.arRoot.GetComponentInChildren<Light>();
+        float intensity = light.intensity;
         var tap = new PointerEventData(EventSystem.current) { position = new Vector2(Screen.width, Screen.height) / 2, pointerId = 0 };
         GameObject feed = ModelViewer.ActivateModelViewer.cameraEvents.gameObject;
         ExecuteEvents.Execute(feed, tap, ExecuteEvents.pointerDownHandler);
@@ -76,8 +77,23 @@ public class ARTests
         PlayerLoop.RunFrames(2);
 
         Assert.True(UIMgr.Instance.IsOpen("ARInfoView"));
-        Assert.Equal(ARManager.Instance.GetARRaycastPointForScreenPoint(tap.position), ARManager.Instance.spawnedObject.transform.position);
+        Transform scene = ARManager.Instance.spawnedObject.transform;
+        Assert.Equal(ARManager.Instance.GetARRaycastPointForScreenPoint(tap.position), scene.position);
+        Assert.Equal(Vector3.one, scene.localScale);
+        Assert.Equal(intensity, light.intensity);
+        ARInfoView info = UIMgr.Instance.GetUI("ARInfoView").GetComponent<ARInfoView>();
+        info.inputPreValue.text = "150";
+        info.inputPreValue.onEndEdit.Invoke("150");
+        Assert.Equal(Vector3.one * 1.5f, scene.localScale);
         Leave();
+    }
+
+    // AR entered from the home page, left first if a test before left it open.
+    static void Enter()
+    {
+        if (UIMgr.Instance.IsOpen("ARShowView")) Leave();
+        UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnAR.onClick.Invoke();
+        PlayerLoop.RunFrames(5);
     }
 
     // The AR view's close button, confirmed.
