@@ -88,6 +88,31 @@ public class ARTests
         Leave();
     }
 
+    // Entered anew, the sofa dragged by a finger from the finished products' list onto the floor in the
+    // feed sets the scene where the finger is lifted and opens the AR info panel; the user then leaves AR.
+    [Fact]
+    public void TheModelDraggedByAFingerOntoTheFloorOpensTheARInfo()
+    {
+        MainStage.Start(Fill);
+        Enter();
+        ARShowView view = UIMgr.Instance.GetUI("ARShowView").GetComponent<ARShowView>();
+        ComponentItem sofa = null;
+        FclDesignTests.Until(() => (sofa = System.Array.Find(view.GetComponentsInChildren<ComponentItem>(), i => i.textName.text == "Sofa")) != null);
+        // Unity's input module lifts the finger before it ends the drag.
+        Vector2 drop = new Vector2(Screen.width * 0.4f, Screen.height * 0.3f);
+        var drag = new PointerEventData(EventSystem.current) { position = new Vector2(1700, 500), delta = new Vector2(-30, 0), pointerId = 0 };
+        ExecuteEvents.Execute(sofa.gameObject, drag, ExecuteEvents.pointerDownHandler);
+        ExecuteEvents.Execute(sofa.gameObject, drag, ExecuteEvents.beginDragHandler);
+        drag.position = drop;
+        ExecuteEvents.Execute(sofa.gameObject, drag, ExecuteEvents.dragHandler);
+        ExecuteEvents.Execute(sofa.gameObject, drag, ExecuteEvents.pointerUpHandler);
+        ExecuteEvents.Execute(sofa.gameObject, drag, ExecuteEvents.endDragHandler);
+        FclDesignTests.Until(() => UIMgr.Instance.IsOpen("ARInfoView"));
+
+        Assert.Equal(ARManager.Instance.GetARRaycastPointForScreenPoint(drop), ARManager.Instance.spawnedObject.transform.position);
+        Leave();
+    }
+
     // AR entered from the home page, left first if a test before left it open.
     static void Enter()
     {

@@ -40,10 +40,10 @@ namespace UnityEngine.EventSystems
         {
             if (target == null) return false;
             // A mouse pointer event (ids -1 to -3) happens where the mouse is; a finger's (id 0 and up)
-            // press touches the screen where it happens, until its release.
+            // press touches the screen where it happens, its drag moves the touch, and its release lifts it.
             if (eventData is PointerEventData pointer && pointer.pointerId < 0) Input.mousePosition = pointer.position;
-            else if (eventData is PointerEventData finger && (typeof(T) == typeof(IPointerDownHandler) || typeof(T) == typeof(IPointerUpHandler)))
-                Input.Finger(finger.pointerId, finger.position, typeof(T) == typeof(IPointerDownHandler));
+            else if (eventData is PointerEventData finger && (typeof(T) == typeof(IPointerDownHandler) || typeof(T) == typeof(IDragHandler) || typeof(T) == typeof(IPointerUpHandler)))
+                Input.Finger(finger.pointerId, finger.position, finger.delta, typeof(T) == typeof(IPointerDownHandler) ? TouchPhase.Began : typeof(T) == typeof(IDragHandler) ? TouchPhase.Moved : TouchPhase.Ended);
             var handlers = new List<T>();
             foreach (Component c in target.GetComponents<Component>())
                 if (c is T h && (!(c is Behaviour b) || b.isActiveAndEnabled)) handlers.Add(h);

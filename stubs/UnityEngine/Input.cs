@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Input: no input device, so no key or button is ever reported; the mouse is where the last mouse pointer event was, and a finger touches the screen from its pointer down to its pointer up.
+// Stand-in for UnityEngine.Input: no input device, so no key or button is ever reported; the mouse is where the last mouse pointer event was, and a finger touches the screen from its pointer down, moves with its drag, and is reported ended in the frame of its pointer up.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -34,8 +34,9 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; internal set; }
         // The fingers on the screen: none but those that a test's own finger pointer events (id 0 and up) put down.
         static readonly List<Touch> s_Touches = new List<Touch>();
-        public static int touchCount => s_Touches.Count;
-        public static Touch[] touches => s_Touches.ToArray();
+        static int s_Frame;
+        public static int touchCount => Fingers().Count;
+        public static Touch[] touches => Fingers().ToArray();
         public static Touch GetTouch(int index) => touches[index];
         public static bool multiTouchEnabled { get; set; }
         public static bool anyKeyDown => false;
@@ -52,11 +53,31 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) => false;
         public static float GetAxis(string axisName) => 0f;
 
-        // A finger put down where its pointer down happens, or lifted by its pointer up.
-        internal static void Finger(int id, Vector2 position, bool down)
+        // A finger lifted is reported, ended, until the frame of its release is over.
+        static List<Touch> Fingers()
         {
-            s_Touches.RemoveAll(t => t.fingerId == id);
-            if (down) s_Touches.Add(new Touch { fingerId = id, position = position, phase = TouchPhase.Began });
+            if (s_Frame != Time.frameCount) s_Touches.RemoveAll(t => t.phase == TouchPhase.Ended);
+            s_Frame = Time.frameCount;
+            return s_Touches;
+        }
+
+        // A finger put down where its pointer down happens (Began), moved by its drag (Moved), or lifted
+        // by its pointer up where its drag left it (Ended).
+        internal static void Finger(int id, Vector2 position, Vector2 delta, TouchPhase phase)
+        {
+            int i = Fingers().FindIndex(t => t.fingerId == id);
+            if (phase == TouchPhase.Began)
+            {
+                if (i >= 0) s_Touches.RemoveAt(i);
+                s_Touches.Add(new Touch { fingerId = id, position = position, phase = phase });
+            }
+            else if (i >= 0 && s_Touches[i].phase != TouchPhase.Ended)
+            {
+                Touch touch = s_Touches[i];
+                if (phase == TouchPhase.Moved) { touch.position = position; touch.deltaPosition = delta; }
+                touch.phase = phase;
+                s_Touches[i] = touch;
+            }
         }
     }
 }
