@@ -232,9 +232,10 @@ public class LoginAccountTests : IClassFixture<LoginAccountTests.AtLogin>
         Assert.True(Login.gameObject.activeInHierarchy);
     }
 
-    // A reseller's account chooses the second of its shops at sign-in and reaches Main with that
-    // shop's page open, which the home page's shop button opens again. The page's message to bind a
-    // photo has the user pick a scheme for it; its message for the photo's scheme opens that scheme.
+    // A reseller's account, offered its shops with none picked and Confirm disabled, chooses the
+    // second of them at sign-in and reaches Main with that shop's page open, which the home page's
+    // shop button opens again. The page's message to bind a photo has the user pick a scheme for it;
+    // its message for the photo's scheme opens that scheme.
     [Fact]
     public void AResellerChoosesAShopAtSignInAndItsPageBindsAPhotoToASchemeThatItOpens()
     {
@@ -243,6 +244,8 @@ public class LoginAccountTests : IClassFixture<LoginAccountTests.AtLogin>
         var errors = MainStage.Logged(LogType.Exception);
         SellevelLoginView shops = UnityEngine.Object.FindObjectOfType<SellevelLoginView>();
         Assert.Equal(new[] { "North", "South" }, shops.shopItems.Select(i => i.textName.text));
+        PlayerLoop.RunFrames(2);
+        Assert.Equal((false, false), (shops.shopItems.Any(i => i.togSelect.isOn), shops.btnConfirm.interactable));
         MainStage.Click(shops.shopItems[1].togSelect);
         shops.btnConfirm.onClick.Invoke();
         Host.Run(1000, null, () => UIMgr.Instance.IsOpen("HomePageView"));
