@@ -127,9 +127,9 @@ public class AIToolTests
         Assert.Empty(errors);
     }
 
-    // The user's power card opens the power plans: the month's on opening, the day's on the day tab,
-    // each with its price; the month tab again, its second plan chosen is ordered, and the order, not
-    // paid, is told so when the pay panel is closed.
+    // The user's power card opens the power plans: the month's on opening, its price for the quantity
+    // 1 shown, the day's on the day tab, each with its price; the month tab again, its second plan
+    // chosen is ordered, and the order, not paid, is told so when the pay panel is closed.
     [Fact]
     public void ThePlansOfEachPeriodAreListedAndOneChosenIsOrdered()
     {
@@ -141,7 +141,7 @@ public class AIToolTests
         string Plans() => string.Join(",", view.Find("plans").GetComponentsInChildren<UIAIExpandItem>().Select(i => i.transform.Find("titleTxt").GetComponent<TextMeshProUGUI>().text));
         string Price() => view.Find("priceTxt").GetComponent<TextMeshProUGUI>().text;
         FclDesignTests.Until(() => Plans() == "Month pass,Season pass");
-        Assert.Equal("￥30", Price());
+        Assert.Equal(("￥30", "1"), (Price(), view.Find("payNumInput").GetComponent<TMP_InputField>().text));
         Assert.False(view.Find("payGo").gameObject.activeSelf);
         MainStage.Click(view.Find("dayToggle"));
         FclDesignTests.Until(() => Plans() == "Day pass");
