@@ -103,6 +103,8 @@ public class WDZLView : MonoBehaviour {
             names.Add(identityDatas[i].name);
         }
         RefreshDropDownList(dropdown_Identity, names);
+
+        InitDropDowns();
     }
 
     private void OnIndustryChanged(int index)

@@ -146,7 +146,8 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
     }
 
     // My profile offers the service's industries and identities; saved with a business and an
-    // identity chosen, they are the user's as the service answers the user's info again.
+    // identity chosen, they are the user's as the service answers the user's info again, and the
+    // profile opened again shows them.
     [Fact]
     public void MyProfileIsSavedWithAnIndustryAndIdentity()
     {
@@ -164,6 +165,12 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
         Assert.Equal("修改成功", HintInfoView.Instance.textHint.text);
         BelraDor.UserInfo info = ConfigDataManger.Instance.userInfoStatus.info;
         Assert.Equal((10, 2, "13900001111"), (info.industry_id, info.identity_id, info.store_phone));
+        Assert.Equal(("家居", "橱柜", "店长"), (me.dropdown_Industry.captionText.text, me.dropdown_Business.captionText.text, me.dropdown_Identity.captionText.text));
+        settings.btnClose.onClick.Invoke();
+        settings = Open<AboutAppView>(h => h.btnSZ);
+        MainStage.Click(settings.togWDZL);
+        PlayerLoop.RunFrames(30);
+        me = settings.wdzlView;
         Assert.Equal(("家居", "橱柜", "店长"), (me.dropdown_Industry.captionText.text, me.dropdown_Business.captionText.text, me.dropdown_Identity.captionText.text));
         settings.btnClose.onClick.Invoke();
     }
