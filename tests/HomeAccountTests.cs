@@ -336,3 +336,27 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
         return form;
     }
 }
+
+// A child account signed in on a fresh start (the program's first sign-in, as its own play session)
+// has the rights that its enterprise saved: the enterprise's messages off and its wood door editor
+// off, the home page hides the message centre and disables the wood door's buttons.
+public class ChildAccountTests
+{
+    [Fact]
+    public void AChildSignedInHasItsEnterprisesPermissions()
+    {
+        MainStage.Start(s =>
+        {
+            long enterprise = s.AddUser("13900000000", "secret1");
+            s.SetInfo("13900000000", new { enterprise = true, max_children = 1 });
+            s.SetInfo("13800000000", new { is_child = true, parent_id = enterprise });
+            var rights = new BelraDor.EnterpriseConfig();
+            rights.Permission.XiaoXi = false;
+            rights.Permission.Editor.WoodDoor = false;
+            s.SetRights("13900000000", new BelraDor.JsonStrData(rights));
+        });
+        HomePageView home = UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>();
+        Assert.Equal(ConfigDataManger.UserType.子账号, ConfigDataManger.Instance.GetUserType());
+        Assert.Equal((false, false, false), (home.btnMessage.gameObject.activeSelf, home.woodDoorButton._btnBig.interactable, home.woodDoorButton._btnLittle.interactable));
+    }
+}

@@ -30,6 +30,12 @@ namespace DesignService
             lock (m_Lock) m_Users[name].Status.Merge(JObject.FromObject(status));
         }
 
+        /// <summary>Gives an enterprise user's rights as its permissions view saves them (Enterprise/UpdateGlobalRights).</summary>
+        public void SetRights(string name, object rights)
+        {
+            lock (m_Lock) m_Documents[m_Users[name].Info["id"] + "/rights"] = JToken.FromObject(rights);
+        }
+
         void AddAccountRoutes()
         {
             m_Open.UnionWith(new[] { "User/SendPhoneRegisterVerifyCode", "User/SendMailRegisterVerifyCode", "User/Register", "User/ResetPassword", "User/SendForceLoginVerifyCode" });

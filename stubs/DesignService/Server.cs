@@ -67,7 +67,8 @@ namespace DesignService
                 ["User/setConfig"] = c => Document(c, "config", new JObject { ["config"] = c.Body }),
                 ["Layout/getLayoutSetting"] = c => Document(c, "layout"),
                 ["Layout/setLayoutSetting"] = c => Document(c, "layout", c.Body),
-                ["Enterprise/GetGlobalRights"] = c => Document(c, "rights"),
+                // A child account (parent_id) has its enterprise's rights.
+                ["Enterprise/GetGlobalRights"] = c => m_Documents.GetValueOrDefault(((long?)c.User.Info["parent_id"] ?? (long)c.User.Info["id"]) + "/rights"),
                 ["Enterprise/UpdateGlobalRights"] = c => Document(c, "rights", c.Body),
                 ["Notice/getNoticeList"] = c => new JArray(Items("notice")),
                 ["Notice/getNoticeItem"] = c => { JObject n = Item("notice", (long)c.Body["notice_id"], c); n["open_time"] = Now(); return n; },
@@ -128,14 +129,15 @@ namespace DesignService
             AddBrandRoutes();
         }
 
-        /// <summary>Gives the service a user that may sign in (by phone, or by email when the name holds '@').</summary>
-        public void AddUser(string name, string password)
+        /// <summary>Gives the service a user that may sign in (by phone, or by email when the name holds '@'); returns its id.</summary>
+        public long AddUser(string name, string password)
         {
             lock (m_Lock)
             {
                 var info = new JObject { ["id"] = m_NextId++, ["type"] = 1, ["fullname"] = name, ["avatar"] = "", ["add_time"] = Now(), ["degree"] = new JObject { ["degree"] = 0 }, ["store_pic"] = new JArray() };
                 info[name.Contains("@") ? "email" : "phone"] = name;
                 m_Users[name] = new User { Password = password, Info = info };
+                return (long)info["id"];
             }
         }
 
