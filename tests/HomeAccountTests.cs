@@ -146,7 +146,8 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
     }
 
     // My profile offers the service's industries and identities; saved with a business and an
-    // identity chosen, they are the user's as the service answers the user's info again.
+    // identity chosen, they are the user's as the service answers the user's info again, and the
+    // profile opened again shows them.
     [Fact]
     public void MyProfileIsSavedWithAnIndustryAndIdentity()
     {
@@ -164,6 +165,12 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
         Assert.Equal("修改成功", HintInfoView.Instance.textHint.text);
         BelraDor.UserInfo info = ConfigDataManger.Instance.userInfoStatus.info;
         Assert.Equal((10, 2, "13900001111"), (info.industry_id, info.identity_id, info.store_phone));
+        Assert.Equal(("家居", "橱柜", "店长"), (me.dropdown_Industry.captionText.text, me.dropdown_Business.captionText.text, me.dropdown_Identity.captionText.text));
+        settings.btnClose.onClick.Invoke();
+        settings = Open<AboutAppView>(h => h.btnSZ);
+        MainStage.Click(settings.togWDZL);
+        PlayerLoop.RunFrames(30);
+        me = settings.wdzlView;
         Assert.Equal(("家居", "橱柜", "店长"), (me.dropdown_Industry.captionText.text, me.dropdown_Business.captionText.text, me.dropdown_Identity.captionText.text));
         settings.btnClose.onClick.Invoke();
     }
@@ -327,5 +334,29 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
         PlayerLoop.RunFrames(5);
         Assert.True(form.btnConfirm.interactable);
         return form;
+    }
+}
+
+// A child account signed in on a fresh start (the program's first sign-in, as its own play session)
+// has the rights that its enterprise saved: the enterprise's messages off and its wood door editor
+// off, the home page hides the message centre and disables the wood door's buttons.
+public class ChildAccountTests
+{
+    [Fact]
+    public void AChildSignedInHasItsEnterprisesPermissions()
+    {
+        MainStage.Start(s =>
+        {
+            long enterprise = s.AddUser("13900000000", "secret1");
+            s.SetInfo("13900000000", new { enterprise = true, max_children = 1 });
+            s.SetInfo("13800000000", new { is_child = true, parent_id = enterprise });
+            var rights = new BelraDor.EnterpriseConfig();
+            rights.Permission.XiaoXi = false;
+            rights.Permission.Editor.WoodDoor = false;
+            s.SetRights("13900000000", new BelraDor.JsonStrData(rights));
+        });
+        HomePageView home = UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>();
+        Assert.Equal(ConfigDataManger.UserType.子账号, ConfigDataManger.Instance.GetUserType());
+        Assert.Equal((false, false, false), (home.btnMessage.gameObject.activeSelf, home.woodDoorButton._btnBig.interactable, home.woodDoorButton._btnLittle.interactable));
     }
 }
