@@ -92,7 +92,8 @@ public class CadTests
     }
 
     // The ruler settings' label colour opens the colour panel, where blue set on its RGB page and
-    // confirmed is the labels' colour; the settings confirmed, the user's config keeps it.
+    // confirmed is the labels' colour; the settings confirmed, the user's config keeps it and the
+    // drawn rulers, each showing its length, take it.
     [Fact]
     public void TheRulersLabelColourPickedInTheColourPanelIsKept()
     {
@@ -110,6 +111,9 @@ public class CadTests
         Assert.Equal(Color.blue, view.setRulerInfo.btnLabelColor.GetComponent<UnityEngine.UI.Image>().color);
         view.setRulerInfo.btnAffirm.onClick.Invoke();
         Assert.Equal("0,0,255,255", ConfigDataManger.Instance.userConfig.cADRulerData.colorInfo);
+        // The front view's drawn width ruler shows the cabinet's width, its label and line in blue.
+        MarkBase width = view.drawCadPage.cadFront.rulerLineLists[0].GetComponent<MarkBase>();
+        Assert.Equal(("1200", Color.blue, Color.blue), (width.ValueText.text, width.ValueText.color, width.transform.Find("line").GetComponent<UnityEngine.UI.Image>().color));
         Assert.Empty(errors);
         view.btnClose.onClick.Invoke();
         ModelViewer.ActivateModelViewer.modelCtrl.Delete(frame);
