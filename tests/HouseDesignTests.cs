@@ -115,8 +115,9 @@ public class HouseDesignTests
         CloseEditor();
     }
 
-    // The save dialog's date button opens the date picker on today's date, whose confirm sets
-    // that date as the scheme's install date in the dialog.
+    // The save dialog's date button opens the date picker on today's date; its year list dragged up
+    // by 1.7 items snaps to the item nearest its centre, two years on, whose confirm sets that date
+    // as the scheme's install date in the dialog, and the scheme saved on this device keeps it.
     [Fact]
     public void TheSaveDialogsDatePickerSetsTheInstallDate()
     {
@@ -125,10 +126,32 @@ public class HouseDesignTests
         var dialog = UIMgr.Instance.GetUI("SceneSaveProjectView").GetComponent<SceneSaveProjectView>();
         dialog.btnDateSelect.onClick.Invoke();
         PlayerLoop.RunFrames(2);
-        UIMgr.Instance.GetUI("DateSelectView").GetComponent<DateSelectView>().btnAffirm.onClick.Invoke();
-        Assert.Equal((DateTime.Now.ToString("yyyy-M-d"), false), (dialog.inputInstallTime.text, UIMgr.Instance.IsOpen("DateSelectView")));
+        var picker = UIMgr.Instance.GetUI("DateSelectView").GetComponent<DateSelectView>();
+        GameObject years = picker.mLoopListViewYear.gameObject;
+        float item = ((RectTransform)picker.mLoopListViewYear.GetShownItemByIndex(1).transform).rect.height;
+        Send(years, Vector2.zero, ExecuteEvents.beginDragHandler);
+        Send(years, new Vector2(0, item * 1.2f), ExecuteEvents.dragHandler);
+        Send(years, new Vector2(0, item * 1.7f), ExecuteEvents.endDragHandler);
+        picker.btnAffirm.onClick.Invoke();
+        DateTime now = DateTime.Now;
+        string date = (now.Year + 2) + "-" + now.Month + "-" + now.Day;
+        Assert.Equal((date, false), (dialog.inputInstallTime.text, UIMgr.Instance.IsOpen("DateSelectView")));
+        dialog.inputProjectName.text = "Dated home";
+        // Saved on this device only, its upload declined, once the thumbnail is taken a second on.
+        Time.captureDeltaTime = 0.1f;
+        try
+        {
+            dialog.btnSave.onClick.Invoke();
+            RunUntil(() => UIMgr.Instance.IsOpen("AffirmFrameView"));
+        }
+        finally
+        {
+            Time.captureDeltaTime = 0;
+        }
+        PlayerLoop.RunFrames(1);
+        AffirmFrameView.Instance.btnCancel.onClick.Invoke();
+        Assert.Equal(date, ConfigDataManger.Instance.GetLocalComponentForCID(409).Single(c => c.name == "Dated home").install_date);
         Assert.Empty(errors);
-        dialog.btnCancle.onClick.Invoke();
         CloseEditor();
     }
 

@@ -1,7 +1,8 @@
-// Stand-in for SuperScrollView: a looping list that shows three items from a first index, built by the caller's item callback; no scrolling is drawn.
+// Stand-in for SuperScrollView: a looping list that shows three items from a first index, built by the caller's item callback; a drag scrolls it an item's height at a time and its release snaps to the item nearest the centre; no scrolling is drawn.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 namespace SuperScrollView
 {
@@ -11,7 +12,7 @@ namespace SuperScrollView
         internal string prefabName;
     }
 
-    public partial class LoopListView2 : MonoBehaviour
+    public partial class LoopListView2 : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         const int ShownCount = 3;
 
@@ -22,7 +23,11 @@ namespace SuperScrollView
         readonly List<LoopListViewItem2> pool = new List<LoopListViewItem2>();
         Func<LoopListView2, int, LoopListViewItem2> onGetItemByIndex;
         int itemTotalCount;
+        int firstIndex;
         bool snapPending;
+        // The pointer's last position in a drag, and how far the shown items are dragged up past the first one.
+        Vector2 dragAt;
+        float dragged;
 
         public int ShownItemCount => shown.Count;
 
@@ -69,6 +74,7 @@ namespace SuperScrollView
                 pool.Add(old);
             }
             shown.Clear();
+            firstIndex = firstItemIndex;
             for (int i = 0; i < ShownCount; i++)
             {
                 int index = firstItemIndex + i;
@@ -87,6 +93,33 @@ namespace SuperScrollView
         public int GetIndexInShownItemList(LoopListViewItem2 item)
         {
             return shown.IndexOf(item);
+        }
+
+        float ItemHeight => ((RectTransform)shown[0].transform).rect.height;
+
+        public void OnBeginDrag(PointerEventData eventData)
+        {
+            dragAt = eventData.position;
+            snapPending = false;
+        }
+
+        // Dragging up brings the next items in: each item's height dragged moves the first shown index on by one.
+        public void OnDrag(PointerEventData eventData)
+        {
+            dragged += eventData.position.y - dragAt.y;
+            dragAt = eventData.position;
+            int passed = Mathf.FloorToInt(dragged / ItemHeight);
+            dragged -= passed * ItemHeight;
+            if (passed != 0) RefreshAllShownItemWithFirstIndex(firstIndex + passed);
+        }
+
+        // Released, the list snaps to the item nearest its centre: the middle one, or the next past half its height.
+        public void OnEndDrag(PointerEventData eventData)
+        {
+            OnDrag(eventData);
+            if (dragged > ItemHeight / 2) RefreshAllShownItemWithFirstIndex(firstIndex + 1);
+            dragged = 0;
+            snapPending = true;
         }
 
         void Update()
