@@ -495,10 +495,22 @@ public class SkyBoxView : UIBase
 
     public void SetPoints()
     {
+        ZalreRen.UITools.DestroyList(ref pointTemps);
+        if (allData == null) return;
+        foreach (var d in allData)
+        {
+            if (d.GetID != currData.GetID)
+            {
+                PointTemp obj = Instantiate(pointTemp.transform, objPoints.transform).GetComponent<PointTemp>();
+                obj.Init(d, thisCamera, OnPointSelected);
+                pointTemps.Add(obj);
+            }
+        }
     }
 
     private void OnPointSelected(SkyBoxData data)
     {
-        Init(allData, data, null);
+        // A copy, as Init clears allData before it fills it from the list given.
+        Init(new List<SkyBoxData>(allData), data, null);
     }
 }

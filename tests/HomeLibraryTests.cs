@@ -43,7 +43,8 @@ public class HomeLibraryTests
         long lake = service.Add("component", new { name = "Lake house", cid = 409, user_id = 1L, owner = true, update_time = 1, storage_path = "scene.json", thumbnail = "scene.png" });
         service.PutFile("render.jpg", new Texture2D(64, 32).EncodeToJPG());
         service.PutFile("top.jpg", new Texture2D(120, 60).EncodeToJPG());
-        service.Add("render", new { user_id = 1L, name = "Living room render", render_type = 0, status = 2, output_file = "render.jpg", thumbnail = "scene.png", material_id = lake });
+        service.Add("render", new { user_id = 1L, name = "Living room render", render_type = 0, status = 2, output_file = "render.jpg", thumbnail = "scene.png", material_id = lake,
+            settings = "{\"cameraX\":-3,\"cameraY\":1.5,\"cameraZ\":-3}" });
         service.Add("render", new { user_id = 1L, name = "Bedroom panorama", render_type = 1, status = 2 });
         service.Add("render", new { user_id = 1L, name = "Hall top view", render_type = 2, status = 2, output_file = "top.jpg", thumbnail = "scene.png", material_id = lake,
             settings = "{\"cameraX\":1,\"cameraY\":1.5,\"cameraZ\":2}" });
@@ -229,6 +230,47 @@ public class HomeLibraryTests
         FullScreenView full = Object.FindObjectOfType<FullScreenView>();
         FclDesignTests.Until(() => full.image.texture?.width == 64);
         full.btnClose.onClick.Invoke();
+        details.btnClose.onClick.Invoke();
+        MainStage.Click(tabs.Single(c => c.currCata.id == 84).togOnClick);
+        Assert.Empty(errors);
+    }
+
+    // The top view opened from the album of the user's scene (its details' album, all tab) points
+    // toward the scene's other renders, where they were taken, with no blank marker: turned toward the
+    // porch, the living room's point, behind the camera, is hidden and takes no click; the porch's,
+    // clicked, moves the view to the porch, which points back to the top view.
+    [Fact]
+    public void AnAlbumPanoramasPointMovesTheViewToItsPanorama()
+    {
+        MainStage.Start(Schemes);
+        List<string> errors = MainStage.Logged(LogType.Exception);
+        CatalogShowSchemeCtl schemes = Click<MyAssetsView>(home => home.btnZiChan).catalogShowSchemeCtl;
+        CatalogItem[] tabs = schemes.rectHomeCatalogueItem.parent.GetComponentsInChildren<CatalogItem>().Where(c => c.currCata.pid == 0).ToArray();
+        MainStage.Click(tabs.Single(c => c.currCata.id == 408).togOnClick);
+        schemes.uiMultiScroller._itemList.Select(i => i.GetComponent<CatalogComItem>()).Single(i => i.currBC.name == "Lake house").btnDetails.onClick.Invoke();
+        FclDesignTests.Until(() => UIMgr.Instance.IsOpen("PlanDetailsView") && !UIMgr.Instance.IsOpen("LoadingView"));
+        PlanDetailsView details = Object.FindObjectOfType<PlanDetailsView>();
+        details.btnAlbum.onClick.Invoke();
+        RenderAlbumView album = UIMgr.Instance.GetUI("RenderAlbumView").GetComponent<RenderAlbumView>();
+        MainStage.Click(album.togAll);
+        PlayerLoop.RunFrames(30);
+        album.uiScroller._itemList.Select(i => i.GetComponent<RenderAlbumItem>()).Single(i => i.textName.text == "Hall top view").btnFull.onClick.Invoke();
+        SkyBoxView view = Object.FindObjectOfType<SkyBoxView>();
+        PointTemp Point(string name) => view.GetComponentsInChildren<PointTemp>().SingleOrDefault(p => p.nameText.text == name);
+        FclDesignTests.Until(() => Point("Porch view") != null);
+        Assert.Equal(new[] { "Living room render", "Porch view" }, view.GetComponentsInChildren<PointTemp>().Select(p => p.nameText.text).OrderBy(n => n));
+
+        Turned(view.thisCamera);
+        PlayerLoop.RunFrames(1);
+        Assert.Equal(new float?[] { 1, 0 }, new[] { Point("Porch view").GetComponent<CanvasGroup>()?.alpha, Point("Living room render").GetComponent<CanvasGroup>()?.alpha });
+        MainStage.Click(Point("Living room render"));
+        Assert.Equal(new Vector3(1, 1.5f, 2), view.thisCamera.transform.position);
+        MainStage.Click(Point("Porch view"));
+        Assert.Equal(new Vector3(4, 1.5f, 2), view.thisCamera.transform.position);
+        FclDesignTests.Until(() => Point("Hall top view") != null);
+
+        view.btnClose.onClick.Invoke();
+        album.btnClose.onClick.Invoke();
         details.btnClose.onClick.Invoke();
         MainStage.Click(tabs.Single(c => c.currCata.id == 84).togOnClick);
         Assert.Empty(errors);
