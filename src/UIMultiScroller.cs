@@ -97,7 +97,8 @@ public class UIMultiScroller : MonoBehaviour
     }
 
     /// <summary>
-    /// The data of this item was removed: the items after it move up one place.
+    /// The data of this item was removed: the items after it move up one place. The item itself is
+    /// not bound again here, so its owner still holds the data it showed.
     /// </summary>
     public void DelItem(UIMultiScrollIndex item)
     {
@@ -106,9 +107,11 @@ public class UIMultiScroller : MonoBehaviour
             return;
         }
         Act_Delete?.Invoke(item.gameObject, item.Index);
+        _itemList.Remove(item);
         _dataCount = Mathf.Max(0, _dataCount - 1);
         UpdateContentSize();
         Rebind();
+        Recycle(item);
     }
 
     /// <summary>

@@ -89,16 +89,19 @@ public class AlbumTests
         Assert.DoesNotContain("Hall", names);
     }
 
-    // The last album put at the top from its menu: the album list opened again lists it first.
+    // The middle album put at the top from its menu: the list shows it first and each album once,
+    // and the album list opened again lists it first.
     [Fact]
     public void AnAlbumPutAtTheTopIsListedFirst()
     {
-        AlbumComItem last = Shown(Open()).Last();
-        string name = last.textName.text;
-        last.btnOpenFunList.onClick.Invoke();
-        last.btnUp.onClick.Invoke();
+        AlbumView view = Open();
+        string[] names = Shown(view).Select(i => i.textName.text).ToArray();
+        AlbumComItem middle = Shown(view)[1];
+        middle.btnOpenFunList.onClick.Invoke();
+        middle.btnUp.onClick.Invoke();
         PlayerLoop.RunFrames(30);
-        Assert.Equal(name, Shown(Open()).First().textName.text);
+        Assert.Equal(new[] { names[1], names[0], names[2] }, Shown(view).OrderBy(i => i.uiScrollIndex.Index).Select(i => i.textName.text));
+        Assert.Equal(names[1], Shown(Open()).First().textName.text);
     }
 
     // The bed renamed in its edit view and given a product label, saved; then, in the label view
