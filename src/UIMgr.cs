@@ -46,7 +46,7 @@ public class UIMgr : MonoBehaviour
     /// </summary>
     private List<UICfg> openUIs = new List<UICfg>();
     /// <summary>
-    /// Each HideAllPage call pushes the pages it hid, and ShowTopHide pops them.
+    /// Each HideAllPage or HidePage call pushes the pages it hid, and ShowTopHide pops them.
     /// </summary>
     private List<List<UICfg>> hideUIs = new List<List<UICfg>>();
     private CanvasGroup canvasGroup;
@@ -307,21 +307,29 @@ public class UIMgr : MonoBehaviour
         TopChanged();
     }
 
+    /// <summary>
+    /// Hides one open page until ShowTopHide, or ShowPage, shows it again.
+    /// </summary>
     public void HidePage(string name)
     {
         UICfg cfg = GetCacheUI(name);
         if (cfg != null && cfg.instance != null && openUIs.Contains(cfg))
         {
             cfg.instance.SetActive(false);
+            hideUIs.Add(new List<UICfg> { cfg });
         }
     }
 
+    /// <summary>
+    /// Shows a hidden page again; it leaves the hidden groups, and a group it empties goes with it.
+    /// </summary>
     public void ShowPage(string name)
     {
         UICfg cfg = GetCacheUI(name);
         if (cfg != null && cfg.instance != null && openUIs.Contains(cfg))
         {
             cfg.instance.SetActive(true);
+            hideUIs.RemoveAll(hides => hides.Remove(cfg) && hides.Count == 0);
         }
     }
 

@@ -234,6 +234,29 @@ public class HomeLibraryTests
         Assert.Empty(errors);
     }
 
+    // The details' album button opens the scheme's render album over the details; closed, the album
+    // shows the details again.
+    [Fact]
+    public void ASchemesDetailsAreShownAgainAfterItsAlbum()
+    {
+        MainStage.Start(Schemes);
+        List<string> errors = MainStage.Logged(LogType.Exception);
+        CatalogShowSchemeCtl schemes = Click<MyAssetsView>(home => home.btnZiChan).catalogShowSchemeCtl;
+        CatalogItem[] tabs = schemes.rectHomeCatalogueItem.parent.GetComponentsInChildren<CatalogItem>().Where(c => c.currCata.pid == 0).ToArray();
+        MainStage.Click(tabs.Single(c => c.currCata.id == 408).togOnClick);
+        schemes.uiMultiScroller._itemList.Select(i => i.GetComponent<CatalogComItem>()).Single(i => i.currBC.name == "Lake house").btnDetails.onClick.Invoke();
+        FclDesignTests.Until(() => UIMgr.Instance.IsOpen("PlanDetailsView") && !UIMgr.Instance.IsOpen("LoadingView"));
+        PlanDetailsView details = Object.FindObjectOfType<PlanDetailsView>();
+        details.btnAlbum.onClick.Invoke();
+        FclDesignTests.Until(() => UIMgr.Instance.IsOpen("RenderAlbumView") && !UIMgr.Instance.IsOpen("LoadingView"));
+        Assert.False(details.gameObject.activeSelf);
+        UIMgr.Instance.GetUI("RenderAlbumView").GetComponent<RenderAlbumView>().btnClose.onClick.Invoke();
+        Assert.True(UIMgr.Instance.IsOpen("PlanDetailsView"));
+        details.btnClose.onClick.Invoke();
+        MainStage.Click(tabs.Single(c => c.currCata.id == 84).togOnClick);
+        Assert.Empty(errors);
+    }
+
     // A drag over the 3D view a quarter of the screen wide: a panorama's camera turns a quarter round.
     static float Turned(Camera camera)
     {
