@@ -83,8 +83,8 @@ public static class Host
     }
 
     /// <summary>
-    /// The first scene: the ModelViewer with the children its components find by path, the RootManager,
-    /// the design overlay, and the App.
+    /// The first scene: the ModelViewer with the children its components find by path and its background
+    /// canvas and camera, the RootManager, the design overlay, and the App.
     /// </summary>
     public static void LoadFirstScene()
     {
@@ -121,6 +121,8 @@ public static class Host
 
         modelViewer.bjTran = Child(viewer.transform, "BJ");
         modelViewer.bjCanvas = modelViewer.bjTran.gameObject.AddComponent<Canvas>();
+        modelViewer.bjCamera = Child(modelViewer.bjTran, "BJCamera").gameObject.AddComponent<Camera>();
+        modelViewer.bjCanvas.worldCamera = modelViewer.bjCamera;
         modelViewer.imageBJ = Child(modelViewer.bjTran, "ImageBJ").gameObject.AddComponent<Image>();
         modelViewer.imageDT = Child(modelViewer.bjTran, "ImageDT").gameObject.AddComponent<RawImage>();
         viewer.SetActive(true);

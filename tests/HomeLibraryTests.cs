@@ -363,7 +363,8 @@ public class HomeLibraryTests
     }
 
     // A 300 x 150 picture picked in the stones' import names the texture after its file and gives
-    // its size; the sizes typed are those it is saved with, the class listing it.
+    // its size. Its preview opens and returns to the import, as does its preview switch turned on
+    // and off. The sizes typed are those it is saved with, the class listing it.
     [Fact]
     public void ATextureImportedIsSavedWithTheSizesTyped()
     {
@@ -375,6 +376,15 @@ public class HomeLibraryTests
         Pictures((300, 150));
         import.btnImage.onClick.Invoke();
         Assert.Equal(("picture0", "300", "150"), (import.inputName.text, import.inputWidth.text, import.inputHeight.text));
+        import.btnPreview.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        Assert.False(import.gameObject.activeSelf);
+        UIMgr.Instance.GetUI("MaterialPreviewView").GetComponent<MaterialPreviewView>().returnBtn.onClick.Invoke();
+        Assert.True(UIMgr.Instance.IsOpen("ImportMaterialView"));
+        MainStage.Click(import.togOpenPreview);
+        Assert.True(UIMgr.Instance.IsOpen("MaterialPreviewView"));
+        MainStage.Click(import.togOpenPreview);
+        Assert.False(UIMgr.Instance.IsOpen("MaterialPreviewView"));
         Type(import.inputWidth, "1200");
         Type(import.inputHeight, "600");
         import.btnConfirm.onClick.Invoke();
