@@ -336,13 +336,32 @@ public class HomeLibraryTests
     static CatalogComItem[] Cards(CatalogComView view) =>
         view.uiMultiScroller._itemList.Where(i => i.gameObject.activeSelf).Select(i => i.GetComponent<CatalogComItem>()).ToArray();
 
-    // Pictures of the given sizes, the photos that the import picks.
+    // Pictures of the given sizes, the photos that the import picks: each red on its left half and
+    // blue on its right.
     static void Pictures(params (int width, int height)[] sizes)
     {
         Directory.CreateDirectory(SDKCall.ImportPath);
         foreach (string file in Directory.GetFiles(SDKCall.ImportPath)) File.Delete(file);
         for (int i = 0; i < sizes.Length; i++)
-            File.WriteAllBytes(Path.Combine(SDKCall.ImportPath, "picture" + i + ".png"), new Texture2D(sizes[i].width, sizes[i].height).EncodeToPNG());
+        {
+            var picture = new Texture2D(sizes[i].width, sizes[i].height);
+            for (int x = 0; x < picture.width; x++)
+                for (int y = 0; y < picture.height; y++) picture.SetPixel(x, y, x < picture.width / 2 ? Color.red : Color.blue);
+            File.WriteAllBytes(Path.Combine(SDKCall.ImportPath, "picture" + i + ".png"), picture.EncodeToPNG());
+        }
+    }
+
+    // A picture that the service keeps, downloaded as the program downloads its files: its size and
+    // its colours a tenth of the way in from its left and right sides.
+    static (int, int, Color, Color) Kept(string url)
+    {
+        UnityEngine.Networking.UnityWebRequest file = UnityEngine.Networking.UnityWebRequest.Get(CommFun.CommFuns.GetUrlForFileName(url));
+        file.SendWebRequest();
+        FclDesignTests.Until(() => file.isDone);
+        var picture = new Texture2D(2, 2);
+        picture.LoadImage(file.downloadHandler.data);
+        int y = picture.height / 2;
+        return (picture.width, picture.height, picture.GetPixel(picture.width / 10, y), picture.GetPixel(picture.width * 9 / 10, y));
     }
 
     static void Type(InputField input, string text)
@@ -364,7 +383,8 @@ public class HomeLibraryTests
 
     // A 300 x 150 picture picked in the stones' import names the texture after its file and gives
     // its size. Its preview opens and returns to the import, as does its preview switch turned on
-    // and off. The sizes typed are those it is saved with, the class listing it.
+    // and off. The sizes typed are those it is saved with, the class listing it; the picture is
+    // uploaded scaled to 256 x 128, and its thumbnail too.
     [Fact]
     public void ATextureImportedIsSavedWithTheSizesTyped()
     {
@@ -391,6 +411,8 @@ public class HomeLibraryTests
         FclDesignTests.Until(() => !UIMgr.Instance.IsOpen("ImportMaterialView"));
         BasicComponent saved = Cards(textures).Single().currBC;
         Assert.Equal(("picture0", 62L, 1200, 600), (saved.name, saved.cid, saved.width, saved.height));
+        Assert.Equal((256, 128, Color.red, Color.blue), Kept(saved.storage_path));
+        Assert.Equal((256, 128, Color.red, Color.blue), Kept(saved.thumbnail));
         Assert.Empty(errors);
     }
 

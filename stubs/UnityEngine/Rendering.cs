@@ -45,7 +45,12 @@ namespace UnityEngine
         public void SetTextureOffset(string name, Vector2 value) => m_Values[name + "_ST.offset"] = value;
         public void EnableKeyword(string keyword) => m_Keywords.Add(keyword);
         public void DisableKeyword(string keyword) => m_Keywords.Remove(keyword);
-        public bool SetPass(int pass) => true;
+        // GL draws with the material of the last SetPass.
+        public bool SetPass(int pass)
+        {
+            GL.s_Material = this;
+            return true;
+        }
         public void CopyPropertiesFromMaterial(Material mat)
         {
             m_Values = new Dictionary<string, object>(mat.m_Values);

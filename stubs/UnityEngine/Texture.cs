@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's textures: Texture2D holds its pixels (PNG/JPG through SkiaSharp); RenderTexture and Sprite keep their values.
+// Stand-in for UnityEngine's textures: Texture2D holds its pixels (PNG/JPG through SkiaSharp); RenderTexture and Sprite keep their values, a RenderTexture the pixels GL draws in it.
 using System;
 using SkiaSharp;
 
@@ -99,12 +99,15 @@ namespace UnityEngine
         public void Apply(bool updateMipmaps) { }
         public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 
-        // Reads the active render target: nothing is drawn here, so the region reads as blank.
+        // Reads the active render target: what GL drew in it, or black where nothing is drawn (the
+        // screen, a camera's target).
         public void ReadPixels(Rect source, int destX, int destY) => ReadPixels(source, destX, destY, false);
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
         {
+            Texture2D drawn = RenderTexture.active?.m_Drawn;
             for (int y = 0; y < (int)source.height; y++)
-                for (int x = 0; x < (int)source.width; x++) SetPixel(destX + x, destY + y, new Color(0f, 0f, 0f, 1f));
+                for (int x = 0; x < (int)source.width; x++)
+                    SetPixel(destX + x, destY + y, drawn == null ? new Color(0f, 0f, 0f, 1f) : drawn.GetPixel((int)source.x + x, (int)source.y + y));
         }
 
         // Rows of Unity textures run bottom-up; image files run top-down.
@@ -178,6 +181,10 @@ namespace UnityEngine
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) => new RenderTexture(width, height, depthBuffer, format);
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format, RenderTextureReadWrite readWrite) => new RenderTexture(width, height, depthBuffer, format);
         public static void ReleaseTemporary(RenderTexture temp) { }
+
+        // The pixels that GL has cleared or drawn in it; none until then.
+        internal Texture2D m_Drawn;
+        internal Texture2D Drawn() => m_Drawn ??= new Texture2D(width, height) { wrapMode = TextureWrapMode.Clamp };
     }
 
     public partial class Sprite : Object
