@@ -204,12 +204,7 @@ public class HomeLibraryTests
     {
         MainStage.Start(Schemes);
         List<string> errors = MainStage.Logged(LogType.Exception);
-        CatalogShowSchemeCtl schemes = Click<MyAssetsView>(home => home.btnZiChan).catalogShowSchemeCtl;
-        CatalogItem[] tabs = schemes.rectHomeCatalogueItem.parent.GetComponentsInChildren<CatalogItem>().Where(c => c.currCata.pid == 0).ToArray();
-        MainStage.Click(tabs.Single(c => c.currCata.id == 408).togOnClick);
-        schemes.uiMultiScroller._itemList.Select(i => i.GetComponent<CatalogComItem>()).Single(i => i.currBC.name == "Lake house").btnDetails.onClick.Invoke();
-        FclDesignTests.Until(() => UIMgr.Instance.IsOpen("PlanDetailsView") && !UIMgr.Instance.IsOpen("LoadingView"));
-        PlanDetailsView details = Object.FindObjectOfType<PlanDetailsView>();
+        PlanDetailsView details = LakeHouseDetails(out CatalogItem[] tabs);
         PhotosCtl photos = details.photosCtl;
         string Page() => photos.textCurrent.text + "/" + photos.textAll.text;
         Assert.Equal("1/3", Page());
@@ -244,12 +239,7 @@ public class HomeLibraryTests
     {
         MainStage.Start(Schemes);
         List<string> errors = MainStage.Logged(LogType.Exception);
-        CatalogShowSchemeCtl schemes = Click<MyAssetsView>(home => home.btnZiChan).catalogShowSchemeCtl;
-        CatalogItem[] tabs = schemes.rectHomeCatalogueItem.parent.GetComponentsInChildren<CatalogItem>().Where(c => c.currCata.pid == 0).ToArray();
-        MainStage.Click(tabs.Single(c => c.currCata.id == 408).togOnClick);
-        schemes.uiMultiScroller._itemList.Select(i => i.GetComponent<CatalogComItem>()).Single(i => i.currBC.name == "Lake house").btnDetails.onClick.Invoke();
-        FclDesignTests.Until(() => UIMgr.Instance.IsOpen("PlanDetailsView") && !UIMgr.Instance.IsOpen("LoadingView"));
-        PlanDetailsView details = Object.FindObjectOfType<PlanDetailsView>();
+        PlanDetailsView details = LakeHouseDetails(out CatalogItem[] tabs);
         details.btnAlbum.onClick.Invoke();
         RenderAlbumView album = UIMgr.Instance.GetUI("RenderAlbumView").GetComponent<RenderAlbumView>();
         MainStage.Click(album.togAll);
@@ -274,6 +264,36 @@ public class HomeLibraryTests
         details.btnClose.onClick.Invoke();
         MainStage.Click(tabs.Single(c => c.currCata.id == 84).togOnClick);
         Assert.Empty(errors);
+    }
+
+    // The details' album button opens the scheme's render album over the details; closed, the album
+    // shows the details again.
+    [Fact]
+    public void ASchemesDetailsAreShownAgainAfterItsAlbum()
+    {
+        MainStage.Start(Schemes);
+        List<string> errors = MainStage.Logged(LogType.Exception);
+        PlanDetailsView details = LakeHouseDetails(out CatalogItem[] tabs);
+        details.btnAlbum.onClick.Invoke();
+        FclDesignTests.Until(() => UIMgr.Instance.IsOpen("RenderAlbumView") && !UIMgr.Instance.IsOpen("LoadingView"));
+        Assert.False(details.gameObject.activeSelf);
+        UIMgr.Instance.GetUI("RenderAlbumView").GetComponent<RenderAlbumView>().btnClose.onClick.Invoke();
+        Assert.True(UIMgr.Instance.IsOpen("PlanDetailsView"));
+        details.btnClose.onClick.Invoke();
+        MainStage.Click(tabs.Single(c => c.currCata.id == 84).togOnClick);
+        Assert.Empty(errors);
+    }
+
+    // The details of the user's scheme "Lake house", opened from my assets' schemes tab (its tabs
+    // given back, for the test to leave on the first).
+    static PlanDetailsView LakeHouseDetails(out CatalogItem[] tabs)
+    {
+        CatalogShowSchemeCtl schemes = Click<MyAssetsView>(home => home.btnZiChan).catalogShowSchemeCtl;
+        tabs = schemes.rectHomeCatalogueItem.parent.GetComponentsInChildren<CatalogItem>().Where(c => c.currCata.pid == 0).ToArray();
+        MainStage.Click(tabs.Single(c => c.currCata.id == 408).togOnClick);
+        schemes.uiMultiScroller._itemList.Select(i => i.GetComponent<CatalogComItem>()).Single(i => i.currBC.name == "Lake house").btnDetails.onClick.Invoke();
+        FclDesignTests.Until(() => UIMgr.Instance.IsOpen("PlanDetailsView") && !UIMgr.Instance.IsOpen("LoadingView"));
+        return Object.FindObjectOfType<PlanDetailsView>();
     }
 
     // A drag over the 3D view a quarter of the screen wide: a panorama's camera turns a quarter round.
@@ -355,13 +375,32 @@ public class HomeLibraryTests
     static CatalogComItem[] Cards(CatalogComView view) =>
         view.uiMultiScroller._itemList.Where(i => i.gameObject.activeSelf).Select(i => i.GetComponent<CatalogComItem>()).ToArray();
 
-    // Pictures of the given sizes, the photos that the import picks.
+    // Pictures of the given sizes, the photos that the import picks: each red on its left half and
+    // blue on its right.
     static void Pictures(params (int width, int height)[] sizes)
     {
         Directory.CreateDirectory(SDKCall.ImportPath);
         foreach (string file in Directory.GetFiles(SDKCall.ImportPath)) File.Delete(file);
         for (int i = 0; i < sizes.Length; i++)
-            File.WriteAllBytes(Path.Combine(SDKCall.ImportPath, "picture" + i + ".png"), new Texture2D(sizes[i].width, sizes[i].height).EncodeToPNG());
+        {
+            var picture = new Texture2D(sizes[i].width, sizes[i].height);
+            for (int x = 0; x < picture.width; x++)
+                for (int y = 0; y < picture.height; y++) picture.SetPixel(x, y, x < picture.width / 2 ? Color.red : Color.blue);
+            File.WriteAllBytes(Path.Combine(SDKCall.ImportPath, "picture" + i + ".png"), picture.EncodeToPNG());
+        }
+    }
+
+    // A picture that the service keeps, downloaded as the program downloads its files: its size and
+    // its colours a tenth of the way in from its left and right sides.
+    static (int, int, Color, Color) Kept(string url)
+    {
+        UnityEngine.Networking.UnityWebRequest file = UnityEngine.Networking.UnityWebRequest.Get(CommFun.CommFuns.GetUrlForFileName(url));
+        file.SendWebRequest();
+        FclDesignTests.Until(() => file.isDone);
+        var picture = new Texture2D(2, 2);
+        picture.LoadImage(file.downloadHandler.data);
+        int y = picture.height / 2;
+        return (picture.width, picture.height, picture.GetPixel(picture.width / 10, y), picture.GetPixel(picture.width * 9 / 10, y));
     }
 
     static void Type(InputField input, string text)
@@ -382,7 +421,9 @@ public class HomeLibraryTests
     }
 
     // A 300 x 150 picture picked in the stones' import names the texture after its file and gives
-    // its size; the sizes typed are those it is saved with, the class listing it.
+    // its size. Its preview opens and returns to the import, as does its preview switch turned on
+    // and off. The sizes typed are those it is saved with, the class listing it; the picture is
+    // uploaded scaled to 256 x 128, and its thumbnail too.
     [Fact]
     public void ATextureImportedIsSavedWithTheSizesTyped()
     {
@@ -394,12 +435,23 @@ public class HomeLibraryTests
         Pictures((300, 150));
         import.btnImage.onClick.Invoke();
         Assert.Equal(("picture0", "300", "150"), (import.inputName.text, import.inputWidth.text, import.inputHeight.text));
+        import.btnPreview.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        Assert.False(import.gameObject.activeSelf);
+        UIMgr.Instance.GetUI("MaterialPreviewView").GetComponent<MaterialPreviewView>().returnBtn.onClick.Invoke();
+        Assert.True(UIMgr.Instance.IsOpen("ImportMaterialView"));
+        MainStage.Click(import.togOpenPreview);
+        Assert.True(UIMgr.Instance.IsOpen("MaterialPreviewView"));
+        MainStage.Click(import.togOpenPreview);
+        Assert.False(UIMgr.Instance.IsOpen("MaterialPreviewView"));
         Type(import.inputWidth, "1200");
         Type(import.inputHeight, "600");
         import.btnConfirm.onClick.Invoke();
         FclDesignTests.Until(() => !UIMgr.Instance.IsOpen("ImportMaterialView"));
         BasicComponent saved = Cards(textures).Single().currBC;
         Assert.Equal(("picture0", 62L, 1200, 600), (saved.name, saved.cid, saved.width, saved.height));
+        Assert.Equal((256, 128, Color.red, Color.blue), Kept(saved.storage_path));
+        Assert.Equal((256, 128, Color.red, Color.blue), Kept(saved.thumbnail));
         Assert.Empty(errors);
     }
 
