@@ -500,7 +500,7 @@ public class ConfigDataManger : MonoBehaviour
     {
         var list = new List<AreaData>();
 
-        datas.Sort((x, y) => { return x.records_count - y.records_count; });
+        datas.Sort((x, y) => { return y.records_count - x.records_count; });
         foreach(var v in datas)
         {
             if(v.level == 2)

@@ -8,12 +8,14 @@ using Xunit;
 // The brand hall, achievements and teaching videos, opened from the home page as the user clicks them.
 public class HomeExtrasTests
 {
-    // A region and a brand of a sub-category, an honour, and two teaching videos of a category; each
-    // test's fill gives the same ids again, so the service keeps one of each. The brand, in the
-    // region, is a second user's, open to the members it agrees to, with a sofa among its products.
+    // Two regions, the second with more brands on record, and a brand of a sub-category, an honour,
+    // and two teaching videos of a category; each test's fill gives the same ids again, so the
+    // service keeps one of each. The brand, in the first region, is a second user's, open to the
+    // members it agrees to, with a sofa among its products.
     static void Fill(DesignService.Server service)
     {
-        service.Add("region", new { id = 11, name = "Hangzhou", sname = "Hangzhou", level = 2, pinyin = "hangzhou" });
+        service.Add("region", new { id = 11, name = "Hangzhou", sname = "Hangzhou", level = 2, pinyin = "hangzhou", records_count = 1 });
+        service.Add("region", new { id = 12, name = "Ningbo", sname = "Ningbo", level = 2, pinyin = "ningbo", records_count = 3 });
         service.Add("brand_category", new { id = 900, name = "Sofas", children = new[] { new { id = 901, name = "Leather", parent_id = 900 } } });
         service.AddUser("13900000000", "secret2");
         service.SetPaid("13900000000", System.DateTime.Now.AddDays(30));
@@ -50,8 +52,8 @@ public class HomeExtrasTests
         Assert.Equal(new[] { "Oak House" }, brands.uiMultiScroller._itemList.Select(i => i.GetComponent<BrandInfoItem>().currInfo.sellerName));
     }
 
-    // The place button's picker: a name typed lists the places that hold it, and the one picked is
-    // the brand list's place, whose brands it lists.
+    // The place button's picker lists the popular places, the most recorded first; a name typed lists
+    // the places that hold it, and the one picked is the brand list's place, whose brands it lists.
     [Fact]
     public void APlacePickedInTheBrandHallListsItsBrands()
     {
@@ -59,6 +61,9 @@ public class HomeExtrasTests
         brands.btnLocation.onClick.Invoke();
         PlayerLoop.RunFrames(2);
         AreaSelectView places = Object.FindObjectOfType<AreaSelectView>();
+        Transform areas = places.scrollRectAreas.content;
+        Transform popular = areas.GetChild(areas.Find("热门").GetSiblingIndex() + 1);
+        Assert.Equal(new[] { "Ningbo", "Hangzhou" }, popular.GetComponentsInChildren<Button>().Select(b => b.GetComponentInChildren<Text>().text));
         places.inputSearch.text = "Hang";
         places.scrollRectAreas.content.GetComponentsInChildren<Button>().First(b => b.GetComponentInChildren<Text>().text == "Hangzhou").onClick.Invoke();
         PlayerLoop.RunFrames(30);
