@@ -11,7 +11,8 @@ public class HomeExtrasTests
     // Two regions, the second with more brands on record, and a brand of a sub-category, an honour,
     // and two teaching videos of a category; each test's fill gives the same ids again, so the
     // service keeps one of each. The brand, in the first region, is a second user's, open to the
-    // members it agrees to, with a sofa among its products.
+    // members it agrees to, asked by two more users, with a sofa among its products and a scheme of
+    // the first user's made with it.
     static void Fill(DesignService.Server service)
     {
         service.Add("region", new { id = 11, name = "Hangzhou", sname = "Hangzhou", level = 2, pinyin = "hangzhou", records_count = 1 });
@@ -22,6 +23,13 @@ public class HomeExtrasTests
         service.SetBrand("13900000000", new { id = 55, sellerId = 55, sellerName = "Oak House", cate_id = new[] { 901 }, city = 11, permission = 1 });
         service.Add("category", new Catalogue(1, "Models", 0, null, new List<Catalogue> { new Catalogue(347, "Finished", 1, null, new List<Catalogue> { new Catalogue(349, "Sofas", 347) }) }));
         service.Add("component", new { name = "Oak sofa", cid = 349, seller_id = 55, thumbnail = "wall.png", storage_path = "wall.mp4" });
+        service.Add("component", new { name = "Oak sofa corner", cid = 349, seller_id = 55, user_id = 1L, owner = true, thumbnail = "wall.png", storage_path = "wall.mp4" });
+        foreach (var (phone, id) in new[] { ("13900000001", 9001L), ("13900000003", 9003L) })
+        {
+            service.AddUser(phone, "secret3");
+            service.SetInfo(phone, new { id });
+            service.Add("brand_request", new { brand_id = 55, user_id = id, status = 0 });
+        }
         service.Add("honor", new { id = 60, name = "First design", icon = "honor.png", exp = 10, points = 3 });
         service.Add("attachment_category", new { id = 70, name = "Basics" });
         service.Add("attachment", new { id = 71, cate_id = 70, title = "Draw a wall", cover = "wall.png", add_time = 1, url = "wall.mp4" });
@@ -72,9 +80,10 @@ public class HomeExtrasTests
         brands.btnClose.onClick.Invoke();
     }
 
-    // A user asks for access to the brand from the brand hall. Its owner, signed in, agrees in the
-    // brand's pavilion, finds the user among the members and removes it, saves the brand open to
-    // all, which the pavilion shows, and lists the brand's products in the library.
+    // A user asks for access to the brand from the brand hall. Its owner, signed in, finds the three
+    // requests in the brand's pavilion and agrees to the user's, finds the user among the members and
+    // removes it, saves the brand open to all, which the pavilion shows, and lists the brand's
+    // products, its sofa alone, in the library.
     [Fact]
     public void ABrandsOwnerAgreesToARequestRemovesTheMemberAndOpensTheBrand()
     {
@@ -90,9 +99,8 @@ public class HomeExtrasTests
             SignIn("13900000000", "secret2");
             BrandPavilionView pavilion = Click<BrandPavilionView>(home => home.btnPPG);
             System.Func<IEnumerable<AccessibleItemCtl>> rows = () => pavilion.uiScroller._itemList.Select(i => i.GetComponent<AccessibleItemCtl>());
-            AccessibleItemCtl request = rows().Single();
-            Assert.Equal("13800000000", request.phoneText.text);
-            MainStage.Click(request.btnAgree);
+            Assert.Equal(new[] { "13900000001", "13900000003", "13800000000" }, rows().Select(r => r.phoneText.text));
+            MainStage.Click(rows().Last().btnAgree);
             PlayerLoop.RunFrames(30);
             MainStage.Click(pavilion.togAlreadyPermission);
             PlayerLoop.RunFrames(30);

@@ -98,10 +98,11 @@ namespace DesignService
             };
         }
 
+        // A brand's products: the service's own components of its seller_id, not a user's scheme that carries one.
         List<JObject> Products(Call c, long sellerId)
         {
             if (!Accessible(c, Brand(sellerId))) throw new Refusal("no access to brand " + sellerId);
-            return Items("component").Where(i => (long?)i["seller_id"] == sellerId).ToList();
+            return Items("component").Where(i => i["user_id"] == null && (long?)i["seller_id"] == sellerId).ToList();
         }
 
         // A copy of a catalogue with only its children that hold one of the catalogues held; null when none.
