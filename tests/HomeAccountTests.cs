@@ -264,8 +264,9 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
         settings.btnClose.onClick.Invoke();
     }
 
-    // The profile's gold coins: 50 diamonds chosen show their 1000 gold coins at the app config's rate
-    // and are changed; the profile opened again shows both balances that the service keeps.
+    // The profile's gold coins: 50 diamonds chosen show in the dropdown and their 1000 gold coins at
+    // the app config's rate, and are changed; the profile opened again shows both balances that the
+    // service keeps.
     [Fact]
     public void FiftyDiamondsAreChangedToGold()
     {
@@ -275,7 +276,7 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
         PlayerLoop.RunFrames(5);
         var conversion = UnityEngine.Object.FindObjectOfType<ConversionView>();
         conversion.dropDown.value = 1;
-        Assert.Equal("1000", conversion.textGold.text);
+        Assert.Equal(("50", "1000"), (conversion.dropDown.captionText.text, conversion.textGold.text));
         conversion.btnConversion.onClick.Invoke();
         PlayerLoop.RunFrames(30);
         Assert.False(UIMgr.Instance.IsOpen("ConversionView"));
