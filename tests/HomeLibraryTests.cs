@@ -31,13 +31,6 @@ public class HomeLibraryTests
         // (mode 1) in its own packet, as the program saves a scheme.
         service.Add("component", new { id = 510, packet_id = 510, mode = 1, name = "My wardrobe", cid = 86, user_id = 1L, owner = true, update_time = 1, storage_path = "wardrobe.json", thumbnail = "scene.png" });
         service.Add("component", new { name = "Sample living room", cid = 409, update_time = 1, storage_path = "scene.json", thumbnail = "scene.png" });
-        // The model tab's column cabinets and plates, and a model of the library's sofas, at 20 gold
-        // coins, with the user's gold.
-        service.Add("category", new Catalogue(85, "列柜"));
-        service.Add("category", new Catalogue(658, "板件"));
-        service.Add("category", new Catalogue(1, "Models", 0, null, new List<Catalogue> { new Catalogue(347, "Finished", 1, null, new List<Catalogue> { new Catalogue(349, "Sofas", 347) }) }));
-        service.Add("component", new { id = 520, name = "Oak chair", cid = 349, gold_coin = 20, update_time = 1, storage_path = "scene.json", thumbnail = "scene.png" });
-        service.SetStatus("13800000000", new { gold_coin = 30 });
         // A scene of the user's; the user's renders that the assets' album lists: a standard one, a top
         // view and a view from below of that scene (each taken at its camera's place), and a panorama.
         long lake = service.Add("component", new { name = "Lake house", cid = 409, user_id = 1L, owner = true, update_time = 1, storage_path = "scene.json", thumbnail = "scene.png" });
@@ -49,13 +42,17 @@ public class HomeLibraryTests
             settings = "{\"cameraX\":1,\"cameraY\":1.5,\"cameraZ\":2}" });
         service.Add("render", new { user_id = 1L, name = "Porch view", render_type = 3, status = 2, output_file = "top.jpg", thumbnail = "scene.png", material_id = lake,
             settings = "{\"cameraX\":4,\"cameraY\":1.5,\"cameraZ\":2}" });
-        // The textures' root (60) with two classes, two textures of the service in the first, and
-        // the tiles' root (703) with a class.
-        service.Add("category", new Catalogue(60, "Textures", 0, null, new List<Catalogue> { new Catalogue(61, "Woods", 60), new Catalogue(62, "Stones", 60) }));
+        // The textures' root (60) with four classes, two textures of the service in the first and a
+        // library texture of the third at 20 gold coins, with the user's gold, and the tiles' root
+        // (703) with a class.
+        service.Add("category", new Catalogue(60, "Textures", 0, null, new List<Catalogue> {
+            new Catalogue(61, "Woods", 60), new Catalogue(62, "Stones", 60), new Catalogue(63, "Marbles", 60), new Catalogue(64, "Favourites", 60) }));
         service.Add("category", new Catalogue(703, "Tiles", 0, null, new List<Catalogue> { new Catalogue(704, "Floor tiles", 703) }));
         service.PutFile("grain.png", new Texture2D(16, 16).EncodeToPNG());
         service.Add("component", new { name = "Ash grain", cid = 61, update_time = 1, width = 800, height = 600, thumbnail = "grain.png", storage_path = "grain.png" });
         service.Add("component", new { name = "Maple grain", cid = 61, update_time = 1, width = 600, height = 600, thumbnail = "grain.png", storage_path = "grain.png" });
+        service.Add("component", new { id = 530, name = "Carrara", cid = 63, gold_coin = 20, update_time = 1, width = 600, height = 600, thumbnail = "grain.png", storage_path = "grain.png" });
+        service.SetStatus("13800000000", new { gold_coin = 30 });
     }
 
     static T Click<T>(System.Func<HomePageView, Button> button) where T : Component
@@ -104,30 +101,41 @@ public class HomeLibraryTests
         Assert.Contains("Sample living room", library.GetComponentsInChildren<CommonLibraryItem>().Select(i => i.currBC?.name));
     }
 
-    // The library of a model catalogue, opened from the assets' model tab, lists the catalogue's
-    // models; one ticked is bought for its gold coins and downloaded, and shows as downloaded.
+    // The library of a texture class, opened from the assets' textures tab, lists the library's
+    // textures of the class clicked, one class on at a time; one ticked is bought for its gold coins
+    // into the class picked, downloaded and shown as downloaded, and that class lists it after a new
+    // sign-in.
     [Fact]
-    public void ALibraryModelOfAnAssetsCatalogueIsBoughtAndDownloaded()
+    public void ALibraryTextureOfAnAssetsClassIsBoughtIntoAnotherAndListedThere()
     {
         MainStage.Start(Schemes);
         List<string> errors = MainStage.Logged(LogType.Exception);
-        MyAssetsView assets = Click<MyAssetsView>(home => home.btnZiChan);
-        MainStage.Click(assets.togModel);
-        foreach (long id in new long[] { 347, 349 })
-            MainStage.TurnOn(assets.catalogComView.GetComponentsInChildren<CatalogItem>().Single(i => i.currCata?.id == id).togOnClick);
-        assets.catalogComView.btnLibrary.onClick.Invoke();
+        Textures(60, 63).btnLibrary.onClick.Invoke();
         PlayerLoop.RunFrames(30);
         var library = Object.FindObjectOfType<CommonLibraryView>();
-        System.Func<CommonLibraryItem> chair = () => library.GetComponentsInChildren<CommonLibraryItem>().Single(i => i.currBC.name == "Oak chair");
-        MainStage.Click(chair().togSelect);
+        Toggle Tab(string name) => library.GetComponentsInChildren<Toggle>().Single(t => t.name == name);
+        MainStage.Click(Tab("Woods"));
+        MainStage.Click(Tab("Marbles"));
+        Assert.Equal(new[] { "Textures", "Marbles" }, library.GetComponentsInChildren<CatalogItem>().Where(c => c.togOnClick.isOn).Select(c => c.name));
+        System.Func<CommonLibraryItem> carrara = () => library.GetComponentsInChildren<CommonLibraryItem>().Single(i => i.currBC.name == "Carrara");
+        MainStage.Click(carrara().togSelect);
         library.btnDown.onClick.Invoke();
         PlayerLoop.RunFrames(2);
+        CatalogueFrameView classes = Object.FindObjectOfType<CatalogueFrameView>();
+        classes.oneDropdown.value = classes.oneDropdown.options.FindIndex(o => o.text == "Favourites");
+        MainStage.Click(classes.btnConfirm);
         AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
-        FclDesignTests.Until(() => ConfigDataManger.Instance._localComponentDic.ContainsKey(520) && !UIMgr.Instance.IsOpen("DownComponentView"));
-        Assert.True(chair().objAlreadyDownloaded.activeSelf);
+        FclDesignTests.Until(() => ConfigDataManger.Instance._localComponentDic.ContainsKey(530) && !UIMgr.Instance.IsOpen("DownComponentView"));
+        Assert.True(carrara().objAlreadyDownloaded.activeSelf);
         Assert.Empty(errors);
         library.btnClose.onClick.Invoke();
-        MainStage.Click(assets.togSheme);
+        Object.FindObjectOfType<MyAssetsView>().btnClose.onClick.Invoke();
+
+        LoginAccountTests.LogOut();
+        LoginAccountTests.SignIn("13800000000", "secret1");
+        PlayerLoop.RunFrames(5);
+        Assert.Equal(new[] { "Carrara" }, Cards(Textures(60, 64)).Select(c => c.currBC.name));
+        MainStage.Click(Object.FindObjectOfType<MyAssetsView>().togSheme);
     }
 
     // A keyword lists the catalogues whose models hold it, with their counts; the one picked lists

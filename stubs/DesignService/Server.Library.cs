@@ -32,7 +32,7 @@ namespace DesignService
                 return new JObject
                 {
                     ["id"] = purchase["id"], ["piece"] = bought.Count, ["used_coin"] = price, ["balance"] = balance, ["download_list"] = purchase["component_id"],
-                    ["components"] = new JArray(bought.Select(i => directory == 0 ? i : new JObject(i) { ["directory_id"] = directory }))
+                    ["components"] = new JArray(bought.Select(i => Listed(c, i)))
                 };
             };
             // The user's plan space: its own components and those it bought, of its allowance
@@ -42,6 +42,13 @@ namespace DesignService
                 ["plan_count"] = Items("component").Count(i => Owns(c, i)) + Bought(c).Count,
                 ["max_plan_count"] = c.User.Status["max_plan_count"] ?? int.MaxValue
             };
+        }
+
+        // A component as the user's backpack lists it: in the folder (directory_id) it was last bought into, if any.
+        JObject Listed(Call c, JObject item)
+        {
+            long folder = Items("purchase").Where(p => Owns(c, p) && p["component_id"].Any(id => (long)id == (long)item["id"])).Select(p => (long)p["directory_id"]).LastOrDefault();
+            return folder == 0 ? item : new JObject(item) { ["directory_id"] = folder };
         }
 
         HashSet<long> Bought(Call c) => new HashSet<long>(Items("purchase").Where(p => Owns(c, p)).SelectMany(p => p["component_id"]).Select(id => (long)id));

@@ -74,7 +74,7 @@ namespace DesignService
 
                 ["Material/getCategoryList"] = c => new JObject { ["tree"] = new JArray(Items("category")) },
                 ["Material/GetBasicComponents"] = c => new JArray(Items("component").Where(i => (bool?)i["basic"] == true)),
-                ["Material/getComponents"] = c => new JArray(Items("component").Where(i => Visible(c, i) && InBackpack(c, i) && InCategory(i, (long?)c.Body["cateid"] ?? 0))),
+                ["Material/getComponents"] = c => new JArray(Items("component").Where(i => Visible(c, i) && InBackpack(c, i)).Select(i => Listed(c, i)).Where(i => InCategory(i, (long?)c.Body["cateid"] ?? 0))),
                 ["Material/GetSpecifiedComponents"] = c => new JArray(c.Body["component_id"].Select(id => Item("component", (long)id, c))),
                 ["Material/getComponentItem"] = c => Item("component", (long?)c.Body["mid"] ?? 0, c),
                 ["Material/UploadComponentItem"] = UploadComponent,
