@@ -79,7 +79,8 @@ public class HomeLibraryTests
     }
 
     // The gallery's edit lists the scheme catalogues to add: the wardrobes' clicked and the edit
-    // finished, the home page shows it as its gallery's category.
+    // finished, the home page shows it as its gallery's category. The user's wardrobe put in the
+    // showroom from the assets is listed in it once clicked, and tapped opens in the show view.
     [Fact]
     public void AGalleryCategoryAddedInItsEditShowsOnTheHomePage()
     {
@@ -91,6 +92,23 @@ public class HomeLibraryTests
 
         HomePageView home = UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>();
         Assert.Equal(new[] { "衣柜" }, home.tempCatas.Select(c => c.currCata.name));
+
+        // The home page shown again over the views that the class's earlier tests left it hidden under.
+        UIMgr.Instance.ShowAllHide();
+        MyAssetsView assets = Click<MyAssetsView>(h => h.btnZiChan);
+        assets.catalogShowSchemeCtl.uiMultiScroller._itemList.Single().GetComponent<CatalogComItem>().btnGalleryShow.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+        assets.btnClose.onClick.Invoke();
+        PlayerLoop.RunFrames(5);
+        MainStage.Click(home.tempCatas.Single().togOnClick);
+        var tap = new PointerEventData(EventSystem.current);
+        GameObject plan = home.latestLayoutGroup.GetComponentInChildren<CatalogComItem>().longPress.gameObject;
+        ExecuteEvents.Execute(plan, tap, ExecuteEvents.pointerDownHandler);
+        ExecuteEvents.Execute(plan, tap, ExecuteEvents.pointerUpHandler);
+        FclDesignTests.Until(() => UIMgr.Instance.IsOpen("FCLShowView") || UIMgr.Instance.IsOpen("FCLDesignView"));
+        Assert.True(UIMgr.Instance.IsOpen("FCLShowView"));
+        UIMgr.Instance.GetUI("FCLShowView").GetComponent<FCLShowView>().CloseButton.onClick.Invoke();
+        PlayerLoop.RunFrames(5);
     }
 
     [Fact]
