@@ -8,18 +8,28 @@ using Xunit;
 // The brand hall, achievements and teaching videos, opened from the home page as the user clicks them.
 public class HomeExtrasTests
 {
-    // A region and a brand of a sub-category, an honour, and two teaching videos of a category; each
-    // test's fill gives the same ids again, so the service keeps one of each. The brand, in the
-    // region, is a second user's, open to the members it agrees to, with a sofa among its products.
+    // Two regions, the second with more brands on record, and a brand of a sub-category, an honour,
+    // and two teaching videos of a category; each test's fill gives the same ids again, so the
+    // service keeps one of each. The brand, in the first region, is a second user's, open to the
+    // members it agrees to, asked by two more users, with a sofa among its products and a scheme of
+    // the first user's made with it.
     static void Fill(DesignService.Server service)
     {
-        service.Add("region", new { id = 11, name = "Hangzhou", sname = "Hangzhou", level = 2, pinyin = "hangzhou" });
+        service.Add("region", new { id = 11, name = "Hangzhou", sname = "Hangzhou", level = 2, pinyin = "hangzhou", records_count = 1 });
+        service.Add("region", new { id = 12, name = "Ningbo", sname = "Ningbo", level = 2, pinyin = "ningbo", records_count = 3 });
         service.Add("brand_category", new { id = 900, name = "Sofas", children = new[] { new { id = 901, name = "Leather", parent_id = 900 } } });
         service.AddUser("13900000000", "secret2");
         service.SetPaid("13900000000", System.DateTime.Now.AddDays(30));
         service.SetBrand("13900000000", new { id = 55, sellerId = 55, sellerName = "Oak House", cate_id = new[] { 901 }, city = 11, permission = 1 });
         service.Add("category", new Catalogue(1, "Models", 0, null, new List<Catalogue> { new Catalogue(347, "Finished", 1, null, new List<Catalogue> { new Catalogue(349, "Sofas", 347) }) }));
         service.Add("component", new { name = "Oak sofa", cid = 349, seller_id = 55, thumbnail = "wall.png", storage_path = "wall.mp4" });
+        service.Add("component", new { name = "Oak sofa corner", cid = 349, seller_id = 55, user_id = 1L, owner = true, thumbnail = "wall.png", storage_path = "wall.mp4" });
+        foreach (var (phone, id) in new[] { ("13900000001", 9001L), ("13900000003", 9003L) })
+        {
+            service.AddUser(phone, "secret3");
+            service.SetInfo(phone, new { id });
+            service.Add("brand_request", new { brand_id = 55, user_id = id, status = 0 });
+        }
         service.Add("honor", new { id = 60, name = "First design", icon = "honor.png", exp = 10, points = 3 });
         service.Add("attachment_category", new { id = 70, name = "Basics" });
         service.Add("attachment", new { id = 71, cate_id = 70, title = "Draw a wall", cover = "wall.png", add_time = 1, url = "wall.mp4" });
@@ -50,8 +60,8 @@ public class HomeExtrasTests
         Assert.Equal(new[] { "Oak House" }, brands.uiMultiScroller._itemList.Select(i => i.GetComponent<BrandInfoItem>().currInfo.sellerName));
     }
 
-    // The place button's picker: a name typed lists the places that hold it, and the one picked is
-    // the brand list's place, whose brands it lists.
+    // The place button's picker lists the popular places, the most recorded first; a name typed lists
+    // the places that hold it, and the one picked is the brand list's place, whose brands it lists.
     [Fact]
     public void APlacePickedInTheBrandHallListsItsBrands()
     {
@@ -59,6 +69,9 @@ public class HomeExtrasTests
         brands.btnLocation.onClick.Invoke();
         PlayerLoop.RunFrames(2);
         AreaSelectView places = Object.FindObjectOfType<AreaSelectView>();
+        Transform areas = places.scrollRectAreas.content;
+        Transform popular = areas.GetChild(areas.Find("热门").GetSiblingIndex() + 1);
+        Assert.Equal(new[] { "Ningbo", "Hangzhou" }, popular.GetComponentsInChildren<Button>().Select(b => b.GetComponentInChildren<Text>().text));
         places.inputSearch.text = "Hang";
         places.scrollRectAreas.content.GetComponentsInChildren<Button>().First(b => b.GetComponentInChildren<Text>().text == "Hangzhou").onClick.Invoke();
         PlayerLoop.RunFrames(30);
@@ -67,9 +80,10 @@ public class HomeExtrasTests
         brands.btnClose.onClick.Invoke();
     }
 
-    // A user asks for access to the brand from the brand hall. Its owner, signed in, agrees in the
-    // brand's pavilion, finds the user among the members and removes it, saves the brand open to
-    // all, which the pavilion shows, and lists the brand's products in the library.
+    // A user asks for access to the brand from the brand hall. Its owner, signed in, finds the three
+    // requests in the brand's pavilion and agrees to the user's, finds the user among the members and
+    // removes it, saves the brand open to all, which the pavilion shows, and lists the brand's
+    // products, its sofa alone, in the library.
     [Fact]
     public void ABrandsOwnerAgreesToARequestRemovesTheMemberAndOpensTheBrand()
     {
@@ -85,9 +99,8 @@ public class HomeExtrasTests
             SignIn("13900000000", "secret2");
             BrandPavilionView pavilion = Click<BrandPavilionView>(home => home.btnPPG);
             System.Func<IEnumerable<AccessibleItemCtl>> rows = () => pavilion.uiScroller._itemList.Select(i => i.GetComponent<AccessibleItemCtl>());
-            AccessibleItemCtl request = rows().Single();
-            Assert.Equal("13800000000", request.phoneText.text);
-            MainStage.Click(request.btnAgree);
+            Assert.Equal(new[] { "13900000001", "13900000003", "13800000000" }, rows().Select(r => r.phoneText.text));
+            MainStage.Click(rows().Last().btnAgree);
             PlayerLoop.RunFrames(30);
             MainStage.Click(pavilion.togAlreadyPermission);
             PlayerLoop.RunFrames(30);
