@@ -285,7 +285,9 @@ public class HomeLibraryTests
         Assert.Equal(new Vector3(4, 1.5f, 2), view.thisCamera.transform.position);
         FclDesignTests.Until(() => Point("Hall top view") != null);
 
+        // Closed, it shows the album again, which loads its renders anew before it can be closed.
         view.btnClose.onClick.Invoke();
+        FclDesignTests.Until(() => !UIMgr.Instance.IsOpen("LoadingView"));
         album.btnClose.onClick.Invoke();
         details.btnClose.onClick.Invoke();
         MainStage.Click(tabs.Single(c => c.currCata.id == 84).togOnClick);
