@@ -247,7 +247,7 @@ public class ModelInfoWindow_SlidingDoor : MonoBehaviour
             Vector3 _pos = new Vector3(target.GetLocalPositon().x,
                 target.GetLocalPositon().y,
                 ZPos / 1000.0f);
-            FCLComm.SetModelGroupCtlInfo(target, _pos);
+            FCLComm.SetModelGroupCtlInfo(target, _pos, isLocal: true);
         }
         slidingDoorDesignView.SetMoveAndZoom();
         InitInfoValue(targets);
@@ -275,7 +275,7 @@ public class ModelInfoWindow_SlidingDoor : MonoBehaviour
             Vector3 _pos = new Vector3(target.thisTran.localPosition.x,
                 YPos / 1000.0f,
                 target.thisTran.localPosition.z);
-            FCLComm.SetModelGroupCtlInfo(target, _pos);
+            FCLComm.SetModelGroupCtlInfo(target, _pos, isLocal: true);
         }
         slidingDoorDesignView.SetMoveAndZoom();
         InitInfoValue(targets);
@@ -304,7 +304,7 @@ public class ModelInfoWindow_SlidingDoor : MonoBehaviour
             Vector3 _pos = new Vector3(XPos / 1000.0f,
                 target.GetLocalPositon().y,
                 target.GetLocalPositon().z);
-            FCLComm.SetModelGroupCtlInfo(target, _pos);
+            FCLComm.SetModelGroupCtlInfo(target, _pos, isLocal: true);
         }
         slidingDoorDesignView.SetMoveAndZoom();
         InitInfoValue(targets);
@@ -349,13 +349,13 @@ public class ModelInfoWindow_SlidingDoor : MonoBehaviour
                 // the locked side, so the front face stays put. When the centre offset is 0, it
                 // moves by half the change.
                 posV3 = target.GetLocalPositon() + Vector3.forward * diffOff * (0.5f - (target.GetCenterOffset().z / target.zoomThick)) * 1f / 1000f;
-                FCLComm.SetModelGroupCtlInfo(target, posV3);
+                FCLComm.SetModelGroupCtlInfo(target, posV3, isLocal: true);
             }
             else if (togBackLock.isOn)
             {
                 Vector3 posV3 = Vector3.zero;
                 posV3 = target.GetLocalPositon() - Vector3.forward * diffOff * (0.5f + (target.GetCenterOffset().z / target.zoomThick)) * 1f / 1000f;
-                FCLComm.SetModelGroupCtlInfo(target, posV3);
+                FCLComm.SetModelGroupCtlInfo(target, posV3, isLocal: true);
             }
             else
             {
@@ -363,7 +363,7 @@ public class ModelInfoWindow_SlidingDoor : MonoBehaviour
                 // With no lock, a centred part (offset 0) does not move, so it grows equally on
                 // both sides.
                 posV3 = target.GetLocalPositon() - Vector3.forward * diffOff * ((target.GetCenterOffset().z / target.zoomThick)) * 1f / 1000f;
-                FCLComm.SetModelGroupCtlInfo(target, posV3);
+                FCLComm.SetModelGroupCtlInfo(target, posV3, isLocal: true);
             }
         }
         slidingDoorDesignView.SetMoveAndZoom();
@@ -400,19 +400,19 @@ public class ModelInfoWindow_SlidingDoor : MonoBehaviour
                 // example, height 600 to 700 with offset 0 moves it 0.05 units down, so the top
                 // edge does not move.
                 posV3 = target.GetLocalPositon() - Vector3.up * diffOff * ((0.5f + (target.GetCenterOffset().y / target.zoomHigh))) * 1f / 1000f;
-                FCLComm.SetModelGroupCtlInfo(target, posV3);
+                FCLComm.SetModelGroupCtlInfo(target, posV3, isLocal: true);
             }
             else if (togDownLock.isOn)
             {
                 Vector3 posV3 = Vector3.zero;
                 posV3 = target.GetLocalPositon() + Vector3.up * diffOff * ((0.5f - (target.GetCenterOffset().y / target.zoomHigh))) * 1f / 1000f;
-                FCLComm.SetModelGroupCtlInfo(target, posV3);
+                FCLComm.SetModelGroupCtlInfo(target, posV3, isLocal: true);
             }
             else
             {
                 Vector3 posV3 = Vector3.zero;
                 posV3 = target.GetLocalPositon() - Vector3.up * diffOff * ((target.GetCenterOffset().y / target.zoomHigh)) * 1f / 1000f;
-                FCLComm.SetModelGroupCtlInfo(target, posV3);
+                FCLComm.SetModelGroupCtlInfo(target, posV3, isLocal: true);
             }
         }
         slidingDoorDesignView.SetMoveAndZoom();
@@ -448,19 +448,19 @@ public class ModelInfoWindow_SlidingDoor : MonoBehaviour
                 // With the left lock on, for example, width 600 to 700 with offset 0 moves the
                 // part 0.05 units right, so the left edge stays where it was.
                 posV3 = target.GetLocalPositon() + Vector3.right * diffOff * (0.5f - (target.GetCenterOffset().x / target.zoomWidth)) * 1f / 1000f;
-                FCLComm.SetModelGroupCtlInfo(target, posV3);
+                FCLComm.SetModelGroupCtlInfo(target, posV3, isLocal: true);
             }
             else if (togRightLock.isOn)
             {
                 Vector3 posV3 = Vector3.zero;
                 posV3 = target.GetLocalPositon() - Vector3.right * diffOff * (0.5f + (target.GetCenterOffset().x / target.zoomWidth)) * 1f / 1000f;
-                FCLComm.SetModelGroupCtlInfo(target, posV3);
+                FCLComm.SetModelGroupCtlInfo(target, posV3, isLocal: true);
             }
             else
             {
                 Vector3 posV3 = Vector3.zero;
                 posV3 = target.GetLocalPositon() - Vector3.right * diffOff * ((target.GetCenterOffset().x / target.zoomWidth)) * 1f / 1000f;
-                FCLComm.SetModelGroupCtlInfo(target, posV3);
+                FCLComm.SetModelGroupCtlInfo(target, posV3, isLocal: true);
             }
         }
         slidingDoorDesignView.SetMoveAndZoom();

@@ -155,6 +155,45 @@ public class SlidingDoorTests
         Close(view);
     }
 
+    // A strip clicked shows its info window, where it is moved within the frame: set to 75 % of the
+    // 720 mm opening in the percentage view of the X button, it stands 180 right of the frame's
+    // centre, and a depth position typed moves it only in depth. Split in three, the opening then
+    // has two strips spread across it.
+    [Fact]
+    public void AStripSetByPercentageOrTypedStaysInItsFrameAndSplits()
+    {
+        SlidingDoorDesignView view = Open();
+        Pick(view, view.togFrame, "Frames", "Frame");
+        Pick(view, view.togJCComponent, "Strips", "Strip");
+        ModelGroupCtl strip = view.modelFrames.GetMGCsForChildOnType(ComponentType.竖条)[0];
+        ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected();
+        FclDesignTests.Click(strip.childMAMs[0]);
+        view.modelInfoWindow.btnPerX.onClick.Invoke();
+        PercentageView percentage = UIMgr.Instance.GetUI("PercentageView").GetComponent<PercentageView>();
+        percentage.inputPreValue.text = "75";
+        percentage.inputPreValue.onEndEdit.Invoke("75");
+        percentage.closeBtn.onClick.Invoke();
+        view.modelInfoWindow.inputZ.text = "5";
+        view.modelInfoWindow.inputZ.onEndEdit.Invoke("5");
+        Assert.Equal((180, 0, 5), Millimetres(strip));
+
+        view.averageBtnH.onClick.Invoke();
+        PlayerLoop.RunFrames(1);
+        SplitAreaView split = UIMgr.Instance.GetUI("SplitAreaView").GetComponent<SplitAreaView>();
+        split.inputFieldSplitNum.text = "3";
+        split.inputFieldSplitNum.onEndEdit.Invoke("3");
+        split.btnConfirm.onClick.Invoke();
+        PlayerLoop.RunFrames(5);
+        Assert.Equal(new[] { (-123, 0, 5), (124, 0, 5) }, view.modelFrames.GetMGCsForChildOnType(ComponentType.竖条).Select(Millimetres).OrderBy(p => p.Item1));
+        Close(view);
+    }
+
+    static (int, int, int) Millimetres(ModelGroupCtl part)
+    {
+        Vector3 at = part.GetLocalPositon() * 1000;
+        return (Mathf.RoundToInt(at.x), Mathf.RoundToInt(at.y), Mathf.RoundToInt(at.z));
+    }
+
     // The page's return, confirmed, goes back to the home page.
     static void Close(SlidingDoorDesignView view)
     {
