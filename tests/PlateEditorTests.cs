@@ -90,7 +90,8 @@ public class PlateEditorTests
     }
 
     // The outline tool opens the contour view on the newest picture; one of the sizes it takes
-    // (900 x 600) switches it on: the picture's frame shown, the anchor choice on with its red line
+    // (900 x 600) switches it on: the picture's frame shown, the picture sized to its 1000 wide
+    // frame (1000 x 666), the anchor choice on with its red line
     // in place of its diamond, the whole-shape choice off, and the edge, preview and submit buttons
     // usable. (The outline itself is OpenCV's work, which follows and, where OpenCV does not load,
     // stops the view's start before its buttons are wired: the view is closed for the user.)
@@ -110,6 +111,7 @@ public class PlateEditorTests
             var view = UIMgr.Instance.GetUI("ContourRecognitionView").GetComponent<VelviTra.ContourRecognitionView.ContourRecognitionView>();
             bool[] Shown(Toggle toggle) => new[] { toggle.transform.GetChild(0).gameObject.activeSelf, toggle.transform.GetChild(1).gameObject.activeSelf };
             Assert.True(view.srcImg.transform.parent.gameObject.activeSelf);
+            Assert.Equal(new Vector2(1000, 666), view.srcImg.rectTransform.sizeDelta);
             Assert.Equal((true, false), (view.selectToggle.isOn, view.allSelectToggle.isOn));
             Assert.Equal(new[] { true, false, false, true }, Shown(view.selectToggle).Concat(Shown(view.allSelectToggle)));
             Assert.True(view.showEdgesButton.interactable && view.previewToggle.interactable && view.SumitButton.interactable);
