@@ -108,6 +108,9 @@ public class QuoteSummaryTests
         presets.sizeInput.text = size;
         presets.priceInput.text = "999";
         presets.addLabel.onClick.Invoke();
+        // The row added is the only one shown, with no blank row or empty grid of the templates.
+        Assert.Single(presets.GetComponentsInChildren<OfferLabelCtrl>());
+        Assert.False(presets.connectTemplate.gameObject.activeInHierarchy);
         presets.goBack.onClick.Invoke();
         QuoteConfig kept = ConfigDataManger.Instance.defaultConfig.config.quote;
         FclDesignTests.Until(() => ConfigDataManger.Instance.defaultConfig.config.quote != kept);
