@@ -129,6 +129,12 @@ public class StageMgr : MonoBehaviour
         public void OnEnter()
         {
             UIMgr.Instance.Open(viewName);
+            // Main sets the material map up for the signed-in user, as each return home does
+            // (App.ExitModelShow), so the settings and editors opened first find its finishes.
+            if (stage == EStage.Main)
+            {
+                MaterialManager.Instance.Init(!ConfigDataManger.Instance.isAlreadyLogin);
+            }
         }
 
         public void OnStay()

@@ -19,12 +19,6 @@ public static class MainStage
         if (s_Service != null) return s_Service;
         Environment.SetEnvironmentVariable("UNITY_PLAYER_DIR", Path.Combine(Path.GetTempPath(), "main-test-" + Guid.NewGuid().ToString("N")));
         s_Service = PaidUserService();
-        // The material catalogue, at the id the program looks it up by, with the stone finish whose
-        // texture the default wall style takes.
-        s_Service.Add("category", new { id = 111, name = "Materials", children = new[] { new { id = 112, name = "Stone", pid = 111 } } });
-        s_Service.Add("component", new { name = "石材_亚光", cid = 112, remark = "1", thumbnail = "stone.png", storage_path = "stone.zip" });
-        s_Service.PutFile("stone.png", new byte[] { 1 });
-        s_Service.PutFile("stone.zip", new byte[] { 2 });
         fill?.Invoke(s_Service);
         s_Service.Start();
         Host.LoadFirstScene();
@@ -43,7 +37,9 @@ public static class MainStage
     }
 
     // A design service stand-in holding a paid user, and the catalogue category and basic model,
-    // with its files, that the Loading stage requires.
+    // with its files, that the Loading stage requires; and the material catalogue, at the id the
+    // program looks it up by, with the stone finish whose texture the default wall style takes,
+    // which Main sets up.
     public static DesignService.Server PaidUserService()
     {
         var service = new DesignService.Server();
@@ -53,6 +49,10 @@ public static class MainStage
         service.Add("component", new { name = "Panel", basic = true, cid = category, thumbnail = "panel.png", storage_path = "panel.zip" });
         service.PutFile("panel.png", new byte[] { 1 });
         service.PutFile("panel.zip", new byte[] { 2 });
+        service.Add("category", new { id = 111, name = "Materials", children = new[] { new { id = 112, name = "Stone", pid = 111 } } });
+        service.Add("component", new { name = "石材_亚光", cid = 112, remark = "1", thumbnail = "stone.png", storage_path = "stone.zip" });
+        service.PutFile("stone.png", new byte[] { 1 });
+        service.PutFile("stone.zip", new byte[] { 2 });
         return service;
     }
 

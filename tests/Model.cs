@@ -21,7 +21,8 @@ internal sealed class Model
     }
 
     // A board (ModelAttrModifier) at a path under the group, its box mesh between min and max in
-    // metres about its pivot, stretching on the axes given.
+    // metres about its pivot, stretching on the axes given; its material is named for the finish
+    // that its members give (materialName), else 亚光.
     internal Model Board(string path, Vector3 pivot, Vector3 min, Vector3 max, bool x, bool y, bool z, object members = null)
     {
         Vector3 size = (max - min) * 1000;
@@ -37,7 +38,7 @@ internal sealed class Model
         {
             ["Transform"] = new JObject { ["localPosition"] = Vector(pivot) },
             ["MeshFilter"] = new JObject { ["sharedMesh"] = new JObject { ["vertices"] = corners, ["triangles"] = new JArray(s_Box) } },
-            ["MeshRenderer"] = new JObject { ["sharedMaterial"] = new JObject { ["name"] = "亚光" } },
+            ["MeshRenderer"] = new JObject { ["sharedMaterial"] = new JObject { ["name"] = (string)board["materialName"] ?? "亚光" } },
             ["ModelAttrModifier"] = board,
         };
         return this;

@@ -201,7 +201,7 @@ public class PlateEditorTests
     }
 
     // The wood finish that a new plate takes (PlateMng.InitMaterial), which the material list holds
-    // after the editor's close only when the service has it (App.ExitModelShow reads the list anew).
+    // only when the service has it (Main and each editor's close, App.ExitModelShow, read the list).
     static void Wood(DesignService.Server service) => service.Add("component", new { name = "木纹_亚光", cid = 112, remark = "1", thumbnail = "stone.png", storage_path = "stone.zip" });
 
     // The wood finish and the plates' catalogue (658) with two classes.

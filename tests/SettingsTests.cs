@@ -10,13 +10,15 @@ using Xunit;
 public class SettingsTests
 {
     // The stone finish's thumbnail as an image the rows can show, a wardrobe scheme to design, and
-    // the textures' root (60) with a class holding an oak texture, which the colour picker lists.
+    // the textures' root (60) with a class holding an oak texture, which the colour picker lists and
+    // the wood finish takes.
     static void Fill(DesignService.Server service)
     {
         service.PutFile("stone.png", new Texture2D(16, 16).EncodeToPNG());
         FclDesignTests.Fill(service);
         service.Add("category", new { id = 60, name = "Textures", children = new[] { new { id = 61, name = "Woods", pid = 60 } } });
-        service.Add("component", new { name = "Oak", cid = 61, update_time = 1, thumbnail = "stone.png", storage_path = "stone.png" });
+        long oak = service.Add("component", new { name = "Oak", cid = 61, update_time = 1, thumbnail = "stone.png", storage_path = "stone.png" });
+        service.Add("component", new { name = "木纹_亚光", cid = 112, remark = oak.ToString(), thumbnail = "stone.png", storage_path = "stone.zip" });
     }
 
     static T OpenSetting<T>(System.Func<AboutAppFun, Button> button) where T : Component
@@ -32,30 +34,30 @@ public class SettingsTests
         return Object.FindObjectOfType<T>();
     }
 
+    // Right after sign-in (no test of this class before it sets the finishes up), the rows show the
+    // finishes of the service's material catalogue: the wood's oak. The stone row's header then takes
+    // the oak texture for all its parts, picked in the textures that its change button lists: the
+    // oak card clicked, then confirmed; saved, the finishes are kept.
     [Fact]
     public void DefaultColoursAreSavedInTheUsersConfig()
     {
         DefaultColorsView colours = OpenSetting<DefaultColorsView>(fun => fun.btnDefaultColorSet);
         BasicComponent oak = ConfigDataManger.Instance.GetLocalComponentForCID(61).Single();
-        // Each row's header takes the oak texture for all its parts, picked in the textures that
-        // its change button lists: the oak card clicked, then confirmed.
         DefaultColorsItem[] rows = colours.GetComponentsInChildren<DefaultColorsItem>();
-        Assert.Contains(rows, r => r.name == "石材");
-        foreach (DefaultColorsItem row in rows)
-        {
-            row.defaultColorsItem1.btnChange.onClick.Invoke();
-            ComSelectView picker = Object.FindObjectOfType<ComSelectView>();
-            CatalogComItem card = picker.uiMultiScroller._itemList.Select(i => i.GetComponent<CatalogComItem>()).Single();
-            Assert.Equal("Oak", card.currBC.name);
-            MainStage.Click(card.GetComponent<Toggle>());
-            picker.btnConfirm.onClick.Invoke();
-            Assert.Equal("Oak", row.defaultColorsItem1.textureName.text);
-        }
+        Assert.Equal("Oak", rows.Single(r => r.name == "木纹").defaultColorsItem1.textureName.text);
+        DefaultColorsItem row = rows.Single(r => r.name == "石材");
+        row.defaultColorsItem1.btnChange.onClick.Invoke();
+        ComSelectView picker = Object.FindObjectOfType<ComSelectView>();
+        CatalogComItem card = picker.uiMultiScroller._itemList.Select(i => i.GetComponent<CatalogComItem>()).Single();
+        Assert.Equal("Oak", card.currBC.name);
+        MainStage.Click(card.GetComponent<Toggle>());
+        picker.btnConfirm.onClick.Invoke();
+        Assert.Equal("Oak", row.defaultColorsItem1.textureName.text);
         colours.btnSave.onClick.Invoke();
         PlayerLoop.RunFrames(30);
 
         Assert.False(UIMgr.Instance.IsOpen("DefaultColorsView"));
-        Assert.Equal(oak.id, MaterialManager.Instance.GetDicMaterialToTexture("木纹_亚光").textureId);
+        Assert.Equal(oak.id, MaterialManager.Instance.GetDicMaterialToTexture("石材_亚光").textureId);
         // The next start reads it back from the service as the loading does.
         RetDefaultConfig kept = null;
         APIRequest.Instance.APIRequestForJson<System.DBNull, RetDefaultConfig>("http://v2.api.example/User/getConfig", null, (isOK, data) => kept = data);

@@ -72,6 +72,38 @@ public class WoodDoorTests
         Close(view);
     }
 
+    // Signed in again, on the first editor visit: the wood leaf's panel opened in the spell-plate
+    // editor is one area of its finish, the wood's, whose texture is the service's oak grain; the
+    // save menu's drawing opens on it, listing the oak grain.
+    [Fact]
+    public void ASpellPlatesDrawingOpensOnTheFirstEditorVisitAfterSignIn()
+    {
+        MainStage.Start(Fill);
+        LoginAccountTests.LogOut();
+        LoginAccountTests.SignIn("13800000000", "secret1");
+        WoodDoorEditView view = OpenWithDoor("Wood leaf");
+        FclDesignTests.Click(view.modelFrames.GetMGCsForChildOnType(ComponentType.门扇, false, false)[0].childMAMs[0]);
+        view.btnEdit.onClick.Invoke();
+        PlayerLoop.RunFrames(10);
+        EditorView editor = UIMgr.Instance.GetUI("EditorView").GetComponent<EditorView>();
+        Send(editor.transform.Find("uiright/event_save/event_ui"));
+        editor.GetComponentInChildren<UIEditorSaveMask>(true).transform.Find("btn_chutu").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        FclDesignTests.Until(() => UIMgr.Instance.IsOpen("DrawCADSpellPlateView") && !UIMgr.Instance.IsOpen("LoadingView"));
+
+        DrawCADSpellPlateView drawing = UIMgr.Instance.GetUI("DrawCADSpellPlateView").GetComponent<DrawCADSpellPlateView>();
+        Assert.StartsWith("Oak grain", drawing.grid.GetComponentInChildren<UIBrickInfoItem>().text_miaoshu.text);
+        drawing.btnClose.onClick.Invoke();
+        Send(editor.transform.Find("uiright/event_ok/event_ui"));
+        PlayerLoop.RunFrames(10);
+        Close(view);
+    }
+
+    static void Send(Transform target)
+    {
+        UnityEngine.EventSystems.ExecuteEvents.Execute(target.gameObject, new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current), UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
+        PlayerLoop.RunFrames(3);
+    }
+
     // A part picked from the model tab, clicked unless it shows.
     static void Pick(WoodDoorEditView view, string catalogue, string item)
     {
@@ -81,13 +113,13 @@ public class WoodDoorTests
 
     // The home page's wood door button, from the program run to Main; the door set and its leaf
     // picked.
-    static WoodDoorEditView OpenWithDoor()
+    static WoodDoorEditView OpenWithDoor(string leaf = "Leaf")
     {
         MainStage.Start(Fill);
         Object.FindObjectOfType<HomePageView>().woodDoorButton.btnBig.onClick.Invoke();
         PlayerLoop.RunFrames(1);
         Pick(WoodDoorEditView.Instance, "Door sets", "Door set");
-        Pick(WoodDoorEditView.Instance, "Leaves", "Leaf");
+        Pick(WoodDoorEditView.Instance, "Leaves", leaf);
         return WoodDoorEditView.Instance;
     }
 
@@ -163,14 +195,21 @@ public class WoodDoorTests
     }
 
     // The catalogues, and their models: a door set 900 wide, 2100 high and 40 deep with 60 mm jambs
-    // and head, the same with a 100 mm left jamb, and two leaves.
+    // and head, the same with a 100 mm left jamb, and three leaves, the last's board finished in the
+    // wood finish; that finish, in the material catalogue's stone class (112), and its texture, the
+    // oak grain.
     static void Fill(DesignService.Server s)
     {
+        s.Add("category", new Catalogue(60, "Textures", 0, null, new List<Catalogue> { new Catalogue(61, "Woods", 60) }));
+        s.PutFile("oak.png", new Texture2D(8, 8).EncodeToPNG());
+        long oak = s.Add("component", new { name = "Oak grain", basic = true, cid = 61, update_time = 1, thumbnail = "oak.png", storage_path = "oak.png" });
+        s.Add("component", new { name = "木纹_亚光", cid = 112, remark = oak.ToString(), thumbnail = "oak.png", storage_path = "oak.png" });
         s.Add("category", new Catalogue(1, "Models", 0, null, new List<Catalogue> { new Catalogue(737, "Door sets", 1), new Catalogue(738, "Leaves", 1) }));
         DoorSet(60).Give(s, 21, "Door set", 737, "套装门");
         DoorSet(100).Give(s, 23, "Wide door set", 737, "套装门");
         Leaf().Give(s, 22, "Leaf", 738, "门扇");
         Leaf().Give(s, 24, "Flat leaf", 738, "门扇");
+        Leaf(new { materialName = "木纹_亚光" }).Give(s, 25, "Wood leaf", 738, "门扇");
     }
 
     static Model DoorSet(int left) => new Model(900, 2100, 40, new { thickness_Left = left, thickness_Right = 60, thickness_Up = 60 })
@@ -178,6 +217,6 @@ public class WoodDoorTests
         .Board("右框", new Vector3(0.45f, 0, 0), new Vector3(-0.06f, 0, -0.02f), new Vector3(0, 2.1f, 0.02f), false, true, true)
         .Board("上框", new Vector3(0, 2.1f, 0), new Vector3(-0.39f, -0.06f, -0.02f), new Vector3(0.39f, 0, 0.02f), true, false, true);
 
-    static Model Leaf() => new Model(780, 2040, 40)
-        .Board("板", Vector3.zero, new Vector3(-0.39f, 0, -0.02f), new Vector3(0.39f, 2.04f, 0.02f), true, true, true);
+    static Model Leaf(object board = null) => new Model(780, 2040, 40)
+        .Board("板", Vector3.zero, new Vector3(-0.39f, 0, -0.02f), new Vector3(0.39f, 2.04f, 0.02f), true, true, true, board);
 }
