@@ -86,22 +86,16 @@ public class WoodDoorTests
         view.btnEdit.onClick.Invoke();
         PlayerLoop.RunFrames(10);
         EditorView editor = UIMgr.Instance.GetUI("EditorView").GetComponent<EditorView>();
-        Send(editor.transform.Find("uiright/event_save/event_ui"));
+        MainStage.Click(editor.transform.Find("uiright/event_save/event_ui"));
         editor.GetComponentInChildren<UIEditorSaveMask>(true).transform.Find("btn_chutu").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         FclDesignTests.Until(() => UIMgr.Instance.IsOpen("DrawCADSpellPlateView") && !UIMgr.Instance.IsOpen("LoadingView"));
 
         DrawCADSpellPlateView drawing = UIMgr.Instance.GetUI("DrawCADSpellPlateView").GetComponent<DrawCADSpellPlateView>();
         Assert.StartsWith("Oak grain", drawing.grid.GetComponentInChildren<UIBrickInfoItem>().text_miaoshu.text);
         drawing.btnClose.onClick.Invoke();
-        Send(editor.transform.Find("uiright/event_ok/event_ui"));
+        MainStage.Click(editor.transform.Find("uiright/event_ok/event_ui"));
         PlayerLoop.RunFrames(10);
         Close(view);
-    }
-
-    static void Send(Transform target)
-    {
-        UnityEngine.EventSystems.ExecuteEvents.Execute(target.gameObject, new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current), UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
-        PlayerLoop.RunFrames(3);
     }
 
     // A part picked from the model tab, clicked unless it shows.
