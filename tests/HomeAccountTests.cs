@@ -151,9 +151,7 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
     [Fact]
     public void MyProfileIsSavedWithAnIndustryAndIdentity()
     {
-        var settings = Open<AboutAppView>(h => h.btnSZ);
-        MainStage.Click(settings.togWDZL);
-        PlayerLoop.RunFrames(30);
+        var settings = OpenProfile();
         WDZLView me = settings.wdzlView;
         Assert.Equal(new[] { "设计师", "店长" }, me.dropdown_Identity.options.Select(o => o.text));
         me.dropdown_Business.value = 1;
@@ -167,12 +165,20 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
         Assert.Equal((10, 2, "13900001111"), (info.industry_id, info.identity_id, info.store_phone));
         Assert.Equal(("家居", "橱柜", "店长"), (me.dropdown_Industry.captionText.text, me.dropdown_Business.captionText.text, me.dropdown_Identity.captionText.text));
         settings.btnClose.onClick.Invoke();
-        settings = Open<AboutAppView>(h => h.btnSZ);
-        MainStage.Click(settings.togWDZL);
-        PlayerLoop.RunFrames(30);
+        settings = OpenProfile();
         me = settings.wdzlView;
         Assert.Equal(("家居", "橱柜", "店长"), (me.dropdown_Industry.captionText.text, me.dropdown_Business.captionText.text, me.dropdown_Identity.captionText.text));
         settings.btnClose.onClick.Invoke();
+    }
+
+    // The settings' profile tab, once the user's info, the industries and the identities have come.
+    static AboutAppView OpenProfile()
+    {
+        var settings = Open<AboutAppView>(h => h.btnSZ);
+        MainStage.Click(settings.togWDZL);
+        WDZLView me = settings.wdzlView;
+        FclDesignTests.Until(() => !UIMgr.Instance.IsOpen("LoadingView") && me.dropdown_Industry.options.Count > 0 && me.dropdown_Identity.options.Count > 0);
+        return settings;
     }
 
     // A suggestion sent from the settings' suggestion tab is taken with thanks, and the form is
