@@ -1,8 +1,30 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using Xunit.Sdk;
+
+[assembly: PlayersThread]
+
+// Each test calls the program on the player's thread, as Unity's scripts run: what a script that a
+// test calls before its first frame awaits goes on in the frames, not on a thread of xunit's beside
+// them (the AI tools' logos, animated after a delay, were added to the scene while a frame ran).
+[AttributeUsage(AttributeTargets.Assembly)]
+public sealed class PlayersThreadAttribute : BeforeAfterTestAttribute
+{
+    SynchronizationContext m_Before;
+
+    public override void Before(MethodInfo test)
+    {
+        m_Before = SynchronizationContext.Current;
+        PlayerLoop.Join();
+    }
+
+    public override void After(MethodInfo test) => SynchronizationContext.SetSynchronizationContext(m_Before);
+}
 
 // The program started in the test's own process as host/ starts it, on a fresh player folder, with
 // a design service stand-in holding a paid user, a catalogue category and the basic model that the

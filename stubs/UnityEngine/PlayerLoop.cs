@@ -60,6 +60,15 @@ namespace UnityEngine
         }
         static Assembly[] s_Scripts = new Assembly[0];
 
+        /// <summary>
+        /// Makes the calling thread the player's, once the player has started, as each frame does: the
+        /// work that the scripts it calls post (an await's continuation) runs in the frames.
+        /// </summary>
+        public static void Join()
+        {
+            if (s_Context != null) SynchronizationContext.SetSynchronizationContext(s_Context);
+        }
+
         // The loaded assemblies built on this stand-in, and those that the loaded ones reference.
         static Assembly[] ScriptAssemblies()
         {
@@ -135,7 +144,7 @@ namespace UnityEngine
         {
             Initialize();
             if (!s_SceneLoaded) { s_SceneLoaded = true; RunInitializers(t => t == RuntimeInitializeLoadType.AfterSceneLoad); }
-            if (SynchronizationContext.Current != s_Context) SynchronizationContext.SetSynchronizationContext(s_Context);
+            Join();
             Time.BeginFrame();
             foreach (MonoBehaviour b in s_Behaviours.ToArray())
                 if (Ready(b, false) && !b.m_Started)
