@@ -156,13 +156,15 @@ public static class Host
         designCtl.markCanvas.gameObject.AddComponent<CanvasGroup>();
         design.SetActive(true);
 
-        // The scene's App object holds QualityManage with its reflection probe and the group of the rooms' probes, as the scene sets them.
+        // The scene's App object holds QualityManage with its reflection probe, the group of the rooms' probes and the scene's light (the model camera's), as the scene sets them.
         GameObject app = new GameObject("App");
         QualityManage quality = app.AddComponent<QualityManage>();
         typeof(QualityManage).GetField("reflectionProbe", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
             .SetValue(quality, Child(app.transform, "ReflectionProbe").gameObject.AddComponent<ReflectionProbe>());
         typeof(QualityManage).GetField("objReflectionGroup", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
             .SetValue(quality, Child(app.transform, "ReflectionGroup").gameObject);
+        typeof(QualityManage).GetField("light", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+            .SetValue(quality, modelCamera.GetComponent<CameraCtrlLight>().light);
         // And the voice of the novice guide, with its audio source.
         app.AddComponent<SpeechTextManger>().audioSource = app.AddComponent<AudioSource>();
         app.AddComponent<App>();

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Rendering.PostProcessing;
 using UnityEngine.UI;
 using Vuplex.WebView;
 using Xunit;
@@ -209,10 +210,12 @@ public class LoginAccountTests : IClassFixture<LoginAccountTests.AtLogin>
     }
 
     // The login view's cases list the schemes of the share that the app config names; one opened
-    // shows its wardrobe, before any sign-in.
+    // shows its wardrobe, before any sign-in. Opened again, its model view gets the user's quality
+    // (medium: the model camera's post effects with FXAA) and logs no error.
     [Fact]
     public void ACaseOfTheLoginViewOpensItsScheme()
     {
+        var errors = MainStage.Logged(LogType.Error);
         LoginView.Instance.btnCaseShow.onClick.Invoke();
         PlayerLoop.RunFrames(30);
         ShareDataItem item = UnityEngine.Object.FindObjectOfType<CaseShowView>().uiScroller._itemList.Single().GetComponent<ShareDataItem>();
@@ -224,6 +227,16 @@ public class LoginAccountTests : IClassFixture<LoginAccountTests.AtLogin>
         Assert.Equal((new Vector3(1200, 2400, 600), EStage.Login), (shown.rootMgc.GetSize, StageMgr.Instance.currentStage));
 
         shown.CloseButton.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        item.btn_DownLoad.onClick.Invoke();
+        FclDesignTests.Until(() => UIMgr.Instance.IsOpen("FCLShowView") && !UIMgr.Instance.IsOpen("LoadingView"));
+        var post = ModelViewer.ActivateModelViewer.ModelCamera.GetComponent<PostProcessLayer>();
+        Assert.Equal((true, PostProcessLayer.Antialiasing.FastApproximateAntialiasing), (post.enabled, post.antialiasingMode));
+        Assert.Empty(errors);
+
+        UnityEngine.Object.FindObjectOfType<FCLShowView>().CloseButton.onClick.Invoke();
         PlayerLoop.RunFrames(2);
         AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
         PlayerLoop.RunFrames(2);
