@@ -310,7 +310,7 @@ public class RenderAlbumView : UIBase
         List<RenderTask> datas = new List<RenderTask>();
         for (int i = 0; i < _datas.Count; i++)
         {
-            if (_datas[i].material_id!=0&& _datas[i].material_id == id)
+            if (_datas[i].material_id!=0&& _datas[i].material_id == id && (_datas[i].render_type == 2 || _datas[i].render_type == 3))
             {
                 if (!datas.Contains(_datas[i]))
                 {
@@ -339,8 +339,8 @@ public class RenderAlbumView : UIBase
                     if (render_task != null)
                     {
                         List<RenderTask> temp0 = list.OfType<RenderTask>().ToList();
-                        // Collects the tasks on this page that share currProID, so the panorama
-                        // viewer can move between them.
+                        // Collects the panoramas (types 2 and 3) on this page that share
+                        // currProID, so the panorama viewer can move between them.
                         List<RenderTask> getSkyboxs = GetSkybox(temp0, currProID);
                         switch (render_task.render_type)
                         {

@@ -257,9 +257,10 @@ public class HomeLibraryTests
     }
 
     // The top view opened from the album of the user's scene (its details' album, all tab) points
-    // toward the scene's other renders, where they were taken, with no blank marker: turned toward the
-    // porch, the living room's point, behind the camera, is hidden and takes no click; the porch's,
-    // clicked, moves the view to the porch, which points back to the top view.
+    // toward the scene's other panorama, where it was taken, with no blank marker and none to the
+    // scene's flat render: turned toward the porch, the porch's point is drawn where the porch is on
+    // screen; turned away, it is hidden and takes no click; turned back and clicked, it moves the view
+    // to the porch, which points back to the top view.
     [Fact]
     public void AnAlbumPanoramasPointMovesTheViewToItsPanorama()
     {
@@ -274,13 +275,24 @@ public class HomeLibraryTests
         SkyBoxView view = Object.FindObjectOfType<SkyBoxView>();
         PointTemp Point(string name) => view.GetComponentsInChildren<PointTemp>().SingleOrDefault(p => p.nameText.text == name);
         FclDesignTests.Until(() => Point("Porch view") != null);
-        Assert.Equal(new[] { "Living room render", "Porch view" }, view.GetComponentsInChildren<PointTemp>().Select(p => p.nameText.text).OrderBy(n => n));
+        Assert.Equal(new[] { "Porch view" }, view.GetComponentsInChildren<PointTemp>().Select(p => p.nameText.text));
 
+        // The UI covers the screen from its lower left, so a marker's position is its place on screen:
+        // the porch's point, at floor level, is low on screen, far from its centre.
         Turned(view.thisCamera);
         PlayerLoop.RunFrames(1);
-        Assert.Equal(new float?[] { 1, 0 }, new[] { Point("Porch view").GetComponent<CanvasGroup>()?.alpha, Point("Living room render").GetComponent<CanvasGroup>()?.alpha });
-        MainStage.Click(Point("Living room render"));
+        Vector3 viewport = view.thisCamera.WorldToViewportPoint(new Vector3(4, 0, 2));
+        Assert.Equal(1, Point("Porch view").GetComponent<CanvasGroup>().alpha);
+        Assert.InRange(Vector2.Distance(new Vector2(viewport.x * Screen.width, viewport.y * Screen.height), Point("Porch view").transform.position), 0, 1);
+        Turned(view.thisCamera);
+        Turned(view.thisCamera);
+        PlayerLoop.RunFrames(1);
+        Assert.Equal(0, Point("Porch view").GetComponent<CanvasGroup>().alpha);
+        MainStage.Click(Point("Porch view"));
         Assert.Equal(new Vector3(1, 1.5f, 2), view.thisCamera.transform.position);
+        Turned(view.thisCamera);
+        Turned(view.thisCamera);
+        PlayerLoop.RunFrames(1);
         MainStage.Click(Point("Porch view"));
         Assert.Equal(new Vector3(4, 1.5f, 2), view.thisCamera.transform.position);
         FclDesignTests.Until(() => Point("Hall top view") != null);
