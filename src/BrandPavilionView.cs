@@ -192,6 +192,7 @@ public class BrandPavilionView : UIBase
             {
                 accessubleItemCtl.btnAgree.gameObject.SetActive(togApplyPermission.isOn && temp.status == 0);
                 accessubleItemCtl.btnRefuse.gameObject.SetActive(togApplyPermission.isOn && temp.status == 0);
+                accessubleItemCtl.btnClose.gameObject.SetActive(false);
                 accessubleItemCtl.rectAlreadyAgree.gameObject.SetActive(temp.status == 1);
                 accessubleItemCtl.rectAlreadyRefuse.gameObject.SetActive(temp.status == 2);
             }
@@ -211,8 +212,7 @@ public class BrandPavilionView : UIBase
                 {
                     if (isOK)
                     {
-                        // These changes only affect the row's objects. temp.status is left as it
-                        // was, so a rebind of a reused row shows the old state.
+                        temp.status = 1;
                         accessubleItemCtl.btnAgree.gameObject.SetActive(false);
                         accessubleItemCtl.btnRefuse.gameObject.SetActive(false);
                         accessubleItemCtl.rectAlreadyAgree.gameObject.SetActive(true);
@@ -231,6 +231,7 @@ public class BrandPavilionView : UIBase
                 {
                     if (isOK)
                     {
+                        temp.status = 2;
                         accessubleItemCtl.btnAgree.gameObject.SetActive(false);
                         accessubleItemCtl.btnRefuse.gameObject.SetActive(false);
                         accessubleItemCtl.rectAlreadyRefuse.gameObject.SetActive(true);

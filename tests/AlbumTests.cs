@@ -62,10 +62,13 @@ public class AlbumTests
         return images;
     }
 
+    // The list shows no blank card (the scroller's template), and an album opens to its images.
     [Fact]
     public void AlbumsAreListedAndOneOpensToItsImages()
     {
-        AlbumComItem room = Shown(Open()).Single(i => i.textName.text == "Living room");
+        AlbumView view = Open();
+        Assert.All(view.GetComponentsInChildren<AlbumComItem>(), i => Assert.NotEmpty(i.textName.text));
+        AlbumComItem room = Shown(view).Single(i => i.textName.text == "Living room");
         room.btnFull.onClick.Invoke();
         PlayerLoop.RunFrames(30);
         AlbumImageView images = Object.FindObjectOfType<AlbumImageView>();

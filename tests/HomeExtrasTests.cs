@@ -80,9 +80,10 @@ public class HomeExtrasTests
         brands.btnClose.onClick.Invoke();
     }
 
-    // A user asks for access to the brand from the brand hall. Its owner, signed in, finds the three
-    // requests in the brand's pavilion and agrees to the user's, finds the user among the members and
-    // removes it, saves the brand open to all, which the pavilion shows, and lists the brand's
+    // A user asks for access to the brand from the brand hall, and eight more users after it. Its
+    // owner, signed in, finds the requests waiting in the brand's pavilion, none removable, and agrees
+    // to the user's, which stays agreed when scrolled away and back; finds the user among the members
+    // and removes it, saves the brand open to all, which the pavilion shows, and lists the brand's
     // products, its sofa alone, in the library.
     [Fact]
     public void ABrandsOwnerAgreesToARequestRemovesTheMemberAndOpensTheBrand()
@@ -94,14 +95,25 @@ public class HomeExtrasTests
         brands.btnApplyPermission.onClick.Invoke();
         PlayerLoop.RunFrames(30);
         brands.btnClose.onClick.Invoke();
+        DesignService.Server service = MainStage.Start(Fill);
+        for (int i = 10; i < 18; i++)
+        {
+            service.Add("brand_request", new { brand_id = 55, user_id = service.AddUser("139000000" + i, "secret3"), status = 0 });
+        }
         try
         {
             SignIn("13900000000", "secret2");
             BrandPavilionView pavilion = Click<BrandPavilionView>(home => home.btnPPG);
             System.Func<IEnumerable<AccessibleItemCtl>> rows = () => pavilion.uiScroller._itemList.Select(i => i.GetComponent<AccessibleItemCtl>());
-            Assert.Equal(new[] { "13900000001", "13900000003", "13800000000" }, rows().Select(r => r.phoneText.text));
-            MainStage.Click(rows().Last().btnAgree);
-            PlayerLoop.RunFrames(30);
+            Assert.Equal(new[] { "13900000001", "13900000003", "13800000000" }, rows().Take(3).Select(r => r.phoneText.text));
+            Assert.DoesNotContain(rows(), r => r.btnClose.gameObject.activeSelf);
+            MainStage.Click(rows().Single(r => r.phoneText.text == "13800000000").btnAgree);
+            FclDesignTests.Until(() => rows().Single(r => r.phoneText.text == "13800000000").rectAlreadyAgree.gameObject.activeSelf);
+            pavilion.uiScroller.scrollRect.verticalNormalizedPosition = 0;
+            Assert.DoesNotContain(rows(), r => r.phoneText.text == "13800000000");
+            pavilion.uiScroller.scrollRect.verticalNormalizedPosition = 1;
+            AccessibleItemCtl agreed = rows().Single(r => r.phoneText.text == "13800000000");
+            Assert.Equal((true, false), (agreed.rectAlreadyAgree.gameObject.activeSelf, agreed.btnAgree.gameObject.activeSelf));
             MainStage.Click(pavilion.togAlreadyPermission);
             PlayerLoop.RunFrames(30);
             MainStage.Click(rows().Single(m => m.phoneText.text == "13800000000").btnClose);
