@@ -336,6 +336,7 @@ public class DateSelectView : UIBase {
         {
             int itemIndex = mLoopListViewDay.GetShownItemByIndex(0).GetComponent<ListItem7>().Value - 1;
             mLoopListViewDay.RefreshAllShownItemWithFirstIndex(itemIndex);
+            mCurSelectedDay = mLoopListViewDay.GetShownItemByIndex(1).GetComponent<ListItem7>().Value;
 
         }
     }
@@ -348,6 +349,7 @@ public class DateSelectView : UIBase {
         if (shownItem == null) return;
         int itemIndex = shownItem.GetComponent<ListItem7>().Value - 1;
         mLoopListViewDay.RefreshAllShownItemWithFirstIndex(itemIndex);
+        mCurSelectedDay = mLoopListViewDay.GetShownItemByIndex(1).GetComponent<ListItem7>().Value;
 
     }
 

@@ -142,6 +142,7 @@ public class WDZLView : MonoBehaviour {
         }
         dropdown.options.Clear();
         dropdown.AddOptions(optionDatas);
+        dropdown.SetValueWithoutNotify(0);
         dropdown.onValueChanged.Invoke(0);
     }
     #endregion

@@ -26,6 +26,7 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
             s.Add("category", new Config.Catalogue(84, "整柜"));
             // The industries (a tree) and identities that my profile offers.
             s.Add("industry", new { id = 1, name = "家居", children = new[] { new { id = 9, parent_id = 1, name = "全屋定制" }, new { id = 10, parent_id = 1, name = "橱柜" } } });
+            s.Add("industry", new { id = 2, name = "家具", children = new[] { new { id = 11, parent_id = 2, name = "沙发" }, new { id = 12, parent_id = 2, name = "床" } } });
             s.Add("identity", new { id = 1, name = "设计师" });
             s.Add("identity", new { id = 2, name = "店长" });
         });
@@ -147,7 +148,8 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
 
     // My profile offers the service's industries and identities; saved with a business and an
     // identity chosen, they are the user's as the service answers the user's info again, and the
-    // profile opened again shows them.
+    // profile opened again shows them; changed again, to another industry's second business, the
+    // user's info holds that business.
     [Fact]
     public void MyProfileIsSavedWithAnIndustryAndIdentity()
     {
@@ -168,6 +170,11 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
         settings = OpenProfile();
         me = settings.wdzlView;
         Assert.Equal(("家居", "橱柜", "店长"), (me.dropdown_Industry.captionText.text, me.dropdown_Business.captionText.text, me.dropdown_Identity.captionText.text));
+        me.dropdown_Industry.value = 1;
+        me.dropdown_Business.value = 1;
+        me.btnSave.onClick.Invoke();
+        FclDesignTests.Until(() => ConfigDataManger.Instance.userInfoStatus.info.industry_id != 10);
+        Assert.Equal(12, ConfigDataManger.Instance.userInfoStatus.info.industry_id);
         settings.btnClose.onClick.Invoke();
     }
 

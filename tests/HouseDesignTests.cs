@@ -7,6 +7,7 @@ using ModelClass;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using OfferQuote.Systematic;
+using SuperScrollView;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Networking;
@@ -116,8 +117,10 @@ public class HouseDesignTests
     }
 
     // The save dialog's date button opens the date picker on today's date; its year list dragged up
-    // by 1.7 items snaps to the item nearest its centre, two years on, whose confirm sets that date
-    // as the scheme's install date in the dialog, and the scheme saved on this device keeps it.
+    // by 1.7 items snaps to the item nearest its centre, two years on; the month dragged to January,
+    // the day to 30 and the month on to February, the day list shows a day of February. The confirm
+    // sets that date as the scheme's install date in the dialog, and the scheme saved on this device
+    // keeps it.
     [Fact]
     public void TheSaveDialogsDatePickerSetsTheInstallDate()
     {
@@ -132,9 +135,18 @@ public class HouseDesignTests
         Send(years, Vector2.zero, ExecuteEvents.beginDragHandler);
         Send(years, new Vector2(0, item * 1.2f), ExecuteEvents.dragHandler);
         Send(years, new Vector2(0, item * 1.7f), ExecuteEvents.endDragHandler);
+        int Shown(LoopListView2 list) => list.GetShownItemByIndex(1).GetComponent<ListItem7>().Value;
+        void DragTo(LoopListView2 list, int value)
+        {
+            Send(list.gameObject, Vector2.zero, ExecuteEvents.beginDragHandler);
+            Send(list.gameObject, new Vector2(0, item * (value - Shown(list))), ExecuteEvents.endDragHandler);
+        }
+        DragTo(picker.mLoopListViewMonth, 1);
+        DragTo(picker.mLoopListViewDay, 30);
+        DragTo(picker.mLoopListViewMonth, 2);
         picker.btnAffirm.onClick.Invoke();
         DateTime now = DateTime.Now;
-        string date = (now.Year + 2) + "-" + now.Month + "-" + now.Day;
+        string date = (now.Year + 2) + "-2-" + Shown(picker.mLoopListViewDay);
         Assert.Equal((date, false), (dialog.inputInstallTime.text, UIMgr.Instance.IsOpen("DateSelectView")));
         dialog.inputProjectName.text = "Dated home";
         // Saved on this device only, its upload declined, once the thumbnail is taken a second on.

@@ -32,13 +32,17 @@ namespace UnityEngine.UI
         public int value
         {
             get => m_Value;
-            set
-            {
-                if (value == m_Value || m_Options.Count == 0) return;
-                m_Value = Mathf.Clamp(value, 0, m_Options.Count - 1);
-                RefreshShownValue();
-                onValueChanged.Invoke(m_Value);
-            }
+            set => Set(value, true);
+        }
+
+        public void SetValueWithoutNotify(int input) => Set(input, false);
+
+        void Set(int input, bool sendCallback)
+        {
+            if (input == m_Value || m_Options.Count == 0) return;
+            m_Value = Mathf.Clamp(input, 0, m_Options.Count - 1);
+            RefreshShownValue();
+            if (sendCallback) onValueChanged.Invoke(m_Value);
         }
 
         // The caption shows the selected option's text.
