@@ -61,8 +61,8 @@ public class ARTests
     }
 
     // Entered anew, AR's first tap of a finger on the floor in the camera feed sets the scene there
-    // and opens the AR info panel at the scene's full size and the light as it was; 150 typed as the
-    // size makes the scene one and a half times as big; the user then leaves AR.
+    // and opens the AR info panel at the scene's full size, its size field reading 100, and the light
+    // as it was; 150 typed as the size makes the scene one and a half times as big; the user then leaves AR.
     [Fact]
     public void TheFirstTapOnTheFloorOpensTheARInfo()
     {
@@ -82,6 +82,7 @@ public class ARTests
         Assert.Equal(Vector3.one, scene.localScale);
         Assert.Equal(intensity, light.intensity);
         ARInfoView info = UIMgr.Instance.GetUI("ARInfoView").GetComponent<ARInfoView>();
+        Assert.Equal("100", info.inputPreValue.text);
         info.inputPreValue.text = "150";
         info.inputPreValue.onEndEdit.Invoke("150");
         Assert.Equal(Vector3.one * 1.5f, scene.localScale);

@@ -90,8 +90,8 @@ public class PlateEditorTests
     }
 
     // The outline tool opens the contour view on the newest picture; one of the sizes it takes
-    // (900 x 600) switches it on: the picture's frame shown, the picture sized to its 1000 wide
-    // frame (1000 x 666), the anchor choice on with its red line
+    // (a tall 700 x 1400) switches it on: the picture's frame shown, the picture's longer side sized
+    // to its 1000 wide frame (500 x 1000) and within the frame, the anchor choice on with its red line
     // in place of its diamond, the whole-shape choice off, and the edge, preview and submit buttons
     // usable. (The outline itself is OpenCV's work, which follows and, where OpenCV does not load,
     // stops the view's start before its buttons are wired: the view is closed for the user.)
@@ -104,14 +104,15 @@ public class PlateEditorTests
             Open();
             Directory.CreateDirectory(SDKCall.ImportPath);
             foreach (string file in Directory.GetFiles(SDKCall.ImportPath)) File.Delete(file);
-            File.WriteAllBytes(Path.Combine(SDKCall.ImportPath, "outline.png"), new Texture2D(900, 600).EncodeToPNG());
+            File.WriteAllBytes(Path.Combine(SDKCall.ImportPath, "outline.png"), new Texture2D(700, 1400).EncodeToPNG());
             Send(Object.FindObjectsOfType<UIPlateCtrlGroupItem>().First(i => i.type == PlateGroupType.draw_custom_polygon).tog.gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
             PlayerLoop.RunFrames(2);
 
             var view = UIMgr.Instance.GetUI("ContourRecognitionView").GetComponent<VelviTra.ContourRecognitionView.ContourRecognitionView>();
             bool[] Shown(Toggle toggle) => new[] { toggle.transform.GetChild(0).gameObject.activeSelf, toggle.transform.GetChild(1).gameObject.activeSelf };
             Assert.True(view.srcImg.transform.parent.gameObject.activeSelf);
-            Assert.Equal(new Vector2(1000, 666), view.srcImg.rectTransform.sizeDelta);
+            Assert.Equal(new Vector2(500, 1000), view.srcImg.rectTransform.sizeDelta);
+            Assert.True(((RectTransform)view.srcImg.transform.parent).rect.height >= 1000);
             Assert.Equal((true, false), (view.selectToggle.isOn, view.allSelectToggle.isOn));
             Assert.Equal(new[] { true, false, false, true }, Shown(view.selectToggle).Concat(Shown(view.allSelectToggle)));
             Assert.True(view.showEdgesButton.interactable && view.previewToggle.interactable && view.SumitButton.interactable);
