@@ -15,10 +15,11 @@ using Xunit;
 public class HomeLibraryTests
 {
     // The roots that the scheme tabs list (whole cabinets 84, scenes 408, shapes 502, spliced
-    // plates 700), the user's own wardrobe and a scene of the service's.
+    // plates 700), the user's own wardrobe, of the type (87) that the made-to-measure chooser lists,
+    // and a scene of the service's.
     static void Schemes(DesignService.Server service)
     {
-        service.Add("category", new Catalogue(84, "整柜", 0, null, new List<Catalogue> { new Catalogue(86, "衣柜", 84) }));
+        service.Add("category", new Catalogue(84, "整柜", 0, null, new List<Catalogue> { new Catalogue(86, "衣柜", 84, null, new List<Catalogue> { new Catalogue(87, "一字型", 86, "0") }) }));
         service.Add("category", new Catalogue(408, "场景", 0, null, new List<Catalogue> { new Catalogue(409, "客厅", 408) }));
         service.Add("category", new Catalogue(502, "造型"));
         service.Add("category", new Catalogue(700, "异形拼板"));
@@ -29,7 +30,7 @@ public class HomeLibraryTests
         service.PutFile("wardrobe.json", System.Text.Encoding.UTF8.GetBytes(ZalreRen.JsonHelper.ConvertJson(wardrobe)));
         // The user_id is MainStage's user, the first the service was given; the wardrobe is uploaded
         // (mode 1) in its own packet, as the program saves a scheme.
-        service.Add("component", new { id = 510, packet_id = 510, mode = 1, name = "My wardrobe", cid = 86, user_id = 1L, owner = true, update_time = 1, storage_path = "wardrobe.json", thumbnail = "scene.png" });
+        service.Add("component", new { id = 510, packet_id = 510, mode = 1, name = "My wardrobe", cid = 87, user_id = 1L, owner = true, update_time = 1, storage_path = "wardrobe.json", thumbnail = "scene.png" });
         service.Add("component", new { name = "Sample living room", cid = 409, update_time = 1, storage_path = "scene.json", thumbnail = "scene.png" });
         // A scene of the user's; the user's renders that the assets' album lists: a standard one, a top
         // view and a view from below of that scene (each taken at its camera's place), and a panorama.
@@ -77,6 +78,26 @@ public class HomeLibraryTests
         MainStage.Click(tabs.Single(c => c.currCata.id == 84).togOnClick);
         Assert.Equal(new long[] { 84 }, tabs.Where(c => c.togOnClick.isOn).Select(c => c.currCata.id));
         Assert.Equal(new[] { "My wardrobe" }, shown);
+    }
+
+    // The made-to-measure chooser, the message centre and the assets' schemes, each opened from the
+    // home page, show their real cards alone, each with its name: no blank card among them.
+    [Fact]
+    public void TheChooserMessagesAndSchemesShowNoBlankCard()
+    {
+        DesignService.Server service = MainStage.Start(Schemes);
+        service.Add("notice", new { title = "Price list", content = "New prices", is_manual = true, add_time = 1700000000, open_time = 0 });
+        UIMgr.Instance.ShowAllHide();
+        UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnDZXT.btnBig.onClick.Invoke();
+        UIMultiScroller chooser = UIClass.FCLSelectView.Instance.simpleTR.uiMultiScroller;
+        FclDesignTests.Until(() => chooser._itemList.Count > 0);
+        Assert.Equal(new[] { "My wardrobe" }, chooser.GetComponentsInChildren<PreviewProjectItem>().Select(p => p.text_ProjectName.text));
+        UIClass.FCLSelectView.Instance.CloseBtn.onClick.Invoke();
+        MessageCenterView messages = Click<MessageCenterView>(home => home.btnMessage);
+        Assert.Equal(new[] { "Price list" }, messages.uiscroller.GetComponentsInChildren<MessageItem>().Select(m => m.textTitle.text));
+        messages.btnClose.onClick.Invoke();
+        UIMultiScroller schemes = Click<MyAssetsView>(home => home.btnZiChan).catalogShowSchemeCtl.uiMultiScroller;
+        Assert.Equal(new[] { "My wardrobe" }, schemes.GetComponentsInChildren<CatalogComItem>().Select(c => c.textName.text));
     }
 
     // The gallery's edit lists the scheme catalogues to add: the wardrobes' clicked and the edit
@@ -167,7 +188,7 @@ public class HomeLibraryTests
         schemes.searchInput.text = "wardrobe";
         schemes.searchInput.onEndEdit.Invoke("wardrobe");
         SearchCatalogItem found = Assert.Single(schemes.searchCatalog.items);
-        Assert.Equal("整柜->衣柜:1", found.textSearch.text);
+        Assert.Equal("衣柜->一字型:1", found.textSearch.text);
         found.button.onClick.Invoke();
         PlayerLoop.RunFrames(30);
         Assert.Equal(new[] { "My wardrobe" }, schemes.uiMultiScroller._itemList.Select(i => i.GetComponent<CatalogComItem>().currBC.name));
