@@ -62,7 +62,8 @@ public class AlbumTests
         return images;
     }
 
-    // The list shows no blank card (the scroller's template), and an album opens to its images.
+    // The list shows no blank card (the scroller's template), and an album opens to its images,
+    // with no blank thumbnail.
     [Fact]
     public void AlbumsAreListedAndOneOpensToItsImages()
     {
@@ -73,7 +74,7 @@ public class AlbumTests
         PlayerLoop.RunFrames(30);
         AlbumImageView images = Object.FindObjectOfType<AlbumImageView>();
         Assert.Equal(("Living room", "Sofa"), (images.titleName.text, images.textPicName.text));
-        Assert.Equal(new[] { "Sofa" }, images.uiScroller_thumbnail._itemList.Select(i => i.GetComponent<AlbumImageThumbnailItem>().albumImage.title));
+        Assert.Equal(new[] { "Sofa" }, images.GetComponentsInChildren<AlbumImageThumbnailItem>().Select(i => i.albumImage?.title));
         Assert.Equal(16, images.pictrueBrowseCtl.currentPicture.image.texture.width);
     }
 
@@ -121,7 +122,7 @@ public class AlbumTests
         edit.inputName.text = "Red bed";
         edit.inputName.onEndEdit.Invoke("Red bed");
         edit.btnAddProduct.onClick.Invoke();
-        AlbumLabelItem label = Assert.Single(edit.uiScrollerProduct._itemList).GetComponent<AlbumLabelItem>();
+        AlbumLabelItem label = Assert.Single(edit.GetComponentsInChildren<AlbumLabelItem>());
         label.inputName.text = "Bed Oslo";
         label.inputName.onEndEdit.Invoke("Bed Oslo");
         edit.btnSave.onClick.Invoke();
@@ -218,7 +219,7 @@ public class AlbumTests
         AlbumImageWindow window = Images("Living room", "Sofa").albumImageWindow;
         PlayerLoop.RunFrames(10);
         Assert.True(window.rightWindow.gameObject.activeInHierarchy);
-        GameObject material = Assert.Single(window.uiScroller._itemList).gameObject;
+        GameObject material = Assert.Single(window.uiScroller.GetComponentsInChildren<Button>()).gameObject;
         Assert.Equal(10, material.transform.Find("Mask/Image").GetComponent<RawImage>().texture.width);
         View<AlbumImageView>().btnClose.onClick.Invoke();
     }
@@ -230,7 +231,7 @@ public class AlbumTests
     {
         AlbumImageWindow window = Images("Bedroom", "Lamp").albumImageWindow;
         MainStage.Click(window.togViewItem);
-        Assert.Single(window.uiScroller_product._itemList).GetComponent<AlbumProductItem>().btnShop.onClick.Invoke();
+        Assert.Single(window.GetComponentsInChildren<AlbumProductItem>()).btnShop.onClick.Invoke();
         // The product flies to the list's button for half a second.
         PlayerLoop.RunFrames(10);
         window.btnShoppingList.onClick.Invoke();
@@ -244,7 +245,7 @@ public class AlbumTests
 
         Open().btnShopList.onClick.Invoke();
         PlayerLoop.RunFrames(5);
-        AlbumListingSummaryItem row = Assert.Single(View<AlbumListingSummaryView>().uiScroller._itemList).GetComponent<AlbumListingSummaryItem>();
+        AlbumListingSummaryItem row = Assert.Single(View<AlbumListingSummaryView>().GetComponentsInChildren<AlbumListingSummaryItem>());
         Assert.Equal(("Lamps for Wang", "Wang"), (row.texName.text, row.texCustomerName.text));
     }
 }

@@ -57,7 +57,7 @@ public class RenderRequestTests
             RunUntil(() => UIMgr.Instance.IsOpen("RenderAlbumView"));
             var album = UIMgr.Instance.GetUI("RenderAlbumView").GetComponent<RenderAlbumView>();
             RunUntil(() => album.textAll.text == "1");
-            RenderAlbumItem item = Assert.Single(album.uiScroller._itemList).GetComponent<RenderAlbumItem>();
+            RenderAlbumItem item = Assert.Single(album.GetComponentsInChildren<RenderAlbumItem>());
             Assert.Equal("Living room", item.textName.text);
             Assert.Empty(errors);
         }
