@@ -123,8 +123,8 @@ public class BrandPavilionView : UIBase
 
     void Search(string _value)
     {
-        // Filters a deep copy, so accessibleMembers keeps the full server list for later searches.
-        List<BelraDor.AccessibleMember> newAccessible = CommFun.CommFuns.DeepCopyJson< List<BelraDor.AccessibleMember>>(accessibleMembers);
+        // Filters a shallow copy: accessibleMembers keeps the full list, and a status set stays in it.
+        List<BelraDor.AccessibleMember> newAccessible = new List<BelraDor.AccessibleMember>(accessibleMembers);
         Filter(ref newAccessible);
         InitPermissionList(newAccessible);
     }
@@ -249,6 +249,7 @@ public class BrandPavilionView : UIBase
                 {
                     if (isOK)
                     {
+                        temp.status = 2;
                         accessubleItemCtl.btnClose.gameObject.SetActive(false);
                         // After removal the row shows the refused mark.
                         accessubleItemCtl.rectAlreadyRefuse.gameObject.SetActive(true);

@@ -57,7 +57,7 @@ public class HomeExtrasTests
     public void BrandHallListsTheBrandsOfTheFirstCategory()
     {
         BrandListView brands = Click<BrandListView>(home => home.btnPPG);
-        Assert.Equal(new[] { "Oak House" }, brands.uiMultiScroller._itemList.Select(i => i.GetComponent<BrandInfoItem>().currInfo.sellerName));
+        Assert.Equal(new[] { "Oak House" }, brands.GetComponentsInChildren<BrandInfoItem>().Select(i => i.nameText.text));
     }
 
     // The place button's picker lists the popular places, the most recorded first; a name typed lists
@@ -81,10 +81,11 @@ public class HomeExtrasTests
     }
 
     // A user asks for access to the brand from the brand hall, and eight more users after it. Its
-    // owner, signed in, finds the requests waiting in the brand's pavilion, none removable, and agrees
-    // to the user's, which stays agreed when scrolled away and back; finds the user among the members
-    // and removes it, saves the brand open to all, which the pavilion shows, and lists the brand's
-    // products, its sofa alone, in the library.
+    // owner, signed in, finds the requests waiting in the brand's pavilion, no blank row, none
+    // removable, searches the user's and agrees to it, which stays agreed once the search is emptied
+    // and when scrolled away and back; searches the user among the members and removes it, which
+    // stays refused, not removable, once the search is emptied; saves the brand open to all, which the
+    // pavilion shows, and lists the brand's products, its sofa alone, in the library.
     [Fact]
     public void ABrandsOwnerAgreesToARequestRemovesTheMemberAndOpensTheBrand()
     {
@@ -105,10 +106,14 @@ public class HomeExtrasTests
             SignIn("13900000000", "secret2");
             BrandPavilionView pavilion = Click<BrandPavilionView>(home => home.btnPPG);
             System.Func<IEnumerable<AccessibleItemCtl>> rows = () => pavilion.uiScroller._itemList.Select(i => i.GetComponent<AccessibleItemCtl>());
+            System.Action<string> search = text => { pavilion.inputSearch.text = text; pavilion.inputSearch.onEndEdit.Invoke(text); };
             Assert.Equal(new[] { "13900000001", "13900000003", "13800000000" }, rows().Take(3).Select(r => r.phoneText.text));
+            Assert.Equal(rows(), pavilion.GetComponentsInChildren<AccessibleItemCtl>());
             Assert.DoesNotContain(rows(), r => r.btnClose.gameObject.activeSelf);
-            MainStage.Click(rows().Single(r => r.phoneText.text == "13800000000").btnAgree);
-            FclDesignTests.Until(() => rows().Single(r => r.phoneText.text == "13800000000").rectAlreadyAgree.gameObject.activeSelf);
+            search("13800000000");
+            MainStage.Click(rows().Single().btnAgree);
+            FclDesignTests.Until(() => rows().Single().rectAlreadyAgree.gameObject.activeSelf);
+            search("");
             pavilion.uiScroller.scrollRect.verticalNormalizedPosition = 0;
             Assert.DoesNotContain(rows(), r => r.phoneText.text == "13800000000");
             pavilion.uiScroller.scrollRect.verticalNormalizedPosition = 1;
@@ -116,8 +121,12 @@ public class HomeExtrasTests
             Assert.Equal((true, false), (agreed.rectAlreadyAgree.gameObject.activeSelf, agreed.btnAgree.gameObject.activeSelf));
             MainStage.Click(pavilion.togAlreadyPermission);
             PlayerLoop.RunFrames(30);
-            MainStage.Click(rows().Single(m => m.phoneText.text == "13800000000").btnClose);
+            search("13800000000");
+            MainStage.Click(rows().Single().btnClose);
             PlayerLoop.RunFrames(30);
+            search("");
+            AccessibleItemCtl removed = rows().Single();
+            Assert.Equal((true, false), (removed.rectAlreadyRefuse.gameObject.activeSelf, removed.btnClose.gameObject.activeSelf));
             MainStage.Click(pavilion.togApplyPermission);
             MainStage.Click(pavilion.togAlreadyPermission);
             PlayerLoop.RunFrames(30);
