@@ -3,11 +3,12 @@ using System.Linq;
 using BelraDor;
 using Config;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The user's customers, on the customer tab of the assets opened from the home page: those the
 // service holds, one opened to the schemes linked to it, new ones and an edit that the service
-// keeps; and one picked for a scheme in its save dialog.
+// keeps; and one picked for a scheme in its save dialog, whose name is picked there too.
 public class CustomerTests
 {
     // A customer of MainStage's user (the first the service was given), the user's scene linked to
@@ -116,5 +117,35 @@ public class CustomerTests
         Assert.False(dialog.customerManager.gameObject.activeSelf);
         Assert.Equal(("Mr Wang", "13900000000", "Garden Road 1"), (dialog.inputCustomerName.text, dialog.inputPhone.text, dialog.inputAddress.text));
         dialog.btnCancle.onClick.Invoke();
+    }
+
+    // The same dialog's name search closes the tag panel that the tag button opened, and names the
+    // scheme a room, then a cabinet type, at each use.
+    [Fact]
+    public void AProjectNameIsPickedRoomThenTypeInTheSaveDialog()
+    {
+        OpenAssets().catalogShowSchemeCtl.uiMultiScroller._itemList.Single().GetComponent<CatalogComItem>().btnAmendName.onClick.Invoke();
+        PlayerLoop.RunFrames(5);
+        SaveProjectView dialog = Object.FindObjectOfType<SaveProjectView>();
+        ProjectNameSelectView picker = dialog.projectNameView;
+        MainStage.Click(dialog.tagShowCtl.btnSearchTag);
+        Assert.True(dialog.tagShowCtl.tagSelectCtl.gameObject.activeSelf);
+        MainStage.Click(dialog.btnSearchProjectName);
+
+        Assert.False(dialog.tagShowCtl.tagSelectCtl.gameObject.activeSelf);
+        Assert.Equal(10, picker.uiScroller._itemList.Count);
+        PickName(picker, "主卧", "衣柜");
+        Assert.Equal(("主卧衣柜", false), (dialog.inputProjectName.text, picker.gameObject.activeSelf));
+        MainStage.Click(dialog.btnSearchProjectName);
+        PickName(picker, "次卧", "书柜");
+        Assert.Equal("次卧书柜", dialog.inputProjectName.text);
+        dialog.btnCancle.onClick.Invoke();
+    }
+
+    // The cards clicked one after the other, each among those the picker shows at the time.
+    static void PickName(ProjectNameSelectView picker, params string[] cards)
+    {
+        foreach (string card in cards)
+            MainStage.Click(picker.uiScroller._itemList.Single(i => i.transform.Find("Text").GetComponent<Text>().text == card).GetComponent<Button>());
     }
 }
