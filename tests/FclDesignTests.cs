@@ -63,6 +63,25 @@ public class FclDesignTests
         ModelViewer.ActivateModelViewer.modelCtrl.Delete(cabinet);
     }
 
+    // With AI on, a cabinet's board clicked: the AI's suggestions for the cabinet are the cards
+    // under the design, each named after its part: the frame itself and the top board that goes
+    // with a frame (component 3, here the start's basic panel).
+    [Fact]
+    public void WithAIOnABoardClickedShowsTheSuggestionsAsNamedCards()
+    {
+        List<string> errors = Open();
+        FCLDesignCrl fcl = FCLDesignCrl.Instance;
+        ModelGroupCtl cabinet = AddCabinet(fcl);
+        MainStage.TurnOn(fcl.togAI);
+        Click(cabinet.boardDic[BoardDirection.左侧板][0]);
+
+        RectTransform cards = fcl.downComponentListView.uiScroller.scrollRect.content;
+        Assert.Equal(new[] { "Frame", "Panel" }, cards.GetComponentsInChildren<ComponentItem>().Select(c => c.textName.text));
+        Assert.Empty(errors);
+        MainStage.Click(fcl.togAI);
+        ModelViewer.ActivateModelViewer.modelCtrl.Delete(cabinet);
+    }
+
     // A door hung on a cabinet's side and bent along a path in its deform window: each corner type
     // clicked rebuilds the bend from the door's untouched board, so six edits keep its vertex count.
     [Fact]
