@@ -225,7 +225,8 @@ public class AlbumTests
     }
 
     // The lamp's product put in the shopping list, the list made (which empties it) and saved under
-    // a name: the album list's shopping list button shows it in the summary.
+    // a name: the album list's shopping list button shows it in the summary. The bed's thumbnail
+    // clicked, then the lamp's, turns the view back to the lamp, its thumbnail picked.
     [Fact]
     public void ASavedShoppingListIsListedInTheSummary()
     {
@@ -241,6 +242,9 @@ public class AlbumTests
         record.inputCustomer.text = "Wang";
         record.btnSaveDocument.onClick.Invoke();
         record.btnClose.onClick.Invoke();
+        AlbumImageThumbnailItem[] thumbnails = View<AlbumImageView>().GetComponentsInChildren<AlbumImageThumbnailItem>().OrderBy(i => i.albumImage.title == "Lamp").ToArray();
+        foreach (AlbumImageThumbnailItem thumbnail in thumbnails) MainStage.Click(thumbnail.togSelect);
+        Assert.Equal((true, "Lamp"), (thumbnails[1].togSelect.isOn, View<AlbumImageView>().textPicName.text));
         View<AlbumImageView>().btnClose.onClick.Invoke();
 
         Open().btnShopList.onClick.Invoke();

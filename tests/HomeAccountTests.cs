@@ -77,6 +77,24 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
         view.btnClose.onClick.Invoke();
     }
 
+    // Among the announcements, one notice, a second, then the first again: the first is the one
+    // picked, and its text is shown.
+    [Fact]
+    public void GoingBackToANoticeShowsItsText()
+    {
+        m_Service.Add("notice", new { title = "Opening hours", content = "Open till 9 pm", is_manual = false, add_time = 1700000100, open_time = 0 });
+        m_Service.Add("notice", new { title = "New showroom", content = "Now in Ningbo", is_manual = false, add_time = 1700000200, open_time = 0 });
+        var view = Open<MessageCenterView>(h => h.btnMessage);
+        MainStage.Click(view.togHDGG);
+        MessageItem[] items = view.uiscroller.scrollRect.content.GetComponentsInChildren<MessageItem>().OrderBy(i => i.textTitle.text).ToArray();
+        foreach (MessageItem item in new[] { items[1], items[0], items[1] }) MainStage.Click(item.togSelect);
+        PlayerLoop.RunFrames(30);
+        Assert.Equal((false, true), (items[0].togSelect.isOn, items[1].togSelect.isOn));
+        Assert.True(view.infoShow.gameObject.activeInHierarchy);
+        Assert.Equal("Open till 9 pm", view.infoShow.textContent.text);
+        view.btnClose.onClick.Invoke();
+    }
+
     // The AI tools show the user's name and the power card that the test gives the user: its level
     // and the uses left.
     [Fact]
