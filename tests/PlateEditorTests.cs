@@ -62,6 +62,28 @@ public class PlateEditorTests
         }
     }
 
+    // The editor closed and opened again holds one plate manager, its own; closed, it leaves none
+    // (the view's OnDestroy has its controller destroy the manager it made at the scene root).
+    [Fact]
+    public void TheEditorClosedTakesItsPlateManagerAway()
+    {
+        MainStage.Start(Fill);
+        try
+        {
+            Open();
+            Close();
+            PlateController plate = Open();
+            Assert.Same(plate.mng, Assert.Single(Object.FindObjectsOfType<PlateMng>()));
+            Close();
+            PlayerLoop.RunFrames(1);
+            Assert.Empty(Object.FindObjectsOfType<PlateMng>());
+        }
+        finally
+        {
+            Time.captureDeltaTime = 0;
+        }
+    }
+
     // A rectangle drawn on the plate, its hole clicked and then its lower edge shows the line's
     // panel, whose arc button makes that edge an arc of the plate; the editor is closed unsaved.
     [Fact]

@@ -164,8 +164,8 @@ namespace UnityEngine
         internal override void DestroyNow()
         {
             if (m_Destroyed) return;
-            foreach (Transform child in m_Transform.m_Children.ToArray()) child.gameObject.DestroyNow();
             for (int i = m_Components.Count - 1; i >= 1; i--) PlayerLoop.Teardown(m_Components[i]);
+            foreach (Transform child in m_Transform.m_Children.ToArray()) child.gameObject.DestroyNow();
             foreach (Component c in m_Components) c.m_Destroyed = true;
             m_Destroyed = true;
             m_Transform.m_Parent?.m_Children.Remove(m_Transform);
