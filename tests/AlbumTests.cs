@@ -11,7 +11,8 @@ using Xunit;
 public class AlbumTests
 {
     // Three albums of MainStage's user (the first the service was given), the first with an image
-    // that has a related material, the third with a bed and a lamp that has a product label.
+    // that has a related material, the third with a bed and a lamp that has a product label and two
+    // related materials of the user's.
     static void Fill(DesignService.Server service)
     {
         long room = service.Add("album", new { name = "Living room", user_id = 1L, thumbnail = "room.png" });
@@ -23,7 +24,11 @@ public class AlbumTests
         long bedroom = service.Add("album", new { name = "Bedroom", user_id = 1L, thumbnail = "room.png" });
         service.Add("image", new { album_id = bedroom, title = "Bed", url = "sofa.png", thumbnail = "sofa.png", user_id = 1L });
         service.Add("image", new { album_id = bedroom, title = "Lamp", url = "sofa.png", thumbnail = "sofa.png", user_id = 1L,
-            labels = "[{\"id\":1,\"name\":\"Lamp Oslo\",\"size\":\"300x300\",\"price\":199,\"count\":1,\"x\":0.3,\"y\":0.4}]" });
+            labels = "[{\"id\":1,\"name\":\"Lamp Oslo\",\"size\":\"300x300\",\"price\":199,\"count\":1,\"x\":0.3,\"y\":0.4}]",
+            associated = new[] { new { id = 2, material_id = 6002L, thumbnail = "sofa.png", alias = "Linen" }, new { id = 3, material_id = 6003L, thumbnail = "chair.png", alias = "Oak" } } });
+        // The lamp's materials, the user's own.
+        service.Add("component", new { id = 6002, name = "Linen", user_id = 1L, owner = true, update_time = 1, storage_path = "sofa.png", thumbnail = "sofa.png" });
+        service.Add("component", new { id = 6003, name = "Oak", user_id = 1L, owner = true, update_time = 1, storage_path = "chair.png", thumbnail = "chair.png" });
         service.PutFile("chair.png", new Texture2D(10, 6).EncodeToPNG());
     }
 
@@ -222,6 +227,28 @@ public class AlbumTests
         GameObject material = Assert.Single(window.uiScroller.GetComponentsInChildren<Button>()).gameObject;
         Assert.Equal(10, material.transform.Find("Mask/Image").GetComponent<RawImage>().texture.width);
         View<AlbumImageView>().btnClose.onClick.Invoke();
+    }
+
+    // The lamp's first related material deleted in its edit view, saved: opened anew, the edit view
+    // lists the other, which the service answers with its name and thumbnail.
+    [Fact]
+    public void AnImagesRelatedMaterialDeletedIsKeptByTheService()
+    {
+        AlbumManageItem lamp = Tile(Manage("Bedroom"), "Lamp");
+        lamp.btnEditPicture.onClick.Invoke();
+        PlayerLoop.RunFrames(20);
+        AlbumImageManageView edit = View<AlbumImageManageView>();
+        UIScrollIndex first = edit.uiScroller._itemList.Select(i => i.GetComponent<UIScrollIndex>()).Single(i => i.gameObject.activeSelf && i.Index == 0);
+        MainStage.Click(first.transform.Find("delete").GetComponent<Button>());
+        edit.btnSave.onClick.Invoke();
+        PlayerLoop.RunFrames(10);
+
+        lamp.btnEditPicture.onClick.Invoke();
+        PlayerLoop.RunFrames(20);
+        Assert.Equal(new[] { (6003L, "Oak", "chair.png") }, AlbumView.currAlbumImage.associated.Select(a => (a.material_id, a.alias, a.thumbnail)));
+        Assert.Single(edit.uiScroller._itemList, i => i.gameObject.activeSelf);
+        edit.btnClose.onClick.Invoke();
+        View<AlbumManageView>().btnClose.onClick.Invoke();
     }
 
     // The lamp's product put in the shopping list, the list made (which empties it) and saved under

@@ -3,6 +3,8 @@ using System.Linq;
 using BelraDor;
 using Config;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 // The user's customers, on the customer tab of the assets opened from the home page: those the
@@ -97,6 +99,40 @@ public class CustomerTests
         form.inputAddress.text = address;
         form.btnConfirm.onClick.Invoke();
         PlayerLoop.RunFrames(30);
+    }
+
+    // A house drawn from the home page, saved with a customer's name typed in its save dialog and
+    // uploaded: the service lists the scheme back with that customer's name.
+    [Fact]
+    public void AHouseSavedForACustomerIsListedBackWithTheCustomersName()
+    {
+        MainStage.Start(Fill);
+        try
+        {
+            Time.captureDeltaTime = 0.1f;
+            EditorView view = HouseDesignTests.OpenEditor(out HouseEditorControlMng editor);
+            HouseDesignTests.DrawRoom(view, editor);
+            HouseDesignTests.Send(view.transform.Find("uiright/event_save/event_ui").gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
+            view.transform.Find("uisavemask/btn_save").GetComponent<Button>().onClick.Invoke();
+            var dialog = UIMgr.Instance.GetUI("SceneSaveProjectView").GetComponent<SceneSaveProjectView>();
+            dialog.inputProjectName.text = "Sun's flat";
+            dialog.inputCustomerName.text = "Ms Sun";
+            dialog.btnSave.onClick.Invoke();
+            HouseDesignTests.RunUntil(() => UIMgr.Instance.IsOpen("AffirmFrameView"));
+            PlayerLoop.RunFrames(1);
+            AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
+            HouseDesignTests.RunUntil(() => editor.state == EditorState.free);
+
+            List<BasicComponent> mine = null;
+            APIRequest.Instance.GetBackpackComponents(new ReCategory { cateid = 409 }, list => mine = list);
+            HouseDesignTests.RunUntil(() => mine != null);
+            Assert.Equal("Ms Sun", mine.Single(c => c.name == "Sun's flat").customer_name);
+        }
+        finally
+        {
+            HouseDesignTests.CloseEditor();
+            Time.captureDeltaTime = 0;
+        }
     }
 
     // The save dialog of the user's wardrobe, opened from its card on the assets' first tab: its

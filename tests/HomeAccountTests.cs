@@ -284,6 +284,46 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
         settings.btnClose.onClick.Invoke();
     }
 
+    // A child's wardrobe clicked among the child's schemes, that its row's examine button lists: the
+    // user fetches it from the service and it opens in the design view at its size. The child is then
+    // deleted, as the user may make only one.
+    [Fact]
+    public void AChildsSchemeOpensForTheUser()
+    {
+        var settings = Open<AboutAppView>(h => h.btnSZ);
+        MainStage.Click(settings.togZHGL);
+        PlayerLoop.RunFrames(30);
+        if (!settings.zhglView.itemList.Any(i => i.gameObject.activeSelf))
+        {
+            NewChild(settings.zhglView, "13700000003").btnConfirm.onClick.Invoke();
+            PlayerLoop.RunFrames(30);
+        }
+        ChildrenAccountItem row = settings.zhglView.itemList.Single(i => i.gameObject.activeSelf);
+        var wardrobe = new ModelClass.FCL { version = 2, frames = new ModelClass.ComponentModel() };
+        wardrobe.frames.SetSize(new Vector3(900, 2000, 500));
+        m_Service.PutFile("child.json", System.Text.Encoding.UTF8.GetBytes(ZalreRen.JsonHelper.ConvertJson(wardrobe)));
+        long id = m_Service.Add("component", new { name = "Wardrobe", cid = 84, user_id = (long)Field<BelraDor.CreateChildrenData>(row, "currData").id, mode = 1,
+            width = 900, height = 2000, depth = 500, thumbnail = "panel.png", storage_path = DesignService.Server.FileHost + "child.json" });
+        row.btnExamine.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+        CatalogComItem card = UnityEngine.Object.FindObjectOfType<ChildAccountProjectView>().uiMultiScroller._itemList
+            .Select(i => i.GetComponent<CatalogComItem>()).Single(c => c.gameObject.activeSelf && c.currBC.name == "Wardrobe");
+        card.longPress.onClick.Invoke();
+        FclDesignTests.Until(() => UIMgr.Instance.IsOpen("FCLDesignView") && !UIMgr.Instance.IsOpen("LoadingView"));
+        Assert.Equal((id, new Vector3(900, 2000, 500)), (FCLDesignCrl.Instance.fclConfig.id, FCLDesignCrl.Instance.rootMgc.GetSize));
+
+        UIMgr.Instance.GetUI("FCLDesignView").GetComponent<FCLDesignView>().CloseButton.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        (UIMgr.Instance.IsOpen("SaveAffirmFrameView") ? SaveAffirmFrameView.Instance.btnCancel : AffirmFrameView.Instance.btnConfirm).onClick.Invoke();
+        PlayerLoop.RunFrames(5);
+        UnityEngine.Object.FindObjectOfType<ChildAccountProjectView>(true).btnClose.onClick.Invoke();
+        row.btnDelete.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+        settings.btnClose.onClick.Invoke();
+    }
+
     // The profile's gold coins: 50 diamonds chosen show in the dropdown and their 1000 gold coins at
     // the app config's rate, and are changed; the profile opened again shows both balances that the
     // service keeps.

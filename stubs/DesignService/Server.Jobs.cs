@@ -40,6 +40,7 @@ namespace DesignService
             JObject item = Mine("component", (long)c.Body["id"], c);
             item.Merge(c.Body);
             item["cid"] = c.Body["cateid"];
+            item["customer_name"] = c.Body["customname"];
             item["update_time"] = Now();
             return new JObject { ["id"] = item["id"], ["update_time"] = item["update_time"] };
         }

@@ -321,6 +321,7 @@ namespace DesignService
             JObject item = (JObject)c.Body.DeepClone();
             item["id"] = 0;
             item["cid"] = c.Body["cateid"];
+            item["customer_name"] = c.Body["customname"];
             item["owner"] = true;
             item["add_time"] = item["update_time"] = Now();
             Save("component", item, c);
@@ -332,7 +333,15 @@ namespace DesignService
             JObject image = (JObject)c.Body.DeepClone();
             image["album_id"] = c.Body["albumId"];
             Item("album", (long)image["album_id"], c);
-            return Save("image", image, c);
+            // The related materials (AlbumMaterial) of the ids sent, from the components that the user
+            // sees; an id of none is left out.
+            List<JObject> associated = (c.Body["materialId"] ?? new JArray()).Select(id => Items("component").FirstOrDefault(i => (long)i["id"] == (long)id))
+                .Where(m => m != null && Visible(c, m))
+                .Select(m => new JObject { ["id"] = m_NextId++, ["material_id"] = m["id"], ["thumbnail"] = m["thumbnail"], ["alias"] = m["name"] }).ToList();
+            Save("image", image, c);
+            foreach (JObject material in associated) material["image_id"] = image["id"];
+            image["associated"] = new JArray(associated);
+            return image;
         }
 
         int RemoveAlbum(Call c)
@@ -383,7 +392,7 @@ namespace DesignService
 
         JObject Item(string kind, long id, Call c)
         {
-            if (m_Items.TryGetValue(kind, out SortedDictionary<long, JObject> items) && items.TryGetValue(id, out JObject item) && Visible(c, item))
+            if (m_Items.TryGetValue(kind, out SortedDictionary<long, JObject> items) && items.TryGetValue(id, out JObject item) && (Visible(c, item) || OfChild(c, item)))
                 return item;
             throw new Refusal(kind + " " + id + " not found");
         }
@@ -404,6 +413,10 @@ namespace DesignService
 
         // The service's own items (no user) are everyone's; the others only their owner's.
         static bool Visible(Call c, JObject item) => item["user_id"] == null || Owns(c, item);
+
+        // An item of one of the caller's child accounts (parent_id), which its enterprise reads too.
+        bool OfChild(Call c, JObject item) =>
+            m_Users.Values.Any(u => (long)u.Info["id"] == ((long?)item["user_id"] ?? 0) && (long?)u.Info["parent_id"] == (long)c.User.Info["id"]);
 
         static bool InCategory(JObject item, long cateid) =>
             cateid == 0 || (long?)item["cid"] == cateid || (long?)item["directory_id"] == cateid;
