@@ -1,10 +1,71 @@
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using BelraDor;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using VideoRecord;
 using Xunit;
 using static HouseDesignTests;
+
+// The walk view's sky and walking, from the home page: a room drawn in the house editor, the walk
+// view entered, walked in, and a sky picked in its environment panel.
+public class WalkViewSkyTests
+{
+    // The sky catalogue (674) with the house's default sky, 202724, and another.
+    static void Skies(DesignService.Server service)
+    {
+        service.PutFile("sky.png", new Texture2D(16, 16).EncodeToPNG());
+        service.Add("category", new { id = 674, name = "Skies" });
+        service.Add("component", new { id = 202724, name = "Daylight", cid = 674, thumbnail = "sky.png", storage_path = "sky.png" });
+        service.Add("component", new { id = 6742, name = "Sunset", cid = 674, thumbnail = "sky.png", storage_path = "sky.png" });
+    }
+
+    // A walk step (a left drag) keeps the eye at its height over the floor; the sky window lists the
+    // skies of the catalogue with the house's own chosen, and the sky picked there is the view's
+    // background and the house's saved sky.
+    [Fact]
+    public void ASkyPickedInTheWalkViewIsShownAndSavedAndAWalkStepKeepsTheEyeHeight()
+    {
+        MainStage.Start(Skies);
+        try
+        {
+            Time.captureDeltaTime = 0.1f;
+            EditorView view = OpenEditor(out HouseEditorControlMng editor);
+            DrawRoom(view, editor);
+            List<string> errors = MainStage.Logged(LogType.Exception, LogType.Error);
+            Send(view.transform.Find("uiright/view_group/tog_my/event_ui").gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
+            RunUntil(() => editor.viewtype == EditorViewType.e_my && editor.state == EditorState.free);
+            Transform eye = editor.GetComponent<Camera>().transform;
+            Vector3 before = eye.position;
+            GameObject events = ModelViewer.ActivateModelViewer.cameraEvents.gameObject;
+            Vector2 at = new Vector2(Screen.width / 2f, Screen.height / 2f);
+            Send(events, at, ExecuteEvents.pointerDownHandler);
+            for (int i = 1; i <= 5; i++) Send(events, at + new Vector2(0, 40 * i), ExecuteEvents.dragHandler);
+            Send(events, at + new Vector2(0, 200), ExecuteEvents.pointerUpHandler);
+            // The step went on over the floor, the eye as high as before.
+            Assert.True(new Vector2(eye.position.x - before.x, eye.position.z - before.z).magnitude > 0.1f);
+            Assert.Equal(before.y, eye.position.y, 2);
+
+            // The light button opens the environment panel, whose sky box opens the sky window.
+            Send(view.transform.Find("uileft/uidown/event_light/event_ui").gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
+            var environment = view.GetComponentInChildren<ObjInfoEnvironmentView>();
+            MainStage.Click(((UICheckBox)typeof(ObjInfoEnvironmentView).GetField("box_sky", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(environment)).btn);
+            var skies = Object.FindObjectOfType<ObjInfo_EnvironmentEditWindowSky>().GetComponentsInChildren<UIEditorLeftSkyItem>();
+            long Sky(UIEditorLeftSkyItem item) => ((BasicComponent)typeof(UIEditorLeftSkyItem).GetField("com", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(item)).id;
+            Assert.Equal(new[] { 202724L, 6742L }, skies.Select(Sky));
+            Assert.Equal(new[] { true, false }, skies.Select(s => s.GetComponentInChildren<UICheckBox>().CheckSelected()));
+            MainStage.Click(skies[1].GetComponentInChildren<UICheckBox>().btn);
+            Assert.Equal((6742L, 6742L), (BackgroundManage.Instance.GetCurrID, editor.GetSceneData().sky.sky_id));
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            Time.captureDeltaTime = 0;
+        }
+    }
+}
 
 // A video recording of the designed house, from the home page: a room drawn in the house editor, the
 // walk view entered, the editor's record mode entered from its top bar, and the first shot of a

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's physics: no solver runs and bodies keep their values; a ray hits the box, sphere and mesh colliders in the loaded scene.
+// Stand-in for UnityEngine's physics: no solver runs and bodies keep their values; a ray hits the box, sphere and mesh colliders in the loaded scene, and a character controller's move stops at them.
 namespace UnityEngine
 {
     public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
@@ -71,8 +71,13 @@ namespace UnityEngine
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));
             return hits.ToArray();
         }
-        public static void IgnoreCollision(Collider collider1, Collider collider2) { }
-        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore) { }
+        public static void IgnoreCollision(Collider collider1, Collider collider2) => IgnoreCollision(collider1, collider2, true);
+        // The two pass through each other (a character controller moving meets neither), or meet again.
+        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore)
+        {
+            if (ignore) { collider1.m_Ignored.Add(collider2); collider2.m_Ignored.Add(collider1); }
+            else { collider1.m_Ignored.Remove(collider2); collider2.m_Ignored.Remove(collider1); }
+        }
     }
 
     public partial class Collider : Component
@@ -80,6 +85,7 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
         public Material material { get; set; }
+        internal readonly System.Collections.Generic.HashSet<Collider> m_Ignored = new System.Collections.Generic.HashSet<Collider>();
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
@@ -190,7 +196,8 @@ namespace UnityEngine
     }
 
 
-    // Moves by the given motion; there are no other colliders to stop it.
+    // Moves by the given motion until its capsule, swept along it, meets a collider that rays hit (an enabled box,
+    // sphere or mesh collider, not one set apart by Physics.IgnoreCollision), and stops its skin width short of it.
     public partial class CharacterController : Collider
     {
         public float height { get; set; } = 2f;
@@ -203,9 +210,19 @@ namespace UnityEngine
         public Vector3 velocity { get; private set; }
         public CollisionFlags Move(Vector3 motion)
         {
+            float length = motion.magnitude, reach = length + skinWidth;
+            Vector3 dir = length > 0f ? motion / length : Vector3.zero;
+            // The capsule's point foremost along the motion: the centre of its leading end (upright), then its radius on.
+            float end = Mathf.Max(0f, height * 0.5f - radius);
+            var ray = new Ray(transform.TransformPoint(center) + Vector3.up * (dir.y > 0f ? end : dir.y < 0f ? -end : 0f) + dir * radius, dir);
+            bool blocked = false;
+            if (length > 0f)
+                foreach (Collider c in Object.FindObjectsOfType<Collider>())
+                    if (c != this && c.enabled && !m_Ignored.Contains(c) && c.Raycast(ray, out RaycastHit hit, reach)) { reach = hit.distance; blocked = true; }
+            if (blocked) motion = dir * Mathf.Max(0f, reach - skinWidth);
             transform.position += motion;
             velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero;
-            return CollisionFlags.None;
+            return !blocked ? CollisionFlags.None : dir.y < -0.7f ? CollisionFlags.Below : dir.y > 0.7f ? CollisionFlags.Above : CollisionFlags.Sides;
         }
     }
 }
