@@ -215,11 +215,10 @@ namespace UnityEngine
             // The capsule's point foremost along the motion: the centre of its leading end (upright), then its radius on.
             float end = Mathf.Max(0f, height * 0.5f - radius);
             var ray = new Ray(transform.TransformPoint(center) + Vector3.up * (dir.y > 0f ? end : dir.y < 0f ? -end : 0f) + dir * radius, dir);
-            bool blocked = false;
-            if (length > 0f)
-                foreach (Collider c in Object.FindObjectsOfType<Collider>())
-                    if (c != this && c.enabled && !m_Ignored.Contains(c) && c.Raycast(ray, out RaycastHit hit, reach)) { reach = hit.distance; blocked = true; }
-            if (blocked) motion = dir * Mathf.Max(0f, reach - skinWidth);
+            RaycastHit[] hits = length > 0f ? Physics.RaycastAll(ray, reach, ~0) : new RaycastHit[0];
+            int at = System.Array.FindIndex(hits, h => h.collider != this && !m_Ignored.Contains(h.collider));
+            bool blocked = at >= 0;
+            if (blocked) motion = dir * Mathf.Max(0f, hits[at].distance - skinWidth);
             transform.position += motion;
             velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero;
             return !blocked ? CollisionFlags.None : dir.y < -0.7f ? CollisionFlags.Below : dir.y > 0.7f ? CollisionFlags.Above : CollisionFlags.Sides;
