@@ -22,9 +22,9 @@ public class WalkViewSkyTests
         service.Add("component", new { id = 6742, name = "Sunset", cid = 674, thumbnail = "sky.png", storage_path = "sky.png" });
     }
 
-    // A walk step (a left drag) keeps the eye at its height over the floor; the sky window lists the
-    // skies of the catalogue with the house's own chosen, and the sky picked there is the view's
-    // background and the house's saved sky.
+    // A walk step (a left drag), level or looking down, goes on over the floor with the eye at its
+    // height; the sky window lists the skies of the catalogue with the house's own chosen, and the sky
+    // picked there is the view's background and the house's saved sky.
     [Fact]
     public void ASkyPickedInTheWalkViewIsShownAndSavedAndAWalkStepKeepsTheEyeHeight()
     {
@@ -40,12 +40,28 @@ public class WalkViewSkyTests
             Transform eye = editor.GetComponent<Camera>().transform;
             Vector3 before = eye.position;
             GameObject events = ModelViewer.ActivateModelViewer.cameraEvents.gameObject;
-            Vector2 at = new Vector2(Screen.width / 2f, Screen.height / 2f);
-            Send(events, at, ExecuteEvents.pointerDownHandler);
-            for (int i = 1; i <= 5; i++) Send(events, at + new Vector2(0, 40 * i), ExecuteEvents.dragHandler);
-            Send(events, at + new Vector2(0, 200), ExecuteEvents.pointerUpHandler);
+            // A drag up the screen, in five moves, with the left (-1) or right (-2) button.
+            void Drag(int pointer, float up)
+            {
+                Vector2 at = new Vector2(Screen.width / 2f, Screen.height / 2f);
+                void Step<T>(int i, ExecuteEvents.EventFunction<T> handler) where T : IEventSystemHandler
+                {
+                    ExecuteEvents.Execute(events, new PointerEventData(EventSystem.current) { position = at + new Vector2(0, up * i / 5), pointerId = pointer }, handler);
+                    PlayerLoop.RunFrames(1);
+                }
+                Step(0, ExecuteEvents.pointerDownHandler);
+                for (int i = 1; i <= 5; i++) Step(i, ExecuteEvents.dragHandler);
+                Step(5, ExecuteEvents.pointerUpHandler);
+            }
+            Drag(-1, 200);
             // The step went on over the floor, the eye as high as before.
             Assert.True(new Vector2(eye.position.x - before.x, eye.position.z - before.z).magnitude > 0.1f);
+            Assert.Equal(before.y, eye.position.y, 2);
+            // Looked down (a right drag down, 36°), a step goes on over the floor all the same.
+            Vector3 level = eye.position;
+            Drag(-2, -Screen.height / 2f);
+            Drag(-1, 200);
+            Assert.True(new Vector2(eye.position.x - level.x, eye.position.z - level.z).magnitude > 0.3f);
             Assert.Equal(before.y, eye.position.y, 2);
 
             // The light button opens the environment panel, whose sky box opens the sky window.

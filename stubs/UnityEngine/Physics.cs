@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's physics: no solver runs and bodies keep their values; a ray hits the box, sphere and mesh colliders in the loaded scene, and a character controller's move stops at them.
+// Stand-in for UnityEngine's physics: no solver runs and bodies keep their values; a ray hits the box, sphere and mesh colliders in the loaded scene, and a character controller's move stops at them and slides along them.
 namespace UnityEngine
 {
     public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
@@ -197,7 +197,9 @@ namespace UnityEngine
 
 
     // Moves by the given motion until its capsule, swept along it, meets a collider that rays hit (an enabled box,
-    // sphere or mesh collider, not one set apart by Physics.IgnoreCollision), and stops its skin width short of it.
+    // sphere or mesh collider, not a trigger nor one set apart by Physics.IgnoreCollision), stops its skin width off
+    // that surface, and, as Unity's controller slides, goes on with the rest of the motion along it (less its part
+    // into the surface), a few times at most. The flags tell the surfaces met: floors Below, ceilings Above, others Sides.
     public partial class CharacterController : Collider
     {
         public float height { get; set; } = 2f;
@@ -211,17 +213,27 @@ namespace UnityEngine
         public CollisionFlags Move(Vector3 motion)
         {
             float length = motion.magnitude, reach = length + skinWidth;
-            Vector3 dir = length > 0f ? motion / length : Vector3.zero;
-            // The capsule's point foremost along the motion: the centre of its leading end (upright), then its radius on.
-            float end = Mathf.Max(0f, height * 0.5f - radius);
-            var ray = new Ray(transform.TransformPoint(center) + Vector3.up * (dir.y > 0f ? end : dir.y < 0f ? -end : 0f) + dir * radius, dir);
-            RaycastHit[] hits = length > 0f ? Physics.RaycastAll(ray, reach, ~0) : new RaycastHit[0];
-            int at = System.Array.FindIndex(hits, h => h.collider != this && !m_Ignored.Contains(h.collider));
-            bool blocked = at >= 0;
-            if (blocked) motion = dir * Mathf.Max(0f, hits[at].distance - skinWidth);
-            transform.position += motion;
-            velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero;
-            return !blocked ? CollisionFlags.None : dir.y < -0.7f ? CollisionFlags.Below : dir.y > 0.7f ? CollisionFlags.Above : CollisionFlags.Sides;
+            Vector3 from = transform.position;
+            CollisionFlags flags = CollisionFlags.None;
+            for (int i = 0; i < 3 && length > 0f; i++, length = motion.magnitude, reach = length + skinWidth)
+            {
+                Vector3 dir = motion / length;
+                // The centre of the capsule's leading end (upright); the ray starts at its point foremost along the motion, its radius on.
+                float end = Mathf.Max(0f, height * 0.5f - radius);
+                Vector3 lead = transform.TransformPoint(center) + Vector3.up * (dir.y > 0f ? end : dir.y < 0f ? -end : 0f);
+                RaycastHit[] hits = Physics.RaycastAll(new Ray(lead + dir * radius, dir), reach, ~0);
+                int at = System.Array.FindIndex(hits, h => h.collider != this && !h.collider.isTrigger && !m_Ignored.Contains(h.collider));
+                if (at < 0) { transform.position += motion; break; }
+                // As far as leaves the leading end's sphere its skin width off the surface's plane.
+                Vector3 normal = hits[at].normal;
+                float go = Mathf.Max(0f, (Vector3.Dot(lead - hits[at].point, normal) - radius - skinWidth) / Mathf.Max(1e-3f, -Vector3.Dot(dir, normal)));
+                transform.position += dir * go;
+                flags |= normal.y > 0.7f ? CollisionFlags.Below : normal.y < -0.7f ? CollisionFlags.Above : CollisionFlags.Sides;
+                motion = dir * (length - go);
+                motion -= normal * Vector3.Dot(motion, normal);
+            }
+            velocity = Time.deltaTime > 0f ? (transform.position - from) / Time.deltaTime : Vector3.zero;
+            return flags;
         }
     }
 }
