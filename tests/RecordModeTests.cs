@@ -65,6 +65,50 @@ public class WalkViewSkyTests
             Time.captureDeltaTime = 0;
         }
     }
+
+    // After a walk step, the eye raised by the walk panel's eye-height slider; the next step keeps it at its new height.
+    [Fact]
+    public void AWalkStepAfterTheEyeIsRaisedKeepsItsNewHeight()
+    {
+        MainStage.Start(Skies);
+        CloseEditor();
+        try
+        {
+            Time.captureDeltaTime = 0.1f;
+            EditorView view = OpenEditor(out HouseEditorControlMng editor);
+            DrawRoom(view, editor);
+            Send(view.transform.Find("uiright/view_group/tog_my/event_ui").gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
+            RunUntil(() => editor.viewtype == EditorViewType.e_my && editor.state == EditorState.free);
+            Transform eye = editor.GetComponent<Camera>().transform;
+            GameObject events = ModelViewer.ActivateModelViewer.cameraEvents.gameObject;
+            Vector2 at = new Vector2(Screen.width / 2f, Screen.height / 2f);
+            void Step()
+            {
+                Send(events, at, ExecuteEvents.pointerDownHandler);
+                for (int i = 1; i <= 5; i++) Send(events, at + new Vector2(0, 40 * i), ExecuteEvents.dragHandler);
+                Send(events, at + new Vector2(0, 200), ExecuteEvents.pointerUpHandler);
+            }
+            Step();
+            float low = eye.position.y;
+            // The slider pressed at 0.6 of its width: an eye of 0.3 + 0.6 x 2.5 = 1.8 m, 0.6 m higher.
+            var slider = view.transform.Find("uimy/slider_height").GetComponent<Slider>();
+            Rect rect = ((RectTransform)slider.transform).rect;
+            Send(slider.gameObject, slider.transform.TransformPoint(new Vector3(rect.x + rect.width * 0.6f, 0)), ExecuteEvents.pointerDownHandler);
+            Vector3 raised = eye.position;
+            Assert.Equal(low + 0.6f, raised.y, 2);
+            Step();
+            Assert.True(new Vector2(eye.position.x - raised.x, eye.position.z - raised.z).magnitude > 0.1f);
+            Assert.Equal(raised.y, eye.position.y, 2);
+            // The walk panel's return leaves the walk view, where the editor's exit is hidden.
+            MainStage.Click(view.transform.Find("uimy/btn_return").GetComponent<Button>());
+            RunUntil(() => editor.viewtype != EditorViewType.e_my && editor.state == EditorState.free);
+        }
+        finally
+        {
+            Time.captureDeltaTime = 0;
+        }
+        CloseEditor();
+    }
 }
 
 // A video recording of the designed house, from the home page: a room drawn in the house editor, the

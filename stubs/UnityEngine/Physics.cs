@@ -198,6 +198,8 @@ namespace UnityEngine
 
     // Moves by the given motion until its capsule, swept along it, meets a collider that rays hit (an enabled box,
     // sphere or mesh collider, not one set apart by Physics.IgnoreCollision), and stops its skin width short of it.
+    // First, as Unity's does, it pushes its capsule out of such a (non-trigger) collider that it overlaps, along the
+    // surface's normal to its skin width off it: a capsule made taller stands on the floor again.
     public partial class CharacterController : Collider
     {
         public float height { get; set; } = 2f;
@@ -210,6 +212,7 @@ namespace UnityEngine
         public Vector3 velocity { get; private set; }
         public CollisionFlags Move(Vector3 motion)
         {
+            PushOut();
             float length = motion.magnitude, reach = length + skinWidth;
             Vector3 dir = length > 0f ? motion / length : Vector3.zero;
             // The capsule's point foremost along the motion: the centre of its leading end (upright), then its radius on.
@@ -222,6 +225,22 @@ namespace UnityEngine
             transform.position += motion;
             velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero;
             return !blocked ? CollisionFlags.None : dir.y < -0.7f ? CollisionFlags.Below : dir.y > 0.7f ? CollisionFlags.Above : CollisionFlags.Sides;
+        }
+        bool Blocks(RaycastHit hit) => hit.collider != this && !m_Ignored.Contains(hit.collider) && !hit.collider.isTrigger;
+        // A ray from the capsule's centre along each axis, as far as the capsule reaches, finds what it overlaps.
+        void PushOut()
+        {
+            float end = Mathf.Max(0f, height * 0.5f - radius);
+            for (int i = 0; i < 6; i++)
+            {
+                Vector3 c = transform.TransformPoint(center), axis = Vector3.zero;
+                axis[i % 3] = i < 3 ? 1f : -1f;
+                RaycastHit hit = System.Array.Find(Physics.RaycastAll(new Ray(c, axis), radius + (i % 3 == 1 ? end : 0f), ~0), Blocks);
+                if (hit.collider == null) continue;
+                // How far the capsule, with its skin, reaches past the surface along its normal.
+                float depth = radius + end * Mathf.Abs(hit.normal.y) + skinWidth - Vector3.Dot(c - hit.point, hit.normal);
+                if (depth > 0f) transform.position += hit.normal * depth;
+            }
         }
     }
 }
