@@ -233,9 +233,9 @@ public class HouseDesignTests
         Assert.True(done());
     }
 
-    internal static void Send<T>(GameObject target, Vector2 at, ExecuteEvents.EventFunction<T> handler) where T : IEventSystemHandler
+    internal static void Send<T>(GameObject target, Vector2 at, ExecuteEvents.EventFunction<T> handler, int pointer = -1) where T : IEventSystemHandler
     {
-        ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current) { position = at }, handler);
+        ExecuteEvents.Execute(target, new PointerEventData(EventSystem.current) { position = at, pointerId = pointer }, handler);
         PlayerLoop.RunFrames(1);
     }
 }

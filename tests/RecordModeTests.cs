@@ -22,9 +22,9 @@ public class WalkViewSkyTests
         service.Add("component", new { id = 6742, name = "Sunset", cid = 674, thumbnail = "sky.png", storage_path = "sky.png" });
     }
 
-    // A walk step (a left drag), level or looking down, goes on over the floor with the eye at its
-    // height; the sky window lists the skies of the catalogue with the house's own chosen, and the sky
-    // picked there is the view's background and the house's saved sky.
+    // A walk step (a left drag), level, looking down or after the eye is raised, goes on over the floor
+    // with the eye at its height; the sky window lists the skies of the catalogue with the house's own
+    // chosen, and the sky picked there is the view's background and the house's saved sky.
     [Fact]
     public void ASkyPickedInTheWalkViewIsShownAndSavedAndAWalkStepKeepsTheEyeHeight()
     {
@@ -44,14 +44,9 @@ public class WalkViewSkyTests
             void Drag(int pointer, float up)
             {
                 Vector2 at = new Vector2(Screen.width / 2f, Screen.height / 2f);
-                void Step<T>(int i, ExecuteEvents.EventFunction<T> handler) where T : IEventSystemHandler
-                {
-                    ExecuteEvents.Execute(events, new PointerEventData(EventSystem.current) { position = at + new Vector2(0, up * i / 5), pointerId = pointer }, handler);
-                    PlayerLoop.RunFrames(1);
-                }
-                Step(0, ExecuteEvents.pointerDownHandler);
-                for (int i = 1; i <= 5; i++) Step(i, ExecuteEvents.dragHandler);
-                Step(5, ExecuteEvents.pointerUpHandler);
+                Send(events, at, ExecuteEvents.pointerDownHandler, pointer);
+                for (int i = 1; i <= 5; i++) Send(events, at + new Vector2(0, up * i / 5), ExecuteEvents.dragHandler, pointer);
+                Send(events, at + new Vector2(0, up), ExecuteEvents.pointerUpHandler, pointer);
             }
             Drag(-1, 200);
             // The step went on over the floor, the eye as high as before.
@@ -63,6 +58,16 @@ public class WalkViewSkyTests
             Drag(-1, 200);
             Assert.True(new Vector2(eye.position.x - level.x, eye.position.z - level.z).magnitude > 0.3f);
             Assert.Equal(before.y, eye.position.y, 2);
+            // The walk panel's eye-height slider pressed at 0.6 of its width: an eye of 0.3 + 0.6 x 2.5 = 1.8 m,
+            // 0.6 m higher; the next step keeps it there.
+            var slider = view.transform.Find("uimy/slider_height").GetComponent<Slider>();
+            Rect rect = ((RectTransform)slider.transform).rect;
+            Send(slider.gameObject, slider.transform.TransformPoint(new Vector3(rect.x + rect.width * 0.6f, 0)), ExecuteEvents.pointerDownHandler);
+            Vector3 raised = eye.position;
+            Assert.Equal(before.y + 0.6f, raised.y, 2);
+            Drag(-1, 200);
+            Assert.True(new Vector2(eye.position.x - raised.x, eye.position.z - raised.z).magnitude > 0.1f);
+            Assert.Equal(raised.y, eye.position.y, 2);
 
             // The light button opens the environment panel, whose sky box opens the sky window.
             Send(view.transform.Find("uileft/uidown/event_light/event_ui").gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);

@@ -196,10 +196,12 @@ namespace UnityEngine
     }
 
 
-    // Moves by the given motion until its capsule, swept along it, meets a collider that rays hit (an enabled box,
-    // sphere or mesh collider, not a trigger nor one set apart by Physics.IgnoreCollision), stops its skin width off
-    // that surface, and, as Unity's controller slides, goes on with the rest of the motion along it (less its part
-    // into the surface), a few times at most. The flags tell the surfaces met: floors Below, ceilings Above, others Sides.
+    // First, as Unity's does, it pushes its capsule out of such a collider that it overlaps, along the surface's
+    // normal to its skin width off it: a capsule made taller stands on the floor again. Then it moves by the given
+    // motion until its capsule, swept along it, meets a collider that rays hit (an enabled box, sphere or mesh
+    // collider, not a trigger nor one set apart by Physics.IgnoreCollision), stops its skin width off that surface,
+    // and, as Unity's controller slides, goes on with the rest of the motion along it (less its part into the
+    // surface), a few times at most. The flags tell the surfaces met: floors Below, ceilings Above, others Sides.
     public partial class CharacterController : Collider
     {
         public float height { get; set; } = 2f;
@@ -212,6 +214,7 @@ namespace UnityEngine
         public Vector3 velocity { get; private set; }
         public CollisionFlags Move(Vector3 motion)
         {
+            PushOut();
             float length = motion.magnitude, reach = length + skinWidth;
             Vector3 from = transform.position;
             CollisionFlags flags = CollisionFlags.None;
@@ -222,7 +225,7 @@ namespace UnityEngine
                 float end = Mathf.Max(0f, height * 0.5f - radius);
                 Vector3 lead = transform.TransformPoint(center) + Vector3.up * (dir.y > 0f ? end : dir.y < 0f ? -end : 0f);
                 RaycastHit[] hits = Physics.RaycastAll(new Ray(lead + dir * radius, dir), reach, ~0);
-                int at = System.Array.FindIndex(hits, h => h.collider != this && !h.collider.isTrigger && !m_Ignored.Contains(h.collider));
+                int at = System.Array.FindIndex(hits, Blocks);
                 if (at < 0) { transform.position += motion; break; }
                 // As far as leaves the leading end's sphere its skin width off the surface's plane.
                 Vector3 normal = hits[at].normal;
@@ -234,6 +237,23 @@ namespace UnityEngine
             }
             velocity = Time.deltaTime > 0f ? (transform.position - from) / Time.deltaTime : Vector3.zero;
             return flags;
+        }
+        // Whether a hit collider stops the capsule.
+        bool Blocks(RaycastHit hit) => hit.collider != this && !m_Ignored.Contains(hit.collider) && !hit.collider.isTrigger;
+        // A ray from the capsule's centre along each axis, as far as the capsule reaches, finds what it overlaps.
+        void PushOut()
+        {
+            float end = Mathf.Max(0f, height * 0.5f - radius);
+            for (int i = 0; i < 6; i++)
+            {
+                Vector3 c = transform.TransformPoint(center), axis = Vector3.zero;
+                axis[i % 3] = i < 3 ? 1f : -1f;
+                RaycastHit hit = System.Array.Find(Physics.RaycastAll(new Ray(c, axis), radius + (i % 3 == 1 ? end : 0f), ~0), Blocks);
+                if (hit.collider == null) continue;
+                // How far the capsule, with its skin, reaches past the surface along its normal.
+                float depth = radius + end * Mathf.Abs(hit.normal.y) + skinWidth - Vector3.Dot(c - hit.point, hit.normal);
+                if (depth > 0f) transform.position += hit.normal * depth;
+            }
         }
     }
 }
