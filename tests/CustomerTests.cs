@@ -9,15 +9,15 @@ using Xunit;
 
 // The user's customers, on the customer tab of the assets opened from the home page: those the
 // service holds, one opened to the schemes linked to it, new ones and an edit that the service
-// keeps; and one picked for a scheme in its save dialog, whose name is picked there too.
+// keeps; and one picked for a scheme in its save dialog, whose name and tags are picked there too.
 public class CustomerTests
 {
     // A customer of MainStage's user (the first the service was given), the user's scene linked to
-    // it and a wardrobe linked to none, under the roots that the assets' scheme tabs list (whole cabinets 84, scenes 408,
-    // shapes 502, spliced plates 700).
+    // it and an uploaded wardrobe, using model 2513, linked to none, under the roots that the assets' scheme tabs list (whole cabinets 84, scenes 408,
+    // shapes 502, spliced plates 700); the wardrobes' tags 北欧 and 胡桃.
     static void Fill(DesignService.Server service)
     {
-        service.Add("category", new Catalogue(84, "整柜", 0, null, new List<Catalogue> { new Catalogue(86, "衣柜", 84) }));
+        service.Add("category", new Catalogue(84, "整柜", 0, null, new List<Catalogue> { new Catalogue(86, "衣柜", 84) { tags = { new CataTag { tag_id = 1, title = "北欧", group_id = 1, group_title = "风格" }, new CataTag { tag_id = 2, title = "胡桃", group_id = 2, group_title = "材质" } } } }));
         service.Add("category", new Catalogue(408, "场景", 0, null, new List<Catalogue> { new Catalogue(409, "客厅", 408) }));
         service.Add("category", new Catalogue(502, "造型"));
         service.Add("category", new Catalogue(700, "异形拼板"));
@@ -25,7 +25,7 @@ public class CustomerTests
         service.PutFile("scene.json", new byte[] { (byte)'{', (byte)'}' });
         service.PutFile("scene.png", new Texture2D(16, 16).EncodeToPNG());
         service.Add("component", new { name = "Wang's living room", cid = 409, user_id = 1L, owner = true, update_time = 1, customer_id = customer.ToString(), storage_path = "scene.json", thumbnail = "scene.png" });
-        service.Add("component", new { name = "Corner wardrobe", cid = 86, user_id = 1L, owner = true, update_time = 1, storage_path = "scene.json", thumbnail = "scene.png" });
+        service.Add("component", new { id = 600, packet_id = 600, dependency = new[] { 2513L }, name = "Corner wardrobe", cid = 86, user_id = 1L, owner = true, update_time = 1, storage_path = "scene.json", thumbnail = "scene.png" });
     }
 
     static MyAssetsView OpenAssets()
@@ -175,6 +175,33 @@ public class CustomerTests
         PickName(picker, "次卧", "书柜");
         Assert.Equal("次卧书柜", dialog.inputProjectName.text);
         dialog.btnCancle.onClick.Invoke();
+    }
+
+    // The wardrobe's tags picked in its save dialog's tag panel, saved and uploaded from its card,
+    // then saved and uploaded again: the service keeps each tag and dependency once.
+    [Fact]
+    public void AWardrobeSavedAgainKeepsEachTagAndDependencyOnce()
+    {
+        CatalogComItem card = OpenAssets().catalogShowSchemeCtl.uiMultiScroller._itemList.Single().GetComponent<CatalogComItem>();
+        for (int save = 0; save < 2; save++)
+        {
+            card.btnAmendName.onClick.Invoke();
+            PlayerLoop.RunFrames(5);
+            SaveProjectView dialog = Object.FindObjectOfType<SaveProjectView>();
+            if (save == 0)
+            {
+                MainStage.Click(dialog.tagShowCtl.btnSearchTag);
+                foreach (TagSelectItem tag in dialog.tagShowCtl.tagSelectCtl.GetComponentsInChildren<TagSelectItem>()) MainStage.Click(tag.togSelect);
+            }
+            dialog.btnSave.onClick.Invoke();
+            card.btnUpLoad.onClick.Invoke();
+            FclDesignTests.Until(() => !UIMgr.Instance.IsOpen("LoadingView"));
+        }
+        BasicComponent kept = null;
+        APIRequest.Instance.GetComponentItem(new ReComponent(card.currBC.id), item => kept = item);
+        FclDesignTests.Until(() => kept != null);
+        Assert.Equal(new[] { "北欧", "胡桃" }, kept.labels);
+        Assert.Equal(new[] { 2513L }, kept.dependency);
     }
 
     // The cards clicked one after the other, each among those the picker shows at the time.

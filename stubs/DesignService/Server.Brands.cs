@@ -32,7 +32,7 @@ namespace DesignService
             m_Routes["Brand/updateMyAssociatedBrandItem"] = c =>
             {
                 JObject brand = OwnBrand(c);
-                brand.Merge(c.Body);
+                brand.Merge(c.Body, AsSent);
                 return Shown(c, brand);
             };
             m_Routes["Brand/getBrandItem"] = c => Shown(c, Brand((long)c.Body["id"]));

@@ -32,13 +32,13 @@ namespace DesignService
                 return PageOf(found, c, (int?)c.Body["pagesize"] ?? 20);
             };
             // The client's own render request fills in the image and thumbnail of its task.
-            m_Routes["Task/UpdateRenderTaskItem"] = c => { Mine("render", (long)c.Body["id"], c).Merge(c.Body); return null; };
+            m_Routes["Task/UpdateRenderTaskItem"] = c => { Mine("render", (long)c.Body["id"], c).Merge(c.Body, AsSent); return null; };
         }
 
         JObject UpdateComponent(Call c)
         {
             JObject item = Mine("component", (long)c.Body["id"], c);
-            item.Merge(c.Body);
+            item.Merge(c.Body, AsSent);
             item["cid"] = c.Body["cateid"];
             item["customer_name"] = c.Body["customname"];
             item["update_time"] = Now();

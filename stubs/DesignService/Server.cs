@@ -40,6 +40,8 @@ namespace DesignService
         readonly Dictionary<string, SortedDictionary<long, JObject>> m_Items = new Dictionary<string, SortedDictionary<long, JObject>>();
         // Documents kept whole per user and kind ("config", "layout", "rights").
         readonly Dictionary<string, JToken> m_Documents = new Dictionary<string, JToken>();
+        // A change sent for a kept item is merged into it with each list as sent (Json.NET's default appends lists).
+        static readonly JsonMergeSettings AsSent = new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Replace };
         readonly Dictionary<string, byte[]> m_Files = new Dictionary<string, byte[]>(StringComparer.OrdinalIgnoreCase);
         readonly Dictionary<string, Func<Call, object>> m_Routes;
         // The routes answered without a signed-in user.
@@ -79,8 +81,8 @@ namespace DesignService
                 ["Material/GetSpecifiedComponents"] = c => new JArray(c.Body["component_id"].Select(id => Item("component", (long)id, c))),
                 ["Material/getComponentItem"] = c => Item("component", (long?)c.Body["mid"] ?? 0, c),
                 ["Material/UploadComponentItem"] = UploadComponent,
-                ["Material/UpdateComponentItem"] = c => { Mine("component", (long)c.Body["id"], c).Merge(c.Body); return null; },
-                ["Material/RemarkComponentItem"] = c => { Mine("component", (long)c.Body["id"], c).Merge(c.Body); return null; },
+                ["Material/UpdateComponentItem"] = c => { Mine("component", (long)c.Body["id"], c).Merge(c.Body, AsSent); return null; },
+                ["Material/RemarkComponentItem"] = c => { Mine("component", (long)c.Body["id"], c).Merge(c.Body, AsSent); return null; },
                 ["Material/DeleteComponentsItem"] = c => Remove("component", (long)c.Body["id"], c),
                 ["Material/getProperties"] = c => Item("component", (long)c.Body["component_id"], c)["property"] ?? new JArray(),
 
@@ -305,7 +307,7 @@ namespace DesignService
             string password = (string)c.Body["password"];
             if (!string.IsNullOrEmpty(password)) c.User.Password = password;
             c.Body.Remove("password");
-            c.User.Info.Merge(c.Body);
+            c.User.Info.Merge(c.Body, AsSent);
             return null;
         }
 
