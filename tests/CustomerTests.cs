@@ -13,8 +13,9 @@ using Xunit;
 public class CustomerTests
 {
     // A customer of MainStage's user (the first the service was given), the user's scene linked to
-    // it and an uploaded wardrobe, using model 2513, linked to none, under the roots that the assets' scheme tabs list (whole cabinets 84, scenes 408,
-    // shapes 502, spliced plates 700); the wardrobes' tags 北欧 and 胡桃.
+    // it and an uploaded wardrobe, using model 2513, linked to none, under the roots that the assets'
+    // scheme tabs list (whole cabinets 84, scenes 408, shapes 502, spliced plates 700); the wardrobes'
+    // tags 北欧 and 胡桃.
     static void Fill(DesignService.Server service)
     {
         service.Add("category", new Catalogue(84, "整柜", 0, null, new List<Catalogue> { new Catalogue(86, "衣柜", 84) { tags = { new CataTag { tag_id = 1, title = "北欧", group_id = 1, group_title = "风格" }, new CataTag { tag_id = 2, title = "胡桃", group_id = 2, group_title = "材质" } } } }));
