@@ -215,16 +215,16 @@ namespace UnityEngine
         public CollisionFlags Move(Vector3 motion)
         {
             PushOut();
-            float length = motion.magnitude, reach = length + skinWidth;
             Vector3 from = transform.position;
+            float end = Mathf.Max(0f, height * 0.5f - radius);
             CollisionFlags flags = CollisionFlags.None;
-            for (int i = 0; i < 3 && length > 0f; i++, length = motion.magnitude, reach = length + skinWidth)
+            for (int i = 0; i < 3 && motion.magnitude > 0f; i++)
             {
+                float length = motion.magnitude;
                 Vector3 dir = motion / length;
                 // The centre of the capsule's leading end (upright); the ray starts at its point foremost along the motion, its radius on.
-                float end = Mathf.Max(0f, height * 0.5f - radius);
                 Vector3 lead = transform.TransformPoint(center) + Vector3.up * (dir.y > 0f ? end : dir.y < 0f ? -end : 0f);
-                RaycastHit[] hits = Physics.RaycastAll(new Ray(lead + dir * radius, dir), reach, ~0);
+                RaycastHit[] hits = Physics.RaycastAll(new Ray(lead + dir * radius, dir), length + skinWidth, ~0);
                 int at = System.Array.FindIndex(hits, Blocks);
                 if (at < 0) { transform.position += motion; break; }
                 // As far as leaves the leading end's sphere its skin width off the surface's plane.
