@@ -227,11 +227,8 @@ public class HouseDesignTests
         Send(ModelViewer.ActivateModelViewer.cameraEvents.gameObject, at, ExecuteEvents.pointerUpHandler);
     }
 
-    internal static void RunUntil(Func<bool> done)
-    {
-        for (int i = 0; i < 200 && !done(); i++) PlayerLoop.RunFrame();
-        Assert.True(done());
-    }
+    // Bound by time, as the service's answers come in between frames however fast they run.
+    internal static void RunUntil(Func<bool> done) => FclDesignTests.Until(done);
 
     internal static void Send<T>(GameObject target, Vector2 at, ExecuteEvents.EventFunction<T> handler, int pointer = -1) where T : IEventSystemHandler
     {
