@@ -549,10 +549,10 @@ public class CatalogShowSchemeCtl : MonoBehaviour
                     case ClassifyType.场景:
                         UIMgr.Instance.Open("SceneSaveProjectView", false, (obj1) =>
                         {
-                            var catalogue = ConfigDataManger.Instance.GetCatalogueForID(temp.cid);
-                            obj1.GetComponent<SceneSaveProjectView>().InitView(temp, catalogue, (info,ca) =>
+                            var catalogue = ConfigDataManger.Instance.GetCatalogueForID(item.currBC.cid);
+                            obj1.GetComponent<SceneSaveProjectView>().InitView(item.currBC, catalogue, (info,ca) =>
                             {
-                                item.Refresh(temp, true);
+                                item.Refresh(item.currBC, true);
                                 if (!ConfigDataManger.Instance.JudgeBasicComponentIsSonForCid(item.currBC.cid, catalogue.id))
                                 {
                                     if (list.Remove(item.currBC))
