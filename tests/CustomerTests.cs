@@ -110,20 +110,7 @@ public class CustomerTests
         MainStage.Start(Fill);
         try
         {
-            Time.captureDeltaTime = 0.1f;
-            EditorView view = HouseDesignTests.OpenEditor(out HouseEditorControlMng editor);
-            HouseDesignTests.DrawRoom(view, editor);
-            HouseDesignTests.Send(view.transform.Find("uiright/event_save/event_ui").gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
-            view.transform.Find("uisavemask/btn_save").GetComponent<Button>().onClick.Invoke();
-            var dialog = UIMgr.Instance.GetUI("SceneSaveProjectView").GetComponent<SceneSaveProjectView>();
-            dialog.inputProjectName.text = "Sun's flat";
-            dialog.inputCustomerName.text = "Ms Sun";
-            dialog.btnSave.onClick.Invoke();
-            HouseDesignTests.RunUntil(() => UIMgr.Instance.IsOpen("AffirmFrameView"));
-            PlayerLoop.RunFrames(1);
-            AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
-            HouseDesignTests.RunUntil(() => editor.state == EditorState.free);
-
+            SaveHouse("Sun's flat", "Ms Sun");
             List<BasicComponent> mine = null;
             APIRequest.Instance.GetBackpackComponents(new ReCategory { cateid = 409 }, list => mine = list);
             HouseDesignTests.RunUntil(() => mine != null);
@@ -134,6 +121,60 @@ public class CustomerTests
             HouseDesignTests.CloseEditor();
             Time.captureDeltaTime = 0;
         }
+    }
+
+    // The same, saved again in its card's save dialog and uploaded from its card, twice: the third
+    // upload is kept too, and the card no longer asks for one.
+    [Fact]
+    public void AHouseUploadedAThirdTimeFromItsCardIsKept()
+    {
+        MainStage.Start(Fill);
+        try
+        {
+            SaveHouse("Zhou's flat", "Mr Zhou");
+            HouseDesignTests.CloseEditor();
+            CatalogShowSchemeCtl schemes = OpenAssets().catalogShowSchemeCtl;
+            MainStage.Click(schemes.rectHomeCatalogueItem.parent.GetComponentsInChildren<CatalogItem>().Single(c => c.currCata?.id == 408).togOnClick);
+            PlayerLoop.RunFrames(10);
+            CatalogComItem card = schemes.uiMultiScroller._itemList.Select(i => i.GetComponent<CatalogComItem>()).Single(c => c.currBC.name == "Zhou's flat");
+            foreach (string remark in new[] { "second", "third" })
+            {
+                card.btnAmendName.onClick.Invoke();
+                PlayerLoop.RunFrames(5);
+                SceneSaveProjectView dialog = Object.FindObjectOfType<SceneSaveProjectView>();
+                dialog.inputremark.text = remark;
+                dialog.btnSave.onClick.Invoke();
+                card.btnUpLoad.onClick.Invoke();
+                FclDesignTests.Until(() => !UIMgr.Instance.IsOpen("LoadingView"));
+            }
+            BasicComponent kept = null;
+            APIRequest.Instance.GetComponentItem(new ReComponent(card.currBC.id), item => kept = item);
+            FclDesignTests.Until(() => kept != null);
+            Assert.Equal((false, "third"), (card.btnUpLoad.gameObject.activeSelf, kept.remark));
+        }
+        finally
+        {
+            HouseDesignTests.CloseEditor();
+            Time.captureDeltaTime = 0;
+        }
+    }
+
+    // A house drawn from the home page, named and given a customer in its save dialog and uploaded.
+    static void SaveHouse(string name, string customer)
+    {
+        Time.captureDeltaTime = 0.1f;
+        EditorView view = HouseDesignTests.OpenEditor(out HouseEditorControlMng editor);
+        HouseDesignTests.DrawRoom(view, editor);
+        HouseDesignTests.Send(view.transform.Find("uiright/event_save/event_ui").gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
+        view.transform.Find("uisavemask/btn_save").GetComponent<Button>().onClick.Invoke();
+        var dialog = UIMgr.Instance.GetUI("SceneSaveProjectView").GetComponent<SceneSaveProjectView>();
+        dialog.inputProjectName.text = name;
+        dialog.inputCustomerName.text = customer;
+        dialog.btnSave.onClick.Invoke();
+        HouseDesignTests.RunUntil(() => UIMgr.Instance.IsOpen("AffirmFrameView"));
+        PlayerLoop.RunFrames(1);
+        AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
+        HouseDesignTests.RunUntil(() => editor.state == EditorState.free);
     }
 
     // The save dialog of the user's wardrobe, opened from its card on the assets' first tab: its
