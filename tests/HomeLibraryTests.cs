@@ -45,8 +45,8 @@ public class HomeLibraryTests
         service.Add("render", new { user_id = 1L, name = "Porch view", render_type = 3, status = 2, output_file = "top.jpg", thumbnail = "scene.png", material_id = lake,
             settings = "{\"cameraX\":4,\"cameraY\":1.5,\"cameraZ\":2}" });
         // The textures' root (60) with four classes, two textures of the service in the first and a
-        // library texture of the third at 20 gold coins, with the user's gold, and the tiles' root
-        // (703) with a class.
+        // library texture of the third at 20 gold coins beside one of the user's own, with the user's
+        // gold, and the tiles' root (703) with a class.
         service.Add("category", new Catalogue(60, "Textures", 0, null, new List<Catalogue> {
             new Catalogue(61, "Woods", 60), new Catalogue(62, "Stones", 60), new Catalogue(63, "Marbles", 60), new Catalogue(64, "Favourites", 60) }));
         service.Add("category", new Catalogue(703, "Tiles", 0, null, new List<Catalogue> { new Catalogue(704, "Floor tiles", 703) }));
@@ -54,6 +54,7 @@ public class HomeLibraryTests
         service.Add("component", new { name = "Ash grain", cid = 61, update_time = 1, width = 800, height = 600, thumbnail = "grain.png", storage_path = "grain.png" });
         service.Add("component", new { name = "Maple grain", cid = 61, update_time = 1, width = 600, height = 600, thumbnail = "grain.png", storage_path = "grain.png" });
         service.Add("component", new { id = 530, name = "Carrara", cid = 63, gold_coin = 20, update_time = 1, width = 600, height = 600, thumbnail = "grain.png", storage_path = "grain.png" });
+        service.Add("component", new { id = 531, name = "My marble", cid = 63, user_id = 1L, owner = true, update_time = 1, width = 600, height = 600, thumbnail = "grain.png", storage_path = "grain.png" });
         service.SetStatus("13800000000", new { gold_coin = 30 });
     }
 
@@ -572,6 +573,25 @@ public class HomeLibraryTests
         {
             Time.captureDeltaTime = 0;
         }
+    }
+
+    // A texture of the user's own renamed from its card's menu: the service keeps the name.
+    [Fact]
+    public void ATextureRenamedFromItsCardIsKeptByTheService()
+    {
+        MainStage.Start(Schemes);
+        CatalogComItem card = Cards(Textures(60, 63)).Single(c => c.currBC.id == 531);
+        card.btnOpenFunList.onClick.Invoke();
+        card.btnAmendName.onClick.Invoke();
+        PlayerLoop.RunFrames(5);
+        AmangInfoView rename = Object.FindObjectOfType<AmangInfoView>();
+        rename.inputInfo.text = "White marble";
+        rename.btnConfirm.onClick.Invoke();
+        FclDesignTests.Until(() => card.textName.text == "White marble" || UIMgr.Instance.IsOpen("AffirmFrameView"));
+        BasicComponent kept = null;
+        APIRequest.Instance.GetComponentItem(new ReComponent(531), item => kept = item);
+        FclDesignTests.Until(() => kept != null);
+        Assert.Equal(("White marble", "White marble"), (kept.name, card.textName.text));
     }
 
     // A texture card clicked shows the texture in the browser, with its name; flicked to the left,

@@ -82,7 +82,7 @@ namespace DesignService
                 ["Material/getComponentItem"] = c => Item("component", (long?)c.Body["mid"] ?? 0, c),
                 ["Material/UploadComponentItem"] = UploadComponent,
                 ["Material/UpdateComponentItem"] = c => { Mine("component", (long)c.Body["id"], c).Merge(c.Body, AsSent); return null; },
-                ["Material/RemarkComponentItem"] = c => { Mine("component", (long)c.Body["id"], c).Merge(c.Body, AsSent); return null; },
+                ["Material/RemarkComponentItem"] = c => { Mine("component", (long)c.Body["material_id"], c)["name"] = c.Body["name"]; return null; },
                 ["Material/DeleteComponentsItem"] = c => Remove("component", (long)c.Body["id"], c),
                 ["Material/getProperties"] = c => Item("component", (long)c.Body["component_id"], c)["property"] ?? new JArray(),
 
