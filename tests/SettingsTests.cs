@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using BelraDor;
 using UnityEngine;
@@ -6,7 +8,8 @@ using Xunit;
 
 // The settings, opened from the home page: the about panel's buttons open the default colours, kept
 // in the user's config on the service, the quality, kept in the player's prefs, and the theme; the
-// cabinet design's tools open the view angle.
+// brand intro tab keeps the shop's photos and description on the service; the cabinet design's
+// tools open the view angle.
 public class SettingsTests
 {
     // The stone finish's thumbnail as an image the rows can show, a wardrobe scheme to design, and
@@ -108,6 +111,49 @@ public class SettingsTests
 
         Assert.True(tile.isOn);
         Assert.Equal((skin.ID, background), (SkinManage.Instance.currentSkinValue, ModelViewer.ActivateModelViewer.imageBJ.color));
+    }
+
+    // The brand intro tab: two shop photos picked from the import folder are added, the intro typed
+    // is sent, and the first photo deleted leaves the second shown with its close button.
+    [Fact]
+    public void ShopPhotosAreAddedAndDeletedAndTheIntroKept()
+    {
+        List<string> errors = MainStage.Logged(LogType.Exception);
+        MainStage.Start(Fill);
+        UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnSZ.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        AboutAppView settings = Object.FindObjectOfType<AboutAppView>();
+        MainStage.Click(settings.togPPJS);
+        PPJSView intro = settings.ppjsView;
+        UserInfo info() => ConfigDataManger.Instance.userInfoStatus.info;
+        // Each change is done when the tab is refreshed from the user's info that the service answers.
+        void Done(System.Func<bool> kept)
+        {
+            FclDesignTests.Until(() => errors.Count > 0 || !UIMgr.Instance.IsOpen("LoadingView") && kept());
+            Assert.Empty(errors);
+        }
+        Button[] slots() => intro.btnAddPicture.transform.parent.Cast<Transform>().Where(t => t.gameObject.activeSelf && t.GetComponent<Button>()).Select(t => t.GetComponent<Button>()).ToArray();
+        Done(() => true);
+        Directory.CreateDirectory(SDKCall.ImportPath);
+        for (int added = 1; added <= 2; added++)
+        {
+            foreach (string file in Directory.GetFiles(SDKCall.ImportPath)) File.Delete(file);
+            File.WriteAllBytes(Path.Combine(SDKCall.ImportPath, "shop" + added + ".png"), new Texture2D(8, 8).EncodeToPNG());
+            MainStage.Click(slots().Single(s => s.GetComponentInChildren<ImageLoadVisible>() == null));
+            Done(() => true);
+            Assert.Equal(added, info().store_pic.Count);
+        }
+        intro.inputIntro.text = "Solid oak, made to measure";
+        intro.inputIntro.onEndEdit.Invoke(intro.inputIntro.text);
+        Done(() => info().remark == "Solid oak, made to measure");
+        URL first = info().store_pic[0], second = info().store_pic[1];
+        MainStage.Click(slots().Single(s => s.GetComponentInChildren<ImageLoadVisible>()?.networkPath == first.url).transform.Find("Image/close"));
+        Done(() => info().store_pic.Count == 1);
+
+        Assert.Equal((second.id, second.url, "Solid oak, made to measure"), (info().store_pic[0].id, info().store_pic[0].url, info().remark));
+        Button shown = slots().Single(s => s.GetComponentInChildren<ImageLoadVisible>() != null);
+        Assert.Equal((second.url, true), (shown.GetComponentInChildren<ImageLoadVisible>().networkPath, shown.transform.Find("Image/close").gameObject.activeSelf));
+        settings.btnClose.onClick.Invoke();
     }
 
     // In the cabinet design's tools the view angle is 60 or 30 degrees, each one click, and the

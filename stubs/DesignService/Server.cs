@@ -307,6 +307,12 @@ namespace DesignService
             string password = (string)c.Body["password"];
             if (!string.IsNullOrEmpty(password)) c.User.Password = password;
             c.Body.Remove("password");
+            // The shop photos come as changes: id 0 with a url adds one under a new id, a kept id with no url removes it.
+            var photos = (JArray)c.User.Info["store_pic"];
+            foreach (JToken change in c.Body["store_pic"] as JArray ?? new JArray())
+                if (string.IsNullOrEmpty((string)change["url"])) photos.Where(p => (long)p["id"] == (long)change["id"]).ToList().ForEach(p => p.Remove());
+                else if ((long)change["id"] == 0) photos.Add(new JObject { ["id"] = m_NextId++, ["url"] = change["url"] });
+            c.Body.Remove("store_pic");
             c.User.Info.Merge(c.Body, AsSent);
             return null;
         }
