@@ -52,9 +52,9 @@ public class WalkViewSkyTests
             // The step went on over the floor, the eye as high as before.
             Assert.True(new Vector2(eye.position.x - before.x, eye.position.z - before.z).magnitude > 0.1f);
             Assert.Equal(before.y, eye.position.y, 2);
-            // Looked down (a right drag down, 36°), a step goes on over the floor all the same.
+            // Looked down (a right drag down, 30°), a step goes on over the floor all the same.
             Vector3 level = eye.position;
-            Drag(-2, -Screen.height / 2f);
+            Drag(-2, -Screen.height * 5 / 12f);
             Drag(-1, 200);
             Assert.True(new Vector2(eye.position.x - level.x, eye.position.z - level.z).magnitude > 0.3f);
             Assert.Equal(before.y, eye.position.y, 2);

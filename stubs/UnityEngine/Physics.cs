@@ -240,7 +240,7 @@ namespace UnityEngine
         }
         // Whether a hit collider stops the capsule.
         bool Blocks(RaycastHit hit) => hit.collider != this && !m_Ignored.Contains(hit.collider) && !hit.collider.isTrigger;
-        // A ray from the capsule's centre along each axis, as far as the capsule reaches, finds what it overlaps.
+        // A ray from the capsule's centre along each axis, as far as the capsule and its skin reach, finds what it overlaps.
         void PushOut()
         {
             float end = Mathf.Max(0f, height * 0.5f - radius);
@@ -248,7 +248,7 @@ namespace UnityEngine
             {
                 Vector3 c = transform.TransformPoint(center), axis = Vector3.zero;
                 axis[i % 3] = i < 3 ? 1f : -1f;
-                RaycastHit hit = System.Array.Find(Physics.RaycastAll(new Ray(c, axis), radius + (i % 3 == 1 ? end : 0f), ~0), Blocks);
+                RaycastHit hit = System.Array.Find(Physics.RaycastAll(new Ray(c, axis), radius + skinWidth + (i % 3 == 1 ? end : 0f), ~0), Blocks);
                 if (hit.collider == null) continue;
                 // How far the capsule, with its skin, reaches past the surface along its normal.
                 float depth = radius + end * Mathf.Abs(hit.normal.y) + skinWidth - Vector3.Dot(c - hit.point, hit.normal);
