@@ -161,18 +161,21 @@ namespace UnityEngine
         // As in Unity, a mesh collider added beside a mesh filter takes the filter's mesh.
         internal override void OnStandInAwake() { if (sharedMesh == null) sharedMesh = GetComponent<MeshFilter>()?.sharedMesh; }
         // The front (clockwise) faces of the mesh's triangles, as Unity's queries leave out back faces (Moller-Trumbore).
+        // A mirroring scale (negative determinant) turns the winding over: each triangle's last two corners are swapped.
         internal override bool Hit(Ray ray, out float distance, out Vector3 normal)
         {
             distance = float.PositiveInfinity;
             normal = Vector3.zero;
             if (sharedMesh == null) return false;
             Vector3[] v = sharedMesh.vertices;
+            Vector3 s = transform.lossyScale;
+            int k = s.x * s.y * s.z < 0f ? 1 : 0;
             for (int m = 0; m < sharedMesh.subMeshCount; m++)
             {
                 int[] t = sharedMesh.GetTriangles(m);
                 for (int i = 0; i + 2 < t.Length; i += 3)
                 {
-                    Vector3 a = transform.TransformPoint(v[t[i]]), e1 = transform.TransformPoint(v[t[i + 1]]) - a, e2 = transform.TransformPoint(v[t[i + 2]]) - a;
+                    Vector3 a = transform.TransformPoint(v[t[i]]), e1 = transform.TransformPoint(v[t[i + 1 + k]]) - a, e2 = transform.TransformPoint(v[t[i + 2 - k]]) - a;
                     Vector3 p = Vector3.Cross(ray.direction, e2), o = ray.origin - a, q = Vector3.Cross(o, e1);
                     float det = Vector3.Dot(e1, p);
                     if (det < 1e-12f) continue;
