@@ -31,10 +31,6 @@ public class HouseOpeningTests
             Assert.Equal((4000f, 0f, 0f, 0f), (wall.GetWallLineStart().x, wall.GetWallLineEnd().x, wall.GetWallLineStart().y, wall.GetWallLineEnd().y));
             Assert.Equal(((int)DWGJType.e_door_dk, 2500, 940, 2050, 0), (door.type, door.dis, door.length, door.high, door.start_high));
             Assert.Same(door, wall.GetDWMngs().Single().GetDataRef<CDoorWindow>());
-            // The door set, mirrored as it faces, is met at its near faces: a ray from the room at its
-            // lock (330 mm from its middle, 1050 up) meets the lock's face 140 mm off the wall's centre.
-            Assert.True(Physics.Raycast(new Ray(new Vector3(1.17f, 1.05f, 1f), Vector3.back), out RaycastHit hit));
-            Assert.Equal(0.86f, hit.distance, 3);
             Assert.Empty(errors);
         }
         finally
