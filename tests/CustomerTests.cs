@@ -123,10 +123,10 @@ public class CustomerTests
         }
     }
 
-    // The same, saved again in its card's save dialog and uploaded from its card, twice: the third
-    // upload is kept too, and the card no longer asks for one.
+    // The same, saved again in its card's save dialog and uploaded from its card, again and again:
+    // the eighth upload is kept too, and the card no longer asks for one.
     [Fact]
-    public void AHouseUploadedAThirdTimeFromItsCardIsKept()
+    public void AHouseUploadedAgainAndAgainFromItsCardIsKept()
     {
         MainStage.Start(Fill);
         try
@@ -137,12 +137,12 @@ public class CustomerTests
             MainStage.Click(schemes.rectHomeCatalogueItem.parent.GetComponentsInChildren<CatalogItem>().Single(c => c.currCata?.id == 408).togOnClick);
             PlayerLoop.RunFrames(10);
             CatalogComItem card = schemes.uiMultiScroller._itemList.Select(i => i.GetComponent<CatalogComItem>()).Single(c => c.currBC.name == "Zhou's flat");
-            foreach (string remark in new[] { "second", "third" })
+            for (int upload = 2; upload <= 8; upload++)
             {
                 card.btnAmendName.onClick.Invoke();
                 PlayerLoop.RunFrames(5);
                 SceneSaveProjectView dialog = Object.FindObjectOfType<SceneSaveProjectView>();
-                dialog.inputremark.text = remark;
+                dialog.inputremark.text = "upload " + upload;
                 dialog.btnSave.onClick.Invoke();
                 card.btnUpLoad.onClick.Invoke();
                 FclDesignTests.Until(() => !UIMgr.Instance.IsOpen("LoadingView"));
@@ -150,7 +150,7 @@ public class CustomerTests
             BasicComponent kept = null;
             APIRequest.Instance.GetComponentItem(new ReComponent(card.currBC.id), item => kept = item);
             FclDesignTests.Until(() => kept != null);
-            Assert.Equal((false, "third"), (card.btnUpLoad.gameObject.activeSelf, kept.remark));
+            Assert.Equal((false, "upload 8"), (card.btnUpLoad.gameObject.activeSelf, kept.remark));
         }
         finally
         {

@@ -375,7 +375,7 @@ namespace DesignService
         {
             foreach (Part part in Parts(c.Raw, c.ContentType).Where(p => p.FileName != null))
             {
-                string key = Guid.NewGuid().ToString("N") + "_" + Path.GetFileName(part.FileName);
+                string key = Guid.NewGuid().ToString("N") + Path.GetExtension(part.FileName);
                 m_Files[key] = part.Data;
                 return new JObject { ["url"] = FileHost + key, ["file"] = key, ["type"] = part.Type, ["name"] = part.FileName };
             }
