@@ -147,9 +147,7 @@ public class CustomerTests
                 card.btnUpLoad.onClick.Invoke();
                 FclDesignTests.Until(() => !UIMgr.Instance.IsOpen("LoadingView"));
             }
-            BasicComponent kept = null;
-            APIRequest.Instance.GetComponentItem(new ReComponent(card.currBC.id), item => kept = item);
-            FclDesignTests.Until(() => kept != null);
+            BasicComponent kept = Kept(card);
             Assert.Equal((false, "upload 8"), (card.btnUpLoad.gameObject.activeSelf, kept.remark));
         }
         finally
@@ -239,11 +237,18 @@ public class CustomerTests
             card.btnUpLoad.onClick.Invoke();
             FclDesignTests.Until(() => !UIMgr.Instance.IsOpen("LoadingView"));
         }
+        BasicComponent kept = Kept(card);
+        Assert.Equal(new[] { "北欧", "胡桃" }, kept.labels);
+        Assert.Equal(new[] { 2513L }, kept.dependency);
+    }
+
+    // The card's component as the service keeps it.
+    static BasicComponent Kept(CatalogComItem card)
+    {
         BasicComponent kept = null;
         APIRequest.Instance.GetComponentItem(new ReComponent(card.currBC.id), item => kept = item);
         FclDesignTests.Until(() => kept != null);
-        Assert.Equal(new[] { "北欧", "胡桃" }, kept.labels);
-        Assert.Equal(new[] { 2513L }, kept.dependency);
+        return kept;
     }
 
     // The cards clicked one after the other, each among those the picker shows at the time.
