@@ -243,7 +243,7 @@ public class CustomerTests
     }
 
     // The card's component as the service keeps it.
-    static BasicComponent Kept(CatalogComItem card)
+    internal static BasicComponent Kept(CatalogComItem card)
     {
         BasicComponent kept = null;
         APIRequest.Instance.GetComponentItem(new ReComponent(card.currBC.id), item => kept = item);

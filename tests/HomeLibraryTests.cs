@@ -588,9 +588,7 @@ public class HomeLibraryTests
         rename.inputInfo.text = "White marble";
         rename.btnConfirm.onClick.Invoke();
         FclDesignTests.Until(() => card.textName.text == "White marble" || UIMgr.Instance.IsOpen("AffirmFrameView"));
-        BasicComponent kept = null;
-        APIRequest.Instance.GetComponentItem(new ReComponent(531), item => kept = item);
-        FclDesignTests.Until(() => kept != null);
+        BasicComponent kept = CustomerTests.Kept(card);
         Assert.Equal(("White marble", "White marble"), (kept.name, card.textName.text));
     }
 
