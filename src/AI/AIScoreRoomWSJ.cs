@@ -6,8 +6,7 @@ namespace AI
     namespace House
     {
         /// <summary>
-        /// The weights total 130, the same as CF, so unity_score ≈ 0.769. The lists currently match
-        /// CF except in which types use them.
+        /// The weights total 20+20+20+5+5+10+10+20+20 = 130, so unity_score ≈ 0.769.
         /// </summary>
         public class AIScoreRoomWSJ : AIScoreRoom
         {
@@ -36,9 +35,9 @@ namespace AI
                 WEIGHT_Model_Bed_Data = null;
                 WEIGHT_Model_ShuZhuangTai_Data = null;
                 WEIGHT_Model_ChuangTouGui_Data = null;
-                WEIGHT_Model_ChuGui_Data = new ScoreDataDic(10, true);//有无橱柜得分 重要 10 就餐
-                WEIGHT_Model_ChuDian_Data = new ScoreDataDic(10, true);//有无厨电得分 重要 10 就餐
-                WEIGHT_Model_WeiYu_Data = null;
+                WEIGHT_Model_ChuGui_Data = null;
+                WEIGHT_Model_ChuDian_Data = null;
+                WEIGHT_Model_WeiYu_Data = new ScoreDataDic(20, true);//有无卫浴得分 重要 20
                 WEIGHT_Model_CanZhuo_Data = null;
                 WEIGHT_Model_CanYi_Data = null;
                 WEIGHT_Model_ShuZhuo_Data = null;
