@@ -256,10 +256,11 @@ namespace AI.House
             
             List<Room> finds = new List<Room>();
             // TakeRoomLevel links the tree outward from the entrance room. InitRoomData has to run
-            // after it, because child_num, brother_num and b_have_ruhu are read from the parent
-            // and child links.
+            // after it, because child_num and brother_num are read from the parent and child
+            // links.
             TakeRoomLevel(house, rmw, rs, ref finds);
             InitRoomData(rs);
+            rmw.b_have_ruhu = true;
             return rs;
         }
 
@@ -539,9 +540,9 @@ namespace AI.House
             // The count of siblings leaves this room out of its parent's child list. The root has
             // no siblings.
             this.brother_num = this.p_node == null ? 0 : this.p_node.child_nodes.Count - 1;
-            // The root of the tree is the entrance room, so only the room with no parent is marked
-            // as having the entrance door.
-            this.b_have_ruhu = this.p_node == null ? true : false;       
+            // Only the entrance room is marked as having the entrance door; ToRooms sets it after
+            // this runs.
+            this.b_have_ruhu = false;
 
 
             //窗
