@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System;
 
 using System.IO;
+using System.Globalization;
 
 using UnityEngine;
 
@@ -113,17 +114,17 @@ namespace AIModel.Room
                 AIModelRoomInputData aIModelRoomInputData = list[j];
                 if (aIModelRoomInputData != null)
                 {
-                    // Values use default ToString, so bools come out as True/False and floats in
-                    // the current culture's format; a comma decimal separator would break the
-                    // columns.
+                    // Values use default ToString, so bools come out as True/False; numbers are
+                    // written in the invariant culture so a comma decimal separator cannot break
+                    // the columns.
                     text = text + aIModelRoomInputData.type + ",";
-                    text = text + aIModelRoomInputData.area_m + ",";
-                    text = text + aIModelRoomInputData.area_rank_bl + ",";
-                    text = text + aIModelRoomInputData.child_num + ",";
-                    text = text + aIModelRoomInputData.brother_num + ",";
-                    text = text + aIModelRoomInputData.win_all_len_m + ",";
-                    text = text + aIModelRoomInputData.ruhu_door_dis_m + ",";
-                    text = text + aIModelRoomInputData.width_length_bl + ",";
+                    text = text + Convert.ToString(aIModelRoomInputData.area_m, CultureInfo.InvariantCulture) + ",";
+                    text = text + Convert.ToString(aIModelRoomInputData.area_rank_bl, CultureInfo.InvariantCulture) + ",";
+                    text = text + Convert.ToString(aIModelRoomInputData.child_num, CultureInfo.InvariantCulture) + ",";
+                    text = text + Convert.ToString(aIModelRoomInputData.brother_num, CultureInfo.InvariantCulture) + ",";
+                    text = text + Convert.ToString(aIModelRoomInputData.win_all_len_m, CultureInfo.InvariantCulture) + ",";
+                    text = text + Convert.ToString(aIModelRoomInputData.ruhu_door_dis_m, CultureInfo.InvariantCulture) + ",";
+                    text = text + Convert.ToString(aIModelRoomInputData.width_length_bl, CultureInfo.InvariantCulture) + ",";
                     text = text + aIModelRoomInputData.b_have_ruhu + ",";
                     text = text + aIModelRoomInputData.b_have_pc + ",";
                     text = text + aIModelRoomInputData.b_have_model_sofa + ",";
