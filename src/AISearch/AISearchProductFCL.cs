@@ -561,10 +561,11 @@ namespace AISearch
 
 			if (_qids.Count > 0)
 			{
-				// This replaces, rather than extends, the list built in the loop above, and then
-				// adds each loaded item's catalogue id.
-				s = ConfigDataManger.Instance.GetLoadComponentDicForIDs(_qids);
-				foreach (var element in s)
+				// This extends the list built in the loop above, and then adds each loaded item's
+				// catalogue id.
+				List<BasicComponent> _loaded = ConfigDataManger.Instance.GetLoadComponentDicForIDs(_qids);
+				AddBasicComponent(ref s, _loaded);
+				foreach (var element in _loaded)
 				{
 					if (_cids.Contains(element.GetCID()) == false)
 					{
