@@ -118,12 +118,12 @@ namespace AISearch
             // Cleared for the same duplicate-key reason as dic_catalogue_local. Each tab opens on
             // the first leaf of its own root.
             dic_catalogue_choose.Clear();
-            dic_catalogue_choose.Add(EditorTabType.e_house_3d_chengpin, cp.GetFirstLeaf());
-            dic_catalogue_choose.Add(EditorTabType.e_house_3d_dingzhi, dzg.GetFirstLeaf());
-            dic_catalogue_choose.Add(EditorTabType.e_house_3d_yingzhuang, yz.GetFirstLeaf());
-            dic_catalogue_choose.Add(EditorTabType.e_house_3d_dianqi, dq.GetFirstLeaf());
-            dic_catalogue_choose.Add(EditorTabType.e_house_3d_shipin, sp.GetFirstLeaf());
-            dic_catalogue_choose.Add(EditorTabType.e_house_3d_wangpan, wp.GetFirstLeaf());
+            dic_catalogue_choose.Add(EditorTabType.e_house_3d_chengpin, cp?.GetFirstLeaf());
+            dic_catalogue_choose.Add(EditorTabType.e_house_3d_dingzhi, dzg?.GetFirstLeaf());
+            dic_catalogue_choose.Add(EditorTabType.e_house_3d_yingzhuang, yz?.GetFirstLeaf());
+            dic_catalogue_choose.Add(EditorTabType.e_house_3d_dianqi, dq?.GetFirstLeaf());
+            dic_catalogue_choose.Add(EditorTabType.e_house_3d_shipin, sp?.GetFirstLeaf());
+            dic_catalogue_choose.Add(EditorTabType.e_house_3d_wangpan, wp?.GetFirstLeaf());
         }
         /// <summary>[-- 第0步 预设 数据 --]</summary>
         private void InitPreset()
@@ -363,6 +363,7 @@ namespace AISearch
                 // Like the model root, this is built once. Its children are reduced to the
                 // custom-cabinet branch dzg alone.
                 fangan_root = Tool.Copy.CopyData<Config.Catalogue>(GetCatalogueForID(CatalogueIDEnum.ID_FangAn_Root));
+                if (fangan_root == null) { return fangan_root; }
                 fangan_root.children.Clear();
                 dzg = Tool.Copy.CopyData<Config.Catalogue>(GetCatalogueForID(CatalogueIDEnum.ID_FangAn_DZG));
                 if (dzg != null)
