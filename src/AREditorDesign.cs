@@ -133,7 +133,7 @@ public class PlaneData
         // Per-plane values are copied only when both lists have the same count; on a count
         // mismatch the planes are left as they were, while mode, tab, draw state and temp lines
         // are still taken from target.
-        if (this.planes.Count == target.planes.Count)
+        if (this.planes != null && target.planes != null && this.planes.Count == target.planes.Count)
         {
             for(int i =0; i < this.planes.Count; i ++)
             {
