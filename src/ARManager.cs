@@ -33,7 +33,7 @@ public class ARManager : MonoBehaviour
 
     public Vector3 defaultPos;
     public Quaternion defaultRotation;
-    public Vector3 defaultSize;
+    public Vector3 defaultSize = Vector3.one;
     public Transform modelView;
     public static event Action onPlacedObject;
     public bool checkGroundComplete = false;
@@ -66,15 +66,13 @@ public class ARManager : MonoBehaviour
             arRoot.SetActive(false);
             Destroy(arRoot);
         }
-        // Position and rotation come back from the saved values, but scale is always set to one
-        // and not to defaultSize.
+        // Position, rotation and scale come back from the saved values.
         modelRoot.transform.position = defaultPos;
         modelRoot.transform.rotation = defaultRotation;
         isAR = false;
         spawnedObject = null;
         modelRoot.SetActive(true);
         modelViewRoot.SetActive(true);
-        modelRoot.transform.localScale = Vector3.one;
         foreach (var item in selectObj)
         {
             if(item != null)
@@ -83,6 +81,7 @@ public class ARManager : MonoBehaviour
             }
         }
         selectObj.Clear();
+        modelRoot.transform.localScale = defaultSize;
         ModelViewer.ActivateModelViewer.ModelCamera.fieldOfView = defaultFOV;
         // The gesture handlers are removed here to match EnterAR adding them, so later touches no
         // longer reach the AR code.
