@@ -494,7 +494,7 @@ public class ARShowView : UIBase
         if (compontentConfig == null) return;
         // If there is a selection, every selected item is replaced by the new component instead of
         // placing a new one.
-        if (selectMGCs != null)
+        if (selectMGCs != null && selectMGCs.Count > 0)
         {
             switch (classifyType)
             {
@@ -614,9 +614,11 @@ public class ARShowView : UIBase
                 willBeSelectModelGroupCtl.Add(mgc);
                 if (_pos != null)
                 {
+                    // The box centre (pivot + centre offset) goes half the height above the hit
+                    // point, so the model stands on the surface whatever its pivot.
                     Vector3 _offPoint = mgc.GetCenterOffset() / 1000f;
-                    Vector3 posPoint = _pos.Value + _offPoint + Vector3.up * mgc.zoomHigh / 2000f;
-                    FCLComm.SetModelGroupCtlInfo(mgc, _pos);
+                    Vector3 posPoint = _pos.Value - _offPoint + Vector3.up * mgc.zoomHigh / 2000f;
+                    FCLComm.SetModelGroupCtlInfo(mgc, posPoint);
                 }
                 if (ARManager.Instance != null)
                 {
