@@ -82,9 +82,9 @@ public class AdaptControl_HorVLayout : MonoBehaviour
     {
         if (horizontalLayoutGroup != null)
         {
-            // Destroy is deferred to the end of the frame, so the old group is still attached when
+            // The old group is removed immediately, so it is no longer attached when
             // the new one is added below.
-            Destroy(horizontalLayoutGroup);
+            DestroyImmediate(horizontalLayoutGroup);
         }
         verticalLayoutGroup = gameObject.GetComponent<VerticalLayoutGroup>();
         if (verticalLayoutGroup == null)
@@ -101,7 +101,7 @@ public class AdaptControl_HorVLayout : MonoBehaviour
     {
         if (verticalLayoutGroup != null)
         {
-            Destroy(gameObject.GetComponent<VerticalLayoutGroup>());
+            DestroyImmediate(gameObject.GetComponent<VerticalLayoutGroup>());
             verticalLayoutGroup = null;
         }
         horizontalLayoutGroup = gameObject.GetComponent<HorizontalLayoutGroup>();
