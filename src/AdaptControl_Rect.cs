@@ -47,9 +47,9 @@ public class AdaptControl_Rect : MonoBehaviour
             case ScreenAdapt.ScreenRatioEnum.Screen16To10:
                 thisRectTaf.sizeDelta = SizeDelta16To10;
                 break;
-            // The 16:9 case applies SizeDelta16To10; SizeDelta16To9 is not read here.
+            // The 16:9 case applies SizeDelta16To9.
             case ScreenAdapt.ScreenRatioEnum.Screen16To9:
-                thisRectTaf.sizeDelta = SizeDelta16To10;
+                thisRectTaf.sizeDelta = SizeDelta16To9;
                 break;
             case ScreenAdapt.ScreenRatioEnum.Screen3To4:
                 thisRectTaf.sizeDelta = SizeDelta3To4;
