@@ -186,6 +186,8 @@ public class Adsorption
         List<float> ys_sp = new List<float>();
         AddXY(target_list_sp, xs_sp, ys_sp);
         AddXY(xf_points_sp, xs_sp, ys_sp);
+        List<List<Vector2>> xf_ls_sp = WorldToScreen(camerabase, xf_ls_mm);
+        AddXY(xf_ls_sp, xs_sp, ys_sp);
 
         Vector2? add_self = null;
         Vector2? offset_self = null;
