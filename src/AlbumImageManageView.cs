@@ -284,8 +284,8 @@ public class AlbumImageManageView : UIBase
     
     public void RefreshAlbumData(AlbumImage _albumData)
     {
-        // Loads the cache by the full image name but downloads the thumbnail URL.
-        rawCover.gameObject.AddMissingComponent<ImageLoadVisible>().Add(CommFuns.GetFileLoadOutPath(CommFuns.GetCachePath(_albumData.url)), CommFuns.GetUrlForFileName(_albumData.thumbnail));
+        // Loads the cache by the thumbnail name and downloads the thumbnail URL.
+        rawCover.gameObject.AddMissingComponent<ImageLoadVisible>().Add(CommFuns.GetFileLoadOutPath(CommFuns.GetCachePath(_albumData.thumbnail)), CommFuns.GetUrlForFileName(_albumData.thumbnail));
     }
 
     public void InitLables(List<LabelData> list)
