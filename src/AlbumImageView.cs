@@ -137,7 +137,7 @@ public class AlbumImageView : UIBase
             obj.GetComponent<AlbumImageManageView>().Init(() => {
                 SetImageName();
                 pictrueBrowseCtl.currentPicture.SetPicture(null, AlbumView.currAlbumImage);
-                currAlbumImageThumbnailItem.Init(AlbumView.currAlbumImage, (AlbumImageThumbnailItem data1) =>
+                currAlbumImageThumbnailItem?.Init(AlbumView.currAlbumImage, (AlbumImageThumbnailItem data1) =>
                 {
                     pictrueBrowseCtl.GoTo(data1.uiScrollIndex.Index);
                 });
@@ -313,6 +313,7 @@ public class AlbumImageView : UIBase
     /// <param name="id"></param>
     private void SetAlbumImage(int id = 0)
     {
+        currentID = null;
         
         // The thumbnail list is rebuilt even when empty so that stale items from the last album
         // disappear.
