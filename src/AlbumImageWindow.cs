@@ -99,6 +99,14 @@ public class AlbumImageWindow : MonoBehaviour
         if (AlbumView.currAlbumImage != null)
         {
             InitProducts(AlbumView.currAlbumImage.GetLabels());
+            if (AlbumView.currAlbumImage.GetLabels().Count > 0)
+            {
+                rightWindow.gameObject.SetActive(!show);
+                if (!show)
+                {
+                    Init(AlbumView.currAlbumImage.associated);
+                }
+            }
         }
     }
 
