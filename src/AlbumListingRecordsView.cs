@@ -123,6 +123,7 @@ public class AlbumListingRecordsView : UIBase
         InputPhone.text = shoppingList.phone;
         InputTime.text=CommFuns.GetStringTimestampToFormatTime(shoppingList.add_time.ToString());
         inputAddress.text = shoppingList.Address;
+        inputMark.text = shoppingList.mark;
         InitList(shoppingList.data);
     }
 
