@@ -92,7 +92,10 @@ public class AlbumManageView : UIBase
     /// </summary>
     void Search(string arg0)
     {
-        btnCloseSearch.gameObject.SetActive(!string.IsNullOrEmpty(arg0));
+        if (btnCloseSearch != null)
+        {
+            btnCloseSearch.gameObject.SetActive(!string.IsNullOrEmpty(arg0));
+        }
         InitList();
     }
 
@@ -364,7 +367,7 @@ public class AlbumManageView : UIBase
     /// </summary>
     void FilterData(ref List<AlbumImage> list)
     {
-        if (string.IsNullOrEmpty(searchInput.text))
+        if (searchInput == null || string.IsNullOrEmpty(searchInput.text))
         {
             return;
         }
