@@ -250,9 +250,16 @@ public class AlbumView : UIBase
             if (isOK)
             {
                 albumDatas.Insert(0,data);
-                uiScroller.AddItem(0);
+                if (searchInput == null || string.IsNullOrEmpty(searchInput.text))
+                {
+                    uiScroller.AddItem(0);
+                    SetIsZero(albumDatas.Count == 0);
+                }
+                else
+                {
+                    InitList(albumDatas);
+                }
                 uiScroller.scrollRect.horizontalNormalizedPosition = 1f;
-                SetIsZero(albumDatas.Count == 0);
             }
 
             // While the guide runs it is told the outcome: 1 on success, -10000 on failure.
