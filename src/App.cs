@@ -379,6 +379,7 @@ public class App : MonoBehaviour
                     }
                 }));
             }));
+            return;
         }
         //windows下退出软件且登录状态执行退出登录请求
         if (APIRequest.Instance != null && ConfigDataManger.Instance.isAlreadyLogin)
@@ -551,9 +552,9 @@ public class App : MonoBehaviour
                 {
                     UIMgr.Instance.Open("UpdateView", false, (obj =>
                     {
-                        // Because && binds before ||, any rise in the minor number forces the
-                        // update even when compulsory is false.
-                        bool needCompulsory = compulsory && int.Parse(currV[0]) < int.Parse(serverV[0]) || int.Parse(currV[1]) < int.Parse(serverV[1]);
+                        // The update is forced only when compulsory is true and the major or
+                        // minor number has risen.
+                        bool needCompulsory = compulsory && (int.Parse(currV[0]) < int.Parse(serverV[0]) || int.Parse(currV[1]) < int.Parse(serverV[1]));
                         string remark = config.issue_remark;
                         if (Instance.renderingPipeline == ZalrerenRenderingPipeline.HDRP)
                         {
@@ -583,6 +584,13 @@ public class App : MonoBehaviour
                     {
                         callBack(false);
                     }
+                }
+            }
+            else
+            {
+                if (callBack != null)
+                {
+                    callBack(false);
                 }
             }
         });
