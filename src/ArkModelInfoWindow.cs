@@ -256,6 +256,7 @@ public class ArkModelInfoWindow : MonoBehaviour
     }
     void SetColorSameDoor(bool arg0)//设置颜色与门板一致
     {
+        if (isSet) return;
         if (targets == null || targets.Count < 1)
         {
             return;
@@ -678,7 +679,7 @@ public class ArkModelInfoWindow : MonoBehaviour
                     valueNumber = item.parentModelGroupCtl.zoomThick - item.parentModelGroupCtl.thickness_Front - 1;
                 }
             }
-            else if (valueNumber >= item.parentModelGroupCtl.zoomThick)
+            else if (item.parentModelGroupCtl != null && valueNumber >= item.parentModelGroupCtl.zoomThick)
             {
                 valueNumber = item.parentModelGroupCtl.zoomThick - 1;
             }
@@ -894,8 +895,8 @@ public class ArkModelInfoWindow : MonoBehaviour
                 }
                 else if (togRightLock.isOn)
                 {
-                    // Same amount moved the other way keeps the right face still.
-                    Vector3 targetPosition = item.GetLocalPositon() - dirVec * widthDiffer * (0.5f - item.GetCenterOffset().x / item.zoomWidth) / 1000f;
+                    // Moving the other way by diff·(0.5 + centreOffset/width) keeps the right face still.
+                    Vector3 targetPosition = item.GetLocalPositon() - dirVec * widthDiffer * (0.5f + item.GetCenterOffset().x / item.zoomWidth) / 1000f;
                     FCLComm.SetModelGroupCtlInfo(item, targetPosition);
                 }
                 else
