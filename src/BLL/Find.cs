@@ -163,11 +163,11 @@ namespace BLL
             {
                 return null;
             }
-            // Unlike the other lookups, a null wall entry here throws.
+            // As in the other lookups, a null wall entry is skipped.
             for (int i = 0; i < info.walls.Count; i++)
             {
                 WallInfo item = info.walls[i];
-                if (item.data==l)
+                if (item != null && item.data==l)
                 {
                     return item;
                 }
