@@ -936,6 +936,10 @@ namespace BLL
                     w1.l_center.end = w2.l_center.start;
                 }
             }
+            else
+            {
+                return false;
+            }
 
             List<CCenterLine> delete_ls = new List<CCenterLine>();
 
