@@ -35,7 +35,7 @@ namespace BLL
                     cut_len += Vector2.Distance(lsp, inter);
                     // Keeping the last Count-i-1 points leaves the points from i+1 onward. The
                     // crossing point is then put in front of them.
-                    int remove_count = target.Count - i - 1;
+                    int remove_count = i + 1;
                     for (int j = 0; j < remove_count; j++)
                     {
                         target.RemoveAt(0);
