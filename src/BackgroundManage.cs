@@ -112,6 +112,11 @@ public class BackgroundManage : MonoBehaviour
                         {
                             imageLoadVisible.Add(CommFun.CommFuns.GetFileLoadOutPath(CommFun.CommFuns.GetCachePath(component.storage_path)), CommFun.CommFuns.GetUrlForFileName(component.storage_path), (Texture2D tex) =>
                             {
+                                // A later SetBackground call has replaced this flat image.
+                                if (currType != BackgroundType.平面 || currID != component.id)
+                                {
+                                    return;
+                                }
                                 // type is captured from this call and is always 平面 here, so the
                                 // fallback branch does not run.
                                 if (type != BackgroundType.平面)
