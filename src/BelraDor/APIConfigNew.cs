@@ -16,7 +16,7 @@ namespace BelraDor
         /// <summary>
         /// AI 图片历史v2接口
         /// </summary>
-        public const string API_AIURL = "http://v2.api.render-service.example/render.php";
+        public const string API_AIURL = "https://v2.api.render-service.example/render.php";
         public const string salt = "YOUR_AI_SIGN_SALT";
 
         /// <summary>
