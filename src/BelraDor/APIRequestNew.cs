@@ -597,6 +597,10 @@ namespace BelraDor
                     string Return = rerult.data as string;
                     CallBack?.Invoke(Return, b);
                 }
+                else
+                {
+                    CallBack?.Invoke(null, b);
+                }
             });
         }
 
