@@ -498,7 +498,7 @@ public class BendingPointItem : MonoBehaviour
                     {
                         CallBack?.Invoke(currBendPoint);
                     }
-                    SelectPathBendPoint(point);
+                    SelectPathBendPoint(currBendPoint.path.paths[currPathPoint]);
                 }
             });
         }
