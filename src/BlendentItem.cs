@@ -134,14 +134,14 @@ public class BlendentItem : MonoBehaviour
         foreach (ModelClass.MaterialBlendent materBlendent in currModelBlendent.materialBlendents)
         {
             AddMaterial(materBlendent);
-            if (currMaterialBlendent.name == materBlendent.name)
+            if (currMaterialBlendent != null && currMaterialBlendent.name == materBlendent.name)
             {
                 currMaterialIndex = materialIndex;
             }
             materialIndex++;
         }
 
-        // If currMaterialBlendent is null, reading its name in the loop throws.
+        // If currMaterialBlendent is null, the first material is selected.
         if (currMaterialIndex < materialComItems.Count)
         {
             materialComItems[currMaterialIndex].togSelect.interactable = false;
