@@ -2859,7 +2859,7 @@ public class BoardEditorControl2D : EditorControl2D
                 AddCurentChoose(null);//不要保存选择
                 // The recognition view fills auto_tex_polygons asynchronously. If the result is
                 // empty, the state returns to free, so the drag then does nothing.
-                OpenDrawAutoTex();
+                if (drawstate == t) OpenDrawAutoTex();
                 break;
             //状态类
             case Board2DState.fill_screen_ui:
