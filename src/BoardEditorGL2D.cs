@@ -227,8 +227,8 @@ public class BoardEditorGL2D : EditorGL2D
         // Copies are used so that zeroing D below leaves the controller's anchor values unchanged.
         var anchor_x = Copy.CopyData<DataBoardValueFloatDescribeGroup>(con.ad_anchor_x);
         var anchor_y = Copy.CopyData<DataBoardValueFloatDescribeGroup>(con.ad_anchor_y);
-        anchor_x.SetD(0f);
-        anchor_y.SetD(0f);
+        anchor_x?.SetD(0f);
+        anchor_y?.SetD(0f);
         var center = conmng.DataPoint2ToLastPoint2MM(conmng.GetDescribeVector2MM(anchor_x, anchor_y));
         var dir = HelperGeo.Rotate(Vector2.up, 15f);
         var angle = 0f;
@@ -544,12 +544,11 @@ public class BoardEditorGL2D : EditorGL2D
         var ponits = EditorControl2D.GetRectByTwoPoint(p, q);
         DrawPolygonLine(ponits, order, 1);
 
-        // Min and Max throw on an empty inner list, and a null inner list fails here even though
-        // the loop below skips it.
-        var mintempalllistx = list.Min(v => v.Min(vv => vv.x));
-        var maxtempalllistx = list.Max(v => v.Max(vv => vv.x));
-        var mintempalllisty = list.Min(v => v.Min(vv => vv.y));
-        var maxtempalllisty = list.Max(v => v.Max(vv => vv.y));
+        // Null or empty inner lists are left out of the bounds, as the loop below skips them.
+        var mintempalllistx = list.Where(v => v != null && v.Count > 0).Select(v => v.Min(vv => vv.x)).DefaultIfEmpty(0f).Min();
+        var maxtempalllistx = list.Where(v => v != null && v.Count > 0).Select(v => v.Max(vv => vv.x)).DefaultIfEmpty(0f).Max();
+        var mintempalllisty = list.Where(v => v != null && v.Count > 0).Select(v => v.Min(vv => vv.y)).DefaultIfEmpty(0f).Min();
+        var maxtempalllisty = list.Where(v => v != null && v.Count > 0).Select(v => v.Max(vv => vv.y)).DefaultIfEmpty(0f).Max();
 
         var minallx = ponits.Min(v => v.x);
         var maxallx = ponits.Max(v => v.x);
