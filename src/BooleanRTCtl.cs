@@ -264,7 +264,11 @@ public class BooleanRTCtl : MonoBehaviour
 
                     var temp1 = mask.gameObject.GetComponent<MeshFilter>();
 
-                    temp1.GetComponent<MeshCollider>().sharedMesh = temp.mesh;
+                    MeshCollider tempCollider = temp1.GetComponent<MeshCollider>();
+                    if (tempCollider != null)
+                    {
+                        tempCollider.sharedMesh = temp.mesh;
+                    }
                     temp1.mesh = temp.mesh;
                     temp1.mesh.name = void_CommFun.GetListForStrSpace(temp1.mesh.name)[0];
                 
