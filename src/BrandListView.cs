@@ -324,7 +324,7 @@ public class BrandListView : UIBase
             {
                 // The reply can arrive after the view is destroyed; Unity's overloaded null check
                 // catches that case.
-                if(gameObject!=null)
+                if(this!=null)
                 {
                     // The mask shows when the result is empty.
                     rectMask.gameObject.SetActive(data.Count == 0);
