@@ -38,11 +38,29 @@ public class CallFullScreen : MonoBehaviour
             {
                 UIMgr.Instance.Open("FullScreenView", false, (GameObject obj) =>
                 {
-                    // The cast throws if the RawImage shows a texture that is not a Texture2D,
-                    // such as a RenderTexture.
-                    obj.GetComponent<FullScreenView>().Init((Texture2D)rawImage.texture);
+                    // A texture that is not a Texture2D, such as a RenderTexture, is copied into one.
+                    obj.GetComponent<FullScreenView>().Init(ToTexture2D(rawImage.texture));
                 });
             }
         });
+    }
+
+    private static Texture2D ToTexture2D(Texture texture)
+    {
+        Texture2D tex2D = texture as Texture2D;
+        if (tex2D != null)
+        {
+            return tex2D;
+        }
+        RenderTexture temp = RenderTexture.GetTemporary(texture.width, texture.height, 0);
+        Graphics.Blit(texture, temp);
+        RenderTexture previous = RenderTexture.active;
+        RenderTexture.active = temp;
+        Texture2D result = new Texture2D(texture.width, texture.height, TextureFormat.RGBA32, false);
+        result.ReadPixels(new Rect(0, 0, texture.width, texture.height), 0, 0);
+        result.Apply();
+        RenderTexture.active = previous;
+        RenderTexture.ReleaseTemporary(temp);
+        return result;
     }
 }
