@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 // 只使用DOTween 相机跟随
@@ -17,9 +18,9 @@ public class CameraCtrl : MonoBehaviour
         {
             // Format is "px,py,pz,dx,dy,dz,dist", seven comma-separated fields with four decimals,
             // which Deserialize expects.
-            string posStr = string.Format("{0:f4},{1:f4},{2:f4},",Position.x, Position.y, Position.z);
-            string rotStr = string.Format("{0:f4},{1:f4},{2:f4},", Direction.x, Direction.y, Direction.z);
-            string dis = string.Format("{0:f4}", Distance);
+            string posStr = string.Format(CultureInfo.InvariantCulture, "{0:f4},{1:f4},{2:f4},",Position.x, Position.y, Position.z);
+            string rotStr = string.Format(CultureInfo.InvariantCulture, "{0:f4},{1:f4},{2:f4},", Direction.x, Direction.y, Direction.z);
+            string dis = string.Format(CultureInfo.InvariantCulture, "{0:f4}", Distance);
             return posStr + rotStr + dis;
         }
         /// <summary>
@@ -37,18 +38,18 @@ public class CameraCtrl : MonoBehaviour
                 return;
             }
             string[] infos = serializeStr.Split(',');
-            // float.Parse uses the current culture, so a parse failure is only logged and may
+            // float.Parse uses the invariant culture; a parse failure is only logged and may
             // leave Position set but Direction or Distance untouched.
             try
             {
-                Position = new Vector3(float.Parse(infos[0]),
-                float.Parse(infos[1]),
-                float.Parse(infos[2]));
+                Position = new Vector3(float.Parse(infos[0], CultureInfo.InvariantCulture),
+                float.Parse(infos[1], CultureInfo.InvariantCulture),
+                float.Parse(infos[2], CultureInfo.InvariantCulture));
 
-                Direction = new Vector3(float.Parse(infos[3]),
-                    float.Parse(infos[4]),
-                    float.Parse(infos[5]));
-                Distance = float.Parse(infos[6]);
+                Direction = new Vector3(float.Parse(infos[3], CultureInfo.InvariantCulture),
+                    float.Parse(infos[4], CultureInfo.InvariantCulture),
+                    float.Parse(infos[5], CultureInfo.InvariantCulture));
+                Distance = float.Parse(infos[6], CultureInfo.InvariantCulture);
 
             }
             catch (Exception e)
