@@ -122,7 +122,10 @@ public class CanvasWebView : UIBase
         //打开url
         if (webView != null)
         {
-            webView.InitialUrl = url;
+            if (webView.WebView != null)
+                webView.WebView.LoadUrl(url);
+            else
+                webView.InitialUrl = url;
             await webView.WaitUntilInitialized();
             InitEvent();
             await webView.WebView.WaitForNextPageLoadToFinish();

@@ -39,6 +39,7 @@ namespace Vuplex.WebView
         event EventHandler<ProgressChangedEventArgs> LoadProgressChanged;
         event EventHandler CloseRequested;
         void PostMessage(string message);
+        void LoadUrl(string url);
         Task WaitForNextPageLoadToFinish();
     }
 
@@ -51,7 +52,7 @@ namespace Vuplex.WebView
         public event EventHandler<EventArgs<string>> MessageEmitted;
         public event EventHandler<ProgressChangedEventArgs> LoadProgressChanged;
         public event EventHandler CloseRequested;
-        readonly string url;
+        string url;
         /// <summary>Messages posted to the page, oldest first.</summary>
         internal readonly List<string> posted = new List<string>();
         TaskCompletionSource<bool> pageLoad = new TaskCompletionSource<bool>();
@@ -60,6 +61,7 @@ namespace Vuplex.WebView
         internal StandInWebView(string url) { this.url = url; loading = true; }
 
         public void PostMessage(string message) { posted.Add(message); }
+        public void LoadUrl(string url) { this.url = url; loading = true; }
         public void Emit(string message) => MessageEmitted?.Invoke(this, new EventArgs<string>(message));
         public Task WaitForNextPageLoadToFinish() => pageLoad.Task;
 
