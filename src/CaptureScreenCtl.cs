@@ -89,6 +89,7 @@ public class CaptureScreenCtl : MonoBehaviour
         // here without calling Call.
         if (scrollRect.horizontal || !scrollRect.vertical)
         {
+            scrollRect.movementType = defType;
             yield break;
         }
 
@@ -255,6 +256,7 @@ public class CaptureScreenCtl : MonoBehaviour
             {
                 StartCoroutine(SaveScreenToImage(rect, (Texture2D texture) =>
                 {
+                    ModelViewer.ActivateModelViewer.ChangeBackground(backColor);
                     if (size != null)
                     {
 
@@ -264,7 +266,6 @@ public class CaptureScreenCtl : MonoBehaviour
                         {
                             TextureScale.BilinearScaleTexture(ref texture, Mathf.RoundToInt(((Vector2)size).x), Mathf.RoundToInt(((Vector2)size).y));
                         }
-                        ModelViewer.ActivateModelViewer.ChangeBackground(backColor);
                         call(texture);
                     }
                 }));
@@ -274,6 +275,7 @@ public class CaptureScreenCtl : MonoBehaviour
         {
             StartCoroutine(SaveScreenToImage(rect, (Texture2D texture) =>
             {
+                ModelViewer.ActivateModelViewer.ChangeBackground(backColor);
                 if (size != null)
                 {
 
@@ -282,7 +284,6 @@ public class CaptureScreenCtl : MonoBehaviour
                         TextureScale.BilinearScaleTexture(ref texture, Mathf.RoundToInt(((Vector2)size).x), Mathf.RoundToInt(((Vector2)size).y));
                     }
 
-                    ModelViewer.ActivateModelViewer.ChangeBackground(backColor);
                     call(texture);
                 }
             }));
