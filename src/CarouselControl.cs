@@ -84,6 +84,11 @@ public class CarouselControl : MonoBehaviour
 
     private void Carousel()
     {
+        if (currentCarouseItem == carouseItems[current])
+        {
+            return;
+        }
+
         if (currentCarouseItem != null)
         {
             currentCarouseItem.Exit();
