@@ -36,6 +36,18 @@ public class CataloguePermissionView : UIBase
 
     private bool CanRename = false;
 
+    // Display names held before this view renamed shared catalogue nodes, put back on close.
+    private Dictionary<Catalogue, string> originalRenames = new Dictionary<Catalogue, string>();
+
+    private void SetItemRename(Catalogue item, string str)
+    {
+        if (!originalRenames.ContainsKey(item))
+        {
+            originalRenames[item] = item.rename;
+        }
+        item.rename = str;
+    }
+
     public void Start()
     {
         btnClose.onClick.AddListener(Close);
@@ -57,6 +69,7 @@ public class CataloguePermissionView : UIBase
             if (isok)
             {
                 PopupWindowManage.Instance.HintInfoWindow("9");
+                originalRenames.Clear();
                 ConfigDataManger.Instance.Init();
                 Close();
             }
@@ -192,7 +205,7 @@ public class CataloguePermissionView : UIBase
                 if (initSet) return;
                 // The rename is stored on the catalogue node for display and in the config's
                 // rename table for Save.
-                item.rename = str;
+                SetItemRename(item, str);
                 temp.Refresh(item);
                 enterpriseConfig.Permission.SetRename(id, str);
             }, CanRename
@@ -239,7 +252,7 @@ public class CataloguePermissionView : UIBase
             }, (id, str) =>
             {
                 if (initSet) return;
-                item.rename = str;
+                SetItemRename(item, str);
                 temp.Refresh(item);
                 enterpriseConfig.Permission.SetRename(id, str);
             }, CanRename
@@ -283,7 +296,7 @@ public class CataloguePermissionView : UIBase
             }, (id, str) =>
             {
                 if (initSet) return;
-                item.rename = str;
+                SetItemRename(item, str);
                 temp.Refresh(item);
                 enterpriseConfig.Permission.SetRename(id, str);
             }, CanRename
@@ -316,5 +329,10 @@ public class CataloguePermissionView : UIBase
 
     public override void OnClose()
     {
+        foreach (var pair in originalRenames)
+        {
+            pair.Key.rename = pair.Value;
+        }
+        originalRenames.Clear();
     }
 }
