@@ -27,10 +27,11 @@ public class ChartAnim_CanvasGroupYOYO : AnimBase
         {
             return;
         }
-        // The tween is not stored in tween, so the Kill in AnimBase does not stop it.
+        // The tween is not stored in tween, so the Kill in AnimBase does not stop it; SetLink
+        // kills it when this object is destroyed.
         DOVirtual.Float(startValue, endValue, animTime,(float fValue) =>
         {
             target.alpha = fValue;
-        }).SetLoops(-1,LoopType.Yoyo);
+        }).SetLoops(-1,LoopType.Yoyo).SetLink(gameObject);
     }
 }

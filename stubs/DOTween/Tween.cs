@@ -19,6 +19,8 @@ namespace DG.Tweening
         internal int completedLoops;
         internal bool started;
         internal TweenCallback onStart, onUpdate, onComplete, onPause;
+        /// <summary>Set by SetLink: the tween is killed once this object is destroyed.</summary>
+        internal UnityEngine.GameObject link;
 
         /// <summary>False once the tween is killed.</summary>
         public bool active { get; internal set; } = true;
@@ -36,6 +38,7 @@ namespace DG.Tweening
         internal void Step(float dt)
         {
             if (!active || !isPlaying || isComplete) return;
+            if (link is object && link == null) { active = false; return; }
             if (delayElapsed < delay)
             {
                 delayElapsed += dt;

@@ -7,6 +7,8 @@ namespace DG.Tweening
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
         /// <summary>loops -1 repeats for ever.</summary>
         public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween { t.loops = loops; t.loopType = loopType; return t; }
+        /// <summary>Kills the tween once gameObject is destroyed.</summary>
+        public static T SetLink<T>(this T t, UnityEngine.GameObject gameObject) where T : Tween { t.link = gameObject; return t; }
         public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.onStart = action; return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
