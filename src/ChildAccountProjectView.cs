@@ -111,8 +111,8 @@ public class ChildAccountProjectView : UIBase
         }
         this.allProjectList = allBasicComponent;
         // Each builder gets its own deep copy, so the two lists never share catalogue nodes.
-        InitHomeCatalogue(cata.DeepCopyJson());
         InitOneLevel(cata.DeepCopyJson());
+        InitHomeCatalogue(cata.DeepCopyJson());
     }
 
 
@@ -139,6 +139,7 @@ public class ChildAccountProjectView : UIBase
                     {
                         InitOneLevel(item.children);
                         rectOneScroll.gameObject.SetActive(true);
+                        rectThreeMenu.gameObject.SetActive(true);
                         // The project area is pushed down by the height of the three-level menu
                         // while the sub-category strip is shown.
                         rectDown.offsetMax = new Vector2(0, -rectThreeMenu.rect.height);
