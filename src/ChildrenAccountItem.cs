@@ -113,7 +113,7 @@ public class ChildrenAccountItem : MonoBehaviour
     private void LockFun(bool isOK)
     {
         // Works on a deep copy so currData keeps its old is_locked if the request fails; on
-        // success currData is still not updated.
+        // success currData takes the new is_locked.
         CreateChildrenData data = new CreateChildrenData();
         data = CommFuns.DeepCopyJson(currData);
         data.is_locked = isOK;
@@ -125,6 +125,7 @@ public class ChildrenAccountItem : MonoBehaviour
             UIMgr.Instance.Close("LoadingView");
             if (isOK1)
             {
+                currData.is_locked = isOK;
                 UIMgr.Instance.Open("HintInfoView", false, (obj) =>
                 {
                     obj.GetComponent<HintInfoView>().SetInit(MultilingualManage.Instance.GetLanguageValueForID("123"), 3f);
@@ -171,7 +172,7 @@ public class ChildrenAccountItem : MonoBehaviour
         address.text = currData.address;
         // 将togLock设置为不能交互
         togLock.interactable = false;
-        togLock.isOn = currData.is_locked;
+        togLock.SetIsOnWithoutNotify(currData.is_locked);
         togLock.interactable = true;
         diamond.text = currData.diamond_coin.ToString();
         // Shows city and region only; province is left out here, unlike the edit form.
