@@ -292,6 +292,8 @@ public class ColorPackageSelect : MonoBehaviour
     {
         // Indexes the field listCatalogues, not the list passed to Init, so both must hold the
         // same entries.
+        if (arg0 < 0 || arg0 >= listCatalogues.Count)
+            return;
         curCatalogue = listCatalogues[arg0];
         ConfigDataManger.Instance.systemConfig.catalogueConfig.SetCatalogueConfig(classifyType, curCatalogue.id);//保存 每类最后选择
         Refresh();//刷新配色包
