@@ -159,6 +159,11 @@ namespace ColorPanel {
 
             // Each call makes a new texture and sprite sized to the board; the board size must be
             // read in BorardInit first, or the size is zero.
+            if (BorardSprite != null)
+            {
+                Destroy(BorardSprite.texture);
+                Destroy(BorardSprite);
+            }
             BorardSprite = Sprite.Create(new Texture2D((int)BorardRect.x, (int)BorardRect.y), new Rect(0.0f, 0.0f, BorardRect.x, BorardRect.y), new Vector2(0, 0));
 
             for (int i = 0; i < BorardRect.x; i++)
