@@ -44,6 +44,7 @@ namespace ColorPanel
             adcolor.normalColor = col;
             adcolor.highlightedColor = col;
             adcolor.disabledColor = col;
+            adcolor.selectedColor = col;
             adcolor.pressedColor = new Color(1, 0.45098039215686275f, 0, 1);
             adcolor.colorMultiplier = 5;
             adcolor.fadeDuration = 0;

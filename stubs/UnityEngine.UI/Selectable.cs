@@ -12,6 +12,7 @@ namespace UnityEngine.UI
         public Color highlightedColor { get; set; }
         public Color pressedColor { get; set; }
         public Color disabledColor { get; set; }
+        public Color selectedColor { get; set; }
         public float colorMultiplier { get; set; }
         public float fadeDuration { get; set; }
 
@@ -21,6 +22,7 @@ namespace UnityEngine.UI
             highlightedColor = new Color32(245, 245, 245, 255),
             pressedColor = new Color32(200, 200, 200, 255),
             disabledColor = new Color32(200, 200, 200, 128),
+            selectedColor = new Color32(245, 245, 245, 255),
             colorMultiplier = 1f,
             fadeDuration = 0.1f,
         };
