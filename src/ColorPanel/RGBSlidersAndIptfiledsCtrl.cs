@@ -249,8 +249,8 @@ namespace ColorPanel
         /// <returns></returns>
         private int IptLimit(string text)
         {
-            int result;
-            if (!int.TryParse(text, out result))
+            float result;
+            if (!float.TryParse(text, out result))
                 return 0;
             // 限制输入在[0-255]之内
             if (result > 255)
@@ -258,7 +258,7 @@ namespace ColorPanel
             else if (result < 0)
                 return 0;
             else
-                return result;
+                return Mathf.RoundToInt(result);
         }
 
         #region 16进制工具函数
@@ -348,6 +348,7 @@ namespace ColorPanel
             string b = TenToHex((int)bSlider.value);
 
             hexIpt.text = r + g + b;
+            LastHex = hexIpt.text;
         }
 
         private void RGBUpdateColor()
