@@ -75,21 +75,21 @@ public class ColorRGBCtrl : MonoBehaviour
         // The cast truncates rather than rounds, so 0.999 becomes 254, and alpha goes along
         // unchanged.
         Color32 col = new Color32((byte)(color.r * 255), (byte)(color.g * 255), (byte)(color.b * 255), (byte)(color.a * 255));
-        // Setting the value only when it differs avoids raising onValueChanged again, which would
+        // Setting the value without notification avoids raising onValueChanged again, which would
         // send the colour back to the main panel and loop.
         if (rSlider.value != col.r)
         {
-            rSlider.value = col.r;
+            rSlider.SetValueWithoutNotify(col.r);
         }
 
         if (gSlider.value != col.g)
         {
-            gSlider.value = col.g;
+            gSlider.SetValueWithoutNotify(col.g);
         }
 
         if (bSlider.value != col.b)
         {
-            bSlider.value = col.b;
+            bSlider.SetValueWithoutNotify(col.b);
         }
         textR.text = col.r.ToString();
         textG.text = col.g.ToString();

@@ -20,14 +20,15 @@ namespace UnityEngine.UI
         public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value); } }
         public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; Set(m_Value); } }
         public virtual float value { get => m_Value; set => Set(value); }
+        public void SetValueWithoutNotify(float input) => Set(input, false);
 
-        void Set(float input)
+        void Set(float input, bool notify = true)
         {
             float v = Mathf.Clamp(input, Mathf.Min(m_MinValue, m_MaxValue), Mathf.Max(m_MinValue, m_MaxValue));
             if (m_WholeNumbers) v = Mathf.Round(v);
             if (m_Value == v) return;
             m_Value = v;
-            onValueChanged.Invoke(v);
+            if (notify) onValueChanged.Invoke(v);
         }
 
         // The pointer's place along the slider's width sets the value.
