@@ -533,6 +533,7 @@ public class ComSelectView : UIBase
             // isOn is set before the listener is added, so the restored selection does not itself
             // fire the listener.
             Toggle tog = obj.transform.GetComponent<Toggle>();
+            tog.onValueChanged.RemoveAllListeners();
             if (curBasicComponent != null && curBasicComponent.id == temp.id)
             {
                 tog.isOn = true;
@@ -542,7 +543,7 @@ public class ComSelectView : UIBase
                 tog.isOn = false;
             }
 
-            // Listeners build up on each rebind of a recycled item, because none are removed here.
+            // Listeners from an earlier bind of a recycled item were removed above.
             tog.onValueChanged.AddListener((isSelect) =>
             {
                 if (isSelect)
