@@ -93,7 +93,11 @@ namespace CommFun
             if (Regex.IsMatch(hex, hexRegex))
             {
                 Color32 color32;
-                HexToColor32(hex, out color32, colorType);
+                if (!HexToColor32(hex, out color32, colorType))
+                {
+                    color = Color.clear;
+                    return false;
+                }
                 color = new Color(color32.r / 255f, color32.g / 255f, color32.b / 255f, color32.a / 255f);
                 return true;
             }
@@ -118,6 +122,12 @@ namespace CommFun
                 // The pairs are read after an optional "#". A short 3-digit or 4-digit form that
                 // passes the regex can be too short for these fixed offsets.
                 int startIndex = hex.StartsWith("#") ? 1 : 0;
+                int digits = hex.Length - startIndex;
+                if ((colorType == ColorType.RRGGBBAA && digits < 8) || (colorType == ColorType.RRGGBB && digits < 6))
+                {
+                    color = new Color32();
+                    return false;
+                }
                 color = Color.black;
                 if (colorType == ColorType.RRGGBBAA)
                 {
