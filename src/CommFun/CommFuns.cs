@@ -29,6 +29,8 @@ namespace CommFun
     private static Regex RegRegisterCode = new Regex("^[A-Za-z0-9]{6}$");
     private static Regex RegVerificationCode = new Regex("^[0-9]{6}$");
     private static string dataPath = string.Empty;
+    private static List<object> deepCopySources = new List<object>();
+    private static List<object> deepCopyTargets = new List<object>();
 
     /// <summary>
     /// Only CR and LF runs are removed. Other whitespace stays.
@@ -438,12 +440,23 @@ namespace CommFun
         byte[] buffer = new byte[1024];
         fileStream.Read(buffer, 0, buffer.Length);
         Encoding encoding = Encoding.Default;
-        string standardNameByCodevalue = encoding.GetString(buffer);
+        string standardNameByCodevalue = CommFuns.GetBomEncodingName(buffer);
         if (!string.IsNullOrEmpty(standardNameByCodevalue))
           encoding = Encoding.GetEncoding(standardNameByCodevalue);
         fileStream.Close();
         return encoding;
       }
+    }
+
+    private static string GetBomEncodingName(byte[] buffer)
+    {
+      if (buffer.Length >= 3 && buffer[0] == 0xEF && buffer[1] == 0xBB && buffer[2] == 0xBF)
+        return "utf-8";
+      if (buffer.Length >= 2 && buffer[0] == 0xFF && buffer[1] == 0xFE)
+        return "utf-16";
+      if (buffer.Length >= 2 && buffer[0] == 0xFE && buffer[1] == 0xFF)
+        return "unicodeFFFE";
+      return (string) null;
     }
 
     public static XmlDocument ReadXML(string strPath)
@@ -1059,11 +1072,16 @@ namespace CommFun
     public static T DeepCopy<T>(this T obj)
     {
       // Strings and value types are returned as they are. Other types need a parameterless
-      // constructor, and every instance and static field is copied recursively.
+      // constructor, and every instance field is copied recursively.
       if ((object) obj is string || obj.GetType().IsValueType)
         return obj;
+      int found = CommFuns.deepCopySources.FindIndex(o => object.ReferenceEquals(o, (object) obj));
+      if (found >= 0)
+        return (T) CommFuns.deepCopyTargets[found];
       object instance = Activator.CreateInstance(obj.GetType());
-      foreach (FieldInfo field in obj.GetType().GetFields(BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
+      CommFuns.deepCopySources.Add((object) obj);
+      CommFuns.deepCopyTargets.Add(instance);
+      foreach (FieldInfo field in obj.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public))
       {
         try
         {
@@ -1074,6 +1092,8 @@ namespace CommFun
         {
         }
       }
+      CommFuns.deepCopySources.RemoveAt(CommFuns.deepCopySources.Count - 1);
+      CommFuns.deepCopyTargets.RemoveAt(CommFuns.deepCopyTargets.Count - 1);
       return (T) instance;
     }
 
