@@ -869,7 +869,7 @@ public class CommonLibraryView : UIBase
             {
                 // At most 20 components can be selected. When the limit is reached, the hint is
                 // shown and the toggle is turned back off.
-                if (selectComponent.Count >= 20)
+                if (isOn && selectComponent.Count >= 20)
                 {
                     UIMgr.Instance.Open("HintInfoView", false, obj =>
                     {
