@@ -330,7 +330,10 @@ public class ComponentListView : MonoBehaviour
                 obj.GetComponent<DownSchemeView>().Init(
                 () =>
                 {
-                    SelectSatalogue(currentCatalogue);
+                    if (currentCatalogue != null)
+                    {
+                        SelectSatalogue(currentCatalogue);
+                    }
                 },
                 (bc, size) =>
                 {
@@ -365,7 +368,10 @@ public class ComponentListView : MonoBehaviour
             {
                 obj.GetComponent<CommonLibraryView>().Init(compontentCatalogue, rootCatalogue, currentCatalogue, null, () =>
                 {
-                    SelectSatalogue(currentCatalogue);
+                    if (currentCatalogue != null)
+                    {
+                        SelectSatalogue(currentCatalogue);
+                    }
                 });
             });
         }
@@ -611,7 +617,7 @@ public class ComponentListView : MonoBehaviour
                 Dropdown.OptionData da = new Dropdown.OptionData(catalogues[i].GetName());
                 optionData.Add(da);
             }
-            compontentCatalogue = CommFuns.DeepCopyJson(catalogues[currentIndex].children);
+            compontentCatalogue = CommFuns.DeepCopyJson(catalogues[currentIndex].children ?? new List<Config.Catalogue>());
             InitCatalogueAll(compontentCatalogue);
             menuDropdown.onValueChanged.AddListener((index) =>
             {
@@ -705,7 +711,9 @@ public class ComponentListView : MonoBehaviour
     public void Close()
     {
         uiScroller.Clear();
+        currentShowComs = null;
         UITools.DestroyList(ref catalogueToggle);
+        currentShowCatalogues = null;
         gameObject.SetActive(false);
     }
 
@@ -907,6 +915,7 @@ public class ComponentListView : MonoBehaviour
         else
         {
             uiScroller.Clear();
+            currentShowComs = null;
         }
     }
     /// <summary>
