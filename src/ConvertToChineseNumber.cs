@@ -24,8 +24,9 @@ public class ConvertToChineseNumber
 
         string[] Line = new string[]
         {"零", "壹", "贰", "叁", "肆","伍", "陆", "柒", "捌", "玖"};
-        // Units go only up to index 5, so a run of seven or more digits throws IndexOutOfRange.
-        string[] unit = new string[] { "", "拾", "百", "千", "万", "十万" };
+        // Units repeat every four digits; each nonzero group of four takes a section unit such as 万 or 亿.
+        string[] unit = new string[] { "", "拾", "百", "千" };
+        string[] sectionUnit = new string[] { "", "万", "亿", "万亿", "亿亿" };
         string[] underUnit = new string[] { "角", "分" };
         string strIntger = "";
         string strDemial = "";
@@ -63,6 +64,15 @@ public class ConvertToChineseNumber
             // 壹百.
             while (intGer > 0)
             {
+                if (index > 0 && index % 4 == 0 && intGer % 10000 != 0)
+                {
+                    if (!zeroFlag && intGer % 10 == 0)
+                    {
+                        big = Line[0] + big;
+                        zeroFlag = true;
+                    }
+                    big = sectionUnit[index / 4] + big;
+                }
                 n = (int)(intGer % 10);
                 if (n == 0)
                 {
@@ -74,7 +84,7 @@ public class ConvertToChineseNumber
                 }
                 else
                 {
-                    big = Line[n] + unit[index] + big;
+                    big = Line[n] + unit[index % 4] + big;
                     zeroFlag = false;
                 }
                 index++;
