@@ -268,6 +268,12 @@ public partial class CoumnArkDesignCtl : MonoBehaviour
                 int downOff = 0;
                 List<ModelGroupCtl> mgcs = new List<ModelGroupCtl>();
                 List<ModelGroupCtl> old_modelGroupCtls = new List<ModelGroupCtl>();
+                // A 1 × 1 split changes nothing. It is turned away before any drawer parent is
+                // resized below.
+                if (dic == 0 && rank < 2 && row < 2)
+                {
+                    return;
+                }
                 if (selectModelGroupCtls[0].componentType == ComponentType.抽面)
                 {
                     var parent = selectModelGroupCtls[0].parentModelGroupCtl;
@@ -299,12 +305,6 @@ public partial class CoumnArkDesignCtl : MonoBehaviour
 
                 if (dic == 0)
                 {
-                    // A 1 × 1 split changes nothing. By this point a drawer parent has already
-                    // been resized above.
-                    if (rank < 2 && row < 2)
-                    {
-                        return;
-                    }
                     //上下拆分或者左右拆分
                     List<ModelGroupCtl> mgcss = new List<ModelGroupCtl>();
                     mgcss.AddRange(old_modelGroupCtls);
