@@ -330,10 +330,10 @@ public partial class CoumnArkDesignCtl : MonoBehaviour
                             // number. For a 600 mm gap, an 18 mm board and 3 sections, the spacing
                             // is 206 mm, so copies sit 206 mm and 412 mm from the start point.
                             interval = Mathf.RoundToInt((area.Size.x + traget.zoomWidth) / (float)number);
-                            // The start point is half a board width to the left of the frame's
-                            // inner left face. This way the first step of interval lands past the
-                            // first gap.
-                            startPoint = new Vector3(-ark.zoomWidth / 2f + ark.thickness_Left - traget.zoomWidth / 2f, 0, 0) / 1000;
+                            // The start point is half a board width to the left of the area's
+                            // left edge, measured from the frame's inner left face. This way the
+                            // first step of interval lands past the first gap.
+                            startPoint = new Vector3(-ark.zoomWidth / 2f + ark.thickness_Left + area.minPoint.x - traget.zoomWidth / 2f, 0, 0) / 1000;
                             for (int j = 0; j < banJians.Count; j++)
                             {
                                 Vector3 tv = new Vector3(0, traget.GetLocalPositon().y, traget.GetLocalPositon().z) + interval * (j + 1) * Vector3.right / 1000 + startPoint;
