@@ -54,11 +54,9 @@ public partial class CoumnArkDesignCtl : MonoBehaviour {
         Catalogue catalogue_ = compontentConfig.GetCatalogue();
         if (catalogue_.identity == CabinetData.CoumnArkType.WaiKuang.ToString())//外框
           {
-            // A frame is only built when no callback is given. With a callback this branch returns
-            // without adding anything and skips AddComponentFinish.
-            if (callBack == null) {
-                AddComponent_WaiKuang(_obj, compontentConfig, callBack, cm, hit);
-            }
+            // The frame is built with or without a callback; AddComponent_WaiKuang itself runs the
+            // finish step or the callback.
+            AddComponent_WaiKuang(_obj, compontentConfig, callBack, cm, hit);
             return;
         } else if (catalogue_.identity == CabinetData.CoumnArkType.ChouMian.ToString())	//抽面
           {
@@ -543,15 +541,15 @@ public partial class CoumnArkDesignCtl : MonoBehaviour {
         FCLComm.HaveLaShouForSelectMGC(selectModelGroupCtls, (laShous) => {
             if (laShous.Count > 1 && laShous[0].thisTran.up.y > 0.9999f) {
                 bool isUp = false;
-                // The line is taken from the first handle's position minus the height above its
+                // The line is taken from the first handle's position minus the height below its
                 // pivot. Other handles are then offset by the same amount in the other direction.
-                int line_ = Mathf.RoundToInt(laShous[0].GetP.y - laShous[0].zoomHigh * (1 - laShous[0].GetLocalPivot().y));
+                int line_ = Mathf.RoundToInt(laShous[0].GetP.y - laShous[0].zoomHigh * laShous[0].GetLocalPivot().y);
                 for (int i = 1; i < laShous.Count; i++) {
                     if (laShous[i].thisTran.up.y > 0.9999f && laShous[i].parentModelGroupCtl != null
                         && Mathf.Abs(laShous[i].parentModelGroupCtl.GetP.y - line_) <= laShous[i].parentModelGroupCtl.zoomHigh / 2f) {
                         Vector3 tempPos_ = laShous[i].GetPositon();
                         // The new y is converted from millimetres to metres before it is applied.
-                        tempPos_.y = (line_ + laShous[i].zoomHigh * (1 - laShous[i].GetLocalPivot().y)) / 1000f;
+                        tempPos_.y = (line_ + laShous[i].zoomHigh * laShous[i].GetLocalPivot().y) / 1000f;
                         laShous[i].SetPosition(tempPos_);
                         isUp = true;
                     }
