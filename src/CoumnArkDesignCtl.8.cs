@@ -373,7 +373,7 @@ public partial class CoumnArkDesignCtl : MonoBehaviour
                 // field rather than its catalogue argument.
                 columnArkCatalogue = catalogue;
                 Debug.Log("当前选择的目录是：" + columnArkCatalogue.GetName() + " 名称=" + str);
-                _SaveScheme(str, null, catalogue);
+                _SaveScheme(str, null, catalogue, tags);
             }, false, modelGroups);
         });
 
