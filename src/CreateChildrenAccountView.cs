@@ -44,8 +44,8 @@ public class CreateChildrenAccountView : UIBase
     private int accid;
     private string currentAddr;
     /// <summary>
-    /// Listeners are added on every open without being removed first, except for the verify button,
-    /// so reopening repeats each handler.
+    /// Listeners are added on every open without being removed first, except for the verify and
+    /// confirm buttons, so reopening repeats each other handler.
     /// </summary>
     public override void OnOpen()
     {
@@ -125,6 +125,7 @@ public class CreateChildrenAccountView : UIBase
         {
             UIMgr.Instance.Close("CreateChildrenAccountView");
         });
+        btnConfirm.onClick.RemoveAllListeners();
         btnConfirm.onClick.AddListener(CreateOrModifyChildrenAccount);
         btnConfirm.interactable = false;
     }
@@ -368,8 +369,8 @@ public class CreateChildrenAccountView : UIBase
         string[] addrArr = null;
         if (!string.IsNullOrEmpty(text_City.text))
         {
-            // Expects province/city/region; fewer than three parts makes the indexing below throw
-            // IndexOutOfRangeException, as with the placeholder text.
+            // Expects province/city/region; missing parts, as with the placeholder text, are skipped
+            // below.
             addrArr = text_City.text.Split(new char[] { '/' });
         }
         else
@@ -379,7 +380,7 @@ public class CreateChildrenAccountView : UIBase
         inputAccount.transform.Find("mask").gameObject.SetActive(isModify);
         verifyCodeInput.transform.Find("mask").gameObject.SetActive(isModify);
         CreateChildrenData data = new CreateChildrenData();
-        // accid stays 0 on create unless a previous edit set it; OnClose does not reset it.
+        // accid stays 0 on create; OnClose resets it after an edit.
         data.id = accid;
         data.industry = industryDropdown.captionText.text;
         data.modify_profile = tog_xiugaimingchen.isOn;
@@ -393,16 +394,16 @@ public class CreateChildrenAccountView : UIBase
             data.phone = inputAccount.text;
         }
         data.verifycode = verifyCodeInput.text;
-        // Split never yields null elements, so these checks always pass.
+        // Only the parts present after the split are copied.
         if (addrArr[0] != null)
         {
             data.province = addrArr[0];
         }
-        if (addrArr[1] != null)
+        if (addrArr.Length > 1)
         {
             data.city = addrArr[1];
         }
-        if (addrArr[2] != null)
+        if (addrArr.Length > 2)
         {
             data.region = addrArr[2];
         }
@@ -456,6 +457,7 @@ public class CreateChildrenAccountView : UIBase
         // Resets the mode flags so the next open starts as a create form.
         isModify = false;
         isChooseCity = false;
+        accid = 0;
 
     }
 }
