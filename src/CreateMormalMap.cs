@@ -20,10 +20,10 @@ public class CreateMormalMap : MonoBehaviour
                 Color colorY = tex0.GetPixel(x, y - 1);
                 Color dy = (tex0.GetPixel(x, y + 1) - colorY);
 
-                // Luma weights scaled by 65536 (19595 + 38469 + 7472 = 65536), so the shift by 16
-                // gives an integer step; black to white gives 1.
-                float bumpX = ((int)(dX.r * 19595 + dX.g * 38469 + dX.b * 7472 )>> 16);
-                float bumpY = ((int)(dy.r * 19595 + dy.g * 38469 + dy.b * 7472) >> 16);
+                // Luma weights scaled by 65536 (19595 + 38469 + 7472 = 65536), so dividing by 65536
+                // gives the luma difference; black to white gives 1.
+                float bumpX = (dX.r * 19595 + dX.g * 38469 + dX.b * 7472) / 65536f;
+                float bumpY = (dy.r * 19595 + dy.g * 38469 + dy.b * 7472) / 65536f;
 
                 Vector3 va = new Vector3(1, 0, bumpX);
                 Vector3 vb = new Vector3(0, 1, bumpY);
