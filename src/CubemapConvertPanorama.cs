@@ -77,6 +77,7 @@ public class CubemapConvertPanorama : MonoBehaviour
         fitter.aspectRatio = ratio;
         t2d = new Texture2D(m.width(), m.height());
         Debug.Log(t2d.width + "*" + t2d.height);
+        Imgproc.cvtColor(m, m, Imgproc.COLOR_BGR2RGB);
         Utils.matToTexture2D(m, t2d);
         output.texture = t2d;
     }

@@ -14,7 +14,7 @@ namespace OpenCVForUnity.ImgprocModule
         public const int THRESH_BINARY = 0, THRESH_BINARY_INV = 1, THRESH_TOZERO_INV = 4;
         public const int RETR_EXTERNAL = 0, RETR_LIST = 1, RETR_CCOMP = 2, RETR_TREE = 3;
         public const int CHAIN_APPROX_NONE = 1, CHAIN_APPROX_SIMPLE = 2;
-        public const int COLOR_BGR2GRAY = 6, COLOR_RGB2GRAY = 7;
+        public const int COLOR_BGR2RGB = 4, COLOR_BGR2GRAY = 6, COLOR_RGB2GRAY = 7;
 
         public static void cvtColor(Mat src, Mat dst, int code) => Cv.Cv2.CvtColor(src.m, dst.m, (Cv.ColorConversionCodes)code);
 
