@@ -9,6 +9,6 @@ namespace Custom.Data.Drawer
         /// <summary>
         /// 圈边线
         /// </summary>
-        e_qxj = 0
+        e_qxj = 1
     }
 }
