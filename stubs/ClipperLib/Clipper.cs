@@ -108,17 +108,37 @@ namespace ClipperLib
         /// <summary>Closed results first, then the pieces of open subjects.</summary>
         public bool Execute(Enum clipType, List<List<IntPoint>> solution, Enum subjFillType, Enum clipFillType)
         {
-            var c = new Clipper64 { PreserveCollinear = PreserveCollinear };
-            c.AddSubject(subjects);
-            c.AddOpenSubject(openSubjects);
-            c.AddClip(clips);
             var closed = new Paths64();
             var open = new Paths64();
-            bool ok = c.Execute(Convert2.Clip(clipType), Convert2.Fill(subjFillType), closed, open);
+            bool ok = Execute(clipType, subjFillType, closed, open);
             solution.Clear();
             Convert2.AddTo(solution, closed);
             Convert2.AddTo(solution, open);
             return ok;
+        }
+
+        /// <summary>Keeps the pieces of open subjects in the tree; the closed results are not read from it.</summary>
+        public bool Execute(Enum clipType, PolyTree polytree, Enum subjFillType, Enum clipFillType)
+        {
+            var open = new Paths64();
+            bool ok = Execute(clipType, subjFillType, new Paths64(), open);
+            polytree.openPaths.Clear();
+            Convert2.AddTo(polytree.openPaths, open);
+            return ok;
+        }
+
+        private bool Execute(Enum clipType, Enum subjFillType, Paths64 closed, Paths64 open)
+        {
+            var c = new Clipper64 { PreserveCollinear = PreserveCollinear };
+            c.AddSubject(subjects);
+            c.AddOpenSubject(openSubjects);
+            c.AddClip(clips);
+            return c.Execute(Convert2.Clip(clipType), Convert2.Fill(subjFillType), closed, open);
+        }
+
+        public static List<List<IntPoint>> OpenPathsFromPolyTree(PolyTree polytree)
+        {
+            return new List<List<IntPoint>>(polytree.openPaths);
         }
 
         public static List<List<IntPoint>> SimplifyPolygon(List<IntPoint> poly, Enum fillType)
@@ -132,6 +152,12 @@ namespace ClipperLib
             Convert2.AddTo(res, Clipper2Lib.Clipper.Union(Convert2.ToPaths(polys), Convert2.Fill(fillType)));
             return res;
         }
+    }
+
+    /// <summary>An Execute result that holds the pieces of open subjects.</summary>
+    public partial class PolyTree
+    {
+        internal readonly List<List<IntPoint>> openPaths = new List<List<IntPoint>>();
     }
 
     public partial class ClipperOffset

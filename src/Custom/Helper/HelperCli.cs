@@ -215,7 +215,9 @@ namespace Custom.Helper
             // areas.
             c.AddPaths(polys1, PolyType.ptSubject, false);
             c.AddPaths(polys2, PolyType.ptClip, true);
-            c.Execute(ClipType.ctIntersection, solution, PolyFillType.pftNonZero, PolyFillType.pftNonZero);
+            PolyTree tree = new PolyTree();
+            c.Execute(ClipType.ctIntersection, tree, PolyFillType.pftNonZero, PolyFillType.pftNonZero);
+            solution = Clipper.OpenPathsFromPolyTree(tree);
             return Conversion(solution);
         }
 
@@ -291,7 +293,9 @@ namespace Custom.Helper
             c.AddPaths(polys2, PolyType.ptSubject, false);
             c.AddPaths(polys1, PolyType.ptClip, true);
             // 设置差集规则（非零环绕数规则）
-            c.Execute(ClipType.ctDifference, solution, PolyFillType.pftNonZero, PolyFillType.pftNonZero);
+            PolyTree tree = new PolyTree();
+            c.Execute(ClipType.ctDifference, tree, PolyFillType.pftNonZero, PolyFillType.pftNonZero);
+            solution = Clipper.OpenPathsFromPolyTree(tree);
             return Conversion(solution);
         }
 
