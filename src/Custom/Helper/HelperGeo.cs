@@ -97,6 +97,7 @@ namespace Custom.Helper
             if (angel == 0f || angel == 360f) { return v; }
 
             List<Vector2> temp = new List<Vector2>();
+            if (v == null) { return temp; }
             for (int i = 0; i < v.Count; i++) { temp.Add(RotateByAngel(v[i], center, angel)); }
             return temp;
         }
@@ -138,9 +139,9 @@ namespace Custom.Helper
         }
 
         /// <summary>
-        /// Sums (y2-y1)(x2+x1) over the edges, which is minus twice the signed area. The result is
-        /// true for clockwise or zero-area rings and false for counter-clockwise ones. An empty
-        /// list gives true.
+        /// Sums (y2-y1)(x2+x1) over the edges, which is twice the signed area. The result is
+        /// true for counter-clockwise (y-up) or zero-area rings, the outers that clipping returns,
+        /// and false for clockwise ones, its holes. An empty list gives true.
         /// </summary>
         public static bool CheckWiwse(List<Vector2> arg1)
         {
@@ -573,8 +574,8 @@ namespace Custom.Helper
         /// </summary>
         public static void GetOutAndHole(List<List<Vector2>> last, ref List<List<Vector2>> outvs, ref List<List<Vector2>> holesvs)
         {
-            // Classifies by winding using CheckWiwse: clockwise or degenerate rings go to
-            // outlines, counter-clockwise ones to holes. The ref lists are appended to, not
+            // Classifies by winding using CheckWiwse: counter-clockwise or degenerate rings go to
+            // outlines, clockwise ones to holes. The ref lists are appended to, not
             // cleared.
             if (last == null) { return; }
             if (outvs == null) { outvs = new List<List<Vector2>>(); }
