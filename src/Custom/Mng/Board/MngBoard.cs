@@ -186,7 +186,7 @@ namespace Custom.Mng.Board
             return result;
         }
         /// <summary>
-        /// Used by FindAtAreaByCurentPoint. The first area whose un-chamfered polygon holds the
+        /// Used by FindAtAreaByCurentPoint. The innermost area whose un-chamfered polygon holds the
         /// point is kept in p. An area whose polygon is null is ignored.
         /// </summary>
         private void FindLastAreaByCurentPoint(Vector2 curent_point, MngBoardAreaSingle target, ref MngBoardAreaSingle p)
@@ -203,7 +203,7 @@ namespace Custom.Mng.Board
                     return;
                 }
 
-                bool is_in = HelperGeo.CheckPointsInPolygon(target.GetPolygonNoChamferMM(), list);
+                bool is_in = HelperGeo.CheckPointsInPolygon(p.GetPolygonNoChamferMM(), list);
                 if (is_in) p = target;
                 return;
             }
