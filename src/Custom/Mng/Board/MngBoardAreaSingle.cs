@@ -518,7 +518,7 @@ namespace Custom.Mng.Board
                 {
                     continue;
                 }
-                if (!dic_offset.ContainsKey(vs))
+                if (dic_offset == null || !dic_offset.ContainsKey(vs))
                 {
                     continue;
                 }
@@ -545,7 +545,7 @@ namespace Custom.Mng.Board
                 {
                     continue;
                 }
-                if (!dic_offset.ContainsKey(vs))
+                if (dic_offset == null || !dic_offset.ContainsKey(vs))
                 {
                     continue;
                 }
