@@ -135,8 +135,8 @@ namespace Custom.Mng.Board
                     tv3s.Reverse();
                     Vector3 pre_point = Vector3.zero;
                     Vector3 nex_point = Vector3.zero;
-                    // The neighbour points come from tv3s, but the branch tests the outline index
-                    // o, not a vertex index.
+                    // Each outline is a closed loop, so the neighbours of its ends are the
+                    // second-to-last point and the second point of tv3s.
                     if (o == 0 || o == tv3s.Count - 1)
                     {
                         pre_point = tv3s[tv3s.Count - 2];
@@ -144,8 +144,8 @@ namespace Custom.Mng.Board
                     }
                     else
                     {
-                        pre_point = tv3s[(o - 1 + tv3s.Count) % tv3s.Count];
-                        nex_point = tv3s[(o + 1) % tv3s.Count];
+                        pre_point = tv3s[tv3s.Count - 2];
+                        nex_point = tv3s[1];
                     }
                     List<Vector3> vss_temps = new List<Vector3>();
                     List<int> tss_temps = new List<int>();
