@@ -81,10 +81,10 @@ namespace Custom.Mng
                 Debug.Log("belong==null");
 
             modelAM = gameObject.GetComponent<ModelAttrModifier>();
-            if (modelAM == null)
+            if (modelAM == null && belong != null)
             {
                 modelAM = gameObject.AddComponent<ModelAttrModifier>();
-                // Reads belong.transform even in the branch where belong was null and only logged.
+                // Runs only once a parent is known, so belong.transform is always valid here.
                 ModelViewer.ActivateModelViewer.AddModel(gameObject, belong.transform, true, true);
             }
         }
@@ -188,13 +188,13 @@ namespace Custom.Mng
             
             meshf.mesh.Clear();
 
-            meshf.mesh.vertices = MMToMArray(this.vector3s_mm);
             // UInt16 indices reach only 65535 vertices; at 65000 or more the 32-bit format is
             // used.
             if (this.vector3s_mm.Count >= 65000)
                 meshf.mesh.indexFormat = UnityEngine.Rendering.IndexFormat.UInt32;
             else
                 meshf.mesh.indexFormat = UnityEngine.Rendering.IndexFormat.UInt16;
+            meshf.mesh.vertices = MMToMArray(this.vector3s_mm);
             // Triangles are set after vertices and index format, so no index refers past the
             // vertex array.
             meshf.mesh.triangles = ts.ToArray();
