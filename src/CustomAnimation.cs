@@ -323,7 +323,7 @@ public static class CustomAnimation
                     if (f == null){
                         continue;
                     }
-                    var m = f.mesh;
+                    var m = f.mesh == null ? null : r;
                     if (m == null){
                         continue;
                     }
