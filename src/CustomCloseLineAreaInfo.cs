@@ -277,7 +277,7 @@ public class CustomCloseLineAreaInfo : CustomAreaInfo
 		var ns_ts = new List<int>();
 		var ns_uvs = new List<Vector2>();
 		List<Vector2> a_link = parent.Vector3ToVector2(vs);//获取路径
-		List<List<Vector2>> area_cutline = zhenlie.GetZhenLie(new List<List<Vector2>> { a_link },false);
+		List<List<Vector2>> area_cutline = zhenlie.GetZhenLie(new List<List<Vector2>> { a_link }, contains_hide);
 		for (int j = 0; j < area_cutline.Count; j++)
 		{
 			// tg is the number of vertices already emitted. Each copy's triangle indices are
@@ -610,7 +610,7 @@ public class CustomCloseLineAreaInfo : CustomAreaInfo
 		lineinfo.Rotate(c, angle, b_only_self_pol);//旋转偏移对象
 		// Only the line is rotated when b_only_self_pol is set. Otherwise the array layout is
 		// rotated too.
-		if (!b_only_self_pol)
+		if (!b_only_self_pol && zhenlie != null)
 			zhenlie.Rotate();
 		// Transform methods call this object's own NotiInitTrue. Property edits below call the
 		// parent's, so the whole surface is re-templated.
