@@ -50,9 +50,9 @@ public class CustomCloseLineAreaMesh : CustomPlaneMesh
 		global::System.Collections.Generic.List<global::System.Collections.Generic.List<global::System.Collections.Generic.List<global::UnityEngine.Vector2>>> list = info.TakeZhenLie2(lines, false);
 		for (int i = 0; i < list.Count; i++)
 		{
-			// Any copy that does not come back as exactly one two-point segment is skipped. After
-			// a skip, the later list indices no longer line up with the TakeZhenLie2 copy indices
-			// that callers use.
+			// Any copy that does not come back as exactly one two-point segment records no offset,
+			// no turn and scale 1, so the list indices keep lining up with the TakeZhenLie2 copy
+			// indices that callers use.
 			if (list[i] != null && list[i] != null && list[i].Count == 1 && list[i][0].Count == 2)
 			{
 				global::UnityEngine.Vector2 vector2 = list[i][0][0];
@@ -64,6 +64,12 @@ public class CustomCloseLineAreaMesh : CustomPlaneMesh
 				poss.Add(item2);
 				angles.Add(item3);
 				zooms.Add(item);
+			}
+			else
+			{
+				poss.Add(global::UnityEngine.Vector2.zero);
+				angles.Add(0f);
+				zooms.Add(1f);
 			}
 		}
 		center = vector;
