@@ -156,7 +156,7 @@ public class CustomCloseLineMng : CustomLineMng
         // The list is created before the input checks, so after any early exit it stays empty
         // rather than null, and this method does not build again until cleared.
         hornys = new List<HornyLineMesh>();
-        if (info == null || info.data == null || info.data.round == null || info.data.round.hornys == null || info.parent == null
+        if (info == null || info.data == null || info.data.round == null || info.data.round.hornys == null || info.parent == null || info.parent.parent == null
             ) return;
 
         List<List<Vector3>> paths = info.paths;
@@ -227,7 +227,7 @@ public class CustomCloseLineMng : CustomLineMng
         {
             return;
         }
-        if (info == null || info.data == null || info.data.round == null || info.data.round.ebline == null || info.parent == null
+        if (info == null || info.data == null || info.data.round == null || info.data.round.ebline == null || info.parent == null || info.parent.parent == null
             ) return;
 
         if (info.d_offset != 0) return;
