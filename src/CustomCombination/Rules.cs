@@ -241,7 +241,6 @@ namespace CustomCombination {
 				CPlaneCustomCutLine bian = CreateSCutLine(plane, p1, p2, e, f, belong_type);
 
 				CCustomLine l = new CCustomLine();
-				// Needs round; CreateSCutLine returns null without it.
 				l.line_id = bian.cut_line_id;
 				area.lines.Add(l);
 			}
@@ -254,10 +253,7 @@ namespace CustomCombination {
 				return null;
 			}
 
-			if (round == null) {
-				return null;
-			}
-
+			// A single-layer item has no round: its line is made without one.
 			CPlaneCustomCutLine l = new CPlaneCustomCutLine();
 
 			plane.ls.Add(l);
