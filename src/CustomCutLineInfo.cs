@@ -441,6 +441,7 @@ public partial class CustomCutLineInfo
     {
         base.ClearChildsInfo();
         template_line = null;
+        KEY_TEMPLATE_LINE = null;
         template_jgg_edgebar_pol = null;
         left = null;
         right = null;
