@@ -354,9 +354,7 @@ public class CustomCutLineMng : CustomLineMng
                     continue;
                 if (ls[j].info == null)
                     continue;
-                // When left is set, only left is compared. right is tested only when left is null,
-                // so a line joined solely through its right end while it also has a left end is
-                // not found.
+                // left is compared first, then right, so a line joined through either end is found.
                 if (line.info.left != null)
                 {
                     if (line.info.left == ls[j].info.left)
@@ -369,10 +367,8 @@ public class CustomCutLineMng : CustomLineMng
                         find = true;
                         break;
                     }
-                    else
-                        continue;
                 }
-                else if (line.info.right != null)
+                if (line.info.right != null)
                 {
                     if (line.info.right == ls[j].info.left)
                     {
