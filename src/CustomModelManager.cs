@@ -48,7 +48,8 @@ public class CustomModelManager : SingletonMono<CustomModelManager>
 
     /// <summary>
     /// Keeps only cached models whose unzip path belongs to one of the given component ids and
-    /// destroys every other model and material set. An empty list clears the whole cache.
+    /// destroys every other model and material set, except imports still in progress. An empty
+    /// list clears the whole cache.
     /// </summary>
     public void Clear(List<long> ids)
     {
@@ -65,7 +66,7 @@ public class CustomModelManager : SingletonMono<CustomModelManager>
         List<string> temp = new List<string>();
         foreach (var item in poolModel)
         {
-            if (!cacheUrls.Contains(item.Key))
+            if (!cacheUrls.Contains(item.Key) && !waitRequests.ContainsKey(item.Key))
             {
                 temp.Add(item.Key);
             }
@@ -170,8 +171,10 @@ public class CustomModelManager : SingletonMono<CustomModelManager>
         }
         else
         {
-            // On failure the poolModel placeholder and the waitRequests entry stay in place, so
-            // later requests for this path only queue.
+            // On failure the poolModel placeholder and the waitRequests entry are dropped, so a
+            // later request for this path starts a new unzip.
+            poolModel.Remove(path);
+            waitRequests.Remove(path);
             PopupWindowManage.Instance.HintFrameWindow("176", null);
             Debug.LogError("解压失败！");
         }
@@ -245,6 +248,8 @@ public class CustomModelManager : SingletonMono<CustomModelManager>
             if (obj == null)
             {
                 Debug.LogError("模型加载失败");
+                if (poolModel.ContainsKey(outPath) && poolModel[outPath] == null) poolModel.Remove(outPath);
+                waitRequests.Remove(outPath);
                 return;
             }
             // The cached source is shrunk almost to nothing and placed at height 10000 so it stays
@@ -253,8 +258,8 @@ public class CustomModelManager : SingletonMono<CustomModelManager>
             obj.transform.position = Vector3.up * 10000;
             obj.transform.SetParent(thisTran);
 
-            // The model is stored only if the placeholder still exists. If Clear ran during the
-            // import, poolModel[outPath] below throws.
+            // The model is stored only if the placeholder still exists. A full Clear during the
+            // import also drops the waiting callbacks, so none are served below.
             if (poolModel.ContainsKey(outPath))
             {
                 poolModel[outPath] = obj;
@@ -349,12 +354,15 @@ public class CustomModelManager : SingletonMono<CustomModelManager>
         Debug.Log("材质球数量=" + materials.Count);
         foreach (var item in renderer)
         {
-            // Each renderer ends up with exactly one material slot. A name missing from the set
-            // leaves that slot null.
-            Material[] material = new Material[1];
-            if (item.sharedMaterial != null && materials.ContainsKey(item.sharedMaterial.name))
+            // Each material slot is swapped for the pooled material of the same name. A name
+            // missing from the set keeps its original material.
+            Material[] material = item.sharedMaterials;
+            for (int i = 0; i < material.Length; i++)
             {
-                material[0] = materials[item.sharedMaterial.name];
+                if (material[i] != null && materials.ContainsKey(material[i].name))
+                {
+                    material[i] = materials[material[i].name];
+                }
             }
             item.sharedMaterials = material;
         }
