@@ -63,6 +63,10 @@ public class CustomModelShowView : UIBase
         //压缩
         ZalreRen.SingletonMono<CustomModelManager>.Instance.ZipFile(filePath, fileName, (bool isOK, string path1) =>
         {
+            if (!isOK)
+            {
+                return;
+            }
             // Hide all UI before the capture so the thumbnail shows only the model. Both layers
             // are restored once the PNG has been written.
             UIMgr.Instance.SetCanvasGroup(0);
