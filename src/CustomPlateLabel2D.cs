@@ -557,6 +557,10 @@ public class CustomPlateLabel2D : CustomPlateLabelBase
 
                     }
                 }
+                if (lastNode != null && add_flag)
+                {
+                    AddWallOutSize(lastNode.Value, arr[arr.Count - 1], offset);
+                }
             }
 
             // When any segment label was added, the overall label moves out by another 200 so the
