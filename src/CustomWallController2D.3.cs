@@ -245,12 +245,12 @@ public partial class CustomWallController2D : CustomWallControllerBase
 							WallInfo wall = point2D.walls[i];
 							if (wall != null && wall.data != null && wall.data.line != null)
 							{
-								Vector2 point_a = WorldToScreenPoint_Orthographic(wall.data.line.start.ToVector2());
+								Vector2 point_a = wall.data.line.start.ToVector2();
 								Vector2 h_a = point_a + new Vector2(100, 0);
 								Vector2 v_a = point_a + new Vector2(0, 100);
 								inter_line_target.Add(new List<Vector2>() { point_a, h_a });
 								inter_line_target.Add(new List<Vector2>() { point_a, v_a });
-								Vector2 point_b = WorldToScreenPoint_Orthographic(wall.data.line.end.ToVector2());
+								Vector2 point_b = wall.data.line.end.ToVector2();
 								Vector2 h_b = point_b + new Vector2(100, 0);
 								Vector2 v_b = point_b + new Vector2(0, 100);
 								inter_line_target.Add(new List<Vector2>() { point_b, h_b });
