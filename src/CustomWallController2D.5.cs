@@ -225,7 +225,7 @@ public partial class CustomWallController2D : CustomWallControllerBase
                 foreach (KeyValuePair <int, List<List<List<Vector2>>>> temppair in result)
                 {
                     List<List<List<Vector2>>> list = temppair.Value;
-                    if (kuangxuan_pol == null)
+                    if (list == null)
                     {
                         continue;
                     }
@@ -549,7 +549,7 @@ public partial class CustomWallController2D : CustomWallControllerBase
                 // Only paths with at least two points are tested. Shorter ones are never selected
                 // by a touching box.
                 List<Vector2> lss = sub_planes[i].mng.zoom_jgg_list2;
-                if (lss.Count >= 2)
+                if (lss != null && lss.Count >= 2)
                 {
                     b_include = GeometryHelper.CheckInPolygon(kuangxuan_pol, lss);
                     if (b_include == false)
