@@ -364,6 +364,11 @@ public partial class CustomWallController2D : CustomWallControllerBase
     }
     private void OnMoveClosePXUpOne()
     {
+        if (curent_choose == null || curent_choose.Count == 0)
+        {
+            SetState(Custom2DState.free);
+            return;
+        }
         if (curent_choose[0] is DrawObjs.CustomPXLineClose2D)
         {
             for (int i = 0; i < curent_choose.Count; i++)
