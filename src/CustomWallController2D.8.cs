@@ -50,7 +50,7 @@ public partial class CustomWallController2D : CustomWallControllerBase
             if (curent_choose[i] is CustomArea2D)
             {
                 //底墙 单个轮廓 暂不做多个的情况，如果有需要再加
-                var obj = curent_choose[0] as CustomArea2D;
+                var obj = curent_choose[i] as CustomArea2D;
                 if (obj == null) continue;
                 var mng = obj.mng as CustomCloseLineAreaMesh;
                 if (mng == null) continue;
@@ -59,9 +59,9 @@ public partial class CustomWallController2D : CustomWallControllerBase
                     list.Add(mng);
                 }
             }
-            else if (curent_choose[0] is CustomPXLineClose2D)
+            else if (curent_choose[i] is CustomPXLineClose2D)
             {
-                var obj = curent_choose[0] as CustomPXLineClose2D;
+                var obj = curent_choose[i] as CustomPXLineClose2D;
                 if (obj == null) continue;
                 if (obj == null) continue;
                 if (obj.line == null) continue;
@@ -71,9 +71,9 @@ public partial class CustomWallController2D : CustomWallControllerBase
                     list.Add(obj.line.parent);
                 }
             }
-            else if (curent_choose[0] is CustomPXLineOpen2D)
+            else if (curent_choose[i] is CustomPXLineOpen2D)
             {
-                var obj = curent_choose[0] as CustomPXLineOpen2D;
+                var obj = curent_choose[i] as CustomPXLineOpen2D;
                 if (obj == null) continue;
                 if (obj == null) continue;
                 if (obj.line == null) continue;
@@ -844,12 +844,15 @@ public partial class CustomWallController2D : CustomWallControllerBase
             // about that one shared axis.
             var axis = Mathf.RoundToInt((min_x + max_x) * 0.5f);
 
+            var mirrored = new List<PlaneCustomPXInfo>();
             for (int i = 0; i < curent_choose.Count; i++)
             {
                 var back = curent_choose[i] as CustomPXLineClose2D;
                 if (back == null) continue;
                 if (back.line == null) continue;
                 if (back.line.parent == null) continue;
+                if (mirrored.Contains(back.line.parent)) continue;
+                mirrored.Add(back.line.parent);
                 back.line.parent.MirrorX(axis);
             }
             UpdateKit();
