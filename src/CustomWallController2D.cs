@@ -561,8 +561,11 @@ public partial class CustomWallController2D : CustomWallControllerBase
 
         Dictionary<string, List<PlaneCustomPXSingeOpenLineInfo>> cache = new Dictionary<string, List<PlaneCustomPXSingeOpenLineInfo>>();
 
-        // This reads parent.kit.pxs even though the guard above checked only parent.data, so it
-        // relies on kit and pxs being set whenever data is.
+        // Without a kit or a pattern list there are no open-line points to collect.
+        if (parent.kit == null || parent.kit.pxs == null)
+        {
+            return;
+        }
         for (int i = 0; i < parent.kit.pxs.Count; i++)
         {
             if (parent.kit.pxs[i] == null)
