@@ -949,7 +949,7 @@ public class CustomWallController2D_ : CustomWallControllerBase_
     private void OnFreeDownOne()
     {
         Vector2 mousePos = ScreenToWorldPoint_Orthographic(mousePosition, 0);
-        down_obj = null;
+        down_obj = CheckRayObj(mousePos);
         ctlsub = null;
     }
     /// <summary>
@@ -985,8 +985,8 @@ public class CustomWallController2D_ : CustomWallControllerBase_
     }
 
     /// <summary>
-    /// An object is selected only when the press and release resolve to the same object. down_obj
-    /// is reset to null on press, so only a release that also hits nothing matches, and that empty
+    /// An object is selected only when the press and release resolve to the same object. A press
+    /// and release that both hit nothing also match, and that empty
     /// match clears the selection.
     /// </summary>
     private void OnFreeUpOne()
