@@ -1788,16 +1788,16 @@ public class CustomWallGL2D : SceneGLBase
         {
             if (drawController.control2d.curent_choose[i] is DrawObjs.CustomArea2D)
             {
-                DrawObjs.CustomArea2D item1 = drawController.control2d.curent_choose[0] as DrawObjs.CustomArea2D;
+                DrawObjs.CustomArea2D item1 = drawController.control2d.curent_choose[i] as DrawObjs.CustomArea2D;
                 if (item1 == null) continue;
                 CustomCloseLineAreaMesh item = item1.mng as CustomCloseLineAreaMesh;
                 if (item == null) continue;
                 if (arr.Contains(item)) continue;
                 arr.Add(item);
             }
-            else if (drawController.control2d.curent_choose[0] is DrawObjs.CustomPXLineClose2D)
+            else if (drawController.control2d.curent_choose[i] is DrawObjs.CustomPXLineClose2D)
             {
-                DrawObjs.CustomPXLineClose2D item1 = drawController.control2d.curent_choose[0] as DrawObjs.CustomPXLineClose2D;
+                DrawObjs.CustomPXLineClose2D item1 = drawController.control2d.curent_choose[i] as DrawObjs.CustomPXLineClose2D;
                 if (item1 == null) continue;
                 if (item1.line == null) continue;
 
@@ -1807,9 +1807,9 @@ public class CustomWallGL2D : SceneGLBase
                 if (arr.Contains(item)) continue;
                 arr.Add(item);
             }
-            else if (drawController.control2d.curent_choose[0] is DrawObjs.CustomPXLineOpen2D)
+            else if (drawController.control2d.curent_choose[i] is DrawObjs.CustomPXLineOpen2D)
             {
-                DrawObjs.CustomPXLineOpen2D item1 = drawController.control2d.curent_choose[0] as DrawObjs.CustomPXLineOpen2D;
+                DrawObjs.CustomPXLineOpen2D item1 = drawController.control2d.curent_choose[i] as DrawObjs.CustomPXLineOpen2D;
                 if (item1 == null) continue;
                 if (item1.line == null) continue;
                 if (item1.line.parent == null) continue;
@@ -1894,16 +1894,16 @@ public class CustomWallGL2D : SceneGLBase
         {
             if (drawController.control2d.curent_choose[i] is DrawObjs.CustomArea2D)
             {
-                DrawObjs.CustomArea2D item1 = drawController.control2d.curent_choose[0] as DrawObjs.CustomArea2D;
+                DrawObjs.CustomArea2D item1 = drawController.control2d.curent_choose[i] as DrawObjs.CustomArea2D;
                 if (item1 == null) continue;
                 CustomCloseLineAreaMesh item = item1.mng as CustomCloseLineAreaMesh;
                 if (item == null) continue;
                 if (arr.Contains(item)) continue;
                 arr.Add(item);
             }
-            else if (drawController.control2d.curent_choose[0] is DrawObjs.CustomPXLineClose2D)
+            else if (drawController.control2d.curent_choose[i] is DrawObjs.CustomPXLineClose2D)
             {
-                DrawObjs.CustomPXLineClose2D item1 = drawController.control2d.curent_choose[0] as DrawObjs.CustomPXLineClose2D;
+                DrawObjs.CustomPXLineClose2D item1 = drawController.control2d.curent_choose[i] as DrawObjs.CustomPXLineClose2D;
                 if (item1 == null) continue;
                 if (item1.line == null) continue;
 
@@ -1913,9 +1913,9 @@ public class CustomWallGL2D : SceneGLBase
                 if (arr.Contains(item)) continue;
                 arr.Add(item);
             }
-            else if (drawController.control2d.curent_choose[0] is DrawObjs.CustomPXLineOpen2D)
+            else if (drawController.control2d.curent_choose[i] is DrawObjs.CustomPXLineOpen2D)
             {
-                DrawObjs.CustomPXLineOpen2D item1 = drawController.control2d.curent_choose[0] as DrawObjs.CustomPXLineOpen2D;
+                DrawObjs.CustomPXLineOpen2D item1 = drawController.control2d.curent_choose[i] as DrawObjs.CustomPXLineOpen2D;
                 if (item1 == null) continue;
                 if (item1.line == null) continue;
                 if (item1.line.parent == null) continue;
