@@ -170,7 +170,7 @@ public class CustomWallHistoryManager : MonoBehaviour
     public void HuanYuan()
     {
         int index = GetHistoryIndex(+1);
-        if (index == temp_index)
+        if (index == temp_index || index < 0)
         {
             return;
         }
@@ -194,7 +194,7 @@ public class CustomWallHistoryManager : MonoBehaviour
     public bool CheckCanHuanyuan()
     {
 
-        if (temp_index == operation_list.Count - 1)
+        if (temp_index >= operation_list.Count - 1)
         {
             return false;
         }
