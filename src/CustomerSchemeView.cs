@@ -81,8 +81,8 @@ public class CustomerSchemeView : UIBase
         }
     }
     /// <summary>
-    /// Listeners are added on every OnOpen and never removed in OnClose, so each reopen adds
-    /// another listener.
+    /// Listeners are added on every OnOpen and removed in OnClose, so each open has a single
+    /// listener.
     /// </summary>
     public override void OnOpen()
     {
@@ -106,7 +106,8 @@ public class CustomerSchemeView : UIBase
     List<Catalogue> catalogues = new List<Catalogue>();
     public override void OnClose()
     {
-
+        togCustomer.onValueChanged.RemoveListener(OpenCusomer);
+        togCatalog.onValueChanged.RemoveListener(OpenCatalog);
     }
 
     void Close()
