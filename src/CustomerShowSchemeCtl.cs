@@ -56,9 +56,10 @@ public class CustomerShowSchemeCtl : MonoBehaviour
     }
     void CloseSearch()
     {
-        // Setting text through the property does not itself reload; the list is rebuilt from
-        // onEndEdit when it fires.
+        // Setting text through the property does not raise onEndEdit, so the search handler is
+        // run directly to hide the button and rebuild the list.
         searchInput.text = "";
+        SearchFun(searchInput.text);
     }
     private void NameSort(bool arg0)
     {
