@@ -71,8 +71,8 @@ public partial class FCLComm
             {
                 return false;
             }
-            // In AR only direct children of Root can be deleted; a null parent throws here.
-            if (mgc.parentModelGroupCtl.componentType != ModelClass.ComponentType.Root)
+            // In AR only direct children of Root can be deleted; a null parent cannot be deleted.
+            if (mgc.parentModelGroupCtl == null || mgc.parentModelGroupCtl.componentType != ModelClass.ComponentType.Root)
             {
                 return false;
             }
@@ -324,11 +324,11 @@ public partial class FCLComm
         }
         ModelClass.ComponentType type = mgc.componentType;
         // Root parts move only when they are their parent's corner part and not its middle one; a
-        // root part with a null parent throws on the middle check.
+        // root part with a null parent passes both checks.
         if (mgc.componentId == 0)
         {
             if ((mgc.parentModelGroupCtl != null && !mgc.parentModelGroupCtl.IsCornerModelGroupCtl(mgc))
-                || mgc.parentModelGroupCtl.middleModelGroupCtl == mgc)
+                || mgc.parentModelGroupCtl?.middleModelGroupCtl == mgc)
             {
                 return false;
             }
@@ -369,7 +369,7 @@ public partial class FCLComm
         if (mgc.componentId == 0)
         {
             if ((mgc.parentModelGroupCtl != null && !mgc.parentModelGroupCtl.IsCornerModelGroupCtl(mgc))
-                || mgc.parentModelGroupCtl.middleModelGroupCtl == mgc)
+                || mgc.parentModelGroupCtl?.middleModelGroupCtl == mgc)
             {
                 return false;
             }
