@@ -59,9 +59,8 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
                 int addCount = 0;
                 for (int i = 0; i < selectColumnArks.Count; i++)
                 {
-                    // Null entries are skipped but still count toward selectColumnArks.Count, so
-                    // with any null entry addCount never reaches that count and the finish step is
-                    // not run here.
+                    // Null entries are skipped and are not counted toward the total that the
+                    // finish step waits for.
                     if (selectColumnArks[i] == null) continue;
                     ModelGroupCtl targetMGC = selectColumnArks[i];
                     GameObject go = GameObject.Instantiate(obj as GameObject);
@@ -200,7 +199,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
                     // last one.
                     willBeSelectModelGroupCtl.Add(t_mgc);
                     addCount++;
-                    if (addCount == selectColumnArks.Count)
+                    if (addCount == selectColumnArks.Count(x => x != null))
                     {
                         AddColumnArkOrComponentFinish();
                     }
