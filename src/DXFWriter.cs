@@ -179,7 +179,9 @@ public class DXFWriter
     {
         Ellipse ellipse = new Ellipse(new netDxf.Vector3(center.x, center.y, 0), majorAxis, minorAxis);
         ellipse.Rotation = angle;
-        ellipse.Normal = new netDxf.Vector3(1, 1, 1);
+        ellipse.StartAngle = startAngle;
+        ellipse.EndAngle = EndAngle;
+        ellipse.Normal = new netDxf.Vector3(0, 0, 1);
         ellipse.Thickness = 2;
         if (doc.Layers.Contains(LayerName))
         {

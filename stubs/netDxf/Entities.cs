@@ -151,6 +151,9 @@ namespace netDxf.Entities
         public double MajorAxis { get; set; }
         public double MinorAxis { get; set; }
         public double Rotation { get; set; }
+        /// <summary>Where the arc starts and ends, in degrees from the major axis.</summary>
+        public double StartAngle { get; set; }
+        public double EndAngle { get; set; } = 360;
         public Vector3 Normal { get; set; } = new Vector3(0, 0, 1);
         public double Thickness { get; set; }
 
@@ -178,8 +181,16 @@ namespace netDxf.Entities
                 half * (Math.Cos(r) * ax.Y + Math.Sin(r) * ay.Y), half * (Math.Cos(r) * ax.Z + Math.Sin(r) * ay.Z)));
             o.Point(210, n);
             o.Add(40, MinorAxis / MajorAxis);
-            o.Add(41, 0.0);
-            o.Add(42, 2 * Math.PI);
+            o.Add(41, Parameter(StartAngle));
+            o.Add(42, Parameter(EndAngle));
+        }
+
+        // DXF keeps the ends as the ellipse's parameter, in radians from 0 to 2 pi.
+        double Parameter(double degrees)
+        {
+            double t = degrees * Math.PI / 180;
+            double p = Math.Atan2(MajorAxis * Math.Sin(t), MinorAxis * Math.Cos(t));
+            return p < 0 ? p + 2 * Math.PI : p;
         }
     }
 
