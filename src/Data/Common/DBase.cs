@@ -27,7 +27,8 @@ namespace Data.Common
             {
                 string s = JsonHelper.ConvertJson(old_data_ref[i]);
                 if (s == null || string.Empty == s) continue;
-                // Dictionary.Add throws if two old items serialize to identical JSON.
+                // If two old items serialize to identical JSON, the first one is kept.
+                if (repValue.ContainsKey(s)) continue;
                 repValue.Add(s,old_data_ref[i]);
             }
             old_data_ref.Clear();
