@@ -57,7 +57,7 @@ namespace Data.Common
                 || tt > 1000) return false;
             bool b= base.ChangeLineType(t);
 
-            ChangeParString("");
+            if (b) ChangeParString("");
             return b;
         }
 
