@@ -410,6 +410,7 @@ namespace Data.House.Client
         /// </summary>
         public bool SetCustomLight(LightZALREREN l)
         {
+            Compatible();
             if (l == null && light == null)
             {
                 return false;
@@ -435,6 +436,7 @@ namespace Data.House.Client
         }
         public bool SetCustomLight(string _color, int _intensity, int _range)
         {
+            Compatible();
             if (light == null)
             {
                 light = new LightZALREREN(_color, _intensity, _range, LightZALRERENType.自发光, 0, 50, true);
@@ -452,6 +454,7 @@ namespace Data.House.Client
         }
         public void SetCustomLight()
         {
+            colorLight = null;
             light = null;
         }
         public bool SetCustomLightColor(Color c)
