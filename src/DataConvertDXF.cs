@@ -22,6 +22,7 @@ public class DataConvertDXF
     {
         EvvoDexLayerData.Clear();
         EvvoDexLayerData.Add(EvvoDexLayer.图框, Color.white);
+        EvvoDexLayerData.Add(EvvoDexLayer.标题, Color.white);
         EvvoDexLayerData.Add(EvvoDexLayer.墙体, Color.white);
         EvvoDexLayerData.Add(EvvoDexLayer.柜体, Color.white);
         EvvoDexLayerData.Add(EvvoDexLayer.门板, Color.green);
