@@ -66,15 +66,16 @@ public class DataDownTask : MonoBehaviour {
 	public void TackFinish () {
 		isLoading = true;
 		listDataTask.Clear();
-		if (TackFinishEvent != null)
-		{
-			TackFinishEvent();
-			TackFinishEvent = null;
-		}
-
 		if (this != null)
 		{
 			enabled = false;
+		}
+
+		if (TackFinishEvent != null)
+		{
+			Action finish = TackFinishEvent;
+			TackFinishEvent = null;
+			finish();
 		}
 	}
 
@@ -291,7 +292,15 @@ public class DataDownTask : MonoBehaviour {
 					{
 						// The first failure retries once through the address lookup when the task
 						// has a component.
-						OpenTask(value, true);
+						if (value.reComponent != null)
+						{
+							OpenTask(value, true);
+						}
+						else
+						{
+							SubtractTask(value);
+							isLoading = false;
+						}
 					}
 				},
 				(f) =>
