@@ -147,8 +147,10 @@ public class DataPool : MonoBehaviour
             BasicComponent component = ConfigDataManger.Instance.GetLocalComponentDicForID(comID);
             if (component == null)
             {
-                // When the component is unknown, the placeholder and queued entry stay in place,
-                // so later requests for this id only wait in the queue.
+                // When the component is unknown, the placeholder and queued entry are removed,
+                // so a later request for this id looks it up again.
+                poolModel.Remove(comID);
+                waitRequests.Remove(comID);
                 call.Invoke(null);
                 return;
             }
@@ -233,8 +235,8 @@ public class DataPool : MonoBehaviour
 
             APIRequest.Instance.APIRequestForJson<ReComponents, List<BasicComponent>>("http://api.example/Material/GetSpecifiedComponents", reComponents, delegate (bool isOK, List<BasicComponent> list)
             {
-                    // Reads list.Count before the isOK check, so a null list throws here.
-                    Debug.Log("isOK=" + isOK + list.Count);
+                    // Reads the list count before the isOK check; a null list logs an empty count.
+                    Debug.Log("isOK=" + isOK + list?.Count);
                     if (isOK)
                 {
 
@@ -263,11 +265,14 @@ public class DataPool : MonoBehaviour
                     else
                     {
 
-                        // The server returned nothing for the missing ids; the check still reports
-                        // success.
+                        // The server returned nothing for the missing ids; components already
+                        // collected are still downloaded.
                         PopupWindowManage.Instance.HintInfoWindow("179");
-                        callBack(true);
-                        UIMgr.Instance.Close("LoadingView");
+                        CheckDataDown(bcs, delegate (bool isOK1)
+                        {
+                            callBack(isOK1);
+                            UIMgr.Instance.Close("LoadingView");
+                        });
                     }
 
 
@@ -491,6 +496,7 @@ public class DataPool : MonoBehaviour
                         re = objects[0];
                     }
                 }
+                if (poolModel.ContainsKey(id) && poolModel[id] == null) poolModel.Remove(id);
                 // Everyone waiting for the id gets the same first asset, or null if the load
                 // failed, and then the queue is removed.
                 if (waitRequests.ContainsKey(id))
@@ -521,6 +527,7 @@ public class DataPool : MonoBehaviour
                         re = objects[0];
                     }
                 }
+                if (poolModel.ContainsKey(id) && poolModel[id] == null) poolModel.Remove(id);
                 if (waitRequests.ContainsKey(id))
                 {
                     for (int i = 0; i < waitRequests[id].Count; i++)
