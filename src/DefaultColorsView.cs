@@ -118,6 +118,14 @@ public class DefaultColorsView : UIBase
                         Debug.Log("item.name=" + mater.name);
                         continue;
                     }
+                    if (item.materDic[mater.name] == null)
+                    {
+                        UIMgr.Instance.Open("HintInfoView", false, (obj) =>
+                        {
+                            obj.GetComponent<HintInfoView>().SetInit(MultilingualManage.Instance.GetLanguageValueForID("146"));
+                        });
+                        return;
+                    }
                     var data = new ModelClass.MaterialToTexture();
                     data.MaterialName = mater.name;
                     data.textureId = item.materDic[mater.name].id;
