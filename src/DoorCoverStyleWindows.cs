@@ -403,6 +403,7 @@ public class DoorCoverStyleWindows : MonoBehaviour
 
         doorMGCs.Clear();
         arkMGCs.Clear();
+        doorMaxThick = 0;
         foreach (var item in targets)
         {
             if (item.componentType == ComponentType.平开门 || item.componentType == ComponentType.抽面)
@@ -469,7 +470,7 @@ public class DoorCoverStyleWindows : MonoBehaviour
                 }
             }
         }
-        return result.Value.ToString();
+        return result.HasValue ? result.Value.ToString() : differentChar;
     }
     #endregion
 
@@ -582,9 +583,13 @@ public class DoorCoverStyleWindows : MonoBehaviour
             }
         }
 
-        // Switching these toggles on runs SetUp and the other side handlers, which refill
-        // relevanceBanZi. That list is cleared above, and AutoNeiTui must run after these lines so
-        // it can skip those boards.
+        // The toggles are cleared first, so switching them on always runs SetUp and the other
+        // side handlers, which refill relevanceBanZi. That list is cleared above, and AutoNeiTui
+        // must run after these lines so it can skip those boards.
+        upTogGp.SetAllTogglesOff();
+        downTogGp.SetAllTogglesOff();
+        leftTogGp.SetAllTogglesOff();
+        rightTogGp.SetAllTogglesOff();
         upQuan.isOn = true;
         downQuan.isOn = true;
         leftNei.isOn = true;
@@ -636,6 +641,10 @@ public class DoorCoverStyleWindows : MonoBehaviour
         }
 
         //标记对应value
+        upTogGp.SetAllTogglesOff();
+        downTogGp.SetAllTogglesOff();
+        leftTogGp.SetAllTogglesOff();
+        rightTogGp.SetAllTogglesOff();
         upNei.isOn = true;
         downNei.isOn = true;
         leftNei.isOn = true;
@@ -686,6 +695,10 @@ public class DoorCoverStyleWindows : MonoBehaviour
             }
         }
 
+        upTogGp.SetAllTogglesOff();
+        downTogGp.SetAllTogglesOff();
+        leftTogGp.SetAllTogglesOff();
+        rightTogGp.SetAllTogglesOff();
         upQuan.isOn = true;
         downQuan.isOn = true;
         leftQuan.isOn = true;
