@@ -135,12 +135,12 @@ public class DoorWindowAnimCtl : OpenAnimationBase
             // gives half a size in metres, /1000 a full size. mirrorXValue flips left and right
             // for mirrored groups. For a 900 mm wide, 20 mm thick panel the right point lies 0.45
             // m to the side and 0.01 m forward.
-            rightAxisPoint = target.thisTran.localPosition + Vector3.right * thisMGC.mirrorXValue * (target.zoomWidth / 2000f) + Vector3.forward * (target.zoomThick / 2000f);
-            leftAxisPoint = target.thisTran.localPosition - Vector3.right * thisMGC.mirrorXValue * (target.zoomWidth / 2000f) + Vector3.forward * (target.zoomThick / 2000f);
-            upAxisPoint = target.thisTran.localPosition + Vector3.up * (target.zoomHigh / 1000f) + Vector3.forward * (target.zoomThick / 2000f);
+            rightAxisPoint = initPoint + Vector3.right * thisMGC.mirrorXValue * (target.zoomWidth / 2000f) + Vector3.forward * (target.zoomThick / 2000f);
+            leftAxisPoint = initPoint - Vector3.right * thisMGC.mirrorXValue * (target.zoomWidth / 2000f) + Vector3.forward * (target.zoomThick / 2000f);
+            upAxisPoint = initPoint + Vector3.up * (target.zoomHigh / 1000f) + Vector3.forward * (target.zoomThick / 2000f);
             // The bottom edge sits at the target's own position, so the pivot for 上开 is its local
             // origin height plus half the thickness.
-            downAxisPoint = target.thisTran.localPosition + Vector3.forward * (target.zoomThick / 2000f);
+            downAxisPoint = initPoint + Vector3.forward * (target.zoomThick / 2000f);
 
             GetPointToVariant(ref rightAxisPoint);
             GetPointToVariant(ref leftAxisPoint);
