@@ -72,7 +72,7 @@ public class DoorWindowGongXingInfo : DoorWindowInfo
         float miny = GeometryHelper.GetMinY(dw_pol_data.pol_down);
         float maxy = GeometryHelper.GetMaxY(dw_pol_data.pol_down);
         int minh = data.start_high;
-        int maxh = minh + data.high;
+        int maxh = minh + data.high + Mathf.Max(0, gongxing_h);
         Vector3 v1 = new Vector3(minx, minh, miny) / 1000f;
         Vector3 v2 = new Vector3(maxx, maxh, maxy) / 1000f;
         spaceInfo = new ModelClass.SpaceInfo(v1, v2);
