@@ -47,11 +47,11 @@ public class DoorWindowGongXingMng : DoorWindowMng
     {
         // A part is reused only while it still points at the same info instance. A new info object
         // replaces the whole part instead of updating it in place.
-        if (up == null || up.info != _info.up_info)
+        if (up == null || _info == null || up.info != _info.up_info)
         {
             DestroyMeshsUp();
             // Checked after the old part is destroyed, so a null _info leaves no stale mesh
-            // behind. The comparison above still reads _info first.
+            // behind. The comparison above tests _info for null before reading it.
             if (_info == null)
             {
                 return;
@@ -69,7 +69,7 @@ public class DoorWindowGongXingMng : DoorWindowMng
 
     private void InitDownMng()
     {
-        if (down == null || down.info != _info.down_info)
+        if (down == null || _info == null || down.info != _info.down_info)
         {
             DestroyMeshsDown();
             if (_info == null)
@@ -89,7 +89,7 @@ public class DoorWindowGongXingMng : DoorWindowMng
 
     private void InitLeftMng()
     {
-        if (left == null || left.info != _info.left_info)
+        if (left == null || _info == null || left.info != _info.left_info)
         {
             DestroyMeshsLeft();
             if (_info == null)
@@ -109,7 +109,7 @@ public class DoorWindowGongXingMng : DoorWindowMng
 
     private void InitRightMng()
     {
-        if (right == null || right.info != _info.right_info)
+        if (right == null || _info == null || right.info != _info.right_info)
         {
             DestroyMeshsRight();
             if (_info == null)
