@@ -31,6 +31,11 @@ public class DownComponentListView : MonoBehaviour
     /// </summary>
     List<BasicComponent> currentShowComs;
 
+    /// <summary>
+    /// Whether the shown items were built with drag handlers.
+    /// </summary>
+    bool currentShowDrag;
+
     public RectTransform thisRect => transform as RectTransform;
 
     public UIScroller uiScroller;
@@ -112,12 +117,14 @@ public class DownComponentListView : MonoBehaviour
             ConfigDataManger.Instance.SortList(ref list);
         }
 
-        // An identical batch returns early so the scroller is not rebuilt and its position is
-        // kept.
-        if (currentShowComs != null && JudgeSameCom(currentShowComs, list))
+        // An identical batch with the same drag mode returns early so the scroller is not rebuilt
+        // and its position is kept.
+        bool hasDrag = ActEndDrag_Call != null || ActOnDrag_Call != null;
+        if (currentShowComs != null && JudgeSameCom(currentShowComs, list) && currentShowDrag == hasDrag)
         {
             return;
         }
+        currentShowDrag = hasDrag;
 
         // Stores a copy, so later changes to the caller's list do not reach the items that are
         // shown.
