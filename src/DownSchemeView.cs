@@ -504,9 +504,9 @@ public class DownSchemeView : UIBase
             obj.GetComponent<LoadingView>().Init("",true,true);
         });
         APIRequest.Instance.APIRequestForJson<GetPropertiesReq, List<Property>>("http://v2.api.example/Material/getProperties", propertysReq, (bool isOK, List<Property> propertys) => {
-            // The panel may have been closed while the request was in flight. Checking gameObject
+            // The panel may have been closed while the request was in flight. Checking the component
             // avoids touching destroyed UI, and LoadingView is closed on every exit path.
-            if (!isOK||this.gameObject==null)
+            if (!isOK||this==null)
             {
                 UIMgr.Instance.Close("LoadingView");
                 Debug.LogError("返回数据为空！");
