@@ -86,14 +86,14 @@ public class DrawAllTop : DrawCADBase
             // width.
             if (target.IsCornerColumnArk())
             {
-                var temp = (modelPos + target.transform.TransformVector(new Vector3(-target.zoomWidth / 2-target.GetLeftCornerWidth(), 0, -target.GetRightCornerWidth())));
+                var temp = (target.GetPositon() + target.transform.TransformVector(new Vector3(-target.zoomWidth / 2-target.GetLeftCornerWidth(), 0, -target.GetRightCornerWidth())));
                 minP = drawCADPage.originPoint.InverseTransformPoint(temp);
-                maxP = drawCADPage.originPoint.InverseTransformPoint(modelPos + target.transform.TransformVector(new Vector3(-target.zoomWidth / 2, target.zoomHigh, 0)));
+                maxP = drawCADPage.originPoint.InverseTransformPoint(target.GetPositon() + target.transform.TransformVector(new Vector3(-target.zoomWidth / 2, target.zoomHigh, 0)));
                 tempVectors = FCLComm.GetMiniAndMaxPoint(minP, maxP);
 
                 rulerLine = new RulerLine();
-                rulerLine.minPoint = new Vector2(tempVectors[0].x, tempVectors[0].z);
-                rulerLine.maxPoint = new Vector2(tempVectors[1].x, tempVectors[1].z);
+                rulerLine.minPoint = new Vector2(tempVectors[0].x, tempVectors[0].z) * 1000;
+                rulerLine.maxPoint = new Vector2(tempVectors[1].x, tempVectors[1].z) * 1000;
                 rulerLine.value = rulerLine.Size.x;
                 rulerLine.drawType = DrawType.横标尺;
                 rulerLine.drawLineType = DrawLineType.内部;
@@ -156,7 +156,7 @@ public class DrawAllTop : DrawCADBase
                     // The countertop ruler goes on the side its rotation faces, with a tolerance
                     // of 2°. An angle that matches none of the four still adds the line, with
                     // value and drawType left as they were initialised.
-                    if (Mathf.Abs(item.EulerAngles.y%360) < 2)
+                    if (Mathf.Abs(Mathf.DeltaAngle(item.EulerAngles.y, 0)) < 2)
                     {
                         rulerLine.value = rulerLine.Size.y;
                         rulerLine.drawType =DrawType.竖标尺;
@@ -193,8 +193,8 @@ public class DrawAllTop : DrawCADBase
         var newSize = drawCADPage.originPoint.InverseTransformVector(fclPage.Size);
         RulerLine rulerLine = new RulerLine();
         rulerLine.value = newSize.x;
-        rulerLine.minPoint = new Vector2(-newSize.x / 2, -newSize.y / 2);
-        rulerLine.maxPoint = new Vector2(newSize.x / 2, newSize.y / 2);
+        rulerLine.minPoint = new Vector2(-newSize.x / 2, -newSize.z / 2);
+        rulerLine.maxPoint = new Vector2(newSize.x / 2, newSize.z / 2);
         rulerLine.drawType = DrawType.横标尺;
         rulerLine.drawLineType =DrawLineType.下外;
         rulerLines.Add(rulerLine);
@@ -600,7 +600,7 @@ public class DrawAllTop : DrawCADBase
             {
                 // Bottom and plinth boards are handled by the loop above and the top boards below,
                 // so they are left out of this plain outline pass.
-                if (item.Key == ModelClass.BoardDirection.底板 || item.Key == ModelClass.BoardDirection.底脚板)
+                if (item.Key == ModelClass.BoardDirection.底板 || item.Key == ModelClass.BoardDirection.底脚板 || item.Key == ModelClass.BoardDirection.顶板)
                 {
                     continue;
                 }

@@ -66,6 +66,13 @@ namespace UnityEngine
         public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
         public static float Clamp01(float value) => value < 0f ? 0f : value > 1f ? 1f : value;
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+        /// <summary>The shortest turn from current to target, in degrees from -180 to 180.</summary>
+        public static float DeltaAngle(float current, float target)
+        {
+            float d = (target - current) % 360f;
+            if (d < 0f) d += 360f;
+            return d > 180f ? d - 360f : d;
+        }
         public static bool Approximately(float a, float b) =>
             Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8f);
 
