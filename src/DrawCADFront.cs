@@ -316,7 +316,7 @@ public class DrawCADFront : DrawCADBase
                     // The y extent follows the corner piece's pivot rather than its centre, so
                     // pieces pivoted at the bottom measure upward from the base.
                     rulerLine.minPoint = new Vector2(point.x - corner.GetSize.x / 2, point.y - corner.GetLocalPivot().y * corner.GetSize.y);
-                    rulerLine.maxPoint = new Vector2(point.x + corner.GetSize.x / 2, point.y + corner.GetLocalPivot().y * corner.GetSize.y);
+                    rulerLine.maxPoint = new Vector2(point.x + corner.GetSize.x / 2, point.y + (1 - corner.GetLocalPivot().y) * corner.GetSize.y);
                     rulerLine.drawType = DrawType.横标尺;
                     rulerLine.drawLineType = DrawLineType.内部右;
                     rulerLines.Add(rulerLine);
