@@ -309,10 +309,10 @@ public class DrawCADLeft:DrawCADBase
                 if (target.deformed != null && target.deformed.bend != null)
                 {
                     // A bent door recomputes its centre from the cabinet-local bounds, and draws
-                    // at +z rather than -z.
+                    // at -z like the other rects.
                     point = drawCADPage.originPoint.InverseTransformPoint(pointMGC.thisTran.TransformPoint(bound.center)) * 1000;
-                    rect.minPoint = new Vector2(+point.z - bound.size.z * 500, point.y - bound.size.y * 500);
-                    rect.maxPoint = new Vector2(+point.z + bound.size.z * 500, point.y + bound.size.y * 500);
+                    rect.minPoint = new Vector2(-point.z - bound.size.z * 500, point.y - bound.size.y * 500);
+                    rect.maxPoint = new Vector2(-point.z + bound.size.z * 500, point.y + bound.size.y * 500);
                     // The bend is drawn only when the door's right axis lines up with the
                     // cabinet's right axis and lies at right angles to the bend axis. Otherwise a
                     // plain rectangle stays.
