@@ -239,7 +239,7 @@ public class DrawCADRight : DrawCADBase
             // GetArk adds child-component rectangles straight to this.drawRects during the call.
             // The returned list adds only the cabinet's own boards and extras.
             var spaceDrawRects = GetArk(mgc, position);
-            if (spaceDrawRects.Count > 0)
+            if (spaceDrawRects != null && spaceDrawRects.Count > 0)
             {
                 drawRects.AddRange(spaceDrawRects);
             }
