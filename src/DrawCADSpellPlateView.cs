@@ -72,7 +72,7 @@ public class DrawCADSpellPlateView : UIBase
             b_isok = true;
         });
 
-        text_miaoshu.text = "总面积:" + info.all_area.ToString("0.00") + "㎡";
+        text_miaoshu.text = "总面积:" + (info != null ? info.all_area : 0).ToString("0.00") + "㎡";
     }
 
     void InitUI(Texture2D t)
