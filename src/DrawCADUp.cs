@@ -117,6 +117,7 @@ public class DrawCADUp : DrawCADBase
                             }
                             if (FCLComm.IsFarLeft(item, fclPage.mgcs))
                             {
+                                doorLine = CommFuns.DeepCopy(doorLine);
                                 doorLine.drawLineType = global::DrawCAD.DrawLineType.左内;
                                 doorLine.leadType = global::DrawCAD.LeadType.向上;
                                 rulerLines.Add(doorLine);
@@ -156,8 +157,8 @@ public class DrawCADUp : DrawCADBase
         Vector3 page = drawCADPage.originPoint.InverseTransformVector(fclPage.Size);
         DrawCAD.RulerLine rulerLineW = new DrawCAD.RulerLine();
         rulerLineW.value = page.x;
-        rulerLineW.minPoint = new Vector2(-page.x / 2, -page.y / 2);
-        rulerLineW.maxPoint = new Vector2(page.x / 2, page.y / 2);
+        rulerLineW.minPoint = new Vector2(-page.x / 2, -page.z / 2);
+        rulerLineW.maxPoint = new Vector2(page.x / 2, page.z / 2);
         rulerLineW.drawType = global::DrawCAD.DrawType.横标尺;
         rulerLineW.drawLineType = global::DrawCAD.DrawLineType.下外;
         rulerLines.Add(rulerLineW);
