@@ -336,21 +336,9 @@ public class DrawObjCtrl : CameraBase
                 {
                     if (addfcl != null)
                         {
-                            //同一批次加载
-                            long _temp_time = CommFun.CommFuns.GetTimeStampForDateTime(System.DateTime.Now);
-                            //加载另外方案
-                            JsonConvertModel.Instance.AddFCL(addfcl, null, _pos/1000, true, (oldRoot, root, lists) => {
-                                if (lists.Count != 0)
-                                {
-                                    ModelObj3D _group = new ModelObj3D(lists);
-                                    _group.Adsorption(_pos/1000, Vector3.zero, Quaternion.Euler(_rot.x, _rot.y, _rot.z));
-                                    InitModelDrawObjs3D();
-                                    InitModelDrawObjs2D();
-                                }
-                                callback?.Invoke();
-                            },false,_temp_time);
                             // When an extra FCL is given, the draw objects and the callback run
                             // inside its completion instead of below.
+                            LoadExtraFCL(addfcl, _pos, _rot, callback);
                             return;
                         }
                         InitModelDrawObjs3D();
@@ -360,13 +348,34 @@ public class DrawObjCtrl : CameraBase
             }
             else
             {
-                callback?.Invoke();
+                LoadExtraFCL(addfcl, _pos, _rot, callback);
             }
         }
         else
         {
-            callback?.Invoke();
+            LoadExtraFCL(addfcl, _pos, _rot, callback);
         }
+    }
+    private void LoadExtraFCL(FCL addfcl, Vector3 _pos, Vector3 _rot, System.Action callback)
+    {
+        if (addfcl == null)
+        {
+            callback?.Invoke();
+            return;
+        }
+        //同一批次加载
+        long _temp_time = CommFun.CommFuns.GetTimeStampForDateTime(System.DateTime.Now);
+        //加载另外方案
+        JsonConvertModel.Instance.AddFCL(addfcl, null, _pos/1000, true, (oldRoot, root, lists) => {
+            if (lists.Count != 0)
+            {
+                ModelObj3D _group = new ModelObj3D(lists);
+                _group.Adsorption(_pos/1000, Vector3.zero, Quaternion.Euler(_rot.x, _rot.y, _rot.z));
+                InitModelDrawObjs3D();
+                InitModelDrawObjs2D();
+            }
+            callback?.Invoke();
+        },false,_temp_time);
     }
     #endregion
 
