@@ -85,7 +85,9 @@ namespace DrawObjs
             ctrl_obj.AddChoose(d_color2, ctrl4);
             ctrl_obj.AddDefault(d_color2, ctrl5);
             ctrl_obj.AddChoose(n_color2, ctrl5);
-            // No ray layer is added, unlike AddAnchor.
+            // The ring and the disc are the ray layers, as the fill is in AddAnchor.
+            ctrl_obj.AddRay(ctrl2);
+            ctrl_obj.AddRay(ctrl3);
             ctrl_objs.Add(ctrl_obj);
         }
     }
