@@ -139,12 +139,12 @@ namespace DrawObjs
                         continue;
                     }
 
-                    if (kit.zdys_close[i].info.zoom_jgg_outs == null)
+                    if (kit.zdys_close[i].info.lineinfo == null || kit.zdys_close[i].info.lineinfo.zoom_jgg_outs_zl == null)
                     {
                         continue;
                     }
 
-                    // Guards check info.zoom_jgg_outs but then read lineinfo.zoom_jgg_outs_zl.
+                    // Guards check lineinfo.zoom_jgg_outs_zl, which is the list read below.
                     for (int j = 0; j < kit.zdys_close[i].info.lineinfo.zoom_jgg_outs_zl.Count; j++)
                     {
                         AddPolygonLine(kit.zdys_close[i].info.lineinfo.zoom_jgg_outs_zl[j], DrawColorType.color_blue90, DrawColorType.color_black20, null, w_draw_sp, 0, dpos);
