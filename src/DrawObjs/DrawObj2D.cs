@@ -289,7 +289,7 @@ namespace DrawObjs
             List<Vector2> s8 = GetThreePoint(s7[s7.Count - 1] + new Vector2(w * w_point_e, 0), w * w_point_f, -h * w_point_f);
             hs_b.AddRange(s7);
             hs_b.AddRange(s8);
-            hs_b.Add(s4[0] + new Vector2(-w * w_point_d, 0));
+            hs_b.Add(s5[0] + new Vector2(-w * w_point_d, 0));
             holes.Add(hs_b);
 
             List<Vector2> hs_a = new List<Vector2>();
@@ -360,11 +360,11 @@ namespace DrawObjs
             List<Vector2> s6 = GetThreePoint(s5[s5.Count - 1] + new Vector2(0, -h * h_point_h), -w * h_point_a, -h * h_point_a);
 
             Vector2 hs_1_e_p = s2[s2.Count - 1] + new Vector2(w * w_point_d, 0);
-            Vector2 hs_2_s_p = s4[0] + new Vector2(-w * w_point_d, 0);
-            Vector2 hs_2_e_p = s4[0];
-            for (int i = 0; i < s2.Count; i++)
+            Vector2 hs_2_s_p = s5[0] + new Vector2(-w * w_point_d, 0);
+            Vector2 hs_2_e_p = s5[0];
+            for (int i = 0; i < s4.Count; i++)
             {
-                s2[i] += new Vector2(w * w_dis, 0);
+                s4[i] += new Vector2(w * w_dis, 0);
             }
             for (int i = 0; i < s3.Count; i++)
             {
