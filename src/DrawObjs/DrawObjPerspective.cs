@@ -125,8 +125,8 @@ namespace DrawObjs
                  color_default_fill, color_default_line, color_choose_fill, color_choose_line, b_move);
             }
             // This is the only place that registers a control. The shape overloads below call this
-            // one and then add the same control again, so each shape control ends up in
-            // ray_control_3D twice.
+            // one and do not add the same control again, so each shape control ends up in
+            // ray_control_3D once.
             ray_control_3D.Add(ctl);
             return ctl;
         }
@@ -147,8 +147,6 @@ namespace DrawObjs
 
             CtlObjPerspective ctl = AddObjControl3D(_type, ray_points_mm, ray_ts, ray_lines_mm, ray_points_mm, ray_ts, ray_lines_mm, anchor_center, level, color_default_fill, color_default_line, color_choose_fill, color_choose_line , constant,b_move);
 
-            ray_control_3D.Add(ctl);
-
             return ctl;
         }
 
@@ -166,8 +164,6 @@ namespace DrawObjs
 
             CtlObjPerspective ctl = AddObjControl3D(_type, ray_points_mm, ray_ts, ray_lines_mm, ray_points_mm, ray_ts, ray_lines_mm, anchor_center, level, color_default_fill, color_default_line, color_choose_fill, color_choose_line , constant,b_move);
 
-            ray_control_3D.Add(ctl);
-
             return ctl;
         }
 
@@ -182,8 +178,6 @@ namespace DrawObjs
             List<List<Vector3>> ray_lines_mm = new List<List<Vector3>>() { pol_mm }; ;
 
             CtlObjPerspective ctl = AddObjControl3D(_type, ray_points_mm, ray_ts, ray_lines_mm, ray_points_mm, ray_ts, ray_lines_mm, anchor_center, level, color_default_fill, color_default_line, color_choose_fill, color_choose_line , constant, b_move);
-
-            ray_control_3D.Add(ctl);
 
             return ctl;
         }
@@ -208,7 +202,7 @@ namespace DrawObjs
             Vector3 p7 = point + z + x + y;
             Vector3 p8 = point + z + x - y;
             // Six faces in order: -z, +x, +z, -x, -y and +y. Each face adds one control, and each
-            // control is also registered twice through the quad overload.
+            // control is registered once through the quad overload.
             ctls.Add(AddObjControl3D(_type, p1, p2, p3, p4, anchor_center, level, color_default_fill, color_default_line, color_choose_fill, color_choose_line , constant , b_move));
             ctls.Add(AddObjControl3D(_type, p4 , p3 , p7 , p8, anchor_center, level, color_default_fill, color_default_line, color_choose_fill, color_choose_line, constant, b_move));
             ctls.Add(AddObjControl3D(_type, p8, p7, p6, p5, anchor_center, level, color_default_fill, color_default_line, color_choose_fill, color_choose_line, constant, b_move));
