@@ -8,8 +8,8 @@ namespace DrawObjs
     public class DrawObjSubOrthographicCircularFill : DrawObjSubOrthographic
     {
         /// <summary>
-        /// Points on a circle, starting at +x. num is raised to at least 3. The step is integer
-        /// degrees, so for 7 points it is 51 and the ring stops 51 degrees short of closing at 357.
+        /// Points on a circle, starting at +x. num is raised to at least 3. Each angle is i * 360 / num
+        /// in whole degrees, so the points spread round the full circle; above 360 points some angles repeat.
         /// </summary>
         public static List<Vector2> GetCircularList(Vector2 point_mm, int r_mm, int num)
         {
@@ -17,12 +17,11 @@ namespace DrawObjs
             {
                 num = 3;
             }
-            int num2 = 360 / num;
             Vector2 v = new Vector2(1f, 0f);
             List<Vector2> list = new List<Vector2>();
             for (int i = 0; i < num; i++)
             {
-                Vector2 item = point_mm + GeometryHelper.Rotate(v, i * num2) * r_mm;
+                Vector2 item = point_mm + GeometryHelper.Rotate(v, i * 360 / num) * r_mm;
                 list.Add(item);
             }
             return list;
