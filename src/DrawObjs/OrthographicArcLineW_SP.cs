@@ -46,7 +46,7 @@ namespace DrawObjs
             // four points form a convex loop.
             Vector2 start_temp = temp_center_mm + temp_forward.normalized * this.dis_sp + temp_forward_90.normalized * width_mm;
             Vector2 end_temp = start_temp + temp_forward.normalized * this.length_sp;
-            Vector2 end_2_temp = end_temp - temp_forward_90.normalized * width_mm;
+            Vector2 end_2_temp = end_temp - temp_forward_90.normalized * width_mm * 2f;
             Vector2 start_2_temp = end_2_temp - temp_forward.normalized * this.length_sp;
 
             var org_mm_0 = new List<Vector2> { start_temp, end_temp, end_2_temp, start_2_temp, };
