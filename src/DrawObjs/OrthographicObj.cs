@@ -88,7 +88,7 @@ namespace DrawObjs
             // A point is inside when it is within the outline and outside every hole. This avoids
             // looping over triangles.
             if (!GeometryHelper.CheckInPolygon(outs_mm, w_point_mm)) return false;
-            if (draw_points_mm != null)
+            if (hole_mm != null)
             {
                 for (int j = 0; j < hole_mm.Count; j++)
                 {
