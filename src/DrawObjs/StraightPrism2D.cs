@@ -372,7 +372,7 @@ namespace DrawObjs
             base.RotateBegin();
             // The thickness is refreshed at rotate start. The snap strip during rotation uses it
             // as its half-thickness.
-            old_maxw = max_w;
+            old_maxw = Mathf.Min(max_w, max_h);
         }
 
         public void RotateDrag(Vector2 cur_mm, List<Vector2> room_pol)
