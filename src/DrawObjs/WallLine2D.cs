@@ -118,12 +118,12 @@ namespace DrawObjs
             }
             // Type 3 gets a lighter fill and type 2 gets none; every other type gets the darker
             // fill. The selection fill below is added for all types.
-            if (wall.data.type == 3)
+            if (wall.data != null && wall.data.type == 3)
             {
                 //绘制底图
                 AddDrawInfoToDefault(DrawColorType.color_black222, wall.top_down_vs, wall.top_down_ts, 20000);
             }
-            else if (wall.data.type != 2)
+            else if (wall.data != null && wall.data.type != 2)
             {
                 //绘制底图
                 AddDrawInfoToDefault(DrawColorType.color_black100, wall.top_down_vs, wall.top_down_ts, 20000);
