@@ -507,9 +507,9 @@ public class EditableInfoWindow : MonoBehaviour
         downInput.transform.parent.gameObject.SetActive(mgc.Down_Editable != null);
         frontInput.transform.parent.gameObject.SetActive(mgc.Front_Editable != null);
         backInput.transform.parent.gameObject.SetActive(mgc.Back_Editable != null);
-        // isSet has to be true before the toggles' isOn values are assigned below. Those
-        // assignments fire onValueChanged, which calls the input handlers, and the guard there
-        // keeps setup from being recorded as an edit.
+        // isSet stays true while the fields are filled below, so no input handler records setup as
+        // an edit. The toggles are set without notifying their listeners, which would otherwise
+        // rewrite the inputs or force a pin back on mid-setup.
         isSet = true;
         if (rectDirX.gameObject.activeSelf)
         {
@@ -519,11 +519,11 @@ public class EditableInfoWindow : MonoBehaviour
             leftInput.interactable = mgc.space_Left != 0;
             rightInput.text = mgc.space_Right.ToString();
             rightInput.interactable = mgc.space_Right != 0;
-            togLeft.isOn = mgc.space_Left == 0;
+            togLeft.SetIsOnWithoutNotify(mgc.space_Left == 0);
             // A side can only be toggled when its editable can stretch or change width. Otherwise
             // the toggle stays fixed in the state derived from the stored spacing.
             togLeft.interactable = mgc.Left_Editable.isStretch_X || (mgc.Left_Editable.canChangedWidth );
-            togRight.isOn = mgc.space_Right == 0;
+            togRight.SetIsOnWithoutNotify(mgc.space_Right == 0);
             togRight.interactable = mgc.Right_Editable.isStretch_X || (mgc.Right_Editable.canChangedWidth );
             if (target.Center_Editable != null)
             {
@@ -531,7 +531,7 @@ public class EditableInfoWindow : MonoBehaviour
                 // The centre input needs two things to accept typing: a nonzero spacing and a
                 // centre that can stretch or resize along this axis.
                 xCenterInput.interactable = mgc.space_CenterX != 0 && (target.Center_Editable.isStretch_X || (mgc.Center_Editable.canChangedWidth));
-                togXCenter.isOn = mgc.space_CenterX == 0;
+                togXCenter.SetIsOnWithoutNotify(mgc.space_CenterX == 0);
                 togXCenter.interactable = target.Center_Editable.isStretch_X || (mgc.Center_Editable.canChangedWidth);
                 togXCenter.gameObject.SetActive(true);
             }
@@ -542,15 +542,15 @@ public class EditableInfoWindow : MonoBehaviour
             upInput.interactable = mgc.space_Up != 0;
             downInput.text = mgc.space_Down.ToString();
             downInput.interactable = mgc.space_Down != 0;
-            togUp.isOn = mgc.space_Up == 0;
+            togUp.SetIsOnWithoutNotify(mgc.space_Up == 0);
             // Unlike the X axis, the up, down, front and back toggles are not given an
             // interactable state here, so they keep whatever state they already had.
-            togDown.isOn = mgc.space_Down == 0;
+            togDown.SetIsOnWithoutNotify(mgc.space_Down == 0);
             if (target.Center_Editable != null)
             {
                 yCenterInput.text = mgc.space_CenterY.ToString();
                 yCenterInput.interactable = mgc.space_CenterY != 0 && (mgc.Center_Editable.isStretch_Y || mgc.Center_Editable.canChangedHigh);
-                togYCenter.isOn = mgc.space_CenterY == 0;
+                togYCenter.SetIsOnWithoutNotify(mgc.space_CenterY == 0);
                 togYCenter.interactable = target.Center_Editable.isStretch_Y || mgc.Center_Editable.canChangedHigh;
                 togYCenter.gameObject.SetActive(true);
             }
@@ -561,13 +561,13 @@ public class EditableInfoWindow : MonoBehaviour
             frontInput.interactable = mgc.space_Front != 0;
             backInput.text = mgc.space_Back.ToString();
             backInput.interactable = mgc.space_Back != 0;
-            togFront.isOn = mgc.space_Front == 0;
-            togBack.isOn = mgc.space_Back == 0;
+            togFront.SetIsOnWithoutNotify(mgc.space_Front == 0);
+            togBack.SetIsOnWithoutNotify(mgc.space_Back == 0);
             if (target.Center_Editable != null)
             {
                 zCenterInput.text = mgc.space_CenterZ.ToString();
                 zCenterInput.interactable = mgc.space_CenterZ != 0 && (mgc.Center_Editable.isStretch_Z || ( mgc.Center_Editable.canChangedThick));
-                togZCenter.isOn = mgc.space_CenterZ == 0;
+                togZCenter.SetIsOnWithoutNotify(mgc.space_CenterZ == 0);
                 togZCenter.interactable = mgc.Center_Editable.isStretch_Z || ( mgc.Center_Editable.canChangedThick);
                 togZCenter.gameObject.SetActive(true);
             }
