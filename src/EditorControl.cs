@@ -3468,6 +3468,9 @@ public class EditorControl : EditorCamera {
     /// and the group contains a 外框 component. Otherwise nothing is added.
     /// </summary>
     static bool FindModelDZG(ModelAttrModifier fier, ref List<Transform> last) {
+        if (fier == null) {
+            return false;
+        }
         //全屋定制基础形状模型
         ModelGroupCtl rootModelGroupCtl = SceneInterfaceFunHelper.Model.GetModelRoot();
         if (rootModelGroupCtl != null) {
