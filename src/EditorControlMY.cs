@@ -206,7 +206,7 @@ public class EditorControlMY : EditorControlPerspective
     //记录相机数据
     void CameraToTempData()
     {
-        curent_camera_pos_m = camera23D.transform.position;//记录相机位置=人物位置
+        curent_camera_pos_m = camera23D.transform.position - new Vector3(0, player_height * 0.5f, 0);//记录人物中心位置=相机位置下移半个身高
         // eulerAngles.x comes back in 0..360, so looking up gives values like 350. CameraRotate
         // wraps this to -180..180 before clamping.
         xRotation = camera23D.transform.eulerAngles.x;
