@@ -50,7 +50,7 @@ public class EditorGLPerspective : EditorGL
     }
     private void DrawDrawObjChoose(GLDrawObj3D item, GLRayCtrlObj ctlsub)
     {
-        if (item == null)
+        if (item == null || item.rayobj == null)
         {
             return;
         }
