@@ -196,7 +196,7 @@ namespace Embed
                 }
                 // Each item turns in place about the up axis, and then its position is swung by
                 // the same angle around the box centre, so the group turns as a rigid body.
-                item.transform.Rotate(m.up, angle);
+                item.transform.Rotate(m.up, angle, Space.World);
                 var pos = GeometryHelper.RotateAngleAxis(item.transform.position * 1000 - m.center_mm, angle, m.up);
                 item.transform.position = (m.center_mm + pos) / 1000; 
             }
@@ -272,6 +272,7 @@ namespace Embed
             // Only the facing changes; up is kept as the box's current up.
             o_item_parent.transform.rotation = Quaternion.LookRotation(dir, m.up);
             OutParent();
+            InitInfo();
         }
         public void SetRight(Vector3 dir)
         {
@@ -279,14 +280,16 @@ namespace Embed
             // The signed angle around up between the current right and the target. Any part of the
             // target along up is ignored.
             var angle = Vector3.SignedAngle(m.right, dir, m.up);
-            o_item_parent.Rotate(m.up, angle);
+            o_item_parent.Rotate(m.up, angle, Space.World);
             OutParent();
+            InitInfo();
         }
         public void SetUp(Vector3 dir)
         {
             var o_item_parent = AddParent(m.center_mm);
             o_item_parent.transform.rotation = Quaternion.LookRotation(m.forward, dir);
             OutParent();
+            InitInfo();
         }
         /// <summary>
         /// Records each collider's state before disabling it, so SetColliderEnableBack can restore
