@@ -442,11 +442,11 @@ namespace Embed
             //侧面
             GLObj3DBase item = AddFill3D(new List<Vector3>() { p1, p2, b2, b1}, tris, default_color_fill, choose_color_fill, b_ray);
             if (item != null) objs.Add(item);
-            item = AddFill3D(new List<Vector3>() { p2, p4, b4, b2}, tris, default_color_fill, choose_color_fill, b_ray);
+            item = AddFill3D(new List<Vector3>() { p2, p3, b3, b2}, tris, default_color_fill, choose_color_fill, b_ray);
             if (item != null) objs.Add(item);
             item = AddFill3D(new List<Vector3>() { p4, p3, b3, b4}, tris, default_color_fill, choose_color_fill, b_ray);
             if (item != null) objs.Add(item);
-            item = AddFill3D(new List<Vector3>() { p3, p1, b1, b3}, tris, default_color_fill, choose_color_fill, b_ray);
+            item = AddFill3D(new List<Vector3>() { p4, p1, b1, b4}, tris, default_color_fill, choose_color_fill, b_ray);
             if (item != null) objs.Add(item);
             //末端面
             item = AddFill3D(new List<Vector3>() { p1, p2, p3, p4}, tris, default_color_fill, choose_color_fill, b_ray);
