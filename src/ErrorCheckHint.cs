@@ -21,12 +21,12 @@ public class ErrorCheckHint : MonoBehaviour
         he.glow = 0f;
         he.overlay = 1f;
         he.overlayColor = Color.red;
-        // applyToScale is true, so the five-second delay follows Time.timeScale and stretches or
+        // ignoreTimeScale is false, so the five-second delay follows Time.timeScale and stretches or
         // pauses with it.
         DOVirtual.DelayedCall(5f, delegate
         {
             UnityEngine.Object.Destroy(he);
             UnityEngine.Object.Destroy(this);
-        }, applyToScale: true);
+        }, ignoreTimeScale: false);
     }
 }

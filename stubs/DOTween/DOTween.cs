@@ -83,10 +83,10 @@ namespace DG.Tweening
 
     public static partial class DOVirtual
     {
-        /// <summary>Calls callback after delay seconds; with applyToScale the delay follows Time.timeScale.</summary>
-        public static Tween DelayedCall(float delay, TweenCallback callback, bool applyToScale = true)
+        /// <summary>Calls callback after delay seconds; without ignoreTimeScale the delay follows Time.timeScale.</summary>
+        public static Tween DelayedCall(float delay, TweenCallback callback, bool ignoreTimeScale = true)
         {
-            return TweenManager.Interval(delay, callback, !applyToScale);
+            return TweenManager.Interval(delay, callback, ignoreTimeScale);
         }
 
         /// <summary>Tweens a float from one value to another, handing each value to onVirtualUpdate.</summary>
