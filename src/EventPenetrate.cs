@@ -22,7 +22,7 @@ public class EventPenetrate : MonoBehaviour, ICanvasRaycastFilter, IPointerClick
     bool penetration = false;
     public void OnPointerClick(PointerEventData eventData)
     {
-        if (!penetration)
+        if (target == null || penetration)
             OnClick?.Invoke();
     }
 
