@@ -132,19 +132,34 @@ public class ExUploadManager
         form.Add(new MultipartFormFileSection("file", thumbnailPathData, CommFuns.GetFileNameForUrl(temp.thumbnail, true), CommFuns.GetMIME(temp.thumbnail)));
         APIRequest.Instance.FileUpload(form, request =>
         {
+            if (request == null)
+            {
+                Call?.Invoke(false, temp);
+                return;
+            }
             uploadInfo.thumbnail = request.url;
             form = new List<IMultipartFormSection>();
             form.Add(new MultipartFormFileSection("file", pathData, CommFuns.GetFileNameForUrl(temp.storage_path, true), CommFuns.GetMIME(temp.storage_path)));
             APIRequest.Instance.FileUpload(form, request1 =>
             {
+                if (request1 == null)
+                {
+                    Call?.Invoke(false, temp);
+                    return;
+                }
                 uploadInfo.storage_path = request1.url;
                 if (norData != null)
                 {
-                    // The form at this point still holds the model-file section from the previous
-                    // request, so this request carries both sections.
+                    // A fresh form is built so this request carries only the normal-map section.
+                    form = new List<IMultipartFormSection>();
                     form.Add(new MultipartFormFileSection("file", norData, CommFuns.GetFileNameForUrl(temp.normal, true), CommFuns.GetMIME(temp.normal)));
                     APIRequest.Instance.FileUpload(form, request2 =>
                     {
+                        if (request2 == null)
+                        {
+                            Call?.Invoke(false, temp);
+                            return;
+                        }
                         uploadInfo.normal = request2.url;
                         UpoadComponentModel(temp, uploadInfo, (isOK, bc) =>
                         {
@@ -294,6 +309,12 @@ public class ExUploadManager
         form.Add(new MultipartFormFileSection("file", bytesData, "xx" + Path.GetExtension(temp.storage_path), CommFuns.GetMIME(temp.storage_path)));
         APIRequest.Instance.FileUpload(form, request =>
         {
+            if (request == null)
+            {
+                UIMgr.Instance.Close("LoadingView");
+                Call?.Invoke(false, temp);
+                return;
+            }
             Req_UpoadComponentModel_Info uploadInfo = new Req_UpoadComponentModel_Info();
             uploadInfo.storage_path = request.url;
             string strFileName1 = CommFuns.GetFileLoadOutPath(CommFuns.GetComponentThumbnailPath(temp));
@@ -302,6 +323,12 @@ public class ExUploadManager
             form.Add(new MultipartFormFileSection("file", bytesData, "xx" + Path.GetExtension(temp.thumbnail), CommFuns.GetMIME(temp.thumbnail)));
             APIRequest.Instance.FileUpload(form, request1 =>
             {
+                if (request1 == null)
+                {
+                    UIMgr.Instance.Close("LoadingView");
+                    Call?.Invoke(false, temp);
+                    return;
+                }
                 uploadInfo.thumbnail = request1.url;
                 GetPropertiesReq info = new GetPropertiesReq();
                 info.cateid = temp.cid;
@@ -309,6 +336,7 @@ public class ExUploadManager
                 {
                     if (!isOK)
                     {
+                        UIMgr.Instance.Close("LoadingView");
                         Call?.Invoke(false, temp);
                         Debug.LogError("返回数据为空！");
                         return;
@@ -395,6 +423,7 @@ public class ExUploadManager
                         }
                         else
                         {
+                            UIMgr.Instance.Close("LoadingView");
                             Call?.Invoke(false, temp);
                         }
                     });
@@ -419,6 +448,12 @@ public class ExUploadManager
         form.Add(new MultipartFormFileSection("file", bytesData, "xx" + Path.GetExtension(temp.storage_path), CommFuns.GetMIME(temp.storage_path)));
         APIRequest.Instance.FileUpload(form, request =>
         {
+            if (request == null)
+            {
+                UIMgr.Instance.Close("LoadingView");
+                callBack?.Invoke(false);
+                return;
+            }
             Req_UpoadComponentModel_Info uploadInfo = new Req_UpoadComponentModel_Info();
             uploadInfo.storage_path = request.url;
             string strFileName1 = CommFuns.GetFileLoadOutPath(CommFuns.GetComponentThumbnailPath(temp));
@@ -427,14 +462,22 @@ public class ExUploadManager
             form.Add(new MultipartFormFileSection("file", bytesData, "xx" + Path.GetExtension(temp.thumbnail), CommFuns.GetMIME(temp.thumbnail)));
             APIRequest.Instance.FileUpload(form, request1 =>
             {
+                if (request1 == null)
+                {
+                    UIMgr.Instance.Close("LoadingView");
+                    callBack?.Invoke(false);
+                    return;
+                }
                 uploadInfo.thumbnail = request1.url;
                 GetPropertiesReq info = new GetPropertiesReq();
                 info.cateid = temp.cid;
                 APIRequest.Instance.APIRequestForJson(CommURLConfig.GetPropertiesReq, info, (bool isOK, List<Property> propertys) =>
                 {
-                    // A failed property request ends the chain here without invoking callBack.
+                    // A failed property request ends the chain here and reports false to callBack.
                     if (!isOK)
                     {
+                        UIMgr.Instance.Close("LoadingView");
+                        callBack?.Invoke(false);
                         Debug.LogError("返回数据为空！");
                         return;
                     }
@@ -736,10 +779,12 @@ public class ExUploadManager
                 info.cateid = temp.cid;
                 APIRequest.Instance.APIRequestForJson(CommURLConfig.GetPropertiesReq, info, (bool isOK, List<Property> propertys) =>
                 {
-                    // On a failed property request this returns without invoking Call, so callers
-                    // get no result.
+                    // On a failed property request this closes the loading view and reports false
+                    // to Call.
                     if (!isOK)
                     {
+                        UIMgr.Instance.Close("LoadingView");
+                        Call?.Invoke(false, _temp);
                         Debug.LogError("返回数据为空！");
                         return;
                     }
