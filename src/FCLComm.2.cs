@@ -326,7 +326,7 @@ public partial class FCLComm
                 else
                 {
                     x = Mathf.RoundToInt(_target.GetLP.x - _target.zoomWidth / 2f - (target.GetLP.x + target.zoomWidth / 2f));
-                    P = (_target.GetLocalPositon() - Vector3.right * x * (0.5f - (_target.GetCenterOffset().x / _target.zoomWidth)) / 1000f);
+                    P = (_target.GetLocalPositon() - Vector3.right * x * (0.5f + (_target.GetCenterOffset().x / _target.zoomWidth)) / 1000f);
                 }
                 _target.SetWidth(x + _target.zoomWidth);
                 _target.SetLocalPosition(P);
