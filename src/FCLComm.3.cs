@@ -43,7 +43,7 @@ public partial class FCLComm
             }
         }
 
-        if (list.Count == 0 || parentModelGroupCtl == null)
+        if (list == null || list.Count == 0 || parentModelGroupCtl == null)
         {
             return;
         }
