@@ -782,8 +782,8 @@ public partial class FCLComm
         }
         bool IsSuccess = false;
         // Only the first modifier decides which path runs, so a list mixing spell-plate and plain
-        // modifiers follows the first one's path. In the area path every item must have a
-        // SpellPlateAreaMng.
+        // modifiers follows the first one's path. In the area path an item without a
+        // SpellPlateAreaMng is skipped.
         SpellPlateAreaMng sa = list[0].GetComponent<SpellPlateAreaMng>();
         SpellPlateMng spm = list[0].GetComponentInChildren<SpellPlateMng>();
         if (sa != null)
@@ -793,6 +793,8 @@ public partial class FCLComm
                 if (item == null)
                     continue;
                 SpellPlateAreaMng t = item.GetComponent<SpellPlateAreaMng>();
+                if (t == null)
+                    continue;
                 //缩放
                 if (t.CheckDefaultUV())
                 {
@@ -1061,17 +1063,18 @@ public partial class FCLComm
         BelraDor.BasicComponent bc = mgcs[0].component;
         ModelGroupCtl mgcParent = mgcs[0].parentModelGroupCtl;
         List<ModelGroupCtl> retureMGCs = new List<ModelGroupCtl>();
+        List<ModelGroupCtl> srcMGCs = new List<ModelGroupCtl>(mgcs);
         for (int i = 0; i < points.Count; i++)
         {
-            if(mgcs.Count > i && mgcs[i] != null)
+            if(srcMGCs.Count > i && srcMGCs[i] != null)
             {
-                mgcs[i].SetPosition(points[i]);
-                mgcs[i].SetRotation(rots[i]);
-                retureMGCs.Add(mgcs[i]);
-                // Removing mgcs[i] shifts later items down, so the next iteration's mgcs[i] skips
-                // one original entry; whatever remains in mgcs after the loop is passed to Delete,
+                srcMGCs[i].SetPosition(points[i]);
+                srcMGCs[i].SetRotation(rots[i]);
+                retureMGCs.Add(srcMGCs[i]);
+                // Items are read from a copy of the original list and removed from mgcs by
+                // reference; whatever remains in mgcs after the loop is passed to Delete,
                 // and only the moved items reach retureMGCs.
-                mgcs.Remove(mgcs[i]);
+                mgcs.Remove(srcMGCs[i]);
             }
             else
             {
