@@ -179,10 +179,11 @@ public partial class FCLDesignCrl : MonoBehaviour,IAIScene
             }
         }
 
+        if (parentArk == null) return;
         willBeSelectModelGroupCtl.Clear();
         // After a face merge the first 抽面 under the target is stretched to the target's width and
-        // height, keeps its own thickness, and moves to the local origin. If parentArk is null
-        // here, because no selected face had a drawer parent, the next line throws.
+        // height, keeps its own thickness, and moves to the local origin. The merge has already
+        // stopped if no selected face had a drawer parent.
         if (selectModelGroupCtls[0].componentType == ComponentType.抽面)
         {
             var list = parentArk.GetMGCsForChildOnType(ComponentType.抽面,true);
@@ -334,8 +335,8 @@ public partial class FCLDesignCrl : MonoBehaviour,IAIScene
             {
                 var ltuWidths = ConfigDataManger.Instance.GetSlidingRangeStandard(Mathf.RoundToInt(ark.GetRoomSize(false).x));
 
-                // If no standard fits the width, a hint is shown, but _coumnArkNum is not
-                // decremented for this cabinet.
+                // If no standard fits the width, a hint is shown, and the cabinet still uses up
+                // one count.
                 if (ltuWidths == null || ltuWidths.Count == 0)
                 {
                     UIMgr.Instance.Open("HintInfoView", false, (obj) =>
@@ -343,11 +344,26 @@ public partial class FCLDesignCrl : MonoBehaviour,IAIScene
                         obj.GetComponent<HintInfoView>()
                             .SetInit(MultilingualManage.Instance.GetLanguageValueForID("56"), 3);
                     });
+                    _coumnArkNum--;
+                    if (_coumnArkNum == 0)
+                    {
+                        JudgeSelect();
+                        AddColumnArkOrComponentFinish(true);
+                    }
                 }
                 else
                 {
-                    // A single-door standard (value 1) creates nothing and also leaves the count
-                    // undecremented.
+                    // A single-door standard (value 1) creates nothing but still uses up one
+                    // count.
+                    if (ltuWidths[0] <= 1)
+                    {
+                        _coumnArkNum--;
+                        if (_coumnArkNum == 0)
+                        {
+                            JudgeSelect();
+                            AddColumnArkOrComponentFinish(true);
+                        }
+                    }
                     if (ltuWidths.Count > 0 && ltuWidths[0] > 1)
                     {
                         // Every door made in one batch shares one time-stamped name.
@@ -378,12 +394,11 @@ public partial class FCLDesignCrl : MonoBehaviour,IAIScene
                                         //添加移门轨道
                                         AddSlidingRail(ark);
 
+                                        FCLComm.SetSlidingDoor(ark.GetCoumnArk());
+
                                         _coumnArkNum--;
                                         if (_coumnArkNum == 0)
                                         {
-                                            // Only the cabinet whose batch finishes last is passed
-                                            // to SetSlidingDoor.
-                                            FCLComm.SetSlidingDoor(ark.GetCoumnArk());
 
                                             JudgeSelect();
                                             AddColumnArkOrComponentFinish(true);
@@ -789,14 +804,17 @@ public partial class FCLDesignCrl : MonoBehaviour,IAIScene
             return;
         }
 
-        // isSet stays true until the data arrives. If the data is null, it is never reset and the
-        // loading view stays open.
+        // isSet stays true until the data arrives. If the data is null, it is reset, the loading
+        // view is closed and the callback gets null.
         isSet = true;
         DataPool.Instance.GetData(compontentConfig.id, (_obj)=>
         {
             if (_obj == null)
             {
                 Debug.LogError("_obj is null!");
+                UIMgr.Instance.Close("LoadingView");
+                isSet = false;
+                callBack?.Invoke(null);
                 return;
             }
 

@@ -534,6 +534,8 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
                 ComponentModel component = ModelConvertJson.ConvertComponent(target, false);
                 AddComponent(ConfigDataManger.Instance.GetLocalComponentDicForID(target.componentId), mgc, rootMgc, _mgc =>
                 {
+                    if (_mgc == null)
+                        return;
                     FCLComm.SetComponentName(_mgc);
                     // Parts that do not stretch in X, plus hinged doors, column arks, independent
                     // parts and cabinet feet, are placed to the right. Stretchable parts go to the
