@@ -1341,13 +1341,13 @@ public partial class FCLDesignCrl : MonoBehaviour,IAIScene
                         // units) of the new fitting counts as covered. It is queued for deletion
                         // and left out of the selection.
                         var mgcs = coumnArk.GetMGCsForChildOnType(ComponentType.灯带);
-                        if (mgcs.Count > 0)
+                        if (mgcs.Count > 0 && thisMGC != null)
                         {
                             foreach (var item in mgcs)
                             {
                                 // The new fitting is skipped so it is never matched against
-                                // itself. When the target was not a light strip, thisMGC can be
-                                // null here, and then nothing is skipped.
+                                // itself. No fitting was built when thisMGC is null, so this
+                                // check is not reached then.
                                 if (item != thisMGC)
                                 {
                                     var distance = Vector3.Distance(item.GetPositon(), thisMGC.GetPositon());
