@@ -377,10 +377,11 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
                 //横向分割
                 if (dic == 0)
                 {
-                    // A horizontal split with one row and one column changes nothing, so it
-                    // returns before any list or model is touched.
+                    // A horizontal split with one row and one column splits nothing, so it
+                    // finishes the add and returns at once.
                     if (rank < 2 && row < 2)
                     {
+                        AddColumnArkOrComponentFinish();
                         return;
                     }
                     splitMgcs = UIDesignCtl.Instance.Split(targetSplitMgcs, rank, row, steamH, steamV);
@@ -474,11 +475,11 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
                                         // The child is detached before the section is resized and
                                         // reattached after, so the size offset moves only the
                                         // section and not the front inside it.
-                                        childMgc.ChangeParent(mgcSplit, mgcSplit.parentModelGroupCtl);
+                                        childMgc?.ChangeParent(mgcSplit, mgcSplit.parentModelGroupCtl);
                                         // The bottom row is trimmed at its top edge, the top row
                                         // at its bottom edge, and middle rows at both edges.
                                         FCLComm.SetMGCSizeOffset(mgcSplit, DirectionWorld.Up, -33);
-                                        childMgc.ChangeParent(mgcSplit.parentModelGroupCtl, mgcSplit);
+                                        childMgc?.ChangeParent(mgcSplit.parentModelGroupCtl, mgcSplit);
                                     }
                                     else if (j == row - 1)
                                     {
@@ -492,16 +493,16 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
                                                 childMgc.SetLocalPosition(childMgc.GetLocalPositon() + Vector3.up * upOff / 2000f);
                                             }
                                         }
-                                        childMgc.ChangeParent(mgcSplit, mgcSplit.parentModelGroupCtl);
+                                        childMgc?.ChangeParent(mgcSplit, mgcSplit.parentModelGroupCtl);
                                         FCLComm.SetMGCSizeOffset(mgcSplit, DirectionWorld.Down, -28);
-                                        childMgc.ChangeParent(mgcSplit.parentModelGroupCtl, mgcSplit);
+                                        childMgc?.ChangeParent(mgcSplit.parentModelGroupCtl, mgcSplit);
                                     }
                                     else
                                     {
-                                        childMgc.ChangeParent(mgcSplit, mgcSplit.parentModelGroupCtl);
+                                        childMgc?.ChangeParent(mgcSplit, mgcSplit.parentModelGroupCtl);
                                         FCLComm.SetMGCSizeOffset(mgcSplit, DirectionWorld.Up, -33);
                                         FCLComm.SetMGCSizeOffset(mgcSplit, DirectionWorld.Down, -28);
-                                        childMgc.ChangeParent(mgcSplit.parentModelGroupCtl, mgcSplit);
+                                        childMgc?.ChangeParent(mgcSplit.parentModelGroupCtl, mgcSplit);
                                     }
                                 }
                                 else
@@ -516,9 +517,9 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
                                         childMgc.SetLocalPosition(childMgc.GetLocalPositon() + Vector3.up * (upOff - downOff) / 2000f);
                                     }
 
-                                    childMgc.ChangeParent(mgcSplit, mgcSplit.parentModelGroupCtl);
+                                    childMgc?.ChangeParent(mgcSplit, mgcSplit.parentModelGroupCtl);
                                     FCLComm.SetMGCSizeOffset(mgcSplit, DirectionWorld.Up, -33);
-                                    childMgc.ChangeParent(mgcSplit.parentModelGroupCtl, mgcSplit);
+                                    childMgc?.ChangeParent(mgcSplit.parentModelGroupCtl, mgcSplit);
                                 }
                             }
                         }
