@@ -360,7 +360,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
         // once the asynchronous conversions finish.
         isSet = true;
         int num = 0;
-        int allNum = selectColumnArks.Count;
+        int allNum = selectColumnArks.FindAll(m => m != null).Count;
         willBeSelectModelGroupCtl.Clear();
         willBeDeleteModelGroupCtl.Clear();
         // With nothing selected, a single cabinet is placed at the origin rather than relative to
@@ -497,6 +497,14 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
                                                         {
                                                             if (mgc == null)
                                                             {
+                                                                // A cabinet that failed to convert is not replaced,
+                                                                // so the old one stays.
+                                                                willBeDeleteModelGroupCtl.Remove(oldMGC);
+                                                                num++;
+                                                                if (num == allNum)
+                                                                {
+                                                                    AddColumnArkOrComponentFinish(true);
+                                                                }
                                                                 return;
                                                             }
 
@@ -569,9 +577,8 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
                                                             willBeSelectModelGroupCtl.Add(mgc);
                                                             // The conversions complete asynchronously. The
                                                             // finish step runs once, when the callback count
-                                                            // reaches the selection size. A null result or a
-                                                            // skipped null entry never increments num, so finish
-                                                            // would not fire in that case.
+                                                            // reaches the number of non-null selected entries.
+                                                            // A null result also counts toward that total.
                                                             num++;
                                                             Debug.Log("num=" + num + " allNum= " + allNum);
                                                             if (num == allNum)
