@@ -355,6 +355,9 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
 		/// </summary>
 		internal void OnSplitSelected(UIClass.Direction dic, int row, int rank, int steamH, int steamV)
 		{
+			// A grid split with fewer than two rows and fewer than two columns would change
+			// nothing, so the call returns before the drawer body or any pending list is touched.
+			if (dic == Direction.None && rank < 2 && row < 2) return;
 			int leftOff = 0, rightOff = 0, upOff = 0, downOff = 0;
 			var parents = new List<ModelGroupCtl>();
 			var mgcs = new List<ModelGroupCtl>();
@@ -385,9 +388,6 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
 			}
 			if (dic == Direction.None)
 			{
-				// A horizontal split with fewer than two rows and fewer than two columns would
-				// change nothing, so the call returns before any pending lists are touched.
-				if (rank < 2 && row < 2) return;
 				var temp = new List<ModelGroupCtl>();
 				temp.AddRange(parents);
 				mgcs = UIDesignCtl.Instance.Split(temp, rank, row, steamH, steamV);
