@@ -260,8 +260,8 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene{
         btnUndo.onClick.AddListener(Undo);
         btnReverse.onClick.AddListener(ReverseUndo);
         #endregion
-        // togRoom may be unassigned and gets a listener only when present. RoomSceneFun below
-        // still reads togRoom.isOn.
+        // togRoom may be unassigned and gets a listener only when present. The initial
+        // RoomSceneFun call below also runs only when it is present.
         if (togRoom != null)
         {
             togRoom.onValueChanged.AddListener(OnRoomTogChanged);
@@ -407,7 +407,7 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene{
         ColumnArkFun(togColumnArk.isOn);
         DoorSheetFun(togDoorSheet.isOn);
         FinishedProductsFun(togFinishedProduct.isOn);
-        RoomSceneFun(togRoom.isOn);
+        if (togRoom != null) RoomSceneFun(togRoom.isOn);
         UIDesignCtl.Instance.SetShow(true);
         togSeparate.gameObject.SetActive(false);
         btnCorrection.onClick.AddListener(Correction);
