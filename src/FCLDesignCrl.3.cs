@@ -713,6 +713,11 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
                 // an id, so the whole board group changes together.
                 if (mgc.componentType != ModelClass.ComponentType.墙体)
                     mgc = mgc.GetHaveIDModelGroupCtl();
+                if (mgc == null)
+                {
+                    PopupWindowManage.Instance.HintInfoWindow("158");
+                    return;
+                }
 
                 group = mgc.GetMAMGroup(targetMAM);
             }
@@ -759,6 +764,11 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
             {
                 if (mgc.componentType != ModelClass.ComponentType.墙体)
                     mgc = mgc.GetHaveIDModelGroupCtl();
+                if (mgc == null)
+                {
+                    PopupWindowManage.Instance.HintInfoWindow("158");
+                    return;
+                }
 
                 group = mgc.GetMAMGroup(targetMAM);
             }
@@ -844,6 +854,11 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
             {
                 if (mgc.componentType != ModelClass.ComponentType.墙体)
                     mgc = mgc.GetHaveIDModelGroupCtl();
+                if (mgc == null)
+                {
+                    PopupWindowManage.Instance.HintInfoWindow("158");
+                    return;
+                }
 
                 group = mgc.GetMAMGroup(targetMAM);
             }
