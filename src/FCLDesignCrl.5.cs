@@ -247,9 +247,9 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
             return;
         }
         ModelGroupCtl room = RoomCtrl.Instance != null ? RoomCtrl.Instance.mgc : null;
-        // RoomCtrl.Instance is dereferenced directly here, so a room must be loaded before
-        // recording; the null-guarded room value above is not the one passed.
-        currentFcl = ModelConvertJson.FCLConvert(rootMgc, RoomCtrl.Instance.mgc);
+        // The null-guarded room value above is the one passed, so no room needs to be loaded
+        // before recording.
+        currentFcl = ModelConvertJson.FCLConvert(rootMgc, room);
         ChangeFCL?.Invoke(currentFcl);
         var json = JsonHelper.ConvertJson<ModelClass.FCL>(currentFcl);
         // File names come from the current time in milliseconds, so each snapshot gets its own
