@@ -575,9 +575,10 @@ public static class PlaneHelper
             // areas.
             c.AddPaths(subj, PolyType.ptSubject, false);
             c.AddPaths(clip, PolyType.ptClip, true);
-            // Clipper returns open results only through a PolyTree. With a plain list as the
-            // solution, the open pieces may not be returned.
-            c.Execute(ClipType.ctIntersection, solution, PolyFillType.pftNonZero, PolyFillType.pftNonZero);
+            // Clipper returns open results only through a PolyTree.
+            PolyTree tree = new PolyTree();
+            c.Execute(ClipType.ctIntersection, tree, PolyFillType.pftNonZero, PolyFillType.pftNonZero);
+            solution = Clipper.OpenPathsFromPolyTree(tree);
             
             return Conversion(solution);
         }
@@ -637,7 +638,9 @@ public static class PlaneHelper
             // with their inside parts removed.
             diffPoly.AddPaths(clip, PolyType.ptSubject, false);
             diffPoly.AddPaths(subj, PolyType.ptClip, true);
-            diffPoly.Execute(ClipType.ctDifference, solution, PolyFillType.pftNonZero, PolyFillType.pftNonZero);
+            PolyTree tree = new PolyTree();
+            diffPoly.Execute(ClipType.ctDifference, tree, PolyFillType.pftNonZero, PolyFillType.pftNonZero);
+            solution = Clipper.OpenPathsFromPolyTree(tree);
 
             return Conversion(solution);
         }
