@@ -82,10 +82,9 @@ namespace AISearch
         protected override void InitTabCatalogueChoose()
         {
             dic_catalogue_choose.Clear();
-            // If FindCatalogueModel or FindCatalogueFangAn returned null, this line throws a
-            // NullReferenceException during construction.
-            dic_catalogue_choose.Add(EditorTabType.e_plane_jigsaw, model.GetFirstLeaf());
-            dic_catalogue_choose.Add(EditorTabType.e_plane_zaoxing, fangan.GetFirstLeaf());
+            // A root missing from config gives its tab no chosen leaf.
+            dic_catalogue_choose.Add(EditorTabType.e_plane_jigsaw, model?.GetFirstLeaf());
+            dic_catalogue_choose.Add(EditorTabType.e_plane_zaoxing, fangan?.GetFirstLeaf());
         }
         private void InitPreset()
         {
@@ -156,8 +155,10 @@ namespace AISearch
             if (fangan_root == null)
             {
                 fangan_root = Tool.Copy.CopyData<Config.Catalogue>(GetCatalogueForID(CatalogueIDEnum.ID_FangAn_Root));
-                // Unlike the model root, there is no null check before this line, so a missing
-                // scheme root throws here.
+                if (fangan_root == null)
+                {
+                    return fangan_root;
+                }
                 fangan_root.children.Clear();
                 if (ConfigDataManger.Instance.dicSceneWallModel != null)
                 {
