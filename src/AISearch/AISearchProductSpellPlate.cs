@@ -79,9 +79,9 @@ namespace AISearch
         protected override void InitTabCatalogueChoose()
         {
             dic_catalogue_choose.Clear();
-            // If model or fangan is null, this throws during construction.
-            dic_catalogue_choose.Add(EditorTabType.e_spell_plate_component, model.GetFirstLeaf());
-            dic_catalogue_choose.Add(EditorTabType.e_spell_plate_fillway, fangan.GetFirstLeaf());
+            // A root missing from config gives its tab no chosen leaf.
+            dic_catalogue_choose.Add(EditorTabType.e_spell_plate_component, model?.GetFirstLeaf());
+            dic_catalogue_choose.Add(EditorTabType.e_spell_plate_fillway, fangan?.GetFirstLeaf());
         }
         private void InitPreset()
         {
@@ -137,7 +137,10 @@ namespace AISearch
             if (fangan_root == null)
             {
                 fangan_root = Tool.Copy.CopyData<Config.Catalogue>(GetCatalogueForID(CatalogueIDEnum.ID_FangAn_Root));
-                // This runs without a null check, so a missing scheme root throws here.
+                if (fangan_root == null)
+                {
+                    return fangan_root;
+                }
                 fangan_root.children.Clear();
                 // The scheme root keeps only the YiXingPinBan subtree (also kept in yxpb) and the
                 // MenPei_MenSuo subtree.
