@@ -32,9 +32,7 @@ namespace AISearch {
 		private Config.Catalogue fangan_root;
 
 		/// <summary>
-		/// InitPreset must run first: every later step reads model, wenli, mat, fangan and yunku,
-		/// and InitTabCatalogueChoose calls GetFirstLeaf on model and fangan, so a null root there
-		/// throws.
+		/// InitPreset must run first: every later step reads model, wenli, mat, fangan and yunku.
 		/// </summary>
 		public AISearchProductBoard() {
 			InitPreset();
@@ -97,8 +95,8 @@ namespace AISearch {
 		}
 		protected override void InitTabCatalogueChoose() {
 			dic_catalogue_choose.Clear();
-			dic_catalogue_choose.Add(EditorTabType.e_spell_plate_component, model.GetFirstLeaf());
-			dic_catalogue_choose.Add(EditorTabType.e_spell_plate_fillway, fangan.GetFirstLeaf());
+			dic_catalogue_choose.Add(EditorTabType.e_spell_plate_component, model?.GetFirstLeaf());
+			dic_catalogue_choose.Add(EditorTabType.e_spell_plate_fillway, fangan?.GetFirstLeaf());
 		}
 
 		private void InitPreset() {
@@ -148,12 +146,15 @@ namespace AISearch {
 		}
 
 		/// <summary>
-		/// Unlike the other roots, a null copy here is not checked, so a missing plan root throws
-		/// at the clear. The new-plate template copy becomes the only child.
+		/// A missing plan root gives null, as the model root does. The new-plate template copy
+		/// becomes the only child.
 		/// </summary>
 		private Catalogue FindCatalogueFangAn() {
 			if (fangan_root == null) {
 				fangan_root = Tool.Copy.CopyData(GetCatalogueForID(CatalogueIDEnum.ID_FangAn_Root));
+				if (fangan_root == null) {
+					return fangan_root;
+				}
 				fangan_root.children.Clear();
 
 				template = Tool.Copy.CopyData(ConfigDataManger.Instance.cNewPlateCatalogueRoot);
