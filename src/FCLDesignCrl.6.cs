@@ -612,15 +612,15 @@ public partial class FCLDesignCrl : MonoBehaviour, IAIScene
             if (laShous.Count > 1 && laShous[0].thisTran.up.y > 0.9999f)
             {
                 bool isSucc = false;
-                // Baseline is the first handle's y less its height above the pivot; the loop adds
-                // that same amount back for each handle.
-                int upY = Mathf.RoundToInt(laShous[0].GetP.y - laShous[0].zoomHigh * (1 - laShous[0].GetLocalPivot().y));//第一个申请基准线
+                // Baseline is the first handle's y less its height below the pivot; the loop adds
+                // each handle's own height below its pivot back.
+                int upY = Mathf.RoundToInt(laShous[0].GetP.y - laShous[0].zoomHigh * laShous[0].GetLocalPivot().y);//第一个申请基准线
                 for (int i = 1; i < laShous.Count; i++)
                 {
                     if (laShous[i].thisTran.up.y > 0.9999f && laShous[i].parentModelGroupCtl != null && Mathf.Abs(laShous[i].parentModelGroupCtl.GetP.y - upY) <= laShous[i].parentModelGroupCtl.zoomHigh / 2f)
                     {
                         Vector3 position = laShous[i].GetPositon();
-                        position.y = (upY + laShous[i].zoomHigh * (1f - laShous[i].GetLocalPivot().y)) / 1000;
+                        position.y = (upY + laShous[i].zoomHigh * laShous[i].GetLocalPivot().y) / 1000;
                         laShous[i].SetPosition(position);
                         isSucc = true;
                     }
