@@ -1334,7 +1334,7 @@ public class SlidingDoorDesignView : UIBase
                             // Same even-spacing rule as the frame case, applied only to the chosen
                             // gap. Example: gap 600, strip 20, number 3 gives (600+20)/3 ≈ 207 mm.
                             interval = Mathf.RoundToInt((areaInfo.Size.x + traget.zoomWidth) / (number));
-                            startPoint = new Vector3(-modelFrames.zoomWidth / 2f + modelFrames.thickness_Left - traget.zoomWidth / 2f, 0, 0) / 1000f;
+                            startPoint = new Vector3(-modelFrames.zoomWidth / 2f + modelFrames.thickness_Left + areaInfo.minPoint.x - traget.zoomWidth / 2f, 0, 0) / 1000f;
                             for (int j = 0; j < banJians.Count; j++)
                             {
                                 Vector3 point = Vector3.right * interval * (j + 1) / 1000f + (new Vector3(0, traget.GetLocalPositon().y, traget.GetLocalPositon().z)) + startPoint;
