@@ -128,10 +128,10 @@ public class MeshBase : HouseComBase
         }
 
         // ModelAttrModifier is added at most once per object, and only that first add registers
-        // the object with the model viewer. That registration reads belong.transform, so belong
-        // must already be set at this point.
+        // the object with the model viewer. That registration reads belong.transform, so it waits
+        // until belong is set.
         modelAM = gameObject.GetComponent<ModelAttrModifier>();
-        if (modelAM == null)
+        if (modelAM == null && belong != null)
         {
             modelAM = gameObject.AddComponent<ModelAttrModifier>();
             ModelViewer.ActivateModelViewer.AddModel(gameObject, belong.transform, true, true);
@@ -326,10 +326,6 @@ public class MeshBase : HouseComBase
             meshf.mesh = new Mesh();
         }
         meshf.mesh.Clear();
-        // Vertices are kept in millimetres in vector3s_mm but handed to Unity in metres. For
-        // example, 2500 mm becomes 2.5.
-        meshf.mesh.vertices = MMToMArray(vs);
-
         // 16-bit indices can only address up to 65535 vertices. At 65000 or more, the format
         // switches to 32-bit so larger sweeps keep their triangles.
         if (vs.Count >= 65000)
@@ -340,6 +336,9 @@ public class MeshBase : HouseComBase
         {
             meshf.mesh.indexFormat = IndexFormat.UInt16;
         }
+        // Vertices are kept in millimetres in vector3s_mm but handed to Unity in metres. For
+        // example, 2500 mm becomes 2.5.
+        meshf.mesh.vertices = MMToMArray(vs);
         meshf.mesh.triangles = ts.ToArray();
         meshf.mesh.uv = uvs.ToArray();
         // The collider shares the render mesh. The later recalculation of bounds, normals and
