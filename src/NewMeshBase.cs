@@ -129,11 +129,10 @@ public class NewMeshBase : NewMngBase, IMngInit
             Debug.Log("belong==null");
         }
         modelAM = gameObject.GetComponent<ModelAttrModifier>();
-        if (modelAM == null)
+        if (modelAM == null && belong != null)
         {
             modelAM = gameObject.AddComponent<ModelAttrModifier>();
-            // Registration uses the owner's transform, so it needs an owner when the modifier is
-            // first added.
+            // Registration uses the owner's transform, so it waits until there is an owner.
             ActivateModelViewer.AddModel(gameObject, belong.transform, true, true);
         }
 
@@ -390,7 +389,6 @@ public class NewMeshBase : NewMngBase, IMngInit
             meshf.mesh = new Mesh();
         }
         meshf.mesh.Clear();
-        meshf.mesh.vertices = MMToMArray(vs);
         // Meshes of 65000 vertices or more need 32-bit indices; 16-bit indices can only reach
         // 65535.
         if (vs.Count >= 65000)
@@ -401,6 +399,7 @@ public class NewMeshBase : NewMngBase, IMngInit
         {
             meshf.mesh.indexFormat = IndexFormat.UInt16;
         }
+        meshf.mesh.vertices = MMToMArray(vs);
         // The index format is set before the triangles so that large indices are not cut down.
         meshf.mesh.triangles = ts.ToArray();
         if (uvs != null)
