@@ -70,10 +70,8 @@ public class SpellPlateMeshBase : SpellPlateComBase
         }
         this.meshf.mesh.Clear();
 
-        // Vertices are set before indexFormat and triangles so the index format matches the vertex
-        // count when triangles are assigned.
-        this.meshf.mesh.vertices = this.MMToMArray(vs);
-        // 16-bit indices address at most 65535 vertices; the switch at 65000 leaves headroom.
+        // The index format is set before the vertices: 16-bit indices address at most 65535
+        // vertices; the switch at 65000 leaves headroom.
         if (vs.Count >= 65000)
         {
             this.meshf.mesh.indexFormat = UnityEngine.Rendering.IndexFormat.UInt32;
@@ -82,6 +80,7 @@ public class SpellPlateMeshBase : SpellPlateComBase
         {
             this.meshf.mesh.indexFormat = UnityEngine.Rendering.IndexFormat.UInt16;
         }
+        this.meshf.mesh.vertices = this.MMToMArray(vs);
         this.meshf.mesh.triangles = ts.ToArray();
         this.meshf.mesh.uv = uvs.ToArray();
         // The collider reuses the render mesh, so later edits to meshf.mesh also reach collision.
