@@ -463,8 +463,7 @@ public class PlaneCustomPXInfo : HouseInfoBase
         List<int> tri = new List<int>();
         List<Vector2> uv = new List<Vector2>();
         List<Vector2> v2 = parent.Vector3ToVector2(vs);
-        // contains_hide is not passed here; hidden copies are always excluded in this overload.
-        List<List<Vector2>> zls = zhenlie.GetZhenLie(new List<List<Vector2>>() { v2 },false);
+        List<List<Vector2>> zls = zhenlie.GetZhenLie(new List<List<Vector2>>() { v2 }, contains_hide);
         for(int ii = 0; ii < zls.Count; ii++)
         {
             int index = path.Count;
@@ -652,9 +651,8 @@ public class PlaneCustomPXInfo : HouseInfoBase
             return;
         }
         lineinfo.Rotate(c, angle, b_only_self_pol);
-        // When b_only_self_pol is false the array is rotated as well; zhenlie is used here without
-        // a null check.
-        if(!b_only_self_pol)
+        // When b_only_self_pol is false the array, if any, is rotated as well.
+        if(!b_only_self_pol && zhenlie != null)
         {
             zhenlie.Rotate();
         }
