@@ -254,9 +254,10 @@ namespace Data.House.Client
 
             if (mainp == null) return;
 
-            // Scale is refitted by mapping one tile edge through the same transform. Example: tile
-            // width 600 at zoom 1 along rotate 0 gives an edge 600 long; if the refit stretches x
-            // by 1.5 the mapped edge is 900 long, so u_zoom becomes 900 / 600 = 1.5.
+            // Only a zoomed (filled) texture is refitted, by mapping one tile edge through the same
+            // transform; at zoom 1 the texture keeps its own tile size. Example: tile width 600 at
+            // zoom 2 along rotate 0 gives an edge 1200 long; if the refit stretches x by 1.5 the
+            // mapped edge is 1800 long, so u_zoom becomes 1800 / 600 = 3.
             if (CheckIsZoom())
             {//计算缩放比
                 var p_info = ConfigDataManger.Instance.GetLocalComponentDicForID(mainp.p_id);
