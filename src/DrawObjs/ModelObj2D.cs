@@ -65,9 +65,9 @@ namespace DrawObjs
 
         public ModelClass.FCL GetFCLOnEditorDZG()
         {
-            // A temporary root is built at the box centre with the group's rotation and size, so
-            // the exported description covers all models as one cabinet. The children are returned
-            // and the root destroyed once the description has been built.
+            // A temporary root is built at the box's bottom centre with the group's rotation and
+            // size, so the exported description covers all models as one cabinet. The children are
+            // returned and the root destroyed once the description has been built.
             GameObject obj = new GameObject();
             ModelGroupCtl ctl = obj.AddComponent<ModelGroupCtl>();
             ActivateModelViewer.AddModel(ctl.gameObject, parentModelGroupCtl.transform);
@@ -1131,9 +1131,8 @@ namespace DrawObjs
             float i_lie_margin = rect_lie_magin_cur;
             float i_hang_margin = rect_hang_magin_cur;
             // Start slot of the rectangle pattern, in millimetres on the plan: half a model in
-            // from the far corner along right2 and forward2. Width is paired with right2 and
-            // length with forward2, while length comes from max_w and width from max_h, so
-            // swapping them moves where the grid starts.
+            // from the far corner along right2 and forward2. max_h and max_w are the group's half
+            // extents along right2 and forward2, as DrawObj2DBoundDraw.Init sets them.
             Vector2 start_pos = c - (width - first.zoomWidth / 2) * right2.normalized - (length - first.ZoomThick / 2) * forward2.normalized;
             long groupID = CommFuns.GetTimeStampForDateTime(DateTime.Now);
             for (int i = 1; i < list.Count; i++)
