@@ -54,9 +54,7 @@ public class DoorWindowDefualtMng : DoorWindowMng
 
 	private void InitUpMng()
 	{
-		// _info is read here before the null check below, so it must already be set when Init
-		// runs.
-		if (up == null || up.info != _info.up_info)
+		if (up == null || _info == null || up.info != _info.up_info)
 		{
 			DestroyMeshsUp();
 			if (_info != null)
@@ -74,7 +72,7 @@ public class DoorWindowDefualtMng : DoorWindowMng
 
 	private void InitDownMng()
 	{
-		if (down == null || down.info != _info.down_info)
+		if (down == null || _info == null || down.info != _info.down_info)
 		{
 			DestroyMeshsDown();
 			if (_info != null)
@@ -92,7 +90,7 @@ public class DoorWindowDefualtMng : DoorWindowMng
 
 	private void InitLeftMng()
 	{
-		if (left == null || left.info != _info.left_info)
+		if (left == null || _info == null || left.info != _info.left_info)
 		{
 			DestroyMeshsLeft();
 			if (_info != null)
@@ -110,7 +108,7 @@ public class DoorWindowDefualtMng : DoorWindowMng
 
 	private void InitRightMng()
 	{
-		if (right == null || right.info != _info.right_info)
+		if (right == null || _info == null || right.info != _info.right_info)
 		{
 			DestroyMeshsRight();
 			if (_info != null)
