@@ -28,6 +28,8 @@ public class NewDoorWindowGongXingMng : NewDoorWindowMng
         InitGongxXing();
         InitMeshPlaneInfo();
         InitWallSpaceInfo();
+        // The space box also holds the arch above the opening's rectangle.
+        if (spaceInfo != null) { spaceInfo.maxPoint.y += Mathf.Max(0, gongxing_h) / 1000f; }
 
         /// 网格初始化，数据初始化，子类网格初始化
         InitSDWMeshsUp();
