@@ -97,9 +97,8 @@ namespace GLDraw
             }
 
             //point_mmからの位置を示したVector2のリストを作る
-            int degree = 360 / num;
-            // degree is integer division, so a num that does not divide 360 leaves a gap: num 7
-            // gives 51-degree steps reaching 306 degrees, not 360.
+            // Each angle is i * 360 / num in whole degrees, so the points spread round the full
+            // circle; above 360 points some angles repeat.
             Vector2 p0 = new Vector2(1, 0);
             List<Vector2> ks = new List<Vector2>();
 
@@ -107,7 +106,7 @@ namespace GLDraw
             for (int i = 0; i < num; i++)
             {
                 //回転させる
-                Vector2 p = point_mm + GeometryHelper.Rotate(p0, i * degree) * r_mm;
+                Vector2 p = point_mm + GeometryHelper.Rotate(p0, i * 360 / num) * r_mm;
                 //追加
                 ks.Add(p);
             }
