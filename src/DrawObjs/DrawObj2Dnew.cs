@@ -49,8 +49,8 @@ namespace DrawObjs
 
 		/// <summary>
 		/// Returns num points on a circle, counter-clockwise from +X, with fewer than 3 raised to
-		/// 3. The angle step uses integer division, so 360/7 = 51 gives a last point at 306 degrees
-		/// and leaves a wider gap before the first point. Only divisors of 360 give an even ring.
+		/// 3. Each angle is i * 360 / num in whole degrees, so the points spread round the full
+		/// circle; above 360 points some angles repeat.
 		/// </summary>
 		public static List<Vector2> GetCircularList(Vector2 point_mm, int r_mm, int num)
 		{
@@ -58,13 +58,11 @@ namespace DrawObjs
 			{
 				num = 3;
 			}
-			// A num above 360 makes this zero, which puts every point on the same spot.
-			int angel = 360 / num;
 			Vector2 forward = new Vector2(1f, 0f);
 			List<Vector2> list = new List<Vector2>();
 			for (int i = 0; i < num; i++)
 			{
-				Vector2 item = point_mm + GeometryHelper.Rotate(forward, i * angel) * (float)r_mm;
+				Vector2 item = point_mm + GeometryHelper.Rotate(forward, i * 360 / num) * (float)r_mm;
 				list.Add(item);
 			}
 			return list;
