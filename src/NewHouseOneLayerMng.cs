@@ -2186,7 +2186,7 @@ public class NewHouseOneLayerMng : NewDataMng, IMngInit,IMngInitIE, IDiTuHouse
     /// <summary>
     /// Deleting a point shared by exactly two walls joins them into one line when they continue
     /// each other in a straight line. wall_t is stretched over both, and wall_d is deleted. Returns
-    /// false for any other count, or when the walls bend.
+    /// false for any other count, when the walls do not meet end to end, or when they bend.
     /// </summary>
     private static bool DeletePointMergeWall(NewHouseOneLayerMng info, Vector2 point, List<NewWallMng> walls)
     {
@@ -2258,6 +2258,10 @@ public class NewHouseOneLayerMng : NewDataMng, IMngInit,IMngInitIE, IDiTuHouse
                 return false;
             }
             end_t = start_d;
+        }
+        else
+        {
+            return false;
         }
         LineOpen lo = wall_t.GetCenterLine();
         // wall_t's own LineOpen is moved to the merged span and passed through ChangeComprehensive
