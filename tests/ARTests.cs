@@ -7,7 +7,7 @@ using Xunit;
 
 // AR from the home page, on a device that a test gives the AR Foundation stand-in (its session runs
 // and it tracks the floor): ARShowView enters AR, and a catalogue model dragged from its list onto the
-// camera feed stands on the floor where the drop's ray meets it; a finger's first tap on the floor
+// camera feed stands on the floor, centred where the drop's ray meets it; a finger's first tap on the floor
 // opens the AR info.
 public class ARTests
 {
@@ -51,7 +51,8 @@ public class ARTests
 
             Vector3 floor = ARManager.Instance.GetARRaycastPointForScreenPoint(drop).Value;
             Assert.Equal(0f, floor.y, 3);
-            Assert.Equal(floor, placed.transform.position);
+            // Its box stands on the floor, centred over that point, whatever its pivot.
+            Assert.True((placed.GetCenterPositon() - floor - Vector3.up * placed.zoomHigh / 2000f).magnitude < 0.001f);
             Assert.Empty(errors);
         }
         finally
