@@ -267,6 +267,7 @@ public class AlbumTests
         AlbumListingRecordsView record = View<AlbumListingRecordsView>();
         record.inputName.text = "Lamps for Wang";
         record.inputCustomer.text = "Wang";
+        record.inputMark.text = "By Friday";
         record.btnSaveDocument.onClick.Invoke();
         record.btnClose.onClick.Invoke();
         AlbumImageThumbnailItem[] thumbnails = View<AlbumImageView>().GetComponentsInChildren<AlbumImageThumbnailItem>().OrderBy(i => i.albumImage.title == "Lamp").ToArray();
@@ -278,5 +279,9 @@ public class AlbumTests
         PlayerLoop.RunFrames(5);
         AlbumListingSummaryItem row = Assert.Single(View<AlbumListingSummaryView>().GetComponentsInChildren<AlbumListingSummaryItem>());
         Assert.Equal(("Lamps for Wang", "Wang"), (row.texName.text, row.texCustomerName.text));
+        // Opened again from the summary and saved, the list keeps its note.
+        row.btnEdit.onClick.Invoke();
+        View<AlbumListingRecordsView>().btnSaveDocument.onClick.Invoke();
+        Assert.Equal("By Friday", AlbumView.albumListData.Single().mark);
     }
 }
