@@ -160,4 +160,16 @@ public class PlaneTests : System.IDisposable
     {
         Assert.Empty(BLL.Path.GetOffsetPath(new List<Vector2> { Vector2.one }, 2, 1));
     }
+
+    // A wall's corner cut that crosses its centre path past the first segment trims the path to
+    // start at the crossing, and gives the length cut off.
+    [Fact]
+    public void CutStartPastTheFirstSegmentKeepsThePathFromTheCrossing()
+    {
+        var path = new List<Vector2> { new Vector2(0, 0), new Vector2(10, 0), new Vector2(10, 10) };
+        float cut = 0;
+        BLL.Path.CutStart(new Vector2(5, 4), new Vector2(15, 4), ref path, ref cut);
+        Assert.Equal(14f, Round(cut));
+        Assert.Equal(new[] { (10f, 4f), (10f, 10f) }, path.Select(p => (Round(p.x), Round(p.y))));
+    }
 }
