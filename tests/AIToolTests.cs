@@ -163,6 +163,20 @@ public class AIToolTests
         UIMgr.Instance.GetUI("UIAIToolViewNew").transform.Find("closeBtn").GetComponent<Button>().onClick.Invoke();
     }
 
+    // An AI picture whose file the service no longer keeps is asked for anew by its name; refused,
+    // it is dropped, and the picture queued after it still loads.
+    [Fact]
+    public void APictureTheServiceNoLongerKeepsDoesNotHoldUpTheNext()
+    {
+        MainStage.Start(Fill).PutFile("next.png", new Texture2D(8, 4).EncodeToPNG());
+        RawImage next = new GameObject("next", typeof(RawImage)).GetComponent<RawImage>();
+        foreach (var (image, file, ai) in new[] { (new GameObject("gone", typeof(RawImage)), "gone.png", true), (next.gameObject, "next.png", false) })
+            image.AddComponent<ImageLoadVisible>().Add(CommFun.CommFuns.GetFileLoadOutPath(CommFun.CommFuns.GetCachePath(file)), CommFun.CommFuns.GetUrlForFileName(file), null, false, false, ai);
+        FclDesignTests.Until(() => next.texture != null);
+        Assert.Equal(8, next.texture.width);
+        if (UIMgr.Instance.IsOpen("AffirmFrameView")) AffirmFrameView.Instance.btnCancel.onClick.Invoke();
+    }
+
     static Transform Open()
     {
         UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnAITool.onClick.Invoke();
