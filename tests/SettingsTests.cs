@@ -14,12 +14,13 @@ public class SettingsTests
 {
     // The stone finish's thumbnail as an image the rows can show, a wardrobe scheme to design, and
     // the textures' root (60) with a class holding an oak texture, which the colour picker lists and
-    // the wood finish takes.
+    // the wood finish takes; and the other roots that the catalogues' permissions list.
     static void Fill(DesignService.Server service)
     {
         service.PutFile("stone.png", new Texture2D(16, 16).EncodeToPNG());
         FclDesignTests.Fill(service);
         service.Add("category", new { id = 60, name = "Textures", children = new[] { new { id = 61, name = "Woods", pid = 60 } } });
+        foreach (var (id, name) in new[] { (1, "Models"), (703, "Tiles"), (209, "Colour packages"), (484, "Style packages") }) service.Add("category", new { id, name });
         long oak = service.Add("component", new { name = "Oak", cid = 61, update_time = 1, thumbnail = "stone.png", storage_path = "stone.png" });
         service.Add("component", new { name = "木纹_亚光", cid = 112, remark = oak.ToString(), thumbnail = "stone.png", storage_path = "stone.zip" });
     }
@@ -111,6 +112,24 @@ public class SettingsTests
 
         Assert.True(tile.isOn);
         Assert.Equal((skin.ID, background), (SkinManage.Instance.currentSkinValue, ModelViewer.ActivateModelViewer.imageBJ.color));
+    }
+
+    // The catalogues' permissions: a class of the textures renamed, and the view closed unsaved, the
+    // class keeps its name.
+    [Fact]
+    public void AClassRenamedInThePermissionsAndNotSavedKeepsItsName()
+    {
+        CataloguePermissionView view = OpenSetting<CataloguePermissionView>(fun => fun.btnSetCategory);
+        PermissionCatalogItem Item(string name) => view.GetComponentsInChildren<PermissionCatalogItem>().Single(i => i.textName.text == name);
+        MainStage.Click(Item("Textures").togThis);
+        Item("Woods").btnRename.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        AmangInfoView rename = Object.FindObjectOfType<AmangInfoView>();
+        rename.inputInfo.text = "Oaks";
+        rename.btnConfirm.onClick.Invoke();
+        Assert.NotNull(Item("Oaks"));
+        view.btnClose.onClick.Invoke();
+        Assert.Equal("Woods", ConfigDataManger.Instance.GetCatalogueForID(61).GetName());
     }
 
     // The brand intro tab: two shop photos picked from the import folder are added, the intro typed
