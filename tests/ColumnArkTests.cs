@@ -15,8 +15,10 @@ public class ColumnArkTests
 {
     static void Fill(DesignService.Server s)
     {
+        // Both types are tagged long-hang area (长衣区), which a cabinet with an inside over 1200 mm high is.
+        object[] tags = { new { tag_id = 1, title = "长衣区", group_id = 1, group_title = "Areas" } };
         s.Add("category", new { id = 85, name = "整柜", children = new[] { new { id = 95, name = "衣柜", pid = 85,
-            children = new[] { new { id = 200, name = "单列", pid = 95 }, new { id = 201, name = "多列", pid = 95 } } } } });
+            children = new[] { new { id = 200, name = "单列", pid = 95, tags }, new { id = 201, name = "多列", pid = 95, tags } } } } });
         Parts(s);
     }
 
@@ -144,6 +146,26 @@ public class ColumnArkTests
             (225, 700, 112, 350), (225, 700, 112, 1050), (225, 700, 112, 1750) }, Doors(frame));
         Assert.Empty(errors);
         Close(ark);
+    }
+
+    // A cabinet saved as a new scheme keeps the tags that its save dialog shows for it.
+    [Fact]
+    public void ACabinetSavedAsANewSchemeKeepsTheTagsOfItsSaveDialog()
+    {
+        CoumnArkDesignCtl ark = Open();
+        New(ark, "单列");
+        Pick(ark, "Frames", "Frame");
+        ark.btnSaveAsScheme.onClick.Invoke();
+        PlayerLoop.RunFrames(1);
+        SaveColumnArkView save = UIMgr.Instance.GetUI("SaveColumnArkView").GetComponent<SaveColumnArkView>();
+        Assert.Equal(new[] { "长衣区" }, save.tagShowCtl.GetTags());
+        save.nameInput.text = "Long wardrobe";
+        save.btnConfirm.onClick.Invoke();
+        PlayerLoop.RunFrames(10);
+
+        BelraDor.BasicComponent saved = ConfigDataManger.Instance._localComponentDic.Values.Single(c => c.name == "Long wardrobe");
+        Close(ark);
+        Assert.Equal(new[] { "长衣区" }, saved.labels);
     }
 
     // The frame's doors: width, height and the centre's x and y in the frame, in mm, left to right and
