@@ -72,6 +72,21 @@ public class PlaneTests : System.IDisposable
         Close(editor);
     }
 
+    // A ceiling preset of one plain layer, stored with no moulding ("round"), applied to the room as
+    // the house editor applies it: the outline moved in by 150 mm becomes one area, framed by its
+    // four cut lines.
+    [Fact]
+    public void OnePlainLayerPresetGivesAnInsetAreaFramedByItsCutLines()
+    {
+        var preset = ZalreRen.JsonHelper.ConvertClass<CustomCombination.Rules.CustomCombinationDataOffset>("{\"belong_type\":3,\"offsetitem\":[{\"offset\":-150,\"type\":1}]}");
+        var plane = new CPlane();
+        Assert.True(CustomCombination.Rules.Apply(plane, preset, Room));
+        CPlaneCustomCutArea area = Assert.Single(plane.customs);
+        List<DOpenLine> lines = area.lines.Select(l => plane.ls.Single(c => c.cut_line_id == l.line_id).line).ToList();
+        Assert.Equal(4, lines.Count);
+        Assert.Equal(new Rect(150, 150, 1700, 700), Bounds(lines.SelectMany(l => new[] { l.start.ToVector2(), l.end.ToVector2() }).ToList()));
+    }
+
     // The custom-wall editor frames a hole with vertical cuts through its corners: other holes stop
     // such a cut, the framed hole does not.
     [Fact]
