@@ -67,6 +67,22 @@ public class CustomerTests
         Assert.Empty(errors);
     }
 
+    // A search that finds nobody, cleared with the search's clear button: every customer is listed
+    // again and the button hides.
+    [Fact]
+    public void AClearedSearchListsEveryCustomerAgain()
+    {
+        CustomerShowSchemeCtl tab = OpenTab();
+        tab.searchInput.text = "Zhou";
+        tab.searchInput.onEndEdit.Invoke("Zhou");
+        PlayerLoop.RunFrames(30);
+        Assert.DoesNotContain("Mr Wang", Shown(tab).Select(i => i.textName.text));
+        MainStage.Click(tab.btnCloseSearch);
+        PlayerLoop.RunFrames(30);
+        Assert.Contains("Mr Wang", Shown(tab).Select(i => i.textName.text));
+        Assert.False(tab.btnCloseSearch.gameObject.activeSelf);
+    }
+
     // The form, opened again for each customer (UIMgr makes it anew on each open): each save sends
     // one request, and a new customer after an edit is a new one.
     [Fact]
