@@ -91,6 +91,26 @@ public class CadTests
         ModelViewer.ActivateModelViewer.modelCtrl.Delete(narrow);
     }
 
+    // The sheets' titles in the DXF are on the title layer, as are the frame's info texts.
+    [Fact]
+    public void TheSheetsTitlesAreOnTheTitleLayer()
+    {
+        List<string> errors = Open();
+        ModelGroupCtl frame = FclDesignTests.AddCabinet(FCLDesignCrl.Instance);
+        DrawCADView view = Draw();
+        view.btnSaveCAD.onClick.Invoke();
+        string dxf = NativeManager.windowsSavePath;
+        FclDesignTests.Until(() => File.Exists(dxf));
+
+        var titles = DxfDocument.Load(dxf).Entities.OfType<Text>().Where(t => t.Value.Length > 3 && t.Value[1] == '-').ToList();
+        Assert.NotEmpty(titles);
+        Assert.All(titles, t => Assert.Equal("标题", t.Layer.Name));
+        Assert.Empty(errors);
+        view.btnClose.onClick.Invoke();
+        UIMgr.Instance.Close("HintInfoView");
+        ModelViewer.ActivateModelViewer.modelCtrl.Delete(frame);
+    }
+
     // The ruler settings' label colour opens the colour panel, where blue set on its RGB page and
     // confirmed is the labels' colour; the settings confirmed, the user's config keeps it and the
     // drawn rulers, each showing its length, take it.
