@@ -37,6 +37,24 @@ public class StartTests
         }
     }
 
+    // A drawing template that the service's configuration names but the service does not hold: its
+    // download fails, and the Loading stage goes on to Main without it.
+    [Fact]
+    public void AMissingDrawingTemplateDoesNotHoldTheLoadingStage()
+    {
+        var service = MainStage.PaidUserService();
+        service.AppConfig["dxf_template"] = DesignService.Server.FileHost + "template.dxf";
+        try
+        {
+            string output = RunHost(service.Start(), "600 --login 13800000000:secret1");
+            Assert.Contains("stage: Main,", output);
+        }
+        finally
+        {
+            service.Stop();
+        }
+    }
+
     // The README's command with a user given to the stand-in that the host starts: the user is
     // unpaid, so the login's pay check sends it to the pay page and the program stays at Login.
     [Fact]
