@@ -139,6 +139,28 @@ public class CadTests
         ModelViewer.ActivateModelViewer.modelCtrl.Delete(frame);
     }
 
+    // A cabinet with a door drawn: the top view's overall width ruler stands on the depth with the
+    // door (618, not the height), and the door's thickness is marked on its right and on its left,
+    // the cabinet being both the rightmost and the leftmost.
+    [Fact]
+    public void TheTopViewsRulersSpanTheDepthAndMarkTheDoorOnBothSides()
+    {
+        List<string> errors = Open();
+        FCLDesignCrl fcl = FCLDesignCrl.Instance;
+        ModelGroupCtl frame = FclDesignTests.AddCabinet(fcl);
+        FclDesignTests.Click(frame.boardDic[ModelClass.BoardDirection.左侧板][0]);
+        FclDesignTests.Pick(fcl, "Doors", "Door");
+        DrawCADView view = Draw();
+
+        List<DrawCAD.RulerLine> rulers = view.drawCadPage.cadUp.rulerLines;
+        Assert.Equal((1200, 618), (Mathf.RoundToInt(rulers[0].value), Mathf.RoundToInt(Mathf.Abs(rulers[0].Size.y))));
+        Assert.Equal(new[] { DrawCAD.DrawLineType.右内, DrawCAD.DrawLineType.左内 },
+            rulers.Where(r => r.drawType == DrawCAD.DrawType.引线标尺).Select(r => r.drawLineType));
+        Assert.Empty(errors);
+        view.btnClose.onClick.Invoke();
+        ModelViewer.ActivateModelViewer.modelCtrl.Delete(frame);
+    }
+
     static IEnumerable<string> Catalogue(DrawCADView view) =>
         view.catalogue_Two.transform.parent.GetComponentsInChildren<CatalogItem>(true)
             .Where(c => c.gameObject.activeSelf).Select(c => c.listNames[0].text);
