@@ -116,7 +116,7 @@ public class FclDesignTests
     [Fact]
     public void TheChoosersLocalTabListsTheDownloadedSchemesAlone()
     {
-        MainStage.Start(Fill).Add("component", new { name = "New wardrobe", cid = 87, update_time = 2, width = 1200, height = 2400, depth = 600,
+        MainStage.Start(FillWithEndShelf).Add("component", new { name = "New wardrobe", cid = 87, update_time = 2, width = 1200, height = 2400, depth = 600,
             storage_path = DesignService.Server.FileHost + "wardrobe.json", thumbnail = DesignService.Server.FileHost + "wardrobe.png" });
         // The chooser, opened from the home page, or shown again when the design that the class's
         // other tests open from it is closed, unsaved; the cloud tab lists both schemes of the size.
@@ -164,6 +164,31 @@ public class FclDesignTests
         ModelViewer.ActivateModelViewer.modelCtrl.Delete(cabinet);
     }
 
+    // A shelf whose left and right ends are 100 mm parts: its edit window, opened from its info
+    // window after the left end's toggle was turned on there for another such shelf, shows this
+    // shelf's own 100 mm left end, its toggle off and its field open to typing.
+    [Fact]
+    public void TheEditWindowShowsTheSpacingOfTheShelfItIsOpenedOn()
+    {
+        List<string> errors = Open();
+        FCLDesignCrl fcl = FCLDesignCrl.Instance;
+        ModelGroupCtl cabinet = AddCabinet(fcl);
+        EditableInfoWindow edit = fcl.modelInfoWindow.editableInfoWindow;
+        foreach (bool first in new[] { true, false })
+        {
+            Click(cabinet.boardDic[BoardDirection.左侧板][0]);
+            Pick(fcl, "Shelves", "End shelf");
+            ModelGroupCtl shelf = cabinet.GetMGCsForChildOnType(ComponentType.横板).Last();
+            Click(shelf.childMAMs[0]);
+            fcl.modelInfoWindow.btnEditMore.onClick.Invoke();
+            if (first) MainStage.Click(edit.togLeft);
+            else Assert.Equal((false, "100", true), (edit.togLeft.isOn, edit.leftInput.text, edit.leftInput.interactable));
+            edit.btnClose.onClick.Invoke();
+        }
+        Assert.Empty(errors);
+        ModelViewer.ActivateModelViewer.modelCtrl.Delete(cabinet);
+    }
+
     // A click in the 3D view on the middle of a board, with nothing selected before.
     internal static void Click(ModelAttrModifier board)
     {
@@ -181,6 +206,16 @@ public class FclDesignTests
     // file the scheme given, else an empty frame); the parts' catalogue, as the column cabinet
     // reads it, and the design's room.
     internal static void Fill(DesignService.Server s) => Fill(s, null);
+
+    // The class's own: the design's data and a shelf whose left and right ends are 100 mm parts.
+    static void FillWithEndShelf(DesignService.Server s)
+    {
+        Fill(s);
+        new Model(564, 18, 500, new { isStretch_Y = false, IsEditable = true })
+            .Board("板", Vector3.zero, new Vector3(-0.282f, -0.009f, 0), new Vector3(0.282f, 0.009f, 0.5f), true, false, true)
+            .Group("左", new Vector3(-0.232f, 0, 0), 100, 18, 500).Group("右", new Vector3(0.232f, 0, 0), 100, 18, 500)
+            .Give(s, 3107, "End shelf", 312, "横板");
+    }
 
     internal static void Fill(DesignService.Server s, FCL scheme)
     {
@@ -202,7 +237,7 @@ public class FclDesignTests
     // exceptions logged from there on.
     internal static List<string> Open()
     {
-        MainStage.Start(Fill);
+        MainStage.Start(FillWithEndShelf);
         Time.captureDeltaTime = 0.1f;
         if (!UIMgr.Instance.IsOpen("FCLDesignView"))
         {
