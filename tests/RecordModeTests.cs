@@ -40,14 +40,17 @@ public class WalkViewSkyTests
             Transform eye = editor.GetComponent<Camera>().transform;
             Vector3 before = eye.position;
             GameObject events = ModelViewer.ActivateModelViewer.cameraEvents.gameObject;
-            // A drag up the screen, in five moves, with the left (-1) or right (-2) button.
-            void Drag(int pointer, float up)
+            // A drag up the screen, in five moves (or those given), with the left (-1) or right (-2) button.
+            void Drag(int pointer, float up, int moves = 5)
             {
                 Vector2 at = new Vector2(Screen.width / 2f, Screen.height / 2f);
                 Send(events, at, ExecuteEvents.pointerDownHandler, pointer);
-                for (int i = 1; i <= 5; i++) Send(events, at + new Vector2(0, up * i / 5), ExecuteEvents.dragHandler, pointer);
+                for (int i = 1; i <= moves; i++) Send(events, at + new Vector2(0, up * i / moves), ExecuteEvents.dragHandler, pointer);
                 Send(events, at + new Vector2(0, up), ExecuteEvents.pointerUpHandler, pointer);
             }
+            // The first step of the walk, a short drag of two moves, keeps the eye where it was.
+            Drag(-1, 40, 2);
+            Assert.Equal(before.y, eye.position.y, 2);
             Drag(-1, 200);
             // The step went on over the floor, the eye as high as before.
             Assert.True(new Vector2(eye.position.x - before.x, eye.position.z - before.z).magnitude > 0.1f);
