@@ -43,7 +43,7 @@ public class DrawAllTop : DrawCADBase
     private void DrawArkRulerRect()
     {
         List<Vector3> tempVectors = new List<UnityEngine.Vector3>();
-        Vector3 minP = Vector3.zero, maxP = Vector3.zero, modelPos = Vector3.zero;
+        Vector3 minP = Vector3.zero, maxP = Vector3.zero;
         foreach (ModelGroupCtl target in fclPage.mgcs)
         {
             tempVectors = target.GetMinAndMaxPoint();
@@ -51,7 +51,6 @@ public class DrawAllTop : DrawCADBase
             maxP = drawCADPage.originPoint.InverseTransformPoint(tempVectors[1]);
             tempVectors = FCLComm.GetMiniAndMaxPoint(minP, maxP);
 
-            modelPos =drawCADPage.originPoint.InverseTransformPoint(target.GetPositon())*1000;
             RulerLine rulerLine = new RulerLine();
             rulerLine.minPoint = new Vector2(tempVectors[0].x, tempVectors[0].z) * 1000;
             rulerLine.maxPoint = new Vector2(tempVectors[1].x, tempVectors[1].z) * 1000;
