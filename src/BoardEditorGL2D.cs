@@ -545,10 +545,11 @@ public class BoardEditorGL2D : EditorGL2D
         DrawPolygonLine(ponits, order, 1);
 
         // Null or empty inner lists are left out of the bounds, as the loop below skips them.
-        var mintempalllistx = list.Where(v => v != null && v.Count > 0).Select(v => v.Min(vv => vv.x)).DefaultIfEmpty(0f).Min();
-        var maxtempalllistx = list.Where(v => v != null && v.Count > 0).Select(v => v.Max(vv => vv.x)).DefaultIfEmpty(0f).Max();
-        var mintempalllisty = list.Where(v => v != null && v.Count > 0).Select(v => v.Min(vv => vv.y)).DefaultIfEmpty(0f).Min();
-        var maxtempalllisty = list.Where(v => v != null && v.Count > 0).Select(v => v.Max(vv => vv.y)).DefaultIfEmpty(0f).Max();
+        var rings = list.Where(v => v != null && v.Count > 0).ToList();
+        var mintempalllistx = rings.Select(v => v.Min(vv => vv.x)).DefaultIfEmpty(0f).Min();
+        var maxtempalllistx = rings.Select(v => v.Max(vv => vv.x)).DefaultIfEmpty(0f).Max();
+        var mintempalllisty = rings.Select(v => v.Min(vv => vv.y)).DefaultIfEmpty(0f).Min();
+        var maxtempalllisty = rings.Select(v => v.Max(vv => vv.y)).DefaultIfEmpty(0f).Max();
 
         var minallx = ponits.Min(v => v.x);
         var maxallx = ponits.Max(v => v.x);
