@@ -91,7 +91,7 @@ public partial class FCLDesignCrl : MonoBehaviour,IAIScene
             SetFullTool(false);
             itween = canvasGroup.DOFade(1, 1).OnComplete(() =>
             {
-                UIDesignCtl.Instance.SetShow(false);
+                UIDesignCtl.Instance.SetShow(true);
                 if (ARManager.Instance.isAR)
                 {
                     ARManager.Instance.SetAllPlanesActive(true);
