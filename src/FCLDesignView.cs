@@ -57,13 +57,14 @@ public class FCLDesignView : UIBase
     void AutoGroup(List<ModelGroupCtl> arks)
     {
         Dictionary<int, DrawCAD.FullFCL> fcls = FCLComm.DetachArk(arks);
+        long nextID = long.Parse(CommFuns.GetTimeStampForDateTime(DateTime.Now).ToString());
         foreach(var kv in fcls)
         {
             // An ID already held by one member is reused, so a set that is partly grouped keeps
             // it. Only when none of its members has one is a new timestamp-based ID made.
             long? gID = GetGroupID(kv.Value.mgcs);
             if (gID == null)
-                gID = long.Parse(CommFuns.GetTimeStampForDateTime(DateTime.Now).ToString());
+                gID = nextID++;
             // 每一个ark都应该是一个独立的组
             foreach (var mgc in kv.Value.mgcs)
             {
