@@ -163,9 +163,9 @@ public class FCLProfessionalCtl : MonoBehaviour
         if (roomScheme != null)
         {
             Catalogue catalog = CurrFirstCatalogue;
-            // The indexer throws if a direction is missing. InitInfo always adds Left, Right and
-            // Back, so only Front can be absent, which happens when its toggle is off.
-            bool f = roomScheme.fclScheme[Scheme.SchemeDirection.Front].listRect.Count > 0;
+            // InitInfo always adds Left, Right and Back, so only Front can be absent, which
+            // happens when its toggle is off; it then counts as no wall.
+            bool f = roomScheme.fclScheme.ContainsKey(Scheme.SchemeDirection.Front) && roomScheme.fclScheme[Scheme.SchemeDirection.Front].listRect.Count > 0;
             bool b = roomScheme.fclScheme[Scheme.SchemeDirection.Back].listRect.Count > 0;
             bool l = roomScheme.fclScheme[Scheme.SchemeDirection.Left].listRect.Count > 0;
             bool r = roomScheme.fclScheme[Scheme.SchemeDirection.Right].listRect.Count > 0;
