@@ -197,11 +197,11 @@ namespace GLDraw
                 len = Mathf.RoundToInt(ori_len_all);
             }
 
-            // The minimum of 500 is applied after the wall-length cap, so on a wall shorter than
-            // 500 the length exceeds the wall and dis can go negative.
+            // The minimum of 500 is applied after the wall-length cap and never exceeds the wall
+            // length.
             if (len < 500)
             {
-                len = 500;
+                len = Mathf.Min(500, Mathf.RoundToInt(ori_len_all));
             }
             if (dis < cut_len_start)
             {
