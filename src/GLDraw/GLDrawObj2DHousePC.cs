@@ -324,10 +324,10 @@ namespace GLDraw
                 return;
             }
 
-            // Assigns the snapshot list itself, so after a revert data.lens and old_lens are the
-            // same object and later length edits also alter the snapshot. Depths (ws) are not
+            // Assigns a copy of the snapshot list, so later length edits do not alter the
+            // snapshot. Depths (ws) are not
             // reverted.
-            data.lens = old_lens;
+            data.lens = old_lens == null ? null : new List<int>(old_lens);
             data.forward_type = old_forward_type;
             data.b_s_to_e = old_b_s_to_e;
         }
