@@ -489,9 +489,9 @@ namespace GLDraw
         public override void RotateBegin()
         {
             base.RotateBegin();
-            // Unlike MoveTransformBegin, this keeps the full width of the box, not the shorter
-            // side.
-            old_maxw = max_w_mm;
+            // Like MoveTransformBegin, this keeps only the shorter side of the box as the strip
+            // width.
+            old_maxw = Mathf.Min(max_w_mm, max_h_mm);
         }
 
 
