@@ -1162,8 +1162,8 @@ namespace GLDraw
                                         // When the hit is the first wall in the chain, this wall
                                         // itself is one of the walls at that junction. More than
                                         // one wall there means the junction is shared and the wall
-                                        // is kept as it is. Further along the chain, any other
-                                        // wall at the junction is enough to keep it.
+                                        // is kept as it is. Further along the chain, the
+                                        // previous chain wall is there too, so the same holds.
                                         if (ls.Count > 1)
                                         {
                                             b_need_del = false;
@@ -1183,7 +1183,7 @@ namespace GLDraw
                                 }
                                 else
                                 {
-                                    if (ls.Count > 0)
+                                    if (ls.Count > 1)
                                     {
                                         b_need_del = false;
                                     }
