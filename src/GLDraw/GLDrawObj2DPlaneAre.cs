@@ -1552,7 +1552,7 @@ namespace GLDraw
                 return false;
             }
             mng.SetCustomLightEdgeBarRange(v);
-
+            InitLinesMng();
             return true;
         }
 
