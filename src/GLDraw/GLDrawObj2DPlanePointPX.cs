@@ -140,7 +140,7 @@ namespace GLDraw
         /// <summary>
         /// Each line end that equals the current point, by GeometryHelper.CheckEqual, moves to
         /// v_mm. A line whose both ends equal the point has both ends moved. Unlike the cut
-        /// variant, the finish is not updated, point is not reassigned, and the method returns true
+        /// variant, the finish is not updated; point is reassigned to v_mm, and the method returns true
         /// even if nothing matched.
         /// </summary>
         public bool Move(Vector2 v_mm)
@@ -162,6 +162,8 @@ namespace GLDraw
                 }
 
             }
+            point = v_mm;
+            InitInfo();
             return true;
         }
         public bool ChangeChamferingType(ChamferingType t)
