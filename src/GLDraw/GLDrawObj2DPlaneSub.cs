@@ -39,7 +39,7 @@ namespace GLDraw
                 var tmp = x.mng.GetTemplateOuts3();
                 if (tmp == null || tmp.Count == 0)
                     continue;
-                var temp = GetBelongKit();
+                var temp = x.GetBelongKit();
                 if (temp == null)
                     continue;
                 var v = temp.Vector3ToVector2(tmp);
@@ -50,7 +50,7 @@ namespace GLDraw
             }
             if (pts.Count == 0)
                 return null;
-            // Each item's outline is converted with this object's owning kit, not the item's own.
+            // Each item's outline is converted with the item's own owning kit.
             // Coordinates are divided by 1000 for metres, so a centre at 2500 becomes 2.5.
             var pt = GeometryHelper.GetCenter(pts) / 1000f; // m
             pts.Clear();
@@ -71,9 +71,9 @@ namespace GLDraw
                 var tmp = x.mng.GetTemplateOuts3();
                 if (tmp == null || tmp.Count == 0)
                     continue;
-                // Conversion uses this object's owning kit for every item, as in the centre
+                // Conversion uses each item's own owning kit, as in the centre
                 // calculation.
-                var temp = GetBelongKit();
+                var temp = x.GetBelongKit();
                 if (temp == null)
                     continue;
                 var v = temp.Vector3ToVector2(tmp);
