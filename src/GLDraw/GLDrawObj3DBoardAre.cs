@@ -177,9 +177,9 @@ namespace GLDraw
 
                         Vector3 dir_g0 = Vector3.zero;
                         Vector3 dir_g1 = Vector3.zero;
-                        // Guide points for the end caps. Note that i is the ring index, not a
-                        // vertex index.
-                        if (i == 0 || i == ll.Count - 1)
+                        // Guide points for the end caps. The path is closed, so both caps sit on
+                        // the seam and take the seam neighbours as guides.
+                        if (ll.Count >= 3)
                         {
                             dir_g0 = (ll[ll.Count - 2]);
                             dir_g1 = (ll[1]);
