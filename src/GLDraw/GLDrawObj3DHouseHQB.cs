@@ -397,7 +397,7 @@ namespace GLDraw
                 {
                     continue;
                 }
-                if (Physics.Raycast(lookpoint, fangxiang[i].normalized, out ret, 1000))
+                if (Physics.Raycast(lookpoint, -fangxiang[i].normalized, out ret, 1000))
                 {
                     var dis = ret.distance;
                     // A hit closer than the minimum means an obstruction too near to frame the
