@@ -674,10 +674,10 @@ namespace GLDraw
                 // dir is oriented, this leaves a handful of the 18.
                 if (GeometryHelper.Angle(list[i], forward) < 46f)
                 {
-                    // The ray measures free space from the centre along the candidate, up to 1000
-                    // units. A candidate with no hit is skipped entirely, so open directions never
-                    // win.
-                    if (Physics.Raycast(lookpoint, list[i].normalized, out RaycastHit rh, 1000))
+                    // The ray measures free space from the centre back along the candidate, toward
+                    // the camera side, up to 1000 units. A candidate with no hit is skipped
+                    // entirely, so open directions never win.
+                    if (Physics.Raycast(lookpoint, -list[i].normalized, out RaycastHit rh, 1000))
                     {
                         float dis = rh.distance;
                         // A hit closer than mindis is treated as too cramped for the view.
