@@ -649,9 +649,11 @@ namespace GLDraw
                 }
             }
 
-            // vs and outline end up as the same list instance. Changing one changes the other.
+            // The outline runs pp1, p2, then the cap from p3 to p4, and closes back at pp1.
             vs = tvs;
-            outline = tvs;
+            outline = new List<Vector2>() {pp1, p2};
+            outline.AddRange(tvs.Skip(4));
+            outline.Add(pp1);
         }
 
         /// <summary>
