@@ -463,10 +463,10 @@ namespace GLDraw
             var thick_line6 = AddPathLine2D(new List<Vector2>() { p2, p22 });
             var thick_line7 = AddPathLine2D(new List<Vector2>() { p3, p33 });
             var thick_line8 = AddPathLine2D(new List<Vector2>() { p4, p44 });
-            // Solid lines 9 and 10 join opposite end-frame corners after the inward offset. p111
-            // goes with p333, and p222 goes with p444.
-            var thick_line9 = AddPathLine2D(new List<Vector2>() { p111, p333 });
-            var thick_line10 = AddPathLine2D(new List<Vector2>() { p222, p444 });
+            // Solid lines 9 and 10 join the end-frame corners on the same side after the inward
+            // offset. p111 goes with p444, and p222 goes with p333.
+            var thick_line9 = AddPathLine2D(new List<Vector2>() { p111, p444 });
+            var thick_line10 = AddPathLine2D(new List<Vector2>() { p222, p333 });
 
             // 应用曲线效果
             ApplyCurve(lines);
