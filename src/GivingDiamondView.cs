@@ -52,8 +52,9 @@ public class GivingDiamondView : UIBase
     /// </summary>
     private void Confirm()
     {
-        // This throws if the field is empty. Clamping only runs after the value changes.
-        int amount = int.Parse(inputGivingAmount.text);
+        // An empty field gifts nothing. Clamping only runs after the value changes.
+        int amount;
+        if (!int.TryParse(inputGivingAmount.text, out amount)) return;
         CallBack?.Invoke(amount);
         Close();
     }
