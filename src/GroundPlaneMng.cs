@@ -23,8 +23,9 @@ public class GroundPlaneMng : PlaneMng
         {
             ClearChildMng();
         }
-        // Unlike the ceiling manager, Init does not call OnUpdateFinish here.
+        // As in the ceiling manager, Init calls OnUpdateFinish here.
         InitKit();
+        OnUpdateFinish();
     }
     void InitKit()
     {
