@@ -37,6 +37,10 @@ public class GuideFCLSelectEvent : MonoBehaviour
     {
         // Deactivating before the callback leaves this panel hidden even if the callback opens the
         // next step right away.
+        if (ModelViewer.ActivateModelViewer != null)
+        {
+            ModelViewer.ActivateModelViewer.modelCtrl.selectMgr.Evt_OnChangeSelecteds -= ClickEvt;
+        }
         if (gameObject != null)
         {
             gameObject.SetActive(false);
