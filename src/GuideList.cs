@@ -117,7 +117,7 @@ public class GuideSelectEvent
                                     _wTran = editorView.GuideHouse_Get_NewWallMng_Right()?.transform;
                                     break;
                             }
-                            if (componentType != 0)
+                            if (componentType != 0 && _wTran != null)
                             {
                                 var _g = _wTran.GetComponentsInChildren<ModelGroupCtl>();
                                 if (_g.Length > 0)
