@@ -454,6 +454,7 @@ public class GuideManager : SingletonMono<GuideManager>
                 }
                 else
                 {
+                    guideTriggerState = null;
                     GuideFail();
                 }
             }
@@ -728,9 +729,8 @@ public class GuideManager : SingletonMono<GuideManager>
         SingletonMono<SpeechTextManger>.Instance.Stop();
         _currGuideLists = null;
         _currGuideStep = null;
-        // Stopping by name only affects coroutines started with a string, and StartGuide is
-        // started by IEnumerator here.
-        StopCoroutine("StartGuide");
+        // Stops every step coroutine, including any still waiting for its view.
+        StopAllCoroutines();
         UIMgr.Instance.Close("NoviceGuideView");
     }
 }
