@@ -125,8 +125,8 @@ public class GuideMask : MonoBehaviour
     Tweener tweener;
     /// <summary>
     /// Re-applies the step's rect every frame so the frame follows a target that moves or re-lays
-    /// out. The point and Transform overloads leave guideStep unchanged, so a step set earlier
-    /// keeps overwriting their rect here.
+    /// out. The point and Transform overloads clear guideStep, so their rect is not overwritten
+    /// here.
     /// </summary>
     public void Update()
     {
@@ -195,6 +195,7 @@ public class GuideMask : MonoBehaviour
         {
             return;
         }
+        guideStep = null;
         OnClick = _OnClick;
         _rectTrans.gameObject.SetActive(false);
         if (rectLine != null) rectLine.gameObject.SetActive(false);
@@ -232,6 +233,7 @@ public class GuideMask : MonoBehaviour
         {
             return;
         }
+        guideStep = null;
         OnClick = _OnClick;
         _rectTrans.gameObject.SetActive(false);
         if (rectLine != null) rectLine.gameObject.SetActive(false);
