@@ -99,6 +99,7 @@ public class GuideStyleBase : MonoBehaviour
             LayoutRebuilder.ForceRebuildLayoutImmediate(guideContent.rectTransform);
             LayoutRebuilder.ForceRebuildLayoutImmediate(guideContent.transform.parent as RectTransform);
         }
+        if (btnNext != null) btnNext.gameObject.SetActive(true);
         if (!string.IsNullOrEmpty(currGuideStep.GetDataPath))
         {
             if (playerCtl != null)
