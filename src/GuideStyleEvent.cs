@@ -201,20 +201,20 @@ public class GuideStyleEvent : MonoBehaviour
                     }
                     break;
                 case (int)OperationType.Xrotate:
-                    // localEulerAngles wraps at 0/360, so a small turn across zero shows up as a
-                    // difference near 360 and passes at once.
+                    // localEulerAngles wraps at 0/360, so the difference is taken as the shortest
+                    // angle between the two values.
                     vOriGuide = tran.localEulerAngles;
-                    if (Mathf.Abs(vOriGuide.x - initV3Value.Value.x) > currGuideStep.stateEvent.value)
+                    if (Mathf.Abs(Mathf.DeltaAngle(initV3Value.Value.x, vOriGuide.x)) > currGuideStep.stateEvent.value)
                         isOK = true;
                     break;
                 case (int)OperationType.Yrotate:
                     vOriGuide = tran.localEulerAngles;
-                    if (Mathf.Abs(vOriGuide.y - initV3Value.Value.y) > currGuideStep.stateEvent.value)
+                    if (Mathf.Abs(Mathf.DeltaAngle(initV3Value.Value.y, vOriGuide.y)) > currGuideStep.stateEvent.value)
                         isOK = true;
                     break;
                 case (int)OperationType.Zrotate:
                     vOriGuide = tran.localEulerAngles;
-                    if (Mathf.Abs(vOriGuide.z - initV3Value.Value.z) > currGuideStep.stateEvent.value)
+                    if (Mathf.Abs(Mathf.DeltaAngle(initV3Value.Value.z, vOriGuide.z)) > currGuideStep.stateEvent.value)
                         isOK = true;
                     break;
                 case (int)OperationType.zoom:
