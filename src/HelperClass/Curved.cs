@@ -393,6 +393,10 @@ namespace HelperClass
             {
                 //点到原来的线段的距离
                 float old_dis = GeometryHelper.GetPlaneToPointDestance(w_plane_right.normalized, old_start_m, v_m);
+                if (GeometryHelper.Angle(w_plane_right, (v_m - old_start_m).normalized) > 90f)
+                {
+                    old_dis = -old_dis;
+                }
 
                 //在原来的弯曲线段找点，方向，延伸方向的方向
                 Vector3 path_point = Vector3.zero;
