@@ -472,6 +472,10 @@ ref List<Vector3> vs, ref List<int> ts, ref List<Vector2> uvs, float check)
             // Original vertices come first so old indices stay valid; midpoints are appended after
             // them.
             vs.AddRange(old_vs);
+            for (int j = 0; j < old_vs.Count; j++)
+            {
+                uvs.Add(old_uvs != null && old_uvs.Count > j ? old_uvs[j] : Vector2.zero);
+            }
             for (int i = 0; i < old_ts.Count; i += 3)
             {
                 Vector2 v1 = Vector3.zero;
@@ -522,6 +526,10 @@ ref List<Vector3> vs, ref List<int> ts, ref List<Vector2> uvs, float check)
                 return;
             }
             vs.AddRange(old_vs);
+            for (int j = 0; j < old_vs.Count; j++)
+            {
+                uvs.Add(old_uvs != null && old_uvs.Count > j ? old_uvs[j] : Vector2.zero);
+            }
             for (int i = 0; i < old_ts.Count; i += 3)
             {
                 Vector3 v1 = Vector3.zero;
