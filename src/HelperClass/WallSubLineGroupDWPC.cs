@@ -199,12 +199,12 @@ namespace HelperClass
         public List<WallSubLine> FindUseLines()
         {
             List<WallSubLine> kls = new List<WallSubLine>();
-            if (ls == null)
+            if (ls == null || first_index < 0 || last_index < 0)
             {
                 return kls;
             }
-            // If InitPoints stopped before finding indices, both stay -1 and this loop reads
-            // ls[-1] unless ls is null.
+            // If InitPoints stopped before finding indices, both stay -1 and no lines are
+            // returned.
             for (int i = first_index; i <= last_index; i++)
             {
                 WallSubLine w = ls[i];
