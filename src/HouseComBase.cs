@@ -227,11 +227,18 @@ public class HouseComBase : ComMngBase
                     /// 两个都是没有信息的
                     return null;
                 }
+                else if (downRoom.info == null)
+                {
+                    return upRoom;
+                }
+                else if (upRoom.info == null)
+                {
+                    return downRoom;
+                }
                 else
                 {
                     // When both sides have a room, the larger area wins and a tie goes to the up
-                    // room. This line assumes both infos are set once the both-null check has
-                    // passed.
+                    // room. Both infos are set once the checks above have passed.
                     if (downRoom.info.area > upRoom.info.area)
                     {
                         return downRoom;
