@@ -638,7 +638,10 @@ public partial class HouseEditorControl3D : EditorControl3D  // 编辑器控制�
     {
         List<GLDraw.GLDrawObj3D> c = GetLastCurentChoose();
         if (c == null || c.Count != 1)
+        {
+            SetState(Scene3DState.free);
             return;
+        }
         GLDraw.GLDrawObj3DHouseModel m = c[0] as GLDraw.GLDrawObj3DHouseModel;
         MoveModelDragUp(m);
         // Data is marked changed after the drop settles, and only then does the state return to
