@@ -403,9 +403,13 @@ public partial class HouseEditorControlMng : EditorControlMng
             return;
         }
 
-        // eee_cg is read without a null check. Every branch below, including the door/window
-        // conditions, dereferences it.
+        // Every branch below except the model branch, including the door/window conditions,
+        // dereferences eee_cg, so a missing catalogue ends the call for those targets.
         Config.Catalogue eee_cg = ConfigDataManger.Instance.GetCatalogueForID(compontentConfig.cid);
+        if (eee_cg == null && !(first is GLDraw.GLDrawObj3DHouseModel))
+        {
+            return;
+        }
 
         if (first is GLDraw.GLDrawObj3DHouseMesh)
         {
