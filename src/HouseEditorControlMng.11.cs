@@ -500,7 +500,7 @@ public partial class HouseEditorControlMng : EditorControlMng
             }
             else
             {
-                plane_pos = hitpos;
+                plane_pos = hitpos.Value * 1000;
             }
             Vector3 cross = Vector3.zero;
             if (GeometryHelper.CalPlaneLineIntersectPoint(Vector3.up, plane_pos.Value, point_world, eyePos, ref cross))
