@@ -459,15 +459,16 @@ public partial class HouseEditorControlMng : EditorControlMng
             if (bound != null)
             {
                 // Applying the anchor a bound already has clears it to 0,0, so a second pick of
-                // the same anchor toggles it off. Once cleared, the zeros carry on to every later
-                // bound in the list.
+                // the same anchor toggles it off. Each bound is checked on its own.
+                int cur_left_right = anchor_left_right;
+                int cur_forward_back = anchor_forward_back;
                 if (bound.anchor_left_right == anchor_left_right && bound.anchor_forward_back == anchor_forward_back)
                 {
-                    anchor_left_right = 0;
-                    anchor_forward_back = 0;
+                    cur_left_right = 0;
+                    cur_forward_back = 0;
                 }
-                bound.SetAnchorLeftRight(anchor_left_right);
-                bound.SetAnchorForwardBack(anchor_forward_back);
+                bound.SetAnchorLeftRight(cur_left_right);
+                bound.SetAnchorForwardBack(cur_forward_back);
             }
         }
         // This fires even when no entry was a GLDrawObj2DHouseBound.
