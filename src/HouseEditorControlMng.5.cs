@@ -287,7 +287,7 @@ public partial class HouseEditorControlMng : EditorControlMng
                 if (vb)  {  delok = true;  }
                 else { SceneInterfaceFunHelper.UI.AlertText(130, 2f); }
             }
-            if (delok) {  OnChangeData(true, false, b_ok_model);  return;  }
+            if (delok || b_ok_model) {  OnChangeData(delok, false, b_ok_model);  return;  }
         }
         else if (obj2 is GLDrawObj2DHouseModel)//实体
         {
