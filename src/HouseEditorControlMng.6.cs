@@ -890,8 +890,8 @@ public partial class HouseEditorControlMng : EditorControlMng
         }
 
         List<ModelAttrModifier> mams = model.GetCanPlateEditor();
-        // Only the first modifier is edited. An empty non-null list would throw here.
-        ModelAttrModifier targetMAM = mams == null ? null : mams[0];
+        // Only the first modifier is edited. A null or empty list leaves nothing to edit.
+        ModelAttrModifier targetMAM = mams == null || mams.Count == 0 ? null : mams[0];
         if (targetMAM == null)
         {
             return;
