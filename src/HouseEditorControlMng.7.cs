@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Rendering;
@@ -17,7 +18,7 @@ public partial class HouseEditorControlMng : EditorControlMng
 
         // Only the first editable modifier is opened; a null or empty result stops the editor from
         // opening.
-        ModelAttrModifier targetMAM = model.GetCanPlateEditor()?[0];
+        ModelAttrModifier targetMAM = model.GetCanPlateEditor()?.FirstOrDefault();
         if (targetMAM == null)
             return;
 
@@ -693,8 +694,8 @@ public partial class HouseEditorControlMng : EditorControlMng
 
     /// <summary>
     /// Walks up the owner chain, inserting at the front so ks ends up ordered from the outermost
-    /// straight kit inward. The recursion starts at the owner's owner, so the level just above
-    /// parentm is never tested.
+    /// straight kit inward. The recursion continues from parentm, so every level of the chain is
+    /// tested.
     /// </summary>
     static void FindParentKitStraights(NewMngBase m, ref List<NewPlaneMeshKitStraight> ks)
     {
@@ -709,7 +710,7 @@ public partial class HouseEditorControlMng : EditorControlMng
         if (k_straight != null)
             ks.Insert(0, k_straight);
 
-        FindParentKitStraights(parentm.GetBelong<NewMngBase>(), ref ks);
+        FindParentKitStraights(parentm, ref ks);
     }
 
     /// <summary>
