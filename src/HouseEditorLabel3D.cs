@@ -23,6 +23,7 @@ public class HouseEditorLabel3D : EditorLabel3D
     /// </summary>
     private List<UILableInputSize3D> lables_choose_model_dis_pool { get; set; }
     public List<UILableInputSize3D> labels_choose_model_dis { get; private set; }
+    private bool labels_choose_model_dis_interactable;
 
     public List<List<Vector3>> lable_lines { get; private set; }
 
@@ -315,7 +316,7 @@ public class HouseEditorLabel3D : EditorLabel3D
             return;
         }
 
-        if (gobj.b_change == false && labels_choose_model_dis.Count != 0)
+        if (gobj.b_change == false && labels_choose_model_dis.Count != 0 && labels_choose_model_dis_interactable == baseInt)
         {
             return;
         }
@@ -325,6 +326,7 @@ public class HouseEditorLabel3D : EditorLabel3D
         // Clears the change flag so the next check reuses these labels until the model changes
         // again.
         gobj.SetIsChange(false);
+        labels_choose_model_dis_interactable = baseInt;
 
         int start_height = conmng.mng.GetLayerStartHeight();
         int layer_height = conmng.mng.GetLayerHeight();
