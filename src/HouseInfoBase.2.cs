@@ -573,7 +573,8 @@ public class CustomCloseLineInfo : CustomLineInfo
         }
         start_offset = Mathf.Min(o, min);
         d_offset = min - o;
-        // Zero also sets reversal. Nothing in this class sets the flag back to false.
+        // Zero also sets reversal. A positive difference clears it.
+        b_path_need_everse = false;
         if (d_offset <= 0)
         {
             b_path_need_everse = true;
@@ -874,6 +875,7 @@ public class CustomCloseLineInfo : CustomLineInfo
         }
         start_offset = Mathf.Min(o, min);
         d_offset = min - o;
+        b_path_need_everse = false;
         if (d_offset <= 0)
         {
             b_path_need_everse = true;
