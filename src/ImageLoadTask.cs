@@ -19,6 +19,7 @@ public class ImageLoadTask : MonoBehaviour
 
     private UnityWebRequest www;
     private bool isLoading = false;
+    private ImageLoadVisible smallRetried;
     public void Awake()
     {
         Instance = this;
@@ -83,10 +84,12 @@ public class ImageLoadTask : MonoBehaviour
     void ShowImage(ImageLoadVisible value, Texture2D tex)
     {
         // Decoded data under 64 bytes counts as a bad cache file: the file is deleted and the
-        // entry stays at the head, so the next tick loads it again, this time from the network.
-        if(tex != null && tex.GetRawTextureData().Length < 64)
+        // entry stays at the head, so the next tick loads it again, this time from the network;
+        // the result of that single retry is shown whatever its size.
+        if(tex != null && tex.GetRawTextureData().Length < 64 && smallRetried != value)
         {
             Debug.Log("该数据字节数小于64，默认为资源错误，重新下载！");
+            smallRetried = value;
             CommFuns.DeleteFile(value.path);
             isLoading = false;
             return;
