@@ -307,6 +307,11 @@ public class ImportMaterialView : UIBase
             rawImage.texture = null;
             ActivateModelViewer.ModelCamera.targetTexture = null;
             ActivateModelViewer.bjCamera.targetTexture = null;
+            if (currRT != null)
+            {
+                currRT.Release();
+                UnityEngine.Object.Destroy(currRT);
+            }
             currRT = null;
         }
     }
@@ -591,6 +596,7 @@ public class ImportMaterialView : UIBase
                 Vector2 size = ConvertSizeForRatio(new Vector2(texMaterial.width, texMaterial.height), 256);
                 TextureScale.BilinearScaleTexture(ref texMaterial, Mathf.RoundToInt(size.x), Mathf.RoundToInt(size.y));//缩略图不需要这么大
                 byte[] bytesThumbnail = texMaterial.EncodeToPNG();
+                texMaterial.LoadImage(bytes);
 
                 byte[] norByte = null;
                 if (texNor != null)
@@ -614,6 +620,10 @@ public class ImportMaterialView : UIBase
                         string pathUrl = CommFuns.GetFileLoadOutPath(CommFuns.GetComponentPath(updateInfo));
                         string thumUrl = CommFuns.GetFileLoadOutPath(CommFuns.GetComponentThumbnailPath(updateInfo));
 
+                        if (norByte != null && !string.IsNullOrEmpty(updateInfo.GetNormalPath()))
+                        {
+                            CommFuns.SaveFile(CommFuns.GetFileLoadOutPath(updateInfo.GetNormalPath()), norByte);
+                        }
                         //替换原始文件
                         CommFuns.SaveFile(pathUrl, bytes);
                         CommFuns.SaveFile(thumUrl, bytesThumbnail);
@@ -665,6 +675,7 @@ public class ImportMaterialView : UIBase
             Vector2 size = ConvertSizeForRatio(new Vector2(texMaterial.width, texMaterial.height), 256);
             TextureScale.BilinearScaleTexture(ref texMaterial, Mathf.RoundToInt(size.x), Mathf.RoundToInt(size.y));//缩略图不需要这么大
             byte[] bytesThumbnail = texMaterial.EncodeToPNG();
+            texMaterial.LoadImage(bytesPath);
 
             byte[] bytesNor = null;
             if (texNor != null)
