@@ -191,14 +191,15 @@ public class ImportMuiMaterialView : UIBase
 
 
     /// <summary>
-    /// Only the view is destroyed here. The same tileData object is shared with materialItems, and
-    /// Save builds its list from materialItems.
+    /// The view is destroyed and the item is removed from materialItems. The same tileData object is
+    /// shared with materialItems, and Save builds its list from materialItems.
     /// </summary>
     void Delete(ImportMaterialItem imi)
     {
         if (currTileData.Contains(imi.tileData))
         {
             currTileData.Remove(imi.tileData);
+            materialItems.Remove(imi);
             DestroyImmediate(imi.gameObject);
         }
     }
@@ -445,12 +446,13 @@ public class ImportMuiMaterialView : UIBase
                 basicComponent.thumbnail = "Component/" + basicComponent.id.ToString() + "_Thumbnail.png";
                 basicComponent.storage_path = "Component/" + basicComponent.id.ToString() + "_Path.json";
 
-                // This scales texMaterial itself, which is the texture shared with the selected
-                // tile, so the tile is also reduced to thumbnail size.
+                // BilinearScaleTexture hands back a new texture through the local, so texMaterial
+                // and the selected tile keep their own size.
                 Vector2 size = ConvertSizeForRatio(new Vector2(texMaterial.width, texMaterial.height), 256);
 
-                TextureScale.BilinearScaleTexture(ref texMaterial, Mathf.RoundToInt(size.x), Mathf.RoundToInt(size.y));
-                byte[] bytesThumbnail = texMaterial.EncodeToPNG();
+                Texture2D thumbnailTex = texMaterial;
+                TextureScale.BilinearScaleTexture(ref thumbnailTex, Mathf.RoundToInt(size.x), Mathf.RoundToInt(size.y));
+                byte[] bytesThumbnail = thumbnailTex.EncodeToPNG();
 
                 // Files are written to disk only after the upload reports success; on failure the
                 // screen stays open so the user can try again.
@@ -503,9 +505,10 @@ public class ImportMuiMaterialView : UIBase
 
 
             Vector2 size = ConvertSizeForRatio(new Vector2(texMaterial.width, texMaterial.height), 256);
-            TextureScale.BilinearScaleTexture(ref texMaterial, Mathf.RoundToInt(size.x), Mathf.RoundToInt(size.y));
+            Texture2D thumbnailTex = texMaterial;
+            TextureScale.BilinearScaleTexture(ref thumbnailTex, Mathf.RoundToInt(size.x), Mathf.RoundToInt(size.y));
 
-            byte[] bytesThumbnail = texMaterial.EncodeToPNG();
+            byte[] bytesThumbnail = thumbnailTex.EncodeToPNG();
 
             ExUploadManager.instance.AddUploadTexture(basicComponent, bytesThumbnail, bytesData, null, (isOK, updateInfo) =>
               {
