@@ -46,6 +46,7 @@ public class JiaoLianCtl : OpenAnimationBase
     public Vector3 endRotate;
 
     Tween tween;
+    Tween moveTween;
 
     bool initNode;
     /// <summary>
@@ -167,6 +168,11 @@ public class JiaoLianCtl : OpenAnimationBase
         {
             tween.Kill(true);
         }
+        if (moveTween != null)
+        {
+            moveTween.Kill(true);
+            moveTween = null;
+        }
         bool _isOpen = _isOpen1;
         if (_isOpen)
         {
@@ -244,15 +250,15 @@ public class JiaoLianCtl : OpenAnimationBase
                 AniComplete();
                 return;
             }
-            // Only the rotation tween is stored, so only the rotation can be killed later. The
-            // move tween runs on its own for the same duration.
+            // The rotation and move tweens are both stored, so both can be killed later. They run
+            // for the same duration.
             tween = axisTran.DOLocalRotate(endRotate, duration+ aniTime).OnComplete(() => 
             {
                 tween = null;
                 isOpen = _isOpen;
                 AniComplete();
             }).SetEase(Ease.Linear).OnUpdate(() => { AniUpdate();});
-            axisTran.DOLocalMove(endPoint, duration+ aniTime).SetEase(Ease.Linear);
+            moveTween = axisTran.DOLocalMove(endPoint, duration+ aniTime).SetEase(Ease.Linear);
         }
         else
         {
@@ -299,7 +305,7 @@ public class JiaoLianCtl : OpenAnimationBase
                     isOpen = _isOpen;
                     AniComplete();
                 }).OnUpdate(() => { AniUpdate(); });
-            axisTran.DOLocalMove(startPoint, duration).SetDelay(0.5f).SetEase(Ease.Linear);
+            moveTween = axisTran.DOLocalMove(startPoint, duration).SetDelay(0.5f).SetEase(Ease.Linear);
         }
 
     }
