@@ -241,9 +241,9 @@ public class JigsawFourProduct_PingXingA : JigsawBase
 
     public override bool SetJigsawWidth(byte product_index, int v)
     {
-        // Width is keyed by product the same way as length here: 0 and 2 set w1, and 1 and 3 set
+        // Width is keyed by row: products 0 and 1 set w1, and 2 and 3 set
         // w2.
-        if (product_index == 0 || product_index == 2)
+        if (product_index == 0 || product_index == 1)
         {
             if (w1 == v)
                 return false;
@@ -251,7 +251,7 @@ public class JigsawFourProduct_PingXingA : JigsawBase
             UnParsing();
             return true;
         }
-        else if (product_index == 1 || product_index == 3)
+        else if (product_index == 2 || product_index == 3)
         {
             if (w2 == v)
                 return false;
