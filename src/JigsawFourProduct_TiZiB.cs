@@ -140,9 +140,8 @@ public class JigsawFourProduct_TiZiB : JigsawBase
     {
         if (product_index == 0)
         {
-            // Tile 0 here is 2*l1 long, yet this inverts l3_ = 3*l1+gap using integer division;
-            // v=1504, gap=4 gives 500.
-            int l1_ = (v - gap) / 3;
+            // Tile 0 here is 2*l1 long; halves v with integer division, so an odd v loses one unit.
+            int l1_ = v / 2;
             if (l1 == l1_)
             {
                 return false;
@@ -153,18 +152,19 @@ public class JigsawFourProduct_TiZiB : JigsawBase
         }
         else if (product_index == 1)
         {
-            if (l1 == v)
+            int l1_ = v / 2;
+            if (l1 == l1_)
             {
                 return false;
             }
-            l1 = v;
+            l1 = l1_;
             par = UnParsing();
             return true;
         }
         else if (product_index == 2)
         {
-            // Halves v with integer division, so an odd v loses one unit.
-            int l1_ = v / 2;
+            // Inverts l3_ = 3*l1+gap; the remainder is dropped.
+            int l1_ = (v - gap) / 3;
             if (l1 == l1_)
             {
                 return false;
