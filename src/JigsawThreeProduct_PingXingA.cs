@@ -79,9 +79,9 @@ public class JigsawThreeProduct_PingXingA : JigsawBase
 
         // Two small squares and one gap span l1: with l1 = 500 and gap = 4, X2 = 248.
         float X2 = (l1 - gap) / 2f;
-        // The bar is three small-square steps long: (248 + 4) * 3 = 756, so the bar and gap plus
+        // The bar is three small-square steps less one gap: (248 + 4) * 3 - 4 = 752, so the bar and gap plus
         // the square span five steps.
-        float x1 = (X2 + gap) * 3;
+        float x1 = (X2 + gap) * 3 - gap;
         List<Vector2> tempMar = new List<Vector2>() { new Vector2(0, 0), new Vector2(0, l1), new Vector2(l1, l1), new Vector2(l1, 0) };
         List<Vector2> tempMar2 = new List<Vector2>() { new Vector2(0, 0), new Vector2(0, X2), new Vector2(X2, X2), new Vector2(X2, 0) };
         List<Vector2> tempMar3 = new List<Vector2>() { new Vector2(0, 0), new Vector2(0, l1), new Vector2(x1, l1), new Vector2(x1, 0) };
