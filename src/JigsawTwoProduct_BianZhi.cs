@@ -36,10 +36,10 @@ public class JigsawTwoProduct_BianZhi:JigsawBase
     {
         CheckSize(ref l1, 100, max_brick_size_l1);
         CheckSize(ref w1,min_brick_size_w1, max_brick_size_w1);
-        // Width is capped at length, keeping new_L1 no larger than needed for the square to fit.
-        if (w1 > l1)
+        // Width is capped below length minus two gaps, keeping new_L1 positive so the square fits.
+        if (w1 >= l1 - gap * 2)
         {
-            w1 = l1;
+            w1 = l1 - gap * 2 - 1;
         }
         par = UnParsing_12(gap,seed,l1,w1);
         return par;
@@ -86,7 +86,7 @@ public class JigsawTwoProduct_BianZhi:JigsawBase
         List<Vector2> myPoints_brick1 = new List<Vector2>() { new Vector2(0, 0), new Vector2(0, W1), new Vector2(L1, W1), new Vector2(L1, 0)};
         List<Vector2> myPoints_brick2 = new List<Vector2>() { new Vector2(-W1,0), new Vector2(-W1, L1), new Vector2(0, L1),new Vector2(0, 0)};
         // If L1 drops below W1+2*Gap, new_L1 goes negative and the square outline inverts;
-        // clamping does not prevent this.
+        // clamping in UnParsing keeps L1 above W1+2*Gap.
         List<Vector2> myPoints_brick3 = new List<Vector2>()
             {new Vector2(0, 0), new Vector2(0, new_L1), new Vector2(new_L1, new_L1), new Vector2(new_L1, 0)};
 
