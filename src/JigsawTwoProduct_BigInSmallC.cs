@@ -29,15 +29,15 @@ public class JigsawTwoProduct_BigInSmallC : JigsawBase
 
     protected override string UnParsing()
     {
-        // Clamp first, so that the l2 <= l1 rule compares values that are already inside their
+        // Clamp first, so that the l2 + gap < l1 rule compares values that are already inside their
         // ranges.
         JigsawBase.CheckSize(ref l1, min_brick_size_l1, max_brick_size_l1);
         JigsawBase.CheckSize(ref l2, min_brick_size_l2, max_brick_size_l2);
-        // The small square may not be larger than the big one. The notch also takes B + C, so a
+        // The small square plus the gap must stay smaller than the big one. The notch takes B + C, so a
         // value of l2 near l1 leaves the notch walls at or below zero.
-        if (l2 > l1)
+        if (l2 + gap >= l1)
         {
-            l2 = l1;
+            l2 = l1 - gap - 1;
         }
 
         par = UnParsing_11_21(gap, seed, l1, l2);
