@@ -122,10 +122,10 @@ public class JigsawTwoProduct_JianGe : JigsawBase
             new List<List<byte>> { new List<byte> { (byte)1 } }, pol, offsetPol, 0, new Vector2(up_0_x, up_2_y), p));
 
         far.Add(CreateJigsawSingeBrickTemplate(0,
-            new List<List<byte>> { new List<byte> { (byte)2, (byte)3 } }, pol, offsetPol, 0, new Vector2(up_1_x, up_0_y), p));
+            new List<List<byte>> { new List<byte> { (byte)2, (byte)3 } }, pol, offsetPol, 0, new Vector2(up_2_x, up_0_y), p));
 
         far.Add(CreateJigsawSingeBrickTemplate(1,
-            new List<List<byte>> { new List<byte> { (byte)0, (byte)1, (byte)2, (byte)3 } }, pol, offsetPol, 0, new Vector2(up_1_x, up_2_y), p));
+            new List<List<byte>> { new List<byte> { (byte)0, (byte)1, (byte)2, (byte)3 } }, pol, offsetPol, 0, new Vector2(up_2_x, up_2_y), p));
 
 
         // The horizontal period goes on the first axis and the vertical period on the second. Both
