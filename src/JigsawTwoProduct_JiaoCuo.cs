@@ -120,9 +120,9 @@ public class JigsawTwoProduct_JiaoCuo : JigsawBase
 
         far.Add(CreateJigsawSingeBrickTemplate(1, l1_0_2, pol, offsetPol, 0, new Vector2(up_0_x, up_2_y), p));
 
-        far.Add(CreateJigsawSingeBrickTemplate(1, l1_1_3, pol, offsetPol, 0, new Vector2(up_1_x, up_0_y), p));
+        far.Add(CreateJigsawSingeBrickTemplate(1, l1_1_3, pol, offsetPol, 0, new Vector2(up_2_x, up_0_y), p));
 
-        far.Add(CreateJigsawSingeBrickTemplate(0, l1_1_3, pol, offsetPol, 0, new Vector2(up_1_x, up_2_y), p));
+        far.Add(CreateJigsawSingeBrickTemplate(0, l1_1_3, pol, offsetPol, 0, new Vector2(up_2_x, up_2_y), p));
 
         // Both period vectors are rotated together so the chequer keeps its shape at any angle.
         var up = Vector2.right * right;
