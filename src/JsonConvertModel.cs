@@ -168,6 +168,22 @@ public class JsonConvertModel : MonoBehaviour
                                 }
                             }, groupID, isAsync);
                         }
+                        else
+                        {
+                            loadNum--;
+                            if (loadNum == 0)
+                            {
+                                if (fcl.version == 1)
+                                {
+                                    FCLVersionConvert(roots, rootMgc);
+                                }
+                                if (callBack != null)
+                                {
+                                    ModelOffset(listMgcs, _offset);
+                                    callBack(roots, rootMgc, listMgcs);
+                                }
+                            }
+                        }
                     }
                 }
 
@@ -463,6 +479,7 @@ public class JsonConvertModel : MonoBehaviour
             if (_obj == null)
             {
                 Debug.LogError("加载失败：" + componentConfig.id);
+                call?.Invoke(null);
                 return;
             }
 
@@ -526,6 +543,11 @@ public class JsonConvertModel : MonoBehaviour
                         if (_obj1 == null)
                         {
                             Debug.LogError("加载失败：" + component.id);
+                            loadNum--;
+                            if (loadNum == 0)
+                            {
+                                AddConvertFCLDoor(columnArk, shellMGC, size, angle, useTextureID, call);
+                            }
                             return;
                         }
                         GameObject tempObj = GameObject.Instantiate(_obj1 as GameObject);
@@ -573,6 +595,7 @@ public class JsonConvertModel : MonoBehaviour
             if (_obj == null)
             {
                 Debug.LogError("加载失败：" + componentConfig.id);
+                call?.Invoke(null);
                 return;
             }
 
@@ -609,6 +632,11 @@ public class JsonConvertModel : MonoBehaviour
                         if (_obj1 == null)
                         {
                             Debug.LogError("加载失败：" + componentConfig.id);
+                            loadNum--;
+                            if (loadNum == 0)
+                            {
+                                ColumnArkForFCLComplete(wallMGC, columnInfo, null, call);
+                            }
                             return;
                         }
                         GameObject tempObj = GameObject.Instantiate(_obj1 as GameObject);
@@ -741,6 +769,7 @@ public class JsonConvertModel : MonoBehaviour
            if (_obj == null)
            {
                Debug.LogError("加载失败：" + shellComponent.id);
+               call?.Invoke(null);
                return;
            }
            GameObject shellObj = GameObject.Instantiate(_obj as GameObject);
@@ -809,6 +838,11 @@ public class JsonConvertModel : MonoBehaviour
                             if (_obj1 == null)
                             {
                                 Debug.LogError("加载失败：" + component.id);
+                                loadNum--;
+                                if (loadNum == 0)
+                                {
+                                    AddConvertColumnArkDoor(columnArk,shellMGC, columnInfo,useTextureID, call);
+                                }
                                 return;
                             }
                             GameObject tempObj = GameObject.Instantiate(_obj1 as GameObject);
@@ -924,6 +958,7 @@ public class JsonConvertModel : MonoBehaviour
            if (_obj == null)
            {
                Debug.LogError("加载失败：" + shellComponent.id);
+               call?.Invoke(null);
                return;
            }
 
@@ -987,6 +1022,14 @@ public class JsonConvertModel : MonoBehaviour
                            if (_obj1 == null)
                            {
                                Debug.LogError("加载失败：" + component.id);
+                               loadNum--;
+                               if (loadNum == 0)
+                               {
+                                   if (call != null && modelGroupCtl != null)
+                                   {
+                                       call(modelGroupCtl);
+                                   }
+                               }
                                return;
                            }
                            GameObject tempObj = GameObject.Instantiate(_obj1 as GameObject);
@@ -1474,6 +1517,11 @@ public class JsonConvertModel : MonoBehaviour
                     if (load == null)
                     {
                         Debug.LogError("加载失败：" + component.id);
+                        componentsNum--;
+                        if (componentsNum == 0)
+                        {
+                            call(mgcs);
+                        }
                         return;
                     }
                     Debug.Log("加载完成：" + path);
@@ -1483,6 +1531,11 @@ public class JsonConvertModel : MonoBehaviour
                     if (modelGroupCtl == null)
                     {
                         Debug.Log("未挂脚本：" + component.id);
+                        componentsNum--;
+                        if (componentsNum == 0)
+                        {
+                            call(mgcs);
+                        }
                         return;
                     }
                     ModelGroupInit(load, temp, useTexture);
@@ -1520,6 +1573,11 @@ public class JsonConvertModel : MonoBehaviour
                     if (_obj1 == null)
                     {
                         Debug.LogError("加载失败：" + component.id);
+                        componentsNum--;
+                        if (componentsNum == 0)
+                        {
+                            call(mgcs);
+                        }
                         return;
                     }
                     GameObject temp1 = GameObject.Instantiate(_obj1 as GameObject);
@@ -1530,6 +1588,11 @@ public class JsonConvertModel : MonoBehaviour
                     if (modelGroupCtl == null)
                     {
                         Debug.Log("未挂脚本：" + component.id);
+                        componentsNum--;
+                        if (componentsNum == 0)
+                        {
+                            call(mgcs);
+                        }
                         return;
                     }
                     ModelGroupInit(temp1, temp,useTexture);
@@ -2100,8 +2163,8 @@ public class JsonConvertModel : MonoBehaviour
         // The package is read synchronously from the component's local file before any texture is
         // requested.
         ModelClass.MatchColorPackage matchColorPackage = JsonHelper.ConvertClass<ModelClass.MatchColorPackage>(CommFun.CommFuns.ReadJson(CommFun.CommFuns.GetFileLoadOutPath(CommFun.CommFuns.GetComponentPath( temp , true))));
-        // callBack fires when the last available texture has been handled. Entries with no texture
-        // config are counted separately and never count down.
+        // callBack fires when the last entry has been handled. Entries with no texture
+        // config are counted separately and count down at once.
         int loadNum = matchColorPackage.matchColors.Count;
         int texture0Num = 0;
         foreach (ModelClass.MatchColor mc in matchColorPackage.matchColors)
@@ -2145,6 +2208,14 @@ public class JsonConvertModel : MonoBehaviour
             else
             {
                 texture0Num++;
+                loadNum--;
+                if (loadNum == 0)
+                {
+                    if (callBack != null)
+                    {
+                        callBack();
+                    }
+                }
             }
 
         }
@@ -2268,6 +2339,14 @@ public class JsonConvertModel : MonoBehaviour
             else
             {
                 texture0Num++;
+                loadNum--;
+                if (loadNum == 0)
+                {
+                    if (callBack != null)
+                    {
+                        callBack();
+                    }
+                }
             }
 
         }
