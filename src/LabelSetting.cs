@@ -108,7 +108,7 @@ public class LabelSetting : MonoBehaviour, IDragHandler, IBeginDragHandler, IEnd
         ContentPosCtrl.isPressed = false;
         Vector2 placePos = GetComponent<RectTransform>().anchoredPosition;
         //放置的序号
-        int x = (int)(eventData.position.x / (OfferPriceSettingView.Instance.cellSize.x + OfferPriceSettingView.Instance.spacing.x));
+        int x = (int)(placePos.x / (OfferPriceSettingView.Instance.cellSize.x + OfferPriceSettingView.Instance.spacing.x));
         int y = (int)(-placePos.y / (OfferPriceSettingView.Instance.cellSize.y + OfferPriceSettingView.Instance.spacing.y));
         int num = x + (y * 5)+1;
         //物体排序
