@@ -130,6 +130,7 @@ public class LightEditWindow : MonoBehaviour
                                 isAmend = true;
                             }
                         }
+                        isSet = true;
                         var bo = CanSetSpotAngle(selectLight);
                         rectSpot.gameObject.SetActive(bo);
                         if (bo)
@@ -155,6 +156,7 @@ public class LightEditWindow : MonoBehaviour
                         }
                         // Changing IES may change which lights count as spots, so the angle panel
                         // visibility is recomputed.
+                        isSet = true;
                         var bo = CanSetSpotAngle(selectLight);
                         rectSpot.gameObject.SetActive(bo);
                         if (bo)
