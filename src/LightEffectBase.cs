@@ -89,6 +89,7 @@ public class LightEffectBase : MonoBehaviour
 
     Transform thisTran;
     bool isInit = false;
+    Dictionary<Transform, int> spotIesIDs = new Dictionary<Transform, int>();
     /// <summary>
     /// Shared counter that Init(List), InitLight, ChangeShow and ChangeRange each reset or advance,
     /// so its value depends on which of them ran last.
@@ -183,9 +184,17 @@ public class LightEffectBase : MonoBehaviour
                     data.mam.thisRenderer.material.globalIlluminationFlags = UnityEngine.MaterialGlobalIlluminationFlags.RealtimeEmissive;
                 }
 
-                // Reuses a child named "SpotLight" if there is one, so a later iesID change keeps
-                // the old prefab and only the angle is updated.
+                // Reuses a child named "SpotLight" if there is one, unless it was built here for a
+                // different iesID.
                 _tran = data.mam.transform.Find("SpotLight");
+                int _builtIes;
+                if (_tran != null && spotIesIDs.TryGetValue(_tran, out _builtIes) && _builtIes != data.iesID)
+                {
+                    spotIesIDs.Remove(_tran);
+                    _tran.SetParent(null);
+                    Destroy(_tran.gameObject);
+                    _tran = null;
+                }
                 if (_tran == null)
                 {
                     // The prefab is chosen by the iesID number, so every ID used needs a matching
@@ -198,6 +207,7 @@ public class LightEffectBase : MonoBehaviour
                     if (_tran != null)
                     {
                         _tran.name = "SpotLight";
+                        spotIesIDs[_tran] = data.iesID;
                     }
                     else
                     {
@@ -206,6 +216,7 @@ public class LightEffectBase : MonoBehaviour
                 }
                 if (_tran != null)
                 {
+                    _tran.gameObject.SetActive(true);
                     if (data.iesID == 0)
                     {
                         
@@ -245,7 +256,7 @@ public class LightEffectBase : MonoBehaviour
     }
     /// <summary>
     /// Applies every entry for the current run mode. In Render mode, lights that are switched off
-    /// are skipped rather than cleared, so their last emission and spotlight stay in place.
+    /// have their emission and spotlight turned off.
     /// </summary>
     public void InitLight()
     {
@@ -263,6 +274,14 @@ public class LightEffectBase : MonoBehaviour
                     if (isInit && data.enabled)
                     {
                         SetRenderLight(data);
+                    }
+                    else if (isInit)
+                    {
+                        if (data.mam.thisRenderer.material.HasProperty("_EmissionColor"))
+                            data.mam.thisRenderer.material.DisableKeyword("_EMISSION");
+                        Transform _spot = data.mam.transform.Find("SpotLight");
+                        if (_spot != null)
+                            _spot.gameObject.SetActive(false);
                     }
                     break;
             }
@@ -313,6 +332,8 @@ public class LightEffectBase : MonoBehaviour
                 num = 0;
                 foreach (var light in lightDatas)
                 {
+                    if (light == null || light.mam == null)
+                        continue;
                     if (light.mam.thisRenderer.material.HasProperty("_EmissionColor"))
                     {
                         if (IsShow)
