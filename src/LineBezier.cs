@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -300,16 +301,16 @@ public class LineBezier : LineOpen
 	}
 
 	/// <summary>
-	/// Uses the current culture's float format; _Resolver parses it with float.TryParse under the
+	/// Uses the invariant culture's float format; _Resolver parses it with float.TryParse under the
 	/// same culture.
 	/// </summary>
 	public static string CconversionParameterString(Vector2 _node1, Vector2 _node2)
 	{
 		string s1 = "";
-		s1 += "nx1=" + _node1.x.ToString() + ",";
-		s1 += "ny1=" + _node1.y.ToString() + ",";
-		s1 += "nx2=" + _node2.x.ToString() + ",";
-		s1 += "ny2=" + _node2.y.ToString();
+		s1 += "nx1=" + _node1.x.ToString(CultureInfo.InvariantCulture) + ",";
+		s1 += "ny1=" + _node1.y.ToString(CultureInfo.InvariantCulture) + ",";
+		s1 += "nx2=" + _node2.x.ToString(CultureInfo.InvariantCulture) + ",";
+		s1 += "ny2=" + _node2.y.ToString(CultureInfo.InvariantCulture);
 		return s1;
 	}
 
@@ -338,19 +339,19 @@ public class LineBezier : LineOpen
 		{
 			if (item.Key == key_node_x1)
 			{
-				bx0 = float.TryParse(item.Value, out node1x);
+				bx0 = float.TryParse(item.Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out node1x);
 			}
 			else if (item.Key == key_node_y1)
 			{
-				by0 = float.TryParse(item.Value, out node1y);
+				by0 = float.TryParse(item.Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out node1y);
 			}
 			else if (item.Key == key_node_x2)
 			{
-				bx1 = float.TryParse(item.Value, out node2x);
+				bx1 = float.TryParse(item.Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out node2x);
 			}
 			else if (item.Key == key_node_y2)
 			{
-				by1 = float.TryParse(item.Value, out node2y);
+				by1 = float.TryParse(item.Value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out node2y);
 			}
 		}
 
@@ -400,8 +401,8 @@ public class LineBezier : LineOpen
 		if (newstart == null || newend == null) return "";
 		Vector2 node1 = Vector2.zero;
 		Vector2 node2 = Vector2.zero;
-		// Fallback midpoints come from the new endpoints.
-		_Resolver(_par_str, newstart.ToVector2(), newend.ToVector2(), ref node1, ref node2);
+		// Fallback midpoints come from the old endpoints, as they are remapped like stored nodes.
+		_Resolver(_par_str, oldstart.ToVector2(), oldend.ToVector2(), ref node1, ref node2);
 		float oldw = oldend.x - oldstart.x;
 		float oldh = oldend.y - oldstart.y;
 		float neww = newend.x - newstart.x;
@@ -509,5 +510,6 @@ public class LineBezier : LineOpen
 		node2 = Data.Common.DJGG.DoTransformData(jgg, node2, template_minx, template_maxx, template_miny, template_maxy,
 			new_minx, new_maxx, new_miny, new_maxy);
 		UpdateParameterString();
+		Init();
 	}
 }
