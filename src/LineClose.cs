@@ -457,7 +457,7 @@ public class LineClose : LineBase
         base.Rotate(a);
 
         // The angle is not wrapped and can grow past 360 or below zero.
-        angle += a;
+        angle += (mirror == 1 || mirror == 2) ? -a : a;
         UpdateParameterString();
     }
 
@@ -524,7 +524,7 @@ public class LineClose : LineBase
     {
         base.Rotate(c, a);
 
-        angle += a;
+        angle += (mirror == 1 || mirror == 2) ? -a : a;
         // The center rotates about c too, so the stored center follows the rotated outline.
         center = Rotate(center, c, a);
         UpdateParameterString();
