@@ -319,12 +319,12 @@ public class LineCloseWJX : LineCloseVariableEdge
         Vector2 right = LineBase.AdaptSizeString(goe.right, old_minx, old_miny, new_minx, new_miny, blx, bly);
         Vector2 center = (up + down) * 0.5f;
         Vector2 po = LineBase.AdaptSizeString(goe.po, old_minx, old_miny, new_minx, new_miny, blx, bly);
+        Vector2 cc = LineBase.AdaptSizeString(goe.center_r, old_minx, old_miny, new_minx, new_miny, blx, bly);
 
         int lx = Mathf.RoundToInt(Vector2.Distance(left, right));
         int ly = Mathf.RoundToInt(Vector2.Distance(up, down));
-        // o is measured from the midpoint of up and down, not from center_r, so the result differs
-        // from the inner radius when the two are apart.
-        int o = Mathf.RoundToInt(Vector2.Distance(po, center));
+        // o is measured from center_r, the star's own centre, so it matches the inner radius.
+        int o = Mathf.RoundToInt(Vector2.Distance(po, cc));
 
         return CconversionParameterString(center, goe.angle, lx, ly, goe.mirror, goe.n, o);
     }
