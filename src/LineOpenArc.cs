@@ -1,5 +1,6 @@
 using Data.Common;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class LineOpenArc : LineOpen
@@ -70,6 +71,8 @@ public class LineOpenArc : LineOpen
         {
             b_straight = true;
             DefaultPaths();
+            this.co = (start + end) * 0.5f;
+            this.r = Mathf.RoundToInt(Vector2.Distance(this.co, this.start));
             return;
         }
 
@@ -207,10 +210,10 @@ public class LineOpenArc : LineOpen
         {
             //计算此点像圆心指向的方向
             var l1 = LineOpen.Get(type, start,
-                                  cutpoint, CconversionParameterString(co + ((start + cutpoint) * 0.5f - this.co).normalized * this.r));
+                                  cutpoint, b_straight ? "" : CconversionParameterString(co + ((start + cutpoint) * 0.5f - this.co).normalized * this.r));
 
             var l2 = LineOpen.Get(type, cutpoint,
-                                  end, CconversionParameterString(co + ((end + cutpoint) * 0.5f - this.co).normalized * this.r));
+                                  end, b_straight ? "" : CconversionParameterString(co + ((end + cutpoint) * 0.5f - this.co).normalized * this.r));
             retls.Add(l1);
             retls.Add(l2);
             return retls;
@@ -321,6 +324,12 @@ public class LineOpenArc : LineOpen
 
     bool CheckAtLine_(Vector2 p, float precision = 1f)
     {
+        if (b_straight)
+        {
+            var seg = end - start;
+            var t = seg.sqrMagnitude > 0 ? Mathf.Clamp01(Vector2.Dot(p - start, seg) / seg.sqrMagnitude) : 0f;
+            return Vector2.Distance(p, start + seg * t) <= 10;
+        }
         var dis = Mathf.RoundToInt(Vector2.Distance(p, co));
         // Radial tolerance is a fixed 10 units whatever precision is passed; precision only
         // applies to the endpoint checks.
@@ -328,35 +337,13 @@ public class LineOpenArc : LineOpen
         {
             return false;
         }
-        var l = new List<Vector2>();
-        l.Add(start);
-        l.Add(node);
-        l.Add(end);
-        bool bwise = GeometryHelper.CheckWiwse(l);
-        var p0 = Vector2.zero; var p1 = Vector2.zero;
-        if (bwise)
-        {
-            p0 = start;
-            p1 = end;
-        }
-        else
-        {
-            p0 = end;
-            p1 = start;
-        }
-        var v2 = p0 - co;
-        var v3 = p1 - co;
+        // The point is on the arc when it lies on the same side of the chord as the middle node.
+        var chord = end - start;
+        var mangel1 = chord.x * (node.y - start.y) - chord.y * (node.x - start.x);
 
-        var mV2 = p - co;
+        var mangel2 = chord.x * (p.y - start.y) - chord.y * (p.x - start.x);
 
-        // The point is on the arc when its angle to both ends is within the arc's angle.
-        // Vector2.Angle never exceeds 180, so arcs over a half-turn are not handled by this test.
-        var mangel1 = Vector2.Angle(v2.normalized, v3.normalized);
-
-        var mangel2 = Vector2.Angle(v2.normalized, mV2.normalized);
-        var mangel3 = Vector2.Angle(mV2.normalized, v3.normalized);
-
-        if (mangel2 <= mangel1 && mangel3 <= mangel1)
+        if (mangel1 * mangel2 >= 0)
         {
             return true;
         }
@@ -385,19 +372,18 @@ public class LineOpenArc : LineOpen
         {
             num = 1;
         }
-        // Overwrites the field, so later rebuilds start from this adjusted step rather than the
-        // value set at creation.
-        singe_angel = angel * 1f / num;
+        // Adjusted step is kept local, so later rebuilds start from the value set at creation.
+        var step = angel * 1f / num;
         if (num < 0)
         {
             num = -num;
-            singe_angel = -singe_angel;
+            step = -step;
         }
         var l = new List<Vector2>();
         l.Add(qd);
         for (int i = 1; i <= num; i++)
         {
-            var tv = co + GeometryHelper.Rotate(v, singe_angel * i);
+            var tv = co + GeometryHelper.Rotate(v, step * i);
             l.Add(tv);
         }
         return l;
@@ -407,11 +393,10 @@ public class LineOpenArc : LineOpen
     {
         string par_str = "";
 
-        // Uses the current culture's float format, and _Resolver parses it the same way, so the
-        // string is only read back reliably under the same culture.
-        par_str += "" + key_node_x + "="; par_str += (_node.x.ToString());
+        // Uses the invariant float format, and _Resolver parses it the same way.
+        par_str += "" + key_node_x + "="; par_str += (_node.x.ToString(CultureInfo.InvariantCulture));
         par_str += ",";
-        par_str += key_node_y + "="; par_str += (_node.y.ToString());
+        par_str += key_node_y + "="; par_str += (_node.y.ToString(CultureInfo.InvariantCulture));
         return par_str;
     }
     static void _Resolver(string _par_str, Vector2 _start, Vector2 _end, ref Vector2 _node)
@@ -435,12 +420,12 @@ public class LineOpenArc : LineOpen
         {
             if (pair.Key == key_node_x)
             {
-                b_x = float.TryParse(pair.Value, out xf);
+                b_x = float.TryParse(pair.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out xf);
             }
             else
             if (pair.Key == key_node_y)
             {
-                b_y = float.TryParse(pair.Value, out yf);
+                b_y = float.TryParse(pair.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out yf);
             }
         }
         if (!b_x || !b_y)
@@ -474,7 +459,7 @@ public class LineOpenArc : LineOpen
         if (oldstart == null || oldend == null) { return ""; }
         if (newstart == null || newend == null) { return ""; }
         Vector2 _node = Vector2.zero;
-        _Resolver(_par_str, newstart.ToVector2(), newend.ToVector2(), ref _node);
+        _Resolver(_par_str, oldstart.ToVector2(), oldend.ToVector2(), ref _node);
         float x1 = oldend.x - oldstart.x;
         float y1 = oldend.y - oldstart.y;
         float x2 = newend.x - newstart.x;
@@ -569,5 +554,6 @@ public class LineOpenArc : LineOpen
         base.DoTransformData(jgg, template_minx, template_maxx, template_miny, template_maxy, new_minx, new_maxx, new_miny, new_maxy);
         this.node = DJGG.DoTransformData(jgg, this.node, template_minx, template_maxx, template_miny, template_maxy, new_minx, new_maxx, new_miny, new_maxy);
         this.UpdateParameterString();
+        this.Init();
     }
 }
