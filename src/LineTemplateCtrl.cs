@@ -407,9 +407,9 @@ public class LineTemplateCtrl : MonoBehaviour
         }
         else
         {
-            // Non-plate rows parse count as an int, so a count of "2.5" fails to parse and the
-            // total becomes 0.
-            if (!int.TryParse(count.text, out int c))
+            // Non-plate rows parse count as a float, so a count of "2.5" is priced as 2.5
+            // units.
+            if (!float.TryParse(count.text, out float c))
             {
                 c = 0;
             }
