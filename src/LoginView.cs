@@ -186,6 +186,7 @@ public class LoginView : UIBase
         {
             btnCheckOpenShare.transform.localScale = Vector3.one;
         }
+        btnCheckOpenShare.onClick.RemoveAllListeners();
         btnCheckOpenShare.onClick.AddListener(()=>
         {
             btnCheckOpenShare.gameObject.SetActive(false);
