@@ -257,9 +257,8 @@ public class MaterialManager : MonoBehaviour
         defaultWallStyle.Add(ModelClass.MatchType.顶面, 5158);
         defaultWallStyle.Add(ModelClass.MatchType.踢脚线, 5158);
         defaultWallStyle.Add(ModelClass.MatchType.门槛石, 2237);
-        // GetDicMaterialToTexture returns null when the name is absent, which makes this line
-        // throw.
-        defaultWallStyle.Add(ModelClass.MatchType.窗台石, GetDicMaterialToTexture("石材_亚光").textureId);
+        // GetDicMaterialToTexture returns null when the name is absent; the id then falls back to 0.
+        defaultWallStyle.Add(ModelClass.MatchType.窗台石, GetDicMaterialToTexture("石材_亚光") != null ? GetDicMaterialToTexture("石材_亚光").textureId : 0);
     }
 
     void InitMatchColor()
@@ -479,17 +478,21 @@ public class MaterialManager : MonoBehaviour
                 // pool shrinks as models stop using copies.
                 ClearPoolMaterial();
                 Material _mater1 = Instantiate(poolMaterial[materName]["0"]);
-                poolMaterial[materName].Add(id, _mater1);
+                poolMaterial[materName][id] = _mater1;
                 return poolMaterial[materName][id];
             }
         }
         else
         {
-            // Unknown names fall back to the default material's bucket, so every fallback copy
-            // sits under "Standard" whatever materialType asked for.
-            if (poolMaterial[defaultMaterial.name].ContainsKey(id))
+            // Unknown names fall back to the bucket of the template for materialType, so each
+            // fallback copy sits under the name of the material it is cloned from.
+            Material _template = materialType == MaterialType.Transparent ? transparentMaterial : materialType == MaterialType.SoubleSided ? doubleSidedMaterial : materialType == MaterialType.Emissive ? emissiveMaterial : defaultMaterial;
+            string _bucket = _template.name;
+            if (!poolMaterial.ContainsKey(_bucket))
+                AddMaterialTemplate(_template);
+            if (poolMaterial[_bucket].ContainsKey(id))
             {
-                return poolMaterial[defaultMaterial.name][id];
+                return poolMaterial[_bucket][id];
             }
             else
             {
@@ -510,10 +513,10 @@ public class MaterialManager : MonoBehaviour
                         _mater1 = Instantiate(emissiveMaterial);
                         break;
                 }
-                // The bucket under the default name must already exist;
-                // AddMaterialTemplate(defaultMaterial) at the end of each Init provides it.
-                poolMaterial[defaultMaterial.name].Add(id, _mater1);
-                return poolMaterial[defaultMaterial.name][id];
+                // The bucket for materialType is created above, with its template under "0", when
+                // it is missing.
+                poolMaterial[_bucket].Add(id, _mater1);
+                return poolMaterial[_bucket][id];
             }
         }
     }
