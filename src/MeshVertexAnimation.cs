@@ -47,6 +47,8 @@ public class MeshVertexAnimation : MonoBehaviour
 
     private Dictionary<MeshFilter, int[]> dic_triangles_old = new Dictionary<MeshFilter, int[]>();
 
+    private Dictionary<MeshFilter, int[][]> dic_subMeshTriangles_old = new Dictionary<MeshFilter, int[][]>();
+
     private Dictionary<MeshFilter, BoneWeight[]> dic_boneWeights_old = new Dictionary<MeshFilter, BoneWeight[]>();
 
 
@@ -108,6 +110,11 @@ public class MeshVertexAnimation : MonoBehaviour
             item.Key.mesh.colors = dic_colors_old[item.Key];
             item.Key.mesh.colors32 = dic_colors32_old[item.Key];
             item.Key.mesh.triangles = dic_triangles_old[item.Key];
+            item.Key.mesh.subMeshCount = dic_subMeshCount_old[item.Key];
+            for (int i = 0; i < dic_subMeshCount_old[item.Key]; i++)
+            {
+                item.Key.mesh.SetTriangles(dic_subMeshTriangles_old[item.Key][i], i);
+            }
             item.Key.mesh.boneWeights = dic_boneWeights_old[item.Key];
         }
     }
@@ -280,6 +287,12 @@ public class MeshVertexAnimation : MonoBehaviour
             dic_colors_old.Add(m, m.mesh.colors);
             dic_colors32_old.Add(m, m.mesh.colors32);
             dic_triangles_old.Add(m, m.mesh.triangles);
+            int[][] subTs = new int[m.mesh.subMeshCount][];
+            for (int i = 0; i < subTs.Length; i++)
+            {
+                subTs[i] = m.mesh.GetTriangles(i);
+            }
+            dic_subMeshTriangles_old.Add(m, subTs);
             dic_boneWeights_old.Add(m, m.mesh.boneWeights);
 
             points.Add(m.mesh.bounds.min);
