@@ -44,6 +44,8 @@ public class MeshVertexBase : MonoBehaviour
 
     private Dictionary<MeshFilter, int[]> dic_triangles_old = new Dictionary<MeshFilter, int[]>();
 
+    private Dictionary<MeshFilter, int[][]> dic_subMeshTriangles_old = new Dictionary<MeshFilter, int[][]>();
+
     private Dictionary<MeshFilter, BoneWeight[]> dic_boneWeights_old = new Dictionary<MeshFilter, BoneWeight[]>();
 
     /// <summary>
@@ -90,6 +92,12 @@ public class MeshVertexBase : MonoBehaviour
             dic_colors_old.Add(m, m.mesh.colors);
             dic_colors32_old.Add(m, m.mesh.colors32);
             dic_triangles_old.Add(m, m.mesh.triangles);
+            int[][] subTris = new int[m.mesh.subMeshCount][];
+            for (int s = 0; s < subTris.Length; s++)
+            {
+                subTris[s] = m.mesh.GetTriangles(s);
+            }
+            dic_subMeshTriangles_old.Add(m, subTris);
             dic_boneWeights_old.Add(m, m.mesh.boneWeights);
         }
 
@@ -133,6 +141,11 @@ public class MeshVertexBase : MonoBehaviour
             item.Key.mesh.colors = dic_colors_old[item.Key];
             item.Key.mesh.colors32 = dic_colors32_old[item.Key];
             item.Key.mesh.triangles = dic_triangles_old[item.Key];
+            item.Key.mesh.subMeshCount = dic_subMeshCount_old[item.Key];
+            for (int s = 0; s < dic_subMeshTriangles_old[item.Key].Length; s++)
+            {
+                item.Key.mesh.SetTriangles(dic_subMeshTriangles_old[item.Key][s], s);
+            }
             item.Key.mesh.boneWeights = dic_boneWeights_old[item.Key];
 
             // Colliders are pointed back at the restored mesh so physics matches the visible
