@@ -896,7 +896,7 @@ public class ModelAttrModifier : ComponentBase
         float p = (a + b + c) * 0.5f;
         // Heron's formula on scaled vertices, so the area is in world units. Example: sides 3, 4,
         // 5 give p = 6 and area 6.
-        return Mathf.Sqrt(p * (p - a) * (p - b) * (p - c));
+        return Mathf.Sqrt(Mathf.Max(0f, p * (p - a) * (p - b) * (p - c)));
     }
 
     /// <summary>
