@@ -29,17 +29,33 @@ namespace ModelClass
         public bool Equals(BendPoint other)
         {
             if (other == null) return false;
-            // Arc, bezier and sine segments always compare unequal, even with themselves. Only
-            // type 0 with both paths present can match.
+            // A segment matches only when both sides hold the shape data for their type and
+            // that data compares equal.
             if (sP.Equals(other.sP) && eP.Equals(other.eP) && type == other.type)
             {
                 switch (type)
                 {
                     case 1:
+                        if (arc != null && other.arc != null)
+                        {
+                            return arc.node.Equals(other.arc.node) && arc.interval == other.arc.interval;
+                        }
+
                         break;
                     case 2:
+                        if (bezier != null && other.bezier != null)
+                        {
+                            return bezier.node1.Equals(other.bezier.node1) && bezier.node2.Equals(other.bezier.node2) &&
+                                   bezier.interval == other.bezier.interval;
+                        }
+
                         break;
                     case 3:
+                        if (sin != null && other.sin != null)
+                        {
+                            return sin.node.Equals(other.sin.node) && sin.interval == other.sin.interval;
+                        }
+
                         break;
                     case 0:
                         if (path != null && other.path != null)
