@@ -2582,7 +2582,7 @@ public class ModelGroupCtl : ComponentBase
             }
             else
             {
-                initScale += new Vector3(0, 0, zoomThick * 1.0f / parentModelGroupCtl.zoomWidth * initScale.z);
+                initScale += new Vector3(0, 0, zoomThick * 1.0f / parentModelGroupCtl.zoomWidth);
             }
         }
 
@@ -2781,6 +2781,8 @@ public class ModelGroupCtl : ComponentBase
         }
         // The box is seeded at the average renderer centre, not at Vector3.zero. Otherwise the
         // world origin would always be inside the bounds.
+        if (medium == 0)
+            return null;
         center /= medium;
         Bounds bounds = new Bounds(center, Vector3.zero);
         for (int i = 0; i < targets.Count; ++i)
@@ -2887,13 +2889,12 @@ public class ModelGroupCtl : ComponentBase
         {
             fmv.z = (parentModelGroupCtl.zoomThick * (mTransform.anchorMax.z - parentPivot.z)) / 1000;
         }
+        // Computed before the zoom values are replaced, so children receive the real growth.
+        Vector3 _localScale = new Vector3(scale.x / zoomWidth, scale.y / zoomHigh, scale.z / zoomThick);
         zoomWidth = Mathf.RoundToInt(scale.x);
         zoomHigh = Mathf.RoundToInt(scale.y);
         zoomThick = Mathf.RoundToInt(scale.z);
         var p = IsVertical_Z ? new Vector3(.5f, .5f, MTransform.pivot.Get().z) : mTransform.pivot.Get();
-        // Computed after the zoom values were replaced. The result is the rounding ratio (such as
-        // 480.4/480), not the growth, so children are only slightly adjusted.
-        Vector3 _localScale = new Vector3(scale.x / zoomWidth, scale.y / zoomHigh, scale.z / zoomThick);
         Vector3 v = new Vector3(zoomWidth * (p.x - pivot.x), zoomHigh * (p.y - pivot.y), zoomThick * (p.z - pivot.z)) / 1000;
         Vector3 anchor = fmv + (mTransform.anchoredPosition.Get()) / 1000;
         thisTran.localPosition = anchor - v;
