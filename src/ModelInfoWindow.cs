@@ -794,8 +794,8 @@ public class ModelInfoWindow : MonoBehaviour
         OnChangeExter?.Invoke();
     }
     /// <summary>
-    /// Written by the FCLComm.CutFootFun callback, so it holds whatever the last target's cut
-    /// reported when the hint is chosen.
+    /// Written by the FCLComm.CutFootFun callback, so it is true when any target's cut succeeded
+    /// by the time the hint is chosen.
     /// </summary>
     bool isCut = false;
     private void CutFootFun()
@@ -841,7 +841,7 @@ public class ModelInfoWindow : MonoBehaviour
             List<ModelGroupCtl> F_FWKs = root.GetComponent<ModelGroupCtl>().GetMGCsForChildOnType(ModelClass.ComponentType.外框, false, false);
             FCLComm.CutFootFun(vector3s, F_FWKs, (bool isOK) =>
             {
-                isCut = isOK;
+                isCut = isCut || isOK;
             });
         }
     }
@@ -1492,7 +1492,7 @@ public class ModelInfoWindow : MonoBehaviour
                 {
                     if (togRightLock.isOn)
                     {
-                        Vector3 moveOut = target.GetLocalPositon() - oLocalDirection * dF * (0.5f - target.GetCenterOffset().x / target.zoomWidth) / 1000f;
+                        Vector3 moveOut = target.GetLocalPositon() - oLocalDirection * dF * (0.5f + target.GetCenterOffset().x / target.zoomWidth) / 1000f;
                         FCLComm.SetModelGroupCtlInfo(target, moveOut, null, null, null, null, true);
                     }
                     else
@@ -2437,7 +2437,10 @@ public class ModelInfoWindow : MonoBehaviour
         }
         //切角编辑
         togCutEdit?.transform.gameObject.SetActive(_modelGroupCtl.Count == 1 && _modelGroupCtl[0].componentType == ModelClass.ComponentType.切角);
-        togCutEdit.isOn = false;
+        if (togCutEdit != null)
+        {
+            togCutEdit.isOn = false;
+        }
         //退墙处理
         inputRetreat.text = GetZ(_modelGroupCtl);
         inputRetreat.interactable = activate;
