@@ -237,7 +237,7 @@ public class ModelInfoWindow_SlidingDoor : MonoBehaviour
     void SetZChanged(string arg0)
     {
         if (slidingDoorDesignView.isSet || targets.Count == 0) return;
-        if(arg0 ==differentChar)return;
+        if(arg0 ==differentChar || string.IsNullOrEmpty(arg0))return;
         int ZPos = Mathf.CeilToInt(float.Parse(arg0)) ;
         slidingDoorDesignView.isSet = true;
         inputZ.text = ZPos.ToString();
@@ -265,7 +265,7 @@ public class ModelInfoWindow_SlidingDoor : MonoBehaviour
     void SetYChanged(string arg0)
     {
         if (slidingDoorDesignView.isSet || targets.Count == 0) return;
-        if(arg0 ==differentChar)return;
+        if(arg0 ==differentChar || string.IsNullOrEmpty(arg0))return;
         int YPos = Mathf.CeilToInt(float.Parse(arg0)) ;
         slidingDoorDesignView.isSet = true;
         inputY.text = YPos.ToString();
@@ -294,7 +294,7 @@ public class ModelInfoWindow_SlidingDoor : MonoBehaviour
     void SetXChanged(string arg0)
     {
         if (slidingDoorDesignView.isSet || targets.Count == 0) return;
-        if(arg0 ==differentChar)return;
+        if(arg0 ==differentChar || string.IsNullOrEmpty(arg0))return;
         int XPos = Mathf.CeilToInt(float.Parse(arg0)) ;
         slidingDoorDesignView.isSet = true;
         inputX.text = XPos.ToString();
