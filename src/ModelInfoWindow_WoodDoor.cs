@@ -165,9 +165,9 @@ public class ModelInfoWindow_WoodDoor : MonoBehaviour {
             }
             else
             {
-                if(zValue >= modelGroupCtl.parentModelGroupCtl.zoomThick)
+                if(zValue >= modelGroupCtl.zoomThick)
                 {
-                    zValue = modelGroupCtl.parentModelGroupCtl.zoomThick - 1;
+                    zValue = modelGroupCtl.zoomThick - 1;
                 }
             }
             FCLComm.SetModelGroupCtlInfo(modelGroupCtl, default, default, default, default, zValue, false);
@@ -361,7 +361,7 @@ public class ModelInfoWindow_WoodDoor : MonoBehaviour {
             else if (togRightLock.isOn)
             {
                 var pos = Vector3.zero;
-                pos = toModelCtl.GetLocalPositon() - Vector3.right * widthOffset * (0.5f - toModelCtl.GetCenterOffset().x / toModelCtl.zoomWidth) / 1000f;
+                pos = toModelCtl.GetLocalPositon() - Vector3.right * widthOffset * (0.5f + toModelCtl.GetCenterOffset().x / toModelCtl.zoomWidth) / 1000f;
                 FCLComm.SetModelGroupCtlInfo(toModelCtl, pos, default, default, default, default, true);
             }
             else
