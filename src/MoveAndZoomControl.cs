@@ -99,6 +99,7 @@ public class MoveAndZoomControl : MonoBehaviour
         if (downInput != null) downInput.onEndEdit.AddListener(DownSpace);
         if (leftInput != null) leftInput.onEndEdit.AddListener(LeftSpace);
         if (rightInput != null) rightInput.onEndEdit.AddListener(RightSpace);
+        if (upInput == null || downInput == null || leftInput == null || rightInput == null) return;
 
         UITools.AddMissingComponent<Billborad>(upInput.gameObject).Init(Vector3Int.forward);
         UITools.AddMissingComponent<Billborad>(downInput.gameObject).Init(Vector3Int.forward);
@@ -341,7 +342,7 @@ public class MoveAndZoomControl : MonoBehaviour
         if (CommFun.CommFuns.IsNumberForStr(arg0) == false) return;
         // When X zoom is off and the typed gap is more than the room left, the surplus is taken
         // from the opposite gap and that field's handler is invoked first.
-        if (Mathf.RoundToInt(spaceV4.z + intWidth - minSizeInside.x) < int.Parse(arg0) && isZoom_X == false)
+        if (Mathf.RoundToInt(spaceV4.w + intWidth - minSizeInside.x) < int.Parse(arg0) && isZoom_X == false)
         {
             leftInput.text = (int.Parse(leftInput.text) - (int.Parse(arg0) - (Mathf.RoundToInt(spaceV4.w + intWidth) - minSizeInside.x))).ToString();
             leftInput.onEndEdit.Invoke(leftInput.text);
