@@ -114,12 +114,20 @@ public class NewCustomCutLineMng : NewCustomLineMng, Chamfer.IPointLine
             {
                 start_offset = Mathf.Min(left.GetOffset(), left.GetBelongArea().GetOffset());
             }
+            else
+            {
+                start_offset = Mathf.Min(left.GetOffset(), 0);
+            }
         }
         else if (right != null)
         {
             if (right.GetBelongArea() != null)
             {
                 start_offset = Mathf.Min(right.GetOffset(), right.GetBelongArea().GetOffset());
+            }
+            else
+            {
+                start_offset = Mathf.Min(right.GetOffset(), 0);
             }
         }
     }
