@@ -608,6 +608,7 @@ public class NewCustomPlaneMesh : NewCustomMesh
                     }
                     continue;
                 }
+                int cur_index = i;
                 SceneInterfaceFunHelper.CreateModelDW(cfg, model.com, (_obj) =>
                 {
                     ++cur;
@@ -633,7 +634,7 @@ public class NewCustomPlaneMesh : NewCustomMesh
                         }
                         #region 这里是每个布置的位置信息
                         //这里是每个开启方向几个布置位置的坐标朝向信息
-                        Vector2 center = singes[i].curent_center;
+                        Vector2 center = singes[cur_index].curent_center;
                         float zl_dy = 0;
                         if (data is CPlaneArea)
                         {
@@ -659,7 +660,7 @@ public class NewCustomPlaneMesh : NewCustomMesh
                             quater = 0;
                         }
                         //模型自身旋转  +   面域四面位置旋转  -  几何中心线角度
-                        controller.transform.eulerAngles = new Vector3(curentEulerAngles.x, curentEulerAngles.y, curentEulerAngles.z + quater * 90 - singes[i].dangle);
+                        controller.transform.eulerAngles = new Vector3(curentEulerAngles.x, curentEulerAngles.y, curentEulerAngles.z + quater * 90 - singes[cur_index].dangle);
                         // The layout is in millimetres and Unity works in metres. For example,
                         // 2400 mm becomes 2.4.
                         controller.transform.position = _pos / 1000.0f;
@@ -1988,7 +1989,7 @@ public class NewCustomPlaneMesh : NewCustomMesh
                 ModelGroupCtl controller = _obj.GetComponent<ModelGroupCtl>();
                 var com_model = ModelConvertJson.ConvertComponent(controller, false);
                 UnityEngine.Object.Destroy(controller.gameObject);
-                this.SetMeshModel(Tool.Copy.CopyData(com_model));
+                GetDataRef<CSingeMesh>()?.SetMeshModel(Tool.Copy.CopyData(com_model));
                 this.InitModel(() =>
                 {
                     callback?.Invoke(true, true);
@@ -2013,7 +2014,7 @@ public class NewCustomPlaneMesh : NewCustomMesh
                 ModelGroupCtl controller = _obj.GetComponent<ModelGroupCtl>();
                 var com_model = ModelConvertJson.ConvertComponent(controller, false);
                 UnityEngine.Object.Destroy(controller.gameObject);
-                this.SetMeshModel(Tool.Copy.CopyData(com_model));
+                GetDataRef<CSingeMesh>()?.SetMeshModel(Tool.Copy.CopyData(com_model));
                 this.InitModel(() =>
                 {
                     callback?.Invoke(true, true);
