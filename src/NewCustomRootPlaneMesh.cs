@@ -240,7 +240,7 @@ public class NewCustomRootPlaneMesh : NewCustomPlaneMesh
         {
             // The bottom plane of a door gathers the bottom planes of all doors on every wall of
             // the layer. The wall and door lists are used without a null check.
-            if (FindMngByParents<NewDWPlaneUpDownMng>() != null&&Door_window_mng.CheckIsDoor())
+            if (FindMngByParents<NewDWPlaneUpDownMng>() != null&&FindMngByParents<NewDWPlaneUpDownMng>() == Door_window_mng.GetDownMng()&&Door_window_mng.CheckIsDoor())
             {
                 NewHouseOneLayerMng layerOne = FindMngByParents<NewHouseOneLayerMng>();
                 if (layerOne != null)
