@@ -68,7 +68,7 @@ public class NewDoorWindowGongXingMeshUp : NewDWPlaneUpDownMng
 			kit.SetPlaneType(planeType);
 			kit.SetDataBase(npolygon, layerH, Vector3.down, null);
 			//如果有CurvedData，则需要初始化下
-			InitCurveDataGong(kit, cdw, pathS + dir * disMin, pathS + dir * disMax, dwStartHeight + dwHeight);
+			InitCurveDataGong(kit, cdw, pathS + dir * disMin, pathS + dir * disMax, layerH);
 
 			kit.Init();
 		}
