@@ -540,6 +540,10 @@ public class NewHouseOneLayerMng : NewDataMng, IMngInit,IMngInitIE, IDiTuHouse
         for (int i = 0; i < walls.Count; i++)
         {
             NewWallMng item = walls[i];
+            if (item == null)
+            {
+                continue;
+            }
             InitUnionWall(item, ref unions_wall_planes);
         }
     }
