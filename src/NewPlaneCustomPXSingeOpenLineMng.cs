@@ -100,12 +100,11 @@ public class NewPlaneCustomPXSingeOpenLineMng : NewDataMng, IMngInit, IPointLine
         StretchTakeChamfer(() => {
             DPlaneCustomPXSingeOpenLine d = GetDataRef<DPlaneCustomPXSingeOpenLine>();
             if (d == null || line == null) { return; }
-            line.Move(dpos);
-            // The data stores integer offsets, so the line moves by the exact delta while the
-            // stored record moves by the rounded delta; 0.5 rounds to 0 under Mathf's banker's
-            // rounding.
+            // The data stores integer offsets, so the line and the stored record both move by the
+            // rounded delta; 0.5 rounds to 0 under Mathf's banker's rounding.
             int dmin_x = Mathf.RoundToInt(dpos.x);
             int dmin_y = Mathf.RoundToInt(dpos.y);
+            line.Move(new Vector2(dmin_x, dmin_y));
             d.Move(dmin_x, dmin_y);
         });
     }
