@@ -281,9 +281,9 @@ public class NewPlaneMeshKitUpDownCeiling : NewPlaneMeshKitUpDown
         if (m == null)
             return base.GetMinPointMM();
         // The ceiling extents are moved against forward by the layer start height plus the layer
-        // height, converted from millimetres to metres. Example: 3000 + 2800 gives a shift of 5.8
+        // height, both in millimetres. Example: 3000 + 2800 gives a shift of 5800
         // along -forward.
-        return base.GetMinPointMM() - GetForward() * (m.GetLayerStartHeight() + m.GetLayerHeight()) / 1000f;
+        return base.GetMinPointMM() - GetForward() * (m.GetLayerStartHeight() + m.GetLayerHeight());
     }
 
     public override Vector3 GetMaxPointMM()
@@ -291,7 +291,7 @@ public class NewPlaneMeshKitUpDownCeiling : NewPlaneMeshKitUpDown
         var m = this.FindMngByParents<NewHouseOneLayerMng>();
         if (m == null)
             return base.GetMaxPointMM();
-        return base.GetMaxPointMM() - GetForward() * (m.GetLayerStartHeight() + m.GetLayerHeight()) / 1000f;
+        return base.GetMaxPointMM() - GetForward() * (m.GetLayerStartHeight() + m.GetLayerHeight());
     }
 
     public override Vector3 GetCenter_M()
