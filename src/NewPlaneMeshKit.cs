@@ -76,10 +76,10 @@ public class NewPlaneMeshKit : NewDataMng, IMngInit, IMngInitIE, IPointParent, I
         // holes. If nothing changed, the rebuild stops here.
         InitDWHole2Pols();//子掏洞数据
         string new_key = ToKey();
-        // If the key matches, nothing is rebuilt and callback_complete is never invoked on this
-        // path. A caller waiting on the callback would wait forever.
+        // If the key matches, nothing is rebuilt and callback_complete is invoked right away.
         if (new_key == key)
         {//不刷新
+            callback_complete?.Invoke();
             yield break;
         }
         else
@@ -3684,12 +3684,9 @@ public class NewPlaneMeshKit : NewDataMng, IMngInit, IMngInitIE, IPointParent, I
                 {
                     continue;
                 }
-                // A candidate area that does not contain the new polygon is still remembered as a
-                // fallback. If no later candidate passes the area test, the last such
-                // non-containing area supplies the style.
+                // A candidate area that does not contain the new polygon is skipped.
                 if (GeometryHelper.CheckInPolygon(poly, xg_miss) == false)
                 {
-                    old = ccc;
                     continue;
                 }
                 //判断面积是不是占大部分
