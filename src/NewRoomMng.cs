@@ -161,9 +161,8 @@ public class NewRoomMng : NewDataMng, IMngInit
         // Divide by 1000 to go from millimetres to metres, e.g. an x range of 0 to 4200 becomes 0
         // to 4.2.
         Vector3 low = new Vector3(minx, height_actual_start, miny) / 1000f;
-        // The high Y is the layer height alone, not start plus height, unlike the fill light's
-        // room height.
-        Vector3 high = new Vector3(maxx, height_actual_h, maxy) / 1000f;
+        // The high Y is the layer start plus the layer height, like the fill light's room height.
+        Vector3 high = new Vector3(maxx, height_actual_start + height_actual_h, maxy) / 1000f;
 
         spaceInfo = new ModelClass.SpaceInfo(low, high);
     }
