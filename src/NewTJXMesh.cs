@@ -48,10 +48,10 @@ public class NewTJXMesh : NewJXMeshBase
 
     void InitData()
     {
-        var cdata = GetDataRef<Data.House.Client.CYJX>();
+        var cdata = GetDataRef<Data.House.Client.CTJX>();
         if (cdata == null) return;
         // Runs only the first time: an invalid type is set to DEFAULT and the linked wall planes
-        // drop their cornice flag.
+        // drop their skirting flag.
         if (cdata.type == -1)
         {
             cdata.type = 0;
@@ -65,7 +65,7 @@ public class NewTJXMesh : NewJXMeshBase
                     for (int i = 0; i < planes.Count; i++)
                     {
                         if (planes[i] == null) continue;
-                        planes[i].SetHaveYJX(false);
+                        planes[i].SetHaveTJX(false);
                     }
                 }
             }
