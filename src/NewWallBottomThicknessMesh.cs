@@ -63,8 +63,8 @@ public class NewWallBottomThicknessMesh : NewMeshOther
                 pt.Insert(0, points[0] + (points[0] - points[1]));
                 pt.Add(points[points.Count - 1] + (points[points.Count - 1] - points[points.Count - 2]));
                 var pt3d = V32Helper.Vector2ToVector3UpDown(pt, startH - Thickness);
-                var start = pt3d[pt3d.Count - 2];
-                var end = pt3d[1];
+                var start = pt3d[0];
+                var end = pt3d[pt3d.Count - 1];
                 // The two helper points are removed again, so only the real path is extruded,
                 // while start and end keep the extended neighbours.
                 pt3d.RemoveAt(0);
