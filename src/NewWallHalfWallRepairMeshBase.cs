@@ -77,7 +77,7 @@ public class NewWallHalfWallRepairMeshBase : NewMeshOther
                 var pt3d = V32Helper.Vector2ToVector3UpDown(gets, starth);
                 Vector3 start = Vector3.zero;
                 Vector3 end = Vector3.zero;
-                if (i == 0 || i == pt3d.Count - 1)
+                if (pt3d.Count >= 3)
                 {
                     start = pt3d[pt3d.Count - 2];
                     end = pt3d[1];
