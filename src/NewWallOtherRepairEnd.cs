@@ -31,12 +31,13 @@ public class NewWallOtherRepairEnd : NewMeshOther
         uvs.AddRange(mng3.vs_repair_end_mm);
         //也填充反面
         int count = vs.Count;
-        // The bottom copy is reversed so its vertex order flips against the top face, and its
+        // The bottom copy's triangle indices are reversed so its winding flips against the top face, and its
         // triangles are offset by count so they index the second half of vs.
         temp = V32Helper.Vector2ToVector3UpDown(mng3.vs_repair_end_mm, sh);
-        temp.Reverse();
         vs.AddRange(temp);
-        ts.AddRange(GeometryHelper.AddNumber(mng3.ts_repair_end_mm, count));
+        List<int> tsBack = new List<int>(GeometryHelper.AddNumber(mng3.ts_repair_end_mm, count));
+        tsBack.Reverse();
+        ts.AddRange(tsBack);
         uvs.AddRange(mng3.vs_repair_end_mm);
         List<List<Vector2>> jiemians = new List<List<Vector2>>()
         {
