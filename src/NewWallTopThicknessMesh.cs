@@ -63,10 +63,10 @@ public class NewWallTopThicknessMesh : NewMeshOther
 
                         List<Vector3> pathTemp1 = V32Helper.Vector2ToVector3UpDown(pathTemp, sh + h);
                         // Takes the tangent controls from the extended list before the extra
-                        // points are removed. Note that start uses the second-to-last entry and
-                        // end uses index 1, so the two are swapped relative to the path.
-                        Vector3 startCtrl = pathTemp1[pathTemp1.Count - 2];
-                        Vector3 endCtrl = pathTemp1[1];
+                        // points are removed. Start uses the first (mirrored) entry and end uses
+                        // the last (mirrored) entry.
+                        Vector3 startCtrl = pathTemp1[0];
+                        Vector3 endCtrl = pathTemp1[pathTemp1.Count - 1];
 
                         // Removing the padding restores the original path, which is then swept at
                         // sh + h with height Thickness.
