@@ -307,8 +307,7 @@ public class NewWindowPCMng : NewDWPCBaseMng, IMngInit
         {
             var component = coms[i];
             var index = i;//拷贝数据
-            // A null component is skipped without counting, so the callback does not fire if any
-            // entry is null.
+            // A null component creates nothing but still counts toward completion.
             if (component != null)
             {
                 var path = FindModelPath(b_path, component.sbl, component.ebl);
@@ -341,6 +340,14 @@ public class NewWindowPCMng : NewDWPCBaseMng, IMngInit
                             callback_complete?.Invoke();
                         }
                     });
+                }
+            }
+            else
+            {
+                current += 1;
+                if (current == all)
+                {
+                    callback_complete?.Invoke();
                 }
             }
         }
@@ -1168,6 +1175,11 @@ public class NewWindowPCMng : NewDWPCBaseMng, IMngInit
         var path = FindModelPath(b_path, com.sbl, com.ebl);
         CreateModel(com.com, componentID, path, (m, c) =>
         {
+            if (m == null)
+            {
+                action?.Invoke(false);
+                return;
+            }
             //旧模型删除
             var old = GetModelGroupCtl(index_bian, index);
             // The old scene object is destroyed before the new model takes its slot.
@@ -1199,6 +1211,7 @@ public class NewWindowPCMng : NewDWPCBaseMng, IMngInit
         }
         MaterialManager.Instance.GetTexture2D(compontentConfig.id, (tex_list) =>
         {
+            var changed = false;
             // Only the first texture returned for the component is applied.
             if (tex_list != null && tex_list.Count > 0 && tex_list[0] != null)
             {
@@ -1206,32 +1219,32 @@ public class NewWindowPCMng : NewDWPCBaseMng, IMngInit
                 {
                     if (b)
                     {
-                        action?.Invoke(true);
+                        changed = true;
                     }
                 });
                 ChangeDoorWindowTexture(compontentConfig, data.end_com, end_model, fier, tex_list[0], (b) =>
                 {
                     if (b)
                     {
-                        action?.Invoke(true);
+                        changed = true;
                     }
                 });
                 ChangeDoorWindowTexture(compontentConfig, data.man_com, man_model, fier, tex_list[0], (b) =>
                 {
                     if (b)
                     {
-                        action?.Invoke(true);
+                        changed = true;
                     }
                 });
                 ChangeDoorWindowTexture(compontentConfig, data.repair_com, repair_model, fier, tex_list[0], (b) =>
                 {
                     if (b)
                     {
-                        action?.Invoke(true);
+                        changed = true;
                     }
                 });
             }
-            action?.Invoke(false);
+            action?.Invoke(changed);
         }, true, true);
     }
 
@@ -1270,7 +1283,8 @@ public class NewWindowPCMng : NewDWPCBaseMng, IMngInit
                     // model so the new texture is saved.
                     coms[i].com = ModelConvertJson.ConvertComponent(groups[i]);
                     action?.Invoke(true);
-                    return;
+                    if (fier != null)
+                        return;
                 }
                 else
                 {
@@ -1317,35 +1331,36 @@ public class NewWindowPCMng : NewDWPCBaseMng, IMngInit
             action?.Invoke(false);
             return;
         }
+        var changed = false;
         ChangeDoorWindowMaterial(compontentConfig, data.start_com, start_model, fier, (b) =>
         {
             if (b)
             {
-                action?.Invoke(true);
+                changed = true;
             }
         });
         ChangeDoorWindowMaterial(compontentConfig, data.end_com, end_model, fier, (b) =>
         {
             if (b)
             {
-                action?.Invoke(true);
+                changed = true;
             }
         });
         ChangeDoorWindowMaterial(compontentConfig, data.man_com, man_model, fier, (b) =>
         {
             if (b)
             {
-                action?.Invoke(true);
+                changed = true;
             }
         });
         ChangeDoorWindowMaterial(compontentConfig, data.repair_com, repair_model, fier, (b) =>
         {
             if (b)
             {
-                action?.Invoke(true);
+                changed = true;
             }
         });
-        action?.Invoke(false);
+        action?.Invoke(changed);
     }
 
     private void ChangeDoorWindowMaterial(BasicComponent compontentConfig, List<CPCModel> coms, List<ModelGroupCtl> groups, ModelAttrModifier fier, Action<bool> action)
@@ -1379,7 +1394,8 @@ public class NewWindowPCMng : NewDWPCBaseMng, IMngInit
                     // model so the new material is saved.
                     coms[i].com = ModelConvertJson.ConvertComponent(groups[i]);
                     action?.Invoke(true);
-                    return;
+                    if (fier != null)
+                        return;
                 }
                 else
                 {
