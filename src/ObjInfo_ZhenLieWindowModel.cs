@@ -62,12 +62,13 @@ public class ObjInfo_ZhenLieWindowModel : UISubViewBase, IPointerClickHandler
             if (b_is_ok)
             {
                 b_is_ok = false;
+                var onChange = ActionOnChangeModelZhenLie;
                 this.Hide();
                 data.ZhenLieRect(cur_mirror, rect_lie_cur, rect_hang_cur, rect_lie_magin_cur, rect_hang_magin_cur, () =>
                 {
                     b_is_ok = true;
                     modelArrayWindow.ClearAction();
-                    ActionOnChangeModelZhenLie?.Invoke();
+                    onChange?.Invoke();
                 });
             }
         };
@@ -76,12 +77,13 @@ public class ObjInfo_ZhenLieWindowModel : UISubViewBase, IPointerClickHandler
             if (b_is_ok)
             {
                 b_is_ok = false;
+                var onChange = ActionOnChangeModelZhenLie;
                 this.Hide();
                 data.ZhenLieRing(cur_mirror, ring_r_cur, ring_num_cur, () =>
                 {
                     b_is_ok = true;
                     modelArrayWindow.ClearAction();
-                    ActionOnChangeModelZhenLie?.Invoke();
+                    onChange?.Invoke();
                 });
             }
         };
