@@ -2124,14 +2124,15 @@ public class OfferPriceView : UIBase
     {
         List<List<ModelGroupCtl>> nameDivide = new List<List<ModelGroupCtl>>();
         int index = -1;
-        // After ordering by id then width, a new group starts whenever the width differs from the
-        // previous item's width. The id itself is not compared in this loop.
+        // After ordering by id then width, a new group starts whenever the width or the id differs
+        // from the previous item's.
         mgcsList = mgcsList.OrderBy(o => o.componentId).ThenBy(o => o.ZoomWidth).ToList();
         int width = -1;
+        long id = -1L;
         for (int j = 0; j < mgcsList.Count; j++)
         {
             ModelGroupCtl mgc = mgcsList[j];
-            if (mgc.ZoomWidth == width)
+            if (mgc.ZoomWidth == width && mgc.componentId == id)
             {
                 nameDivide[index].Add(mgc);
             }
@@ -2140,6 +2141,7 @@ public class OfferPriceView : UIBase
                 nameDivide.Add(new List<ModelGroupCtl>());
                 index += 1;
                 width = mgc.ZoomWidth;
+                id = mgc.componentId;
                 nameDivide[index].Add(mgc);
             }
         }
@@ -2155,10 +2157,11 @@ public class OfferPriceView : UIBase
         // forces the first item to open a group.
         mgcsList = mgcsList.OrderBy(o => o.componentId).ThenBy(o => o.ZoomHigh).ToList();
         int hight = -1;
+        long id = -1L;
         for (int j = 0; j < mgcsList.Count; j++)
         {
             ModelGroupCtl mgc = mgcsList[j];
-            if (mgc.ZoomHigh == hight)
+            if (mgc.ZoomHigh == hight && mgc.componentId == id)
             {
                 nameDivide[index].Add(mgc);
             }
@@ -2167,6 +2170,7 @@ public class OfferPriceView : UIBase
                 nameDivide.Add(new List<ModelGroupCtl>());
                 index += 1;
                 hight = mgc.ZoomHigh;
+                id = mgc.componentId;
                 nameDivide[index].Add(mgc);
             }
         }
