@@ -358,7 +358,7 @@ namespace OfferQuote.Customized
                 sizeSuffText.gameObject.SetActive(false);
             }
             thisLineInfo.size = size;
-            sizeIpt.text = thisLineInfo.size.ToString();
+            sizeIpt.text = thisLineInfo.size;
             sizeSuffText.text = "mm";
         }
 
@@ -493,6 +493,7 @@ namespace OfferQuote.Customized
             OfferPriceViewNew.Instance.scrollRect.content.GetComponentsInChildren<OneCabinetCtrl>().ToList().ForEach(cabinet =>
             {
                 ApplyToOneCabinet(cabinet, priceData);
+                cabinet.UpdateReginSum();
             });
         }
 
