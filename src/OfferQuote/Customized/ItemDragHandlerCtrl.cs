@@ -48,7 +48,7 @@ namespace OfferQuote.Customized
         {
             // The y axis points down in the grid, hence the negated cell height; positions above
             // the top clamp to row 0.
-            int y = Mathf.FloorToInt(rect.anchoredPosition.y / (-OfferPriceSettingViewNew.Instance.cellSize.y + OfferPriceSettingViewNew.Instance.spacing.y / 2));
+            int y = Mathf.FloorToInt(rect.anchoredPosition.y / (-OfferPriceSettingViewNew.Instance.cellSize.y - OfferPriceSettingViewNew.Instance.spacing.y / 2));
             if (y < 0)
                 y = 0;
             return y;
