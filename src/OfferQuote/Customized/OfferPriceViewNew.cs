@@ -187,7 +187,10 @@ namespace OfferQuote.Customized
             List<CabinetInfo> dataList = new List<CabinetInfo>();
             list.ForEach(delegate (OneCabinetCtrl cab)
             {
-                dataList.Add(cab.cabInfo);
+                if (!chengPingDataList.Contains(cab.cabInfo))
+                {
+                    dataList.Add(cab.cabInfo);
+                }
             });
 
             if (isOn)
@@ -2472,16 +2475,15 @@ namespace OfferQuote.Customized
         {
             List<List<ModelGroupCtl>> retData = new List<List<ModelGroupCtl>>();
             int i = -1;
-            // The list is sorted by id and then height, but only the height is compared, so two
-            // ids with the same height that happen to end up adjacent (the last of one id and the
-            // first of the next) merge into one group. compareInt starts at -1, so the first item
-            // always opens a group.
+            // The list is sorted by id and then height, and both the id and the height are
+            // compared. compareInt starts at -1, so the first item always opens a group.
             mgcsList = mgcsList.OrderBy(o => o.componentId).ThenBy(o => o.ZoomHigh).ToList();
             int compareInt = -1;
+            long compareId = -1;
             for (int j = 0; j < mgcsList.Count; j++)
             {
                 var item = mgcsList[j];
-                if (item.ZoomHigh == compareInt)
+                if (item.ZoomHigh == compareInt && item.componentId == compareId)
                 {
                     retData[i].Add(item);
                 }
@@ -2490,6 +2492,7 @@ namespace OfferQuote.Customized
                     retData.Add(new List<ModelGroupCtl>());
                     i++;
                     compareInt = item.ZoomHigh;
+                    compareId = item.componentId;
                     retData[i].Add(item);
                 }
             }
@@ -2505,14 +2508,15 @@ namespace OfferQuote.Customized
         {
             List<List<ModelGroupCtl>> retData = new List<List<ModelGroupCtl>>();
             int i = -1;
-            // The same pattern as IDAndHeightGroup, keyed on width. Only the width is compared
-            // after the sort.
+            // A pattern like IDAndHeightGroup, keyed on width. Both the id and the width are
+            // compared after the sort.
             mgcsList = mgcsList.OrderBy(o => o.componentId).ThenBy(o => o.ZoomWidth).ToList();
             int compareInt = -1;
+            long compareId = -1;
             for (int j = 0; j < mgcsList.Count; j++)
             {
                 var item = mgcsList[j];
-                if (item.ZoomWidth == compareInt)
+                if (item.ZoomWidth == compareInt && item.componentId == compareId)
                 {
                     retData[i].Add(item);
                 }
@@ -2521,6 +2525,7 @@ namespace OfferQuote.Customized
                     retData.Add(new List<ModelGroupCtl>());
                     i++;
                     compareInt = item.ZoomWidth;
+                    compareId = item.componentId;
                     retData[i].Add(item);
                 }
             }
