@@ -160,7 +160,7 @@ namespace OfferQuote
                 totalPriceCell = rowPrice.GetCell(3);
 				// Sums the value column wherever the label column reads "价格总计", so the amount
 				// stays live if the quote sheet changes.
-				totalPriceCell.SetCellFormula(string.Format("SUMIF('{0}'!{1},\"价格总计\",'{2}'!{3})", hssfSheet.SheetName, areaPos, hssfSheet.SheetName, timePos));
+				totalPriceCell.SetCellFormula(string.Format("SUMIF('{0}'!{1},\"价格总计\",'{2}'!{3})", hssfSheet.SheetName.Replace("'", "''"), areaPos, hssfSheet.SheetName.Replace("'", "''"), timePos));
 				totalPriceCell.CellStyle = styles.totalPriceStyle;
 
                 rowIndex ++;
@@ -673,7 +673,7 @@ namespace OfferQuote
 			ICell areaCell = row.GetCell(3);
             // The sheet's total sums column D wherever column C reads "板件面积小计", which is exactly
             // the label that CustomizedSummary writes.
-            areaCell.SetCellFormula(string.Format("SUMIF({0},\"{1}\",{2})", "C:C", "板件面积小计", "D:D"));
+            areaCell.SetCellFormula(string.Format("SUMIF({0},\"{1}\",{2})", "C1:C" + row.RowNum, "板件面积小计", "D1:D" + row.RowNum));
 			areaCell.CellStyle = styles.areaStyle;
 
 			//价格总和
@@ -683,7 +683,7 @@ namespace OfferQuote
 			//价格
 			ICell priceCell2 = row.GetCell(7);
             // Its label "价格总计" is what the summary sheet's SUMIF matches in column G.
-            priceCell2.SetCellFormula(string.Format("SUMIF({0},\"{1}\",{2})", "G:G", "价格小计", "H:H"));
+            priceCell2.SetCellFormula(string.Format("SUMIF({0},\"{1}\",{2})", "G1:G" + row.RowNum, "价格小计", "H1:H" + row.RowNum));
             priceCell2.CellStyle = styles.totalPriceStyle;
 
         }
@@ -698,7 +698,7 @@ namespace OfferQuote
 			ICell areaCell = row.GetCell(1);
 			// Matches "面积小计" in column A. Product regions write no area subtotal, so they add
 			// nothing to this total.
-			areaCell.SetCellFormula(string.Format("SUMIF({0},\"{1}\",{2})", "A:A", "面积小计", "B:B"));
+			areaCell.SetCellFormula(string.Format("SUMIF({0},\"{1}\",{2})", "A1:A" + row.RowNum, "面积小计", "B1:B" + row.RowNum));
 			areaCell.CellStyle = styles.areaStyle;
 
 			//价格总和
@@ -709,7 +709,7 @@ namespace OfferQuote
 			ICell priceCell2 = row.GetCell(3);
 			// The label "价格总计" in column C is what the summary sheet matches in the systematic
 			// layout.
-			priceCell2.SetCellFormula(string.Format("SUMIF({0},\"{1}\",{2})", "C:C", "价格小计", "D:D"));
+			priceCell2.SetCellFormula(string.Format("SUMIF({0},\"{1}\",{2})", "C1:C" + row.RowNum, "价格小计", "D1:D" + row.RowNum));
 			priceCell2.CellStyle = styles.totalPriceStyle;
 
 		}
