@@ -66,8 +66,8 @@ namespace OfferQuote
         }
 
         /// <summary>
-        /// Rebuilds a row from already loaded data; fileInfo stays unset here, so rows made this
-        /// way (after sort or search) can't delete their file.
+        /// Rebuilds a row from already loaded data; fileInfo stays unset here, so a row made this
+        /// way can't delete its file. Sort and search rebuild rows from their files instead.
         /// </summary>
         public void Init(object projectData)
         {

@@ -113,8 +113,7 @@ namespace OfferQuote
                     sortedList = sortedList.OrderByDescending(o => ((Systematic.HouseOfferPrice)o.data).ProjectInfo.Date).ThenBy(o => ((Systematic.HouseOfferPrice)o.data).ProjectInfo.ProjectName).ToList();
                 }
             }
-            // Rows are rebuilt from the sorted data rather than reordered, which also drops their
-            // fileInfo.
+            // Rows are rebuilt from the sorted rows' files rather than reordered.
             ClearChildren();
             CreateItems(sortedList);
 
@@ -126,7 +125,7 @@ namespace OfferQuote
         }
         private void CreateItems(List<FileTemplateCtrlNew> selectedList)
         {
-            selectedList.ForEach(temp => { Instantiate(itemTemplate, scrollRect.content.transform).Init(temp.data); });
+            selectedList.ForEach(temp => { Instantiate(itemTemplate, scrollRect.content.transform).Init(temp.fileInfo); });
         }
 
         /// <summary>
@@ -272,8 +271,7 @@ namespace OfferQuote
         }
 
         /// <summary>
-        /// The row is destroyed and its file deleted only if the toggle is on; rows built from data
-        /// alone have no fileInfo.
+        /// The row is destroyed and its file deleted only if the toggle is on.
         /// </summary>
         private void DelectSelected()
         {
