@@ -151,11 +151,11 @@ namespace OfferQuote.Systematic
                     lineInfo.count = int.Parse(value);
                     areaInput.text = lineInfo.count.ToString();
                 }
+                UpDateTotalPrice();
 
             });
 
-            // Only a unit-price edit recomputes the total; editing area or count leaves the total
-            // stale until the price is re-entered.
+            // A unit-price edit recomputes the total, as does an edit of area or count.
             unitPriceInput.onEndEdit.AddListener(up =>
             {
                 if (string.IsNullOrEmpty(up))
