@@ -211,6 +211,7 @@ namespace Operation
                 {
                     data.AddUseComponent(temp.Key,temp.Value);
                 }
+                willUseComponent.Clear();
             }
 
             if (willUseOperation.Count>0)
@@ -219,6 +220,7 @@ namespace Operation
                 {
                     data.AddUsedOperation(temp.Key,temp.Value);
                 }
+                willUseOperation.Clear();
             }
 
             string path=JsonHelper.ConvertJson(data);
