@@ -18,18 +18,23 @@ public class PPJSView : MonoBehaviour
     public void Open()
     {
         gameObject.SetActive(true);
-        // These listeners are added on every Open, so opening the view n times makes each end-edit
-        // send up to n update requests.
+        // These listeners are removed before being added on every Open, so each end-edit sends
+        // at most one update request.
+        inputIntro.onEndEdit.RemoveListener(ChangeIntro);
         inputIntro.onEndEdit.AddListener(ChangeIntro);
-        inputIntro.onValueChanged.AddListener(value => {
-            textLimit.text = value.Length.ToString();
-        });
+        inputIntro.onValueChanged.RemoveListener(UpdateTextLimit);
+        inputIntro.onValueChanged.AddListener(UpdateTextLimit);
         // The template button stays hidden; Refresh clones it for each photo and for the add slot.
         btnAddPicture.gameObject.SetActive(false);
 
         Init();
     }
 
+
+    private void UpdateTextLimit(string value)
+    {
+        textLimit.text = value.Length.ToString();
+    }
 
     public void Init()
     {
