@@ -203,6 +203,8 @@ public class PhotosCtl : MonoBehaviour, IDragHandler, IEventSystemHandler, IPoin
     public void OnPointerDown(PointerEventData eventData)
     {
         isDrag = false;
+        if (!isAction)
+            return;
         if (tweener != null)
         {
             tweener.Kill();
@@ -216,6 +218,8 @@ public class PhotosCtl : MonoBehaviour, IDragHandler, IEventSystemHandler, IPoin
     /// <summary> 接口方法  指针抬起事件  </summary>
     public void OnPointerUp(PointerEventData eventData)
     {
+        if (!isAction)
+            return;
         scrollRect.enabled = false;
         upPoint = eventData.position;
         // A flick is a last drag delta over 10 px and a total movement over 10 px; a positive
