@@ -94,6 +94,7 @@ public class PictrueInfoWindow : MonoBehaviour
                     else
                     {
                         uiScroller.gameObject.SetActive(false);
+                        rectTextInfo.gameObject.SetActive(true);
                         // Remark only: the text stretches back to the right edge.
                         rectTextInfo.offsetMax = new Vector2(0, rectTextInfo.offsetMax.y);
                     }
