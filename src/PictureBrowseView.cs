@@ -127,6 +127,11 @@ public class PictureBrowseView : UIBase, IDragHandler, IPointerDownHandler, IPoi
                 else
                 {
                     albumImages.Remove(albumImages[currentID]);
+                    if (albumImages.Count == 0)
+                    {
+                        Close();
+                        return;
+                    }
                     // Stepping back puts the previous picture in view; if index 0 was removed this
                     // gives -1, which Init clamps to 0.
                     currentID--;
