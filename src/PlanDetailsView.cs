@@ -145,7 +145,7 @@ public class PlanDetailsView : UIBase
             {
                 togTop.interactable = false;
                 // On failure the toggle goes back to the state it had before the user's tap.
-                togTop.isOn = !togTop.isOn;     // 失败的话取反一下
+                togTop.SetIsOnWithoutNotify(!togTop.isOn);     // 失败的话取反一下
                 togTop.interactable = true;
             }
         });
@@ -299,7 +299,7 @@ public class PlanDetailsView : UIBase
 
         var isTop = ConfigDataManger.Instance.layoutSetting.tops.Contains(currBC.id);
         togTop.interactable = false;
-        togTop.isOn = isTop;
+        togTop.SetIsOnWithoutNotify(isTop);
         togTop.interactable = true;
         // The album is reloaded at the current picture index, so the selection stays in place
         // after a refresh.
