@@ -704,9 +704,10 @@ public partial class PlaneEditorControl2D : EditorControl2D
                 outs.AddRange(outs2);
             }
         }
+        if (outs.Count == 0) return null;
         var lable2d = controlmng.label.lable2d;
         // Min and Max throw on an empty sequence. If every kit is null or every GetTemplateOuts2
-        // returns null, outs stays empty and these calls fail.
+        // returns null, outs stays empty and the method returns null above.
         float left_mm = outs.Min(v => v.x) - lable2d.lable_out_left_magin;
         float right_mm = outs.Max(v => v.x) + lable2d.lable_out_right_magin;
         float bottom_mm = outs.Min(v => v.y) - lable2d.lable_out_down_magin;
