@@ -714,10 +714,9 @@ public partial class PlaneEditorControlMng : EditorControlMng
             for (int i = 1; i < target.Count; i++)
             {
                 var ele = target[i] as GLDrawObj2DPlaneAre;
-                if (ele != null)
+                if (ele != null && ele.mng != null)
                 {
-                    // Only the source's manager is null-checked. A receiver whose mng is null
-                    // reaches TongKuan directly.
+                    // A receiver whose mng is null is skipped.
                     ele.mng.TongKuan(obj.mng);
                     ele.mng.Init();
                 }
