@@ -527,10 +527,9 @@ public partial class PlaneEditorControlMng : EditorControlMng
                     // For an open line, the copy works on the parent profile mesh. Its width comes
                     // from every single line in every group of that mesh.
                     NewPlaneCustomPXMesh _mesh = gc.mng.FindMngByParents<NewPlaneCustomPXMesh>();
-                    if (_mesh != null)
+                    if (_mesh != null && !targets.Contains(_mesh))
                     {
-                        // A mesh is added once for each selected open line that belongs to it, so
-                        // several selected lines of one mesh put it in targets more than once.
+                        // A mesh is added only once, however many of its open lines are selected.
                         targets.Add(_mesh);
                         NewPlaneCustomPXOpenLineMng _mng = _mesh.GetLineMng() as NewPlaneCustomPXOpenLineMng;
                         if (_mng == null)
