@@ -1033,6 +1033,10 @@ public partial class PlaneEditorControlMng : EditorControlMng
                         }
                     }
 
+                    if (points.Count == 0)
+                    {
+                        continue;
+                    }
                     // The extent is rounded to whole units before comparing. For example, x from
                     // 10.4 to 250.6 gives left 10, right 251 and a width of 241. With v = 200, _v
                     // becomes (41, 0).
@@ -1040,11 +1044,11 @@ public partial class PlaneEditorControlMng : EditorControlMng
                     int right = Mathf.RoundToInt(points.Max(u => u.x));
 
                     var left_right = right - left;
-                    // If the rounded width already equals v, the method returns at once, before
-                    // InitKits and OnChangeData.
+                    // If the rounded width already equals v, this kit is skipped and the next
+                    // kit is handled.
                     if(left_right == v)
                     {
-                        return;
+                        continue;
                     }
                     Vector2 _v = Vector2.right* (left_right-v);
                     // anchor_state -1 flips the shift to -_v and uses mode 3. Every other
@@ -1133,6 +1137,10 @@ public partial class PlaneEditorControlMng : EditorControlMng
 
                         
 
+                    if (points.Count == 0)
+                    {
+                        continue;
+                    }
                     // top is the smallest y and bottom the largest. For example, y from 5.2 to
                     // 120.7 gives 5 and 121, a height of 116. With v = 100, _v becomes (0, 16).
                     int top = Mathf.RoundToInt(points.Min(t => t.y));
@@ -1141,7 +1149,7 @@ public partial class PlaneEditorControlMng : EditorControlMng
                     var top_bottom = bottom - top;
                     if (top_bottom == v)
                     {
-                        return;
+                        continue;
                     }
 
                     Vector2 _v = Vector2.up * (top_bottom - v);
