@@ -885,7 +885,7 @@ public partial class PlaneEditorControlMng : EditorControlMng
                     a_l.Add(item);
                 }
             }
-            GLDraw.GLDrawObj3DHouseHQB.ChangeMeshModelRotateUV45(null, (b) =>
+            GLDraw.GLDrawObj3DHouseHQB.ChangeMeshModelRotateUV45(a_l, (b) =>
             {
                 if (b)
                 {
