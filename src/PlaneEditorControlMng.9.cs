@@ -305,9 +305,9 @@ public partial class PlaneEditorControlMng : EditorControlMng
 
             ApplyComponentTextureModelMesh(meshplane, fier, arg1, delegate(bool b)
             {
-                // Here mesh is always null, because this branch runs only when GetComponent found
-                // none.
-                InitKit(mesh);
+                // The parent plane is refreshed, because this branch runs only when GetComponent
+                // found no mesh.
+                InitKit(meshplane);
                 OnChangeData();
             });
         }
@@ -816,7 +816,7 @@ public partial class PlaneEditorControlMng : EditorControlMng
 
             ApplyComponentMaterialModelMesh(meshplane, fier, arg1, delegate(bool b)
             {
-                InitKit(mesh);
+                InitKit(meshplane);
                 OnChangeData();
             });
         }
