@@ -802,7 +802,11 @@ public class PlaneEditorLabel2D : EditorLabel2D
                 points.AddRange(pot);
             }
         }
-        // Enumerable.Min throws InvalidOperationException when no kit supplied any outline point.
+        // With no outline point from any kit, the bounds stay as passed in.
+        if (points.Count == 0)
+        {
+            return;
+        }
         minx = points.Min(v => v.x);
         maxx = points.Max(v => v.x);
         miny = points.Min(v => v.y);
@@ -2039,9 +2043,9 @@ public class PlaneEditorLabel2D : EditorLabel2D
                     dis1 = Vector2.Distance(p1, arr[i - 1]);
                 }
 
-                if (i < arr.Count - 1)
+                if (i < arr.Count - 2)
                 {
-                    dis2 = Vector2.Distance(p2, arr[i + 1]);
+                    dis2 = Vector2.Distance(p2, arr[i + 2]);
                 }
 
                 // A segment at least one label wide gets a plain label. A narrower one is labelled
@@ -3796,7 +3800,7 @@ public class PlaneEditorLabel2D : EditorLabel2D
                 {
                     var itemlist1 = GetLastList(temp_item, itemlist);
 
-                    paths.AddRange(itemlist);
+                    paths.AddRange(itemlist1);
                 }
             }
         }
@@ -3980,10 +3984,13 @@ public class PlaneEditorLabel2D : EditorLabel2D
             Dictionary<string, string> dic_info = new Dictionary<string, string>();
             foreach (var item in dics)
             {
-                // Products are matched back by their position rounded to whole mm. Two products
-                // rounding to the same point make Add throw ArgumentException.
+                // Products are matched back by their position rounded to whole mm. Only the first
+                // product rounding to a given point is kept.
                 string aa = Mathf.RoundToInt(item.Value.x).ToString() + "_" + Mathf.RoundToInt(item.Value.y).ToString();
-                dic_info.Add(aa, item.Key);
+                if (!dic_info.ContainsKey(aa))
+                {
+                    dic_info.Add(aa, item.Key);
+                }
             }
 
             //小的在上面
