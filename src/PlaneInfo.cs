@@ -660,8 +660,9 @@ public class PlaneInfo : HouseInfoBase
         }
         for (int i = 0; i < data.customs.Count; i++)
         {
-            // Compare with the other create passes, which also skip null entries before checking.
-            if (!CheckContains(data.customs[i]))
+            // Null entries are skipped, as in the other create passes.
+            if (data.customs[i] != null
+                && !CheckContains(data.customs[i]))
             {
                 CustomCutLineAreaInfo info = new CustomCutLineAreaInfo(data.customs[i], this);
                 zdys_cut_info.Add(info);
@@ -3775,7 +3776,7 @@ public class PlaneInfo : HouseInfoBase
         {
             return null;
         }
-        if (parent == null)
+        if (pplane == null)
         {
             return null;
         }
