@@ -1033,6 +1033,7 @@ public class PlaneMeshKit : HouseComBase
         Mng.Plane.Split.SplitAreSizeRight<T>(this, xgzdys, row);
         if (info != null)
         {
+            info.NotiInitTrue();
             info.Init();
         }
         Init();
