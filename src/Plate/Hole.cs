@@ -1242,10 +1242,10 @@ namespace Plate {
                     this.SetParameterPivot(0.5f, 0.5f);
                 }
 
-                d1 = Vector2.Distance(new Vector2(0, (miny + maxy) * 0.5f), p);
+                d1 = Vector2.Distance(new Vector2(minx, (miny + maxy) * 0.5f), p);
                 d2 = Vector2.Distance(new Vector2((minx + maxx) * 0.5f, maxy), p);
                 d3 = Vector2.Distance(new Vector2(maxx, (miny + maxy) * 0.5f), p);
-                d4 = Vector2.Distance(new Vector2((minx + maxx) * 0.5f, 0), p);
+                d4 = Vector2.Distance(new Vector2((minx + maxx) * 0.5f, miny), p);
                 if (d1 < distance) {
                     distance = d1;
                     this.SetParameterPivot(0, 0.5f);
