@@ -351,6 +351,7 @@ namespace Plate
                     pm.v = (int)t;
                 }
             }
+            AddParameter("t", (int)t);
 
             if (belong == null)
             {
