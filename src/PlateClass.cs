@@ -314,18 +314,10 @@ public static class PlateClass
                 Vector3 normal = Vector3.up;
                 Vector3 move1 = Vector3.zero;
                 Vector3 move2 = Vector3.zero;
-                // The neighbour points chosen here depend on the ring index i compared against the
-                // ring's point count, not on a point position.
-                if (i == 0 || i == v3s_middle.Count - 1)
-                {
-                    move1 = v3s_middle[v3s_middle.Count - 2];
-                    move2 = v3s_middle[1];
-                }
-                else
-                {
-                    move1 = v3s_middle[(i - 1 + v3s_middle.Count) % v3s_middle.Count];
-                    move2 = v3s_middle[(i + 1) % v3s_middle.Count];
-                }
+                // Every ring is closed, so the sweep's start point has the second-last point before
+                // it and the second point after it.
+                move1 = v3s_middle[v3s_middle.Count - 2];
+                move2 = v3s_middle[1];
                 PathMeshHelper.GetMeshData(v3s_middle, unioninout, vectors2s, normal, move1, move2
                     , ref vss,
                     ref tss, ref uvss, length, width, 90f);
@@ -339,7 +331,6 @@ public static class PlateClass
             mesh = new Mesh();
         }
         mesh.Clear();
-        mesh.vertices = MMToMArray(vss);
         // Meshes over the 16-bit index limit need 32-bit indices. The 65000 threshold leaves
         // headroom below 65535.
         if (vss.Count >= 65000)
@@ -350,6 +341,7 @@ public static class PlateClass
         {
             mesh.indexFormat = IndexFormat.UInt16;
         }
+        mesh.vertices = MMToMArray(vss);
         mesh.triangles = tss.ToArray();
         mesh.uv = uvss.ToArray();
         mesh.RecalculateBounds();
