@@ -1174,6 +1174,15 @@ public class PlateController2D : PlateControllerBase
 
     bool b_hole_move_ok = false;
 
+    float GetAxisAdsorptionDistance(float minx, float miny)
+    {
+        if (minx == float.MaxValue)
+            return miny;
+        if (miny == float.MaxValue)
+            return minx;
+        return Mathf.Sqrt(minx * minx + miny * miny);
+    }
+
     Vector2 CheckMoveHolePoint(Vector2 v)
     {
         b_adsorption_x = false;
@@ -1269,7 +1278,7 @@ public class PlateController2D : PlateControllerBase
         float p_d_mind = float.MaxValue;
         List<List<Vector2>> lines_sp2 = new List<List<Vector2>>();
         var ret_tld = CheckPointAdsorptionSP(tld, points_sp, lines_sp2, ref mind, ref minx, ref miny, ref badsorptionx, ref badsorptiony, 35f);
-        var p_d = Mathf.Min(mind, Mathf.Sqrt(minx * minx + miny * miny));
+        var p_d = Mathf.Min(mind, GetAxisAdsorptionDistance(minx, miny));
         if (p_d < p_d_mind)
         {
             p_d_mind = p_d;
@@ -1282,7 +1291,7 @@ public class PlateController2D : PlateControllerBase
         minx = float.MaxValue;
         miny = float.MaxValue;
         var ret_tlu = CheckPointAdsorptionSP(tlu, points_sp, lines_sp2, ref mind, ref minx, ref miny, ref badsorptionx, ref badsorptiony, 35f);
-        var p_u = Mathf.Min(mind, Mathf.Sqrt(minx * minx + miny * miny));
+        var p_u = Mathf.Min(mind, GetAxisAdsorptionDistance(minx, miny));
         if (p_u < p_d_mind)
         {
             p_d_mind = p_u;
@@ -1295,7 +1304,7 @@ public class PlateController2D : PlateControllerBase
         minx = float.MaxValue;
         miny = float.MaxValue;
         var ret_trd = CheckPointAdsorptionSP(trd, points_sp, lines_sp2, ref mind, ref minx, ref miny, ref badsorptionx, ref badsorptiony, 35f);
-        var p_rd_d = Mathf.Min(mind, Mathf.Sqrt(minx * minx + miny * miny));
+        var p_rd_d = Mathf.Min(mind, GetAxisAdsorptionDistance(minx, miny));
         if (p_rd_d < p_d_mind)
         {
             p_d_mind = p_rd_d;
@@ -1308,7 +1317,7 @@ public class PlateController2D : PlateControllerBase
         minx = float.MaxValue;
         miny = float.MaxValue;
         var ret_tru = CheckPointAdsorptionSP(tru, points_sp, lines_sp2, ref mind, ref minx, ref miny, ref badsorptionx, ref badsorptiony, 35f);
-        var p_ru_d = Mathf.Min(mind, Mathf.Sqrt(minx * minx + miny * miny));
+        var p_ru_d = Mathf.Min(mind, GetAxisAdsorptionDistance(minx, miny));
         if (p_ru_d < p_d_mind)
         {
             p_d_mind = p_ru_d;
@@ -1321,7 +1330,7 @@ public class PlateController2D : PlateControllerBase
         minx = float.MaxValue;
         miny = float.MaxValue;
         var ret_truld = CheckPointAdsorptionSP(truld, points_sp, lines_sp2, ref mind, ref minx, ref miny, ref badsorptionx, ref badsorptiony, 35f);
-        var p_ruld_d = Mathf.Min(mind, Mathf.Sqrt(minx * minx + miny * miny));
+        var p_ruld_d = Mathf.Min(mind, GetAxisAdsorptionDistance(minx, miny));
         if (p_ruld_d < p_d_mind)
         {
             p_d_mind = p_ruld_d;
@@ -1334,7 +1343,7 @@ public class PlateController2D : PlateControllerBase
         {
             List<Vector2> blk_points_sp = new List<Vector2>();
             ret_tld = CheckPointAdsorptionSP(tld, blk_points_sp, lines_sp, ref mind, ref minx, ref miny, ref badsorptionx, ref badsorptiony, 35f);
-            p_d = Mathf.Min(mind, Mathf.Sqrt(minx * minx + miny * miny));
+            p_d = Mathf.Min(mind, GetAxisAdsorptionDistance(minx, miny));
             if (p_d < p_d_mind)
             {
                 p_d_mind = p_d;
@@ -1347,7 +1356,7 @@ public class PlateController2D : PlateControllerBase
             minx = float.MaxValue;
             miny = float.MaxValue;
             ret_tlu = CheckPointAdsorptionSP(tlu, blk_points_sp, lines_sp, ref mind, ref minx, ref miny, ref badsorptionx, ref badsorptiony, 35f);
-            p_u = Mathf.Min(mind, Mathf.Sqrt(minx * minx + miny * miny));
+            p_u = Mathf.Min(mind, GetAxisAdsorptionDistance(minx, miny));
             if (p_u < p_d_mind)
             {
                 p_d_mind = p_u;
@@ -1360,7 +1369,7 @@ public class PlateController2D : PlateControllerBase
             minx = float.MaxValue;
             miny = float.MaxValue;
             ret_trd = CheckPointAdsorptionSP(trd, blk_points_sp, lines_sp, ref mind, ref minx, ref miny, ref badsorptionx, ref badsorptiony, 35f);
-            p_rd_d = Mathf.Min(mind, Mathf.Sqrt(minx * minx + miny * miny));
+            p_rd_d = Mathf.Min(mind, GetAxisAdsorptionDistance(minx, miny));
             if (p_rd_d < p_d_mind)
             {
                 p_d_mind = p_rd_d;
@@ -1373,7 +1382,7 @@ public class PlateController2D : PlateControllerBase
             minx = float.MaxValue;
             miny = float.MaxValue;
             ret_tru = CheckPointAdsorptionSP(tru, blk_points_sp, lines_sp, ref mind, ref minx, ref miny, ref badsorptionx, ref badsorptiony, 35f);
-            p_ru_d = Mathf.Min(mind, Mathf.Sqrt(minx * minx + miny * miny));
+            p_ru_d = Mathf.Min(mind, GetAxisAdsorptionDistance(minx, miny));
             if (p_ru_d < p_d_mind)
             {
                 p_d_mind = p_ru_d;
@@ -1386,7 +1395,7 @@ public class PlateController2D : PlateControllerBase
             minx = float.MaxValue;
             miny = float.MaxValue;
             ret_truld = CheckPointAdsorptionSP(truld, blk_points_sp, lines_sp, ref mind, ref minx, ref miny, ref badsorptionx, ref badsorptiony, 35f);
-            p_ruld_d = Mathf.Min(mind, Mathf.Sqrt(minx * minx + miny * miny));
+            p_ruld_d = Mathf.Min(mind, GetAxisAdsorptionDistance(minx, miny));
             if (p_ruld_d < p_d_mind)
             {
                 p_d_mind = p_ruld_d;
