@@ -566,6 +566,7 @@ public class PlateHoleInfo : UIChooseInfoBase
                 ChamferingArc.ParsingString(cham_str, ref r, ref num);
                 input_arc_r.text = r.ToString();
                 input_arc_num.text = num.ToString();
+                obj_cham_pam_arc.gameObject.SetActive(true);
                 break;
             case Data.Common.ChamferingType.arc_un:
                 int r_un = 0;
@@ -573,6 +574,7 @@ public class PlateHoleInfo : UIChooseInfoBase
                 ChamferingArcUn.ParsingString(cham_str, ref r_un, ref num_un);
                 input_un_arc_r.text = r_un.ToString();
                 input_un_arc_num.text = num_un.ToString();
+                obj_cham_pam_un_arc.gameObject.SetActive(true);
                 break;
             case Data.Common.ChamferingType.cut:
                 int cut_pl = 0;
@@ -580,6 +582,7 @@ public class PlateHoleInfo : UIChooseInfoBase
                 ChamferingCut.ParsingString(cham_str, ref cut_pl, ref cut_nl);
                 input_cut_pl.text = cut_pl.ToString();
                 input_cut_nl.text = cut_nl.ToString();
+                obj_cham_pam_cut.gameObject.SetActive(true);
                 break;
             case Data.Common.ChamferingType.orthogonal:
                 int orthogonal_pl = 0;
@@ -587,6 +590,7 @@ public class PlateHoleInfo : UIChooseInfoBase
                 ChamferingOrthogonal.ParsingString(cham_str, ref orthogonal_pl, ref orthogonal_nl);
                 input_orthogonal_pl.text = orthogonal_pl.ToString();
                 input_orthogonal_nl.text = orthogonal_nl.ToString();
+                obj_cham_pam_orthogonal.gameObject.SetActive(true);
                 break;
             default:
                 break;
