@@ -293,6 +293,7 @@ public class PlateHoleWholeInfo : UIChooseInfoBase
         if (line is LineCloseRect)
         {
             LineCloseRect t_z = line as LineCloseRect;
+            obj_par_zdbx.gameObject.SetActive(true);
             if(t_z != null)
             {
                 // Rect outlines use n as the polygon side count. Ellipses have no extra fields.
@@ -306,6 +307,7 @@ public class PlateHoleWholeInfo : UIChooseInfoBase
         else if(line is LineCloseWJX)
         {
             LineCloseWJX t_jx = line as LineCloseWJX;
+            obj_par_jx.gameObject.SetActive(true);
             if(t_jx != null)
             {
                 input_jx_o.text = t_jx.o.ToString();
