@@ -195,6 +195,7 @@ public class PlatePlateInfo : UIChooseInfoBase
                     ChamferingArc.ParsingString(str, ref r, ref n);
                     input_arc_r.text = r.ToString();
                     input_arc_num.text = n.ToString();
+                    obj_cham_pam_arc.gameObject.SetActive(true);
                 }
                 break;
             case ChamferingType.arc_un:
@@ -204,6 +205,7 @@ public class PlatePlateInfo : UIChooseInfoBase
                     ChamferingArcUn.ParsingString(str, ref r, ref n);
                     input_un_arc_r.text = r.ToString();
                     input_un_arc_num.text = n.ToString();
+                    obj_cham_pam_un_arc.gameObject.SetActive(true);
                 }
                 break;
             case ChamferingType.cut:
@@ -213,6 +215,7 @@ public class PlatePlateInfo : UIChooseInfoBase
                     ChamferingCut.ParsingString(str, ref pl, ref nl);
                     input_cut_pl.text = pl.ToString();
                     input_cut_nl.text = nl.ToString();
+                    obj_cham_pam_cut.gameObject.SetActive(true);
                 }
                 break;
             case ChamferingType.orthogonal:
@@ -222,6 +225,7 @@ public class PlatePlateInfo : UIChooseInfoBase
                     ChamferingOrthogonal.ParsingString(str, ref pl, ref nl);
                     input_orthogonal_pl.text = pl.ToString();
                     input_orthogonal_nl.text = nl.ToString();
+                    obj_cham_pam_orthogonal.gameObject.SetActive(true);
                 }
                 break;
         }
