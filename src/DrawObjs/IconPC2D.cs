@@ -146,9 +146,9 @@ namespace DrawObjs
             {
                 return;
             }
-            // Assigns the snapshot list itself rather than a copy, so edits made after this also
-            // change old_lens.
-            data.lens = this.old_lens;
+            // Assigns a copy of the snapshot list, so edits made after this leave old_lens as it
+            // is.
+            data.lens = this.old_lens == null ? null : new List<int>(this.old_lens);
         }
 
         public void SetMouseWorldPos(Vector2 mouse_wpos)
