@@ -421,11 +421,10 @@ namespace BLL
                 len = Mathf.RoundToInt(center_window_len2);
             }
 
-            // The length is never allowed below 500, even after it has been shrunk to the path
-            // length.
+            // The length is not allowed below 500, but never beyond the path length.
             if (len < 500)
             {
-                len = 500;
+                len = Mathf.Min(500, Mathf.RoundToInt(center_window_len2));
             }
 
             if (dis < cut_len_start)
