@@ -641,8 +641,9 @@ public static class GeometryHelper
         for (int i = 0; i < A.Count; i++)
             if (CheckInPolygon(B, A[i], precision) == false)
                 return false;
-        // The area of B with A removed decides the result. More than 2 square units left over
-        // means A does not fill B. A near-zero result, with the vertex test, passes.
+        // The area of A with B removed decides the result (Difference returns its second argument
+        // less its first). More than 2 square units left over means A reaches outside B. A
+        // near-zero result, with the vertex test, passes.
         List<List<Vector2>> last = ClipperHelper.Difference(new List<List<Vector2>> { B }, new List<List<Vector2>> { A }, 1f, PolyFillType.pftEvenOdd);
         if (GetArea(last) > 2)//点的集合属于点的差集
             return false;
