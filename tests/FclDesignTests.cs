@@ -189,6 +189,23 @@ public class FclDesignTests
         ModelViewer.ActivateModelViewer.modelCtrl.Delete(cabinet);
     }
 
+    // Full screen clicked on hides the design's move and zoom handles once its fade has run;
+    // clicked off again, they show once the fade back has run.
+    [Fact]
+    public void LeavingFullScreenShowsTheDesignsHandlesAgain()
+    {
+        List<string> errors = Open();
+        FCLDesignCrl fcl = FCLDesignCrl.Instance;
+        UIDesignScheme scheme = UIDesignCtl.Instance.activateScheme;
+        MainStage.Click(fcl.togFullScreen);
+        PlayerLoop.RunFrames(15);
+        Assert.Equal(0, scheme.canvasGroup_V.alpha);
+        MainStage.Click(fcl.togFullScreen);
+        PlayerLoop.RunFrames(15);
+        Assert.Equal((false, 1f), (fcl.togFullScreen.isOn, scheme.canvasGroup_V.alpha));
+        Assert.Empty(errors);
+    }
+
     // A click in the 3D view on the middle of a board, with nothing selected before.
     internal static void Click(ModelAttrModifier board)
     {
