@@ -97,6 +97,15 @@ public class CurveTests
         Near(new Vector3(1.5f + 0.1f / s, 3, 0.5f + 0.1f / s), cd.CurvedPoint(new Vector3(1.5f * s, 3, 0.1f)));
     }
 
+    // A panel corner that lies before the start of the wall's centre line, as a mitred joint puts
+    // it, stays at the start like one past the end, and is not folded forward onto the curve.
+    [Fact]
+    public void CurvedWallKeepsAPanelCornerBeforeItsStartAtTheStart()
+    {
+        var cd = new CurvedData(new List<Vector2>() { new Vector2(0, 0), new Vector2(1, 1), new Vector2(2, 0) }, 3f, 0.04f);
+        Near(new Vector3(0, 3, 0), cd.CurvedPoint(new Vector3(-0.1f, 3, 0)));
+    }
+
     [Fact]
     public void CurvedLineAndFillIn2DAreSplitAndLieOnThePath()
     {
