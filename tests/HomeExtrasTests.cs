@@ -223,6 +223,23 @@ public class HomeExtrasTests
         Object.FindObjectOfType<AchievementView>().btnClose.onClick.Invoke();
     }
 
+    // A guide whose step waits for one app event (as a played teaching video sends 2) fails on
+    // another (as an album cover set sends 1), once: the events after it fail no guide again.
+    [Fact]
+    public void AGuideFailedByAnotherAppEventFailsOnlyOnce()
+    {
+        MainStage.Start(Fill);
+        int failed = 0;
+        var list = new GuideList { id = 301, guideSteps = { new GuideStep { id = 1, viewName = "HomePageView", state = 2 } } };
+        GuideManager.Instance.StartGuide(list, isOK => failed += isOK ? 0 : 1);
+        PlayerLoop.RunFrames(5);
+        GuideManager.Instance.SetTriggerState(1);
+        Assert.Equal((1, false), (failed, GuideManager.Instance.IsGuide));
+        GuideManager.Instance.SetTriggerState(1);
+        PlayerLoop.RunFrames(5);
+        Assert.Equal(1, failed);
+    }
+
     // The one task that a tab of the achievements lists.
     static GuideTaskItem Task(System.Func<AchievementView, Toggle> tab)
     {
