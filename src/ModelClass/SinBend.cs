@@ -157,8 +157,9 @@ namespace ModelClass
                 }
 
 
-                // This is the same parity rule measured from eP. C# % keeps the sign, so a
-                // negative odd y gives -1, not 1.
+                // Measured from eP, y is -b, so y % 2 is 0 or -1: the mirrored test never holds
+                // and the other always does. z ends at 0 or 1 by side alone, as the sP branch
+                // ends y at 0 or -1, so the wave bulges to the node's side.
                 var angle = GeometryHelper.AngleFromTo(node.Get() - eP.Get(), -direction);
                 if (angle > 180)
                 {
