@@ -97,7 +97,7 @@ public class NewCustomCloseLineMng : NewCustomLineMng
 					Vector2 c_preve = (curpos - basePos).normalized;
 					Vector2 t_preve = basePos - move_dis;
 					// Angle of the copy's transformed +X axis back to +X, so a copy rotated by 90
-					// degrees yields its rotation angle here.
+					// degrees gives 270: the rotation negated, which the users of dangle take off.
 					float angle = GeometryHelper.AngleFromTo(c_preve, blwidth);
 					List<List<Vector2>> originals = new List<List<Vector2>>() { path };
 					Vector2 t = clickpos;
