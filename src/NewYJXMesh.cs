@@ -35,7 +35,7 @@ public class NewYJXMesh : NewJXMeshBase, IYJXMesh
                 this.ClearMesh();
                 return;
             }
-            // Runs before the path is built; on first use it resets the linked CTJX data and the
+            // Runs before the path is built; on first use it resets its CYJX data and the
             // room's wall planes.
             this.InitData();
 
@@ -66,19 +66,19 @@ public class NewYJXMesh : NewJXMeshBase, IYJXMesh
 
     private void InitData()
     {
-        Data.House.Client.CTJX cTJX = this.GetDataRef<Data.House.Client.CTJX>();
-        if (cTJX == null)
+        Data.House.Client.CYJX cYJX = this.GetDataRef<Data.House.Client.CYJX>();
+        if (cYJX == null)
         {
-            // A type other than -1 means it is already set up, so this runs once per CTJX.
+            // A type other than -1 means it is already set up, so this runs once per CYJX.
             return;
         }
-        if (cTJX.type != -1)
+        if (cYJX.type != -1)
         {
             return;
         }
         // The type is changed before the wall planes are reached, so it still changes when the
         // room or wall list is missing.
-        cTJX.type = 0;
+        cYJX.type = 0;
 
         NewRoomMng be_room = this.GetBelong<NewRoomMng>();
         if (be_room == null)
@@ -96,7 +96,7 @@ public class NewYJXMesh : NewJXMeshBase, IYJXMesh
             {
                 continue;
             }
-            relate_wallplanes[i].SetHaveTJX(false);
+            relate_wallplanes[i].SetHaveYJX(false);
         }
     }
 
