@@ -131,7 +131,6 @@ public partial class CustomCutLineInfo
         d_offset = Mathf.Abs(d_offset);
         if (left != null && right != null)
         {
-            // start_offset is left as it was when a single area has no enclosing area.
             start_offset = Mathf.Min(left.offset, right.offset);
         }
         else if (left != null)
@@ -140,12 +139,20 @@ public partial class CustomCutLineInfo
             {
                 start_offset = Mathf.Min(left.offset, left.belong_area.offset);
             }
+            else
+            {
+                start_offset = Mathf.Min(left.offset, 0);
+            }
         }
         else if (right != null)
         {
             if (right.belong_area != null)
             {
                 start_offset = Mathf.Min(right.offset, right.belong_area.offset);
+            }
+            else
+            {
+                start_offset = Mathf.Min(right.offset, 0);
             }
         }
     }
