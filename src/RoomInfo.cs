@@ -694,10 +694,10 @@ public class RoomInfo : HouseInfoBase
             int layer_start_height = parent.start_height;
             int height = parent.data.height;
             // Plan coordinates and heights are divided by 1000 to get the space bounds. For
-            // example, maxX 4500 gives 4.5. The bottom uses the layer start height, while the top
-            // uses the layer height alone, with no start height added.
+            // example, maxX 4500 gives 4.5. The bottom is the layer start height and the top the
+            // layer start plus the layer height.
             Vector3 a = new Vector3(minX, layer_start_height, minY) / 1000f;
-            Vector3 b = new Vector3(maxX, height, maxY) / 1000f;
+            Vector3 b = new Vector3(maxX, layer_start_height + height, maxY) / 1000f;
             spaceInfo = new ModelClass.SpaceInfo(a, b);
         }
     }
