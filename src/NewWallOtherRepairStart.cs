@@ -31,9 +31,10 @@ public class NewWallOtherRepairStart : NewMeshOther
         //也填充反面
         int count = vs.Count;
         temp = V32Helper.Vector2ToVector3UpDown(mng3.vs_repair_start_mm, sh);
-        temp.Reverse();
         vs.AddRange(temp);
-        ts.AddRange(GeometryHelper.AddNumber(mng3.ts_repair_start_mm, count));
+        List<int> tsBack = new List<int>(GeometryHelper.AddNumber(mng3.ts_repair_start_mm, count));
+        tsBack.Reverse();
+        ts.AddRange(tsBack);
         uvs.AddRange(mng3.vs_repair_start_mm);
         List<List<Vector2>> jiemians = new List<List<Vector2>>()
         {
