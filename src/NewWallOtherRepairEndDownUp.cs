@@ -35,12 +35,13 @@ public class NewWallOtherRepairEndDownUp : NewMeshOther
         uvs.AddRange(mng3.vs_repair_end_mm);
         //也填充反面
         int count = vs.Count;
-        // The ceiling copy is reversed against the floor face, and its indices are shifted by the
-        // floor vertex count.
+        // The ceiling copy's triangle indices are reversed against the floor face, and shifted by
+        // the floor vertex count.
         temp = V32Helper.Vector2ToVector3UpDown(mng3.vs_repair_end_mm, sh + h);
-        temp.Reverse();
         vs.AddRange(temp);
-        ts.AddRange(GeometryHelper.AddNumber(mng3.ts_repair_end_mm, count));
+        List<int> tsBack = new List<int>(GeometryHelper.AddNumber(mng3.ts_repair_end_mm, count));
+        tsBack.Reverse();
+        ts.AddRange(tsBack);
         uvs.AddRange(mng3.vs_repair_end_mm);
         InitMesh(vs, ts, uvs, true);
     }
