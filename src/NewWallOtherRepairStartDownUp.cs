@@ -32,11 +32,12 @@ public class NewWallOtherRepairStartDownUp : NewMeshOther
         uvs.AddRange(mng3.vs_repair_start_mm);
         //也填充反面
         int count = vs.Count;
-        // The reversed ceiling copy flips orientation relative to the floor face.
+        // The ceiling copy's reversed triangle indices flip orientation relative to the floor face.
         temp = V32Helper.Vector2ToVector3UpDown(mng3.vs_repair_start_mm, sh + h);
-        temp.Reverse();
         vs.AddRange(temp);
-        ts.AddRange(GeometryHelper.AddNumber(mng3.ts_repair_start_mm, count));
+        List<int> tsBack = new List<int>(GeometryHelper.AddNumber(mng3.ts_repair_start_mm, count));
+        tsBack.Reverse();
+        ts.AddRange(tsBack);
         uvs.AddRange(mng3.vs_repair_start_mm);
         InitMesh(vs, ts, uvs, true);
     }
