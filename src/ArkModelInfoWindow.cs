@@ -1468,7 +1468,10 @@ public class ArkModelInfoWindow : MonoBehaviour
         togCutEdit?.transform.gameObject.SetActive(_modelGroupCtl.Count == 1 && _modelGroupCtl[0].componentType == ComponentType.切角);
         // SetCutEdit has no isSet guard. If the toggle was on, turning it off here closes the
         // cut-corner editor for the new selection.
-        togCutEdit.isOn = false;
+        if (togCutEdit != null)
+        {
+            togCutEdit.isOn = false;
+        }
         inputRetreat.text = GetZ(_modelGroupCtl);
         inputRetreat.interactable = activate;
         // Visibility of many rows changed above; the layout must be rebuilt now so the content
