@@ -185,7 +185,7 @@ public class ModelInfoWindow_WoodDoor : MonoBehaviour {
     {
         if (woodDoorEditView.isSet) { return; }
         if(targets.Count == 0) { return; }
-        if(arg0 == differentChar) { return;}
+        if(arg0 == differentChar || string.IsNullOrEmpty(arg0)) { return;}
 
         int zValue = Mathf.CeilToInt(float.Parse(arg0));
         this.woodDoorEditView.isSet = true;
@@ -210,7 +210,7 @@ public class ModelInfoWindow_WoodDoor : MonoBehaviour {
     void SetYChanged(string arg0) {
         if (woodDoorEditView.isSet) { return; }
         if(targets.Count == 0) { return; }
-        if(arg0 == differentChar) { return;}
+        if(arg0 == differentChar || string.IsNullOrEmpty(arg0)) { return;}
 
         int yValue = Mathf.CeilToInt(float.Parse(arg0));
         this.woodDoorEditView.isSet = true;
@@ -233,7 +233,7 @@ public class ModelInfoWindow_WoodDoor : MonoBehaviour {
 
     void SetXChanged(string arg0) {
         if(targets.Count == 0) { return; }
-        if(arg0 == differentChar) { return;}
+        if(arg0 == differentChar || string.IsNullOrEmpty(arg0)) { return;}
         if (woodDoorEditView.isSet) { return; }
 
         int xValue = Mathf.CeilToInt(float.Parse(arg0));
