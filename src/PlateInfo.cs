@@ -107,9 +107,9 @@ public class PlateInfo
 
         InitRootChams();
         
-        // Holes are merged with nonzero fill, then the plate rectangle is subtracted from them, so
-        // the result is the hole area that lies on the plate and overlaps are fused into one
-        // shape. Array holes are not in this input; they are added later without clipping.
+        // Difference(A, B) keeps B outside A: the holes, merged with nonzero fill so overlaps fuse
+        // into one shape, are cut from the plate rectangle, giving the plate outline and its
+        // holes. Array holes are not in this input; they are added later without clipping.
         List<List<Vector2>> surface = ClipperHelper.Difference(ToPolygons(), new List<List<Vector2>>() { old_pol }, precision, ClipperLib.PolyFillType.pftNonZero);
 
         List<List<Vector2>> outs = new List<List<Vector2>>();
