@@ -1675,8 +1675,8 @@ public class BoardEditorLable2D : EditorLabel2D {
                     if (i != 0) {
                         dis1 = Vector2.Distance(p1, arr[i - 1]);
                     }
-                    if (i < arr.Count - 1) {
-                        dis2 = Vector2.Distance(p2, arr[i + 1]);
+                    if (i < arr.Count - 2) {
+                        dis2 = Vector2.Distance(p2, arr[i + 2]);
                     }
                     // Segments at least one label width long get an inline label. Shorter ones
                     // that cannot share space with their neighbours are flipped to the other side
