@@ -1858,9 +1858,9 @@ public class SpellPlateEditorLabel2D : EditorLabel2D
                 {
                     d1 = Vector2.Distance(p1, arr[i - 1]);
                 }
-                if (i < arr.Count - 1)
+                if (i < arr.Count - 2)
                 {
-                    d2 = Vector2.Distance(p2, arr[i + 1]);
+                    d2 = Vector2.Distance(p2, arr[i + 2]);
                 }
                 // A span at least one label wide holds its own text. When the previous span was
                 // narrow (b_static1), this span only drops the flip if it still fits after giving
