@@ -116,6 +116,19 @@ public class PlateTests
         Assert.All(arc, p => Assert.Equal(125f, Vector2.Distance(p, new Vector2(600, 375)), 0));
     }
 
+    // An opening drawn near the plate's top-left corner is anchored there by its own top-left
+    // corner (Plate.Hole.MovePlateHole): made taller in its panel, it grows down, its top edge kept.
+    [Fact]
+    public void AnOpeningNearACornerKeepsItsEdgeOnThatCornerWhenResized()
+    {
+        var info = Info(new CPlate { length = 2000, width = 1000, thickness = 20 });
+        Draw(info, Square(250, 800, 100)).SetPlateHoleWidth(200);
+        info.Init();
+
+        var p = info.holes_up.Single();
+        Assert.Equal(new Rect(250, 700, 100, 200), Round(new Rect(p.Min(v => v.x), p.Min(v => v.y), p.Max(v => v.x) - p.Min(v => v.x), p.Max(v => v.y) - p.Min(v => v.y))));
+    }
+
     // An opening inside the plate stays a hole; one drawn against its edge notches the outline.
     [Fact]
     public void OpeningInsideIsAHoleAndOneOnTheEdgeNotchesTheOutline()
