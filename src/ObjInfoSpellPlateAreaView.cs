@@ -322,7 +322,7 @@ public class ObjInfoSpellPlateAreaView : ObjInfoBaseView
     private void InitUILineType()
     {
         // Edge joins apply only when every non-null area is closed; one open area hides the group.
-        // Values come from data[0] even if that entry is null.
+        // Values come from data[0]; FindChoose puts no null entry in the list.
         line_type_group.gameObject.SetActive(false);
         if (data == null || data.Count == 0)
         {
@@ -578,9 +578,8 @@ public class ObjInfoSpellPlateAreaView : ObjInfoBaseView
             {
                 if (data[i] != null)
                 {
-                    // The trim light state uses CheckHaveCustomLight, while its swatch reads the
-                    // color from GetGTCustomLight of the first lit area; a null light there leaves
-                    // the swatch plain white.
+                    // CheckHaveCustomLight tells whether the trim has the light that
+                    // GetGTCustomLight returns; the swatch takes the color of the first lit area.
                     bool current = data[i].CheckHaveCustomLight();
                     if (current && havelight == null)
                     {
