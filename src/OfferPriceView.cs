@@ -1262,8 +1262,9 @@ public class OfferPriceView : UIBase
                 {
                     ModelGroupCtl mgc = drawer[k];
 
-                    // Unlike projected mode, the catalogue is looked up before the try block, so a
-                    // failing lookup is not caught here.
+                    // Unlike projected mode, the catalogue is looked up before the try block. An id
+                    // with no catalogue gives null, and GetName then fails inside the try, so the
+                    // failure is logged and the drawer adds no rail.
                     Catalogue catalogue = ConfigDataManger.Instance.GetCatalogueForComID(mgc.componentId);
 
                     try
