@@ -356,6 +356,11 @@ public class WindowPCMng : HouseComBase
         // Keeps the old span (sbl, ebl) and stored component data, changing only the component ID.
         CreateModel(com.com, componentID, c, e, (ModelGroupCtl m, ComponentModel c) =>
         {
+            if (m == null)
+            {
+                action?.Invoke(false);
+                return;
+            }
             ModelGroupCtl model = GetModelGroupCtl(index_bian, index);
             if (model != null) GameObject.Destroy(model.gameObject);
             SetModelGroupCtl(m, index_bian, index);
@@ -375,28 +380,28 @@ public class WindowPCMng : HouseComBase
         // The texture is loaded asynchronously; every branch below runs inside the load callback.
         MaterialManager.Instance.GetTexture2D(compontentConfig.id, (tex) =>
         {
+            bool changed = false;
             if (tex != null && tex.Count > 0 && tex[0] != null)
             {
                 ChangeDoorWindowTexture(compontentConfig, info.data.start_com, start_model, fier, tex[0], (b) =>
                 {
-                    if (b) action?.Invoke(true);
+                    if (b) changed = true;
                 });
                 ChangeDoorWindowTexture(compontentConfig, info.data.end_com, end_model, fier, tex[0], (b) =>
                 {
-                    if (b) action?.Invoke(true);
+                    if (b) changed = true;
                 });
                 ChangeDoorWindowTexture(compontentConfig, info.data.man_com, man_model, fier, tex[0], (b) =>
                 {
-                    if (b) action?.Invoke(true);
+                    if (b) changed = true;
                 });
                 ChangeDoorWindowTexture(compontentConfig, info.data.repair_com, repair_model, fier, tex[0], (b) =>
                 {
-                    if (b) action?.Invoke(true);
+                    if (b) changed = true;
                 });
             }
-            // Reports false after the calls above, so a caller may get true then false, or false
-            // more than once; handlers must allow several calls.
-            action?.Invoke(false);
+            // Reports once, true when any model changed.
+            action?.Invoke(changed);
         });
     }
 
@@ -426,11 +431,11 @@ public class WindowPCMng : HouseComBase
                 else attrs = groups[i].GetMAMGroup(fier);
                 if (FCLComm.ChangTexture(tex, compontentConfig, attrs))
                 {
-                    // On success the stored data is rebuilt from the changed model, and only the
-                    // first match is changed.
+                    // On success the stored data is rebuilt from the changed model. With a fier
+                    // only its own group is changed; without one every group is.
                     coms[i].com = ModelConvertJson.ConvertComponent(groups[i]);
                     action?.Invoke(true);
-                    return;
+                    if (fier != null) return;
                 }
                 action?.Invoke(false);
             }
@@ -466,24 +471,25 @@ public class WindowPCMng : HouseComBase
             action?.Invoke(false);
             return;
         }
+        bool changed = false;
         ChangeDoorWindowMaterial(compontentConfig, info.data.start_com, start_model, fier, (b) =>
         {
-            if (b) action?.Invoke(true);
+            if (b) changed = true;
         });
         ChangeDoorWindowMaterial(compontentConfig, info.data.end_com, end_model, fier, (b) =>
         {
-            if (b) action?.Invoke(true);
+            if (b) changed = true;
         });
         ChangeDoorWindowMaterial(compontentConfig, info.data.man_com, man_model, fier, (b) =>
         {
-            if (b) action?.Invoke(true);
+            if (b) changed = true;
         });
         ChangeDoorWindowMaterial(compontentConfig, info.data.repair_com, repair_model, fier, (b) =>
         {
-            if (b) action?.Invoke(true);
+            if (b) changed = true;
         });
-        // Same several-call pattern as the texture path: false is always sent last.
-        action?.Invoke(false);
+        // Reports once, as the texture path does.
+        action?.Invoke(changed);
     }
 
     private void ChangeDoorWindowMaterial(BasicComponent compontentConfig,
@@ -511,7 +517,7 @@ public class WindowPCMng : HouseComBase
                 {
                     coms[i].com = ModelConvertJson.ConvertComponent(groups[i]);
                     action?.Invoke(true);
-                    return;
+                    if (fier != null) return;
                 }
                 action?.Invoke(false);
             }
