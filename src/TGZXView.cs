@@ -17,15 +17,17 @@ public class TGZXView : MonoBehaviour
     {
         gameObject.SetActive(true);
         UIMgr.Instance.Open("LoadingView", false);
-        // Listeners are added inside the success callback on every Open, so repeated opens stack
-        // duplicate handlers; if the refresh fails, no buttons are wired.
+        // Listeners are replaced inside the success callback on every Open; if the refresh fails,
+        // no buttons are wired.
         APIRequest.Instance.RefreshAgentUserinfo((isOK) => {
             UIMgr.Instance.Close("LoadingView");
             if (isOK)
             {
                 textInvite_code.text = ConfigDataManger.Instance.userInfoStatus.info.invite_code;
                 string shareUrl = InviteLink + ConfigDataManger.Instance.userInfoStatus.info.invite_code;
+                btnCopyInviteCode.onClick.RemoveAllListeners();
                 btnCopyInviteCode.onClick.AddListener(CopyInviteCode);
+                btnshareLink.onClick.RemoveAllListeners();
                 btnshareLink.onClick.AddListener(() => {
                     UniClipboard.SetText(shareUrl);
                     UIMgr.Instance.Open("HintInfoView", false, (obj) =>
@@ -33,6 +35,7 @@ public class TGZXView : MonoBehaviour
                         obj.GetComponent<HintInfoView>().SetInit(MultilingualManage.Instance.GetLanguageValueForID("27"), 3f);
                     });
                 });
+                btnInviteRegister.onClick.RemoveAllListeners();
                 btnInviteRegister.onClick.AddListener(() => {
                     ShareLink();
                 });
