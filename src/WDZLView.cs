@@ -35,8 +35,11 @@ public class WDZLView : MonoBehaviour {
     {
         gameObject.SetActive(true);
 
+        btnSave.onClick.RemoveAllListeners();
         btnSave.onClick.AddListener(SaveInfo);
+        btnLogo.onClick.RemoveAllListeners();
         btnLogo.onClick.AddListener(SetLogo);
+        button_SelectAddress.onClick.RemoveAllListeners();
         button_SelectAddress.onClick.AddListener(() => { ShowAddrSelect(); });
         dropdown_Industry.onValueChanged.RemoveAllListeners();
         dropdown_Industry.onValueChanged.AddListener(OnIndustryChanged);
