@@ -103,6 +103,22 @@ public class ExcelTests
         Assert.Equal(ConfigDataManger.Instance.userInfoStatus.info.fullname, Value(book, gather, 5, 1));
     }
 
+    // A project whose name has an apostrophe: its sheet is named after it, and the overview still
+    // takes that sheet's price total.
+    [Fact]
+    public void AProjectNamedWithAnApostropheIsSavedWithItsTotalInTheOverview()
+    {
+        string path = SavedQuote();
+        var project = new CabProjectData(new ProjectInformation("Li's Kitchen", offerState: false),
+            new List<CabinetInfo> { Cabinet("Base cabinet", false, Line("door", 0.7f, 0.4f, 0.28f, 300)) });
+
+        OfferDataCvtJsonToExcelByNPOI.Init<CabProjectData>(project);
+
+        IWorkbook book = Read(path);
+        Assert.Equal("0_Li's Kitchen_展开报价", book.GetSheetName(0));
+        Assert.Equal(84.0, Round(book, book.GetSheetAt(1), 2, 3)[0]);
+    }
+
     // Several schemes, as the gathering view reads them back from the quotes the quote view cached:
     // each sheet totals the subtotals of its cabinets, the overview totals the sheets; a
     // cupboard's column D is a length, a cabinet's an area.
