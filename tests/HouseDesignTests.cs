@@ -116,6 +116,26 @@ public class HouseDesignTests
         CloseEditor();
     }
 
+    // The floor's area edited in the quote after its unit price: the line's total and the reference
+    // price follow the new area.
+    [Fact]
+    public void AnAreaEditedAfterTheUnitPriceRepricesTheQuote()
+    {
+        EditorView view = SaveMenu(out List<string> errors);
+        MainStage.Click(view.transform.Find("uisavemask/btn_baojia").GetComponent<Button>());
+
+        var quote = UIMgr.Instance.GetUI("HouseOfferPriceView").GetComponent<HouseOfferPriceView>();
+        HouseOfferLineCtrl floor = quote.scrollRect.content.GetComponentsInChildren<HouseOfferLineCtrl>().Last();
+        floor.unitPriceInput.text = "50";
+        floor.unitPriceInput.onEndEdit.Invoke("50");
+        floor.areaInput.text = "20";
+        floor.areaInput.onEndEdit.Invoke("20");
+        Assert.Equal(new[] { "1000.0", "￥1000.0" }, new[] { floor.totalPriceInput.text, quote.referencePrice.text });
+        Assert.Empty(errors);
+        quote.goBack.onClick.Invoke();
+        CloseEditor();
+    }
+
     // The save dialog's date button opens the date picker on today's date; its year list dragged up
     // by 1.7 items snaps to the item nearest its centre, two years on; the month dragged to January,
     // the day to 30 and the month on to February, the day list shows a day of February. The confirm
