@@ -79,6 +79,29 @@ public class QuoteSummaryTests
         summary.goBack.onClick.Invoke();
     }
 
+    // The cached quotes, sorted by date in the summary view and all selected in its manage panel,
+    // are deleted: the view opened again lists none.
+    [Fact]
+    public void CachedQuotesSortedByDateAreDeleted()
+    {
+        OfferPriceViewNew quote = Quote();
+        quote.cacheData.onClick.Invoke();
+        quote.summaryData.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        PriceOffersGatheredViewNew summary = PriceOffersGatheredViewNew.Instance;
+        MainStage.Click(summary.sortByDate);
+        summary.openManagePanel.onClick.Invoke();
+        foreach (FileTemplateCtrlNew item in summary.scrollRect.content.GetComponentsInChildren<FileTemplateCtrlNew>()) MainStage.Click(item.select);
+        summary.delectSelected.onClick.Invoke();
+        summary.goBack.onClick.Invoke();
+
+        quote.summaryData.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        Assert.Empty(PriceOffersGatheredViewNew.Instance.scrollRect.content.GetComponentsInChildren<FileTemplateCtrlNew>());
+        Assert.Empty(s_Errors);
+        PriceOffersGatheredViewNew.Instance.goBack.onClick.Invoke();
+    }
+
     // The quote's picture button saves the captured quote as a JPEG where the save dialog points,
     // and shows its buttons again.
     [Fact]
