@@ -716,7 +716,7 @@ public class WoodDoorEditView : UIBase
         UIMgr.Instance.Open("EditorView", false, (UnityEngine.GameObject obj) =>
         {
             // Only the first plate-editable part of the first selected component is edited.
-            ModelAttrModifier targetMAM = selectModelGroupCtls[0].GetCanPlateEditor()?[0];
+            ModelAttrModifier targetMAM = selectModelGroupCtls[0].GetCanPlateEditor()?.FirstOrDefault();
             if (targetMAM == null)
             {
                 return;
