@@ -436,7 +436,7 @@ public class SlidingDoorDesignView : UIBase
 
             // Only the first selected group's first editable plate is edited, even when several
             // groups are selected.
-            ModelAttrModifier targetMAM = selectModelGroupCtls[0].GetCanPlateEditor()?[0];
+            ModelAttrModifier targetMAM = selectModelGroupCtls[0].GetCanPlateEditor()?.FirstOrDefault();
             if (targetMAM == null)
             {
                 return;
