@@ -5,6 +5,7 @@ using ModelClass;
 using static ModelViewer;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -166,7 +167,7 @@ public class ArkModelInfoWindow : MonoBehaviour
         {
             // Only the first plate-editable board of the first target is edited. Without a stored
             // plate, one is created from the board's rounded size and current texture.
-            ModelAttrModifier targetMAM = targets[0].GetCanPlateEditor()?[0];
+            ModelAttrModifier targetMAM = targets[0].GetCanPlateEditor()?.FirstOrDefault();
             if (targetMAM == null)
             {
                 return;
