@@ -177,6 +177,21 @@ public class AIToolTests
         if (UIMgr.Instance.IsOpen("AffirmFrameView")) AffirmFrameView.Instance.btnCancel.onClick.Invoke();
     }
 
+    // A picture of a few pixels is shown as it is, and the picture queued after it still loads.
+    [Fact]
+    public void ATinyPictureIsShownAndDoesNotHoldUpTheNext()
+    {
+        DesignService.Server service = MainStage.Start(Fill);
+        service.PutFile("dot.png", new Texture2D(2, 2).EncodeToPNG());
+        service.PutFile("next.png", new Texture2D(8, 4).EncodeToPNG());
+        RawImage dot = new GameObject("dot", typeof(RawImage)).GetComponent<RawImage>();
+        RawImage next = new GameObject("next", typeof(RawImage)).GetComponent<RawImage>();
+        foreach (var (image, file) in new[] { (dot, "dot.png"), (next, "next.png") })
+            image.gameObject.AddComponent<ImageLoadVisible>().Add(CommFun.CommFuns.GetFileLoadOutPath(CommFun.CommFuns.GetCachePath(file)), CommFun.CommFuns.GetUrlForFileName(file), null, false);
+        FclDesignTests.Until(() => next.texture != null);
+        Assert.Equal((2, 8), (dot.texture.width, next.texture.width));
+    }
+
     static Transform Open()
     {
         UIMgr.Instance.GetUI("HomePageView").GetComponent<HomePageView>().btnAITool.onClick.Invoke();
