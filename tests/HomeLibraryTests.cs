@@ -540,6 +540,30 @@ public class HomeLibraryTests
         Assert.Empty(errors);
     }
 
+    // Of two pictures added in the tiles' import, the one deleted before the save is not in the set
+    // saved: the set keeps the other tile alone.
+    [Fact]
+    public void ATileDeletedFromTheSetIsNotSaved()
+    {
+        MainStage.Start(Schemes);
+        CatalogComView textures = Textures(703, 704);
+        textures.btnImportMuiTexture.onClick.Invoke();
+        ImportMuiMaterialView import = Object.FindObjectOfType<ImportMuiMaterialView>();
+        Pictures((200, 200), (200, 100));
+        import.btnAdd.onClick.Invoke();
+        Texture2D kept = import.materialItems[1].texture2D;
+        import.materialItems[0].btnDelete.onClick.Invoke();
+        import.inputName.text = "Lone tile";
+        Type(import.inputWidth, "600");
+        Type(import.inputHeight, "300");
+        import.btnSave.onClick.Invoke();
+        FclDesignTests.Until(() => !UIMgr.Instance.IsOpen("ImportMuiMaterialView"));
+        string file = CommFun.CommFuns.GetFileLoadOutPath(CommFun.CommFuns.GetComponentPath(Cards(textures).Single(c => c.currBC.name == "Lone tile").currBC, true));
+        var tile = new Texture2D(2, 2);
+        tile.LoadImage(Assert.Single(ZalreRen.JsonHelper.ConvertClass<DataSplicingManage.SplicingData>(CommFun.CommFuns.ReadJson(file)).datas).data);
+        Assert.Equal((kept.width, kept.height), (tile.width, tile.height));
+    }
+
     // A long press on a card opens the sort, where the last card, pressed long and dropped on the
     // first, comes first; saved, the class lists it first.
     [Fact]
