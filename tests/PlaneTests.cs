@@ -112,6 +112,22 @@ public class PlaneTests : System.IDisposable
         Assert.Equal(new Rect(0, 0, 1, 1), Bounds(uv));
     }
 
+    // The spaced and the staggered two-tile layouts lay their 500 mm tiles one 4 mm joint apart
+    // across as they do up: over a 1008 mm square the tiles start half a joint in, at 2 and 506 mm
+    // each way.
+    [Fact]
+    public void TwoTileLayoutsLayTheirTilesOneJointApartAcrossAndUp()
+    {
+        var square = new List<Vector2> { new Vector2(0, 0), new Vector2(0, 1008), new Vector2(1008, 1008), new Vector2(1008, 0) };
+        foreach (JigsawType type in new[] { JigsawType.two_product_jiange, JigsawType.two_product_jiaocuo })
+        {
+            List<JigsawBase.Brick> bricks = JigsawBase.Get(type, "").GetJigsawBricks(new List<List<Vector2>> { square }, new List<List<Vector2>>(), Vector2.zero, 0).bricks;
+            Assert.Equal(4, bricks.Count);
+            Assert.Equal(new[] { 2f, 506f }, bricks.Select(b => Round(b.old_list.Min(p => p.x))).Distinct().OrderBy(x => x));
+            Assert.Equal(new[] { 2f, 506f }, bricks.Select(b => Round(b.old_list.Min(p => p.y))).Distinct().OrderBy(y => y));
+        }
+    }
+
     // The App this test made, with the managers its Awake adds: removed after the test.
     GameObject m_App;
 
