@@ -128,6 +128,20 @@ public class PlaneTests : System.IDisposable
         }
     }
 
+    // A tile's size handed to one product of a four-tile layout, as a tile dropped on it with its
+    // own size does: the parallel layout's second product, in the first row, takes the width of
+    // that row (w1); the ladder's first product, 2 x l1 long, taking 1200 mm sets l1 to 600.
+    [Fact]
+    public void ASizeHandedToOneProductOfAFourTileLayoutSizesThatProduct()
+    {
+        JigsawBase parallel = JigsawBase.Get(JigsawType.Four_product_PingXing_A, "");
+        Assert.True(parallel.SetJigsawWidth(1, 300));
+        Assert.Equal((300, 50), (parallel.GetParamerters()[JigsawBase.key_product_width1], parallel.GetParamerters()[JigsawBase.key_product_width2]));
+        JigsawBase ladder = JigsawBase.Get(JigsawType.Four_product_TiZi_B, "");
+        Assert.True(ladder.SetJigsawLength(0, 1200));
+        Assert.Equal(600, ladder.GetParamerters()[JigsawBase.key_product_length1]);
+    }
+
     // The App this test made, with the managers its Awake adds: removed after the test.
     GameObject m_App;
 
