@@ -293,8 +293,8 @@ namespace Mng
                             }
 
                             // The polygon of each region is stored so that new areas can inherit
-                            // their look from whichever old mesh covers them. This covers only
-                            // areas with a non-null customData: dic_c.Add throws on a null key.
+                            // their look from whichever old mesh covers them. customData is never
+                            // null here: CreateSCustomAre always returns a new area.
                             dic_c.Add(customData, GeometryHelper.ToPolygon(ls[j]));
                         }
                     }
