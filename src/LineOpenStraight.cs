@@ -166,5 +166,6 @@ public class LineOpenStraight : LineOpen
     {
         base.DoTransformData(jgg, template_minx, template_maxx, template_miny, template_maxy,
             new_minx, new_maxx, new_miny, new_maxy);
+        Init();
     }
 }
