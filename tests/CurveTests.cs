@@ -144,4 +144,29 @@ public class CurveTests
         Near(end, cd.CurvedPoint(end));
         Near(new Vector3(0.5f, 2.2f, 0), cd.CurvedPoint(new Vector3(0.5f, 2, 0)));
     }
+
+    // A star strip flipped upside down (mirror 1) and turned a quarter, about its centre as the
+    // strip's own turn does and about a point as the plane's data does, is the flipped star turned.
+    [Fact]
+    public void AFlippedStarStripTurnedIsTheFlippedStarTurned()
+    {
+        string flipped = LineCloseWJX.CconversionParameterString(new Vector2(0, 0), 0, 100, 100, 1, 5, 20);
+        List<Vector2> Outline(string par) => LineClose.Get(EnumLineType.lineclose_wjx, par).GetPaths();
+        void Turned(List<Vector2> before, List<Vector2> after)
+        {
+            Assert.Equal(before.Count, after.Count);
+            foreach (var p in before)
+            {
+                Vector2 q = GeometryHelper.Rotate(p, 90);
+                Assert.Contains(after, a => Vector2.Distance(a, q) < 1);
+            }
+        }
+
+        LineClose star = LineClose.Get(EnumLineType.lineclose_wjx, flipped);
+        star.Rotate(90);
+        Turned(Outline(flipped), Outline(star.par_str));
+        DCloseLine data = DCloseLine.Create((int)EnumLineType.lineclose_wjx, flipped);
+        data.Rotate(Vector2.zero, 90);
+        Turned(Outline(flipped), Outline(data.par_string));
+    }
 }
