@@ -20,6 +20,9 @@ public class ColumnArkTests
         s.Add("category", new { id = 85, name = "整柜", children = new[] { new { id = 95, name = "衣柜", pid = 85,
             children = new[] { new { id = 200, name = "单列", pid = 95, tags }, new { id = 201, name = "多列", pid = 95, tags } } } } });
         Parts(s);
+        // A part whose model file comes empty, so it can't be read (in no catalogue the editor lists).
+        s.PutFile("model3199.bundle", new byte[0]);
+        s.Add("component", new { id = 3199, name = "Unreadable", cid = 316, update_time = 1, storage_path = "model3199.bundle", thumbnail = "model3102.png" });
     }
 
     // The parts' catalogue and models: a frame of 18 mm boards (of the cabinets' catalogue 15, whose
@@ -112,6 +115,34 @@ public class ColumnArkTests
         ModelGroupCtl frame = Assert.Single(UnityEngine.Object.FindObjectsOfType<ModelGroupCtl>(), m => m.componentType == ComponentType.外框);
         Assert.Same(frame, Frame(ark));
         Assert.Equal(3106, frame.componentId);
+        Close(ark);
+    }
+
+    // A saved cabinet, a shelf and a part whose model can't be read in it, loads as the design's
+    // cabinet swap loads it (JsonConvertColumnArkForFCL) and as a scheme's cabinets load
+    // (JsonConvertColumnArk): each load ends with the frame holding the shelf.
+    [Fact]
+    public void ASavedCabinetWithAPartThatCantBeReadStillLoads()
+    {
+        CoumnArkDesignCtl ark = Open();
+        New(ark, "单列");
+        ColumnArk Saved()
+        {
+            var saved = new ColumnArk { shellComponent = new ComponentModel { componentID = "3101", name = "Frame" } };
+            saved.components.Add(new ComponentModel { componentID = "3102", name = "Shelf" });
+            saved.components.Add(new ComponentModel { componentID = "3199", name = "Unreadable" });
+            return saved;
+        }
+        var loaded = new List<ModelGroupCtl>();
+        Transform parent = ModelViewer.ActivateModelViewer.modelParent;
+        JsonConvertModel.Instance.JsonConvertColumnArkForFCL(Saved(), parent, call: loaded.Add);
+        JsonConvertModel.Instance.JsonConvertColumnArk(Saved(), parent, call: loaded.Add, isAsync: false);
+        FclDesignTests.Until(() => loaded.Count == 2);
+        foreach (ModelGroupCtl frame in loaded)
+        {
+            Assert.Contains(frame.GetChildsComponent<ModelGroupCtl>(), m => m.componentId == 3102);
+            ModelViewer.ActivateModelViewer.modelCtrl.Delete(frame);
+        }
         Close(ark);
     }
 
