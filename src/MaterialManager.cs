@@ -258,7 +258,7 @@ public class MaterialManager : MonoBehaviour
         defaultWallStyle.Add(ModelClass.MatchType.踢脚线, 5158);
         defaultWallStyle.Add(ModelClass.MatchType.门槛石, 2237);
         // GetDicMaterialToTexture returns null when the name is absent; the id then falls back to 0.
-        defaultWallStyle.Add(ModelClass.MatchType.窗台石, GetDicMaterialToTexture("石材_亚光") != null ? GetDicMaterialToTexture("石材_亚光").textureId : 0);
+        defaultWallStyle.Add(ModelClass.MatchType.窗台石, GetDicMaterialToTexture("石材_亚光")?.textureId ?? 0);
     }
 
     void InitMatchColor()
