@@ -289,12 +289,15 @@ namespace HelperClass
             FindMinMaxPos(wall, plane, ref min_pos, ref max_pos);
 
             // Both ends are clamped into the plane's own position range before the corner
-            // snapping.
-            if (min_pos <= max_pos && len1 < min_pos) len1 = min_pos;
-            if (min_pos <= max_pos && len1 > max_pos) len1 = max_pos;
+            // snapping, when sub-lines were found.
+            if (min_pos <= max_pos)
+            {
+                if (len1 < min_pos) len1 = min_pos;
+                if (len1 > max_pos) len1 = max_pos;
 
-            if (min_pos <= max_pos && len2 < min_pos) len2 = min_pos;
-            if (min_pos <= max_pos && len2 > max_pos) len2 = max_pos;
+                if (len2 < min_pos) len2 = min_pos;
+                if (len2 > max_pos) len2 = max_pos;
+            }
 
             // A corner end snaps to the plane's extreme. The sentinel check skips snapping when no
             // sub-lines were found.
