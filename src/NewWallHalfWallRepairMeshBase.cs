@@ -75,18 +75,9 @@ public class NewWallHalfWallRepairMeshBase : NewMeshOther
                 // The first point is repeated to close the loop for extrusion.
                 gets.Add(pt[0]);
                 var pt3d = V32Helper.Vector2ToVector3UpDown(gets, starth);
-                Vector3 start = Vector3.zero;
-                Vector3 end = Vector3.zero;
-                if (pt3d.Count >= 3)
-                {
-                    start = pt3d[pt3d.Count - 2];
-                    end = pt3d[1];
-                }
-                else
-                {
-                    start = pt3d[(i - 1 + pt3d.Count) % pt3d.Count];
-                    end = pt3d[(i + 1) % pt3d.Count];
-                }
+                // The loop is closed, so the seam's neighbours guide both ends.
+                Vector3 start = pt3d[pt3d.Count - 2];
+                Vector3 end = pt3d[1];
 
                 PathMeshHelper.GetMeshData(pt3d, jiemians, lines, Vector3.up, start, end, ref vs, ref ts, ref uvs, length, width, 0);
             }

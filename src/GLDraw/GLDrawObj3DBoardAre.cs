@@ -175,20 +175,10 @@ namespace GLDraw
                             ll.Reverse();
                         }
 
-                        Vector3 dir_g0 = Vector3.zero;
-                        Vector3 dir_g1 = Vector3.zero;
                         // Guide points for the end caps. The path is closed, so both caps sit on
                         // the seam and take the seam neighbours as guides.
-                        if (ll.Count >= 3)
-                        {
-                            dir_g0 = (ll[ll.Count - 2]);
-                            dir_g1 = (ll[1]);
-                        }
-                        else
-                        {
-                            dir_g0 = (ll[(i - 1 + ll.Count) % ll.Count]);
-                            dir_g1 = (ll[(i + 1) % ll.Count]);
-                        }
+                        Vector3 dir_g0 = (ll[ll.Count - 2]);
+                        Vector3 dir_g1 = (ll[1]);
                         List<Vector3> vmds = new List<Vector3>();
                         List<int> tmds = new List<int>();
                         List<Vector2> uvmds = new List<Vector2>();
