@@ -103,6 +103,22 @@ public class JsonConvertModel : MonoBehaviour
                     // One count per side. The final callback runs only when the last side's load
                     // has counted down to zero.
                     int loadNum = fcl.fCLSides.Count;
+                    void SideLoaded()
+                    {
+                        loadNum--;
+                        if (loadNum == 0)
+                        {
+                            if (fcl.version == 1)
+                            {
+                                FCLVersionConvert(roots, rootMgc);
+                            }
+                            if (callBack != null)
+                            {
+                                ModelOffset(listMgcs, _offset);
+                                callBack(roots, rootMgc, listMgcs);
+                            }
+                        }
+                    }
                     foreach (ModelClass.FCLSide side in fcl.fCLSides)
                     {
                         SchemeDirection dir = SchemeDirection.None;
@@ -153,36 +169,12 @@ public class JsonConvertModel : MonoBehaviour
                                         }
                                     }
                                 }
-                                loadNum--;
-                                if (loadNum == 0)
-                                {
-                                    if (fcl.version == 1)
-                                    {
-                                        FCLVersionConvert(roots, rootMgc);
-                                    }
-                                    if (callBack != null)
-                                    {
-                                        ModelOffset(listMgcs, _offset);
-                                        callBack(roots, rootMgc, listMgcs);
-                                    }
-                                }
+                                SideLoaded();
                             }, groupID, isAsync);
                         }
                         else
                         {
-                            loadNum--;
-                            if (loadNum == 0)
-                            {
-                                if (fcl.version == 1)
-                                {
-                                    FCLVersionConvert(roots, rootMgc);
-                                }
-                                if (callBack != null)
-                                {
-                                    ModelOffset(listMgcs, _offset);
-                                    callBack(roots, rootMgc, listMgcs);
-                                }
-                            }
+                            SideLoaded();
                         }
                     }
                 }
