@@ -230,8 +230,8 @@ public class PopupWindowManage : MonoBehaviour
             return;
         }
 
-        // The loading view must be closed on every path. This covers the failure branch and the
-        // AddFCL callback, but the default case below leaves it open.
+        // The loading view must be closed on every path. This covers the failure branch, the
+        // AddFCL callback and the default case below.
         UIMgr.Instance.Open("LoadingView", false); //开启加载界面
         DataPool.Instance.CheckData(item, true, (isOk) =>
         {
@@ -276,6 +276,7 @@ public class PopupWindowManage : MonoBehaviour
                             });
                         break;
                     default:
+                        UIMgr.Instance.Close("LoadingView"); //关闭加载界面
                         Debug.Log("无法进行报价");
                         break;
                 }
