@@ -312,7 +312,7 @@ public class PriceOffersGatheredView:UIBase
         sheetSummary.GetRow(lastRow).GetCell(0).SetCellValue("以上数据仅做参考，具体结算以实际为准");
 
         //保存
-        FileStream fileData = new FileStream(newGatherFilePath, FileMode.OpenOrCreate, FileAccess.Write);
+        FileStream fileData = new FileStream(newGatherFilePath, FileMode.Create, FileAccess.Write);
         workbook.Write(fileData);
         fileData.Close();
         workbook.Close();
