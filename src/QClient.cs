@@ -28,11 +28,14 @@ public class QClient : MonoBehaviour
 	public FILE_UPLOAD_PROCESS fileUploadChangedEvent;
 	public FILE_UPLOAD_COMPLETED fileUploadCompletedEvent;
 
+	private static readonly FILE_UPLOAD_PROCESS uploadProcessCallback = OnFileUploadChanged;
+	private static readonly FILE_UPLOAD_COMPLETED uploadCompletedCallback = OnFileUploadCompleted;
+
 	void Start()
 	{
 		// self is assigned after InitializeClient, so upload callbacks arriving before then find
 		// self null and are dropped.
-		bInitialized = InitializeClient(OnFileUploadChanged, OnFileUploadCompleted);
+		bInitialized = InitializeClient(uploadProcessCallback, uploadCompletedCallback);
 		self = this;
 	}
 
@@ -327,7 +330,7 @@ public class QClient : MonoBehaviour
 						// The name is UTF-16, read from native memory at the same offset as the
 						// copied bytes.
 						string columnName = Marshal.PtrToStringUni(hr + headerSize + offset, UniStringLength(bytes, offset));
-						while (bytes[offset++] != 0 && offset < bytes.Length) ;
+						offset += UniStringLength(bytes, offset) * 2 + 2;
 						var column = new DataColumn(columnName, type);
 						dataTable.Columns.Add(column);
 						// Running out of bytes ends this table's columns early.
@@ -359,7 +362,7 @@ public class QClient : MonoBehaviour
 							offset += 4;
 							// The read is capped at the remaining bytes divided by two, so it
 							// cannot run past the payload.
-							int textChars = (int) Math.Min((long) nTextStartAt, (long) (bytes.Length - offset) / 2);
+							int textChars = (int) Math.Min((long) nTextStartAt / 2, (long) (bytes.Length - offset) / 2);
 							var strText = Marshal.PtrToStringUni(hr + headerSize + offset, textChars);
 							if (column.DataType == System.Type.GetType("System.Double"))
 							{
