@@ -135,6 +135,7 @@ public class QuickMarkView : UIBase
                                     editorView.InitScenePic(tex);
                                 }
                             });
+                            if (m_webCameraTexture != null) m_webCameraTexture.Stop();
                             UIMgr.Instance.Close("QuickMarkView");
                             break;
                         }
@@ -144,6 +145,7 @@ public class QuickMarkView : UIBase
                              {
                                  obj1.GetComponent<ImportFCLPicView>().SetTexture(tex);
                              });
+                            if (m_webCameraTexture != null) m_webCameraTexture.Stop();
                             UIMgr.Instance.Close("QuickMarkView");
                             break;
                         }
@@ -296,6 +298,7 @@ public class QuickMarkView : UIBase
         yield return Application.RequestUserAuthorization(UserAuthorization.WebCam);
         if (Application.HasUserAuthorization(UserAuthorization.WebCam))
         {
+            isInit = false;
             devices = WebCamTexture.devices;
             Debug.Log("devices:" + devices.Length);
             if (devices.Length <= 0)
