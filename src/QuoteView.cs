@@ -221,8 +221,9 @@ public class QuoteView : UIBase
                         if(doorMgc.componentType== ModelClass.ComponentType.移门|| doorMgc.componentType == ModelClass.ComponentType.移门框)
                         {
                             // Sliding doors were already counted by rail area above.
-                            continue;
                         }
+                        else
+                        {
                         float _doorarea = doorMgc.zoomWidth * doorMgc.zoomHigh / 1000000f;
                         var bc = ConfigDataManger.Instance.GetLocalComponentDicForID(doorMgc.componentId);
                         if (boxAreaDic.ContainsKey(doorMgc.componentId))
@@ -236,6 +237,7 @@ public class QuoteView : UIBase
                         else
                         {
                             boxAreaDic.Add(doorMgc.componentId, _doorarea);
+                        }
                         }
                     }
 
