@@ -356,6 +356,8 @@ public class RectDrag : MonoBehaviour, IPointerDownHandler, IEventSystemHandler,
     {
         Debug.Log(" " + originalSizeDelta);
         sizeDelta = originalSizeDelta + originalSizeDelta * data / 100f;
+        sizeDelta = new Vector2(Mathf.Clamp(sizeDelta.x, mazControl.minSize.x, mazControl.maxSize.x), Mathf.Clamp(sizeDelta.y, mazControl.minSize.y, mazControl.maxSize.y));
+        panelRectTransform.sizeDelta = sizeDelta;
         Debug.Log(sizeDelta + " " + originalSizeDelta);
         mazControl.SetWidthAndHeight();
         originalSizeDelta = panelRectTransform.sizeDelta;
