@@ -124,6 +124,9 @@ public class RectDragPanel : MonoBehaviour
                 if (RectTransformUtility.ScreenPointToLocalPointInRectangle(panelRectTransform, data.position, data.pressEventCamera, out itemLocalPos))
                 {
                     offsetToOriginal = itemLocalPos - originalLocalPointerPosition;
+
+                    sizeDelta = originalSizeDelta + new Vector2(0f, -offsetToOriginal.y);
+                    panelRectTransform.sizeDelta = sizeDelta;
                 }
                 break;
             case SpriteAlignment.LeftCenter:
@@ -134,6 +137,7 @@ public class RectDragPanel : MonoBehaviour
                     // The left edge grows as the pointer moves left, so x is negated. Example:
                     // start width 200, pointer moved to -30 gives width 230.
                     sizeDelta = originalSizeDelta + new Vector2(-offsetToOriginal.x, 0f);
+                    panelRectTransform.sizeDelta = sizeDelta;
                 }
                 break;
             case SpriteAlignment.TopCenter:
@@ -142,6 +146,7 @@ public class RectDragPanel : MonoBehaviour
                     offsetToOriginal = itemLocalPos - originalLocalPointerPosition;
 
                     sizeDelta = originalSizeDelta + new Vector2(0f, offsetToOriginal.y);
+                    panelRectTransform.sizeDelta = sizeDelta;
                 }
                 break;
             case SpriteAlignment.RightCenter:
@@ -150,6 +155,7 @@ public class RectDragPanel : MonoBehaviour
                     offsetToOriginal = itemLocalPos - originalLocalPointerPosition;
 
                     sizeDelta = originalSizeDelta + new Vector2(offsetToOriginal.x, 0f);
+                    panelRectTransform.sizeDelta = sizeDelta;
                 }
                 break;
             case SpriteAlignment.BottomLeft:
