@@ -153,23 +153,23 @@ namespace Render {
                     // current width. For example, a 1920x1080 16:9 input returns only 超清
                     // (3840x2160), because 高清 is also 1920 wide.
                     foreach (var item in standardResolution) {
-                        // item.Value[blType] throws KeyNotFoundException when this tier has no
-                        // entry for blType. That happens for e_2_1 in the standard and top-down
-                        // tables, for every non-2:1 type in the panoramic table, and for
-                        // e_equipment whenever the constructor skipped adding it.
-                        if (res.width < item.Value[blType].width)
+                        // A tier with no entry for blType is skipped. That happens for e_2_1 in
+                        // the standard and top-down tables, for every non-2:1 type in the
+                        // panoramic table, and for e_equipment whenever the constructor skipped
+                        // adding it.
+                        if (item.Value.ContainsKey(blType) && res.width < item.Value[blType].width)
                             resolution.Add(item.Key, item.Value[blType]);
                     }
                     break;
                 case RenderType.俯视:
                     foreach (var item in lookDownResolution) {
-                        if (res.width < item.Value[blType].width)
+                        if (item.Value.ContainsKey(blType) && res.width < item.Value[blType].width)
                             resolution.Add(item.Key, item.Value[blType]);
                     }
                     break;
                 case RenderType.全景:
                     foreach (var item in panoramicResolution) {
-                        if (res.width < item.Value[blType].width)
+                        if (item.Value.ContainsKey(blType) && res.width < item.Value[blType].width)
                             resolution.Add(item.Key, item.Value[blType]);
                     }
                     break;
@@ -196,20 +196,20 @@ namespace Render {
                 case RenderType.标准:
                     foreach (var item in standardResolution) {
                         // This uses the same strictly-wider test as the dictionary overload, and
-                        // it can throw the same KeyNotFoundException when a tier lacks blType.
-                        if (res.width < item.Value[blType].width)
+                        // it skips a tier that has no entry for blType.
+                        if (item.Value.ContainsKey(blType) && res.width < item.Value[blType].width)
                             upgrades.Add(item.Key);
                     }
                     break;
                 case RenderType.俯视:
                     foreach (var item in lookDownResolution) {
-                        if (res.width < item.Value[blType].width)
+                        if (item.Value.ContainsKey(blType) && res.width < item.Value[blType].width)
                             upgrades.Add(item.Key);
                     }
                     break;
                 case RenderType.全景:
                     foreach (var item in panoramicResolution) {
-                        if (res.width < item.Value[blType].width)
+                        if (item.Value.ContainsKey(blType) && res.width < item.Value[blType].width)
                             upgrades.Add(item.Key);
                     }
                     break;
@@ -713,8 +713,11 @@ namespace Render {
 
             
             UpLoadTex(tex, (b1, file_name1) => {
-                // output is assigned even when the upload failed, and then it is null. The
-                // full-size upload's success flag is never checked.
+                // A failed full-size upload stops the flow and reports false.
+                if (!b1) {
+                    call?.Invoke(false);
+                    return;
+                }
                 render.output = file_name1;
                 UpLoadTexThumbnail(tex, (b2, file_name2) => {
                     render.thumbnail = file_name2;
