@@ -381,6 +381,7 @@ public class RenderAlbumItem : MonoBehaviour
         }
         else if ((StateType)bc.status == StateType.渲染完成)
         {
+            rectCurrQueued.gameObject.SetActive(false);
             textPercent.gameObject.SetActive(false);
             image.gameObject.SetActive(true);
             // Upgrade stays enabled only while the resolution is below 超清, using the enum's hash
@@ -395,6 +396,8 @@ public class RenderAlbumItem : MonoBehaviour
         }
         else if ((StateType)bc.status == StateType.渲染失败)
         {
+            rectCurrQueued.gameObject.SetActive(false);
+            textPercent.gameObject.SetActive(false);
             image.gameObject.SetActive(false);
             btnUpdate.interactable = false;
             textRenderWait.gameObject.SetActive(true);
