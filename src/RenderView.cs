@@ -345,12 +345,19 @@ public class RenderView : UIBase
 
 
     #region 事件定义
+    //UI 监听只添加一次
+    private bool b_ui_event_inited = false;
+
     private void InitEvent()
     {
-        InitEventTog();
-        InitEventButton();
-        InitEventSlider();
-        InitEventInput();
+        if (!b_ui_event_inited)
+        {
+            b_ui_event_inited = true;
+            InitEventTog();
+            InitEventButton();
+            InitEventSlider();
+            InitEventInput();
+        }
         InitEventCallBack();
 
         InitEventInputKey();
