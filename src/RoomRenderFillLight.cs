@@ -140,7 +140,7 @@ public class RoomRenderFillLight : HouseComBase
         meshf.mesh.RecalculateTangents();
 
         //设置阴影
-        meshr.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.ShadowsOnly;
+        meshr.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
 
         //材质设置
         if (filllight != null) { 
