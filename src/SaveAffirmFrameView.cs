@@ -29,6 +29,8 @@ public class SaveAffirmFrameView : UIBase
     public override void OnOpen()
     {
         instance = this;
+        btnSave.interactable = true;
+        btnCancel.interactable = true;
     }
 
     void Start()
