@@ -82,6 +82,9 @@ public class SaveBoardView : UIBase
     {
         this.callBack = callBack;
         currComponent = com;
+        currCustomerInfo = null;
+        oldCustomerID = "0";
+        RefreshPanel();
         InitEvent();
         currCatalogue = _currCatalogue;
         InitSchemeType(currCatalogue);
