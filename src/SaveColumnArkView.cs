@@ -149,6 +149,7 @@ public class SaveColumnArkView : UIBase
 
         selectCatalogues = _selectCatalogues;
         defaultCatalogue = _defaultCatalogue;
+        oneDropdown.ClearOptions();
         oneDropdown.value = -1;
         callBack = _callBack;
         List<string> stringList = new List<string>();
@@ -165,8 +166,7 @@ public class SaveColumnArkView : UIBase
             stringList.Add(item.GetName());
             num++;
         }
-        // AddOptions appends without clearing, so calling Init again adds these names a second
-        // time.
+        // AddOptions appends without clearing, so the old options are cleared above first.
         oneDropdown.AddOptions(stringList);
         oneDropdown.value = defaultNum;
         SetOneLevel(defaultNum);
