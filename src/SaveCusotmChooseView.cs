@@ -67,14 +67,17 @@ public class SaveCusotmChooseView : UIBase
     }
 
     /// <summary>
-    /// com may be null; then the fields keep whatever text they already had, and saving only builds
-    /// a ProjectInfo. callBack may also be null.
+    /// com may be null; then the customer fields start empty, the others keep whatever text they
+    /// already had, and saving only builds a ProjectInfo. callBack may also be null.
     /// </summary>
     public void InitView(BasicComponent com, Catalogue _currCatalogue, Action<ProjectInfo, Catalogue> callBack = null)
     {
         currCatalogue = _currCatalogue;
         this.callBack = callBack;
         currComponent = com;
+        currCustomerInfo = null;
+        oldCustomerID = "0";
+        RefreshPanel();
         // Listeners are added only once per instance. That is why the callback and catalogue are
         // stored in fields: the lambdas read those fields on each click instead of capturing the
         // arguments.
