@@ -66,6 +66,9 @@ public class SaveCusotmEditView : UIBase
     {
         this.callBack = callBack;
         currComponent = com;
+        currCustomerInfo = null;
+        oldCustomerID = "0";
+        RefreshPanel();
         InitEvent();
         currCatalogue = _currCatalogue;
         InitSchemeType(currCatalogue);
