@@ -77,6 +77,9 @@ public class SaveGroupModelView : UIBase
     {
         this.callBack = callBack;
         currComponent = com;
+        currCustomerInfo = null;
+        oldCustomerID = "0";
+        RefreshPanel();
         InitEvent();
         currCatalogue = _currCatalogue;
         InitSchemeType(currCatalogue);
