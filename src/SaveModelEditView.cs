@@ -23,7 +23,9 @@ public class SaveModelEditView : UIBase
 
     public override void OnOpen()
     {
+        btnSave.onClick.RemoveListener(AffirmSave);
         btnSave.onClick.AddListener(AffirmSave);
+        btnCancle.onClick.RemoveListener(CloseView);
         btnCancle.onClick.AddListener(CloseView);
     }
     void CloseView()
