@@ -88,6 +88,9 @@ public class SavePlateView : UIBase
     {
         this.callBack = callBack;
         currComponent = com;
+        currCustomerInfo = null;
+        oldCustomerID = "0";
+        RefreshPanel();
         InitEvent();
         currCatalogue = _currCatalogue;
         InitSchemeType(currCatalogue);
