@@ -81,6 +81,11 @@ public class SaveProjectView : UIBase
         this.InitEvent();
         this.arks = _arks;
         currComponent = com;
+        currCustomerInfo = null;
+        oldCustomerID = "0";
+        inputCustomerName.interactable = true;
+        inputAddress.interactable = true;
+        inputPhone.interactable = true;
         // The customer list may arrive after the fields below are filled, and RefreshPanel then
         // overwrites name, phone and address.
         ConfigDataManger.Instance.GetCustomerInfos(GetCustomers);
