@@ -81,6 +81,9 @@ public class SaveSpellPlateView : UIBase
     {
         this.callBack = callBack;
         currComponent = com;
+        currCustomerInfo = null;
+        oldCustomerID = "0";
+        RefreshPanel();
         InitEvent();
         currCatalogue = _currCatalogue;
         InitSchemeType(currCatalogue);
