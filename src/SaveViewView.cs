@@ -17,8 +17,7 @@ public class SaveViewView : UIBase
     private string data_name;
 
     /// <summary>
-    /// Listeners are added on every open, so each further open adds another OnClickOK call per
-    /// click.
+    /// Listeners are set up on every open, replacing any added by an earlier open.
     /// </summary>
     public override void OnOpen()
     {
@@ -41,6 +40,9 @@ public class SaveViewView : UIBase
 
     private void InitEvent()
     {
+        inputCustomerName.onEndEdit.RemoveListener(OnEndEditName);
+        btnOk.onClick.RemoveListener(OnClickOK);
+        btnCancle.onClick.RemoveListener(OnClickCancel);
         inputCustomerName.onEndEdit.AddListener(OnEndEditName);
         btnOk.onClick.AddListener(OnClickOK);
         btnCancle.onClick.AddListener(OnClickCancel);
