@@ -1107,8 +1107,8 @@ public class SceneController2D : SceneControllerBase
             }
             else if (ctrlsub_new.type == DrawObjs.ControlPointType.on_ctrl_bound_down_center)
             {
-              OnMoveModelCtrlRightDownDownOne();
-              SetState(Scene2DState.on_ctrl_model_bound_right_down);
+              OnMoveModelDownOne();
+              SetState(Scene2DState.move_model);
             }
           }
         }
