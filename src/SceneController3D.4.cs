@@ -96,10 +96,10 @@ public partial class SceneController3D : SceneControllerBase
                     else
                     {
                         // index counts completed callbacks and bc remembers whether any of them
-                        // changed something. The event fires only when index reaches v.subs.Count,
-                        // so subs skipped for a null manager never add to index and then the event
-                        // cannot fire.
+                        // changed something. The event fires only when index reaches the number of
+                        // subs that have a manager, since skipped subs never add to index.
                         int index = 0;
+                        int total = v.subs.FindAll(s => s != null && s.mng != null).Count;
 
                         bool bc = false;
                         for (int i = 0; i < v.subs.Count; i++)
@@ -115,7 +115,7 @@ public partial class SceneController3D : SceneControllerBase
                                 {
                                     bc = true;
                                 }
-                                if (bc && index == v.subs.Count)
+                                if (bc && index == total)
                                 {
                                     CallActionOnZoomDWModelUV();
                                 }
@@ -768,9 +768,10 @@ public partial class SceneController3D : SceneControllerBase
         {
             UIMgr.Instance.Open("LoadingView", false);
             ModelGroupCtl root = SceneInterfaceFunHelper.Model.GetModelRoot();
-            // If there is no root, this returns while the loading view opened above is still open.
+            // If there is no root, the loading view opened above is closed before returning.
             if (root == null)
             {
+                UIMgr.Instance.Close("LoadingView");
                 return;
             }
             CGroupModel.GroupModel groupmodel = ZalreRen.JsonHelper.ConvertClass<CGroupModel.GroupModel>(CommFun.CommFuns.ReadJson(CommFun.CommFuns.GetFileLoadOutPath(CommFun.CommFuns.GetComponentPath(compontentConfig, true))));
