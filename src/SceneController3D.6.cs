@@ -651,13 +651,13 @@ public partial class SceneController3D : SceneControllerBase
             b_forward = true;
         }
 
-        // For object types that have no close-up, the caller's action runs here at once, yet the
-        // camera still moves to pos, which is Vector3.zero, and the action is invoked again when
-        // that move completes.
+        // For object types that have no close-up, the caller's action runs here at once and the
+        // camera is left where it is.
         if (!b_forward)
         {
             b_active = true;
             action?.Invoke();
+            return;
         }
         camera_pos = pos;
         camera_dir = look_dir;
