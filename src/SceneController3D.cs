@@ -537,25 +537,25 @@ public partial class SceneController3D : SceneControllerBase
                             result1 = t;
                         }
                     }
-                    else
+                }
+                if (result1 == null)
+                {
+                    //不是模块或模块控制器没设置
+                    CustomMesh mesh = tmp_trans.GetComponent<CustomMesh>();
+                    if (mesh == null)
                     {
-                        //不是模块或模块控制器没设置
-                        CustomMesh mesh = tmp_trans.GetComponent<CustomMesh>();
-                        if (mesh == null)
+                        var planebrickmesh = tmp_trans.GetComponent<CustomPlaneBrickMesh>();
+                        if (planebrickmesh != null)
                         {
-                            var planebrickmesh = tmp_trans.GetComponent<CustomPlaneBrickMesh>();
-                            if (planebrickmesh != null)
-                            {
-                                mesh = planebrickmesh.belong_;
-                            }
+                            mesh = planebrickmesh.belong_;
                         }
-                        if (mesh != null)
+                    }
+                    if (mesh != null)
+                    {
+                        DrawObjPerspective t = doctrl.FindDrawObj3D(mesh);
+                        if (t != null)
                         {
-                            DrawObjPerspective t = doctrl.FindDrawObj3D(mesh);
-                            if (t != null)
-                            {
-                                result1 = t;
-                            }
+                            result1 = t;
                         }
                     }
                 }
