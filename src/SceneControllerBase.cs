@@ -1281,9 +1281,9 @@ public class SceneControllerBase : CameraBase
         }
         if (b_immediately)
         {
-            // The look direction here uses the camera's current position, not pos, so the camera
-            // faces the target from where it starts.
-            Vector3 lookdir = lookat_point - camera23D.transform.position;
+            // The look direction here uses pos, so the camera faces the target from where it
+            // lands.
+            Vector3 lookdir = lookat_point - pos;
             Quaternion lookq = Quaternion.LookRotation(lookdir.normalized, Vector3.up);
 
             camera23D.transform.position = pos;
