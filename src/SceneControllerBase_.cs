@@ -835,7 +835,7 @@ public class SceneControllerBase_ : CameraBase
             if (b_render)
             {
                 ChangeCameraTypePerspective(fieldOfView);
-                var quat = Quaternion.LookRotation(lookat_point, Vector3.up);
+                var quat = Quaternion.LookRotation(lookat_point - pos, Vector3.up);
                 camera23D.transform.rotation = quat;
                 camera23D.transform.position = pos;
                 if (callback != null)
