@@ -572,9 +572,9 @@ public class SceneControllerMY : SceneControllerBase
         float bl = Input.GetAxis("Mouse ScrollWheel");
         if (bl != 0)
         {
-            // Scrolling moves along this component's forward, not the player's, at 15 × movespeed
+            // Scrolling moves along the camera's forward at 15 × movespeed
             // per wheel unit.
-            Vector3 dir = transform.forward * bl * movespeed * 15;
+            Vector3 dir = camera23D.transform.forward * bl * movespeed * 15;
             Move(dir);
         }
     }
