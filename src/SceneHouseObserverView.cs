@@ -921,7 +921,7 @@ public class SceneHouseObserverView : UIBase
         {
             doctrl.DestroyAll();
         }
-        UIMgr.Instance.Close("SceneHouseView");
+        UIMgr.Instance.Close("SceneHouseObserverView");
 
         GameManager.Instance.OpenFCLForScene(fcl, scene_data, doctrl.fclConfig);
         return true;
@@ -977,7 +977,7 @@ public class SceneHouseObserverView : UIBase
         // final true argument makes DOTween ignore timeScale for this call.
         DOVirtual.DelayedCall(0.1f, () =>
         {
-            UIMgr.Instance.Close("SceneHouseView");
+            UIMgr.Instance.Close("SceneHouseObserverView");
             UIMgr.Instance.Open("CustomWallView", false, (obj1) =>
             {
                 HouseOneLayerMng hol = plane.GetMngByParents<HouseOneLayerMng>();
