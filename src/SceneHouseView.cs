@@ -1917,7 +1917,8 @@ public class SceneHouseView : UIBase
                 OnRenderView3D(com, call);
                 break;
             case HouseSceneViewGroupType.e_manyou:
-                where_in_my = oldtype;
+                if (oldtype != HouseSceneViewGroupType.e_manyou)
+                    where_in_my = oldtype;
                 sj_type = t;
                 this.SetManYouStartPlayerPoint(oldtype);
                 OnRenderViewMY(com, call);
