@@ -344,7 +344,7 @@ public class SceneInterfaceFunHelper
                 var cmodel = JsonHelper.ConvertClass<ModelClass.ModelEdit>(moedels_conf);
                 //检查是否是模型组合
                 var single_component = ConfigDataManger.Instance.GetLocalComponentDicForID(cmodel.componentIDs[0]);
-                // If the first component is unknown locally the callback is never called.
+                // If the first component is unknown locally null is reported.
                 if (single_component != null)
                 {
                     DataPool.Instance.GetData(single_component.id, (_obj) =>
@@ -369,6 +369,10 @@ public class SceneInterfaceFunHelper
                             callback(modelctl);
                         }
                     });
+                }
+                else
+                {
+                    callback?.Invoke(null);
                 }
             }
             else
@@ -408,7 +412,7 @@ public class SceneInterfaceFunHelper
             tparent = ModelViewer.ActivateModelViewer.modelParent;
         }
 
-        // An unknown first component in a combined file means the callback is never invoked.
+        // An unknown first component in a combined file reports null.
         if (compontentConfig.storage_path.Contains(".json"))
         {
             //模型组合情况
@@ -440,6 +444,10 @@ public class SceneInterfaceFunHelper
 
                     callback?.Invoke(model_1);
                 });
+            }
+            else
+            {
+                callback?.Invoke(null);
             }
         }
         else
@@ -499,6 +507,10 @@ public class SceneInterfaceFunHelper
 
                     callback?.Invoke(model_1);
                 });
+            }
+            else
+            {
+                callback?.Invoke(null);
             }
         }
         else
