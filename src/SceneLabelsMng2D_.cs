@@ -731,6 +731,11 @@ public class SceneLabelsMng2D_ : SceneLabelsMngBase_
         foreach (var item in labels_area_titles)
         {
             RoomObj2D room2d = item.Key;
+            if (!rooms.Contains(room2d))
+            {
+                removeRooms.Add(room2d);
+                continue;
+            }
             if (room2d != null)
             {
                 if (room2d.room != null)
