@@ -88,7 +88,10 @@ public class SceneSaveProjectView : UIBase
         // InitView call changes what the buttons act on.
         InitEvent();
         currComponent = com;
-        InitSchemeType(currCatalogue);
+        currCustomerInfo = null;
+        oldCustomerID = "0";
+        RefreshPanel();
+        InitSchemeType(currCatalogue ?? ConfigDataManger.Instance.GetCatalogueForID(com.cid));
         // The customer list is requested before the fields below are filled. If it answers
         // synchronously, RefreshPanel's values for name, address and phone get overwritten by the
         // stored component values.
