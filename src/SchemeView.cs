@@ -60,11 +60,12 @@ public class SchemeView : UIBase
         togSelectAll.onValueChanged.AddListener((bool b) => {
             foreach (var item in uiMultiScroller._itemList)
             {
-                item.GetComponent<CatalogComItem>().togSelect.isOn = b;
+                var row = item.GetComponent<CatalogComItem>();
+                row.togSelect.isOn = b && row.currBC != null && row.currBC.mode == 1 && row.currBC.owner;
             }
 
             if (b)
-                AddCurrSelects(currShowProjectList);
+                AddCurrSelects(currShowProjectList.FindAll(x => x != null && x.mode == 1 && x.owner));
             else
                 ClearCurrSelect();
         });
@@ -624,6 +625,7 @@ public class SchemeView : UIBase
                         }, false, null, false, null, bc.name);
                         break;
                     default:
+                        UIMgr.Instance.Close("LoadingView");
                         Debug.Log("无法进行报价");
                         break;
                 }
