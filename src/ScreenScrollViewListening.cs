@@ -15,6 +15,7 @@ public class ScreenScrollViewListening : MonoBehaviour, IPointerClickHandler
     [System.NonSerialized]
     public bool isNullLine;  // 是否空行
     private bool prState;
+    private bool hasEndEditListener;
     
     public void OnPointerClick(PointerEventData eventData)   
     {
@@ -39,13 +40,16 @@ public class ScreenScrollViewListening : MonoBehaviour, IPointerClickHandler
         {
             return;
         }
-        // OnGUI can run several times per frame, so this adds another onEndEdit listener on every
-        // call; the handlers only set flags, so repeats change nothing visible.
-        ipt.onEndEdit.AddListener(s => 
+        // OnGUI can run several times per frame, so the onEndEdit listener is added only once.
+        if (!hasEndEditListener)
         {
-            img.SetActive(true);
-            isOver = true;
-        });
+            hasEndEditListener = true;
+            ipt.onEndEdit.AddListener(s => 
+            {
+                img.SetActive(true);
+                isOver = true;
+            });
+        }
         if (isOver)
         {
             ipt.DeactivateInputField();
