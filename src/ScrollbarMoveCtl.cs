@@ -22,9 +22,9 @@ public class ScrollbarMoveCtl : MonoBehaviour
         {
             return;
         }
-        // The offset is from the origin, not from fromV3. For example, with from (0,0,0), to
+        // The offset is from fromV3. For example, with from (0,0,0), to
         // (100,0,0) and value 0.5 the target sits at (50,0,0).
-        Vector3 v31 = (toV3 - fromV3) * value;
+        Vector3 v31 = fromV3 + (toV3 - fromV3) * value;
         target.anchoredPosition3D = v31;
     }
 }
