@@ -39,6 +39,9 @@ public class SecondaryViewManager : MonoBehaviour
     // 用于存储每个子菜单对应的 Toggle
     private Dictionary<int, Toggle> catalogueTwoToggleDic = new Dictionary<int, Toggle>();
 
+    // 每个子菜单索引对应的目录 id
+    private Dictionary<int, long> catalogueTwoIdDic = new Dictionary<int, long>();
+
     private void Awake()
     {
         secondaryList = new List<LabelChangeColor>();
@@ -106,13 +109,14 @@ public class SecondaryViewManager : MonoBehaviour
             if (catalogues != null)
             {
                 iCountIndex = 0;
+                catalogueTwoIdDic.Clear();
                 foreach (var catalogue in catalogues)
                 {
                     // 創建每個子菜單對應的 Toggle
                     var tog = Instantiate(togTwoCatalogueTemp, togTwoCatalogueTemp.transform.parent).GetComponent<Toggle>();
                     tog.transform.Find("Label").GetComponent<Text>().text = catalogue.GetName();
                     // The dictionary key and the object name share this zero-based index. The else
-                    // branch later parses the name back as an id.
+                    // branch later looks the id up by this index.
                     tog.name = iCountIndex.ToString(); // 設置唯一標識符
                     tog.gameObject.SetActive(true);
                     tog.isOn = false;
@@ -131,6 +135,7 @@ public class SecondaryViewManager : MonoBehaviour
 
                     // 將 Toggle 添加到字典中
                     catalogueTwoToggleDic.Add(iCountIndex, tog);
+                    catalogueTwoIdDic[iCountIndex] = catalogue.id;
                     iCountIndex++;
                 }
                 // The template is hidden only after cloning, so the clones are built from it first
@@ -151,7 +156,7 @@ public class SecondaryViewManager : MonoBehaviour
                         {
                             if (selectSatalogueDele != null)
                             {
-                                selectSatalogueDele(long.Parse(tog.Value.name));
+                                selectSatalogueDele(catalogueTwoIdDic[tog.Key]);
                             }
                         }
                     });
