@@ -83,7 +83,7 @@ namespace SelectControl
         {
             // Unselects before the lists are cleared so ChangeState(false) reaches every selected
             // item.
-            UnSelect(selectList);
+            UnSelect(new List<T>(selectList));
             allDataList.Clear();
             selectList.Clear();
         }
@@ -145,8 +145,8 @@ namespace SelectControl
         public void Select(List<T> _selecteds)
         {
             // The limit is applied once for the whole batch, then set to -1 so every item in the
-            // list is added, and restored afterwards. Per-item events are suppressed, and one
-            // batch event fires even if nothing new was added.
+            // list is added (nothing with 0), and restored afterwards. Per-item events are
+            // suppressed, and one batch event fires even if nothing new was added.
             var ac = AllowSelectionCount;
             switch (AllowSelectionCount)
             {
@@ -166,7 +166,7 @@ namespace SelectControl
                     break;
             }
             AllowSelectionCount = -1;
-            for (int i = 0; i < _selecteds.Count; i++)
+            for (int i = 0; i < _selecteds.Count && ac != 0; i++)
             {
                 Select(_selecteds[i], false);
             }
@@ -226,7 +226,7 @@ namespace SelectControl
                 default://允许选中多个
                     // The oldest item, index 0, drops out. For example, with limit 3 and [a,b,c]
                     // selected, selecting d gives [b,c,d]. The drop fires its own events.
-                    if (selectList.Count == AllowSelectionCount && selectList.Count > 0)//超出限制
+                    if (selectList.Count == AllowSelectionCount && selectList.Count > 0 && !selectList.Contains(_selected))//超出限制
                         UnSelect(SelectList[0]);
                     AddToSelectedList(_selected, OnChangeInvoke);
                     break;
@@ -321,7 +321,7 @@ namespace SelectControl
         /// </summary>
         public void ClearSelected(bool OnChangeInvoke = true)
         {
-            UnSelect(selectList, OnChangeInvoke);
+            UnSelect(new List<T>(selectList), OnChangeInvoke);
         }
     }
 }
