@@ -26,22 +26,26 @@ public class ShowUrlView : UIBase
         instance = this;
     }
     /// <summary>
-    /// Listeners are added on every open, so a view opened several times carries one extra handler
-    /// per open on each button.
+    /// Listeners are re-registered on every open, so each button carries one handler however often
+    /// the view is opened.
     /// </summary>
     public override void OnOpen()
     {
         // The QR texture is 256 by 256; Encode is asked for exactly these dimensions so
         // SetPixels32 gets a matching pixel count.
         encoded = new Texture2D(256, 256);
+        btnClose.onClick.RemoveListener(Close);
         btnClose.onClick.AddListener(Close);
+        btnCopy.onClick.RemoveListener(Copy);
         btnCopy.onClick.AddListener(Copy);
         // The QR image itself acts as a button that opens the shown link.
         btnOpenUrl = rawImage.GetComponent<Button>();
-        btnOpenUrl.onClick.AddListener(()=>
-        {
-            Application.OpenURL(textHint.text);
-        });
+        btnOpenUrl.onClick.RemoveListener(OpenUrl);
+        btnOpenUrl.onClick.AddListener(OpenUrl);
+    }
+    private void OpenUrl()
+    {
+        Application.OpenURL(textHint.text);
     }
     void Copy()
     {
