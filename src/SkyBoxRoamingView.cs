@@ -254,9 +254,9 @@ public class SkyBoxRoamingView : UIBase
                 if (pos.y < 0)
                     _b_ = -_b_;// 下方的向量纬线为*-1
 
-                // Both angles are converted with Deg2Rad, though Mathf.Acos already returns
+                // Only the longitude is converted with Deg2Rad, since Mathf.Acos already returns
                 // radians.
-                Vector2 _lnglat_ = new Vector2(_a_, _b_) * Mathf.Deg2Rad;
+                Vector2 _lnglat_ = new Vector2(_a_ * Mathf.Deg2Rad, _b_);
                 points.Add(_lnglat_);
                 Debug.Log("经度:" + _lnglat_.x.ToString()+ " 维度="+ _lnglat_.y.ToString());
             }
