@@ -463,7 +463,7 @@ namespace SpellPlate
 			}
 			for (int i = 0; i < info.as_close_cut.Count; ++i)
 			{
-				SpellPlateAreaOpenInfo area = info.as_open_cut[i];
+				var area = info.as_close_cut[i];
 				if (area == null)
 				{
 					continue;
