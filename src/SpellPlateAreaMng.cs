@@ -575,19 +575,9 @@ public class SpellPlateAreaMng : SpellPlateMeshBase
             pp.Add(temp[0]);
             var ppv = Vector2ToVector3(pp);
 
-            Vector3 near ; Vector3 far;
-            // Because pp repeats its first point at the end, the point before index 0 is the
-            // second to last entry.
-            if (i==0||i == ppv.Count - 1)
-            {
-                near = ppv[ppv.Count - 2];
-                far = ppv[1];
-            }
-            else
-            {
-                near = ppv[(i-1+ppv.Count)%ppv.Count];
-                far = ppv[(i+1)%ppv.Count];
-            }
+            // The sweep starts at the ring's first point. Because pp repeats it at the end, the
+            // point before it is the second to last entry.
+            Vector3 near = ppv[ppv.Count - 2]; Vector3 far = ppv[1];
 
             PathMeshHelper.GetMeshData(ppv, up_dir, all_inset, forward, near, far,
                 ref vss, ref tss, ref uvss, length, width,90f);
