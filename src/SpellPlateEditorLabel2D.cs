@@ -3364,9 +3364,12 @@ public class SpellPlateEditorLabel2D : EditorLabel2D
         foreach (var item in products)
         {
             // Callouts are matched back to their text by rounded position. Two products whose
-            // centres round to the same point share one key.
+            // centres round to the same point share one key, and the first one keeps it.
             string key = Mathf.RoundToInt(item.Value.x).ToString() + "_" + Mathf.RoundToInt(item.Value.y).ToString();
-            dic_info.Add(key, item.Key);
+            if (!dic_info.ContainsKey(key))
+            {
+                dic_info.Add(key, item.Key);
+            }
         }
         List<Vector2> pp = products.Values.ToList();
         // Callouts are grouped by rounded x. Within each x they go from top to bottom.
@@ -3622,10 +3625,18 @@ public class SpellPlateEditorLabel2D : EditorLabel2D
         for (int i = 0; i < con.curent_choose.Count; i++)
         {
             if (!(con.curent_choose[i] is GLDraw.GLDrawObj2DSpellPlateAre gl) || gl.mng == null) continue;
+            string key = ToDoorLockKey(gl);
+            // Areas sharing a key get one entry, and one without a door-lock position an empty
+            // one.
+            if (area_door_lock_pos_labels_input.ContainsKey(key)) continue;
             Vector2 start = Vector2.zero;
             Vector2 dirX = Vector2.left;
             Vector2 dirY = Vector2.up;
-            if (!gl.mng.FindDoorLockPos(ref start, ref dirX, ref dirY)) continue;
+            if (!gl.mng.FindDoorLockPos(ref start, ref dirX, ref dirY))
+            {
+                area_door_lock_pos_labels_input.Add(key, new List<UILableBase>());
+                continue;
+            }
             Vector2 dpos = gl.mng.GetSpellPlateAreaAttributeDoorLockDpos();
             List<UILableBase> list = new List<UILableBase>();
             // Axes shorter than one unit get no input.
@@ -3655,7 +3666,6 @@ public class SpellPlateEditorLabel2D : EditorLabel2D
                 ui.gameObject.SetActive(true);
                 list.Add(ui);
             }
-            string key = ToDoorLockKey(gl);
             area_door_lock_pos_labels_input.Add(key, list);
         }
     }
