@@ -281,11 +281,14 @@ public class SpellPlateEditorLabel3D : EditorLabel3D
         {
             var gl = con.curent_choose[i] as GLDraw.GLDrawObj3DSpellPlateAre;
             if (gl == null || gl.mng == null) continue;
-            // The two axes pass by ref; areas without a door-lock position get no labels and no
-            // map entry.
+            string key = ToDoorLockKey(gl);
+            if (area_door_lock_pos_labels_input.ContainsKey(key)) continue;
+            // The two axes pass by ref; areas without a door-lock position get no labels and an
+            // empty map entry.
             Vector2 pos = Vector2.zero, right = Vector2.left, up = Vector2.up;
             if (!gl.mng.FindDoorLockPos(ref pos, ref right, ref up))
             {
+                area_door_lock_pos_labels_input.Add(key, new List<UILableInputSize3D>());
                 continue;
             }
             var dpos = gl.mng.GetSpellPlateAreaAttributeDoorLockDpos();
@@ -321,8 +324,7 @@ public class SpellPlateEditorLabel3D : EditorLabel3D
                 ui.gameObject.SetActive(true);
                 list.Add(ui);
             }
-            string key = ToDoorLockKey(gl);
-            // Two selected areas yielding the same key would make Add throw.
+            // Areas yielding an already present key were skipped above, so this key is new.
             area_door_lock_pos_labels_input.Add(key, list);
         }
     }
