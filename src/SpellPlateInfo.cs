@@ -576,10 +576,12 @@ public class SpellPlateInfo : HouseInfoBase
         // The data's corner cut list is reconciled before it is wrapped.
         this.data.CheckRemoveAddChamCut();
 
+        this.chams_cut.Clear();
+
         for (int i = 0; i < this.data.chams_cut.Count; i++)
         {
             if (this.data.chams_cut[i] == null) continue;
-            // Every corner cut in the data gets a new wrapper appended to the existing list, and
+            // Every corner cut in the data gets a new wrapper in the rebuilt list, and
             // then all wrappers are initialised.
             SpellPlatePointCutInfo obj = new SpellPlatePointCutInfo(data.chams_cut[i],this);
 
