@@ -73,6 +73,7 @@ public class SpellPlateLineCutOpenGTMng : SpellPlateLineCutGTMng
         {
             // Area outlines are closed by repeating the first point; outlines under 3 points
             // cannot bound an area and are skipped.
+            if (use_areas[i] == null) continue;
             List<List<Vector2>> last_outvs = use_areas[i].last_outvs;
             if (last_outvs == null) continue;
             for (int j = 0; j < last_outvs.Count; j++)
