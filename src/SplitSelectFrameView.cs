@@ -164,13 +164,12 @@ public class SplitSelectFrameView : UIBase
         this.steam = steamTmp;
         if (direction == Direction.Right || direction == Direction.Left)
         {
-            // This cap drops the minSize term the direction toggles include, so it is looser than
-            // theirs until a direction toggle is set again.
-            maxSize = Mathf.FloorToInt((allSize.x - steam));
+            // The cut piece must leave at least minSize plus the seam for the rest of the span.
+            maxSize = Mathf.FloorToInt((allSize.x - minSize - steam));
         }
         else
         {
-            maxSize = Mathf.FloorToInt((allSize.y - steam));
+            maxSize = Mathf.FloorToInt((allSize.y - minSize - steam));
         }
         SetInfo();
     }
@@ -363,7 +362,12 @@ public class SplitSelectFrameView : UIBase
         }
         // The column cap depends on the typed count itself, since more columns mean more gaps;
         // e.g. 400 wide, gap 10, 5 typed, minSize 18 gives floor(360/18) = 20.
-        maxRank = Mathf.FloorToInt((allSize.x - steamH * (Mathf.CeilToInt(float.Parse(arg0)) - 1)) / minSize);
+        float rankIn;
+        if (!float.TryParse(arg0, out rankIn))
+        {
+            rankIn = minRank;
+        }
+        maxRank = Mathf.FloorToInt((allSize.x - steamH * (Mathf.CeilToInt(rankIn) - 1)) / minSize);
         int rankTmp = CommFuns.InputValueRange(arg0, minRank, maxRank, minRank, false);
         isSet = true;
         inputFieldRank.text = rankTmp.ToString();
@@ -378,7 +382,12 @@ public class SplitSelectFrameView : UIBase
         {
             return;
         }
-        maxRow = Mathf.FloorToInt((allSize.y - steamV * (Mathf.CeilToInt(float.Parse(arg0)) - 1)) / minSize);
+        float rowIn;
+        if (!float.TryParse(arg0, out rowIn))
+        {
+            rowIn = minRow;
+        }
+        maxRow = Mathf.FloorToInt((allSize.y - steamV * (Mathf.CeilToInt(rowIn) - 1)) / minSize);
         int rowTmp = CommFuns.InputValueRange(arg0, minRow, maxRow, minRow, false);
         isSet = true;
         inputFieldRow.text = rowTmp.ToString();        
