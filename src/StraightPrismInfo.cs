@@ -66,6 +66,7 @@ public class StraightPrismInfo:HouseInfoBase
                 {
                     lines.RemoveAt(i);
                     i--;
+                    pol = null;
                 }
             }
         }
@@ -92,6 +93,7 @@ public class StraightPrismInfo:HouseInfoBase
                 {
                     var s_info = new StraightPrismLineInfo(item, this);
                     lines.Add(s_info);
+                    pol = null;
                 }
             }
         }
@@ -123,7 +125,7 @@ public class StraightPrismInfo:HouseInfoBase
 
     void InitPolygon()
     {
-        // pol is cached until ClearChildsInfo runs.
+        // pol is cached until ClearChildsInfo runs or the line infos change.
         if (pol != null)
         {
             return;
