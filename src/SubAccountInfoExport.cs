@@ -136,9 +136,8 @@ public class SubAccountInfoExport : MonoBehaviour
 		{
 			return;
 		}
-		// OpenOrCreate does not truncate, so writing a shorter workbook over a longer existing
-		// file can leave trailing bytes from the old one.
-		FileStream fileStream = new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+		// Create truncates any existing file, so no trailing bytes from an older workbook remain.
+		FileStream fileStream = new FileStream(path, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite);
 		HSSFWorkbook workbook = new HSSFWorkbook();
 		HSSFSheet sheet = (HSSFSheet)workbook.CreateSheet(fileName);
 		if (accountsInfo.childrenDataList.Count > 0)
