@@ -33,12 +33,12 @@ public class SubtotalCtrl:MonoBehaviour
         if (!OfferPriceView.Instance.state)
         {
             v0 = new Vector2(catalogue.classInfoCell.x + catalogue.heightCell.x + catalogue.widthCell.x, catalogue.countCell.y);
-            v4 = tempWidth - catalogue.classInfoCell.x + catalogue.heightCell.x + catalogue.widthCell.x + catalogue.areaCell.x + catalogue.countCell.x + catalogue.sizeCell.x + catalogue.unitPriceCell.x + catalogue.totalPriceCell.x;
+            v4 = tempWidth - (catalogue.classInfoCell.x + catalogue.heightCell.x + catalogue.widthCell.x + catalogue.areaCell.x + catalogue.countCell.x + catalogue.sizeCell.x + catalogue.unitPriceCell.x + catalogue.totalPriceCell.x);
         }
         else
         {
             v0 = catalogue.classInfoCell;
-            v4 = tempWidth - catalogue.classInfoCell.x + catalogue.areaCell.x + catalogue.countCell.x + catalogue.sizeCell.x + catalogue.unitPriceCell.x + catalogue.totalPriceCell.x;
+            v4 = tempWidth - (catalogue.classInfoCell.x + catalogue.areaCell.x + catalogue.countCell.x + catalogue.sizeCell.x + catalogue.unitPriceCell.x + catalogue.totalPriceCell.x);
         }
 
         areaLabel.sizeDelta = v0;
