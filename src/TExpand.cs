@@ -220,13 +220,14 @@ public static class TExpand
                     switch (aspectMode)
                     {
                         case AspectMode.None:
-                            // None sizes the image to the texture's pixel size; FitInParent keeps
-                            // the fitter's current aspectRatio, while only EnvelopeParent sets it
+                            // None sizes the image to the texture's pixel size; FitInParent and
+                            // EnvelopeParent set the fitter's aspectRatio
                             // from the texture.
                             img.GetComponent<RectTransform>().sizeDelta = new Vector2(tex.width, tex.height);
                             break;
                         case AspectMode.FitInParent:
                             aspectRatioFitter.aspectMode = AspectMode.FitInParent;
+                            aspectRatioFitter.aspectRatio = tex.width * 1.0f / tex.height;
                             break;
                         case AspectMode.EnvelopeParent:
                             aspectRatioFitter.aspectMode = AspectMode.EnvelopeParent;
@@ -662,8 +663,8 @@ public static class TExpand
             child.position -= offset;
         }
 
-        // 二次保险：强制 Root 绝对归零
-        root.transform.position = Vector3.zero;
+        // 二次保险：确保 Root 位于模型中心
+        root.transform.position = modelCenter;
     }
 
     /// <summary>
