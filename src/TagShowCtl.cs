@@ -30,10 +30,11 @@ public class TagShowCtl : MonoBehaviour
             }
             else
             {
-                // The confirm callback does nothing; chips are already updated one toggle at a
-                // time.
+                // The list callback rebuilds the chips from the reported tags; single toggles
+                // update them one at a time.
                 tagSelectCtl.Init(currCatalogue.GetTagGroups(), GetTagsForTagItems(tagItems), (List<string> tags) =>
                 {
+                    InitTagItems(tags);
                 }, (bool select, string tag)=>
                 {
                     if (select)
