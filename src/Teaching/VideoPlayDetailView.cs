@@ -269,6 +269,11 @@ namespace Teaching
                   if (isOk)
                   {
                       videoInfos = videosList;
+                      foreach (var old in videoItemNameCtrls)
+                      {
+                          Destroy(old.gameObject);
+                      }
+                      videoItemNameCtrls.Clear();
                       for (int i = 0; i < videosList.Count; i++)
                       {
                           VideoInfo v = videosList[i];
