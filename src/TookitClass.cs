@@ -6,7 +6,7 @@ public class TookitClass
         #region 
         // A z rotation near 90 or 270 degrees puts the panel on its side, so X and Y swap. Results
         // are absolute values so mirrored scales stay positive.
-        if (Mathf.Abs(tran.localEulerAngles.z) % 180 > 89f)
+        if (Mathf.Abs(Mathf.Abs(tran.localEulerAngles.z) % 180 - 90f) < 1f)
         {
             return new Vector3(Mathf.Abs(realScale.y), Mathf.Abs(realScale.x), Mathf.Abs(realScale.z));
         }
