@@ -63,7 +63,9 @@ public class TranAnim_LocalRotation : AnimBase
             // Exit mirrors enter: it jumps to targetRotate and turns back to startRotate.
             target.localEulerAngles = targetRotate;
 
-            tween = target.DOLocalRotate(startRotate, animTime, mode: RotateMode.FastBeyond360).SetDelay(exitDelayTime);
+            // Tween the unwrapped angles so full turns are kept, as on enter.
+            Vector3 rotate = targetRotate;
+            tween = DOTween.To(() => rotate, v => { rotate = v; target.localEulerAngles = v; }, startRotate, animTime).SetDelay(exitDelayTime);
         }
     }
 
