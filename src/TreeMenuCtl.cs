@@ -41,8 +41,8 @@ public class TreeGroup : MonoBehaviour
 
     /// <summary>
     /// Leaf items are checked first; child layers only when there are no items. If the children
-    /// disagree, the parent layer goes mixed; otherwise it takes their shared value. Example: on,
-    /// on, off goes mixed at the third child; off, off sets the parent off.
+    /// disagree, the parent layer and the layers above it go mixed; otherwise it takes their shared
+    /// value. Example: on, on, off goes mixed at the third child; off, off sets the parent off.
     /// </summary>
     public void JudgeSelect()
     {
@@ -66,6 +66,11 @@ public class TreeGroup : MonoBehaviour
                 {
                     isThreeState = true;
                     parentRoot.SetThreeState(isThreeState);
+                    // A mixed layer makes every layer above it mixed as well.
+                    for (TreeLayer up = parentRoot.parentTree; up != null; up = up.parentTree)
+                    {
+                        up.SetThreeState(true);
+                    }
                     return;
                 }
             }
@@ -90,6 +95,10 @@ public class TreeGroup : MonoBehaviour
                 {
                     isThreeState = true;
                     parentRoot.SetThreeState(isThreeState);
+                    for (TreeLayer up = parentRoot.parentTree; up != null; up = up.parentTree)
+                    {
+                        up.SetThreeState(true);
+                    }
                     return;
                 }
             }
@@ -230,6 +239,10 @@ public class TreeLayer : MonoBehaviour
             {
                 treeGroup.Select(arg0);
             }
+        }
+        if (parentTree != null && parentTree.treeGroup != null)
+        {
+            parentTree.treeGroup.JudgeSelect();
         }
     }
 
