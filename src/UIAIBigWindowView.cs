@@ -82,7 +82,8 @@ public class UIAIBigWindowView : UIBase
             {
                 image.gameObject.AddMissingComponent<ImageLoadVisible>().Add(CommFuns.GetFileLoadOutPath(CommFuns.GetCachePath(path)), CommFuns.GetUrlForFileName(path), (tex) =>
                 {
-                    // The previous tex_load is not freed here before being replaced.
+                    // The previous tex_load is freed here before being replaced.
+                    if (tex_load != tex) { DestroyTexture(); }
                     tex_load = tex;
                     tex_key = path;
                     image.Init(tex_load);
