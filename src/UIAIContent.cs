@@ -302,13 +302,18 @@ public class UIAIContent : MonoBehaviour
             return;
         }
 
-        // The loading view is hidden only inside the create-request callback, so it stays on if an
-        // upload never calls back.
+        // The loading view is hidden inside the create-request callback or when the first picture
+        // does not upload, so it stays on if an upload never calls back.
         AIMng.instance?.ShowLoading(true);
 
         // Uploads run one after another so s1, s2 and s3 keep the order of the chosen pictures.
         // The request size comes from the first picture only, for example "1024x768".
         Upload(t1, (s1, size1)=> {
+            if (string.IsNullOrEmpty(s1))
+            {
+                AIMng.instance?.ShowLoading(false);
+                return;
+            }
             Upload(t2, (s2, size2)=> {
                 Upload(t3, (s3, size3)=> {
                     var prompt = "";
@@ -389,7 +394,7 @@ public class UIAIContent : MonoBehaviour
             var path = t as string;
 
             // A string is a file path; the image is loaded first, then uploaded as a texture. If
-            // the load returns null, the callback is never called.
+            // the load returns null, the callback gets two empty strings.
             ZalreRen.UITools.AddMissingComponent<ImageLoadVisible>(this.gameObject).Add(CommFun.CommFuns.GetFileLoadOutPath(CommFun.CommFuns.GetCachePath(path)), CommFun.CommFuns.GetUrlForFileName(path), (tex)=> {
                 if (tex != null)
                 {
@@ -401,6 +406,10 @@ public class UIAIContent : MonoBehaviour
 
                         callback?.Invoke(pp, size);
                     });
+                }
+                else
+                {
+                    callback?.Invoke("", "");
                 }
             }, false, false, true);
         }
