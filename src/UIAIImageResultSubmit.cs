@@ -59,6 +59,14 @@ public class UIAIImageResultSubmit : MonoBehaviour
         DestroyTexture();
     }
 
+    void OnEnable()
+    {
+        if (data != null && data.GetEState() != ResultAIImageResultC.EState.Success && data.GetEState() != ResultAIImageResultC.EState.Failed)
+        {
+            RequestTask();
+        }
+    }
+
     void OnDisable()
     {
         StopLoop();
@@ -278,6 +286,10 @@ public class UIAIImageResultSubmit : MonoBehaviour
         // timescale.
         APIRequestNew.Get().RequestAIImageResult(re, (result, b) =>
         {
+            if (this == null || !isActiveAndEnabled)
+            {
+                return;
+            }
             if (b && result != null)
             {
                 ResultAIImageResultC.EState e = result.GetEState();
@@ -298,6 +310,7 @@ public class UIAIImageResultSubmit : MonoBehaviour
                 }
                 else
                 {
+                    StopLoop();
                     tween = DOVirtual.DelayedCall(10f, 
                         () => 
                         {
