@@ -35,13 +35,12 @@ public class UIAIToolResultItem : MonoBehaviour
     }
     private void Start()
     {
-        // Handlers are copied at Start, so they must be assigned before the card's first frame;
-        // later assignments do not reach the child views.
-        imageComparator.onDeleteEvent = onDeleteEvent;
-        imageComparator.onDownLoadEvent = onDownLoadEvent;
-        modelPreview.onUpLoadEvent = onUpLoadEvent;
-        modelPreview.onDownLoadEvent = onDownLoadEvent;
-        videoPreview.onDownLoadEvent = onDownLoadEvent;
+        // Child views forward to this card's current handlers, so later assignments reach them.
+        imageComparator.onDeleteEvent = () => onDeleteEvent?.Invoke();
+        imageComparator.onDownLoadEvent = () => onDownLoadEvent?.Invoke();
+        modelPreview.onUpLoadEvent = s => onUpLoadEvent?.Invoke(s);
+        modelPreview.onDownLoadEvent = () => onDownLoadEvent?.Invoke();
+        videoPreview.onDownLoadEvent = () => onDownLoadEvent?.Invoke();
     }
 
     internal void ResetData()
@@ -122,6 +121,7 @@ public class UIAIToolResultItem : MonoBehaviour
     public void OnSuccessEvent(string[] urls)
     {
         promptTxt.text = null;
+        waitGo.gameObject.SetActive(false);
         switch (aIType)
         {
             case UIAIToolViewNew.AIType.场景渲染:
@@ -150,6 +150,7 @@ public class UIAIToolResultItem : MonoBehaviour
     public void OnFailedEvent()
     {
         promptTxt.text = "生成失败,本次无消耗";
+        waitGo.gameObject.SetActive(false);
         failedGo.gameObject.SetActive(true);
     }
 }
