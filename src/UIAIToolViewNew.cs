@@ -265,6 +265,7 @@ public class UIAIToolViewNew : UIBase
                     // aiType must be set first. toolUpload, eType and the price request all read
                     // it.
                     aiType = item.aiType;
+                    taskHistory = null;
 
                     // 提示词要在上传对象初始化前调用
                     toolResult.Init();
@@ -296,10 +297,13 @@ public class UIAIToolViewNew : UIBase
         }
 
         // 每次上传资源都要缓存一个副本。
-        toolUpload.onValueChanged = (texs) =>
+        foreach (var upload in new UIAIToolUpload[] { uploadImage, uploadObject, uploadVideo, uploadModel })
         {
-            taskCache.inputTexture = texs;
-        };
+            upload.onValueChanged = (texs) =>
+            {
+                taskCache.inputTexture = texs;
+            };
+        }
 
         toolPrompt.GetAIPrompt = GetAIPrompt;
         toolInput.OnQueryPriceEvent = GetAIPricePrompt;
@@ -409,7 +413,7 @@ public class UIAIToolViewNew : UIBase
 
                 // Tags shown with the result come from the comma-separated prompt title. For
                 // example, "现代,客厅" gives two tags.
-                var tipList = new List<string>(check.title.Split(',')); 
+                var tipList = new List<string>(check.title?.Split(',') ?? new string[0]); 
                 if (aiType == AIType.快速建模)
                 {
                     (int pbr, string material) = toolInput.GetModelSetConfig();
@@ -417,7 +421,7 @@ public class UIAIToolViewNew : UIBase
                     tipList.Add(material == "Normal" ? "有材质质感" : "无材质质感");
                 }
                 
-                toolResult.Init(aiType, id, no, prompt.Value, tipList);
+                toolResult.Init(aiType, id, no, prompt.GetValueOrDefault(), tipList);
             }
             else
             {
@@ -481,11 +485,14 @@ public class UIAIToolViewNew : UIBase
         // are present.
         if (!string.IsNullOrEmpty(sessionId)) request.session_id = sessionId;
         if (!string.IsNullOrEmpty(taskNo)) request.task_no = taskNo;
-        APIRequestNew.Get().RequestAIImageDelete(request, (b) =>
+        void OnDeleteDone(bool b)
         {
             deleteSuccess = b;
             isRequestDone = true;
-        });
+        }
+        if (aiType == AIType.生长动画) APIRequestNew.Get().RequestAIVideoDelete(request, OnDeleteDone);
+        else if (aiType == AIType.快速建模) APIRequestNew.Get().RequestAIModelDelete(request, OnDeleteDone);
+        else APIRequestNew.Get().RequestAIImageDelete(request, OnDeleteDone);
         await new WaitUntil(() => isRequestDone);
         callback?.Invoke(deleteSuccess);
     }
@@ -535,7 +542,7 @@ public class UIAIToolViewNew : UIBase
             }
             urls[i] = uploadUrl;
         }
-        return (true, prompt.Value.title, prompt.Value.content, urls);
+        return (true, prompt?.title, prompt?.content, urls);
     }
     
     async void GetAIResult(string taskNo, Action<int> onQueueEvent, Action onGeneratingEvent, Action<string[]> onSuccessEvent, Action onFailedEvent)
