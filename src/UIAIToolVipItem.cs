@@ -19,8 +19,9 @@ public class UIAIToolVipItem : MonoBehaviour
 
     internal void Init()
     {
-        // Each Init call adds another listener, so calling Init twice invokes OnClickEvent twice
+        // Each Init call replaces the previous listener, so OnClickEvent is invoked once
         // per click.
+        btn.onClick.RemoveAllListeners();
         btn.onClick.AddListener(() => {
             OnClickEvent?.Invoke();
         });
@@ -36,6 +37,7 @@ public class UIAIToolVipItem : MonoBehaviour
 
     internal void Init(ResultPowerCard resultPowerCard)
     {
+        btn.onClick.RemoveAllListeners();
         btn.onClick.AddListener(() => {
             OnClickEvent?.Invoke();
         });
