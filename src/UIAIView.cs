@@ -610,13 +610,15 @@ public class UIAIView : UIBase
             callback?.Invoke(null);
             return;
         }
-        // The component is reused across loads and removed after the first texture arrives. A load
-        // that returns no texture never calls back, so the chain can stall there.
+        // The component is reused across loads and removed once a load finishes. A load that
+        // returns no texture calls back with null, which ends the chain.
         ImageLoadVisible visible = UITools.AddMissingComponent<ImageLoadVisible>(this.gameObject);
         visible.Add(CommFun.CommFuns.GetFileLoadOutPath(CommFun.CommFuns.GetCachePath(path)), CommFun.CommFuns.GetUrlForFileName(path), (tex) =>
         {
             if (tex == null)
             {
+                Object.DestroyImmediate(visible);
+                callback?.Invoke(null);
                 return;
             }
             Object.DestroyImmediate(visible);
