@@ -290,6 +290,8 @@ public class UICheckBoxNew : MonoBehaviour, IPointerClickHandler, IPointerEnterH
         {
             mScrollRect.OnEndDrag(eventData);
         }
+        // End drag arrives after the release click, so a click that never arrives leaves no stale flag.
+        b_drag = false;
     }
     #endregion
 
