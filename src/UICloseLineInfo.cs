@@ -138,6 +138,7 @@ public class UICloseLineInfo : MonoBehaviour {
         input_angel.text = this.line.angle.ToString();
 
         if (this.line is LineCloseRect) {
+            obj_par_zdbx.SetActive(true);
             LineCloseRect r = this.line as LineCloseRect;
             if (r != null) {
                 input_zdbx_num.text = r.n.ToString();
@@ -147,6 +148,7 @@ public class UICloseLineInfo : MonoBehaviour {
         else if (this.line is LineCloseEllipse) {
         }
         else if (this.line is LineCloseWJX) {
+            obj_par_jx.SetActive(true);
             LineCloseWJX j = this.line as LineCloseWJX;
             if (j != null) {
                 input_jx_o.text = j.o.ToString();
