@@ -493,8 +493,8 @@ public class UICustomClosePlaneInfo : UICustomWallPlaneInfo
         var temp = cm.info.lineinfo.template_line;
         if (temp == null) { return; }
 
-        // The four base fields are made visible before filling them, while the per-shape parameter
-        // groups set by HideLineParObjs(false) stay hidden here.
+        // The four base fields are made visible before filling them; the per-shape parameter
+        // group for the template type is shown below.
         HideLineBaseObjs(true);
 
         var type = temp.type;
@@ -512,6 +512,7 @@ public class UICustomClosePlaneInfo : UICustomWallPlaneInfo
             if (m_temp != null)
             {
                 input_zdbx_num.text = m_temp.n.ToString();
+                obj_par_zdbx.gameObject.SetActive(true);
             }
         }
         else if (temp is LineCloseEllipse)
@@ -525,6 +526,7 @@ public class UICustomClosePlaneInfo : UICustomWallPlaneInfo
             {
                 input_jx_o.text = m_temp.o.ToString();
                 input_jx_num.text = m_temp.n.ToString();
+                obj_par_jx.gameObject.SetActive(true);
             }
         }
     }
