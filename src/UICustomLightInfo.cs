@@ -75,6 +75,9 @@ public class UICustomLightInfo : MonoBehaviour
 
     void Awake()
     {
+        // The sliders get their limits before the listeners are added, so clamping to them is not
+        // counted as a user change.
+        InitUI();
         InitEvent();
     }
 
@@ -146,8 +149,7 @@ public class UICustomLightInfo : MonoBehaviour
     /// </summary>
     private void InitUI()
     {
-        // Intensity is limited to 1 to 20 and range to 1 to 10. Setting value clamps to these
-        // limits and raises onValueChanged only when the value actually changes.
+        // Intensity is limited to 1 to 20 and range to 1 to 10.
         sliderIntensity.minValue = 1;
         sliderIntensity.maxValue = 20;
         sliderIntensity.wholeNumbers = true;
@@ -158,10 +160,10 @@ public class UICustomLightInfo : MonoBehaviour
         sliderRange.wholeNumbers = true;
 
 
-        // Setting the sliders here can call SetIntensity or SetRange, which mark the value as
-        // changed and call InitUI again. A change from Show can therefore count as a user change.
-        sliderIntensity.value = intensity;
-        sliderRange.value = range;
+        // The sliders are set here without raising onValueChanged, so a value from Show is not
+        // counted as a user change.
+        sliderIntensity.SetValueWithoutNotify(intensity);
+        sliderRange.SetValueWithoutNotify(range);
 
         textIntensity.text = intensity.ToString();
         textRange.text = range.ToString();
