@@ -446,7 +446,7 @@ public class UICustomWallLineInfo : UIChooseInfoBase
         if (data == null || data.Count == 0 || data[0] == null) return;
         if (data[0].data == null) return;
 
-        // Check runs first, so ebline exists when its type is read below.
+        // Check runs first, so a round has its ebline when its type is read below.
         Check();
 
         sbt_types.Clear();
@@ -469,7 +469,7 @@ public class UICustomWallLineInfo : UIChooseInfoBase
 
 
         int _index = 0;
-        if(data[0].data.round.ebline != null)
+        if(data[0].data.round != null && data[0].data.round.ebline != null)
         {
             foreach(var kv in sbt_types)
             {
@@ -595,7 +595,7 @@ public class UICustomWallLineInfo : UIChooseInfoBase
 
         for(int i = 0; i < data.Count; i++)
         {
-            if (data[i].mng == null) return;
+            if (data[i] == null || data[i].mng == null) continue;
             if (checkbox_yinjx.type == CheckBoxType.selected)
                 data[i].mng.AddYinJiao();
             else
@@ -626,7 +626,7 @@ public class UICustomWallLineInfo : UIChooseInfoBase
 
         for(int i = 0; i < data.Count; i++)
         {
-            if (data[i].mng == null) return;
+            if (data[i] == null || data[i].mng == null) continue;
             if (checkbox_yangjx.type == CheckBoxType.selected)
                 data[i].mng.AddYangJiao();
             else
@@ -1145,6 +1145,8 @@ public class UICustomWallLineInfo : UIChooseInfoBase
         data[0].mng.belong_.Init();
 
         CallBack();
+
+        InitUI();
     }
 
 
