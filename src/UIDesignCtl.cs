@@ -3162,13 +3162,13 @@ public class UIDesignCtl : MonoBehaviour
             if (guiTiMGC.IsCornerColumnArk())
             { /*转角情况下合并*/
                 /*角部宽度*/
-                int w = Mathf.RoundToInt(mergeRect.Width - guiTiMGC.GetLeftCornerWidth());
+                int w = Mathf.RoundToInt(mergeRect.Width - guiTiMGC.zoomWidth);
 
                 Vector3 pos = mergeRect.GetPos()
                     + Vector3.up * guiTiMGC.GetLocalPivot().y * mergeRect.Height;
                 Vector3 target = guiTiMGC.thisTran.TransformPoint(pos / 1000);
                 FCLComm.SetModelGroupCtlInfo(guiTiMGC, new Vector3?(target), guiTiMGC.zoomWidth, Mathf.RoundToInt(mergeRect.Height));
-                guiTiMGC.SetLeftCornerWidth(Mathf.RoundToInt(mergeRect.Width - w));
+                guiTiMGC.SetLeftCornerWidth(w);
             }
             else
             {
