@@ -190,11 +190,12 @@ public class UIDesignSchemePanel : MonoBehaviour
                     SetSize(sizeA);
 
                     UIDesignCtl.MoveAndZoomDirection ad = SetActivateMoveAndZoom(mgc);
-                    // Panels are repositioned only when the facing side changes; OnOpen resets
-                    // currentDir to none so the first refresh always lays them out.
-                    if (ad != currentDir)
+                    // Panels are repositioned only when the facing side or the size changes; OnOpen
+                    // resets currentDir to none so the first refresh always lays them out.
+                    if (ad != currentDir || sizeA != currentSize)
                     {
                         currentDir = ad;
+                        currentSize = sizeA;
                         MoveAndZoomCtl(sizeA);
                     }
                 }
@@ -378,4 +379,5 @@ public class UIDesignSchemePanel : MonoBehaviour
     }
     #endregion
     UIDesignCtl.MoveAndZoomDirection currentDir = UIDesignCtl.MoveAndZoomDirection.none;
+    Vector3 currentSize;
 }
