@@ -245,7 +245,7 @@ public class UIDragCtl : MonoBehaviour, IBeginDragHandler, IEventSystemHandler, 
 
             // Start and move callbacks fire only after the pointer has moved more than 100 units
             // from the start point, so small moves show the icon without calling the owner.
-            if (Vector3.Distance(startDragPos, _tempScreenPosition) > 100 && !isStartDrag)
+            if (Vector3.Distance(startDragPos, eventData.position) > 100 && !isStartDrag)
             {
                 Act_StartDrag?.Invoke();
                 isStartDrag = true;
