@@ -35,6 +35,9 @@ public class UIEditorCustomLight : MonoBehaviour, IPointerClickHandler
     int range;
     private void Awake()
     {
+        // The sliders get their limits before the listeners are added, so clamping to them is not
+        // counted as a user change.
+        InitUI();
         InitEvent();
     }
     /// <summary>
@@ -94,8 +97,8 @@ public class UIEditorCustomLight : MonoBehaviour, IPointerClickHandler
         sliderRange.maxValue = 10;
         sliderRange.wholeNumbers = true;
 
-        sliderIntensity.value = intensity;
-        sliderRange.value = range;
+        sliderIntensity.SetValueWithoutNotify(intensity);
+        sliderRange.SetValueWithoutNotify(range);
 
         textIntensity.text = intensity.ToString();
         textRange.text = range.ToString();
