@@ -139,9 +139,10 @@ public class UIEditorGeneralParameterIntInputSlider : UIEditorGeneralParameterIn
             return;
         }
         // Steps by singe_value and clamps. For example, 358+5 in [0,360] gives 360. The slider is
-        // not refreshed here.
+        // then refreshed.
         value += singe_value;
         value = GetLaseValue(value);
+        InitUI();
 
         ActionPointDown?.Invoke(par_key, value);
     }
@@ -154,6 +155,7 @@ public class UIEditorGeneralParameterIntInputSlider : UIEditorGeneralParameterIn
         }
         value -= singe_value;
         value = GetLaseValue(value);
+        InitUI();
 
         ActionPointDown?.Invoke(par_key, value);
     }
