@@ -40,13 +40,13 @@ public class UIEditorLeftOther : MonoBehaviour
     /// </summary>
     int state = -1;
     /// <summary>
-    /// Needs con and con.curent_control set; neither is null-checked.
+    /// Needs con set; with no control selected the picker is closed.
     /// </summary>
     void InitUIPSBFGB()
     {
 
         // 根据组显示使用组件
-        if (con.curent_control.tab_type == EditorTabType.e_house_3d_dingzhi)
+        if (con.curent_control != null && con.curent_control.tab_type == EditorTabType.e_house_3d_dingzhi)
         {
             if (state == 1)
             {
@@ -58,7 +58,7 @@ public class UIEditorLeftOther : MonoBehaviour
             // Custom tab opens with the first and last flags set.
             model_select.Open(true, false, false, false, false, false, true);
         }
-        else if (con.curent_control.tab_type == EditorTabType.e_house_3d_yingzhuang)
+        else if (con.curent_control != null && con.curent_control.tab_type == EditorTabType.e_house_3d_yingzhuang)
         {
             // 硬装组
             if (state == 2)
@@ -69,7 +69,7 @@ public class UIEditorLeftOther : MonoBehaviour
             model_select.gameObject.SetActive(true);
             model_select.Open(false, true, false, false, false, false, true);
         }
-        else if (con.curent_control.tab_type == EditorTabType.e_AI)
+        else if (con.curent_control != null && con.curent_control.tab_type == EditorTabType.e_AI)
         {
             if (state == 3)
             {
