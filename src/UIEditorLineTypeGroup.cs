@@ -57,6 +57,7 @@ public class UIEditorLineTypeGroup : MonoBehaviour
         if (cur_type == t)
             return;
         cur_type = t;
+        InitUI();
         ActionOnChangeType?.Invoke(cur_type);
     }
 }
