@@ -100,8 +100,8 @@ public class UIEditorZhenLieItemGroup : MonoBehaviour
     }
 
     /// <summary>
-    /// The button only asks the checkbox to toggle itself. The state sent is read back after Click,
-    /// so it is the new state.
+    /// The button only asks the checkbox to toggle itself. The hide flag sent is read back after Click,
+    /// so it follows the new state: unselected means hidden.
     /// </summary>
     private void OnClcikShowHide()
     {
@@ -111,7 +111,7 @@ public class UIEditorZhenLieItemGroup : MonoBehaviour
         checkbox_showHole.Click();
 
         ActionChangeData?.Invoke(EditorActionType.e_common_zhenlieitem_change_hide_bool,
-            new List<object>() {checkbox_showHole.CheckSelected()});
+            new List<object>() {!checkbox_showHole.CheckSelected()});
     }
 
     /// <summary>
