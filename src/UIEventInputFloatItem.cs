@@ -59,6 +59,7 @@ public class UIEventInputFloatItem : MonoBehaviour
         float f = 0;
         if (float.TryParse(s, out f))
         {
+            data = f;
             ActionChangeEndFloat?.Invoke(f);
         }
     }
