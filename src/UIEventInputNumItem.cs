@@ -53,6 +53,7 @@ public class UIEventInputNumItem : MonoBehaviour
         int f = 0;
         if (int.TryParse(s, out f))
         {
+            data = f;
             ActionChangeEndNum?.Invoke(f);
         }
     }
