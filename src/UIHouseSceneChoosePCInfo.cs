@@ -211,8 +211,8 @@ public class UIHouseSceneChoosePCInfo : UIChooseInfoBase
 		if (data.b_lock_up_down == 0)
 		{
 			// Unlocked growth: half of the difference goes downward, limited by start_high, and
-			// the top rises by n plus the part moved down. With high 1000, start 20 and v 1100: n
-			// 50, n0 20, start 0, high 1070.
+			// the top rises by the rest. With high 1000, start 20 and v 1100: n
+			// 50, n0 20, start 0, high 1100.
 			if (v > data.data.high)
 			{
 				int n = (v - data.data.high) / 2;
@@ -220,7 +220,7 @@ public class UIHouseSceneChoosePCInfo : UIChooseInfoBase
 				//从下面开始拉长
 				int n0 = Mathf.Min(data.data.start_high, n);
 				data.data.start_high -= n0;
-				data.data.high += (n0 + n);
+				data.data.high = v;
 			}
 			else
 			{
