@@ -67,11 +67,12 @@ public class UIHouseSceneRightTabGroup : MonoBehaviour
 
     /// <summary>
     /// Item callbacks are detached while toggles are set from code, so this sync does not loop back
-    /// into OnClickOne. Note the stored type is not updated here.
+    /// into OnClickOne. The stored type is updated here as well.
     /// </summary>
     public void NotyfiChoose(HouseSceneRightTabGroupType t)
     {
         ClearEvent();
+        type = t;
         for (int i = 0; i < items.Count; i++)
         {
             if (items[i] == null)
