@@ -55,6 +55,7 @@ public class UILineGroup : MonoBehaviour
         {
             cur_type = t;
             b = true;
+            InitUI();
         }
         if (b&&ActionOnChangeType!=null)
             ActionOnChangeType(cur_type);
