@@ -138,8 +138,8 @@ public class UIPlateArrayInfo : MonoBehaviour
             cur_mirror = 0;//镜像 当前值
 
 
-            // Here data is used without a null check, unlike above.
-            if (data.zhenlie == null)
+            // With no data or no array, the defaults remain.
+            if (data == null || data.zhenlie == null)
             {
                 return;
             }
