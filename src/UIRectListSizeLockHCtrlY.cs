@@ -62,6 +62,7 @@ public class UIRectListSizeLockHCtrlY : MonoBehaviour
 
         var limit_x = rect.rect.width - end_margin_x;
         var max_y_end = 0f;
+        var row_h = 0f;
         for (var i = 0; i < count; i++)
         {
             Transform child = base.transform.GetChild(i);
@@ -79,12 +80,16 @@ public class UIRectListSizeLockHCtrlY : MonoBehaviour
             var c_h = c_rect.rect.height;
 
             var x_real = x_start_real;
-            // Wrapping moves down by the height of the child that wraps, not the tallest in the
-            // row, so rows of mixed height can overlap.
+            // Wrapping moves down by the height of the tallest child in the previous row.
             if (x_real + c_w > limit_x)
             {
                 x_real = x_start_real = start_margin_x;
-                y_start_real = y_start_real + c_h + margin_y;
+                y_start_real = y_start_real + row_h + margin_y;
+                row_h = 0f;
+            }
+            if (row_h < c_h)
+            {
+                row_h = c_h;
             }
 
             var y_real = y_start_real;
