@@ -19,7 +19,7 @@ public class UIRenderCameraHeight : MonoBehaviour
     bool b_init_ok;
     const float min_fov = 30;
     const float max_fov = 120;
-    const float min_h_mm = 0.3f;
+    const float min_h_mm = 300f;
     private void Awake()
     {
         InitEvent();
