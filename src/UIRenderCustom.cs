@@ -275,7 +275,7 @@ public class UIRenderCustom : UISubViewBase
         ui_down_center.Init(con, render_type, bl_type, state);
         // 右边
         ui_down_right.Init(views, choose_view, render_type, state);
-        gl.Init(con, views, choose_view, state, bl_type, render_type);
+        if (gl != null) gl.Init(con, views, choose_view, state, bl_type, render_type);
         b_init_ok = true;
     }
 
