@@ -96,12 +96,12 @@ public class UIRenderCustomTop : MonoBehaviour
     }
 
     /// <summary>
-    /// Fires on both on and off; turning one toggle off by choosing another still raises the
-    /// standard type, so the receiver sees two requests.
+    /// Fires on both on and off; only switching on raises the mode, so turning a toggle off by
+    /// choosing another mode sends no extra request. The other toggles do the same.
     /// </summary>
     private void OnChangeValueTogStandard(bool b)
     {
-        if (CheckCanInputKey() == false)
+        if (b == false || CheckCanInputKey() == false)
         {
             return;
         }
@@ -110,7 +110,7 @@ public class UIRenderCustomTop : MonoBehaviour
 
     private void OnChangeValueTogPanorama(bool b)
     {
-        if (CheckCanInputKey() == false)
+        if (b == false || CheckCanInputKey() == false)
         {
             return;
         }
@@ -119,7 +119,7 @@ public class UIRenderCustomTop : MonoBehaviour
 
     private void OnChangeValueTogLookDown(bool b)
     {
-        if (CheckCanInputKey() == false)
+        if (b == false || CheckCanInputKey() == false)
         {
             return;
         }
@@ -128,7 +128,7 @@ public class UIRenderCustomTop : MonoBehaviour
 
     private void OnChangeValueTogPanoramaShot(bool b)
     {
-        if (CheckCanInputKey() == false)
+        if (b == false || CheckCanInputKey() == false)
         {
             return;
         }
@@ -136,7 +136,7 @@ public class UIRenderCustomTop : MonoBehaviour
     }
     private void OnChangeValueTogPanoramaAI(bool b)
     {
-        if (CheckCanInputKey() == false)
+        if (b == false || CheckCanInputKey() == false)
         {
             return;
         }
