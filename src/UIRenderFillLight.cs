@@ -87,8 +87,8 @@ public class UIRenderFillLight : MonoBehaviour
         {
             return;
         }
-        // Text is cut to 5 characters; a trailing "%" makes float.TryParse fail, so such edits are
-        // ignored.
+        // A trailing "%" is dropped, then the text is cut to 5 characters.
+        s = s.Trim().TrimEnd('%');
         StringHelper.SubString(ref s, 5);
         float f = 0;
         bool b = float.TryParse(s, out f);
