@@ -234,8 +234,11 @@ public class UIStraightPrismInfo : UIChooseInfoBase
                 data.mngbase.ChangeStraightPrismStartHeight(high_n);
             }
         }
-        // Reached for any subclass; for anything other than HengLiang2D, data.mngbase is used
-        // without a null check.
+        // Reached for any subclass; without a manager there is nothing to apply the height to.
+        if (data.mngbase == null)
+        {
+            return;
+        }
         data.mngbase.ChangeStraightPrismHeight(v1);
 
         if(data.mngbase.infobase != null)
@@ -298,6 +301,10 @@ public class UIStraightPrismInfo : UIChooseInfoBase
                 int high_n = c_end - v1;
                 data.mngbase.ChangeStraightPrismHeight(high_n);
             }
+        }
+        if (data.mngbase == null)
+        {
+            return;
         }
         data.mngbase.ChangeStraightPrismStartHeight(v1);
 
