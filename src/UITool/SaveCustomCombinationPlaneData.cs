@@ -258,10 +258,10 @@ namespace UITool
             }
 
 
-            // Customer fields from an existing config win over clientInfo. The remark is not
-            // copied here.
+            // Customer fields and the remark from an existing config win over clientInfo.
             if (_fclConfig != null)
             {
+                fcl.remark = _fclConfig.remark;
                 fcl.customer_name = _fclConfig.customer_name;
                 fcl.customer_id = _fclConfig.customer_id;
                 fcl.phone = _fclConfig.phone;
