@@ -183,6 +183,7 @@ public class UIValueGroup : MonoBehaviour
         // clamping left the value unchanged.
         this.value = this.value + singe_value;
         this.value = GetLaseValue(this.value);
+        InitUI();
         ActionPointDown?.Invoke(key, this.value);
         ActionChange?.Invoke(key, this.value);
     }
@@ -195,6 +196,7 @@ public class UIValueGroup : MonoBehaviour
         }
         this.value = this.value - singe_value;
         this.value = GetLaseValue(this.value);
+        InitUI();
         ActionPointDown?.Invoke(key, this.value);
         ActionChange?.Invoke(key, this.value);
     }
