@@ -183,16 +183,16 @@ public class UIValueGroupInput : MonoBehaviour
             InitUI();
             return;
         }
-        // Unlike slider and button input, a typed value is not snapped to the step or clamped to
+        // Like slider and button input, a typed value is snapped to the step and clamped to
         // the range.
-        int vv = Mathf.RoundToInt(num);
+        int vv = GetLaseValue(num);
         if (vv == value)
         {
             InitUI();
             return;
         }
-        // InitUI is not called here, so the slider keeps its old position until the next redraw.
         this.value = vv;
+        InitUI();
         ActionInputEnd?.Invoke(key, this.value);
         ActionChange?.Invoke(key, this.value);
     }
@@ -219,6 +219,7 @@ public class UIValueGroupInput : MonoBehaviour
         }
         this.value = this.value + singe_value;
         this.value = GetLaseValue(this.value);
+        InitUI();
         ActionPointDown?.Invoke(key, this.value);
         ActionChange?.Invoke(key, this.value);
     }
@@ -231,6 +232,7 @@ public class UIValueGroupInput : MonoBehaviour
         }
         this.value = this.value - singe_value;
         this.value = GetLaseValue(this.value);
+        InitUI();
         ActionPointDown?.Invoke(key, this.value);
         ActionChange?.Invoke(key, this.value);
     }
