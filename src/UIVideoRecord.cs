@@ -948,7 +948,7 @@ public class UIVideoRecordParsCurentViewNode : MonoBehaviour
 		}
 		else
 		{
-			slider_view_time_in_qz.gameObject.SetActive(false);
+			slider_view_time_in_qz.gameObject.SetActive(true);
 		}
 		if (data.CheckIsLast())
 		{
@@ -956,7 +956,7 @@ public class UIVideoRecordParsCurentViewNode : MonoBehaviour
 		}
 		else
 		{
-			slider_view_time_out_qz.gameObject.SetActive(false);
+			slider_view_time_out_qz.gameObject.SetActive(true);
 		}
 	}
 }
