@@ -53,9 +53,9 @@ public class UIVideoRecordCenterDownTimeLineTimeGroup : UIList
                             // 100 over 2 s, a marker goes every 150 units.
                             if(index <= n)
                             {
-                                // A group whose duration rounds to 0 makes n zero, so the division
-                                // gives infinity or NaN.
-                                float w = l/ n;
+                                // A group whose duration rounds to 0 makes n zero, so the marker
+                                // stays at the group's start.
+                                float w = n > 0 ? l / n : 0f;
                                 px += w * index;
                                 break;
                             }
