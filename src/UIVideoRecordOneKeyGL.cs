@@ -44,8 +44,8 @@ public class UIVideoRecordOneKeyGL : EditorGLPerspective
         if (belong.state != UIVideoRecordOneKey.OneKeyState.e_choose_target) return;
         Draw(() => 
         {
-            // Replaces the inherited mat with the screen material for every pass after this one.
-            mat = mat_screen;
+            // Replaces the inherited mat with the world material for every pass after this one.
+            mat = mat_world;
             DrawChoose();
         });
     }
