@@ -44,6 +44,7 @@ public class UIWindowSize :MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
 		Vector2 maxPos = MousePosToUIPos(new Vector2(Screen.width, Screen.height));
 		Vector2 temp_vec2 = target.sizeDelta;
 		target.sizeDelta = new Vector2(temp_vec2.x, maxPos.y);
+		CheckMovePos(Vector2.zero);
 		
 		InitUI();
 	}
@@ -150,8 +151,8 @@ public class UIWindowSize :MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
 	}
 
 	/// <summary>
-	/// Cancels a whole axis, both its move and its size change, when that axis would go below its
-	/// minimum size or cross a bound. The other axis is judged on its own.
+	/// Shortens an axis, both its move and its size change, so that axis stops at its minimum size
+	/// or at a bound instead of passing it. The other axis is judged on its own.
 	/// </summary>
 	void Check(ref Vector2 move_pos, ref Vector2 dsize)
 	{
@@ -171,6 +172,7 @@ public class UIWindowSize :MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
 		// 水平数值
 		float tmp_w = dsize.x;
 		float tmp_pos_x = move_pos.x;
+		float k_x = 1;
 
 		// 获取 元素左右坐标
 		float temp_l = (pos.x - w * 0.5f);
@@ -181,21 +183,22 @@ public class UIWindowSize :MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
 		// 判断是否超出约束
 		if (w < min_width)
 		{
-			tmp_w = 0; tmp_pos_x = 0;
+			k_x = StepRatio(size.x, w, min_width);
 		}
 		// 左右是否穿越
 		else if (move_l < min_x)
 		{
-			tmp_w = 0; tmp_pos_x = 0;
+			k_x = StepRatio(pos.x - size.x * 0.5f, move_l, min_x);
 		}
 		else if (move_r > max_x)
 		{
-			tmp_w = 0; tmp_pos_x = 0;
+			k_x = StepRatio(pos.x + size.x * 0.5f, move_r, max_x);
 		}
 
 		// 垂直数值
 		float tmp_h = dsize.y;
 		float tmp_pos_y = move_pos.y;
+		float k_y = 1;
 
 		float temp_t = (pos.y - h * 0.5f);
 		float temp_b = (pos.y + h * 0.5f);
@@ -205,19 +208,26 @@ public class UIWindowSize :MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
 		// 判断是否超出约束
 		if (h < min_height)
 		{
-			tmp_h = 0; tmp_pos_y = 0;
+			k_y = StepRatio(size.y, h, min_height);
 		}
 		// 上下是否穿越
 		else if (move_t < min_y)
 		{
-			tmp_h = 0; tmp_pos_y = 0;
+			k_y = StepRatio(pos.y - size.y * 0.5f, move_t, min_y);
 		}
 		else if (move_b > max_y)
 		{
-			tmp_h = 0; tmp_pos_y = 0;
+			k_y = StepRatio(pos.y + size.y * 0.5f, move_b, max_y);
 		}
-		move_pos = new Vector2(tmp_pos_x, tmp_pos_y);
-		dsize = new Vector2(tmp_w, tmp_h);
+		move_pos = new Vector2(tmp_pos_x * k_x, tmp_pos_y * k_y);
+		dsize = new Vector2(tmp_w * k_x, tmp_h * k_y);
+	}
+
+	// 步长中能走到 limit 的比例
+	static float StepRatio(float from, float to, float limit)
+	{
+		if (to == from) { return 0; }
+		return Mathf.Clamp01((limit - from) / (to - from));
 	}
 
 	void FunActionPointerDown_Left(PointerEventData e)
