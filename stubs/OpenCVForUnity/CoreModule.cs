@@ -84,6 +84,7 @@ namespace OpenCVForUnity.CoreModule
         public int cols() => m.Cols;
         public Size size() => new Size(m.Cols, m.Rows);
         public int type() => (int)m.Type();
+        public int channels() => m.Channels();
         public Mat clone() => new Mat(m.Clone());
         public void Dispose() => m.Dispose();
 

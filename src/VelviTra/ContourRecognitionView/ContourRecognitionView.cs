@@ -187,8 +187,7 @@ namespace VelviTra.ContourRecognitionView
             {
                 if (isEmpty) return;
                 isSure = true;
-                // pointsPos is only rebuilt when contours are found. If none are found, the
-                // callback receives the list from an earlier run, or null if there was none.
+                // When no contours are found, the callback receives an empty list.
                 FindContours();
                 ActionCallBack?.Invoke(pointsPos);
                 UIMgr.Instance.Close(nameof(ContourRecognitionView));
@@ -326,10 +325,12 @@ namespace VelviTra.ContourRecognitionView
 
             // 寻找图形边缘
             Imgproc.findContours(edge, edgesList, hierarchy_edgesList, Imgproc.RETR_EXTERNAL, Imgproc.CHAIN_APPROX_NONE);
-            // RETR_EXTERNAL gives the outer shapes and RETR_CCOMP also gives the holes. They are
-            // drawn in that order so that holes (200) overwrite the white (255) shape interiors,
-            // which lets select-all tell shapes and holes apart.
+            // RETR_EXTERNAL gives the outer shapes and RETR_CCOMP's contours with a parent give the
+            // holes. They are drawn in that order so that holes (200) overwrite the white (255) shape
+            // interiors, which lets select-all tell shapes and holes apart.
             Imgproc.findContours(edge, holesList, hierarchy_holesList, Imgproc.RETR_CCOMP, Imgproc.CHAIN_APPROX_NONE);
+            for (int i = holesList.Count - 1; i >= 0; i--)
+                if (hierarchy_holesList.get(0, i)[3] < 0) holesList.RemoveAt(i);
             // 给block填充
             Imgproc.drawContours(block, edgesList, -1, new Scalar(255, 255, 255), -1);
             Imgproc.drawContours(block, holesList, -1, new Scalar(200, 200, 200), -1);
@@ -410,12 +411,14 @@ namespace VelviTra.ContourRecognitionView
                 // The conversion is done in place, so after a preview or submit, fill and
                 // allselect are single-channel. They stay that way until they are re-cloned from
                 // edge or block.
-                Imgproc.cvtColor(allselect, allselect, Imgproc.COLOR_RGB2GRAY);
+                if (allselect.channels() != 1)
+                    Imgproc.cvtColor(allselect, allselect, Imgproc.COLOR_RGB2GRAY);
                 Imgproc.threshold(allselect, bw, 220, 255, Imgproc.THRESH_BINARY);
             }
             else
             {
-                Imgproc.cvtColor(fill, fill, Imgproc.COLOR_RGB2GRAY);
+                if (fill.channels() != 1)
+                    Imgproc.cvtColor(fill, fill, Imgproc.COLOR_RGB2GRAY);
                 Imgproc.threshold(fill, bw, 250, 255, Imgproc.THRESH_TOZERO_INV);
             }
 
@@ -427,6 +430,7 @@ namespace VelviTra.ContourRecognitionView
 
             if (contoursInfo.Count == 0)
             {
+                pointsPos = new List<List<Vector2>>();
                 return;
             }
             else
