@@ -951,8 +951,8 @@ namespace VelviTra.CupboardRecognition
         {
             List<CupLine>[] lines_Array = DivideGroup(lines);
             List<CupLine> hor = lines_Array[0];
-            // The ThenBy on Str.x only breaks ties among equal centre x values.
-            List<CupLine> ver = lines_Array[1].OrderBy(o=>o.center.x).ThenBy(o=>o.Str.x).ToList();
+            // The ThenBy on Str.y orders equal centre x values from top to bottom.
+            List<CupLine> ver = lines_Array[1].OrderBy(o=>o.center.x).ThenBy(o=>o.Str.y).ToList();
             #region 二次合并相邻线段--重复合并是为了应对线段打断后合不到一起，打断后的线段必定是同一个y但x值不同，这里要将他们合并
 
             for (int i = 0; i < ver.Count; i++)
@@ -964,9 +964,9 @@ namespace VelviTra.CupboardRecognition
 
                     if (ot_hor == it_hor) continue;
 
-                    // Sorting by centre x places equal-x pieces next to each other, but they are
-                    // not sorted by y within that run. As a result, a joined line may run from a
-                    // lower piece's start to an upper piece's end.
+                    // Sorting by centre x places equal-x pieces next to each other, sorted by
+                    // start y within that run, so a joined line runs from the upper piece's start
+                    // to the lower piece's end.
                     if (ot_hor.center.x == it_hor.center.x)
                     {
                         CupLine newCupLine = new CupLine(it_hor.Str, ot_hor.End);
