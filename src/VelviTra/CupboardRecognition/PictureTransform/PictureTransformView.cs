@@ -130,6 +130,8 @@ namespace VelviTra.CupboardRecognition.PictureTransform
             // happened since InitVariables.
             PerspectiveRectTransform();
             callback?.Invoke(transfromedTexture2D);
+            // The returned texture now belongs to the caller.
+            transfromedTexture2D = null;
             UIMgr.Instance.Close("PictureTransformView");
         }
 
@@ -254,13 +256,23 @@ namespace VelviTra.CupboardRecognition.PictureTransform
             Mat desMat1 = new Mat();
             Imgproc.warpPerspective(src, desMat1, warpMat, new Size(this.width, this.height), Imgproc.INTER_CUBIC);
 
+            if (transfromedTexture2D != null)
+            {
+                Destroy(transfromedTexture2D);
+            }
+
             Texture2D t = new Texture2D(desMat1.width(), desMat1.height(), TextureFormat.RGB24, false);
 
             // Flipped back vertically to match the flip applied in texture2DToMat.
-            Utils.matToTexture2D(desMat1.clone(), t, true, 0, false, false, false);
+            Utils.matToTexture2D(desMat1, t, true, 0, false, false, false);
             this.previewImg.texture = t;
 
             transfromedTexture2D = t;
+
+            srcTriangle.Dispose();
+            dstTriangle.Dispose();
+            warpMat.Dispose();
+            desMat1.Dispose();
         }
 
         /// <summary>
