@@ -969,7 +969,7 @@ namespace VelviTra.HouseTypeRecognition
                     // joined too.
                     if (wl02.start.x - wl01.end.x <= HTIV_CONNECT)
                     {
-                        WallLine combinedLine = new WallLine(wl01.startPoint, wl02.endPoint);
+                        WallLine combinedLine = new WallLine(wl01.startPoint, wl02.end.x > wl01.end.x ? wl02.endPoint : wl01.endPoint);
                         // The merged line takes index i and i is stepped back. That way the merged
                         // line is tested again against the following lines, so chains of short
                         // pieces join into one.
@@ -994,7 +994,7 @@ namespace VelviTra.HouseTypeRecognition
                     }
                     if (wl02.start.y - wl01.end.y <= HTIV_CONNECT)
                     {
-                        WallLine combinedLine = new WallLine(wl01.startPoint, wl02.endPoint);
+                        WallLine combinedLine = new WallLine(wl01.startPoint, wl02.end.y > wl01.end.y ? wl02.endPoint : wl01.endPoint);
                         _verWalls.Insert(i, combinedLine);
                         _verWalls.Remove(wl01);
                         _verWalls.Remove(wl02);
