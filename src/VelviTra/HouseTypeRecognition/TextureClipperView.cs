@@ -122,7 +122,7 @@ namespace VelviTra.HouseTypeRecognition
             Texture2D tex = new Texture2D(image_roi.cols(), image_roi.rows(), TextureFormat.RGBA32, false);
             Utils.matToTexture2D(image_roi, tex, true, 0, false, false, false);
 
-            texture2DCall(tex);
+            texture2DCall?.Invoke(tex);
             // The callback runs before the view closes, so the caller gets the crop while the view
             // still exists.
             UIMgr.Instance.Close(nameof(TextureClipperView));
