@@ -87,8 +87,9 @@ public class VideoPlayCtrl : MonoBehaviour
         videoPlayer.source = VideoSource.VideoClip;
         videoPlayer.clip = videoClip;
         Debug.Log("videoClip" + videoClip.frameCount.ToString());
-        // Turning the toggle on triggers Play, which does nothing until the player has a texture.
-        togPlay.isOn = true;
+        // The toggle is turned on once preparation completes, which then triggers Play.
+        togPlay.isOn = false;
+        videoPlayer.Prepare();
     }
 
     public void Init(string url, Action _callBack = null)
@@ -103,6 +104,7 @@ public class VideoPlayCtrl : MonoBehaviour
         videoPlayer.source = VideoSource.Url;
         videoPlayer.url = url;
         togPlay.isOn = false;
+        videoPlayer.Prepare();
     }
 
     void OnPrepareFinished(VideoPlayer player)
