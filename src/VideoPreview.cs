@@ -247,8 +247,8 @@ public class VideoPreview : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
     internal async Task<byte[]> GetDataBytes()
     {
         // Prefers the cached file; falls back to downloading the url; returns null when neither is
-        // set.
-        if (!string.IsNullOrWhiteSpace(localPath))
+        // available.
+        if (!string.IsNullOrWhiteSpace(localPath) && File.Exists(localPath))
         {
             using (FileStream fs = new FileStream(localPath, FileMode.Open, FileAccess.Read, FileShare.Read, 4096, true))
             {
