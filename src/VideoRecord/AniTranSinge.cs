@@ -213,10 +213,17 @@ namespace VideoRecord
             for (int i = 0; i < ts.Count; ++i)
                 ts[i] = V01ToVSE(start_t, end_t, ts[i]);
         }
+        static void ScaleTangents(float scale, List<float> tangents)
+        {
+            if (tangents == null)
+                return;
+            for (int i = 0; i < tangents.Count; ++i)
+                tangents[i] *= scale;
+        }
         /// <summary>
         /// Builds one preset, rescales time and value, then hands the lists to the callback so one
-        /// path can feed any axis. The tangents are not rescaled, so a slope written for the 0..1
-        /// square is used unchanged after time and value are stretched.
+        /// path can feed any axis. The tangents are scaled by value span over time span, so a slope
+        /// written for the 0..1 square keeps its shape after time and value are stretched.
         /// </summary>
         static void Add(CurveType t, float start_t, float end_t, float start_v, float end_v,
             Action<List<float>, List<float>, List<float>, List<float>, List<float>, List<float>> callback)
@@ -232,6 +239,12 @@ namespace VideoRecord
             // wrong frames.
             V01ToVSE(start_t, end_t, ref ts);
             V01ToVSE(start_v, end_v, ref vs);
+            if (end_t != start_t)
+            {
+                float slope = (end_v - start_v) / (end_t - start_t);
+                ScaleTangents(slope, inTangents);
+                ScaleTangents(slope, outTangents);
+            }
             if (callback != null)
                 callback(ts, vs, inTangents, outTangents, inWeights, outWeights);
         }
