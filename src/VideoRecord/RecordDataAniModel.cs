@@ -239,8 +239,13 @@ namespace VideoRecord
                             continue;
                         }
 
-                        // Dictionary.Add throws if the same door component turns up twice, for
-                        // example when one target is nested inside another.
+                        // A door component found twice, for example when one target is nested
+                        // inside another, keeps its first captured state.
+                        if (dic_open_state.ContainsKey(tmp[a1]))
+                        {
+                            continue;
+                        }
+
                         dic_open_state.Add(tmp[a1], tmp[a1].isOpen);
                     }
                 }
@@ -685,8 +690,13 @@ namespace VideoRecord
                             continue;
                         }
 
-                        // Throws if the same group is found twice, which happens when one target
-                        // is nested inside another.
+                        // A group found twice, which happens when one target is nested inside
+                        // another, is kept once.
+                        if (re.ContainsKey(ctl.gameObject))
+                        {
+                            continue;
+                        }
+
                         re.Add(ctl.gameObject, keys);
                     }
                 }
