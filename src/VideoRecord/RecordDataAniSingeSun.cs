@@ -30,6 +30,8 @@ namespace VideoRecord
         {
             RecordDataAniSingeSun r = new RecordDataAniSingeSun(belong as RecordDataAniSun);
             r.pos_framerate_index = pos_framerate_index;
+            r.singe_index = singe_index;
+            r.singe_pos_framerate_bl = singe_pos_framerate_bl;
             r.whole_zhou_y = whole_zhou_y;
             r.b_is_nishizhen = b_is_nishizhen;
             r.sun_horizontal_angle = sun_horizontal_angle;
