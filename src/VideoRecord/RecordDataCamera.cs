@@ -770,7 +770,7 @@ namespace VideoRecord
 
             // Returned when bl exceeds the summed shares, for example above 1 or after float
             // rounding leaves the total just under 1.
-            return 1;
+            return framerate;
         }
 
         /// <summary>
