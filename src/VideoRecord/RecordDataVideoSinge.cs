@@ -88,6 +88,7 @@ namespace VideoRecord
                 player.url = url;
 
                 player.playbackSpeed = 1;
+                player.SetDirectAudioVolume(0, b_use_audio == true ? 1 : 0);
             }
             yield return PlayVideo();
         }
