@@ -825,7 +825,7 @@ namespace VideoRecord.Template
 
             if (points_view == null || points_view.Count == 0)
             {
-                return false;
+                return b;
             }
             // This sort is stable, so viewpoints at equal distance keep their previous order.
             points_view = points_view.OrderBy(v => Vector2.Distance(v.point_mm, cur.point_mm)).ToList();
