@@ -809,6 +809,11 @@ namespace VideoRecord.Template
                     }
                 }
 
+                if (pol_all_model.Count == 0)
+                {
+                    continue;
+                }
+
                 float min_x = pol_all_model.Min(v => v.x);
                 float max_x = pol_all_model.Max(v => v.x);
 
