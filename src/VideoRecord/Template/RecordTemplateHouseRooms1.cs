@@ -212,8 +212,8 @@ namespace VideoRecord.Template
             bool ret_r = false;
 
             // Order sets the playback order of the moves; each call takes up to 2 lines and
-            // advances cur_qz. tempLinesUDL is used for left-right twice, so its second call sees
-            // whatever the first left.
+            // advances cur_qz. tempLinesUDL is used for left-right and then up-down, so its second
+            // call sees whatever the first left.
             if (AddViewLeftRight(2, ref tempLinesPX, ref cur_qz, ref template))
             {
                 ret_r = true;
@@ -234,7 +234,7 @@ namespace VideoRecord.Template
             {
                 ret_r = true;
             }
-            if (AddViewLeftRight(2, ref tempLinesUDL, ref cur_qz, ref template))
+            if (AddViewUpDown(2, ref tempLinesUDL, ref cur_qz, ref template))
             {
                 ret_r = true;
             }
