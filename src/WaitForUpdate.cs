@@ -37,6 +37,7 @@ public class WaitForUpdate : CustomYieldInstruction
     public class MainThreadAwaiter : INotifyCompletion
     {
         Action continuation;
+        readonly object sync = new object();
 
         public bool IsCompleted { get; set; }
 
@@ -50,8 +51,13 @@ public class WaitForUpdate : CustomYieldInstruction
         /// </summary>
         public void Complete()
         {
-            IsCompleted = true;
-            continuation?.Invoke();
+            Action pending;
+            lock (sync)
+            {
+                IsCompleted = true;
+                pending = continuation;
+            }
+            pending?.Invoke();
         }
         #region IAwaiter 成员
         /// <summary>
@@ -59,7 +65,13 @@ public class WaitForUpdate : CustomYieldInstruction
         /// </summary>
         void INotifyCompletion.OnCompleted(Action continuation)
         {
-            this.continuation = continuation;
+            bool done;
+            lock (sync)
+            {
+                done = IsCompleted;
+                if (!done) this.continuation = continuation;
+            }
+            if (done) continuation();
         }
 
         #endregion
