@@ -967,8 +967,11 @@ public class WindowPCInfo : HouseInfoBase
                         var pa1 = pc_pol_data.main_list_in[0];
                         var pb1 = pc_pol_data.main_list_in[1];
 
-                        com.Add(pa1[pa1.Count - 1]);
-                        com.Add(pb1[0]);
+                        if (pa1.Count > 0 && pb1.Count > 0)
+                        {
+                            com.Add(pa1[pa1.Count - 1]);
+                            com.Add(pb1[0]);
+                        }
                     }
                 }
                 else if (index_bian == 4)
@@ -979,8 +982,11 @@ public class WindowPCInfo : HouseInfoBase
                         var pb1 = pc_pol_data.main_list_in[pc_pol_data.main_list_in.Count - 2];
                         var pc1 = pc_pol_data.main_list_in[pc_pol_data.main_list_in.Count - 1];
 
-                        com.Add(pb1[pb1.Count - 1]);
-                        com.Add(pc1[0]);
+                        if (pb1.Count > 0 && pc1.Count > 0)
+                        {
+                            com.Add(pb1[pb1.Count - 1]);
+                            com.Add(pc1[0]);
+                        }
                     }
                 }
             }
