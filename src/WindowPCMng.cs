@@ -62,7 +62,7 @@ public class WindowPCMng : HouseComBase
     {
         // A panel is rebuilt only when its info object changed (reference compare); otherwise the
         // existing one is re-initialised in place.
-        if (up == null || up.info != info.up_info)
+        if (info == null || up == null || up.info != info.up_info)
         {
             DestroyMeshsUp();
             // Checked after the destroy so a null info still clears the old panel.
@@ -79,7 +79,7 @@ public class WindowPCMng : HouseComBase
 
     private void InitDownMng()
     {
-        if (down == null || down.info != info.down_info)
+        if (info == null || down == null || down.info != info.down_info)
         {
             DestroyMeshsDown();
             if (info == null) return;
@@ -95,7 +95,7 @@ public class WindowPCMng : HouseComBase
 
     private void InitLeftMng()
     {
-        if (left == null || left.info != info.left_info)
+        if (info == null || left == null || left.info != info.left_info)
         {
             DestroyMeshsLeft();
             if (info == null) return;
@@ -111,7 +111,7 @@ public class WindowPCMng : HouseComBase
 
     private void InitRightMng()
     {
-        if (right == null || right.info != info.right_info)
+        if (info == null || right == null || right.info != info.right_info)
         {
             DestroyMeshsRight();
             if (info == null) return;
@@ -186,6 +186,7 @@ public class WindowPCMng : HouseComBase
         for (int i = 0; i < coms.Count; i++)
         {
             CPCModel com = coms[i];
+            int index = i;
             Vector2 c; Vector2 e;
             if (com != null)
             {
@@ -195,11 +196,11 @@ public class WindowPCMng : HouseComBase
                 {
                     // The callback may run later; any model already in the slot is destroyed
                     // before the new one is stored, so a slot holds at most one live model.
-                    ModelGroupCtl model = GetModelGroupCtl(index_bian, i);
+                    ModelGroupCtl model = GetModelGroupCtl(index_bian, index);
                     if (model != null) GameObject.Destroy(model.gameObject);
-                    SetModelGroupCtl(m, index_bian, i);
+                    SetModelGroupCtl(m, index_bian, index);
                     com.com = c;
-                    info.SetSPCModel(com, index_bian, i);
+                    info.SetSPCModel(com, index_bian, index);
                 });
             }
         }
@@ -556,18 +557,18 @@ public class WindowPCMng : HouseComBase
     private void CheckModel()
     {
         if (info == null || info.data == null) return;
-        // Assumes all four component lists are non-null; a null one throws here.
-        CheckModel(ref start_model, info.data.start_com.Count);
-        CheckModel(ref end_model, info.data.end_com.Count);
-        CheckModel(ref man_model, info.data.man_com.Count);
-        for (int i = 0; i < info.data.man_com.Count; i++)
+        // A null component list leaves its slot list untouched.
+        if (info.data.start_com != null) CheckModel(ref start_model, info.data.start_com.Count);
+        if (info.data.end_com != null) CheckModel(ref end_model, info.data.end_com.Count);
+        if (info.data.man_com != null) CheckModel(ref man_model, info.data.man_com.Count);
+        for (int i = 0; info.data.man_com != null && i < info.data.man_com.Count; i++)
         {
             List<ModelGroupCtl> mm = man_model[i];
             CheckModel(ref mm, info.data.man_com[i].Count);
             man_model[i] = mm;
         }
-        CheckModel(ref repair_model, info.data.repair_com.Count);
-        for (int i = 0; i < info.data.repair_com.Count; i++)
+        if (info.data.repair_com != null) CheckModel(ref repair_model, info.data.repair_com.Count);
+        for (int i = 0; info.data.repair_com != null && i < info.data.repair_com.Count; i++)
         {
             List<ModelGroupCtl> mm = repair_model[i];
             CheckModel(ref mm, info.data.repair_com[i].Count);
