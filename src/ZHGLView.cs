@@ -124,8 +124,8 @@ public class ZHGLView : MonoBehaviour
         {
             SearchAccount();
         });
-        // Loads the first page from offset 0. CurrPage was already set to 1 by ResetAllNums on the
-        // first open.
+        // Loads the first page from offset 0 and moves CurrPage back to 1 on every open.
+        CurrPage = 1;
         RequestData(0); //初始化
     }
 
