@@ -192,7 +192,7 @@ namespace OfferQuote
 
             Debug.Log("创建文件");
 
-            var fs = new FileStream(filePath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);//创建写入文件
+            var fs = new FileStream(filePath, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite);//创建写入文件
 
             //创建Excel文件的对象
             HSSFWorkbook NPOIBook = new HSSFWorkbook();
@@ -832,7 +832,7 @@ namespace OfferQuote
 
             // The whole multi-scheme workbook is written here, at the end of the overview step.
             // This happens before CreateExcels calls ShareFile.
-            var filefs = new FileStream(filePath, FileMode.OpenOrCreate, FileAccess.Write);//创建写入文件
+            var filefs = new FileStream(filePath, FileMode.Create, FileAccess.Write);//创建写入文件
 
             //自动保存
             hssfworkbook.Write(filefs);
