@@ -114,8 +114,8 @@ public class NewRoomRenderFillLight : NewMngBase
         meshf.mesh.RecalculateNormals();
         meshf.mesh.RecalculateTangents();
 
-        // ShadowsOnly: the mesh itself is not drawn and only casts shadows.
-        meshr.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.ShadowsOnly;
+        // The emissive strip is drawn and casts no shadows.
+        meshr.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
 
         //填光体材质Emissive
         if (filllight != null)
