@@ -30,6 +30,8 @@ public class AffirmFrameView : UIBase
     public override void OnOpen()
     {
         instance = this;
+        btnConfirm.interactable = true;
+        btnCancel.interactable = true;
     }
 
     /// <summary>
