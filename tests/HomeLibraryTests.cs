@@ -215,6 +215,26 @@ public class HomeLibraryTests
         MainStage.Click(assets.togSheme);
     }
 
+    // A standard render of a 2:1 size, as a phone's screen gives, has no larger standard size of
+    // that ratio: its upgrade, clicked in the assets' album, offers none and fails nowhere.
+    [Fact]
+    public void AWideRendersUpgradeInTheAlbumOffersNone()
+    {
+        DesignService.Server service = MainStage.Start(Schemes);
+        List<string> errors = MainStage.Logged(LogType.Exception);
+        service.Add("render", new { user_id = 1L, name = "Wide render", render_type = 0, status = 2, output_file = "render.jpg", thumbnail = "scene.png",
+            settings = "{\"resolutionx\":2048,\"resolutiony\":1024}" });
+        MyAssetsView assets = Click<MyAssetsView>(home => home.btnZiChan);
+        MainStage.Click(assets.togAlbum);
+        MainStage.Click(assets.renderAlbumView.togAll);
+        PlayerLoop.RunFrames(30);
+        MainStage.Click(assets.renderAlbumView.uiScroller._itemList.Select(i => i.GetComponent<RenderAlbumItem>()).Single(i => i.textName.text == "Wide render").btnUpdate);
+        Assert.False(UIMgr.Instance.IsOpen("RenderRequestView"));
+        MainStage.Click(assets.renderAlbumView.togStandard);
+        MainStage.Click(assets.togSheme);
+        Assert.Empty(errors);
+    }
+
     // The album's render, clicked, shows its picture full screen, fitted to the view; its top view
     // opens in the panorama view with its picture, which a drag turns.
     [Fact]
