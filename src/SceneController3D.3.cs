@@ -106,16 +106,16 @@ public partial class SceneController3D : SceneControllerBase
                     {
 
                         // b and count are shared by every sub callback. The action fires once,
-                        // from the callback that brings count up to subs.Count, and only if at
-                        // least one sub reported a change.
+                        // from the callback that brings count up to the number of subs with an
+                        // mng, and only if at least one sub reported a change.
                         bool b = false;
                         int count = 0;
+                        int total = s_obj.subs.FindAll(s => s != null && s.mng != null).Count;
 
                         for (int i = 0; i < s_obj.subs.Count; i++)
                         {
-                            // Subs that are null or lack an mng never run a callback, so count can
-                            // never reach subs.Count. In that case the action does not fire even
-                            // if other subs changed.
+                            // Subs that are null or lack an mng run no callback and are not
+                            // counted in total.
                             if(s_obj.subs[i] != null && s_obj.subs[i].mng != null)
                                 s_obj.subs[i].mng.ChangeDoorWindowUVRotate(fier, (bool b_r) => { 
                                     count++;
@@ -124,10 +124,8 @@ public partial class SceneController3D : SceneControllerBase
                                         b = true;
                                     }
 
-                                    // This checks count against the full subs.Count, not the
-                                    // number of callbacks started. This is what ties firing to
-                                    // every sub having answered.
-                                    if(b && count == s_obj.subs.Count)
+                                    // Firing waits for every sub that was asked to answer.
+                                    if(b && count == total)
                                          CallActionOnZoomDWModelUV();
                                 });
 
