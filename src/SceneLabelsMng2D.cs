@@ -1613,6 +1613,10 @@ public class SceneLabelsMng2D : SceneLabelsMngBase {
         List<RoomObj2D> remove_list = new List<RoomObj2D>();
         foreach (var item in labels_area_titles) {
             RoomObj2D w = item.Key;
+            if (!draw_rooms.Contains(w)) {
+                remove_list.Add(w);
+                continue;
+            }
             if (w != null && w.room != null && w.room.data != null && w.room.data.tilte != null) {
                 if (!draw_rooms.Contains(w)) {
                     remove_list.Add(w);
