@@ -91,6 +91,7 @@ public class SaveProjectView : UIBase
         ConfigDataManger.Instance.GetCustomerInfos(GetCustomers);
         if (currComponent != null)
         {
+            _currCatalogue ??= ConfigDataManger.Instance.GetCatalogueForID(com.cid);
             InitSchemeType(_currCatalogue);
             inputProjectName.text = currComponent.name;
             inputPhone.text = currComponent.phone;
