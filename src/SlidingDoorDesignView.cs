@@ -2321,7 +2321,7 @@ public class SlidingDoorDesignView : UIBase
             ca.gameObject.GetComponent<SaveColumnArkView>().Init(ConfigDataManger.Instance.slidingDoorCatalogue, slidingDoorCatalogue, (Config.Catalogue catalogue, string str, bool? isFixedColor, List<string> tags) =>
             {
                 Debug.Log("当前选择的目录是：" + catalogue.GetName() + " 名称=" + str);
-                _SaveScheme(str, null, catalogue, isFixedColor, null);
+                _SaveScheme(str, null, catalogue, isFixedColor, tags);
             }, true);
         });
     }
