@@ -15,10 +15,11 @@ public class CustomerTests
     // A customer of MainStage's user (the first the service was given), the user's scene linked to
     // it and an uploaded wardrobe, using model 2513, linked to none, under the roots that the assets'
     // scheme tabs list (whole cabinets 84, scenes 408, shapes 502, spliced plates 700); the wardrobes'
-    // tags 北欧 and 胡桃.
+    // tags 北欧 and 胡桃; two uploaded bookcases linked to none: the user's own, whose file is of
+    // no kind that the quote builds, and one shared with the user, which no row lets be ticked.
     static void Fill(DesignService.Server service)
     {
-        service.Add("category", new Catalogue(84, "整柜", 0, null, new List<Catalogue> { new Catalogue(86, "衣柜", 84) { tags = { new CataTag { tag_id = 1, title = "北欧", group_id = 1, group_title = "风格" }, new CataTag { tag_id = 2, title = "胡桃", group_id = 2, group_title = "材质" } } } }));
+        service.Add("category", new Catalogue(84, "整柜", 0, null, new List<Catalogue> { new Catalogue(86, "衣柜", 84) { tags = { new CataTag { tag_id = 1, title = "北欧", group_id = 1, group_title = "风格" }, new CataTag { tag_id = 2, title = "胡桃", group_id = 2, group_title = "材质" } } }, new Catalogue(87, "书柜", 84) }));
         service.Add("category", new Catalogue(408, "场景", 0, null, new List<Catalogue> { new Catalogue(409, "客厅", 408) }));
         service.Add("category", new Catalogue(502, "造型"));
         service.Add("category", new Catalogue(700, "异形拼板"));
@@ -26,6 +27,9 @@ public class CustomerTests
         service.PutFile("scene.json", new byte[] { (byte)'{', (byte)'}' });
         service.PutFile("scene.png", new Texture2D(16, 16).EncodeToPNG());
         service.Add("component", new { name = "Wang's living room", cid = 409, user_id = 1L, owner = true, update_time = 1, customer_id = customer.ToString(), storage_path = "scene.json", thumbnail = "scene.png" });
+        service.PutFile("other.json", System.Text.Encoding.UTF8.GetBytes("{\"type\":2}"));
+        service.Add("component", new { id = 610, packet_id = 610, name = "Own bookcase", cid = 87, user_id = 1L, owner = true, mode = 1, update_time = 1, storage_path = "other.json", thumbnail = "scene.png" });
+        service.Add("component", new { id = 611, packet_id = 611, name = "Shared bookcase", cid = 87, user_id = 1L, owner = false, mode = 1, update_time = 1, storage_path = "scene.json", thumbnail = "scene.png" });
         service.Add("component", new { id = 600, packet_id = 600, dependency = new[] { 2513L }, name = "Corner wardrobe", cid = 86, user_id = 1L, owner = true, update_time = 1, storage_path = "scene.json", thumbnail = "scene.png" });
     }
 
@@ -65,6 +69,34 @@ public class CustomerTests
         schemes.btnClose.onClick.Invoke();
         PlayerLoop.RunFrames(30);
         Assert.Empty(errors);
+    }
+
+    // The schemes linked to no customer, opened from the customer tab's first entry: a quote of
+    // one that the quote can't build gives the screen back; select all, then remove, takes only
+    // those a row lets be ticked, so the bookcase shared with the user is not marked for upload.
+    [Fact]
+    public void SchemesOfNoCustomerAreQuotedAndRemovedOnlyWhereTheyCanBe()
+    {
+        CustomerShowSchemeCtl tab = OpenTab();
+        Shown(tab)[0].btnFull.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+        SchemeView schemes = Object.FindObjectOfType<SchemeView>();
+        // The bookcases are listed last (the highest packet ids first): the list is scrolled to its end.
+        schemes.uiMultiScroller.scrollRect.verticalNormalizedPosition = 0;
+        PlayerLoop.RunFrames(2);
+        MainStage.TurnOn(schemes.uiMultiScroller._itemList.Select(i => i.GetComponent<CatalogComItem>()).Single(c => c.currBC.name == "Own bookcase").togSelect);
+        List<string> log = MainStage.Logged(LogType.Log);
+        schemes.btnQuote.onClick.Invoke();
+        FclDesignTests.Until(() => !UIMgr.Instance.IsOpen("LoadingView"));
+        Assert.Contains(log, l => l.StartsWith("无法进行报价"));
+
+        MainStage.TurnOn(schemes.togSelectAll);
+        schemes.btnRemove.onClick.Invoke();
+        PlayerLoop.RunFrames(2);
+        AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+        bool Marked(string name) => ConfigDataManger.Instance._localComponentDic.Values.Single(c => c.name == name).isNeedUp;
+        Assert.Equal((true, false), (Marked("Own bookcase"), Marked("Shared bookcase")));
     }
 
     // A search that finds nobody, cleared with the search's clear button: every customer is listed
