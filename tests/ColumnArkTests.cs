@@ -179,6 +179,27 @@ public class ColumnArkTests
         Close(ark);
     }
 
+    // A door split by size once its seam is typed: a size past the door leaves the rest the least
+    // height, 18.
+    [Fact]
+    public void ADoorSplitBySizeAfterItsSeamLeavesTheRestItsLeastHeight()
+    {
+        CoumnArkDesignCtl ark = Open();
+        New(ark, "单列");
+        Pick(ark, "Frames", "Frame");
+        Pick(ark, "Doors", "Door");
+        ModelGroupCtl frame = Frame(ark);
+        SplitSelectFrameView split = Split(ark, Part(frame, ComponentType.平开门));
+        MainStage.Click(split.togDimension);
+        MainStage.Click(split.togDown);
+        split.inputSeam.onEndEdit.Invoke("100");
+        split.inputFieldSize.onEndEdit.Invoke("5000");
+        split.btnConfirm.onClick.Invoke();
+        PlayerLoop.RunFrames(3);
+        Assert.Equal(18, Doors(frame).Min(d => d.Item2));
+        Close(ark);
+    }
+
     // A cabinet saved as a new scheme keeps the tags that its save dialog shows for it.
     [Fact]
     public void ACabinetSavedAsANewSchemeKeepsTheTagsOfItsSaveDialog()
