@@ -67,6 +67,36 @@ public class SlidingDoorTests
         }
     }
 
+    // Saved as a new scheme, a door keeps the tag picked in its save dialog.
+    [Fact]
+    public void ADoorSavedAsANewSchemeKeepsTheTagPickedInItsSaveDialog()
+    {
+        SlidingDoorDesignView view = Open();
+        ConfigDataManger.Instance.slidingDoorCatalogue = new List<Config.Catalogue> { new Config.Catalogue(278, "Doors", 0, "移门") { tags = { new Config.CataTag { tag_id = 1, title = "北欧", group_id = 1, group_title = "风格" } } } };
+        try
+        {
+            Pick(view, view.togFrame, "Frames", "Frame");
+            view.btnSaveAsScheme.onClick.Invoke();
+            PlayerLoop.RunFrames(2);
+            var save = UIMgr.Instance.GetUI("SaveColumnArkView").GetComponent<SaveColumnArkView>();
+            save.tagShowCtl.btnSearchTag.onClick.Invoke();
+            PlayerLoop.RunFrames(2);
+            MainStage.Click(save.tagShowCtl.tagSelectCtl.GetComponentInChildren<TagSelectItem>().togSelect);
+            save.nameInput.text = "Door B";
+            save.btnConfirm.onClick.Invoke();
+            Assert.Equal(new[] { "北欧" }, view.config.labels);
+            // The page asks whether to upload once the thumbnail is taken, half a second later.
+            Time.captureDeltaTime = 0.1f;
+            PlayerLoop.RunFrames(10);
+            UIMgr.Instance.Close("AffirmFrameView");
+        }
+        finally
+        {
+            Time.captureDeltaTime = 0;
+            Close(view);
+        }
+    }
+
     // A panel chosen for a frame that has none fills each gap that the strips leave in the
     // opening inside the rails: a middle strip 20 wide in an 800 x 2000 frame with 40 mm sides and
     // 50 mm rails leaves two gaps of 350 x 1900, one panel each, listed as the door's parts.
