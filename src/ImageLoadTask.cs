@@ -20,6 +20,7 @@ public class ImageLoadTask : MonoBehaviour
     private UnityWebRequest www;
     private bool isLoading = false;
     private ImageLoadVisible smallRetried;
+    private ImageLoadVisible aiRetried;
     public void Awake()
     {
         Instance = this;
@@ -156,8 +157,8 @@ public class ImageLoadTask : MonoBehaviour
             }
 
             // Fallback chain: local file or plain path first, then the path from GetCdnPath, then,
-            // for b_is_aiTemp entries, a fresh file URL asked from the server; any other failure
-            // drops the entry.
+            // for b_is_aiTemp entries, a fresh file URL asked from the server, whose last failure
+            // calls back with null; any other failure drops the entry.
             StartCoroutine(LoadTexture(networkPath, value.path, delegate (Texture2D data)
             {
                 if (value == null)
@@ -190,12 +191,14 @@ public class ImageLoadTask : MonoBehaviour
                                     // round through the chain, so a failing URL cannot loop.
                                     value.networkPath = url;
                                     value.b_is_aiTemp = false;
+                                    aiRetried = value;
                                     OpenTask(value);
                                 }
                                 else
                                 {
                                     SubtractTask(value);
                                     isLoading = false;
+                                    value.callBack?.Invoke(null);
                                 }
                             });
 
@@ -204,7 +207,7 @@ public class ImageLoadTask : MonoBehaviour
                         {
                             SubtractTask(value);
                             isLoading = false;
-
+                            if (aiRetried == value) value.callBack?.Invoke(null);
                         }
                     }
                 }
