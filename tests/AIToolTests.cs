@@ -62,6 +62,38 @@ public class AIToolTests
         }
     }
 
+    // A session of the history, opened, shows its result; left by a new task, it opens again.
+    [Fact]
+    public void AHistorySessionOpensAgainAfterANewTask()
+    {
+        MainStage.Start(Fill);
+        Time.captureDeltaTime = 0.1f;
+        try
+        {
+            Transform view = Open();
+            MainStage.Click(view.Find("tools/毛胚精装"));
+            FclDesignTests.Until(() => Chips(view) == "现代");
+            Upload(view);
+            MainStage.Click(Chip(view, "现代"));
+            view.Find("toolInput/submitBtn").GetComponent<Button>().onClick.Invoke();
+            FclDesignTests.Until(() => view.GetComponentsInChildren<ImageComparator>().Length == 1);
+            for (int i = 0; i < 2; i++)
+            {
+                view.Find("createNewBtn").GetComponent<Button>().onClick.Invoke();
+                FclDesignTests.Until(() => view.GetComponentsInChildren<AIToolHistoryItem>().Length == 1);
+                Assert.Empty(view.GetComponentsInChildren<ImageComparator>());
+                PlayerLoop.RunFrames(5);
+                MainStage.Click(view.GetComponentInChildren<AIToolHistoryItem>().GetComponentInChildren<Toggle>());
+                FclDesignTests.Until(() => view.GetComponentsInChildren<ImageComparator>().Length == 1);
+            }
+            view.Find("closeBtn").GetComponent<Button>().onClick.Invoke();
+        }
+        finally
+        {
+            Time.captureDeltaTime = 0;
+        }
+    }
+
     // The tool shown on opening builds its chips once; a submit without its required style shows the
     // hint that asks for it; the prompt sent holds the chip clicked, once, and not the chip chosen in
     // the tool visited before.
