@@ -313,4 +313,18 @@ public class HomeExtrasTests
         // Its requests of the video and of its category are answered.
         Assert.DoesNotContain(errors, e => e.Contains("404"));
     }
+
+    // Another video's tile tapped while the detail is open lists its category's videos once.
+    [Fact]
+    public void AnotherVideoTappedInTheOpenDetailListsItsCategoryOnce()
+    {
+        TeachingView teaching = Click<TeachingView>(home => home.btnJiaoXue);
+        foreach (string title in new[] { "Draw a wall", "Paint a wall" })
+        {
+            teaching.scrollRect.content.GetComponentsInChildren<Teaching.VideoItemCtrl>().First(i => i.description.text == title).linkButton.onClick.Invoke();
+            PlayerLoop.RunFrames(30);
+        }
+        var detail = Object.FindObjectOfType<Teaching.VideoPlayDetailView>();
+        Assert.Equal(new[] { "Draw a wall", "Paint a wall" }, detail.listRect.GetComponentsInChildren<VideoItemNameCtrl>().Select(i => i.currVideoInfo.title));
+    }
 }
