@@ -58,6 +58,7 @@ public class UIEditorSpellPlateAreaFillGroup : MonoBehaviour
         if (cur_type == t)
             return;
         cur_type = t;
+        InitUI();
         ActionOnChangeType?.Invoke(cur_type);
     }
 }
