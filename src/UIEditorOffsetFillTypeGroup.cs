@@ -59,6 +59,7 @@ public class UIEditorOffsetFillTypeGroup : MonoBehaviour
         if (cur_type == t)
             return;
         cur_type = t;
+        InitUI();
         ActionOnChangeType?.Invoke(cur_type);
     }
 }
