@@ -56,6 +56,7 @@ public class UIEditorSpellOpenDoorGroup : MonoBehaviour
         if (cur_type == t)
             return;
         cur_type = t;
+        InitUI();
         ActionOnChangeType?.Invoke(cur_type);
     }
 }
