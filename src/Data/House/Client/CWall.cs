@@ -327,13 +327,13 @@ namespace Data.House.Client
 
                 if (l > this.high)
                 {
-                    // The growth is split, but the bottom can drop at most start_high. Example:
-                    // high 1000 → 1400, start_high 100: dis 200, far 100, so start_high becomes 0
-                    // and high becomes 1300. The result can be less than l.
+                    // The growth is split, but the bottom can drop at most start_high and the top
+                    // rises by the rest. Example: high 1000 → 1400, start_high 100: dis 200, far
+                    // 100, so start_high becomes 0 and high becomes 1400.
                     int dis = ((l - this.high) / 2);
                     int far = Mathf.Min(this.start_high, dis);
                     this.start_high -= far;
-                    this.high = this.high + far + dis;
+                    this.high = l;
                 }
                 else
                 {
@@ -855,7 +855,7 @@ namespace Data.House.Client
                     int dis = ((l - this.high) / 2);
                     int far = Mathf.Min(this.start_high, dis);
                     this.start_high -= far;
-                    this.high = this.high + far + dis;
+                    this.high = l;
                 }
                 else
                 {
