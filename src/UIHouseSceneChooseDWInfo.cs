@@ -400,8 +400,8 @@ public class UIHouseSceneChooseDWInfo : UIChooseInfoBase
         }
 
         // Mode 0 resizes about the centre. Growing from 200 to 300 with start_high 10 gives off 50
-        // and doff 10, so start_high becomes 0 and high becomes 260, because the bottom cannot go
-        // below zero.
+        // and doff 10, so start_high becomes 0 and high becomes 300: the bottom cannot go below
+        // zero, so the top rises by the rest.
         if (data.b_lock_up_down == 0)
         {
             if (h > data.data.high)
@@ -410,7 +410,7 @@ public class UIHouseSceneChooseDWInfo : UIChooseInfoBase
 
                 int doff = Mathf.Min(data.data.start_high, off);
                 data.data.start_high -= doff;
-                data.data.high = data.data.high + doff + off;
+                data.data.high = h;
             }
             else
             {
