@@ -336,8 +336,8 @@ public class UIHouseSceneChooseDWInfo3D : UIChooseInfoBase
             return;
         }
 
-        // Centre mode grows by off on each side, but the bottom stops at 0. From 200 to 300 with
-        // start_high 10 the result is high 260.
+        // Centre mode grows by off on each side, but the bottom stops at 0 and the top rises by the
+        // rest. From 200 to 300 with start_high 10 the result is high 300.
         if (data.b_lock_up_down == 0)
         {
             if (h > data.data.high)
@@ -346,7 +346,7 @@ public class UIHouseSceneChooseDWInfo3D : UIChooseInfoBase
 
                 int doff = Mathf.Min(data.data.start_high, off);
                 data.data.start_high -= doff;
-                data.data.high = data.data.high + doff + off;
+                data.data.high = h;
             }
             else
             {
