@@ -92,6 +92,33 @@ public class HouseOpeningTests
         }
     }
 
+    // The door's panel with its bottom lock turned off, a greater height typed: the door, on the
+    // floor, keeps its bottom there and its top rises by the whole growth.
+    [Fact]
+    public void AnUnlockedDoorOnTheFloorTakesTheHeightTyped()
+    {
+        MainStage.Start(DoorSet);
+        CloseEditor();
+        try
+        {
+            Time.captureDeltaTime = 0.1f;
+            EditorView view = OpenEditor(out HouseEditorControlMng editor);
+            DrawRoom(view, editor);
+            DropDoor(view, editor, new Vector2(1500, 0));
+            T Part<T>(string name) where T : Component => Assert.Single(view.GetComponentsInChildren<ObjInfoHouseDWView>()).GetComponentsInChildren<T>(true).Single(c => c.name == name);
+            Part<Toggle>("tog_down").isOn = false;
+            PlayerLoop.RunFrames(2);
+            Type(Part<InputField>("input_height"), "2100");
+            CDoorWindow door = editor.mng.GetWalls().SelectMany(w => w.GetDataRef<CCenterLine>().dws).Single();
+            Assert.Equal((2100, 0), (door.high, door.start_high));
+            CloseEditor();
+        }
+        finally
+        {
+            Time.captureDeltaTime = 0;
+        }
+    }
+
     // The service's single door (3715), which the door tool's door takes: a door set as the wood
     // door saves it, its frame (3716, the door's 940 x 2050 in a 200 mm wall) with a casing on each
     // face, under a header (3717) 100 high on the front (+z) and 80 on the back, and a lock (3719)
