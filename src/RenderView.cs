@@ -1114,7 +1114,8 @@ public class RenderView : UIBase
             return;
         }
 
-        // Input is cut to at most 5 characters before parsing.
+        // A trailing "%" is dropped, then the input is cut to at most 5 characters.
+        s = s.Trim().TrimEnd('%');
         StringHelper.SubString(ref s, 5);
 
         float temp = 0;
