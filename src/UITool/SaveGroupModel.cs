@@ -234,10 +234,11 @@ namespace UITool
                 info.customer_name = clientInfo.customer.name;
                 info.remark = clientInfo.remark;
             }
-            // Customer fields from an existing config override the ones from clientInfo. remark is
-            // not overridden and keeps the clientInfo value.
+            // Customer fields and the remark from an existing config override the ones from
+            // clientInfo.
             if (_fclConfig != null)
             {
+                info.remark = _fclConfig.remark;
                 info.customer_name = _fclConfig.customer_name;
                 info.customer_id = _fclConfig.customer_id;
                 info.phone = _fclConfig.phone;
