@@ -1286,10 +1286,11 @@ public class EditorControlMng : EditorCamera, IAIScene
             basic.customer_name = clientInfo.customer.name;
             basic.remark = clientInfo.remark;
         }
-        // For an existing scheme, its stored customer fields override any from clientInfo. remark
-        // comes only from clientInfo.
+        // For an existing scheme, its stored customer fields and remark override any from
+        // clientInfo.
         if (_fclConfig != null)
         {
+            basic.remark = _fclConfig.remark;
             basic.customer_name = _fclConfig.customer_name;
             basic.customer_id = _fclConfig.customer_id;
             basic.phone = _fclConfig.phone;
