@@ -51,7 +51,7 @@ namespace VelviTra.CupboardRecognition.PictureTransform
 
         public void OnDrag(PointerEventData eventData)
         {
-            Vector2 tempPos = eventData.position - imgRect.anchoredPosition;
+            Vector2 tempPos = eventData.position;
 
             Vector2 localPos;
             RectTransformUtility.ScreenPointToLocalPointInRectangle(imgRect, tempPos, eventData.enterEventCamera,
