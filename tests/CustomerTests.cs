@@ -205,6 +205,42 @@ public class CustomerTests
         }
     }
 
+    // A house saved with a remark in its save dialog, and kept on this machine (the upload
+    // declined), saved again from the editor: the scheme kept again still has its remark.
+    [Fact]
+    public void AHouseSavedAgainKeepsItsRemark()
+    {
+        MainStage.Start(Fill);
+        try
+        {
+            Time.captureDeltaTime = 0.1f;
+            EditorView view = HouseDesignTests.OpenEditor(out HouseEditorControlMng editor);
+            HouseDesignTests.DrawRoom(view, editor);
+            for (int save = 1; save <= 2; save++)
+            {
+                HouseDesignTests.Send(view.transform.Find("uiright/event_save/event_ui").gameObject, Vector2.zero, ExecuteEvents.pointerClickHandler);
+                view.transform.Find("uisavemask/btn_save").GetComponent<Button>().onClick.Invoke();
+                if (save == 1)
+                {
+                    var dialog = UIMgr.Instance.GetUI("SceneSaveProjectView").GetComponent<SceneSaveProjectView>();
+                    dialog.inputProjectName.text = "Qian's flat";
+                    dialog.inputremark.text = "south facing";
+                    dialog.btnSave.onClick.Invoke();
+                }
+                HouseDesignTests.RunUntil(() => UIMgr.Instance.IsOpen("AffirmFrameView"));
+                PlayerLoop.RunFrames(1);
+                AffirmFrameView.Instance.btnCancel.onClick.Invoke();
+                HouseDesignTests.RunUntil(() => editor.state == EditorState.free);
+            }
+            Assert.Equal(("Qian's flat", "south facing"), (ConfigDataManger.Instance.curBC.name, ConfigDataManger.Instance.curBC.remark));
+        }
+        finally
+        {
+            HouseDesignTests.CloseEditor();
+            Time.captureDeltaTime = 0;
+        }
+    }
+
     // A house drawn from the home page, named and given a customer in its save dialog and uploaded.
     static void SaveHouse(string name, string customer)
     {
