@@ -67,6 +67,32 @@ public class RenderRequestTests
         }
     }
 
+    // The render panel's fill light switched on and its percentage typed as the field shows it,
+    // with its % sign: the light takes it, and its slider shows it.
+    [Fact]
+    public void AFillLightPercentageTypedWithItsSignIsTaken()
+    {
+        MainStage.Start();
+        try
+        {
+            Time.captureDeltaTime = 0.1f;
+            UIRenderCustom panel = OpenRenderPanel(out List<string> errors);
+            PlayerLoop.RunFrames(1);
+            Transform light = panel.transform.Find("ui_down_left/group_fill_light");
+            MainStage.Click(light.Find("tog_fill_light"));
+            InputField input = light.Find("input_fill_light").GetComponent<InputField>();
+            Assert.Equal("50%", input.text);
+            input.text = "75%";
+            input.onEndEdit.Invoke(input.text);
+            Assert.Equal(("75%", 0.75f), (input.text, light.Find("slider_fill_light").GetComponent<Slider>().value));
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            Time.captureDeltaTime = 0;
+        }
+    }
+
     // From the home page, a room drawn in the house editor and its top bar's render button, which
     // walks into the house and opens the render panel.
     internal static UIRenderCustom OpenRenderPanel(out List<string> errors)
