@@ -564,17 +564,17 @@ public class NewWindowPCMng : NewDWPCBaseMng, IMngInit
         var data = GetDataRef<CWindowPC>();
         if (data == null)
             return;
-        CheckModel(ref start_model, data.start_com.Count);
-        CheckModel(ref end_model, data.end_com.Count);
-        CheckModel(ref man_model, data.man_com.Count);
-        for (int i = 0; i < data.man_com.Count; i++)
+        if (data.start_com != null) CheckModel(ref start_model, data.start_com.Count);
+        if (data.end_com != null) CheckModel(ref end_model, data.end_com.Count);
+        if (data.man_com != null) CheckModel(ref man_model, data.man_com.Count);
+        for (int i = 0; data.man_com != null && i < data.man_com.Count; i++)
         {
             var tmp = man_model[i];
             CheckModel(ref tmp, data.man_com[i].Count);
             man_model[i] = tmp;
         }
-        CheckModel(ref repair_model, data.repair_com.Count);
-        for (int i = 0; i < data.repair_com.Count; i++)
+        if (data.repair_com != null) CheckModel(ref repair_model, data.repair_com.Count);
+        for (int i = 0; data.repair_com != null && i < data.repair_com.Count; i++)
         {
             var tmp = repair_model[i];
             CheckModel(ref tmp, data.repair_com[i].Count);
