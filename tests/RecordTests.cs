@@ -28,6 +28,25 @@ public class RecordTests
         Assert.Equal(0f, pos.y);
     }
 
+    // A preset with tangents keeps its shape when stretched: a speed-up move over 2 s by 100 units
+    // is the 0..1 curve scaled, at every fraction of its time.
+    [Fact]
+    public void APresetKeepsItsShapeOverAnyTimeAndValueSpan()
+    {
+        var ani = new AniTranSinge(Vector3.zero);
+        ani.AddMoveX(CurveType.e_jiasu, 0f, 2f, 0f, 100f);
+        ani.AddMoveY(CurveType.e_jiasu, 0f, 1f, 0f, 1f);
+        float rx = 0f, ry = 0f, rz = 0f;
+        Vector3 zoom = Vector3.one, pos = Vector3.zero;
+        foreach (float f in new[] { 0.25f, 0.5f, 0.75f })
+        {
+            ani.Get(2f * f, ref rx, ref ry, ref rz, ref zoom, ref pos);
+            float x = pos.x;
+            ani.Get(f, ref rx, ref ry, ref rz, ref zoom, ref pos);
+            Assert.Equal(100f * pos.y, x, 2);
+        }
+    }
+
     [Fact]
     public void OutputSizeFollowsRatioAndZoomAndOnlyCustomTakesAWidth()
     {
