@@ -211,8 +211,8 @@ namespace VideoRecord.Template
 
             bool ret_r = false;
 
-            // Order sets the playback order of the moves; each call takes up to 2 lines and
-            // advances cur_qz. tempLinesUDL is used for left-right and then up-down, so its second
+            // Order sets the playback order of the moves; each call takes the first line left in
+            // its list and advances cur_qz. tempLinesUDL is used for left-right and then up-down, so its second
             // call sees whatever the first left.
             if (AddViewLeftRight(2, ref tempLinesPX, ref cur_qz, ref template))
             {
