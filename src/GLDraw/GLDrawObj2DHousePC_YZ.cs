@@ -1,208 +1,292 @@
-using Data.House;
 using Data.House.Client;
-using HelperClass;
+using System.Collections.Generic;
+using UnityEngine;
 
 namespace GLDraw
 {
-    /// <summary>
-    /// 飘窗绘制,一字型
-    /// </summary>
-    public class GLDrawObj2DHousePC_YZ : GLDrawObj2DHousePC
-    {
-        /// <summary>
-        /// 墙方向长度
-        /// </summary>
-        private const int ys_len = 600;
-        /// <summary>
-        /// Default length and depth for a straight window when data is missing or malformed.
-        /// </summary>
-        private const int p_w = 500;//定值
+	/// <summary>
+	/// winpc_凸窗
+	/// </summary>
+	public class GLDrawObj2DHousePC_YZ : GLDrawObj2DHousePC
+	{
+		/// <summary>
+		/// Defaults: lens is {ys_dis, ys_len}, the offset from the wall start and then the length,
+		/// with a single width p_w.
+		/// </summary>
+		private const int ys_len = 1200;
+		private const int ys_dis = 600;
+		private const int p_w = 500;
 
-        public GLDrawObj2DHousePC_YZ(CWindowPC data, NewWallMng belong)
-        {
-            this.data = data;
-            // CheckData runs before anything reads data, so a null argument yields default data.
-            CheckData();
+		/// <summary>
+		/// Filled by CheckPCInfoYZ from the owner and data.
+		/// </summary>
+		protected float cut_len_start;
+		protected float cut_len_end;
 
-            type = DWGJType.e_win_pc_yz;
-            old_belong = belong;
-            cur_belong = belong;
-            InitInfo();
-        }
-        /// <summary>
-        /// Unlike the L shape this does not clear earlier drawables or add handles; it only
-        /// rebuilds the polygon.
-        /// </summary>
-        public override void InitInfo()
-        {
-            if (data == null)
-            {
-                return;
-            }
+		public GLDrawObj2DHousePC_YZ(CWindowPC data, NewWallMng belong) : base()
+		{
+			this.data = data;
+			//检验数据合法性
+			this.CheckData();
 
-            var lens = data.lens;
-            var ws = data.ws;
-            // A straight window needs exactly one length and one depth.
-            if (lens == null || lens.Count != 1)
-            {
-                return;
-            }
-            if (ws == null || ws.Count != 1)
-            {
-                return;
-            }
+			this.type = DWGJType.e_win_pc_yz;
 
-            if (cur_belong != null)
-            {
-                info = new PCPolygon(cur_belong.FindMngByParents<NewHouseOneLayerMng>(), cur_belong.FindMngByParents<NewWallMng>(), data);
-            }
-            else
-            {
-                info = new PCPolygonNotBelong(DWGJType.e_win_pc_yz, data.coat, mouse_wpos, lens, ws);
-            }
-        }
-        public override void SetBelong(NewWallMng belong, bool b_initinfo = true, bool b_auto_change_forward = true)
-        {
-            CheckData();
+			this.old_belong = belong;
+			this.cur_belong = belong;
 
-            cur_belong = belong;
-            bool b_s_to_e = data.b_s_to_e;
-            bool check_forward_pc = CheckForwardPC();
-            // Facing is set from room containment only when attached and auto change is allowed.
-            if (cur_belong != null && b_auto_change_forward)
-            {
-                if (check_forward_pc)
-                {
-                    data.forward_type = 1;
-                }
-                else
-                {
-                    data.forward_type = 2;
-                }
-            }
-            if (b_initinfo)
-                InitInfo();
-        }
-        /// <summary>
-        /// Only index 0 exists; other indices and b_checklegal are ignored.
-        /// </summary>
-        public override void SetLens(int length, int index, bool b_initinfo = true, bool b_checklegal = true)
-        {
-            CheckData();
-            if (index == 0)
-            {
-                data.lens[0] = length;
-            }
-            if (b_initinfo)
-                InitInfo();
-        }
-        public override void SetBoolS2E(bool b, bool b_initinfo = true)
-        {
-            CheckData();
-            data.b_s_to_e = b;
-            if (b_initinfo)
-                InitInfo();
-        }
-        protected override void CheckData()
-        {
-            if (data == null)
-            {
-                CreateData((int)DWGJType.e_win_pc_yz, 1, false, new System.Collections.Generic.List<int>() { ys_len }, new System.Collections.Generic.List<int>() { p_w }, ys_high, ys_start_high);
-            }
+			Check();
 
-            if (data.lens == null || data.lens.Count != 1)
-            {
-                data.lens = new System.Collections.Generic.List<int>() { ys_len };
-            }
-            if (data.ws == null || data.ws.Count != 1)
-            {
-                data.ws = new System.Collections.Generic.List<int>() { p_w };
-            }
-        }
-        public override void ChangeStart(UnityEngine.Vector2 cur_wp, ref bool b_change)
-        {
-            if (data == null)
-            {
-                return;
-            }
+			//创建基本
+			this.InitInfo();
+		}
 
-            if (mng == null)
-            {
-                return;
-            }
+		public override void InitInfo()
+		{
+			this.Clear();
+			if (data == null)
+			{
+				return;
+			}
+			//多边形
+			var lens = data.lens;
+			var ws = data.ws;
 
-            HelperClass.PCPolygon polygon = mng.GetPCPolygon();
-            if (polygon == null)
-            {
-                return;
-            }
+			if (lens == null || lens.Count != 2)
+			{
+				return;
+			}
+			// Any non-empty ws is accepted here; CheckData normalises ws to exactly one value.
+			if (ws == null || ws.Count == 0)
+			{
+				return;
+			}
 
-            // Reversed facing swaps the start and end roles and the line group used, as in the L
-            // shape.
-            if (data.forward_type == 1)
-            {
-                if (data.b_s_to_e)
-                {
-                    ChangeStart(cur_wp, ref b_change, polygon.FindDownLineGroup());
-                }
-                else
-                {
-                    ChangeStart(cur_wp, ref b_change, polygon.FindUpLineGroup());
-                }
-            }
-            else
-            {
-                if (data.b_s_to_e)
-                {
-                    ChangeEnd(cur_wp, ref b_change, polygon.FindUpLineGroup());
-                }
-                else
-                {
-                    ChangeEnd(cur_wp, ref b_change, polygon.FindDownLineGroup());
-                }
-            }
-        }
-        public override void ChangeEnd(UnityEngine.Vector2 cur_wp, ref bool b_change)
-        {
-            if (data == null)
-            {
-                return;
-            }
+			var height = 240;
 
-            if (mng == null)
-            {
-                return;
-            }
+			//多边形点
+			this.info = null;
+			
+			if (this.cur_belong != null)
+			{
+				info = new HelperClass.PCPolygon(this.cur_belong.FindMngByParents<NewHouseOneLayerMng>(), this.cur_belong.FindMngByParents<NewWallMng>(), data);
+			}
+			else
+			{
+				info = new HelperClass.PCPolygonNotBelong(DWGJType.e_win_pc_yz, data.coat, this.mouse_wpos, lens, ws);
+			}
 
-            HelperClass.PCPolygon polygon = mng.GetPCPolygon();
-            if (polygon == null)
-            {
-                return;
-            }
+			this.AddPCBaseDraw();
+			//3个顶点坐标
+			this.AddPCPoint();
+			//多边形内侧射线
+			this.AddRayControlChangeWidth(height);
+		}
 
-            // Mirror of ChangeStart for the end handle.
-            if (data.forward_type == 1)
-            {
-                if (data.b_s_to_e)
-                {
-                    ChangeEnd(cur_wp, ref b_change, polygon.FindDownLineGroup());
-                }
-                else
-                {
-                    ChangeEnd(cur_wp, ref b_change, polygon.FindUpLineGroup());
-                }
-            }
-            else
-            {
-                if (data.b_s_to_e)
-                {
-                    ChangeStart(cur_wp, ref b_change, polygon.FindUpLineGroup());
-                }
-                else
-                {
-                    ChangeStart(cur_wp, ref b_change, polygon.FindDownLineGroup());
-                }
-            }
-        }
-    }
+		public override void SetBelong(NewWallMng belong, bool b_initinfo = true, bool b_auto_change_forward = true)
+		{
+			CheckData();
+
+			this.cur_belong = belong;
+			var b = CheckForwardPC();
+			if (this.cur_belong != null && b_auto_change_forward)
+			{
+				if (!b)
+				{
+					data.forward_type = 2;
+				}
+				else
+				{
+					data.forward_type = 1;
+				}
+			}
+			Check();
+			if (b_initinfo)
+			{
+				InitInfo();
+			}
+		}
+
+		/// <summary>
+		/// A negative length is stored as 0.
+		/// </summary>
+		public override void SetLens(int length, int index, bool b_initinfo = true, bool b_checklegal = true)
+		{
+			if (length < 0)
+			{
+				length = 0;
+			}
+			CheckData();
+			if (index == 0)
+			{
+				data.lens[0] = length;
+			}
+			else if (index == 1)
+			{
+				data.lens[1] = length;
+			}
+			if (b_checklegal)
+			{
+				Check();
+			}
+			if (b_initinfo)
+			{
+				InitInfo();
+			}
+		}
+
+		/// <summary>
+		/// Start/end direction is not used by this shape; the call does nothing.
+		/// </summary>
+		public override void SetBoolS2E(bool b, bool b_initinfo = true)
+		{
+			
+		}
+
+		protected override void CheckData()
+		{
+			if (data == null)
+			{
+				this.CreateData((int)DWGJType.e_win_pc_yz, (byte)1, false, new List<int>() { ys_dis, ys_len }, new List<int>() { p_w }, ys_high, 600);
+			}
+			if (data.lens == null || data.lens.Count != 2)
+			{
+				data.lens = new List<int>() { ys_dis, ys_len };
+			}
+			if (data.ws == null || data.ws.Count != 1)
+			{
+				data.ws = new List<int>() { p_w };
+			}
+		}
+
+		private void Check()
+		{
+			GLDrawObj2DHouseDWPC.CheckPCInfoYZ(cur_belong, data, ref cut_len_start, ref cut_len_end);
+		}
+
+
+		public override void ChangeStart(Vector2 cur_wp, ref bool b_change)
+		{
+			if (data.forward_type == 1)
+			{
+				ChangeStart_(cur_wp, ref b_change);
+			}
+			else
+			{
+				ChangeEnd_(cur_wp, ref b_change);
+			}
+		}
+
+
+		public override void ChangeEnd(Vector2 cur_wp, ref bool b_change)
+		{
+			if (this.data == null)
+			{
+				return;
+			}
+
+			if (data.forward_type == 1)
+			{
+				ChangeEnd_(cur_wp, ref b_change);
+			}
+			else
+			{
+				ChangeStart_(cur_wp, ref b_change);
+			}
+		}
+
+		/// <summary>
+		/// Moves the start edge along the wall centre line while the end stays fixed. lens[0] grows
+		/// by the drag and lens[1] shrinks by the same amount. Example: lens {600,1200} with the
+		/// cursor at 700 gives a change of 100, so lens becomes {700,1100}.
+		/// </summary>
+		private void ChangeStart_(Vector2 cur_wp, ref bool b_change)
+		{
+			if (data == null)
+			{
+				return;
+			}
+
+			if (data.lens == null || data.lens.Count != 2)
+			{
+				return;
+			}
+
+			float len1 = data.lens[0];
+			float len2 = data.lens[1];
+
+			float len = len1;
+
+			float move = HelperClass.WallSubLine.FindPos(this.cur_belong.GetWallCenterSubLine(), cur_wp);
+
+			// Moves of less than 1 unit are ignored and reported as no change.
+			if (Mathf.Abs(len - move) < 1)
+			{
+				b_change = false;
+				return;
+			}
+			//间距延长量 - 可能为负数
+			float len_change = move - len;
+			
+			//距离
+			if (len2 - len_change < 500)
+			{
+				b_change = false;
+				return;
+			}
+
+			len2 -= len_change;
+			len1 += len_change;
+
+			data.lens[0] = Mathf.RoundToInt(len1);
+			data.lens[1] = Mathf.RoundToInt(len2);
+
+			this.InitInfo();
+		}
+
+		/// <summary>
+		/// The end position is lens[0]+lens[1], and only lens[1] changes. Example: lens {600,1200}
+		/// with the cursor at 2000 gives a change of 200, so lens[1] becomes 1400.
+		/// </summary>
+		private void ChangeEnd_(Vector2 cur_wp, ref bool b_change)
+		{
+			if (this.data == null)
+			{
+				return;
+			}
+
+			if (data.lens == null || data.lens.Count != 2)
+			{
+				return;
+			}
+
+			float len1 = data.lens[0];
+			float len2 = data.lens[1];
+
+			float len = len1 + len2;
+
+			float move = HelperClass.WallSubLine.FindPos(this.cur_belong.GetWallCenterSubLine(), cur_wp);
+
+			if (Mathf.Abs(len - move) < 1)
+			{
+				b_change = false;
+				return;
+			}
+			//间距延长量 - 可能为负数
+			float len_change = move - len;
+
+			//距离
+			if (len2 + len_change < 500)
+			{
+				b_change = false;
+				return;
+			}
+
+			len2 += len_change;
+
+			data.lens[0] = Mathf.RoundToInt(len1);
+			data.lens[1] = Mathf.RoundToInt(len2);
+
+			this.InitInfo();
+		}
+	}
 }
