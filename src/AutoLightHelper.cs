@@ -88,31 +88,21 @@ public static class AutoLightHelper
                 return false;
             }
             this.b_auto_pol = b;
-            bool flag2;
             if (this.b_auto_pol)
             {
-                bool flag = data == null || mng == null;
-                if (flag)
+                if (data == null || mng == null)
                 {
-                    flag2 = true;
-                    bool result = flag2;
-                    return result;
+                    return true;
                 }
                 List<ModelGroupCtl> list = data.IGetModelList();
-                bool flag3 = list == null || list.Count == 0;
-                if (flag3)
+                if (list == null || list.Count == 0)
                 {
-                    flag2 = true;
-                    bool result = flag2;
-                    return result;
+                    return true;
                 }
                 ModelGroupCtl modelGroupCtl = list[0];
-                bool flag4 = modelGroupCtl == null;
-                if (flag4)
+                if (modelGroupCtl == null)
                 {
-                    flag2 = true;
-                    bool result = flag2;
-                    return result;
+                    return true;
                 }
                 // World metres become millimetres before projecting to the plan, matching the
                 // ceiling outline units used by the ceiling lookup.
@@ -124,15 +114,13 @@ public static class AutoLightHelper
                 vector2 = null;
                 // The two edge endpoints are filled but not used here; only the distance matters.
                 int? customAutoLightDis = AutoLightHelper.GetCustomAutoLightDis(ceilingMeshByPoint, pos2, ref vector, ref vector2);
-                bool hasValue = customAutoLightDis.HasValue;
-                if (hasValue)
+                if (customAutoLightDis.HasValue)
                 {
                     // No value means no ceiling area was found, so the previous offset is kept.
                     this.offset_dis_mm = Mathf.RoundToInt((float)customAutoLightDis.Value);
                 }
             }
-            flag2 = true;
-            return flag2;
+            return true;
         }
 
         /// <summary>
@@ -345,8 +333,7 @@ public static class AutoLightHelper
             }
             else
             {
-                bool flag2 = this.midu_type == AutoLightHelper.AutoSpotLightDensityType.e_by_magin;
-                if (flag2)
+                if (this.midu_type == AutoLightHelper.AutoSpotLightDensityType.e_by_magin)
                 {
                     result = this.GetLineMagin(pol_index, line_index);
                 }
@@ -363,12 +350,10 @@ public static class AutoLightHelper
         /// </summary>
         private int GetLineNum(int pol_index, int line_index)
         {
-            bool flag = this.lines_num != null && this.lines_num.Count > pol_index;
-            if (flag)
+            if (this.lines_num != null && this.lines_num.Count > pol_index)
             {
                 List<int> list = this.lines_num[pol_index];
-                bool flag2 = list != null && list.Count > line_index;
-                if (flag2)
+                if (list != null && list.Count > line_index)
                 {
                     return list[line_index];
                 }
@@ -382,12 +367,10 @@ public static class AutoLightHelper
         /// </summary>
         private int GetLineMagin(int pol_index, int line_index)
         {
-            bool flag = this.lines_magin != null && this.lines_magin.Count > pol_index;
-            if (flag)
+            if (this.lines_magin != null && this.lines_magin.Count > pol_index)
             {
                 List<int> list = this.lines_magin[pol_index];
-                bool flag2 = list != null && list.Count > line_index;
-                if (flag2)
+                if (list != null && list.Count > line_index)
                 {
                     return list[line_index];
                 }
@@ -409,8 +392,7 @@ public static class AutoLightHelper
             }
             else
             {
-                bool flag2 = this.midu_type == AutoLightHelper.AutoSpotLightDensityType.e_by_magin;
-                result = (flag2 && this.SetLineMagin(pol_index, line_index, n));
+                result = (this.midu_type == AutoLightHelper.AutoSpotLightDensityType.e_by_magin && this.SetLineMagin(pol_index, line_index, n));
             }
             return result;
         }
@@ -426,15 +408,13 @@ public static class AutoLightHelper
             else
             {
                 List<int> list = this.lines_num[pol_index];
-                bool flag2 = list == null || list.Count <= line_index;
-                if (flag2)
+                if (list == null || list.Count <= line_index)
                 {
                     result = false;
                 }
                 else
                 {
-                    bool flag3 = list[line_index] == n;
-                    if (flag3)
+                    if (list[line_index] == n)
                     {
                         result = false;
                     }
@@ -459,15 +439,13 @@ public static class AutoLightHelper
             else
             {
                 List<int> list = this.lines_magin[pol_index];
-                bool flag2 = list == null || list.Count <= line_index;
-                if (flag2)
+                if (list == null || list.Count <= line_index)
                 {
                     result = false;
                 }
                 else
                 {
-                    bool flag3 = list[line_index] == n;
-                    if (flag3)
+                    if (list[line_index] == n)
                     {
                         result = false;
                     }
@@ -488,19 +466,16 @@ public static class AutoLightHelper
         /// </summary>
         private void CheckLineNum(List<List<Vector2>> paths_mm)
         {
-            bool flag = paths_mm == null;
-            if (flag)
+            if (paths_mm == null)
             {
-                bool flag2 = this.lines_num != null;
-                if (flag2)
+                if (this.lines_num != null)
                 {
                     this.lines_num.Clear();
                 }
             }
             else
             {
-                bool flag3 = this.lines_num == null;
-                if (flag3)
+                if (this.lines_num == null)
                 {
                     this.lines_num = new List<List<int>>();
                 }
@@ -512,8 +487,7 @@ public static class AutoLightHelper
                 }
                 for (int j = 0; j < paths_mm.Count; j++)
                 {
-                    bool flag4 = this.lines_num.Count <= j;
-                    if (flag4)
+                    if (this.lines_num.Count <= j)
                     {
                         this.lines_num.Add(new List<int>());
                     }
@@ -523,8 +497,7 @@ public static class AutoLightHelper
                     }
                     for (int l = 0; l < paths_mm[j].Count; l++)
                     {
-                        bool flag5 = this.lines_num[j].Count <= l;
-                        if (flag5)
+                        if (this.lines_num[j].Count <= l)
                         {
                             this.lines_num[j].Add(this.midu_global_num);
                         }
@@ -538,19 +511,16 @@ public static class AutoLightHelper
         /// </summary>
         private void CheckLineMagin(List<List<Vector2>> paths_mm)
         {
-            bool flag = paths_mm == null;
-            if (flag)
+            if (paths_mm == null)
             {
-                bool flag2 = this.lines_magin != null;
-                if (flag2)
+                if (this.lines_magin != null)
                 {
                     this.lines_magin.Clear();
                 }
             }
             else
             {
-                bool flag3 = this.lines_magin == null;
-                if (flag3)
+                if (this.lines_magin == null)
                 {
                     this.lines_magin = new List<List<int>>();
                 }
@@ -560,8 +530,7 @@ public static class AutoLightHelper
                 }
                 for (int j = 0; j < paths_mm.Count; j++)
                 {
-                    bool flag4 = this.lines_magin.Count <= j;
-                    if (flag4)
+                    if (this.lines_magin.Count <= j)
                     {
                         this.lines_magin.Add(new List<int>());
                     }
@@ -571,8 +540,7 @@ public static class AutoLightHelper
                     }
                     for (int l = 0; l < paths_mm[j].Count; l++)
                     {
-                        bool flag5 = this.lines_magin[j].Count <= l;
-                        if (flag5)
+                        if (this.lines_magin[j].Count <= l)
                         {
                             this.lines_magin[j].Add(this.midu_global_magin);
                         }
@@ -649,13 +617,11 @@ public static class AutoLightHelper
     /// </summary>
     private static void Check(ref int target, int min, int max)
     {
-        bool flag = target < min;
-        if (flag)
+        if (target < min)
         {
             target = min;
         }
-        bool flag2 = target > max;
-        if (flag2)
+        if (target > max)
         {
             target = max;
         }
@@ -670,38 +636,30 @@ public static class AutoLightHelper
     {
         bool flag = mng == null;
         NewCustomPlaneMesh result;
-        NewCustomPlaneMesh result2;
         if (flag)
         {
-            result2 = null;
-            result = result2;
+            result = null;
         }
         else
         {
             NewRoomMng newRoomMng = mng.FindInRoomByPoint(pos2, false);
-            bool flag2 = newRoomMng == null;
-            if (flag2)
+            if (newRoomMng == null)
             {
-                result2 = null;
-                result = result2;
+                result = null;
             }
             else
             {
                 NewCeilingPlaneMng ceilingPlaneMng = newRoomMng.GetCeilingPlaneMng();
-                bool flag3 = ceilingPlaneMng == null;
-                if (flag3)
+                if (ceilingPlaneMng == null)
                 {
-                    result2 = null;
-                    result = result2;
+                    result = null;
                 }
                 else
                 {
                     NewPlaneMeshKitUpDownCeiling kit = ceilingPlaneMng.GetKit();
-                    bool flag4 = kit == null;
-                    if (flag4)
+                    if (kit == null)
                     {
-                        result2 = null;
-                        result = result2;
+                        result = null;
                     }
                     else
                     {
@@ -711,12 +669,10 @@ public static class AutoLightHelper
                         // chosen.
                         Action<NewCustomPlaneMesh> action = delegate (NewCustomPlaneMesh target)
                         {
-                            bool flag5 = target != null && !dic_con.ContainsKey(target);
-                            if (flag5)
+                            if (target != null && !dic_con.ContainsKey(target))
                             {
                                 List<Vector2> templateOuts2 = target.GetTemplateOuts2();
-                                bool flag6 = templateOuts2 != null;
-                                if (flag6)
+                                if (templateOuts2 != null)
                                 {
                                     // The last argument is taken here as the tolerance of the
                                     // containment test.
@@ -741,23 +697,18 @@ public static class AutoLightHelper
                         foreach (KeyValuePair<NewCustomPlaneMesh, bool> keyValuePair in dic_con)
                         {
                             NewCustomPlaneMesh key = keyValuePair.Key;
-                            bool value = keyValuePair.Value;
-                            bool flag6 = value;
-                            if (flag6)
+                            if (keyValuePair.Value)
                             {
                                 List<NewCustomCutLinePlaneMesh> list_cut = kit.FindDirectCutAreaChild(key);
                                 List<NewCustomCloseLineAreaMesh> list_close = kit.FindDirectCloseAreaChild(key);
                                 bool flag7 = false;
-                                bool flag8 = list_cut != null;
-                                if (flag8)
+                                if (list_cut != null)
                                 {
                                     for (int k = 0; k < list_cut.Count; k++)
                                     {
-                                        bool flag9 = list_cut[k] == null;
-                                        if (!flag9)
+                                        if (list_cut[k] != null)
                                         {
-                                            bool flag10 = dic_con.ContainsKey(list_cut[k]) && dic_con[list_cut[k]];
-                                            if (flag10)
+                                            if (dic_con.ContainsKey(list_cut[k]) && dic_con[list_cut[k]])
                                             {
                                                 flag7 = true;
                                                 break;
@@ -765,16 +716,13 @@ public static class AutoLightHelper
                                         }
                                     }
                                 }
-                                bool flag11 = list_close != null;
-                                if (flag11)
+                                if (list_close != null)
                                 {
                                     for (int l = 0; l < list_close.Count; l++)
                                     {
-                                        bool flag12 = list_close[l] == null;
-                                        if (!flag12)
+                                        if (list_close[l] != null)
                                         {
-                                            bool flag13 = dic_con.ContainsKey(list_close[l]) && dic_con[list_close[l]];
-                                            if (flag13)
+                                            if (dic_con.ContainsKey(list_close[l]) && dic_con[list_close[l]])
                                             {
                                                 flag7 = true;
                                                 break;
@@ -782,8 +730,7 @@ public static class AutoLightHelper
                                         }
                                     }
                                 }
-                                bool flag14 = !flag7;
-                                if (flag14)
+                                if (!flag7)
                                 {
                                     result3 = key;
                                     break;
@@ -807,12 +754,10 @@ public static class AutoLightHelper
         Vector2 vector = point - p1;
         Vector2 vector2 = point - p2;
         Vector2 rhs = p2 - p1;
-        bool flag = Vector2.Angle(vector.normalized, rhs.normalized) <= 90f && Vector2.Angle(vector2.normalized, -rhs.normalized) <= 90f;
-        if (flag)
+        if (Vector2.Angle(vector.normalized, rhs.normalized) <= 90f && Vector2.Angle(vector2.normalized, -rhs.normalized) <= 90f)
         {
             float distance = GeometryHelper.GetDistance(p1, p2, point);
-            bool flag2 = mind == null || (mind != null && distance <= mind.Value);
-            if (flag2)
+            if (mind == null || (mind != null && distance <= mind.Value))
             {
                 mind = new float?(distance);
                 line_p1 = new Vector2?(p1);
@@ -827,8 +772,7 @@ public static class AutoLightHelper
     /// </summary>
     public static void GetPointMinDisForPolygons(List<Vector2> pol, Vector2 point, ref float? mind, ref Vector2? line_p1, ref Vector2? line_p2)
     {
-        bool flag = pol == null;
-        if (!flag)
+        if (pol != null)
         {
             for (int i = 0; i < pol.Count; i++)
             {
@@ -847,16 +791,13 @@ public static class AutoLightHelper
     private static void GetPointMinDisForPoint(Vector2 p0, Vector2 p1, Vector2 p2, Vector2 point, ref float? mind, ref float? dj_mind, ref Vector2? line_p1, ref Vector2? line_p2)
     {
         float num = Vector2.Distance(p1, point);
-        bool flag = dj_mind == null || (dj_mind != null && num <= dj_mind.Value);
-        if (flag)
+        if (dj_mind == null || (dj_mind != null && num <= dj_mind.Value))
         {
             dj_mind = new float?(num);
-            bool flag2 = GeometryHelper.AngleFromTo(p0 - p1, point - p1) < GeometryHelper.AngleFromTo(point - p1, p2 - p1);
-            if (flag2)
+            if (GeometryHelper.AngleFromTo(p0 - p1, point - p1) < GeometryHelper.AngleFromTo(point - p1, p2 - p1))
             {
                 num = GeometryHelper.GetDistance(p0, p1, point);
-                bool flag3 = mind == null || (mind != null && num <= mind.Value);
-                if (flag3)
+                if (mind == null || (mind != null && num <= mind.Value))
                 {
                     mind = new float?(num);
                     line_p1 = new Vector2?(p0);
@@ -866,8 +807,7 @@ public static class AutoLightHelper
             else
             {
                 num = GeometryHelper.GetDistance(p1, p2, point);
-                bool flag4 = mind == null || (mind != null && num <= mind.Value);
-                if (flag4)
+                if (mind == null || (mind != null && num <= mind.Value))
                 {
                     mind = new float?(num);
                     line_p1 = new Vector2?(p1);
@@ -879,8 +819,7 @@ public static class AutoLightHelper
 
     public static void GetPointMinDisForPoints(List<Vector2> pol, Vector2 point, ref float? mind, ref float? dj_mind, ref Vector2? line_p1, ref Vector2? line_p2)
     {
-        bool flag = pol == null;
-        if (!flag)
+        if (pol != null)
         {
             for (int i = 0; i < pol.Count; i++)
             {
@@ -931,8 +870,7 @@ public static class AutoLightHelper
             // A negative result means inside. For example, 350 mm from the nearest wall inside
             // gives -350.
             int num3 = flag2 ? -1 : 1;
-            bool flag3 = num != null;
-            if (flag3)
+            if (num != null)
             {
                 result = new int?(Mathf.RoundToInt(num.Value * (float)num3));
             }
@@ -960,36 +898,27 @@ public static class AutoLightHelper
     {
         bool flag = data == null;
         List<List<Vector2>> result;
-        List<List<Vector2>> result2;
         if (flag)
         {
-            result2 = null;
-            result = result2;
+            result = null;
         }
         else
         {
-            bool flag2 = mesh_last == null;
-            if (flag2)
+            if (mesh_last == null)
             {
-                result2 = null;
-                result = result2;
+                result = null;
             }
             else
             {
                 List<List<Vector2>> list = new List<List<Vector2>>();
-                bool b_auto_pol = data.b_auto_pol;
-                if (b_auto_pol)
+                if (data.b_auto_pol)
                 {
                     List<Vector2> templateOuts2NoChamfer = mesh_last.GetTemplateOuts2NoChamfer();
-                    bool flag3 = templateOuts2NoChamfer == null;
-                    if (flag3)
+                    if (templateOuts2NoChamfer == null)
                     {
-                        result2 = null;
-                        result = result2;
-                        return result;
+                        return null;
                     }
-                    bool flag4 = data.pol_type != AutoLightHelper.AutoSpotLightPolygonType.none;
-                    if (flag4)
+                    if (data.pol_type != AutoLightHelper.AutoSpotLightPolygonType.none)
                     {
                         float minX = GeometryHelper.GetMinX(templateOuts2NoChamfer);
                         float maxX = GeometryHelper.GetMaxX(templateOuts2NoChamfer);
@@ -1000,8 +929,7 @@ public static class AutoLightHelper
                         // Centre of the outline's bounding box. The rect and circle shapes are
                         // placed around it.
                         Vector2 point = new Vector2(maxX + minX, maxY + minY) / 2f;
-                        bool flag5 = data.pol_type == AutoLightHelper.AutoSpotLightPolygonType.e_rect;
-                        if (flag5)
+                        if (data.pol_type == AutoLightHelper.AutoSpotLightPolygonType.e_rect)
                         {
                             templateOuts2NoChamfer = new List<Vector2>
                             {
@@ -1020,8 +948,7 @@ public static class AutoLightHelper
                         }
                         else
                         {
-                            bool flag6 = data.pol_type == AutoLightHelper.AutoSpotLightPolygonType.e_circular;
-                            if (flag6)
+                            if (data.pol_type == AutoLightHelper.AutoSpotLightPolygonType.e_circular)
                             {
                                 // The radius is half the bounding box diagonal. For example, a
                                 // 4000×3000 box gives 2500, and the default offset of -200 makes
@@ -1039,16 +966,14 @@ public static class AutoLightHelper
                             }
                             else
                             {
-                                bool flag7 = data.pol_type == AutoLightHelper.AutoSpotLightPolygonType.e_line;
-                                if (flag7)
+                                if (data.pol_type == AutoLightHelper.AutoSpotLightPolygonType.e_line)
                                 {
                                     Vector2? vector;
                                     Vector2? vector2;
                                     vector = null;
                                     vector2 = null;
                                     int? customAutoLightDis = AutoLightHelper.GetCustomAutoLightDis(templateOuts2NoChamfer, pos2, ref vector, ref vector2);
-                                    bool flag8 = customAutoLightDis != null && vector != null && vector2 != null;
-                                    if (flag8)
+                                    if (customAutoLightDis != null && vector != null && vector2 != null)
                                     {
                                         // The wall closest to the light is copied parallel to
                                         // itself. The perpendicular side is chosen from the turn
@@ -1057,8 +982,7 @@ public static class AutoLightHelper
                                         Vector2 value = vector2.Value - vector.Value;
                                         Vector2 value2 = vector2.Value - pos2;
                                         Vector2 v = Vector2.zero;
-                                        bool flag9 = GeometryHelper.AngleFromTo(value, value2) < 180f;
-                                        if (flag9)
+                                        if (GeometryHelper.AngleFromTo(value, value2) < 180f)
                                         {
                                             v = GeometryHelper.Rotate(value.normalized, 90f);
                                         }
@@ -1095,8 +1019,7 @@ public static class AutoLightHelper
                 }
                 else
                 {
-                    bool flag10 = data.pol_type == AutoLightHelper.AutoSpotLightPolygonType.e_rect;
-                    if (flag10)
+                    if (data.pol_type == AutoLightHelper.AutoSpotLightPolygonType.e_rect)
                     {
                         // Integer halving drops an odd millimetre. For example, a length of 501
                         // gives ±250.
@@ -1113,8 +1036,7 @@ public static class AutoLightHelper
                     }
                     else
                     {
-                        bool flag11 = data.pol_type == AutoLightHelper.AutoSpotLightPolygonType.e_circular;
-                        if (flag11)
+                        if (data.pol_type == AutoLightHelper.AutoSpotLightPolygonType.e_circular)
                         {
                             List<Vector2> list3 = new List<Vector2>();
                             float num7 = 360f / (float)data.num;
@@ -1127,8 +1049,7 @@ public static class AutoLightHelper
                         }
                         else
                         {
-                            bool flag12 = data.pol_type == AutoLightHelper.AutoSpotLightPolygonType.e_line;
-                            if (flag12)
+                            if (data.pol_type == AutoLightHelper.AutoSpotLightPolygonType.e_line)
                             {
                                 // The line is centred on the light and points along start_angle.
                                 float num8 = (float)data.length * 0.5f;
@@ -1156,14 +1077,12 @@ public static class AutoLightHelper
     /// </summary>
     private static void AddAutoLightPoints_MM(Vector2 p, ref Dictionary<string, Vector2> dic_points)
     {
-        bool flag = dic_points == null;
-        if (flag)
+        if (dic_points == null)
         {
             dic_points = new Dictionary<string, Vector2>();
         }
         string key = Mathf.RoundToInt(p.x).ToString() + "_" + Mathf.RoundToInt(p.y).ToString();
-        bool flag2 = !dic_points.ContainsKey(key);
-        if (flag2)
+        if (!dic_points.ContainsKey(key))
         {
             dic_points.Add(key, p);
         }
@@ -1176,23 +1095,20 @@ public static class AutoLightHelper
     {
         float num = Vector2.Distance(p1, p2);
         Vector2 vector = p2 - p1;
-        bool flag = t == AutoLightHelper.AutoSpotLightDensityType.e_by_magin;
-        if (flag)
+        if (t == AutoLightHelper.AutoSpotLightDensityType.e_by_magin)
         {
             int magin = v;
             AutoLightHelper.Check(ref magin, 100, 4000);
             // Truncates to the number of whole spacings that fit. Less than one spacing gives no
             // lights at all.
             int num2 = (int)(num / (float)magin);
-            bool flag2 = num2 == 1;
-            if (flag2)
+            if (num2 == 1)
             {
                 AutoLightHelper.AddAutoLightPoints_MM((p1 + p2) * 0.5f, ref dic_points);
             }
             else
             {
-                bool flag3 = num2 >= 2;
-                if (flag3)
+                if (num2 >= 2)
                 {
                     // Centres a run of num2 spacings on the edge and places num2+1 lights. For
                     // example, a 2500 mm edge with 800 spacing gives 3 spacings, a 2400 mm span
@@ -1207,30 +1123,26 @@ public static class AutoLightHelper
         }
         else
         {
-            bool flag4 = t == AutoLightHelper.AutoSpotLightDensityType.e_by_num;
-            if (flag4)
+            if (t == AutoLightHelper.AutoSpotLightDensityType.e_by_num)
             {
                 int count = v;
                 // A count of 0 (the minimum) adds no lights. A count of 1 puts one light at the
                 // midpoint. For 2 or more, both ends are included.
                 AutoLightHelper.Check(ref count, 0, 40);
-                bool flag5 = count == 1;
-                if (flag5)
+                if (count == 1)
                 {
                     AutoLightHelper.AddAutoLightPoints_MM((p1 + p2) * 0.5f, ref dic_points);
                 }
                 else
                 {
-                    bool flag6 = count == 2;
-                    if (flag6)
+                    if (count == 2)
                     {
                         AutoLightHelper.AddAutoLightPoints_MM(p1, ref dic_points);
                         AutoLightHelper.AddAutoLightPoints_MM(p2, ref dic_points);
                     }
                     else
                     {
-                        bool flag7 = count > 2;
-                        if (flag7)
+                        if (count > 2)
                         {
                             // Equal spacing that includes both ends. For example, a 3000 mm edge
                             // with 4 lights is spaced 1000 apart.
@@ -1252,25 +1164,20 @@ public static class AutoLightHelper
     /// </summary>
     private static void AddAutoLightPoints_MM(AutoLightHelper.AutoSpotLgihtData data, Vector2 p1, Vector2 p2, int pol_index, int line_index, ref Dictionary<string, Vector2> dic_points)
     {
-        bool flag = data == null;
-        if (!flag)
+        if (data != null)
         {
             int v = 0;
-            bool flag2 = data.pol_type == AutoLightHelper.AutoSpotLightPolygonType.none || data.pol_type == AutoLightHelper.AutoSpotLightPolygonType.e_rect;
-            if (flag2)
+            if (data.pol_type == AutoLightHelper.AutoSpotLightPolygonType.none || data.pol_type == AutoLightHelper.AutoSpotLightPolygonType.e_rect)
             {
-                bool b_midu_global = data.b_midu_global;
-                if (b_midu_global)
+                if (data.b_midu_global)
                 {
-                    bool flag3 = data.midu_type == AutoLightHelper.AutoSpotLightDensityType.e_by_magin;
-                    if (flag3)
+                    if (data.midu_type == AutoLightHelper.AutoSpotLightDensityType.e_by_magin)
                     {
                         v = data.midu_global_magin;
                     }
                     else
                     {
-                        bool flag4 = data.midu_type == AutoLightHelper.AutoSpotLightDensityType.e_by_num;
-                        if (flag4)
+                        if (data.midu_type == AutoLightHelper.AutoSpotLightDensityType.e_by_num)
                         {
                             v = data.midu_global_num;
                         }
@@ -1284,8 +1191,7 @@ public static class AutoLightHelper
             }
             else
             {
-                bool flag5 = data.pol_type == AutoLightHelper.AutoSpotLightPolygonType.e_line;
-                if (flag5)
+                if (data.pol_type == AutoLightHelper.AutoSpotLightPolygonType.e_line)
                 {
                     AutoLightHelper.AddAutoLightPoints_MM(p1, p2, AutoLightHelper.AutoSpotLightDensityType.e_by_num, data.num, ref dic_points);
                 }
@@ -1300,12 +1206,10 @@ public static class AutoLightHelper
     /// </summary>
     private static void AddAutoLightPoints_MM(AutoLightHelper.AutoSpotLgihtData data, List<Vector2> pol, int pol_index, bool b_close, ref Dictionary<string, Vector2> dic_points)
     {
-        bool flag = pol == null;
-        if (!flag)
+        if (pol != null)
         {
             int num = 1;
-            bool flag2 = b_close;
-            if (flag2)
+            if (b_close)
             {
                 num = 0;
             }
@@ -1323,8 +1227,7 @@ public static class AutoLightHelper
 
     private static void AddAutoLightPoints_MM(AutoLightHelper.AutoSpotLgihtData data, List<List<Vector2>> pols, bool b_close, ref Dictionary<string, Vector2> dic_points)
     {
-        bool flag = pols == null;
-        if (!flag)
+        if (pols != null)
         {
             for (int i = 0; i < pols.Count; i++)
             {
@@ -1342,28 +1245,23 @@ public static class AutoLightHelper
     {
         bool flag = paths_mm == null;
         List<Vector2> result;
-        List<Vector2> result2;
         if (flag)
         {
-            result2 = null;
-            result = result2;
+            result = null;
         }
         else
         {
             List<Vector2> list = new List<Vector2>();
-            bool flag2 = data == null;
-            if (flag2)
+            if (data == null)
             {
                 result = list;
             }
             else
             {
                 Dictionary<string, Vector2> dictionary = new Dictionary<string, Vector2>();
-                bool b_auto_pol = data.b_auto_pol;
-                if (b_auto_pol)
+                if (data.b_auto_pol)
                 {
-                    AutoLightHelper.AutoSpotLightPolygonType autoSpotLightPolygonType = data.pol_type;
-                    switch (autoSpotLightPolygonType)
+                    switch (data.pol_type)
                     {
                         case AutoLightHelper.AutoSpotLightPolygonType.none:
                         case AutoLightHelper.AutoSpotLightPolygonType.e_rect:
@@ -1376,8 +1274,7 @@ public static class AutoLightHelper
                             {
                                 for (int i = 0; i < paths_mm.Count; i++)
                                 {
-                                    bool flag3 = paths_mm[i] != null;
-                                    if (flag3)
+                                    if (paths_mm[i] != null)
                                     {
                                         list.AddRange(paths_mm[i]);
                                     }
@@ -1394,8 +1291,7 @@ public static class AutoLightHelper
                 }
                 else
                 {
-                    AutoLightHelper.AutoSpotLightPolygonType autoSpotLightPolygonType = data.pol_type;
-                    switch (autoSpotLightPolygonType)
+                    switch (data.pol_type)
                     {
                         case AutoLightHelper.AutoSpotLightPolygonType.e_rect:
                             {
@@ -1407,8 +1303,7 @@ public static class AutoLightHelper
                             {
                                 for (int j = 0; j < paths_mm.Count; j++)
                                 {
-                                    bool flag4 = paths_mm[j] != null;
-                                    if (flag4)
+                                    if (paths_mm[j] != null)
                                     {
                                         list.AddRange(paths_mm[j]);
                                     }
@@ -1443,16 +1338,14 @@ public static class AutoLightHelper
         else
         {
             List<ModelGroupCtl> list = target.IGetModelList();
-            bool flag2 = list == null || list.Count == 0;
-            if (flag2)
+            if (list == null || list.Count == 0)
             {
                 result = false;
             }
             else
             {
                 ModelGroupCtl modelGroupCtl = list[0];
-                bool flag3 = modelGroupCtl == null;
-                if (flag3)
+                if (modelGroupCtl == null)
                 {
                     result = false;
                 }
@@ -1462,11 +1355,9 @@ public static class AutoLightHelper
                     // them.
                     float y = modelGroupCtl.transform.position.y;
                     Vector3 position = modelGroupCtl.transform.position * 1000f;
-                    bool flag4 = data == null;
-                    if (flag4)
+                    if (data == null)
                     {
-                        bool flag5 = target.ICheckIsSingeSpotLight() || !target.ICheckIsAllSpotLight();
-                        if (flag5)
+                        if (target.ICheckIsSingeSpotLight() || !target.ICheckIsAllSpotLight())
                         {
                             result = false;
                         }
@@ -1492,8 +1383,7 @@ public static class AutoLightHelper
                     }
                     else
                     {
-                        bool flag6 = !target.ICheckIsSingeSpotLight();
-                        if (flag6)
+                        if (!target.ICheckIsSingeSpotLight())
                         {
                             result = false;
                         }
@@ -1501,23 +1391,20 @@ public static class AutoLightHelper
                         {
                             Vector2 pos = position.Vector3ToVector2UpDown();
                             List<List<Vector2>> autoLightPathsMM = AutoLightHelper.GetAutoLightPathsMM(data, mng, pos);
-                            bool flag7 = autoLightPathsMM == null;
-                            if (flag7)
+                            if (autoLightPathsMM == null)
                             {
                                 result = false;
                             }
                             else
                             {
                                 List<Vector2> autoLightPoints_MM = AutoLightHelper.GetAutoLightPoints_MM(data, autoLightPathsMM);
-                                bool flag8 = autoLightPoints_MM == null || autoLightPoints_MM.Count == 0;
-                                if (flag8)
+                                if (autoLightPoints_MM == null || autoLightPoints_MM.Count == 0)
                                 {
                                     result = false;
                                 }
                                 else
                                 {
-                                    bool flag9 = b_create;
-                                    if (flag9)
+                                    if (b_create)
                                     {
                                         // Top of the layer in mm. Each light sits below it by its
                                         // ceiling area's offset, then is converted back to metres.
@@ -1527,8 +1414,7 @@ public static class AutoLightHelper
                                         {
                                             Vector2 p = autoLightPoints_MM[i];
                                             NewCustomPlaneMesh ceilingMeshByPoint = AutoLightHelper.GetCeilingMeshByPoint(mng, p);
-                                            bool flag10 = ceilingMeshByPoint == null;
-                                            if (flag10)
+                                            if (ceilingMeshByPoint == null)
                                             {
                                                 list5.Add((p / 1000f).Vector2ToVector3UpDown(y));
                                             }
@@ -1552,8 +1438,7 @@ public static class AutoLightHelper
                                         long timeStampForDateTime = CommFun.CommFuns.GetTimeStampForDateTime(DateTime.Now);
                                         for (int k = 0; k < list.Count; k++)
                                         {
-                                            bool flag11 = !(list[k] == null);
-                                            if (flag11)
+                                            if (!(list[k] == null))
                                             {
                                                 list[k].groupID = timeStampForDateTime;
                                             }
