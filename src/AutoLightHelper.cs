@@ -94,12 +94,12 @@ public static class AutoLightHelper
                 {
                     return true;
                 }
-                List<ModelGroupCtl> list = data.IGetModelList();
-                if (list == null || list.Count == 0)
+                List<ModelGroupCtl> models = data.IGetModelList();
+                if (models == null || models.Count == 0)
                 {
                     return true;
                 }
-                ModelGroupCtl modelGroupCtl = list[0];
+                ModelGroupCtl modelGroupCtl = models[0];
                 if (modelGroupCtl == null)
                 {
                     return true;
@@ -108,12 +108,12 @@ public static class AutoLightHelper
                 // ceiling outline units used by the ceiling lookup.
                 Vector2 pos2 = (modelGroupCtl.transform.position * 1000f).Vector3ToVector2UpDown();
                 NewCustomPlaneMesh ceilingMeshByPoint = AutoLightHelper.GetCeilingMeshByPoint(mng, pos2);
-                Vector2? vector;
-                Vector2? vector2;
-                vector = null;
-                vector2 = null;
+                Vector2? lineP1;
+                Vector2? lineP2;
+                lineP1 = null;
+                lineP2 = null;
                 // The two edge endpoints are filled but not used here; only the distance matters.
-                int? customAutoLightDis = AutoLightHelper.GetCustomAutoLightDis(ceilingMeshByPoint, pos2, ref vector, ref vector2);
+                int? customAutoLightDis = AutoLightHelper.GetCustomAutoLightDis(ceilingMeshByPoint, pos2, ref lineP1, ref lineP2);
                 if (customAutoLightDis.HasValue)
                 {
                     // No value means no ceiling area was found, so the previous offset is kept.
@@ -129,9 +129,9 @@ public static class AutoLightHelper
         /// </summary>
         public bool SetPolygonType(AutoLightHelper.AutoSpotLightPolygonType v)
         {
-            bool flag = this.pol_type == v;
+            bool unchanged = this.pol_type == v;
             bool result;
-            if (flag)
+            if (unchanged)
             {
                 result = false;
             }
@@ -145,9 +145,9 @@ public static class AutoLightHelper
 
         public bool SetOffsetDis(int v)
         {
-            bool flag = this.offset_dis_mm == v;
+            bool unchanged = this.offset_dis_mm == v;
             bool result;
-            if (flag)
+            if (unchanged)
             {
                 result = false;
             }
@@ -161,9 +161,9 @@ public static class AutoLightHelper
 
         public bool SetMiduGlobal(bool v)
         {
-            bool flag = this.b_midu_global == v;
+            bool unchanged = this.b_midu_global == v;
             bool result;
-            if (flag)
+            if (unchanged)
             {
                 result = false;
             }
@@ -177,9 +177,9 @@ public static class AutoLightHelper
 
         public bool SetMiduGlobalMagin(int v)
         {
-            bool flag = this.midu_global_magin == v;
+            bool unchanged = this.midu_global_magin == v;
             bool result;
-            if (flag)
+            if (unchanged)
             {
                 result = false;
             }
@@ -193,9 +193,9 @@ public static class AutoLightHelper
 
         public bool SetMiduGlobalNum(int v)
         {
-            bool flag = this.midu_global_num == v;
+            bool unchanged = this.midu_global_num == v;
             bool result;
-            if (flag)
+            if (unchanged)
             {
                 result = false;
             }
@@ -209,9 +209,9 @@ public static class AutoLightHelper
 
         public bool SetMiduType(AutoLightHelper.AutoSpotLightDensityType v)
         {
-            bool flag = this.midu_type == v;
+            bool unchanged = this.midu_type == v;
             bool result;
-            if (flag)
+            if (unchanged)
             {
                 result = false;
             }
@@ -225,9 +225,9 @@ public static class AutoLightHelper
 
         public bool SetStartOffsetDis(int v)
         {
-            bool flag = this.offset_start_dis_mm == v;
+            bool unchanged = this.offset_start_dis_mm == v;
             bool result;
-            if (flag)
+            if (unchanged)
             {
                 result = false;
             }
@@ -241,9 +241,9 @@ public static class AutoLightHelper
 
         public bool SetR(int v)
         {
-            bool flag = this.circular_r == v;
+            bool unchanged = this.circular_r == v;
             bool result;
-            if (flag)
+            if (unchanged)
             {
                 result = false;
             }
@@ -257,9 +257,9 @@ public static class AutoLightHelper
 
         public bool SetCircularNum(int v)
         {
-            bool flag = this.num == v;
+            bool unchanged = this.num == v;
             bool result;
-            if (flag)
+            if (unchanged)
             {
                 result = false;
             }
@@ -273,9 +273,9 @@ public static class AutoLightHelper
 
         public bool SetLength(int v)
         {
-            bool flag = this.length == v;
+            bool unchanged = this.length == v;
             bool result;
-            if (flag)
+            if (unchanged)
             {
                 result = false;
             }
@@ -289,9 +289,9 @@ public static class AutoLightHelper
 
         public bool SetWidth(int v)
         {
-            bool flag = this.width == v;
+            bool unchanged = this.width == v;
             bool result;
-            if (flag)
+            if (unchanged)
             {
                 result = false;
             }
@@ -305,9 +305,9 @@ public static class AutoLightHelper
 
         public bool SetRotate(int v)
         {
-            bool flag = this.start_angle == v;
+            bool unchanged = this.start_angle == v;
             bool result;
-            if (flag)
+            if (unchanged)
             {
                 result = false;
             }
@@ -325,9 +325,9 @@ public static class AutoLightHelper
         /// </summary>
         public int GetLineNumOrMagin(int pol_index, int line_index)
         {
-            bool flag = this.midu_type == AutoLightHelper.AutoSpotLightDensityType.e_by_num;
+            bool byNum = this.midu_type == AutoLightHelper.AutoSpotLightDensityType.e_by_num;
             int result;
-            if (flag)
+            if (byNum)
             {
                 result = this.GetLineNum(pol_index, line_index);
             }
@@ -352,10 +352,10 @@ public static class AutoLightHelper
         {
             if (this.lines_num != null && this.lines_num.Count > pol_index)
             {
-                List<int> list = this.lines_num[pol_index];
-                if (list != null && list.Count > line_index)
+                List<int> counts = this.lines_num[pol_index];
+                if (counts != null && counts.Count > line_index)
                 {
-                    return list[line_index];
+                    return counts[line_index];
                 }
             }
             return 0;
@@ -369,10 +369,10 @@ public static class AutoLightHelper
         {
             if (this.lines_magin != null && this.lines_magin.Count > pol_index)
             {
-                List<int> list = this.lines_magin[pol_index];
-                if (list != null && list.Count > line_index)
+                List<int> spacings = this.lines_magin[pol_index];
+                if (spacings != null && spacings.Count > line_index)
                 {
-                    return list[line_index];
+                    return spacings[line_index];
                 }
             }
             return 800;
@@ -384,9 +384,9 @@ public static class AutoLightHelper
         /// </summary>
         public bool SetLineNumOrMagin(int pol_index, int line_index, int n)
         {
-            bool flag = this.midu_type == AutoLightHelper.AutoSpotLightDensityType.e_by_num;
+            bool byNum = this.midu_type == AutoLightHelper.AutoSpotLightDensityType.e_by_num;
             bool result;
-            if (flag)
+            if (byNum)
             {
                 result = this.SetLineNum(pol_index, line_index, n);
             }
@@ -399,28 +399,28 @@ public static class AutoLightHelper
 
         private bool SetLineNum(int pol_index, int line_index, int n)
         {
-            bool flag = this.lines_num == null || this.lines_num.Count <= pol_index;
+            bool outOfRange = this.lines_num == null || this.lines_num.Count <= pol_index;
             bool result;
-            if (flag)
+            if (outOfRange)
             {
                 result = false;
             }
             else
             {
-                List<int> list = this.lines_num[pol_index];
-                if (list == null || list.Count <= line_index)
+                List<int> counts = this.lines_num[pol_index];
+                if (counts == null || counts.Count <= line_index)
                 {
                     result = false;
                 }
                 else
                 {
-                    if (list[line_index] == n)
+                    if (counts[line_index] == n)
                     {
                         result = false;
                     }
                     else
                     {
-                        list[line_index] = n;
+                        counts[line_index] = n;
                         result = true;
                     }
                 }
@@ -430,28 +430,28 @@ public static class AutoLightHelper
 
         private bool SetLineMagin(int pol_index, int line_index, int n)
         {
-            bool flag = this.lines_magin == null || this.lines_magin.Count <= pol_index;
+            bool outOfRange = this.lines_magin == null || this.lines_magin.Count <= pol_index;
             bool result;
-            if (flag)
+            if (outOfRange)
             {
                 result = false;
             }
             else
             {
-                List<int> list = this.lines_magin[pol_index];
-                if (list == null || list.Count <= line_index)
+                List<int> spacings = this.lines_magin[pol_index];
+                if (spacings == null || spacings.Count <= line_index)
                 {
                     result = false;
                 }
                 else
                 {
-                    if (list[line_index] == n)
+                    if (spacings[line_index] == n)
                     {
                         result = false;
                     }
                     else
                     {
-                        list[line_index] = n;
+                        spacings[line_index] = n;
                         result = true;
                     }
                 }
@@ -634,9 +634,9 @@ public static class AutoLightHelper
     /// </summary>
     public static NewCustomPlaneMesh GetCeilingMeshByPoint(NewHouseOneLayerMng mng, Vector2 pos2)
     {
-        bool flag = mng == null;
+        bool noMng = mng == null;
         NewCustomPlaneMesh result;
-        if (flag)
+        if (noMng)
         {
             result = null;
         }
@@ -667,7 +667,7 @@ public static class AutoLightHelper
                         // The dictionary records each area once, mapped to whether it contains the
                         // point. Areas whose outline is null are left out, and so can never be
                         // chosen.
-                        Action<NewCustomPlaneMesh> action = delegate (NewCustomPlaneMesh target)
+                        Action<NewCustomPlaneMesh> recordArea = delegate (NewCustomPlaneMesh target)
                         {
                             if (target != null && !dic_con.ContainsKey(target))
                             {
@@ -680,28 +680,28 @@ public static class AutoLightHelper
                                 }
                             }
                         };
-                        action(kit.GetZdyRoot());
+                        recordArea(kit.GetZdyRoot());
                         List<NewCustomCutLinePlaneMesh> zdyCut = kit.GetZdyCut();
                         for (int i = 0; i < zdyCut.Count; i++)
                         {
-                            action(zdyCut[i]);
+                            recordArea(zdyCut[i]);
                         }
                         List<NewCustomCloseLineAreaMesh> zdyClose = kit.GetZdyClose();
                         for (int j = 0; j < zdyClose.Count; j++)
                         {
-                            action(zdyClose[j]);
+                            recordArea(zdyClose[j]);
                         }
-                        NewCustomPlaneMesh result3 = null;
+                        NewCustomPlaneMesh innermost = null;
                         // If several areas qualify, the first one in dictionary order wins: root,
                         // then cuts, then closed areas, in insertion order.
-                        foreach (KeyValuePair<NewCustomPlaneMesh, bool> keyValuePair in dic_con)
+                        foreach (KeyValuePair<NewCustomPlaneMesh, bool> entry in dic_con)
                         {
-                            NewCustomPlaneMesh key = keyValuePair.Key;
-                            if (keyValuePair.Value)
+                            NewCustomPlaneMesh area = entry.Key;
+                            if (entry.Value)
                             {
-                                List<NewCustomCutLinePlaneMesh> list_cut = kit.FindDirectCutAreaChild(key);
-                                List<NewCustomCloseLineAreaMesh> list_close = kit.FindDirectCloseAreaChild(key);
-                                bool flag7 = false;
+                                List<NewCustomCutLinePlaneMesh> list_cut = kit.FindDirectCutAreaChild(area);
+                                List<NewCustomCloseLineAreaMesh> list_close = kit.FindDirectCloseAreaChild(area);
+                                bool childHasPoint = false;
                                 if (list_cut != null)
                                 {
                                     for (int k = 0; k < list_cut.Count; k++)
@@ -710,7 +710,7 @@ public static class AutoLightHelper
                                         {
                                             if (dic_con.ContainsKey(list_cut[k]) && dic_con[list_cut[k]])
                                             {
-                                                flag7 = true;
+                                                childHasPoint = true;
                                                 break;
                                             }
                                         }
@@ -724,20 +724,20 @@ public static class AutoLightHelper
                                         {
                                             if (dic_con.ContainsKey(list_close[l]) && dic_con[list_close[l]])
                                             {
-                                                flag7 = true;
+                                                childHasPoint = true;
                                                 break;
                                             }
                                         }
                                     }
                                 }
-                                if (!flag7)
+                                if (!childHasPoint)
                                 {
-                                    result3 = key;
+                                    innermost = area;
                                     break;
                                 }
                             }
                         }
-                        result = result3;
+                        result = innermost;
                     }
                 }
             }
@@ -751,10 +751,10 @@ public static class AutoLightHelper
     /// </summary>
     private static void GetPointMinDisForLine(Vector2 p1, Vector2 p2, Vector2 point, ref float? mind, ref Vector2? line_p1, ref Vector2? line_p2)
     {
-        Vector2 vector = point - p1;
-        Vector2 vector2 = point - p2;
-        Vector2 rhs = p2 - p1;
-        if (Vector2.Angle(vector.normalized, rhs.normalized) <= 90f && Vector2.Angle(vector2.normalized, -rhs.normalized) <= 90f)
+        Vector2 fromP1 = point - p1;
+        Vector2 fromP2 = point - p2;
+        Vector2 edge = p2 - p1;
+        if (Vector2.Angle(fromP1.normalized, edge.normalized) <= 90f && Vector2.Angle(fromP2.normalized, -edge.normalized) <= 90f)
         {
             float distance = GeometryHelper.GetDistance(p1, p2, point);
             if (mind == null || (mind != null && distance <= mind.Value))
@@ -776,9 +776,9 @@ public static class AutoLightHelper
         {
             for (int i = 0; i < pol.Count; i++)
             {
-                Vector2 vector = pol[i];
-                Vector2 vector2 = pol[(i + 1) % pol.Count];
-                AutoLightHelper.GetPointMinDisForLine(vector, vector2, point, ref mind, ref line_p1, ref line_p2);
+                Vector2 vertex = pol[i];
+                Vector2 nextVertex = pol[(i + 1) % pol.Count];
+                AutoLightHelper.GetPointMinDisForLine(vertex, nextVertex, point, ref mind, ref line_p1, ref line_p2);
             }
         }
     }
@@ -790,26 +790,26 @@ public static class AutoLightHelper
     /// </summary>
     private static void GetPointMinDisForPoint(Vector2 p0, Vector2 p1, Vector2 p2, Vector2 point, ref float? mind, ref float? dj_mind, ref Vector2? line_p1, ref Vector2? line_p2)
     {
-        float num = Vector2.Distance(p1, point);
-        if (dj_mind == null || (dj_mind != null && num <= dj_mind.Value))
+        float distance = Vector2.Distance(p1, point);
+        if (dj_mind == null || (dj_mind != null && distance <= dj_mind.Value))
         {
-            dj_mind = new float?(num);
+            dj_mind = new float?(distance);
             if (GeometryHelper.AngleFromTo(p0 - p1, point - p1) < GeometryHelper.AngleFromTo(point - p1, p2 - p1))
             {
-                num = GeometryHelper.GetDistance(p0, p1, point);
-                if (mind == null || (mind != null && num <= mind.Value))
+                distance = GeometryHelper.GetDistance(p0, p1, point);
+                if (mind == null || (mind != null && distance <= mind.Value))
                 {
-                    mind = new float?(num);
+                    mind = new float?(distance);
                     line_p1 = new Vector2?(p0);
                     line_p2 = new Vector2?(p1);
                 }
             }
             else
             {
-                num = GeometryHelper.GetDistance(p1, p2, point);
-                if (mind == null || (mind != null && num <= mind.Value))
+                distance = GeometryHelper.GetDistance(p1, p2, point);
+                if (mind == null || (mind != null && distance <= mind.Value))
                 {
-                    mind = new float?(num);
+                    mind = new float?(distance);
                     line_p1 = new Vector2?(p1);
                     line_p2 = new Vector2?(p2);
                 }
@@ -823,10 +823,10 @@ public static class AutoLightHelper
         {
             for (int i = 0; i < pol.Count; i++)
             {
-                Vector2 p = pol[(i - 1 + pol.Count) % pol.Count];
-                Vector2 p2 = pol[i];
-                Vector2 p3 = pol[(i + 1) % pol.Count];
-                AutoLightHelper.GetPointMinDisForPoint(p, p2, p3, point, ref mind, ref dj_mind, ref line_p1, ref line_p2);
+                Vector2 prev = pol[(i - 1 + pol.Count) % pol.Count];
+                Vector2 current = pol[i];
+                Vector2 next = pol[(i + 1) % pol.Count];
+                AutoLightHelper.GetPointMinDisForPoint(prev, current, next, point, ref mind, ref dj_mind, ref line_p1, ref line_p2);
             }
         }
     }
@@ -837,9 +837,9 @@ public static class AutoLightHelper
     /// </summary>
     public static int? GetCustomAutoLightDis(NewCustomPlaneMesh mesh_last, Vector2 pos2, ref Vector2? line_p1, ref Vector2? line_p2)
     {
-        bool flag = mesh_last == null;
+        bool noArea = mesh_last == null;
         int? result;
-        if (flag)
+        if (noArea)
         {
             result = null;
         }
@@ -852,9 +852,9 @@ public static class AutoLightHelper
 
     public static int? GetCustomAutoLightDis(List<Vector2> temp_pol, Vector2 pos2, ref Vector2? line_p1, ref Vector2? line_p2)
     {
-        bool flag = temp_pol == null;
+        bool noOutline = temp_pol == null;
         int? result;
-        if (flag)
+        if (noOutline)
         {
             result = null;
         }
@@ -862,17 +862,17 @@ public static class AutoLightHelper
         {
             // Edges are checked first and then vertices, sharing mind. Each later equal-or-smaller
             // distance replaces the stored edge.
-            float? num = null;
-            float? num2 = null;
-            AutoLightHelper.GetPointMinDisForPolygons(temp_pol, pos2, ref num, ref line_p1, ref line_p2);
-            AutoLightHelper.GetPointMinDisForPoints(temp_pol, pos2, ref num, ref num2, ref line_p1, ref line_p2);
-            bool flag2 = GeometryHelper.CheckInPolygon(temp_pol, pos2, 1f);
+            float? minDis = null;
+            float? vertexMinDis = null;
+            AutoLightHelper.GetPointMinDisForPolygons(temp_pol, pos2, ref minDis, ref line_p1, ref line_p2);
+            AutoLightHelper.GetPointMinDisForPoints(temp_pol, pos2, ref minDis, ref vertexMinDis, ref line_p1, ref line_p2);
+            bool inside = GeometryHelper.CheckInPolygon(temp_pol, pos2, 1f);
             // A negative result means inside. For example, 350 mm from the nearest wall inside
             // gives -350.
-            int num3 = flag2 ? -1 : 1;
-            if (num != null)
+            int sign = inside ? -1 : 1;
+            if (minDis != null)
             {
-                result = new int?(Mathf.RoundToInt(num.Value * (float)num3));
+                result = new int?(Mathf.RoundToInt(minDis.Value * (float)sign));
             }
             else
             {
@@ -896,9 +896,9 @@ public static class AutoLightHelper
     /// </summary>
     private static List<List<Vector2>> GetAutoLightPathsMM(AutoLightHelper.AutoSpotLgihtData data, NewCustomPlaneMesh mesh_last, Vector2 pos2)
     {
-        bool flag = data == null;
+        bool noData = data == null;
         List<List<Vector2>> result;
-        if (flag)
+        if (noData)
         {
             result = null;
         }
@@ -910,7 +910,7 @@ public static class AutoLightHelper
             }
             else
             {
-                List<List<Vector2>> list = new List<List<Vector2>>();
+                List<List<Vector2>> paths = new List<List<Vector2>>();
                 if (data.b_auto_pol)
                 {
                     List<Vector2> templateOuts2NoChamfer = mesh_last.GetTemplateOuts2NoChamfer();
@@ -925,10 +925,10 @@ public static class AutoLightHelper
                         float minY = GeometryHelper.GetMinY(templateOuts2NoChamfer);
                         float maxY = GeometryHelper.GetMaxY(templateOuts2NoChamfer);
                         // Multiplier on offset_dis_mm. It is always 1 here.
-                        int num = 1;
+                        int offsetFactor = 1;
                         // Centre of the outline's bounding box. The rect and circle shapes are
                         // placed around it.
-                        Vector2 point = new Vector2(maxX + minX, maxY + minY) / 2f;
+                        Vector2 center = new Vector2(maxX + minX, maxY + minY) / 2f;
                         if (data.pol_type == AutoLightHelper.AutoSpotLightPolygonType.e_rect)
                         {
                             templateOuts2NoChamfer = new List<Vector2>
@@ -940,11 +940,11 @@ public static class AutoLightHelper
                             };
                             // The bounding rectangle is offset, with a negative value shrinking it
                             // inward, and then rotated about the box centre by start_angle.
-                            list = PlaneHelper.Cli.Offset(new List<List<Vector2>>
+                            paths = PlaneHelper.Cli.Offset(new List<List<Vector2>>
                             {
                                 templateOuts2NoChamfer
-                            }, num * data.offset_dis_mm);
-                            list = GeometryHelper.RotateByAngel(list, point, (float)data.start_angle);
+                            }, offsetFactor * data.offset_dis_mm);
+                            paths = GeometryHelper.RotateByAngel(paths, center, (float)data.start_angle);
                         }
                         else
                         {
@@ -953,54 +953,54 @@ public static class AutoLightHelper
                                 // The radius is half the bounding box diagonal. For example, a
                                 // 4000×3000 box gives 2500, and the default offset of -200 makes
                                 // it 2300. Here circular_r is not used.
-                                float num2 = Vector2.Distance(new Vector2(maxX, maxY), new Vector2(minX, minY)) * 0.5f;
-                                List<Vector2> list2 = new List<Vector2>();
+                                float radius = Vector2.Distance(new Vector2(maxX, maxY), new Vector2(minX, minY)) * 0.5f;
+                                List<Vector2> circle = new List<Vector2>();
                                 // A num of 0 gives an infinite step and an empty loop. The
                                 // vertices are the lights themselves.
-                                float num3 = 360f / (float)data.num;
+                                float angleStep = 360f / (float)data.num;
                                 for (int i = 0; i < data.num; i++)
                                 {
-                                    list2.Add(point + GeometryHelper.Rotate(Vector2.right, (float)data.start_angle + (float)i * num3).normalized * (num2 + (float)(num * data.offset_dis_mm)));
+                                    circle.Add(center + GeometryHelper.Rotate(Vector2.right, (float)data.start_angle + (float)i * angleStep).normalized * (radius + (float)(offsetFactor * data.offset_dis_mm)));
                                 }
-                                list.Add(list2);
+                                paths.Add(circle);
                             }
                             else
                             {
                                 if (data.pol_type == AutoLightHelper.AutoSpotLightPolygonType.e_line)
                                 {
-                                    Vector2? vector;
-                                    Vector2? vector2;
-                                    vector = null;
-                                    vector2 = null;
-                                    int? customAutoLightDis = AutoLightHelper.GetCustomAutoLightDis(templateOuts2NoChamfer, pos2, ref vector, ref vector2);
-                                    if (customAutoLightDis != null && vector != null && vector2 != null)
+                                    Vector2? lineP1;
+                                    Vector2? lineP2;
+                                    lineP1 = null;
+                                    lineP2 = null;
+                                    int? customAutoLightDis = AutoLightHelper.GetCustomAutoLightDis(templateOuts2NoChamfer, pos2, ref lineP1, ref lineP2);
+                                    if (customAutoLightDis != null && lineP1 != null && lineP2 != null)
                                     {
                                         // The wall closest to the light is copied parallel to
                                         // itself. The perpendicular side is chosen from the turn
                                         // angle between the wall direction and the vector from
                                         // light to wall end.
-                                        Vector2 value = vector2.Value - vector.Value;
-                                        Vector2 value2 = vector2.Value - pos2;
-                                        Vector2 v = Vector2.zero;
-                                        if (GeometryHelper.AngleFromTo(value, value2) < 180f)
+                                        Vector2 lineDir = lineP2.Value - lineP1.Value;
+                                        Vector2 toLineEnd = lineP2.Value - pos2;
+                                        Vector2 normal = Vector2.zero;
+                                        if (GeometryHelper.AngleFromTo(lineDir, toLineEnd) < 180f)
                                         {
-                                            v = GeometryHelper.Rotate(value.normalized, 90f);
+                                            normal = GeometryHelper.Rotate(lineDir.normalized, 90f);
                                         }
                                         else
                                         {
-                                            v = GeometryHelper.Rotate(value.normalized, -90f);
+                                            normal = GeometryHelper.Rotate(lineDir.normalized, -90f);
                                         }
                                         // Like the other shapes, a negative offset is expected to
                                         // move the line toward the room interior.
-                                        Vector2 vector3 = vector.Value + v * (float)data.offset_dis_mm;
-                                        Vector2 vector4 = vector2.Value + v * (float)data.offset_dis_mm;
-                                        list.Add(new List<Vector2>
+                                        Vector2 offsetP1 = lineP1.Value + normal * (float)data.offset_dis_mm;
+                                        Vector2 offsetP2 = lineP2.Value + normal * (float)data.offset_dis_mm;
+                                        paths.Add(new List<Vector2>
                                         {
-                                            vector3,
-                                            vector4
+                                            offsetP1,
+                                            offsetP2
                                         });
                                         // Rotated about the midpoint of the offset line.
-                                        list = GeometryHelper.RotateByAngel(list, (vector3 + vector4) * 0.5f, (float)data.start_angle);
+                                        paths = GeometryHelper.RotateByAngel(paths, (offsetP1 + offsetP2) * 0.5f, (float)data.start_angle);
                                     }
                                 }
                             }
@@ -1010,11 +1010,11 @@ public static class AutoLightHelper
                     {
                         // Shape none offsets the real outline, which may give several paths if the
                         // offset splits it.
-                        int num4 = 1;
-                        list = PlaneHelper.Cli.Offset(new List<List<Vector2>>
+                        int offsetFactor = 1;
+                        paths = PlaneHelper.Cli.Offset(new List<List<Vector2>>
                         {
                             templateOuts2NoChamfer
-                        }, num4 * data.offset_dis_mm);
+                        }, offsetFactor * data.offset_dis_mm);
                     }
                 }
                 else
@@ -1023,48 +1023,48 @@ public static class AutoLightHelper
                     {
                         // Integer halving drops an odd millimetre. For example, a length of 501
                         // gives ±250.
-                        int num5 = data.length / 2;
-                        int num6 = data.width / 2;
-                        list.Add(new List<Vector2>
+                        int halfLength = data.length / 2;
+                        int halfWidth = data.width / 2;
+                        paths.Add(new List<Vector2>
                         {
-                            pos2 + new Vector2((float)(-(float)num5), (float)(-(float)num6)),
-                            pos2 + new Vector2((float)num5, (float)(-(float)num6)),
-                            pos2 + new Vector2((float)num5, (float)num6),
-                            pos2 + new Vector2((float)(-(float)num5), (float)num6)
+                            pos2 + new Vector2((float)(-(float)halfLength), (float)(-(float)halfWidth)),
+                            pos2 + new Vector2((float)halfLength, (float)(-(float)halfWidth)),
+                            pos2 + new Vector2((float)halfLength, (float)halfWidth),
+                            pos2 + new Vector2((float)(-(float)halfLength), (float)halfWidth)
                         });
-                        list = GeometryHelper.RotateByAngel(list, pos2, (float)data.start_angle);
+                        paths = GeometryHelper.RotateByAngel(paths, pos2, (float)data.start_angle);
                     }
                     else
                     {
                         if (data.pol_type == AutoLightHelper.AutoSpotLightPolygonType.e_circular)
                         {
-                            List<Vector2> list3 = new List<Vector2>();
-                            float num7 = 360f / (float)data.num;
+                            List<Vector2> circle = new List<Vector2>();
+                            float angleStep = 360f / (float)data.num;
                             for (int j = 0; j < data.num; j++)
                             {
-                                Vector2 vector5 = GeometryHelper.Rotate(Vector2.right, (float)data.start_angle + (float)j * num7);
-                                list3.Add(pos2 + vector5.normalized * (float)data.circular_r);
+                                Vector2 dir = GeometryHelper.Rotate(Vector2.right, (float)data.start_angle + (float)j * angleStep);
+                                circle.Add(pos2 + dir.normalized * (float)data.circular_r);
                             }
-                            list.Add(list3);
+                            paths.Add(circle);
                         }
                         else
                         {
                             if (data.pol_type == AutoLightHelper.AutoSpotLightPolygonType.e_line)
                             {
                                 // The line is centred on the light and points along start_angle.
-                                float num8 = (float)data.length * 0.5f;
-                                Vector2 item = pos2 - GeometryHelper.Rotate(Vector2.right, (float)data.start_angle) * num8;
-                                Vector2 item2 = pos2 + GeometryHelper.Rotate(Vector2.right, (float)data.start_angle) * num8;
-                                list.Add(new List<Vector2>
+                                float halfLength = (float)data.length * 0.5f;
+                                Vector2 lineStart = pos2 - GeometryHelper.Rotate(Vector2.right, (float)data.start_angle) * halfLength;
+                                Vector2 lineEnd = pos2 + GeometryHelper.Rotate(Vector2.right, (float)data.start_angle) * halfLength;
+                                paths.Add(new List<Vector2>
                             {
-                                item,
-                                item2
+                                lineStart,
+                                lineEnd
                             });
                             }
                         }
                     }
                 }
-                result = list;
+                result = paths;
             }
         }
         return result;
@@ -1093,31 +1093,31 @@ public static class AutoLightHelper
     /// </summary>
     private static void AddAutoLightPoints_MM(Vector2 p1, Vector2 p2, AutoLightHelper.AutoSpotLightDensityType t, int v, ref Dictionary<string, Vector2> dic_points)
     {
-        float num = Vector2.Distance(p1, p2);
-        Vector2 vector = p2 - p1;
+        float edgeLength = Vector2.Distance(p1, p2);
+        Vector2 edge = p2 - p1;
         if (t == AutoLightHelper.AutoSpotLightDensityType.e_by_magin)
         {
             int magin = v;
             AutoLightHelper.Check(ref magin, 100, 4000);
             // Truncates to the number of whole spacings that fit. Less than one spacing gives no
             // lights at all.
-            int num2 = (int)(num / (float)magin);
-            if (num2 == 1)
+            int spanCount = (int)(edgeLength / (float)magin);
+            if (spanCount == 1)
             {
                 AutoLightHelper.AddAutoLightPoints_MM((p1 + p2) * 0.5f, ref dic_points);
             }
             else
             {
-                if (num2 >= 2)
+                if (spanCount >= 2)
                 {
-                    // Centres a run of num2 spacings on the edge and places num2+1 lights. For
+                    // Centres a run of spanCount spacings on the edge and places spanCount+1 lights. For
                     // example, a 2500 mm edge with 800 spacing gives 3 spacings, a 2400 mm span
                     // centred, and 4 lights with 50 mm left at each end.
-                    float num3 = (float)num2 * (float)magin;
-                    Vector2 vector2 = (p1 + p2) * 0.5f;
-                    p1 = vector2 - vector.normalized * num3 * 0.5f;
-                    p2 = vector2 + vector.normalized * num3 * 0.5f;
-                    AutoLightHelper.AddAutoLightPoints_MM(p1, p2, AutoLightHelper.AutoSpotLightDensityType.e_by_num, num2 + 1, ref dic_points);
+                    float runLength = (float)spanCount * (float)magin;
+                    Vector2 mid = (p1 + p2) * 0.5f;
+                    p1 = mid - edge.normalized * runLength * 0.5f;
+                    p2 = mid + edge.normalized * runLength * 0.5f;
+                    AutoLightHelper.AddAutoLightPoints_MM(p1, p2, AutoLightHelper.AutoSpotLightDensityType.e_by_num, spanCount + 1, ref dic_points);
                 }
             }
         }
@@ -1146,10 +1146,10 @@ public static class AutoLightHelper
                         {
                             // Equal spacing that includes both ends. For example, a 3000 mm edge
                             // with 4 lights is spaced 1000 apart.
-                            float num4 = num / (float)(count - 1);
+                            float spacing = edgeLength / (float)(count - 1);
                             for (int i = 0; i < count; i++)
                             {
-                                AutoLightHelper.AddAutoLightPoints_MM(p1 + vector.normalized * num4 * (float)i, ref dic_points);
+                                AutoLightHelper.AddAutoLightPoints_MM(p1 + edge.normalized * spacing * (float)i, ref dic_points);
                             }
                         }
                     }
@@ -1208,19 +1208,19 @@ public static class AutoLightHelper
     {
         if (pol != null)
         {
-            int num = 1;
+            int skippedEdges = 1;
             if (b_close)
             {
-                num = 0;
+                skippedEdges = 0;
             }
-            for (int i = 0; i < pol.Count - num; i++)
+            for (int i = 0; i < pol.Count - skippedEdges; i++)
             {
-                Vector2 vector = pol[i];
-                Vector2 vector2 = pol[(i + 1) % pol.Count];
-                Vector2 vector3 = vector2 - vector;
-                vector += vector3.normalized * (float)data.offset_start_dis_mm;
-                vector2 -= vector3.normalized * (float)data.offset_start_dis_mm;
-                AutoLightHelper.AddAutoLightPoints_MM(data, vector, vector2, pol_index, i, ref dic_points);
+                Vector2 start = pol[i];
+                Vector2 end = pol[(i + 1) % pol.Count];
+                Vector2 edge = end - start;
+                start += edge.normalized * (float)data.offset_start_dis_mm;
+                end -= edge.normalized * (float)data.offset_start_dis_mm;
+                AutoLightHelper.AddAutoLightPoints_MM(data, start, end, pol_index, i, ref dic_points);
             }
         }
     }
@@ -1243,22 +1243,22 @@ public static class AutoLightHelper
     /// </summary>
     private static List<Vector2> GetAutoLightPoints_MM(AutoLightHelper.AutoSpotLgihtData data, List<List<Vector2>> paths_mm)
     {
-        bool flag = paths_mm == null;
+        bool noPaths = paths_mm == null;
         List<Vector2> result;
-        if (flag)
+        if (noPaths)
         {
             result = null;
         }
         else
         {
-            List<Vector2> list = new List<Vector2>();
+            List<Vector2> points = new List<Vector2>();
             if (data == null)
             {
-                result = list;
+                result = points;
             }
             else
             {
-                Dictionary<string, Vector2> dictionary = new Dictionary<string, Vector2>();
+                Dictionary<string, Vector2> pointsByKey = new Dictionary<string, Vector2>();
                 if (data.b_auto_pol)
                 {
                     switch (data.pol_type)
@@ -1266,8 +1266,8 @@ public static class AutoLightHelper
                         case AutoLightHelper.AutoSpotLightPolygonType.none:
                         case AutoLightHelper.AutoSpotLightPolygonType.e_rect:
                             {
-                                AutoLightHelper.AddAutoLightPoints_MM(data, paths_mm, true, ref dictionary);
-                                list = dictionary.Values.ToList<Vector2>();
+                                AutoLightHelper.AddAutoLightPoints_MM(data, paths_mm, true, ref pointsByKey);
+                                points = pointsByKey.Values.ToList<Vector2>();
                                 break;
                             }
                         case AutoLightHelper.AutoSpotLightPolygonType.e_circular:
@@ -1276,15 +1276,15 @@ public static class AutoLightHelper
                                 {
                                     if (paths_mm[i] != null)
                                     {
-                                        list.AddRange(paths_mm[i]);
+                                        points.AddRange(paths_mm[i]);
                                     }
                                 }
                                 break;
                             }
                         case AutoLightHelper.AutoSpotLightPolygonType.e_line:
                             {
-                                AutoLightHelper.AddAutoLightPoints_MM(data, paths_mm, false, ref dictionary);
-                                list = dictionary.Values.ToList<Vector2>();
+                                AutoLightHelper.AddAutoLightPoints_MM(data, paths_mm, false, ref pointsByKey);
+                                points = pointsByKey.Values.ToList<Vector2>();
                                 break;
                             }
                     }
@@ -1295,8 +1295,8 @@ public static class AutoLightHelper
                     {
                         case AutoLightHelper.AutoSpotLightPolygonType.e_rect:
                             {
-                                AutoLightHelper.AddAutoLightPoints_MM(data, paths_mm, true, ref dictionary);
-                                list = dictionary.Values.ToList<Vector2>();
+                                AutoLightHelper.AddAutoLightPoints_MM(data, paths_mm, true, ref pointsByKey);
+                                points = pointsByKey.Values.ToList<Vector2>();
                                 break;
                             }
                         case AutoLightHelper.AutoSpotLightPolygonType.e_circular:
@@ -1305,20 +1305,20 @@ public static class AutoLightHelper
                                 {
                                     if (paths_mm[j] != null)
                                     {
-                                        list.AddRange(paths_mm[j]);
+                                        points.AddRange(paths_mm[j]);
                                     }
                                 }
                                 break;
                             }
                         case AutoLightHelper.AutoSpotLightPolygonType.e_line:
                             {
-                                AutoLightHelper.AddAutoLightPoints_MM(data, paths_mm, false, ref dictionary);
-                                list = dictionary.Values.ToList<Vector2>();
+                                AutoLightHelper.AddAutoLightPoints_MM(data, paths_mm, false, ref pointsByKey);
+                                points = pointsByKey.Values.ToList<Vector2>();
                                 break;
                             }
                     }
                 }
-                result = list;
+                result = points;
             }
         }
         return result;
@@ -1329,22 +1329,22 @@ public static class AutoLightHelper
     /// </summary>
     public static bool AutoLight(GLDraw.IGLDrawObjChooseInfoModel target, AutoLightHelper.AutoSpotLgihtData data, NewHouseOneLayerMng mng, bool b_create)
     {
-        bool flag = target == null;
+        bool noTarget = target == null;
         bool result;
-        if (flag)
+        if (noTarget)
         {
             result = false;
         }
         else
         {
-            List<ModelGroupCtl> list = target.IGetModelList();
-            if (list == null || list.Count == 0)
+            List<ModelGroupCtl> models = target.IGetModelList();
+            if (models == null || models.Count == 0)
             {
                 result = false;
             }
             else
             {
-                ModelGroupCtl modelGroupCtl = list[0];
+                ModelGroupCtl modelGroupCtl = models[0];
                 if (modelGroupCtl == null)
                 {
                     result = false;
@@ -1363,21 +1363,21 @@ public static class AutoLightHelper
                         }
                         else
                         {
-                            List<Vector3> list2 = new List<Vector3>
+                            List<Vector3> positions = new List<Vector3>
                             {
                                 modelGroupCtl.transform.position
                             };
-                            List<Vector3> list3 = new List<Vector3>
+                            List<Vector3> rotations = new List<Vector3>
                             {
                                 Vector3.zero
                             };
-                            List<ModelGroupCtl> list4 = new List<ModelGroupCtl>();
-                            list4.AddRange(list);
-                            // The shown code relies on MatchingComponent to adjust list4 so that
+                            List<ModelGroupCtl> matched = new List<ModelGroupCtl>();
+                            matched.AddRange(models);
+                            // The shown code relies on MatchingComponent to adjust matched so that
                             // it matches the given positions and zero vectors.
-                            FCLComm.MatchingComponent(ref list4, list2, list3);
-                            list.Clear();
-                            list.AddRange(list4);
+                            FCLComm.MatchingComponent(ref matched, positions, rotations);
+                            models.Clear();
+                            models.AddRange(matched);
                             result = true;
                         }
                     }
@@ -1408,39 +1408,39 @@ public static class AutoLightHelper
                                     {
                                         // Top of the layer in mm. Each light sits below it by its
                                         // ceiling area's offset, then is converted back to metres.
-                                        float num = mng.GetLayerStartHeight() + mng.GetLayerHeight();
-                                        List<Vector3> list5 = new List<Vector3>();
+                                        float layerTop = mng.GetLayerStartHeight() + mng.GetLayerHeight();
+                                        List<Vector3> positions = new List<Vector3>();
                                         for (int i = 0; i < autoLightPoints_MM.Count; i++)
                                         {
                                             Vector2 p = autoLightPoints_MM[i];
                                             NewCustomPlaneMesh ceilingMeshByPoint = AutoLightHelper.GetCeilingMeshByPoint(mng, p);
                                             if (ceilingMeshByPoint == null)
                                             {
-                                                list5.Add((p / 1000f).Vector2ToVector3UpDown(y));
+                                                positions.Add((p / 1000f).Vector2ToVector3UpDown(y));
                                             }
                                             else
                                             {
-                                                list5.Add((p / 1000f).Vector2ToVector3UpDown((num - ceilingMeshByPoint.GetOffset()) / 1000f));
+                                                positions.Add((p / 1000f).Vector2ToVector3UpDown((layerTop - ceilingMeshByPoint.GetOffset()) / 1000f));
                                             }
                                         }
-                                        List<Vector3> list6 = new List<Vector3>();
+                                        List<Vector3> rotations = new List<Vector3>();
                                         for (int j = 0; j < autoLightPoints_MM.Count; j++)
                                         {
-                                            list6.Add(Vector3.zero);
+                                            rotations.Add(Vector3.zero);
                                         }
-                                        List<ModelGroupCtl> list7 = new List<ModelGroupCtl>();
-                                        list7.AddRange(list);
-                                        FCLComm.MatchingComponent(ref list7, list5, list6);
-                                        list.Clear();
-                                        list.AddRange(list7);
+                                        List<ModelGroupCtl> matched = new List<ModelGroupCtl>();
+                                        matched.AddRange(models);
+                                        FCLComm.MatchingComponent(ref matched, positions, rotations);
+                                        models.Clear();
+                                        models.AddRange(matched);
                                         // All placed lights share one group id taken from the
                                         // current time, so they can be treated as one set.
                                         long timeStampForDateTime = CommFun.CommFuns.GetTimeStampForDateTime(DateTime.Now);
-                                        for (int k = 0; k < list.Count; k++)
+                                        for (int k = 0; k < models.Count; k++)
                                         {
-                                            if (!(list[k] == null))
+                                            if (!(models[k] == null))
                                             {
-                                                list[k].groupID = timeStampForDateTime;
+                                                models[k].groupID = timeStampForDateTime;
                                             }
                                         }
                                     }
