@@ -1027,10 +1027,10 @@ public static class AutoLightHelper
                         int halfWidth = data.width / 2;
                         paths.Add(new List<Vector2>
                         {
-                            pos2 + new Vector2((float)(-(float)halfLength), (float)(-(float)halfWidth)),
-                            pos2 + new Vector2((float)halfLength, (float)(-(float)halfWidth)),
+                            pos2 + new Vector2(-(float)halfLength, -(float)halfWidth),
+                            pos2 + new Vector2((float)halfLength, -(float)halfWidth),
                             pos2 + new Vector2((float)halfLength, (float)halfWidth),
-                            pos2 + new Vector2((float)(-(float)halfLength), (float)halfWidth)
+                            pos2 + new Vector2(-(float)halfLength, (float)halfWidth)
                         });
                         paths = GeometryHelper.RotateByAngel(paths, pos2, (float)data.start_angle);
                     }
