@@ -759,9 +759,9 @@ public static class AutoLightHelper
             float distance = GeometryHelper.GetDistance(p1, p2, point);
             if (mind == null || (mind != null && distance <= mind.Value))
             {
-                mind = new float?(distance);
-                line_p1 = new Vector2?(p1);
-                line_p2 = new Vector2?(p2);
+                mind = distance;
+                line_p1 = p1;
+                line_p2 = p2;
             }
         }
     }
@@ -793,15 +793,15 @@ public static class AutoLightHelper
         float distance = Vector2.Distance(p1, point);
         if (dj_mind == null || (dj_mind != null && distance <= dj_mind.Value))
         {
-            dj_mind = new float?(distance);
+            dj_mind = distance;
             if (GeometryHelper.AngleFromTo(p0 - p1, point - p1) < GeometryHelper.AngleFromTo(point - p1, p2 - p1))
             {
                 distance = GeometryHelper.GetDistance(p0, p1, point);
                 if (mind == null || (mind != null && distance <= mind.Value))
                 {
-                    mind = new float?(distance);
-                    line_p1 = new Vector2?(p0);
-                    line_p2 = new Vector2?(p1);
+                    mind = distance;
+                    line_p1 = p0;
+                    line_p2 = p1;
                 }
             }
             else
@@ -809,9 +809,9 @@ public static class AutoLightHelper
                 distance = GeometryHelper.GetDistance(p1, p2, point);
                 if (mind == null || (mind != null && distance <= mind.Value))
                 {
-                    mind = new float?(distance);
-                    line_p1 = new Vector2?(p1);
-                    line_p2 = new Vector2?(p2);
+                    mind = distance;
+                    line_p1 = p1;
+                    line_p2 = p2;
                 }
             }
         }
@@ -872,12 +872,12 @@ public static class AutoLightHelper
             int sign = inside ? -1 : 1;
             if (minDis != null)
             {
-                result = new int?(Mathf.RoundToInt(minDis.Value * (float)sign));
+                result = Mathf.RoundToInt(minDis.Value * (float)sign);
             }
             else
             {
                 // With no edge found (for example, an empty outline) the distance is 0, not null.
-                result = new int?(0);
+                result = 0;
             }
         }
         return result;
