@@ -59,18 +59,18 @@ public class UIAIPrompt : MonoBehaviour
 		}
 		promptUIs = new List<(int, string, GameObject, GameObject)>();
 		uiToggles = new Dictionary<(string, string), Toggle>();
-		GetAIPrompt?.Invoke(type, isAgain, delegate(bool b, List<ResultAIImagePromptC> list)
+		GetAIPrompt?.Invoke(type, isAgain, delegate(bool success, List<ResultAIImagePromptC> prompts)
 		{
-			if (b)
+			if (success)
 			{
-				promptCs = list;
+				promptCs = prompts;
 				// A category counts as a root when its depend_id is not among the ids, even if
 				// depend_id is a nonzero value.
 				List<int> idSet = promptCs.Select((ResultAIImagePromptC x) => x.id).ToList();
-				List<ResultAIImagePromptC> promptCs2 = (from x in promptCs
+				List<ResultAIImagePromptC> rootPrompts = (from x in promptCs
 					where !idSet.Contains(x.depend_id)
 					select x).ToList();
-				InstantiateUI(promptCs2, 1);
+				InstantiateUI(rootPrompts, 1);
 				// isDone is set only on a successful fetch. On failure it keeps its previous value
 				// and nothing is built.
 				isDone = true;
@@ -86,14 +86,14 @@ public class UIAIPrompt : MonoBehaviour
 	{
 		this.toolInput = toolInput;
 		List<string> titleSet = new List<string>(title.Split(new char[1] { ',' }));
-		List<KeyValuePair<(string, string), Toggle>> list = uiToggles.ToList();
-		for (int i = 0; i < list.Count; i++)
+		List<KeyValuePair<(string, string), Toggle>> toggleEntries = uiToggles.ToList();
+		for (int i = 0; i < toggleEntries.Count; i++)
 		{
-			KeyValuePair<(string, string), Toggle> keyValuePair = list[i];
-			string item = keyValuePair.Key.Item2;
-			if (titleSet.Contains(item))
+			KeyValuePair<(string, string), Toggle> entry = toggleEntries[i];
+			string optionName = entry.Key.Item2;
+			if (titleSet.Contains(optionName))
 			{
-				keyValuePair.Value.isOn = true;
+				entry.Value.isOn = true;
 			}
 		}
 	}
@@ -115,14 +115,14 @@ public class UIAIPrompt : MonoBehaviour
 			{
 				toolInput.AddRequired(prompt.id, prompt.title);
 			}
-			UIAIPromptTitle component = UnityEngine.Object.Instantiate(titlePrefab, parent).GetComponent<UIAIPromptTitle>();
-			component.Init(prompt.title, prompt.is_required == 1);
-			component.transform.SetSiblingIndex(index);
-			((Component)component).gameObject.SetActive(true);
-			Transform obj = UnityEngine.Object.Instantiate(groupPrefab, parent);
-			ToggleGroup component2 = ((Component)obj).GetComponent<ToggleGroup>();
-			((Component)obj).transform.SetSiblingIndex(((Component)component).transform.GetSiblingIndex() + 1);
-			((Component)obj).gameObject.SetActive(true);
+			UIAIPromptTitle promptTitle = UnityEngine.Object.Instantiate(titlePrefab, parent).GetComponent<UIAIPromptTitle>();
+			promptTitle.Init(prompt.title, prompt.is_required == 1);
+			promptTitle.transform.SetSiblingIndex(index);
+			((Component)promptTitle).gameObject.SetActive(true);
+			Transform groupTransform = UnityEngine.Object.Instantiate(groupPrefab, parent);
+			ToggleGroup toggleGroup = ((Component)groupTransform).GetComponent<ToggleGroup>();
+			((Component)groupTransform).transform.SetSiblingIndex(((Component)promptTitle).transform.GetSiblingIndex() + 1);
+			((Component)groupTransform).gameObject.SetActive(true);
 			List<string> selectedSet = new List<string>();
 			if (!string.IsNullOrEmpty(prompt.default_value))
 			{
@@ -131,14 +131,14 @@ public class UIAIPrompt : MonoBehaviour
 			}
 			foreach (ResultAIImagePromptSingleC single in prompt.prompt_content)
 			{
-				UIAIPromptItem component3 = UnityEngine.Object.Instantiate(itemPrefab, obj).GetComponent<UIAIPromptItem>();
-				Toggle component4 = ((Component)component3).GetComponent<Toggle>();
-				component4.group = component2;
-				component3.OnRefreshEvent = OnRefreshEvent;
-				component3.OnAddPromptEvent = OnAddPromptEvent;
-				component3.OnDecPromptEvent = OnDecPromptEvent;
-				component3.Init(prompt.id, prompt, single, selectedSet.Contains(single.title), prompt.is_multiple == 1);
-				((Component)component3).gameObject.SetActive(true);
+				UIAIPromptItem promptItem = UnityEngine.Object.Instantiate(itemPrefab, groupTransform).GetComponent<UIAIPromptItem>();
+				Toggle toggle = ((Component)promptItem).GetComponent<Toggle>();
+				toggle.group = toggleGroup;
+				promptItem.OnRefreshEvent = OnRefreshEvent;
+				promptItem.OnAddPromptEvent = OnAddPromptEvent;
+				promptItem.OnDecPromptEvent = OnDecPromptEvent;
+				promptItem.Init(prompt.id, prompt, single, selectedSet.Contains(single.title), prompt.is_multiple == 1);
+				((Component)promptItem).gameObject.SetActive(true);
 				if (uiToggles == null)
 				{
 					uiToggles = new Dictionary<(string, string), Toggle>();
@@ -149,14 +149,14 @@ public class UIAIPrompt : MonoBehaviour
 				{
 					uiToggles.Remove((prompt.title, single.title));
 				}
-				uiToggles.Add((prompt.title, single.title), component4);
+				uiToggles.Add((prompt.title, single.title), toggle);
 			}
 			if (promptUIs == null)
 			{
 				promptUIs = new List<(int, string, GameObject, GameObject)>();
 			}
-			promptUIs.Add((prompt.depend_id, prompt.depend_value, ((Component)component).gameObject, ((Component)obj).gameObject));
-			index = ((Component)obj).transform.GetSiblingIndex() + 1;
+			promptUIs.Add((prompt.depend_id, prompt.depend_value, ((Component)promptTitle).gameObject, ((Component)groupTransform).gameObject));
+			index = ((Component)groupTransform).transform.GetSiblingIndex() + 1;
 		}
 	}
 
@@ -173,29 +173,29 @@ public class UIAIPrompt : MonoBehaviour
 		}
 		// Only categories whose depend_value equals this option's title are affected. Dependents
 		// of other options in the same category remain.
-		List<ResultAIImagePromptC> list = promptCs.FindAll((ResultAIImagePromptC x) => x.depend_id == id && x.depend_value == content.title);
-		foreach (ResultAIImagePromptC item in list)
+		List<ResultAIImagePromptC> dependents = promptCs.FindAll((ResultAIImagePromptC x) => x.depend_id == id && x.depend_value == content.title);
+		foreach (ResultAIImagePromptC item in dependents)
 		{
 			toolInput.DecRequired(item.id, item.title);
-			for (int num = promptUIs.Count - 1; num >= 0; num--)
+			for (int i = promptUIs.Count - 1; i >= 0; i--)
 			{
-				(int id, string content, GameObject title, GameObject group) tuple = promptUIs[num];
-				if (tuple.id == item.depend_id && tuple.content == item.depend_value)
+				(int id, string content, GameObject title, GameObject group) row = promptUIs[i];
+				if (row.id == item.depend_id && row.content == item.depend_value)
 				{
 					// The rows are deactivated before Destroy, which is deferred. That fires
 					// OnDisable on their chips, and each chip turns itself off, which in turn
 					// clears its selection and any deeper dependents.
-					tuple.title.gameObject.SetActive(false);
-					tuple.group.gameObject.SetActive(false);
-					UnityEngine.Object.Destroy(tuple.title.gameObject);
-					UnityEngine.Object.Destroy(tuple.group.gameObject);
-					promptUIs.RemoveAt(num);
+					row.title.gameObject.SetActive(false);
+					row.group.gameObject.SetActive(false);
+					UnityEngine.Object.Destroy(row.title.gameObject);
+					UnityEngine.Object.Destroy(row.group.gameObject);
+					promptUIs.RemoveAt(i);
 				}
 			}
 		}
 		if (isShow)
 		{
-			InstantiateUI(list, index);
+			InstantiateUI(dependents, index);
 		}
 	}
 
