@@ -118,11 +118,11 @@ public class UIAIPrompt : MonoBehaviour
 			UIAIPromptTitle promptTitle = UnityEngine.Object.Instantiate(titlePrefab, parent).GetComponent<UIAIPromptTitle>();
 			promptTitle.Init(prompt.title, prompt.is_required == 1);
 			promptTitle.transform.SetSiblingIndex(index);
-			((Component)promptTitle).gameObject.SetActive(true);
+			promptTitle.gameObject.SetActive(true);
 			Transform groupTransform = UnityEngine.Object.Instantiate(groupPrefab, parent);
-			ToggleGroup toggleGroup = ((Component)groupTransform).GetComponent<ToggleGroup>();
-			((Component)groupTransform).transform.SetSiblingIndex(((Component)promptTitle).transform.GetSiblingIndex() + 1);
-			((Component)groupTransform).gameObject.SetActive(true);
+			ToggleGroup toggleGroup = groupTransform.GetComponent<ToggleGroup>();
+			groupTransform.SetSiblingIndex(promptTitle.transform.GetSiblingIndex() + 1);
+			groupTransform.gameObject.SetActive(true);
 			List<string> selectedSet = new List<string>();
 			if (!string.IsNullOrEmpty(prompt.default_value))
 			{
@@ -132,13 +132,13 @@ public class UIAIPrompt : MonoBehaviour
 			foreach (ResultAIImagePromptSingleC single in prompt.prompt_content)
 			{
 				UIAIPromptItem promptItem = UnityEngine.Object.Instantiate(itemPrefab, groupTransform).GetComponent<UIAIPromptItem>();
-				Toggle toggle = ((Component)promptItem).GetComponent<Toggle>();
+				Toggle toggle = promptItem.GetComponent<Toggle>();
 				toggle.group = toggleGroup;
 				promptItem.OnRefreshEvent = OnRefreshEvent;
 				promptItem.OnAddPromptEvent = OnAddPromptEvent;
 				promptItem.OnDecPromptEvent = OnDecPromptEvent;
 				promptItem.Init(prompt.id, prompt, single, selectedSet.Contains(single.title), prompt.is_multiple == 1);
-				((Component)promptItem).gameObject.SetActive(true);
+				promptItem.gameObject.SetActive(true);
 				if (uiToggles == null)
 				{
 					uiToggles = new Dictionary<(string, string), Toggle>();
@@ -155,8 +155,8 @@ public class UIAIPrompt : MonoBehaviour
 			{
 				promptUIs = new List<(int, string, GameObject, GameObject)>();
 			}
-			promptUIs.Add((prompt.depend_id, prompt.depend_value, ((Component)promptTitle).gameObject, ((Component)groupTransform).gameObject));
-			index = ((Component)groupTransform).transform.GetSiblingIndex() + 1;
+			promptUIs.Add((prompt.depend_id, prompt.depend_value, promptTitle.gameObject, groupTransform.gameObject));
+			index = groupTransform.GetSiblingIndex() + 1;
 		}
 	}
 
