@@ -43,15 +43,15 @@ public class UIAIPromptItem : MonoBehaviour
 			toggle.group = null;
 		}
 		((UnityEventBase)toggle.onValueChanged).RemoveAllListeners();
-		toggle.onValueChanged.AddListener((UnityAction<bool>)delegate(bool arg0)
+		toggle.onValueChanged.AddListener((UnityAction<bool>)delegate(bool isOn)
 		{
 			// This guards against the event firing after the chip has been destroyed.
 			if (!(this == null))
 			{
 				// The index passed on is the slot right after this chip's group, where dependent
 				// categories are inserted.
-				OnRefreshEvent?.Invoke(arg0, id, content, ((Component)this).transform.parent.GetSiblingIndex() + 1);
-				if (arg0)
+				OnRefreshEvent?.Invoke(isOn, id, content, ((Component)this).transform.parent.GetSiblingIndex() + 1);
+				if (isOn)
 				{
 					OnAddPromptEvent?.Invoke(id, prompt, content);
 				}
