@@ -26,31 +26,31 @@ public class UIAIPromptItem : MonoBehaviour
 	{
 		// The chip width is the text width plus 24 of padding, with a floor of 96, and the height
 		// is fixed at 32. A text 50 wide gives 74, which is raised to 96.
-		Vector2 preferredValues = ((TMP_Text)contentTxt1).GetPreferredValues(content.title);
+		Vector2 preferredValues = contentTxt1.GetPreferredValues(content.title);
 		preferredValues += new Vector2(24f, 0f);
 		if (preferredValues.x < 96f)
 		{
 			preferredValues += new Vector2(96f - preferredValues.x, 0f);
 		}
 		preferredValues = new Vector2(preferredValues.x, 32f);
-		((Component)this).GetComponent<RectTransform>().sizeDelta = preferredValues;
-		((TMP_Text)contentTxt1).text = content.title;
-		((TMP_Text)contentTxt2).text = content.title;
+		GetComponent<RectTransform>().sizeDelta = preferredValues;
+		contentTxt1.text = content.title;
+		contentTxt2.text = content.title;
 		if (multiple)
 		{
 			// Multi-choice categories are detached from the ToggleGroup so that several options
 			// can be on at once.
 			toggle.group = null;
 		}
-		((UnityEventBase)toggle.onValueChanged).RemoveAllListeners();
-		toggle.onValueChanged.AddListener((UnityAction<bool>)delegate(bool isOn)
+		toggle.onValueChanged.RemoveAllListeners();
+		toggle.onValueChanged.AddListener(delegate(bool isOn)
 		{
 			// This guards against the event firing after the chip has been destroyed.
 			if (!(this == null))
 			{
 				// The index passed on is the slot right after this chip's group, where dependent
 				// categories are inserted.
-				OnRefreshEvent?.Invoke(isOn, id, content, ((Component)this).transform.parent.GetSiblingIndex() + 1);
+				OnRefreshEvent?.Invoke(isOn, id, content, transform.parent.GetSiblingIndex() + 1);
 				if (isOn)
 				{
 					OnAddPromptEvent?.Invoke(id, prompt, content);
