@@ -25,7 +25,7 @@ public class UIAIToolInputItem : MonoBehaviour
 
 	private void Start()
 	{
-		((UnityEvent)delBtn.onClick).AddListener((UnityAction)delegate
+		delBtn.onClick.AddListener(delegate
 		{
 			OnDeleteEvent?.Invoke(title, content);
 		});
@@ -37,14 +37,14 @@ public class UIAIToolInputItem : MonoBehaviour
 		this.content = content.title;
 		// The tag width is the text width plus 52 for the delete button, with a floor of 96, and
 		// the height is fixed at 32. A text 30 wide gives 82, which is raised to 96.
-		Vector2 preferredValues = ((TMP_Text)contentTxt).GetPreferredValues(content.title);
+		Vector2 preferredValues = contentTxt.GetPreferredValues(content.title);
 		preferredValues += new Vector2(52f, 0f);
 		if (preferredValues.x < 96f)
 		{
 			preferredValues += new Vector2(96f - preferredValues.x, 0f);
 		}
 		preferredValues = new Vector2(preferredValues.x, 32f);
-		((Component)this).GetComponent<RectTransform>().sizeDelta = preferredValues;
-		((TMP_Text)contentTxt).text = content.title;
+		GetComponent<RectTransform>().sizeDelta = preferredValues;
+		contentTxt.text = content.title;
 	}
 }
