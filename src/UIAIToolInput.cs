@@ -42,24 +42,24 @@ public class UIAIToolInput : MonoBehaviour
 	{
 		// Any resolution other than the two listed gets an empty label. Each change requeries the
 		// price before notifying listeners.
-		videoSet.OnValueChangeEvent = async delegate(string r, int d)
+		videoSet.OnValueChangeEvent = async delegate(string resolution, int duration)
 		{
-			string text = "";
-			switch (r)
+			string qualityLabel = "";
+			switch (resolution)
 			{
 			case "480p":
-				text = "高清";
+				qualityLabel = "高清";
 				break;
 			case "720p":
-				text = "超清";
+				qualityLabel = "超清";
 				break;
 			}
-			string text2 = $"{text}<color=#DCDEE9>丨</color>{d}秒";
+			string text2 = $"{qualityLabel}<color=#DCDEE9>丨</color>{duration}秒";
 			((TMP_Text)videoSetTxt).text = text2;
 			// If OnQueryPriceEvent is unset, this awaits null and throws.
 			string content = await OnQueryPriceEvent?.Invoke();
 			RefreshPrice(content);
-			OnValueChangeEvent?.Invoke(r, d);
+			OnValueChangeEvent?.Invoke(resolution, duration);
 		};
 		((UnityEvent)submitBtn.onClick).AddListener((UnityAction)FuncSubmitClick);
 		((UnityEvent)videoSetBtn.onClick).AddListener((UnityAction)delegate
@@ -75,42 +75,42 @@ public class UIAIToolInput : MonoBehaviour
 	/// </summary>
 	private void FuncSubmitClick()
 	{
-		List<int> list = new List<int>();
+		List<int> selectedIds = new List<int>();
 		if (selectedPromptDic != null)
 		{
 			foreach (var key in selectedPromptDic.Keys)
 			{
-				list.Add(key.id);
+				selectedIds.Add(key.id);
 			}
 		}
 		// requireds is null until Init, Clear or AddRequired has run, and this loop does not check
 		// for that.
 		foreach (var requird in requireds)
 		{
-			if (!list.Contains(requird.id))
+			if (!selectedIds.Contains(requird.id))
 			{
 				Manager.ManagerMessage.Get().HintInfoViewFormat(Manager.ELanguageCode.e_Code290, requird.title, 3f);
 				return;
 			}
 		}
-		string text = "";
-		string text2 = "";
+		string titles = "";
+		string contents = "";
 		if (selectedPromptDic != null)
 		{
 			foreach (var key2 in selectedPromptDic.Keys)
 			{
 				foreach (ResultAIImagePromptSingleC item in selectedPromptDic[key2])
 				{
-					if (!string.IsNullOrEmpty(text))
+					if (!string.IsNullOrEmpty(titles))
 					{
-						text += ",";
+						titles += ",";
 					}
-					text += item.title;
-					text2 += item.content;
+					titles += item.title;
+					contents += item.content;
 				}
 			}
 		}
-		result = (text, text2);
+		result = (titles, contents);
 		OnSubmitEvent?.Invoke(result);
 	}
 
@@ -156,16 +156,16 @@ public class UIAIToolInput : MonoBehaviour
 		{
 			return;
 		}
-		int num = 1;
-		foreach (KeyValuePair<(int id, ResultAIImagePromptC prompt), List<ResultAIImagePromptSingleC>> item in selectedPromptDic)
+		int childIndex = 1;
+		foreach (KeyValuePair<(int id, ResultAIImagePromptC prompt), List<ResultAIImagePromptSingleC>> entry in selectedPromptDic)
 		{
-			foreach (ResultAIImagePromptSingleC item2 in selectedPromptDic[item.Key])
+			foreach (ResultAIImagePromptSingleC single in selectedPromptDic[entry.Key])
 			{
-				UIAIToolInputItem component = ((num < inputParent.childCount) ? inputParent.GetChild(num) : UnityEngine.Object.Instantiate(inputPrefab, inputParent)).GetComponent<UIAIToolInputItem>();
-				component.OnDeleteEvent = OnDeleteEvent;
-				component.Init(item.Key.prompt, item2);
-				((Component)component).gameObject.SetActive(true);
-				num++;
+				UIAIToolInputItem inputItem = ((childIndex < inputParent.childCount) ? inputParent.GetChild(childIndex) : UnityEngine.Object.Instantiate(inputPrefab, inputParent)).GetComponent<UIAIToolInputItem>();
+				inputItem.OnDeleteEvent = OnDeleteEvent;
+				inputItem.Init(entry.Key.prompt, single);
+				((Component)inputItem).gameObject.SetActive(true);
+				childIndex++;
 			}
 		}
 	}
