@@ -55,14 +55,14 @@ public class UIAIToolInput : MonoBehaviour
 				break;
 			}
 			string text2 = $"{qualityLabel}<color=#DCDEE9>丨</color>{duration}秒";
-			((TMP_Text)videoSetTxt).text = text2;
+			videoSetTxt.text = text2;
 			// If OnQueryPriceEvent is unset, this awaits null and throws.
 			string content = await OnQueryPriceEvent?.Invoke();
 			RefreshPrice(content);
 			OnValueChangeEvent?.Invoke(resolution, duration);
 		};
-		((UnityEvent)submitBtn.onClick).AddListener((UnityAction)FuncSubmitClick);
-		((UnityEvent)videoSetBtn.onClick).AddListener((UnityAction)delegate
+		submitBtn.onClick.AddListener(FuncSubmitClick);
+		videoSetBtn.onClick.AddListener(delegate
 		{
 			videoSet.Show();
 		});
@@ -150,7 +150,7 @@ public class UIAIToolInput : MonoBehaviour
 	{
 		for (int i = 0; i < inputParent.childCount; i++)
 		{
-			((Component)inputParent.GetChild(i)).gameObject.SetActive(false);
+			inputParent.GetChild(i).gameObject.SetActive(false);
 		}
 		if (selectedPromptDic == null || selectedPromptDic.Count == 0)
 		{
@@ -164,7 +164,7 @@ public class UIAIToolInput : MonoBehaviour
 				UIAIToolInputItem inputItem = ((childIndex < inputParent.childCount) ? inputParent.GetChild(childIndex) : UnityEngine.Object.Instantiate(inputPrefab, inputParent)).GetComponent<UIAIToolInputItem>();
 				inputItem.OnDeleteEvent = OnDeleteEvent;
 				inputItem.Init(entry.Key.prompt, single);
-				((Component)inputItem).gameObject.SetActive(true);
+				inputItem.gameObject.SetActive(true);
 				childIndex++;
 			}
 		}
@@ -224,17 +224,17 @@ public class UIAIToolInput : MonoBehaviour
 	internal void Init()
 	{
 		Clear();
-		((Selectable)submitBtn).interactable = true;
+		submitBtn.interactable = true;
 	}
 
 	internal void Disable()
 	{
-		((Selectable)submitBtn).interactable = false;
+		submitBtn.interactable = false;
 	}
 
 	public void RefreshPrice(string content)
 	{
-		((TMP_Text)priceTxt).text = content;
+		priceTxt.text = content;
 	}
 
 	public (string resolution, int duration) GetVideoSetConfig()
