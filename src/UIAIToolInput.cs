@@ -54,8 +54,7 @@ public class UIAIToolInput : MonoBehaviour
 				qualityLabel = "超清";
 				break;
 			}
-			string text2 = $"{qualityLabel}<color=#DCDEE9>丨</color>{duration}秒";
-			videoSetTxt.text = text2;
+			videoSetTxt.text = $"{qualityLabel}<color=#DCDEE9>丨</color>{duration}秒";
 			// If OnQueryPriceEvent is unset, this awaits null and throws.
 			string content = await OnQueryPriceEvent?.Invoke();
 			RefreshPrice(content);
