@@ -47,13 +47,13 @@ namespace DrawObjs
         /// </summary>
         private static bool CheckRayT(Vector3 p1, Vector3 p2, Vector3 p3, Vector3 inter)
         {
-            Vector3 lhs = p1 - inter;
-            Vector3 rhs = p2 - inter;
-            Vector3 rhs2 = p3 - inter;
-            float num = GeometryHelper.Angle(lhs.normalized, rhs.normalized);
-            float num2 = GeometryHelper.Angle(rhs.normalized, rhs2.normalized);
-            float num3 = GeometryHelper.Angle(rhs2.normalized, lhs.normalized);
-            if (Mathf.Abs(num + num2 + num3 - 360f) < 1f)
+            Vector3 toP1 = p1 - inter;
+            Vector3 toP2 = p2 - inter;
+            Vector3 toP3 = p3 - inter;
+            float angle12 = GeometryHelper.Angle(toP1.normalized, toP2.normalized);
+            float angle23 = GeometryHelper.Angle(toP2.normalized, toP3.normalized);
+            float angle31 = GeometryHelper.Angle(toP3.normalized, toP1.normalized);
+            if (Mathf.Abs(angle12 + angle23 + angle31 - 360f) < 1f)
             {
                 return true;
             }
@@ -88,10 +88,10 @@ namespace DrawObjs
             bool result = false;
             for (int i = 0; i < ts.Count; i += 3)
             {
-                Vector3 vector = points_mm[ts[i]] + last_dpos_mm;
-                Vector3 vector2 = points_mm[ts[i + 1]] + last_dpos_mm;
-                Vector3 vector3 = points_mm[ts[i + 2]] + last_dpos_mm;
-                if (CheckRayT(vector, vector2, vector3, inter))
+                Vector3 a = points_mm[ts[i]] + last_dpos_mm;
+                Vector3 b = points_mm[ts[i + 1]] + last_dpos_mm;
+                Vector3 c = points_mm[ts[i + 2]] + last_dpos_mm;
+                if (CheckRayT(a, b, c, inter))
                 {
                     result = true;
                     break;
@@ -119,13 +119,13 @@ namespace DrawObjs
         /// </summary>
         private static Vector3 GetMoveDir(Vector3 cam_pos, Vector3 cam_forward, Vector3 anchor_center, float cam_forward_dis)
         {
-            float num = Vector3.Distance(anchor_center, cam_pos);
-            Vector3 rhs = anchor_center - cam_pos;
-            if (GeometryHelper.Angle(cam_forward, rhs.normalized) > 90f)
+            float anchorDistance = Vector3.Distance(anchor_center, cam_pos);
+            Vector3 toAnchor = anchor_center - cam_pos;
+            if (GeometryHelper.Angle(cam_forward, toAnchor.normalized) > 90f)
             {
                 return Vector3.zero;
             }
-            return -rhs.normalized * (num - cam_forward_dis);
+            return -toAnchor.normalized * (anchorDistance - cam_forward_dis);
         }
     }
 }
