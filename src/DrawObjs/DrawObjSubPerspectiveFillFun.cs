@@ -56,17 +56,17 @@ namespace DrawObjs
         protected static void GetFanInfo(Vector3 c, Vector3 target, Vector3 n, float angle, ref List<Vector3> points, ref List<int> ts, ref List<Vector3> pol)
         {
             // The fan is split into steps of about 2 degrees; 90 degrees gives 45 steps. angle
-            // must be at least 2 in size, or num2 is 0 and the division fails.
-            float num = 2f;
-            int num2 = Mathf.Abs((int)(angle / num));
-            float num3 = angle / (float)num2;
-            Vector3 vector = target - c;
+            // must be at least 2 in size, or stepCount is 0 and the division fails.
+            float approxStep = 2f;
+            int stepCount = Mathf.Abs((int)(angle / approxStep));
+            float stepAngle = angle / (float)stepCount;
+            Vector3 radiusDir = target - c;
             points.Add(c);
             points.Add(target);
-            for (int i = 1; i <= num2; i++)
+            for (int i = 1; i <= stepCount; i++)
             {
-                Vector3 item = c + GeometryHelper.RotateAngleAxis(vector, i * num3, n);
-                points.Add(item);
+                Vector3 point = c + GeometryHelper.RotateAngleAxis(radiusDir, i * stepAngle, n);
+                points.Add(point);
             }
             // pol shares the same list as points, so later changes to one show in the other.
             pol = points;
