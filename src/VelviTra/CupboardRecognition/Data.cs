@@ -203,18 +203,18 @@ namespace VelviTra.CupboardRecognition
             var startY = rect.y;
             var endY = rect.y + rect.height;
 
-            bool flag1, flag2;
+            bool insideX, insideY;
             if (include_on_line)
             {
-                flag1 = center.x >= startX && center.x <= endX;
-                flag2 = center.y >= startY && center.y <= endY;
+                insideX = center.x >= startX && center.x <= endX;
+                insideY = center.y >= startY && center.y <= endY;
             }
             else
             {
-                flag1 = center.x > startX + 9 && center.x < endX - 9;
-                flag2 = center.y > startY + 9 && center.y < endY - 9;
+                insideX = center.x > startX + 9 && center.x < endX - 9;
+                insideY = center.y > startY + 9 && center.y < endY - 9;
             }
-            return flag1 && flag2;
+            return insideX && insideY;
         }
 
         /// <summary>
