@@ -254,9 +254,9 @@ public class UICustomCutPlaneInfo : UICustomWallPlaneInfo
 
         checkbox_zdy_light.SetState(cb);
         Color color = Color.white;
-        int num = 0;
-        int num2 = 0;
-        if (GetPlaneLight(ref color, ref num, ref num2))
+        int intensity = 0;
+        int range = 0;
+        if (GetPlaneLight(ref color, ref intensity, ref range))
         {
             image_plane_light_logo.color = color;
             tog_plane_light_editor.gameObject.SetActive(true);
@@ -315,9 +315,9 @@ public class UICustomCutPlaneInfo : UICustomWallPlaneInfo
         checkbox_dd.SetState(cb);
 
         Color color = Color.white;
-        int num = 0;
-        int num2 = 0;
-        if (GetLDDLight(ref color, ref num, ref num2))
+        int intensity = 0;
+        int range = 0;
+        if (GetLDDLight(ref color, ref intensity, ref range))
         {
             image_L_light_logo.color = color;
             tog_L_light_editor.gameObject.SetActive(true);
@@ -596,9 +596,9 @@ public class UICustomCutPlaneInfo : UICustomWallPlaneInfo
         checkbox_gt_light.SetState(cb);
 
         Color color = Color.white;
-        int num = 0;
-        int num2 = 0;
-        if (GetEdgeBarLight(ref color, ref num, ref num2))
+        int intensity = 0;
+        int range = 0;
+        if (GetEdgeBarLight(ref color, ref intensity, ref range))
         {
             image_gt_light_logo.color = color;
             tog_gt_light_editor.gameObject.SetActive(true);
