@@ -398,11 +398,11 @@ public class UICustomCutPlaneInfo : UICustomWallPlaneInfo
             CHornyLine horneline = ai[0].FindYinJiao();
             if (horneline != null)
             {
-                YJXProfileBase test = YJXProfileBase.Get(horneline.type, horneline.par_string);
+                YJXProfileBase profile = YJXProfileBase.Get(horneline.type, horneline.par_string);
                 // X goes to the hd field and Y goes to the gd field, both rounded to whole
                 // numbers.
-                input_yinjx_hd.text = Mathf.RoundToInt(test.GetX()).ToString();
-                input_yinjx_gd.text = Mathf.RoundToInt(test.GetY()).ToString();
+                input_yinjx_hd.text = Mathf.RoundToInt(profile.GetX()).ToString();
+                input_yinjx_gd.text = Mathf.RoundToInt(profile.GetY()).ToString();
             }
         }
     }
@@ -473,9 +473,9 @@ public class UICustomCutPlaneInfo : UICustomWallPlaneInfo
             CHornyLine horneline = ai[0].FindYangJiao();
             if (horneline != null)
             {
-                YJXProfileBase test = YJXProfileBase.Get(horneline.type, horneline.par_string);
-                input_yangjx_hd.text = Mathf.RoundToInt(test.GetX()).ToString();
-                input_yangjx_gd.text = Mathf.RoundToInt(test.GetY()).ToString();
+                YJXProfileBase profile = YJXProfileBase.Get(horneline.type, horneline.par_string);
+                input_yangjx_hd.text = Mathf.RoundToInt(profile.GetX()).ToString();
+                input_yangjx_gd.text = Mathf.RoundToInt(profile.GetY()).ToString();
             }
         }
     }
@@ -545,9 +545,9 @@ public class UICustomCutPlaneInfo : UICustomWallPlaneInfo
             input_gt_kd.transform.parent.gameObject.SetActive(true);
             input_gt_gd.transform.parent.gameObject.SetActive(true);
 
-            EdgeBarProfileBase test = EdgeBarProfileBase.Get((EdgeBarProfileType)edginfo.type, edginfo.par_string);
-            input_gt_kd.text = Mathf.RoundToInt(test.GetX()).ToString();
-            input_gt_gd.text = Mathf.RoundToInt(test.GetY()).ToString();
+            EdgeBarProfileBase profile = EdgeBarProfileBase.Get((EdgeBarProfileType)edginfo.type, edginfo.par_string);
+            input_gt_kd.text = Mathf.RoundToInt(profile.GetX()).ToString();
+            input_gt_gd.text = Mathf.RoundToInt(profile.GetY()).ToString();
         }
 
         InitGTLight();
