@@ -59,13 +59,13 @@ namespace DrawObjs
 				num = 3;
 			}
 			Vector2 forward = new Vector2(1f, 0f);
-			List<Vector2> list = new List<Vector2>();
+			List<Vector2> points = new List<Vector2>();
 			for (int i = 0; i < num; i++)
 			{
-				Vector2 item = point_mm + GeometryHelper.Rotate(forward, i * 360 / num) * (float)r_mm;
-				list.Add(item);
+				Vector2 point = point_mm + GeometryHelper.Rotate(forward, i * 360 / num) * (float)r_mm;
+				points.Add(point);
 			}
-			return list;
+			return points;
 		}
 
 		/// <summary>
@@ -117,19 +117,19 @@ namespace DrawObjs
 			{
 				ts = new List<int>();
 			}
-			List<Vector2> circularList = GetCircularList(point_mm, r_mm1, num);
-			List<Vector2> circularList2 = GetCircularList(point_mm, r_mm2, num);
-			points_mm.AddRange(circularList);
-			points_mm.AddRange(circularList2);
-			for (int i = 0; i < circularList.Count; i++)
+			List<Vector2> ring1 = GetCircularList(point_mm, r_mm1, num);
+			List<Vector2> ring2 = GetCircularList(point_mm, r_mm2, num);
+			points_mm.AddRange(ring1);
+			points_mm.AddRange(ring2);
+			for (int i = 0; i < ring1.Count; i++)
 			{
 				ts.Add(i);
-				ts.Add(i + circularList.Count);
+				ts.Add(i + ring1.Count);
 				// The modulo wraps the last segment to vertex 0, which closes the ring.
-				ts.Add((i + 1) % circularList.Count);
-				ts.Add(i + circularList.Count);
-				ts.Add((i + 1) % circularList.Count);
-				ts.Add((i + 1) % circularList.Count + circularList.Count);
+				ts.Add((i + 1) % ring1.Count);
+				ts.Add(i + ring1.Count);
+				ts.Add((i + 1) % ring1.Count);
+				ts.Add((i + 1) % ring1.Count + ring1.Count);
 			}
 		}
 
@@ -155,15 +155,15 @@ namespace DrawObjs
 		/// </summary>
 		protected OrthographicFill GetAnchorFill(Vector2 p, int r_mm, int angel, int y)
 		{
-			Vector2 vector = GeometryHelper.Rotate(Vector2.right, angel);
-			Vector2 vector2 = GeometryHelper.Rotate(vector, 35f);
-			Vector2 vector3 = GeometryHelper.Rotate(vector, -35f);
-			List<Vector2> list = new List<Vector2>();
-			list.Add(p);
-			list.Add(p + vector2 * (float)r_mm);
-			list.Add(p + vector3 * (float)r_mm);
+			Vector2 dir = GeometryHelper.Rotate(Vector2.right, angel);
+			Vector2 side1 = GeometryHelper.Rotate(dir, 35f);
+			Vector2 side2 = GeometryHelper.Rotate(dir, -35f);
+			List<Vector2> points = new List<Vector2>();
+			points.Add(p);
+			points.Add(p + side1 * (float)r_mm);
+			points.Add(p + side2 * (float)r_mm);
 			List<int> triangles = new List<int> { 0, 1, 2 };
-			return new OrthographicFill(list, triangles, y);
+			return new OrthographicFill(points, triangles, y);
 		}
 
 		/// <summary>
@@ -172,16 +172,16 @@ namespace DrawObjs
 		/// </summary>
 		protected void GetAnchorDrawInfo(Vector2 p, int r_mm, int angel, ref List<Vector2> points_mm, ref List<int> ts, ref List<List<Vector2>> ls)
 		{
-			Vector2 vector = GeometryHelper.Rotate(Vector2.right, angel);
-			Vector2 vector2 = GeometryHelper.Rotate(vector, 35f);
-			Vector2 vector3 = GeometryHelper.Rotate(vector, -35f);
-			points_mm = new List<Vector2> { p, p + vector2 * (float)r_mm, p + vector3 * (float)r_mm };
+			Vector2 dir = GeometryHelper.Rotate(Vector2.right, angel);
+			Vector2 side1 = GeometryHelper.Rotate(dir, 35f);
+			Vector2 side2 = GeometryHelper.Rotate(dir, -35f);
+			points_mm = new List<Vector2> { p, p + side1 * (float)r_mm, p + side2 * (float)r_mm };
 			ts = new List<int> { 0, 1, 2 };
 			ls = new List<List<Vector2>> { new List<Vector2>
 			{
 				p,
-				p + vector2 * (float)r_mm,
-				p + vector3 * (float)r_mm,
+				p + side1 * (float)r_mm,
+				p + side2 * (float)r_mm,
 				p
 			} };
 		}
@@ -192,13 +192,13 @@ namespace DrawObjs
 		/// </summary>
 		public static OrthographicFill CreateRectFill(Vector2 p, int l, int w, int y)
 		{
-			List<Vector2> list = new List<Vector2>();
-			list.Add(p + new Vector2(-l / 2, -w / 2));
-			list.Add(p + new Vector2(-l / 2, w / 2));
-			list.Add(p + new Vector2(l / 2, w / 2));
-			list.Add(p + new Vector2(l / 2, -w / 2));
+			List<Vector2> corners = new List<Vector2>();
+			corners.Add(p + new Vector2(-l / 2, -w / 2));
+			corners.Add(p + new Vector2(-l / 2, w / 2));
+			corners.Add(p + new Vector2(l / 2, w / 2));
+			corners.Add(p + new Vector2(l / 2, -w / 2));
 			List<int> triangles = new List<int> { 0, 1, 2, 0, 2, 3 };
-			return new OrthographicFill(list, triangles, y);
+			return new OrthographicFill(corners, triangles, y);
 		}
 
 		public static OrthographicFill CreateRectFill(Vector2 p, int lw, int y)
@@ -315,26 +315,26 @@ namespace DrawObjs
 			orthographicCtrlObj.AddRay(ray);
 			orthographicCtrlObj.AddDefault(default_color, ray);
 			orthographicCtrlObj.AddDefault(default_color2, ray2);
-			int num = 4;
-			float num2 = 45f;
-			float num3 = num2 * 0.5f;
+			int lineWidth = 4;
+			float step = 45f;
+			float halfStep = step * 0.5f;
 			for (int i = 0; i < 8; i++)
 			{
-				float num4 = (float)i * num2;
-				float num5 = (float)(i + 1) * num2;
+				float startAngle = (float)i * step;
+				float endAngle = (float)(i + 1) * step;
 				// Each arc passes its own mid angle, half a step (22.5) past its start, as the
 				// fourth argument.
-				OrthographicRotateArC_SP ray3 = new OrthographicRotateArC_SP(c, num4, num5, num4 + num3, r_sp, w_sp, y);
+				OrthographicRotateArC_SP ray3 = new OrthographicRotateArC_SP(c, startAngle, endAngle, startAngle + halfStep, r_sp, w_sp, y);
 				orthographicCtrlObj.AddChoose(color_white, ray3);
 			}
-			OrthographicRotateArC_SP ray4 = new OrthographicRotateArC_SP(c, angel - num2, angel + num2, angel, r_sp, w_sp, y);
+			OrthographicRotateArC_SP ray4 = new OrthographicRotateArC_SP(c, angel - step, angel + step, angel, r_sp, w_sp, y);
 			orthographicCtrlObj.AddChoose(color_yellow, ray4);
-			OrthographicFan_SP ray5 = new OrthographicFan_SP(c, angel - num2, angel + num2, angel, r_sp, y);
+			OrthographicFan_SP ray5 = new OrthographicFan_SP(c, angel - step, angel + step, angel, r_sp, y);
 			orthographicCtrlObj.AddChoose(color_yellow2, ray5);
 			for (int j = 0; j < 8; j++)
 			{
-				float angel_r = (float)j * num2;
-				OrthographicArcLineW_SP ray6 = new OrthographicArcLineW_SP(c, angel_r, r_sp - w_sp / 2, w_sp, num, y);
+				float angel_r = (float)j * step;
+				OrthographicArcLineW_SP ray6 = new OrthographicArcLineW_SP(c, angel_r, r_sp - w_sp / 2, w_sp, lineWidth, y);
 				orthographicCtrlObj.AddChoose(color_white2, ray6);
 			}
 			ctrl_objs.Add(orthographicCtrlObj);
