@@ -23,8 +23,8 @@ namespace HouseUtils
 				action?.Invoke(false);
 				return;
 			}
-			List<NewCustomPlaneMesh> list = new List<NewCustomPlaneMesh>();
-			List<NewCustomMesh> list2 = new List<NewCustomMesh>();
+			List<NewCustomPlaneMesh> jigsawMeshes = new List<NewCustomPlaneMesh>();
+			List<NewCustomMesh> otherMeshes = new List<NewCustomMesh>();
 			for (int i = 0; i < target.Count; i++)
 			{
 				if (!(target[i] == null))
@@ -32,29 +32,29 @@ namespace HouseUtils
 					NewCustomPlaneMesh newCustomPlaneMesh = target[i] as NewCustomPlaneMesh;
 					if (newCustomPlaneMesh != null && newCustomPlaneMesh.CheckIsJigsaw())
 					{
-						list.Add(newCustomPlaneMesh);
+						jigsawMeshes.Add(newCustomPlaneMesh);
 					}
 					else
 					{
-						list2.Add(target[i]);
+						otherMeshes.Add(target[i]);
 					}
 				}
 			}
 			// Jigsaw meshes are rebuilt with Init right away so the gap texture shows; the others
 			// only get the id in slot 0 here.
-			for (int j = 0; j < list.Count; j++)
+			for (int j = 0; j < jigsawMeshes.Count; j++)
 			{
-				list[j].SetGapTextureID(compontentConfig.id);
-				list[j].Init();
+				jigsawMeshes[j].SetGapTextureID(compontentConfig.id);
+				jigsawMeshes[j].Init();
 			}
-			for (int k = 0; k < list2.Count; k++)
+			for (int k = 0; k < otherMeshes.Count; k++)
 			{
-				list2[k].SetTextureID(compontentConfig.id, 0);
+				otherMeshes[k].SetTextureID(compontentConfig.id, 0);
 			}
 			// The callback runs before the animation starts, so callers see success before the
 			// visual change plays.
 			action?.Invoke(true);
-			Ani.RunAnimation(list2, hitpos);
+			Ani.RunAnimation(otherMeshes, hitpos);
 		}
 		/// <summary>
 		/// Material path mirrors the texture split but rebuilds non-jigsaw meshes itself and plays
@@ -67,8 +67,8 @@ namespace HouseUtils
 				action?.Invoke(false);
 				return;
 			}
-			List<NewCustomPlaneMesh> list = new List<NewCustomPlaneMesh>();
-			List<NewCustomMesh> list2 = new List<NewCustomMesh>();
+			List<NewCustomPlaneMesh> jigsawMeshes = new List<NewCustomPlaneMesh>();
+			List<NewCustomMesh> otherMeshes = new List<NewCustomMesh>();
 			for (int i = 0; i < target.Count; i++)
 			{
 				if (!(target[i] == null))
@@ -76,23 +76,23 @@ namespace HouseUtils
 					NewCustomPlaneMesh newCustomPlaneMesh = target[i] as NewCustomPlaneMesh;
 					if (newCustomPlaneMesh != null && newCustomPlaneMesh.CheckIsJigsaw())
 					{
-						list.Add(newCustomPlaneMesh);
+						jigsawMeshes.Add(newCustomPlaneMesh);
 					}
 					else
 					{
-						list2.Add(target[i]);
+						otherMeshes.Add(target[i]);
 					}
 				}
 			}
-			for (int j = 0; j < list.Count; j++)
+			for (int j = 0; j < jigsawMeshes.Count; j++)
 			{
-				list[j].SetGapTextureID(compontentConfig.id);
-				list[j].Init();
+				jigsawMeshes[j].SetGapTextureID(compontentConfig.id);
+				jigsawMeshes[j].Init();
 			}
-			for (int k = 0; k < list2.Count; k++)
+			for (int k = 0; k < otherMeshes.Count; k++)
 			{
-				list2[k].SetMaterialName(compontentConfig.name, 0);
-				list2[k].Init();
+				otherMeshes[k].SetMaterialName(compontentConfig.name, 0);
+				otherMeshes[k].Init();
 			}
 			action?.Invoke(true);
 		}
@@ -234,10 +234,10 @@ namespace HouseUtils
 				float templateMaxY = mesh.GetTemplateMaxY();
 				float u_start = templateMinX;
 				float v_start = templateMinY;
-				float num = templateMaxX - templateMinX;
-				float num2 = templateMaxY - templateMinY;
-				float u_zoom = num / length;
-				float v_zoom = num2 / width;
+				float spanX = templateMaxX - templateMinX;
+				float spanY = templateMaxY - templateMinY;
+				float u_zoom = spanX / length;
+				float v_zoom = spanY / width;
 				ChangeUVInfo(mesh, u_start, v_start, u_zoom, v_zoom);
 			}
 		}
@@ -251,7 +251,7 @@ namespace HouseUtils
 			{
 				return;
 			}
-			List<ModelGroupCtl> list = new List<ModelGroupCtl>();
+			List<ModelGroupCtl> models = new List<ModelGroupCtl>();
 			for (int i = 0; i < meshs.Count; i++)
 			{
 				NewCustomPlaneMesh newCustomPlaneMesh = meshs[i];
@@ -264,7 +264,7 @@ namespace HouseUtils
 						{
 							if (item.Value != null)
 							{
-								list.AddRange(item.Value);
+								models.AddRange(item.Value);
 							}
 						}
 					}
@@ -272,7 +272,7 @@ namespace HouseUtils
 			}
 			// Zoom must be applied before the conversion below, or the saved component would hold
 			// the old state.
-			UModel.ChangeUVZoom(list);
+			UModel.ChangeUVZoom(models);
 			for (int j = 0; j < meshs.Count; j++)
 			{
 				NewCustomPlaneMesh newCustomPlaneMesh2 = meshs[j];
@@ -326,7 +326,7 @@ namespace HouseUtils
 			float width = newCustomPlaneMesh.width;
 			if (length != 0f && width != 0f)
 			{
-				List<Vector2> list = new List<Vector2>();
+				List<Vector2> allOuts = new List<Vector2>();
 				for (int i = 0; i < meshs.Count; i++)
 				{
 					if (!(meshs[i] == null))
@@ -334,20 +334,20 @@ namespace HouseUtils
 						List<Vector2> templateOuts = meshs[i].GetTemplateOuts2();
 						if (templateOuts != null)
 						{
-							list.AddRange(templateOuts);
+							allOuts.AddRange(templateOuts);
 						}
 					}
 				}
-				float minX = GeometryHelper.GetMinX(list);
-				float maxX = GeometryHelper.GetMaxX(list);
-				float minY = GeometryHelper.GetMinY(list);
-				float maxY = GeometryHelper.GetMaxY(list);
+				float minX = GeometryHelper.GetMinX(allOuts);
+				float maxX = GeometryHelper.GetMaxX(allOuts);
+				float minY = GeometryHelper.GetMinY(allOuts);
+				float maxY = GeometryHelper.GetMaxY(allOuts);
 				float u_start = minX;
 				float v_start = minY;
-				float num = maxX - minX;
-				float num2 = maxY - minY;
-				float u_zoom = num / length;
-				float v_zoom = num2 / width;
+				float spanX = maxX - minX;
+				float spanY = maxY - minY;
+				float u_zoom = spanX / length;
+				float v_zoom = spanY / width;
 				TempZoomHQB(meshs);
 				ChangeUVInfo(meshs, u_start, v_start, u_zoom, v_zoom);
 			}
@@ -362,16 +362,16 @@ namespace HouseUtils
 			{
 				return false;
 			}
-			bool flag = false;
+			bool useDefault = false;
 			if (!b_fill.HasValue)
 			{
-				flag = target.CheckIsZoom();
+				useDefault = target.CheckIsZoom();
 			}
 			else
 			{
-				flag = !b_fill.Value;
+				useDefault = !b_fill.Value;
 			}
-			if (flag)
+			if (useDefault)
 			{
 				DefaultUVInfo(target);
 			}
@@ -391,21 +391,21 @@ namespace HouseUtils
 			{
 				return false;
 			}
-			bool flag = false;
+			bool useDefault = false;
 			if (!b_fill.HasValue)
 			{
 				for (int i = 0; i < target.Count; i++)
 				{
 					if (!(target[i] == null) && target[i].CheckIsZoom())
 					{
-						flag = true;
+						useDefault = true;
 						break;
 					}
 				}
 			}
 			else
 			{
-				flag = !b_fill.Value;
+				useDefault = !b_fill.Value;
 			}
 			Dictionary<NewPlaneMeshKit, Dictionary<long, List<NewCustomPlaneMesh>>> fillUVMeshDic = GetFillUVMeshDic(target);
 			if (fillUVMeshDic == null || fillUVMeshDic.Count == 0)
@@ -422,7 +422,7 @@ namespace HouseUtils
 				{
 					if (item2.Value != null)
 					{
-						if (flag)
+						if (useDefault)
 						{
 							DefaultUVInfo(item2.Value);
 						}
