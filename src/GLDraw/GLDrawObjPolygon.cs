@@ -133,10 +133,10 @@ namespace GLDraw
             // Example: distance 10, len 2, magin 1 gives 3 whole periods. Dashes are 0–2, 3–5 and
             // 6–8, and the tail runs 9–10.
             var dashNum = distance / (len + magin);
-            var num = (int) dashNum;
+            var wholeDashes = (int) dashNum;
 
             //线
-            for (var i = 0; i < num; i++)
+            for (var i = 0; i < wholeDashes; i++)
             {
                 var pl = p1 + dir * i * (len + magin);
                 var pr = pl + dir * len;
@@ -145,7 +145,7 @@ namespace GLDraw
 
             // The tail covers the remainder shorter than one period. When p1 == p2 there are no
             // whole periods, and this is the only entry: a zero-length segment.
-            retLine.Add(new List<Vector2>() {p1 + dir * num * (len + magin), p2});
+            retLine.Add(new List<Vector2>() {p1 + dir * wholeDashes * (len + magin), p2});
             return retLine;
         }
 
@@ -348,13 +348,13 @@ namespace GLDraw
 
             //锁上的小圆
             var hole2 = new List<Vector2>();
-            var num = 15;
-            var degree = 360f / num;
+            var segments = 15;
+            var degree = 360f / segments;
             // The keyhole center sits at −0.175·sizeY from co2. Its radius is 0.105·sizeY, so for
             // size 1 that is about 0.147.
             var upPoint = co2 + new Vector2(0, sizeY * (-0.5f + (smallPerW * 2 + midPerH) * 0.5f));
             var r = smallPerW * sizeY * 0.7f;
-            for (var i = 0; i < num; i++)
+            for (var i = 0; i < segments; i++)
             {
                 var p = upPoint + GeometryHelper.Rotate(Vector2.right, (i * degree)) * r;
                 hole2.Add(p);
@@ -505,11 +505,11 @@ namespace GLDraw
 
             //锁上的小圆
             var hole2 = new List<Vector2>();
-            var num = 15;
-            var degree = 360f / num;
+            var segments = 15;
+            var degree = 360f / segments;
             var upPoint = co2 + new Vector2(0, sizeY * (-0.5f + (smallPerW * 2 + midPerH) * 0.5f));
             var r = smallPerW * sizeY * 0.7f;
-            for (var i = 0; i < num; i++)
+            for (var i = 0; i < segments; i++)
             {
                 var p = upPoint + GeometryHelper.Rotate(Vector2.right, (i * degree)) * r;
                 hole2.Add(p);
@@ -683,19 +683,19 @@ namespace GLDraw
             var dir = new Vector2(start2.x, start2.y) - co;
             dir.Normalize();
             // Maximum step in degrees between outline points.
-            var num = 3;
+            var maxStep = 3;
 
-            var num2 = angle * 1f / num;
+            var exactSteps = angle * 1f / maxStep;
 
             // Rounds angle / 3 up. Example: angle 10 gives 4 steps of 2.5° and 5 outline points.
-            var num3 = (int) num2;
-            if (num2 > num3)
+            var stepCount = (int) exactSteps;
+            if (exactSteps > stepCount)
             {
-                num3++;
+                stepCount++;
             }
 
-            var per = angle * 1.0f / num3;
-            for (var i = 0; i <= num3; i++)
+            var per = angle * 1.0f / stepCount;
+            for (var i = 0; i <= stepCount; i++)
             {
                 var outline_p = co + GeometryHelper.Rotate(dir, i * per) * r;
                 outline.Add(outline_p);
@@ -850,17 +850,17 @@ namespace GLDraw
             var dir = p2 - p1;
             dir.Normalize();
             var dashNum = distance / (len + magin);
-            var num = (int) dashNum;
+            var wholeDashes = (int) dashNum;
 
             //线
-            for (var i = 0; i < num; i++)
+            for (var i = 0; i < wholeDashes; i++)
             {
                 var pl = p1 + dir * i * (len + magin);
                 var pr = pl + dir * len;
                 retLine.Add(new List<Vector3>() {pl, pr});
             }
 
-            retLine.Add(new List<Vector3>() {p1 + dir * num * (len + magin), p2});
+            retLine.Add(new List<Vector3>() {p1 + dir * wholeDashes * (len + magin), p2});
             return retLine;
         }
 
