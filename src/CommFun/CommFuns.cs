@@ -120,7 +120,7 @@ namespace CommFun
         fileStream.Read(bytes, 0, (int)fileStream.Length);
         fileStream.Close();
         fileStream.Dispose();
-        fileStream = (FileStream) null;
+        fileStream = null;
         XmlDocument xmlDocument = new XmlDocument();
         if (!File.Exists(path))
           return 0;
@@ -137,7 +137,7 @@ namespace CommFun
       }
       catch (Exception ex)
       {
-        Debug.LogError((object) ex);
+        Debug.LogError(ex);
         return 0;
       }
     }
@@ -178,7 +178,7 @@ namespace CommFun
     {
       // The result starts as null, so an input with no matching characters returns null rather
       // than "".
-      string chzn = (string) null;
+      string chzn = null;
       for (int index = 0; index < s.Length; ++index)
       {
         if (CommFuns.IsHasCHZN(s[index].ToString()))
@@ -286,7 +286,7 @@ namespace CommFun
     public static string GetFileLoadOutPath(this string path)
     {
       // Empty input gives null, so callers should check before opening the file.
-      return string.IsNullOrEmpty(path) ? (string) null : CommFuns.GetDataPath + path;
+      return string.IsNullOrEmpty(path) ? null : CommFuns.GetDataPath + path;
     }
 
     private static string GetDataPath
@@ -456,7 +456,7 @@ namespace CommFun
         return "utf-16";
       if (buffer.Length >= 2 && buffer[0] == 0xFE && buffer[1] == 0xFF)
         return "unicodeFFFE";
-      return (string) null;
+      return null;
     }
 
     public static XmlDocument ReadXML(string strPath)
@@ -464,14 +464,14 @@ namespace CommFun
       XmlDocument xmlDoc = new XmlDocument();
       // A missing file gives null rather than an empty document.
       if (!File.Exists(strPath))
-        return (XmlDocument) null;
+        return null;
       FileStream fileStream = new FileStream(strPath, FileMode.Open, FileAccess.Read);
       fileStream.Seek(0L, SeekOrigin.Begin);
       byte[] bytes = new byte[fileStream.Length];
       fileStream.Read(bytes, 0, (int) fileStream.Length);
       fileStream.Close();
       fileStream.Dispose();
-      fileStream = (FileStream) null;
+      fileStream = null;
       xmlDoc.LoadXml(CommFuns.GetUTF8String(bytes));
       return xmlDoc;
     }
@@ -481,7 +481,7 @@ namespace CommFun
       byte[] bytes1 = CommFuns.ReadFile(strPath);
       // A missing or empty path gives null.
       if (bytes1 == null)
-        return (string) null;
+        return null;
       string @string = Encoding.UTF8.GetString(bytes1);
       return @string;
     }
@@ -498,7 +498,7 @@ namespace CommFun
       fileStream.Read(buffer, 0, (int) fileStream.Length);
       fileStream.Close();
       fileStream.Dispose();
-      fileStream = (FileStream) null;
+      fileStream = null;
       return buffer;
     }
 
@@ -524,7 +524,7 @@ namespace CommFun
       }
       catch (Exception ex)
       {
-        Debug.LogError((object) ex);
+        Debug.LogError(ex);
         return false;
       }
     }
@@ -565,7 +565,7 @@ namespace CommFun
       }
       catch (Exception ex)
       {
-        Debug.LogError((object) ex);
+        Debug.LogError(ex);
         return false;
       }
     }
@@ -582,11 +582,11 @@ namespace CommFun
     {
       if (string.IsNullOrEmpty(path))
       {
-        Debug.Log((object) "path is null ");
+        Debug.Log("path is null ");
         // An empty path counts as success so that callers can pass optional paths.
         return true;
       }
-      Debug.Log((object) ("Delete in " + path));
+      Debug.Log("Delete in " + path);
       try
       {
         string str = path.Substring(path.LastIndexOf("/") + 1);
@@ -599,46 +599,46 @@ namespace CommFun
             File.Delete(path);
         }
         else if (str == "")
-          Debug.Log((object) "文件路径为空，不能删除！");
+          Debug.Log("文件路径为空，不能删除！");
         else if (Directory.Exists(path))
           Directory.Delete(path, true);
         return true;
       }
       catch (Exception ex)
       {
-        Debug.LogError((object) ex);
+        Debug.LogError(ex);
         return false;
       }
     }
 
     public static string LoadFile(string path)
     {
-      StreamReader streamReader = (StreamReader) null;
+      StreamReader streamReader = null;
       try
       {
         streamReader = File.OpenText(path);
       }
       catch (Exception ex)
       {
-        Debug.LogError((object) ex);
-        return (string) null;
+        Debug.LogError(ex);
+        return null;
       }
       string str;
       ArrayList arrayList = new ArrayList();
       while ((str = streamReader.ReadLine()) != null)
-        arrayList.Add((object) str);
+        arrayList.Add(str);
       streamReader.Close();
       streamReader.Dispose();
       // Lines are joined with no separator, so line breaks are dropped from the result.
       string path1 = string.Join("", (string[]) arrayList.ToArray(typeof (string)));
-      Debug.Log((object) path1);
+      Debug.Log(path1);
       return path1;
     }
 
     public static string GetUTF8String(byte[] buffer)
     {
       if (buffer == null)
-        return (string) null;
+        return null;
       if (buffer.Length <= 3)
         return Encoding.UTF8.GetString(buffer);
       byte[] numArray = new byte[3]{ (byte) 239, (byte) 187, (byte) 191 };
@@ -665,7 +665,7 @@ namespace CommFun
       string str = "";
       // A missing resource makes Load return null, and reading .text from it then throws.
       str = Resources.Load<TextAsset>(path).text;
-      return string.IsNullOrEmpty(str) ? (string) null : str;
+      return string.IsNullOrEmpty(str) ? null : str;
     }
 
     public static byte[] LoadResources(string path)
@@ -678,7 +678,7 @@ namespace CommFun
       fileStream.Read(buffer, 0, (int) fileStream.Length);
       fileStream.Close();
       fileStream.Dispose();
-      fileStream = (FileStream) null;
+      fileStream = null;
       return buffer;
     }
 
@@ -692,7 +692,7 @@ namespace CommFun
       fileStream.Read(data, 0, (int) fileStream.Length);
       fileStream.Close();
       fileStream.Dispose();
-      fileStream = (FileStream) null;
+      fileStream = null;
       // The 2x2 size is replaced by LoadImage with the real image size. The bytes are re-encoded,
       // so the output is PNG whatever the input format was.
       Texture2D tex = new Texture2D(2, 2);
@@ -710,7 +710,7 @@ namespace CommFun
       fileStream.Read(data, 0, data.Length);
       fileStream.Close();
       fileStream.Dispose();
-      fileStream = (FileStream) null;
+      fileStream = null;
       Texture2D tex = new Texture2D(2, 2);
       tex.LoadImage(data);
       return tex.EncodeToJPG();
@@ -724,7 +724,7 @@ namespace CommFun
       });
       // The text after the last dot is used. For example, "c.tar.gz" gives ".gz". A name with no
       // dot yields "." plus the whole name.
-      return listForStrSpace.Count > 0 ? "." + listForStrSpace[listForStrSpace.Count - 1] : (string) null;
+      return listForStrSpace.Count > 0 ? "." + listForStrSpace[listForStrSpace.Count - 1] : null;
     }
 
     public static string GetFileNameForUrl(this string path, bool haveSuffix = true)
@@ -753,23 +753,23 @@ namespace CommFun
       {
         '.'
       });
-      return listForStrSpace2.Count > 0 ? listForStrSpace2[0] : (string) null;
+      return listForStrSpace2.Count > 0 ? listForStrSpace2[0] : null;
     }
 
     public static string GetCatalogueCoverPath(Config.Catalogue bc)
     {
-      return bc == null ? (string) null : CommFuns.GetCataloguePath(bc.cover);
+      return bc == null ? null : CommFuns.GetCataloguePath(bc.cover);
     }
 
     public static string GetCatalogueIconPath(Config.Catalogue bc)
     {
-      return bc == null ? (string) null : CommFuns.GetCataloguePath(bc.icon);
+      return bc == null ? null : CommFuns.GetCataloguePath(bc.icon);
     }
 
     public static string GetComponentThumbnailFileName(BelraDor.BasicComponent bc, bool newPath = true)
     {
       if (bc == null)
-        return (string) null;
+        return null;
       // A name that already carries the marker is stored as it is, minus the "Component/" folder
       // prefix.
       if (bc.thumbnail.Contains("_Thumbnail"))
@@ -782,14 +782,14 @@ namespace CommFun
     public static string GetComponentNorFileName(BelraDor.BasicComponent bc)
     {
       if (bc == null || string.IsNullOrEmpty(bc.normal))
-        return (string) null;
+        return null;
       return bc.normal.Contains("_Nor") ? bc.normal.Replace("Component/", "") : bc.id.ToString() + "_Nor_" + CommFuns.GetFileNameForUrl(bc.normal);
     }
 
     public static string GetComponentThumbnailPath(BelraDor.BasicComponent bc, bool newPath = true)
     {
       if (bc == null)
-        return (string) null;
+        return null;
       // A value that already carries the marker is taken to be a local relative path and returned
       // unchanged.
       if (bc.thumbnail.Contains("_Thumbnail"))
@@ -799,33 +799,33 @@ namespace CommFun
 
     public static string GetRenderPath(BelraDor.RenderTask bc)
     {
-      return bc == null ? (string) null : "Render/" + bc.id.ToString() + "/" + CommFuns.GetFileNameForUrl(bc.output_file);
+      return bc == null ? null : "Render/" + bc.id.ToString() + "/" + CommFuns.GetFileNameForUrl(bc.output_file);
     }
 
     public static string GetRenderProjectPath(BelraDor.RenderTask bc)
     {
-      return bc == null ? (string) null : "Render/" + bc.id.ToString() + "/" + CommFuns.GetFileNameForUrl(bc.project);
+      return bc == null ? null : "Render/" + bc.id.ToString() + "/" + CommFuns.GetFileNameForUrl(bc.project);
     }
 
     public static string GetRenderThumbnailPath(BelraDor.RenderTask bc)
     {
-      return bc == null ? (string) null : "Render/" + bc.id.ToString() + "/" + CommFuns.GetFileNameForUrl(bc.thumbnail);
+      return bc == null ? null : "Render/" + bc.id.ToString() + "/" + CommFuns.GetFileNameForUrl(bc.thumbnail);
     }
 
     public static string GetCdnPath(this string path)
     {
       // Only the file name is kept, and any folders or query string are dropped.
-      return string.IsNullOrEmpty(path) ? (string) null : "http://cdn.assets.example/" + CommFuns.GetFileNameForUrl(path);
+      return string.IsNullOrEmpty(path) ? null : "http://cdn.assets.example/" + CommFuns.GetFileNameForUrl(path);
     }
 
     public static string GetCataloguePath(string path)
     {
-      return string.IsNullOrEmpty(path) ? (string) null : "Catalogue/" + CommFuns.GetFileNameForUrl(path);
+      return string.IsNullOrEmpty(path) ? null : "Catalogue/" + CommFuns.GetFileNameForUrl(path);
     }
 
     public static string GetCachePath(string path)
     {
-      return string.IsNullOrEmpty(path) ? (string) null : "Cache/" + CommFuns.GetFileNameForUrl(path);
+      return string.IsNullOrEmpty(path) ? null : "Cache/" + CommFuns.GetFileNameForUrl(path);
     }
 
     public static string GetComponentFileName(BelraDor.BasicComponent bc, bool newPath = true)
@@ -842,7 +842,7 @@ namespace CommFun
     {
       // A null storage_path returns null here, while GetComponentFileName would throw on it.
       if (bc == null || bc.storage_path == null)
-        return (string) null;
+        return null;
       if (bc.storage_path.Contains("_Path"))
         return bc.storage_path;
       return newPath ? "Component/" + bc.id.ToString() + "_Path_" + CommFuns.GetFileNameForUrl(bc.storage_path) : "Component/" + bc.id.ToString() + "_Path" + CommFuns.GetFileNameSuffix(bc.storage_path);
@@ -851,7 +851,7 @@ namespace CommFun
     public static string GetConfgPath(string path)
     {
       // The path is appended to the configured folder without a separator being added.
-      return string.IsNullOrEmpty(path) ? (string) null : Config.ConfigInfo.ConfgInfoPath + path;
+      return string.IsNullOrEmpty(path) ? null : Config.ConfigInfo.ConfgInfoPath + path;
     }
 
     public static bool IsTextureForUrl(string path)
@@ -874,7 +874,7 @@ namespace CommFun
     public static string GetUrlForFileName(this string value)
     {
       if (string.IsNullOrEmpty(value))
-        return (string) null;
+        return null;
       // A bare file name is resolved against the CDN.
       if (!value.Contains("/"))
         return value = CommFuns.GetCdnPath(value);
@@ -901,7 +901,7 @@ namespace CommFun
     {
       // An empty list gives null rather than "".
       if (strList.Count == 0)
-        return (string) null;
+        return null;
       string stringForList = "";
       for (int index = 0; index < strList.Count; ++index)
       {
@@ -919,22 +919,22 @@ namespace CommFun
     /// With four fractional digits the string has 18 digits, which still fits in a long for
     /// GetLongForTimeForMS.
     /// </summary>
-    public static string GetStringForTimeForMS(DateTime? dateTime = null) => dateTime.HasValue ? string.Format("{0:yyyyMMddHHmmssffff}", (object) dateTime.Value) : string.Format("{0:yyyyMMddHHmmssffff}", CommFuns.GetNewDateTime());
+    public static string GetStringForTimeForMS(DateTime? dateTime = null) => dateTime.HasValue ? string.Format("{0:yyyyMMddHHmmssffff}", dateTime.Value) : string.Format("{0:yyyyMMddHHmmssffff}", CommFuns.GetNewDateTime());
 
-    public static string GetStringForTimeForS(DateTime? dateTime = null) => dateTime.HasValue ? string.Format("{0:yyyyMMddHHmmss}", (object) dateTime.Value) : string.Format("{0:yyyyMMddHHmmss}", CommFuns.GetNewDateTime());
+    public static string GetStringForTimeForS(DateTime? dateTime = null) => dateTime.HasValue ? string.Format("{0:yyyyMMddHHmmss}", dateTime.Value) : string.Format("{0:yyyyMMddHHmmss}", CommFuns.GetNewDateTime());
 
-    public static string GetStringForTimeForM(DateTime? dateTime = null) => dateTime.HasValue ? string.Format("{0:yyyyMMddHHmm}", (object) dateTime.Value) : string.Format("{0:yyyyMMddHHmm}", CommFuns.GetNewDateTime());
+    public static string GetStringForTimeForM(DateTime? dateTime = null) => dateTime.HasValue ? string.Format("{0:yyyyMMddHHmm}", dateTime.Value) : string.Format("{0:yyyyMMddHHmm}", CommFuns.GetNewDateTime());
 
     public static object GetNewDateTime()
     {
       try
       {
-        return (object) DateTime.Now;
+        return DateTime.Now;
       }
       catch (Exception ex)
       {
-        Debug.Log((object) ex.ToString());
-        return (object) null;
+        Debug.Log(ex.ToString());
+        return null;
       }
     }
 
@@ -953,7 +953,7 @@ namespace CommFun
       return Convert.ToInt32((dt - new DateTime(1970, 1, 1, 8, 0, 0)).TotalSeconds);
     }
 
-    public static string GetStringForTimeForDAdd_(DateTime? dateTime = null) => dateTime.HasValue ? string.Format("{0:yyyy-MM-dd}", (object) dateTime.Value) : string.Format("{0:yyyy-MM-dd}", CommFuns.GetNewDateTime());
+    public static string GetStringForTimeForDAdd_(DateTime? dateTime = null) => dateTime.HasValue ? string.Format("{0:yyyy-MM-dd}", dateTime.Value) : string.Format("{0:yyyy-MM-dd}", CommFuns.GetNewDateTime());
 
     public static DateTime GetTimeForStringForMS(string Value)
     {
@@ -985,12 +985,12 @@ namespace CommFun
       DateTime dateTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
       // Appending seven zeros turns seconds into 100-nanosecond ticks. For example, "60" becomes
       // 600000000 ticks, which is 60 seconds after the local-converted epoch.
-      return string.Format("{0:yyyy/MM/dd HH:mm:ss}", (object) dateTime.Add(new TimeSpan(long.Parse(Value + "0000000"))));
+      return string.Format("{0:yyyy/MM/dd HH:mm:ss}", dateTime.Add(new TimeSpan(long.Parse(Value + "0000000"))));
     }
 
     public static string GetStringTimeDataToFormatTime(string Value)
     {
-      return string.Format("{0:yyyy/MM/dd}", (object) CommFuns.TimeStampToDateTime(Value));
+      return string.Format("{0:yyyy/MM/dd}", CommFuns.TimeStampToDateTime(Value));
     }
 
     public static string Get_uft8(string unicodeString)
@@ -1004,7 +1004,7 @@ namespace CommFun
     {
       if (string.IsNullOrEmpty(key))
       {
-        Debug.LogError((object) "key is null!");
+        Debug.LogError("key is null!");
       }
       else
       {
@@ -1022,7 +1022,7 @@ namespace CommFun
     {
       if (string.IsNullOrEmpty(key))
       {
-        Debug.LogError((object) "key is null!");
+        Debug.LogError("key is null!");
       }
       else
       {
@@ -1033,7 +1033,7 @@ namespace CommFun
     public static string GetPlayerPrefs(string key)
     {
       // A missing key gives null, so callers can tell it apart from a stored empty string.
-      return PlayerPrefs.HasKey(key) ? PlayerPrefs.GetString(key) : (string) null;
+      return PlayerPrefs.HasKey(key) ? PlayerPrefs.GetString(key) : null;
     }
 
     public static void DeletePlayerPrefs(string key)
