@@ -213,13 +213,13 @@ namespace CommFun
         return defaultValue;
       if (string.IsNullOrEmpty(_Value))
         return defaultValue > max || min > defaultValue ? min : defaultValue;
-      int num = Mathf.RoundToInt(float.Parse(_Value));
+      int rounded = Mathf.RoundToInt(float.Parse(_Value));
       // With canBeZero, 0 is kept even when min is above 0.
-      if (num == 0 && canBeZero)
+      if (rounded == 0 && canBeZero)
         return 0;
-      if (num < min)
+      if (rounded < min)
         return min;
-      return num > max ? max : num;
+      return rounded > max ? max : rounded;
     }
 
     /// <summary>
@@ -630,9 +630,9 @@ namespace CommFun
       streamReader.Close();
       streamReader.Dispose();
       // Lines are joined with no separator, so line breaks are dropped from the result.
-      string path1 = string.Join("", (string[]) arrayList.ToArray(typeof (string)));
-      Debug.Log(path1);
-      return path1;
+      string content = string.Join("", (string[]) arrayList.ToArray(typeof (string)));
+      Debug.Log(content);
+      return content;
     }
 
     public static string GetUTF8String(byte[] buffer)
