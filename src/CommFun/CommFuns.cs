@@ -551,10 +551,10 @@ namespace CommFun
           return false;
         // Backslashes are normalised so that the folder split below works for Windows paths.
         path = path.Replace("\\", "/");
-        string str = path.Substring(path.LastIndexOf("/") + 1);
-        string path1 = path.Replace("/" + str, "");
-        if (!Directory.Exists(path1))
-          Directory.CreateDirectory(path1);
+        string fileName = path.Substring(path.LastIndexOf("/") + 1);
+        string folder = path.Replace("/" + fileName, "");
+        if (!Directory.Exists(folder))
+          Directory.CreateDirectory(folder);
         // File.Create truncates any existing file.
         using (FileStream fileStream = File.Create(path))
         {
@@ -718,42 +718,42 @@ namespace CommFun
 
     public static string GetFileNameSuffix(string path)
     {
-      List<string> listForStrSpace = CommFuns.GetListForStrSpace(CommFuns.GetFileNameForUrl(path), new char[1]
+      List<string> nameParts = CommFuns.GetListForStrSpace(CommFuns.GetFileNameForUrl(path), new char[1]
       {
         '.'
       });
       // The text after the last dot is used. For example, "c.tar.gz" gives ".gz". A name with no
       // dot yields "." plus the whole name.
-      return listForStrSpace.Count > 0 ? "." + listForStrSpace[listForStrSpace.Count - 1] : null;
+      return nameParts.Count > 0 ? "." + nameParts[nameParts.Count - 1] : null;
     }
 
     public static string GetFileNameForUrl(this string path, bool haveSuffix = true)
     {
-      string path1 = "";
+      string fileName = "";
       // The query string is removed first, so "x/y.png?v=2" gives the name "y.png".
       if (path.Contains("?"))
-        path1 = CommFuns.GetListForStrSpace(path, new char[1]
+        fileName = CommFuns.GetListForStrSpace(path, new char[1]
         {
           '?'
         })[0];
       else
-        path1 = path;
-      List<string> listForStrSpace1 = CommFuns.GetListForStrSpace(path1, new char[2]
+        fileName = path;
+      List<string> pathParts = CommFuns.GetListForStrSpace(fileName, new char[2]
       {
         '/',
         '\\'
       });
-      if (listForStrSpace1.Count > 0)
-        path1 = listForStrSpace1[listForStrSpace1.Count - 1];
+      if (pathParts.Count > 0)
+        fileName = pathParts[pathParts.Count - 1];
       // With haveSuffix false, everything from the first dot is cut. For example, "c.tar.gz" gives
       // "c".
       if (haveSuffix)
-        return path1;
-      List<string> listForStrSpace2 = CommFuns.GetListForStrSpace(path1, new char[1]
+        return fileName;
+      List<string> nameParts = CommFuns.GetListForStrSpace(fileName, new char[1]
       {
         '.'
       });
-      return listForStrSpace2.Count > 0 ? listForStrSpace2[0] : null;
+      return nameParts.Count > 0 ? nameParts[0] : null;
     }
 
     public static string GetCatalogueCoverPath(Config.Catalogue bc)
@@ -890,11 +890,11 @@ namespace CommFun
       // adjacent separators.
       if (string.IsNullOrEmpty(str))
         return new List<string>();
-      List<string> listForStrSpace = new List<string>();
+      List<string> parts = new List<string>();
       string[] strArray = str.Split(SpaceChar);
       for (int index = 0; index < strArray.Length; ++index)
-        listForStrSpace.Add(strArray[index]);
-      return listForStrSpace;
+        parts.Add(strArray[index]);
+      return parts;
     }
 
     public static string GetStringForList(List<string> strList, char SpaceChar)
