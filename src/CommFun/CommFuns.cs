@@ -540,7 +540,7 @@ namespace CommFun
 
     public static byte[] GetFileBinary(string path)
     {
-      return !File.Exists(path) ? (byte[]) null : File.ReadAllBytes(path);
+      return !File.Exists(path) ? null : File.ReadAllBytes(path);
     }
 
     public static bool SaveFile(string path, byte[] valueData)
