@@ -45,25 +45,25 @@ public class CustomCloseLineAreaMesh : CustomPlaneMesh
 		angles = new global::System.Collections.Generic.List<float>();
 		zooms = new global::System.Collections.Generic.List<float>();
 		global::UnityEngine.Vector2 right = global::UnityEngine.Vector2.right;
-		global::UnityEngine.Vector2 vector = new global::UnityEngine.Vector2((info.template_minx + info.template_maxx) * 0.5f, (info.template_miny + info.template_maxy) * 0.5f);
-		global::System.Collections.Generic.List<global::System.Collections.Generic.List<global::UnityEngine.Vector2>> lines = new global::System.Collections.Generic.List<global::System.Collections.Generic.List<global::UnityEngine.Vector2>> { new global::System.Collections.Generic.List<global::UnityEngine.Vector2> { vector, vector + right * 1000f } };
-		global::System.Collections.Generic.List<global::System.Collections.Generic.List<global::System.Collections.Generic.List<global::UnityEngine.Vector2>>> list = info.TakeZhenLie2(lines, false);
-		for (int i = 0; i < list.Count; i++)
+		global::UnityEngine.Vector2 templateCenter = new global::UnityEngine.Vector2((info.template_minx + info.template_maxx) * 0.5f, (info.template_miny + info.template_maxy) * 0.5f);
+		global::System.Collections.Generic.List<global::System.Collections.Generic.List<global::UnityEngine.Vector2>> lines = new global::System.Collections.Generic.List<global::System.Collections.Generic.List<global::UnityEngine.Vector2>> { new global::System.Collections.Generic.List<global::UnityEngine.Vector2> { templateCenter, templateCenter + right * 1000f } };
+		global::System.Collections.Generic.List<global::System.Collections.Generic.List<global::System.Collections.Generic.List<global::UnityEngine.Vector2>>> copies = info.TakeZhenLie2(lines, false);
+		for (int i = 0; i < copies.Count; i++)
 		{
 			// Any copy that does not come back as exactly one two-point segment records no offset,
 			// no turn and scale 1, so the list indices keep lining up with the TakeZhenLie2 copy
 			// indices that callers use.
-			if (list[i] != null && list[i] != null && list[i].Count == 1 && list[i][0].Count == 2)
+			if (copies[i] != null && copies[i] != null && copies[i].Count == 1 && copies[i][0].Count == 2)
 			{
-				global::UnityEngine.Vector2 vector2 = list[i][0][0];
-				global::UnityEngine.Vector2 vector3 = list[i][0][1];
-				float item = global::UnityEngine.Vector2.Distance(vector3, vector2) / 1000f;
-				global::UnityEngine.Vector2 normalized = (vector3 - vector2).normalized;
-				global::UnityEngine.Vector2 item2 = vector2 - vector;
-				float item3 = GeometryHelper.AngleFromTo(normalized, right);
-				poss.Add(item2);
-				angles.Add(item3);
-				zooms.Add(item);
+				global::UnityEngine.Vector2 segStart = copies[i][0][0];
+				global::UnityEngine.Vector2 segEnd = copies[i][0][1];
+				float copyZoom = global::UnityEngine.Vector2.Distance(segEnd, segStart) / 1000f;
+				global::UnityEngine.Vector2 normalized = (segEnd - segStart).normalized;
+				global::UnityEngine.Vector2 copyOffset = segStart - templateCenter;
+				float copyAngle = GeometryHelper.AngleFromTo(normalized, right);
+				poss.Add(copyOffset);
+				angles.Add(copyAngle);
+				zooms.Add(copyZoom);
 			}
 			else
 			{
@@ -72,7 +72,7 @@ public class CustomCloseLineAreaMesh : CustomPlaneMesh
 				zooms.Add(1f);
 			}
 		}
-		center = vector;
+		center = templateCenter;
 	}
 
 	/// <summary>
@@ -82,9 +82,9 @@ public class CustomCloseLineAreaMesh : CustomPlaneMesh
 	/// </summary>
 	private global::UnityEngine.Vector2 ToZhenLie(global::UnityEngine.Vector2 target, global::UnityEngine.Vector2 center, global::UnityEngine.Vector2 dpos, float dangle)
 	{
-		global::UnityEngine.Vector2 vector = target - center;
-		vector = GeometryHelper.Rotate(vector, 0f - dangle);
-		return center + dpos + vector;
+		global::UnityEngine.Vector2 fromCenter = target - center;
+		fromCenter = GeometryHelper.Rotate(fromCenter, 0f - dangle);
+		return center + dpos + fromCenter;
 	}
 
 	/// <summary>
@@ -121,21 +121,21 @@ public class CustomCloseLineAreaMesh : CustomPlaneMesh
 				DestroyBricks();
 				FindMaterailDefault(this, delegate
 				{
-					List<List<global::UnityEngine.Vector2>> list = last_template_outs;
-					List<List<global::UnityEngine.Vector2>> list2 = PlaneHelper.Cli.UnionEvenOdd(last_template_hole);
+					List<List<global::UnityEngine.Vector2>> templateOuts = last_template_outs;
+					List<List<global::UnityEngine.Vector2>> templateHoles = PlaneHelper.Cli.UnionEvenOdd(last_template_hole);
 					global::UnityEngine.Vector2 center = global::UnityEngine.Vector2.zero;
 					List<global::UnityEngine.Vector2> poss = null;
 					List<float> angles = null;
 					List<float> zooms = null;
 					GetZhengLieD(ref center, ref poss, ref angles, ref zooms);
-					List<List<List<global::UnityEngine.Vector2>>> list3 = info.TakeZhenLie2(list, false);
-					List<global::UnityEngine.Vector3> list4 = new List<global::UnityEngine.Vector3>();
-					List<int> list5 = new List<int>();
-					List<global::UnityEngine.Vector2> list6 = new List<global::UnityEngine.Vector2>();
-					for (int i = 0; i < list3.Count; i++)
+					List<List<List<global::UnityEngine.Vector2>>> copies = info.TakeZhenLie2(templateOuts, false);
+					List<global::UnityEngine.Vector3> mergedVs = new List<global::UnityEngine.Vector3>();
+					List<int> mergedTs = new List<int>();
+					List<global::UnityEngine.Vector2> mergedUvs = new List<global::UnityEngine.Vector2>();
+					for (int i = 0; i < copies.Count; i++)
 					{
-						List<List<global::UnityEngine.Vector2>> list7 = list3[i];
-						if (list7 == null)
+						List<List<global::UnityEngine.Vector2>> copyOuts = copies[i];
+						if (copyOuts == null)
 						{
 							continue;
 						}
@@ -156,17 +156,17 @@ public class CustomCloseLineAreaMesh : CustomPlaneMesh
 						{
 							dzoom = zooms[i];
 						}
-						global::UnityEngine.Vector2 vector = ToZhenLie(uv_zero, center, dpos, dangle);
-						List<global::UnityEngine.Vector3> list8 = new List<global::UnityEngine.Vector3>();
-						List<int> list9 = new List<int>();
-						List<global::UnityEngine.Vector2> list10 = new List<global::UnityEngine.Vector2>();
-						__InitMeshJigsawNone(planeMeshKit, off, zoomU, zoomV, roatate + dangle, vector.x, vector.y, list7, new List<List<List<global::UnityEngine.Vector2>>> { list2 }, ref list8, ref list9, ref list10);
+						global::UnityEngine.Vector2 uvStart = ToZhenLie(uv_zero, center, dpos, dangle);
+						List<global::UnityEngine.Vector3> copyVs = new List<global::UnityEngine.Vector3>();
+						List<int> copyTs = new List<int>();
+						List<global::UnityEngine.Vector2> copyUvs = new List<global::UnityEngine.Vector2>();
+						__InitMeshJigsawNone(planeMeshKit, off, zoomU, zoomV, roatate + dangle, uvStart.x, uvStart.y, copyOuts, new List<List<List<global::UnityEngine.Vector2>>> { templateHoles }, ref copyVs, ref copyTs, ref copyUvs);
 						// Each copy's triangle indices are shifted by the number of vertices
 						// already merged, so they keep pointing at that copy's own vertices.
-						int count = list4.Count;
-						list4.AddRange(list8);
-						list5.AddRange(GeometryHelper.AddNumber(list9, count));
-						list6.AddRange(list10);
+						int count = mergedVs.Count;
+						mergedVs.AddRange(copyVs);
+						mergedTs.AddRange(GeometryHelper.AddNumber(copyTs, count));
+						mergedUvs.AddRange(copyUvs);
 						Data.House.Client.CMeshModel firstHQBData = GetFirstHQBData();
 						if (!b_isrect)
 						{
@@ -189,7 +189,7 @@ public class CustomCloseLineAreaMesh : CustomPlaneMesh
 							}
 						});
 					}
-					InitMesh(list4, list5, list6);
+					InitMesh(mergedVs, mergedTs, mergedUvs);
 					OnUpdateFinish();
 				});
 			}
@@ -220,21 +220,21 @@ public class CustomCloseLineAreaMesh : CustomPlaneMesh
 			CheckCreateProducts(1);
 			DestroyModels();
 			DestroyBricks();
-			List<List<global::UnityEngine.Vector2>> list = last_template_outs;
-			List<List<global::UnityEngine.Vector2>> list2 = PlaneHelper.Cli.UnionEvenOdd(last_template_hole);
+			List<List<global::UnityEngine.Vector2>> templateOuts = last_template_outs;
+			List<List<global::UnityEngine.Vector2>> templateHoles = PlaneHelper.Cli.UnionEvenOdd(last_template_hole);
 			global::UnityEngine.Vector2 center = global::UnityEngine.Vector2.zero;
 			List<global::UnityEngine.Vector2> poss = null;
 			List<float> angles = null;
 			List<float> zooms = null;
 			GetZhengLieD(ref center, ref poss, ref angles, ref zooms);
-			List<List<List<global::UnityEngine.Vector2>>> list3 = info.TakeZhenLie2(list, false);
-			List<global::UnityEngine.Vector3> list4 = new List<global::UnityEngine.Vector3>();
-			List<int> list5 = new List<int>();
-			List<global::UnityEngine.Vector2> list6 = new List<global::UnityEngine.Vector2>();
-			for (int i = 0; i < list3.Count; i++)
+			List<List<List<global::UnityEngine.Vector2>>> copies = info.TakeZhenLie2(templateOuts, false);
+			List<global::UnityEngine.Vector3> mergedVs = new List<global::UnityEngine.Vector3>();
+			List<int> mergedTs = new List<int>();
+			List<global::UnityEngine.Vector2> mergedUvs = new List<global::UnityEngine.Vector2>();
+			for (int i = 0; i < copies.Count; i++)
 			{
-				List<List<global::UnityEngine.Vector2>> list7 = list3[i];
-				if (list7 == null)
+				List<List<global::UnityEngine.Vector2>> copyOuts = copies[i];
+				if (copyOuts == null)
 				{
 					continue;
 				}
@@ -248,18 +248,18 @@ public class CustomCloseLineAreaMesh : CustomPlaneMesh
 				{
 					dangle = angles[i];
 				}
-				global::UnityEngine.Vector2 vector = ToZhenLie(uv_zero, center, dpos, dangle);
-				List<global::UnityEngine.Vector3> list8 = new List<global::UnityEngine.Vector3>();
-				List<int> list9 = new List<int>();
-				List<global::UnityEngine.Vector2> list10 = new List<global::UnityEngine.Vector2>();
-				__InitMeshJigsawNone(planeMeshKit, off, zoomU, zoomV, roatate + dangle, vector.x, vector.y, list7, new List<List<List<global::UnityEngine.Vector2>>> { list2 }, ref list8, ref list9, ref list10);
-				int count = list4.Count;
-				list4.AddRange(list8);
-				list5.AddRange(GeometryHelper.AddNumber(list9, count));
-				list6.AddRange(list10);
+				global::UnityEngine.Vector2 uvStart = ToZhenLie(uv_zero, center, dpos, dangle);
+				List<global::UnityEngine.Vector3> copyVs = new List<global::UnityEngine.Vector3>();
+				List<int> copyTs = new List<int>();
+				List<global::UnityEngine.Vector2> copyUvs = new List<global::UnityEngine.Vector2>();
+				__InitMeshJigsawNone(planeMeshKit, off, zoomU, zoomV, roatate + dangle, uvStart.x, uvStart.y, copyOuts, new List<List<List<global::UnityEngine.Vector2>>> { templateHoles }, ref copyVs, ref copyTs, ref copyUvs);
+				int count = mergedVs.Count;
+				mergedVs.AddRange(copyVs);
+				mergedTs.AddRange(GeometryHelper.AddNumber(copyTs, count));
+				mergedUvs.AddRange(copyUvs);
 				// InitMesh runs inside the loop, so the mesh is rebuilt once per copy from the
 				// merged lists. The mesh after the last copy holds every copy.
-				InitMesh(list4, list5, list6);
+				InitMesh(mergedVs, mergedTs, mergedUvs);
 			}
 			// A render model takes the custom-light path at once. Otherwise the light material is
 			// fetched first and the light mesh is built in the callback.
@@ -311,20 +311,20 @@ public class CustomCloseLineAreaMesh : CustomPlaneMesh
 			CheckCreateGapProduct();
 			FindMaterailGap(this, delegate
 			{
-				List<List<global::UnityEngine.Vector2>> list = last_template_outs;
+				List<List<global::UnityEngine.Vector2>> templateOuts = last_template_outs;
 				global::UnityEngine.Vector2 center = global::UnityEngine.Vector2.zero;
 				List<global::UnityEngine.Vector2> poss = null;
 				List<float> angles = null;
 				List<float> zooms = null;
 				GetZhengLieD(ref center, ref poss, ref angles, ref zooms);
-				List<List<List<global::UnityEngine.Vector2>>> list2 = info.TakeZhenLie2(list, false);
+				List<List<List<global::UnityEngine.Vector2>>> copies = info.TakeZhenLie2(templateOuts, false);
 				List<List<global::UnityEngine.Vector2>> playerPoly = PlaneHelper.Cli.UnionEvenOdd(last_template_hole);
-				List<JigsawBase.JigsawInfo> list3 = new List<JigsawBase.JigsawInfo>();
+				List<JigsawBase.JigsawInfo> copyInfos = new List<JigsawBase.JigsawInfo>();
 				if (jigsaw != null)
 				{
-					for (int i = 0; i < list2.Count; i++)
+					for (int i = 0; i < copies.Count; i++)
 					{
-						if (list2[i] != null)
+						if (copies[i] != null)
 						{
 							global::UnityEngine.Vector2 dpos = global::UnityEngine.Vector2.zero;
 							float dangle = 0f;
@@ -339,15 +339,15 @@ public class CustomCloseLineAreaMesh : CustomPlaneMesh
 							global::UnityEngine.Vector2 firstPos = ToZhenLie(uv_zero, center, dpos, dangle);
 							// Here the copy angle is subtracted from the rotation, while the
 							// plain, light and model paths add it.
-							JigsawBase.JigsawInfo item = jigsaw.GetJigsawBricks(list2[i], playerPoly, firstPos, roatate - dangle);
-							list3.Add(item);
+							JigsawBase.JigsawInfo copyInfo = jigsaw.GetJigsawBricks(copies[i], playerPoly, firstPos, roatate - dangle);
+							copyInfos.Add(copyInfo);
 						}
 					}
 				}
-				InitMeshJigsawGap(list3);
+				InitMeshJigsawGap(copyInfos);
 				// The bricks are unioned only once they have been built, in the completion
 				// callback.
-				InitMeshJigsawBricks(list3, delegate(List<List<CustomPlaneBrickMesh>> lists)
+				InitMeshJigsawBricks(copyInfos, delegate(List<List<CustomPlaneBrickMesh>> lists)
 				{
 					InitMeshJigsawBricksUnio(lists);
 				});
@@ -388,21 +388,21 @@ public class CustomCloseLineAreaMesh : CustomPlaneMesh
 			CheckCreateProducts(1);
 			DestroyModels();
 			DestroyBricks();
-			List<List<global::UnityEngine.Vector2>> list = last_template_outs;
-			List<List<global::UnityEngine.Vector2>> list2 = PlaneHelper.Cli.UnionEvenOdd(last_template_hole);
+			List<List<global::UnityEngine.Vector2>> templateOuts = last_template_outs;
+			List<List<global::UnityEngine.Vector2>> templateHoles = PlaneHelper.Cli.UnionEvenOdd(last_template_hole);
 			global::UnityEngine.Vector2 center = global::UnityEngine.Vector2.zero;
 			List<global::UnityEngine.Vector2> poss = null;
 			List<float> angles = null;
 			List<float> zooms = null;
 			GetZhengLieD(ref center, ref poss, ref angles, ref zooms);
-			List<List<List<global::UnityEngine.Vector2>>> list3 = info.TakeZhenLie2(list, false);
-			List<global::UnityEngine.Vector3> list4 = new List<global::UnityEngine.Vector3>();
-			List<int> list5 = new List<int>();
-			List<global::UnityEngine.Vector2> list6 = new List<global::UnityEngine.Vector2>();
-			for (int i = 0; i < list3.Count; i++)
+			List<List<List<global::UnityEngine.Vector2>>> copies = info.TakeZhenLie2(templateOuts, false);
+			List<global::UnityEngine.Vector3> mergedVs = new List<global::UnityEngine.Vector3>();
+			List<int> mergedTs = new List<int>();
+			List<global::UnityEngine.Vector2> mergedUvs = new List<global::UnityEngine.Vector2>();
+			for (int i = 0; i < copies.Count; i++)
 			{
-				List<List<global::UnityEngine.Vector2>> list7 = list3[i];
-				if (list7 == null)
+				List<List<global::UnityEngine.Vector2>> copyOuts = copies[i];
+				if (copyOuts == null)
 				{
 					continue;
 				}
@@ -416,16 +416,16 @@ public class CustomCloseLineAreaMesh : CustomPlaneMesh
 				{
 					dangle = angles[i];
 				}
-				global::UnityEngine.Vector2 vector = ToZhenLie(uv_zero, center, dpos, dangle);
-				List<global::UnityEngine.Vector3> list8 = new List<global::UnityEngine.Vector3>();
-				List<int> list9 = new List<int>();
-				List<global::UnityEngine.Vector2> list10 = new List<global::UnityEngine.Vector2>();
-				__InitMeshJigsawNone(planeMeshKit, off, zoomU, zoomV, roatate + dangle, vector.x, vector.y, list7, new List<List<List<global::UnityEngine.Vector2>>> { list2 }, ref list8, ref list9, ref list10);
-				int count = list4.Count;
-				list4.AddRange(list8);
-				list5.AddRange(GeometryHelper.AddNumber(list9, count));
-				list6.AddRange(list10);
-				InitMesh(list4, list5, list6);
+				global::UnityEngine.Vector2 uvStart = ToZhenLie(uv_zero, center, dpos, dangle);
+				List<global::UnityEngine.Vector3> copyVs = new List<global::UnityEngine.Vector3>();
+				List<int> copyTs = new List<int>();
+				List<global::UnityEngine.Vector2> copyUvs = new List<global::UnityEngine.Vector2>();
+				__InitMeshJigsawNone(planeMeshKit, off, zoomU, zoomV, roatate + dangle, uvStart.x, uvStart.y, copyOuts, new List<List<List<global::UnityEngine.Vector2>>> { templateHoles }, ref copyVs, ref copyTs, ref copyUvs);
+				int count = mergedVs.Count;
+				mergedVs.AddRange(copyVs);
+				mergedTs.AddRange(GeometryHelper.AddNumber(copyTs, count));
+				mergedUvs.AddRange(copyUvs);
+				InitMesh(mergedVs, mergedTs, mergedUvs);
 			}
 			OnUpdateFinish();
 		});
@@ -469,36 +469,36 @@ public class CustomCloseLineAreaMesh : CustomPlaneMesh
 			}
 			else
 			{
-				ModelGroupCtl component = _obj.GetComponent<ModelGroupCtl>();
-				if (component == null)
+				ModelGroupCtl modelCtl = _obj.GetComponent<ModelGroupCtl>();
+				if (modelCtl == null)
 				{
 					callback?.Invoke(com, null);
 				}
 				else
 				{
-					global::UnityEngine.Vector3 vector = k.Vector2ToVector3(center);
-					vector += k.forward * offset;
+					global::UnityEngine.Vector3 modelPos = k.Vector2ToVector3(center);
+					modelPos += k.forward * offset;
 					// The model is turned to face against the plane's forward direction. Its Z
 					// angle then adds r quarter turns plus the copy angle.
 					global::UnityEngine.Vector3 eulerAngles = global::UnityEngine.Quaternion.LookRotation(-k.forward, k.up).eulerAngles;
-					component.transform.eulerAngles = eulerAngles;
-					component.transform.eulerAngles = new global::UnityEngine.Vector3(eulerAngles.x, eulerAngles.y, eulerAngles.z + (float)(r * 90) + angle);
+					modelCtl.transform.eulerAngles = eulerAngles;
+					modelCtl.transform.eulerAngles = new global::UnityEngine.Vector3(eulerAngles.x, eulerAngles.y, eulerAngles.z + (float)(r * 90) + angle);
 					// Placement is worked out in plane units and divided by 1000 for world space.
-					component.transform.position = vector / 1000f;
+					modelCtl.transform.position = modelPos / 1000f;
 					// On odd quarter turns, X and Y size are swapped so the model still covers the
 					// same area. The depth keeps the model's own thickness.
 					if (r % 2 == 0)
 					{
-						int num = Mathf.RoundToInt(component.zoomThick);
-						component.SetSize(new global::UnityEngine.Vector3(size_x, size_y, num), true, true);
+						int depth = Mathf.RoundToInt(modelCtl.zoomThick);
+						modelCtl.SetSize(new global::UnityEngine.Vector3(size_x, size_y, depth), true, true);
 					}
 					else
 					{
-						int num2 = Mathf.RoundToInt(component.zoomThick);
-						component.SetSize(new global::UnityEngine.Vector3(size_y, size_x, num2), true, true);
+						int depth = Mathf.RoundToInt(modelCtl.zoomThick);
+						modelCtl.SetSize(new global::UnityEngine.Vector3(size_y, size_x, depth), true, true);
 					}
-					component.transform.parent = p;
-					callback?.Invoke(com, component);
+					modelCtl.transform.parent = p;
+					callback?.Invoke(com, modelCtl);
 				}
 			}
 		}, p);
@@ -570,16 +570,16 @@ public class CustomCloseLineAreaMesh : CustomPlaneMesh
 	{
 		if (belong != null)
 		{
-			List<CustomMesh> list = new List<CustomMesh>();
+			List<CustomMesh> siblings = new List<CustomMesh>();
 			if (belong is PlaneMeshKit)
 			{
 				PlaneMeshKit planeMeshKit = belong as PlaneMeshKit;
 				if (planeMeshKit != null)
 				{
-					list.AddRange(planeMeshKit.zdys_close);
+					siblings.AddRange(planeMeshKit.zdys_close);
 				}
 			}
-			return list;
+			return siblings;
 		}
 		return base.FindBortherMesh();
 	}
