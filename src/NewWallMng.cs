@@ -392,9 +392,9 @@ public class NewWallMng : NewDataMng
             {
                 return;
             }
-            List<HelperClass.WallSubLine> list2 = belong.FindWallSubLineRepair(prve);
+            List<HelperClass.WallSubLine> list_prve = belong.FindWallSubLineRepair(prve);
             bool b_p = false;
-            InitRepairLineStartEnd(ref list, ref list2, ref b_p);
+            InitRepairLineStartEnd(ref list, ref list_prve, ref b_p);
         }
     }
 
@@ -416,11 +416,11 @@ public class NewWallMng : NewDataMng
             {
                 return;
             }
-            List<HelperClass.WallSubLine> list2 = belong.FindWallSubLineRepair(next);
+            List<HelperClass.WallSubLine> list_next = belong.FindWallSubLineRepair(next);
             bool b_p = false;
             // The argument order is swapped here. The next face's first segment is matched with
             // this face's last segment, so both calls share one routine.
-            InitRepairLineStartEnd(ref list2, ref list, ref b_p);
+            InitRepairLineStartEnd(ref list_next, ref list, ref b_p);
         }
     }
 
@@ -625,14 +625,14 @@ public class NewWallMng : NewDataMng
     {
         // The order is up, left caps, down, right caps. It follows the loop direction set up by
         // the offsets, so the segments join end to end into one closed outline.
-        List<HelperClass.WallSubLine> list = new List<HelperClass.WallSubLine>();
-        list.AddRange(lines_up_offset_repair);
-        list.AddRange(lines_leftup_offset_repair);
-        list.AddRange(lines_leftdown_offset_repair);
-        list.AddRange(lines_down_offset_repair);
-        list.AddRange(lines_rightdown_offset_repair);
-        list.AddRange(lines_rightup_offset_repair);
-        this.polygon_repair = new HelperClass.SubLineAreas(list);
+        List<HelperClass.WallSubLine> lines_all = new List<HelperClass.WallSubLine>();
+        lines_all.AddRange(lines_up_offset_repair);
+        lines_all.AddRange(lines_leftup_offset_repair);
+        lines_all.AddRange(lines_leftdown_offset_repair);
+        lines_all.AddRange(lines_down_offset_repair);
+        lines_all.AddRange(lines_rightdown_offset_repair);
+        lines_all.AddRange(lines_rightup_offset_repair);
+        this.polygon_repair = new HelperClass.SubLineAreas(lines_all);
     }
 
     /// <summary>
@@ -964,29 +964,29 @@ public class NewWallMng : NewDataMng
 
     public List<Vector2> FindBoundsRectPoints()
     {
-        List<Vector2> list = new List<Vector2>();
+        List<Vector2> corners = new List<Vector2>();
         if (polygon_repair == null)
         {
-            return list;
+            return corners;
         }
         var out_line = polygon_repair.GetLinesOut();
         if (out_line == null)
         {
-            return list;
+            return corners;
         }
         var dic = polygon_repair.FindSubLinePolygon(out_line);
         // This assumes FindSubLinePolygon returns at least one non-empty polygon. With none, Min
         // throws.
-        float minX = dic.Min(list2 => list2.Min(p => p.x));
-        float maxX = dic.Max(list2 => list2.Max(p => p.x));
-        float minY = dic.Min(list2 => list2.Min(p => p.y));
-        float maxY = dic.Max(list2 => list2.Max(p => p.y));
+        float minX = dic.Min(poly => poly.Min(p => p.x));
+        float maxX = dic.Max(poly => poly.Max(p => p.x));
+        float minY = dic.Min(poly => poly.Min(p => p.y));
+        float maxY = dic.Max(poly => poly.Max(p => p.y));
         // The corners are listed in the order bottom-left, top-left, top-right, bottom-right.
-        list.Add(new Vector2(minX, minY));
-        list.Add(new Vector2(minX, maxY));
-        list.Add(new Vector2(maxX, maxY));
-        list.Add(new Vector2(maxX, minY));
-        return list;
+        corners.Add(new Vector2(minX, minY));
+        corners.Add(new Vector2(minX, maxY));
+        corners.Add(new Vector2(maxX, maxY));
+        corners.Add(new Vector2(maxX, minY));
+        return corners;
     }
 
     public HelperClass.SubLineAreas GetPolygonAreas()
@@ -1042,16 +1042,16 @@ public class NewWallMng : NewDataMng
 
     public List<NewRoomMng> FindBelongRooms()
     {
-        List<NewRoomMng> list = new List<NewRoomMng>();
+        List<NewRoomMng> belong_rooms = new List<NewRoomMng>();
         var one_mng = GetBelong<NewHouseOneLayerMng>();
         if (one_mng == null)
         {
-            return list;
+            return belong_rooms;
         }
         var rooms = one_mng.GetRooms();
         if (rooms == null)
         {
-            return list;
+            return belong_rooms;
         }
         for (int i = 0; i < rooms.Count; i++)
         {
@@ -1081,11 +1081,11 @@ public class NewWallMng : NewDataMng
                 }
                 if (b)
                 {
-                    list.Add(room);
+                    belong_rooms.Add(room);
                 }
             }
         }
-        return list;
+        return belong_rooms;
     }
 
     public Data.Common.EnumLineType GetWallLineType()
