@@ -164,14 +164,14 @@ public class NewPlaneMeshKit : NewDataMng, IMngInit, IMngInitIE, IPointParent, I
     /// <summary>
     /// 原始点的边界
     /// </summary>
-    protected void InitBounds(List<Vector2> list2, List<Vector3> list3)
+    protected void InitBounds(List<Vector2> outs2, List<Vector3> outs3)
     {
-        template_outs2 = list2;
-        template_outs3 = list3;
-        template_minx = list2.Min(v => v.x);
-        template_maxx = list2.Max(v => v.x);
-        template_miny = list2.Min(v => v.y);
-        template_maxy = list2.Max(v => v.y);
+        template_outs2 = outs2;
+        template_outs3 = outs3;
+        template_minx = outs2.Min(v => v.x);
+        template_maxx = outs2.Max(v => v.x);
+        template_miny = outs2.Min(v => v.y);
+        template_maxy = outs2.Max(v => v.y);
     }
     /// <summary>
     /// 初始化点到空洞的换区
@@ -4200,16 +4200,16 @@ public class NewPlaneMeshKit : NewDataMng, IMngInit, IMngInitIE, IPointParent, I
     /// </summary>
     static void SortX(List<NewCustomCutLinePlaneMesh> temp, ref float all_min, ref float all_max)
     {
-        var list = new List<Vector2>();
+        var all_outs = new List<Vector2>();
         for (int i = 0; i < temp.Count; i++)
         {
             if (temp[i] != null)
             {
-                list.AddRange(temp[i].GetTemplateOuts2());
+                all_outs.AddRange(temp[i].GetTemplateOuts2());
             }
         }
-        all_min = GeometryHelper.GetMinX(list);
-        all_max = GeometryHelper.GetMaxX(list);
+        all_min = GeometryHelper.GetMinX(all_outs);
+        all_max = GeometryHelper.GetMaxX(all_outs);
 
         var dic = new Dictionary<NewCustomCutLinePlaneMesh, float>();
         for (int i = 0; i < temp.Count; i++)
@@ -4261,16 +4261,16 @@ public class NewPlaneMeshKit : NewDataMng, IMngInit, IMngInitIE, IPointParent, I
     /// </summary>
     static void SortY(List<NewCustomCutLinePlaneMesh> temp, ref float all_min, ref float all_max)
     {
-        var list = new List<Vector2>();
+        var all_outs = new List<Vector2>();
         for (int i = 0; i < temp.Count; i++)
         {
             if (temp[i] != null)
             {
-                list.AddRange(temp[i].GetTemplateOuts2());
+                all_outs.AddRange(temp[i].GetTemplateOuts2());
             }
         }
-        all_min = GeometryHelper.GetMinY(list);
-        all_max = GeometryHelper.GetMaxY(list);
+        all_min = GeometryHelper.GetMinY(all_outs);
+        all_max = GeometryHelper.GetMaxY(all_outs);
 
         var dic = new Dictionary<NewCustomCutLinePlaneMesh, float>();
         for (int i = 0; i < temp.Count; i++)
@@ -4696,15 +4696,15 @@ public class NewPlaneMeshKit : NewDataMng, IMngInit, IMngInitIE, IPointParent, I
                         // The count is the area divided by one brick's area. Example: a 600×300
                         // brick is 0.18 m², so 0.9 m² needs 5.
                         var area_mm = brick_len_mm * 0.001f * brick_wid_mm * 0.001f;
-                        var num1 = bricks[j].GetArea() / area_mm;
+                        var brick_count = bricks[j].GetArea() / area_mm;
                         if (dic_brick_use_num.ContainsKey(idx.Value))
                         {
-                            dic_brick_use_num[idx.Value].num += num1;
+                            dic_brick_use_num[idx.Value].num += brick_count;
                             dic_brick_use_num[idx.Value].unity_num += bricks[j].GetBrickNum();
                         }
                         else
                         {
-                            var p = new CustomPlaneDrawBrickInfo(Mathf.RoundToInt(bricks[j].length), Mathf.RoundToInt(bricks[j].width), num1, bricks[j].GetBrickNum());
+                            var p = new CustomPlaneDrawBrickInfo(Mathf.RoundToInt(bricks[j].length), Mathf.RoundToInt(bricks[j].width), brick_count, bricks[j].GetBrickNum());
                             dic_brick_use_num.Add(idx.Value, p);
                         }
                     }
