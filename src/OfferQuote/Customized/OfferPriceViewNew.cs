@@ -183,9 +183,9 @@ namespace OfferQuote.Customized
             // Snapshot the rows on screen before switching, so that edits made in the current view
             // are stored back into the list for that view. The isOn test picks the target list by
             // the new state; at this point isOn equals offerState.
-            List<OneCabinetCtrl> list = scrollRect.content.GetComponentsInChildren<OneCabinetCtrl>().ToList<OneCabinetCtrl>();
+            List<OneCabinetCtrl> cabinets = scrollRect.content.GetComponentsInChildren<OneCabinetCtrl>().ToList<OneCabinetCtrl>();
             List<CabinetInfo> dataList = new List<CabinetInfo>();
-            list.ForEach(delegate (OneCabinetCtrl cab)
+            cabinets.ForEach(delegate (OneCabinetCtrl cab)
             {
                 if (!chengPingDataList.Contains(cab.cabInfo))
                 {
@@ -328,8 +328,8 @@ namespace OfferQuote.Customized
             projectData.ProjectInfo.OfferState = offerState;
 
             List<CabinetInfo> cabinetsList = new List<CabinetInfo>();
-            List<OneCabinetCtrl> list = scrollRect.content.GetComponentsInChildren<OneCabinetCtrl>().ToList<OneCabinetCtrl>();
-            list.ForEach(cab =>
+            List<OneCabinetCtrl> cabinets = scrollRect.content.GetComponentsInChildren<OneCabinetCtrl>().ToList<OneCabinetCtrl>();
+            cabinets.ForEach(cab =>
             {
                 cabinetsList.Add(cab.cabInfo);
             });
@@ -370,8 +370,8 @@ namespace OfferQuote.Customized
             projectData.ProjectInfo.OfferState = offerState;
 
             List<CabinetInfo> cabinetsList = new List<CabinetInfo>();
-            List<OneCabinetCtrl> list = scrollRect.content.GetComponentsInChildren<OneCabinetCtrl>().ToList<OneCabinetCtrl>();
-            list.ForEach(cab =>
+            List<OneCabinetCtrl> cabinets = scrollRect.content.GetComponentsInChildren<OneCabinetCtrl>().ToList<OneCabinetCtrl>();
+            cabinets.ForEach(cab =>
             {
                 cabinetsList.Add(cab.cabInfo);
             });
@@ -954,10 +954,10 @@ namespace OfferQuote.Customized
 
             if (pingkaimenArry.Count > 0)
             {
-                var num4 = IDAndWightHeightGroup(pingkaimenArry);
-                for (int i = 0; i < num4.Count; i++)
+                var groups = IDAndWightHeightGroup(pingkaimenArry);
+                for (int i = 0; i < groups.Count; i++)
                 {
-                    List<ModelGroupCtl> mgcsList = num4[i];
+                    List<ModelGroupCtl> mgcsList = groups[i];
                     var first = mgcsList[0];
                     string name = GetClassInfo(first, true);
                     long beijingID = first.componentId;
@@ -1177,10 +1177,10 @@ namespace OfferQuote.Customized
             if (bekjiaArry.Count > 0)
             {
                 //划分板件数组
-                var num6 = IDAndWightHeightGroup(bekjiaArry);
-                for (int i = 0; i < num6.Count; i++)
+                var groups = IDAndWightHeightGroup(bekjiaArry);
+                for (int i = 0; i < groups.Count; i++)
                 {
-                    List<ModelGroupCtl> mgcsList = num6[i];
+                    List<ModelGroupCtl> mgcsList = groups[i];
                     int num = mgcsList.Count;
                     var first = mgcsList[0];
                     string name = GetClassInfo(first, true);
@@ -1241,10 +1241,10 @@ namespace OfferQuote.Customized
                 if (boardOytList.Count > 0)
                 {
                     //分内抽
-                    var num9 = IDAndWidthGroup(boardOytList);
-                    for (int i = 0; i < num9.Count; i++)
+                    var groups = IDAndWidthGroup(boardOytList);
+                    for (int i = 0; i < groups.Count; i++)
                     {
-                        var mgcs = num9[i];
+                        var mgcs = groups[i];
                         var first = mgcs[0];
                         int num = mgcs.Count;
                         string beijingName = GetClassInfo(first, true);
@@ -1260,10 +1260,10 @@ namespace OfferQuote.Customized
                 if (boardOut.Count > 0)
                 {
                     //分外抽
-                    var num9 = IDAndWidthGroup(boardOut);
-                    for (int i = 0; i < num9.Count; i++)
+                    var groups = IDAndWidthGroup(boardOut);
+                    for (int i = 0; i < groups.Count; i++)
                     {
-                        var mgcs = num9[i];
+                        var mgcs = groups[i];
                         var first = mgcs[0];
                         int num = mgcs.Count;
                         string beijingName = GetClassInfo(first, true);
@@ -1285,10 +1285,10 @@ namespace OfferQuote.Customized
             if (gongnengArry.Count > 0)
             {
                 //划分板件数组
-                var num0 = SizeGroup(gongnengArry);
-                for (int i = 0; i < num0.Count; i++)
+                var groups = SizeGroup(gongnengArry);
+                for (int i = 0; i < groups.Count; i++)
                 {
-                    var item = num0[i];
+                    var item = groups[i];
                     int IncreaseVetur = item.Count;
                     var first = item[0];
                     string associatedNames = GetClassInfo(first);
@@ -1618,10 +1618,10 @@ namespace OfferQuote.Customized
 
             if (gaibanArry.Count > 0)
             {
-                var num33 = IDAndWidthGroup(gaibanArry);
-                for (int i = 0; i < num33.Count; i++)
+                var groups = IDAndWidthGroup(gaibanArry);
+                for (int i = 0; i < groups.Count; i++)
                 {
-                    List<ModelGroupCtl> mgcsList = num33[i];
+                    List<ModelGroupCtl> mgcsList = groups[i];
                     int num = mgcsList.Count;
                     var first = mgcsList[0];
                     string nameDoors = first.ComponentName;
@@ -1634,11 +1634,11 @@ namespace OfferQuote.Customized
             }
             if (pingkaimenArry.Count > 0)
             {
-                var num4 = IDAndWightHeightGroup(pingkaimenArry);
+                var groups = IDAndWightHeightGroup(pingkaimenArry);
                 int numHinge = 0;
-                for (int i = 0; i < num4.Count; i++)
+                for (int i = 0; i < groups.Count; i++)
                 {
-                    List<ModelGroupCtl> mgcsList = num4[i];
+                    List<ModelGroupCtl> mgcsList = groups[i];
                     int num = mgcsList.Count;
                     var first = mgcsList[0];
                     string conment = GetClassInfo(first, true);
@@ -1776,10 +1776,10 @@ namespace OfferQuote.Customized
             if (bekjiaArry.Count > 0)
             {
                 //划分板件数组
-                var num6 = IDAndWidthGroup(bekjiaArry);
-                for (int i = 0; i < num6.Count; i++)
+                var groups = IDAndWidthGroup(bekjiaArry);
+                for (int i = 0; i < groups.Count; i++)
                 {
-                    List<ModelGroupCtl> mgcsList = num6[i];
+                    List<ModelGroupCtl> mgcsList = groups[i];
                     int num = mgcsList.Count;
                     var first = mgcsList[0];
                     string conment = GetClassInfo(first, true);
@@ -1838,10 +1838,10 @@ namespace OfferQuote.Customized
                 if (boardOytList.Count > 0)
                 {
                     //分内抽
-                    var num9 = IDAndWidthGroup(boardOytList);
-                    for (int i = 0; i < num9.Count; i++)
+                    var groups = IDAndWidthGroup(boardOytList);
+                    for (int i = 0; i < groups.Count; i++)
                     {
-                        var mgcs = num9[i];
+                        var mgcs = groups[i];
                         var first = mgcs[0];
                         int num = mgcs.Count;
                         string beijingName = GetClassInfo(first, true);
@@ -1855,10 +1855,10 @@ namespace OfferQuote.Customized
                 if (boardOut.Count > 0)
                 {
                     //分外抽
-                    var num9 = IDAndWidthGroup(boardOut);
-                    for (int i = 0; i < num9.Count; i++)
+                    var groups = IDAndWidthGroup(boardOut);
+                    for (int i = 0; i < groups.Count; i++)
                     {
-                        var mgcs = num9[i];
+                        var mgcs = groups[i];
                         var first = mgcs[0];
                         int num = mgcs.Count;
                         string beijingName = GetClassInfo(first, true);
@@ -1879,10 +1879,10 @@ namespace OfferQuote.Customized
             if (gongnengArry.Count > 0)
             {
                 //划分板件数组
-                var num0 = SizeGroup(gongnengArry);
-                for (int i = 0; i < num0.Count; i++)
+                var groups = SizeGroup(gongnengArry);
+                for (int i = 0; i < groups.Count; i++)
                 {
-                    var item = num0[i];
+                    var item = groups[i];
                     int num = item.Count;
                     var first = item[0];
                     string conment = GetClassInfo(first, true);
@@ -2185,11 +2185,11 @@ namespace OfferQuote.Customized
                     // sorted. The smallest is taken as thickness, the middle as height and the
                     // largest as width. Example: 18, 550 and 2000 give 0.55 × 2.0 = 1.1 m² per
                     // piece, with thickness "18".
-                    List<int> list = new List<int>() { mam.zoomHigh, mam.zoomThick, mam.zoomWidth };
-                    list = list.OrderBy(o => o).ToList();
-                    float high = list[1] / 1000f;
-                    float width = list[2] / 1000f;
-                    int thickness = list[0];
+                    List<int> sizes = new List<int>() { mam.zoomHigh, mam.zoomThick, mam.zoomWidth };
+                    sizes = sizes.OrderBy(o => o).ToList();
+                    float high = sizes[1] / 1000f;
+                    float width = sizes[2] / 1000f;
+                    int thickness = sizes[0];
                     float areas = high * width * incidence;
                     string name = $"异形板件{i + 1}";
                     // Note that width and high are passed here in the opposite order from the
