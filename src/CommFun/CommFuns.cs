@@ -532,10 +532,6 @@ namespace CommFun
     public static void SaveUserXML(string strPath, XmlDocument xmlDoc, byte[] byteKey)
     {
       CommFuns.SaveXmlDocToEncrypt(xmlDoc, strPath, byteKey);
-      byte[] bytes = Encoding.Default.GetBytes(xmlDoc.InnerXml);
-      FileStream fileStream = new FileStream(strPath, FileMode.Create, FileAccess.Write);
-      fileStream.Write(bytes, 0, bytes.Length);
-      fileStream.Close();
     }
 
     public static byte[] GetFileBinary(string path)
