@@ -167,6 +167,7 @@ public class CalculatorView : UIBase
             inputText.text = result.ToString() + "+";
             successive = true;
             pressedResult = false;
+            isPressedOperator = true;
         }
         else
         {
@@ -196,6 +197,7 @@ public class CalculatorView : UIBase
             inputText.text = this.result.ToString() + "-";
             successive = true;
             pressedResult = false;
+            isPressedOperator = true;
         }
         else
         {
@@ -226,6 +228,7 @@ public class CalculatorView : UIBase
             inputText.text = this.result.ToString() + "×";
             successive = true;
             pressedResult = false;
+            isPressedOperator = true;
         }
         else
         {
@@ -255,6 +258,7 @@ public class CalculatorView : UIBase
             inputText.text = this.result.ToString() + "÷";
             successive = true;
             pressedResult = false;
+            isPressedOperator = true;
         }
         else
         {

@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static CalculateButtonValue;
 
 public class UiComponentsTests
 {
@@ -111,5 +112,22 @@ public class UiComponentsTests
         Assert.All(first, t => Assert.True(t == null));
         Assert.Equal(new[] { "modern", "classic" }, row.tagSelects.Select(t => t.tagName.text));
         Assert.Equal(2, root.GetComponentsInChildren<TagSelectItem>().Length);
+    }
+
+    // The keypad calculator goes on from a result: after "=", a second operator in a row is
+    // ignored, as after a number.
+    [Fact]
+    public void CalculatorGoesOnFromTheResult()
+    {
+        var root = new GameObject("view", typeof(RectTransform));
+        var view = root.AddComponent<CalculatorView>();
+        view.baseImage = Child<Image>(root, "mask");
+        view.inputText = Child<Text>(root, "input");
+        view.resultText = Child<Text>(root, "result");
+        view.Init(_ => { });
+        void Keys(params CalculateButtonValue[] keys) { foreach (var key in keys) view.MakeSureOperation(key); }
+
+        Keys(num_2, add, num_3, result, add, mul, num_4, result);
+        Assert.Equal("=9", view.resultText.text);
     }
 }
