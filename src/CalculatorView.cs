@@ -348,7 +348,8 @@ public class CalculatorView : UIBase
         for (var i = 0; i < chars.Length; i++)  //字符串循环
         {
             string item = chars[i].ToString();  //当前字符
-            if (valueRe.IsMatch(item.ToString())) //当前c属于数字
+            // A minus at the very start is the sign of a negative result carried on after "=".
+            if (valueRe.IsMatch(item.ToString()) || (i == 0 && item == "-")) //当前c属于数字
             {
                 s += item;
             }

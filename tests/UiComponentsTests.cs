@@ -115,7 +115,7 @@ public class UiComponentsTests
     }
 
     // The keypad calculator goes on from a result: after "=", a second operator in a row is
-    // ignored, as after a number.
+    // ignored, as after a number, and a negative result keeps its sign.
     [Fact]
     public void CalculatorGoesOnFromTheResult()
     {
@@ -129,5 +129,7 @@ public class UiComponentsTests
 
         Keys(num_2, add, num_3, result, add, mul, num_4, result);
         Assert.Equal("=9", view.resultText.text);
+        Keys(sub, num_1, num_2, result, add, num_4, result);
+        Assert.Equal("=1", view.resultText.text);
     }
 }
