@@ -334,7 +334,7 @@ public class DateSelectView : UIBase {
         ListItem7 nameText = (mLoopListViewYear.GetShownItemByIndex(0).GetComponent<ListItem7>());
         if (mCurSelectedMonth == 2)
         {
-            int itemIndex = mLoopListViewDay.GetShownItemByIndex(0).GetComponent<ListItem7>().Value - 1;
+            int itemIndex = mLoopListViewDay.GetShownItemByIndex(1).GetComponent<ListItem7>().Value - 2;
             mLoopListViewDay.RefreshAllShownItemWithFirstIndex(itemIndex);
             mCurSelectedDay = mLoopListViewDay.GetShownItemByIndex(1).GetComponent<ListItem7>().Value;
 
@@ -343,11 +343,11 @@ public class DateSelectView : UIBase {
 
     void OnMonthSnapTargetFinished(LoopListView2 listView, LoopListViewItem2 item)
     {
-        // The refresh starts from the first shown day's value, so the visible days rebuild with
+        // The refresh starts one before the selected day's value, so the visible days rebuild with
         // the new month's length without jumping.
-        LoopListViewItem2 shownItem = mLoopListViewDay.GetShownItemByIndex(0);
+        LoopListViewItem2 shownItem = mLoopListViewDay.GetShownItemByIndex(1);
         if (shownItem == null) return;
-        int itemIndex = shownItem.GetComponent<ListItem7>().Value - 1;
+        int itemIndex = shownItem.GetComponent<ListItem7>().Value - 2;
         mLoopListViewDay.RefreshAllShownItemWithFirstIndex(itemIndex);
         mCurSelectedDay = mLoopListViewDay.GetShownItemByIndex(1).GetComponent<ListItem7>().Value;
 

@@ -138,9 +138,9 @@ public class HouseDesignTests
 
     // The save dialog's date button opens the date picker on today's date; its year list dragged up
     // by 1.7 items snaps to the item nearest its centre, two years on; the month dragged to January,
-    // the day to 30 and the month on to February, the day list shows a day of February. The confirm
-    // sets that date as the scheme's install date in the dialog, and the scheme saved on this device
-    // keeps it.
+    // the day to 30 and the month on to February, the day list shows a day of February; the day
+    // dragged to the 1st stays the 1st as the month goes on to March. The confirm sets that date as
+    // the scheme's install date in the dialog, and the scheme saved on this device keeps it.
     [Fact]
     public void TheSaveDialogsDatePickerSetsTheInstallDate()
     {
@@ -164,9 +164,11 @@ public class HouseDesignTests
         DragTo(picker.mLoopListViewMonth, 1);
         DragTo(picker.mLoopListViewDay, 30);
         DragTo(picker.mLoopListViewMonth, 2);
+        DragTo(picker.mLoopListViewDay, 1);
+        DragTo(picker.mLoopListViewMonth, 3);
         picker.btnAffirm.onClick.Invoke();
         DateTime now = DateTime.Now;
-        string date = (now.Year + 2) + "-2-" + Shown(picker.mLoopListViewDay);
+        string date = (now.Year + 2) + "-3-1";
         Assert.Equal((date, false), (dialog.inputInstallTime.text, UIMgr.Instance.IsOpen("DateSelectView")));
         dialog.inputProjectName.text = "Dated home";
         // Saved on this device only, its upload declined, once the thumbnail is taken a second on.
