@@ -143,9 +143,10 @@ public class CatalogueFrameView : UIBase
         }
         oneDropdown.AddOptions(catalogueNames);
         // Called directly for the same reason as in SetOneLevel, so that the second level and
-        // curCatalogue are filled even when the index stays 0.
-        SetOneLevel(index);
+        // curCatalogue are filled even when the index stays 0. The value is set first, as
+        // SetTwoLevel reads the parent from it.
         oneDropdown.value = index;
+        SetOneLevel(index);
     }
 
     public override void OnClose()

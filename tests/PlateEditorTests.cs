@@ -185,6 +185,20 @@ public class PlateEditorTests
         }
     }
 
+    // The class picker opened, as a save dialog opens it, on a default class under the second of
+    // two catalogues shows that catalogue and class, and picks that class.
+    [Fact]
+    public void TheClassPickerOpensOnADefaultUnderTheSecondCatalogue()
+    {
+        MainStage.Start(Fill);
+        var second = new Config.Catalogue(2, "Cupboards", 0, null, new List<Config.Catalogue> { new Config.Catalogue(3, "Tall", 2), new Config.Catalogue(4, "Low", 2) });
+        var catalogues = new List<Config.Catalogue> { new Config.Catalogue(1, "Shelves", 0, null, new List<Config.Catalogue> { new Config.Catalogue(5, "Wall", 1) }), second };
+        CatalogueFrameView picker = null;
+        UIMgr.Instance.Open("CatalogueFrameView", false, ca => (picker = ca.GetComponent<CatalogueFrameView>()).Init(catalogues, second.children[1]));
+        Assert.Equal((1, 1, 4L), (picker.oneDropdown.value, picker.twoDropdown.value, picker.curCatalogue.id));
+        UIMgr.Instance.Close("CatalogueFrameView");
+    }
+
     // The editor opened by the home page's plate button. The camera moves into the 2D view in 0.3 s
     // tweens; the tools work once it is there.
     static PlateController Open()
