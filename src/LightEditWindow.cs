@@ -464,10 +464,12 @@ public class LightEditWindow : MonoBehaviour
         }
         // Intensity and range are shown from the first selected light only.
         sliderIntensity.value = (selectLight[0].lightData.intensity);
+        sliderRange.value = (selectLight[0].lightEffectBase.curRange);
 
         // The label is refreshed explicitly because setting the same value does not raise
         // onValueChanged; isSet stops it being applied.
         sliderIntensity.onValueChanged.Invoke(sliderIntensity.value);
+        sliderRange.onValueChanged.Invoke(sliderRange.value);
 
         var bo = CanSetIES(selectLight);
         rectIESSelect.gameObject.SetActive(bo);
