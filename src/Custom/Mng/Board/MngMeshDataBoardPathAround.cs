@@ -130,10 +130,9 @@ namespace Custom.Mng.Board
                     Vector3 last = Vector3.zero;
                     Vector3 next = Vector3.zero;
 
-                    // The last and next points are chosen from the loop's own points by the
-                    // outline's index. Indices 0 and vs3.Count-1 take the wrap-around neighbours:
-                    // the second-to-last point, since the last one repeats the first, and the
-                    // second point.
+                    // Every loop is closed, so the neighbours of its seam are its wrap-around
+                    // points: the second-to-last point, since the last one repeats the first, and
+                    // the second point.
                     if (out_index == 0 || out_index == vs3.Count - 1)
                     {
                         last = vs3[vs3.Count - 2];
@@ -141,8 +140,8 @@ namespace Custom.Mng.Board
                     }
                     else
                     {
-                        last = vs3[(out_index - 1 + vs3.Count) % vs3.Count];
-                        next = vs3[(out_index + 1) % vs3.Count];
+                        last = vs3[vs3.Count - 2];
+                        next = vs3[1];
                     }
 
                     // The extra 90 degrees turns the wall texture relative to the face rotation.
