@@ -1335,12 +1335,6 @@ public class CustomPlaneMesh : CustomMesh
             return false;
         }
 
-        //删除原本的模型:完成
-        DestroyModels();
-
-        //删除原本的模型数据:完成
-        database.mb.coms.Clear();
-
         //生成新的模型数据和实体
         BasicComponent basicComponent = SceneInterfaceFunHelper.GetBasicComponent(componentID);
         if (basicComponent == null)
@@ -1348,6 +1342,12 @@ public class CustomPlaneMesh : CustomMesh
             calback?.Invoke(false);
             return false;
         }
+
+        //删除原本的模型:完成
+        DestroyModels();
+
+        //删除原本的模型数据:完成
+        database.mb.coms.Clear();
         //确定位置
         if (database.mb.coms.Count == 0)
         {
