@@ -87,6 +87,32 @@ public class PlaneTests : System.IDisposable
         Assert.Equal(new Rect(150, 150, 1700, 700), Bounds(lines.SelectMany(l => new[] { l.start.ToVector2(), l.end.ToVector2() }).ToList()));
     }
 
+    // The old surface kit over the offset-cut ceiling, as the custom-wall editor builds it: the inner
+    // area refuses a model of a component that no catalogue has and keeps the model it holds, whose
+    // texture takes the new id that a save's upload gives it.
+    [Fact]
+    public void AnAreaKeepsItsModelWhenAnUnknownComponentIsAskedAndItsTextureTakesANewId()
+    {
+        var plane = new CPlane();
+        PlaneEditorControlCeilingMng editor = Open(plane);
+        editor.MngAddCutLine(BLL.Plane.Cut.GetLinesByCutOffset(Room, 150));
+        var info = new PlaneUpDownInfo(plane, (HouseInfoBase)null, PlaneType.other, Room, 0, Vector3.up, new Dictionary<object, List<Hole>>());
+        info.Init();
+        PlaneMeshKitUpDown kit = new GameObject("kit").AddComponent<PlaneMeshKitUpDown>();
+        kit.SetData(info, null);
+        kit.Init();
+        CustomCutLinePlaneMesh inner = kit.zdys_cut.Single(a => a.info.CheckCanCreateModel());
+        var model = new CMeshModel(new ModelClass.ComponentModel { componentID = "5", textureIDs = { 7 } });
+        inner.database.GetCreateCMeshBusiness().coms = new List<CMeshModel> { model };
+
+        Assert.False(inner.ChangeMeshModel(999));
+        Assert.Same(model, Assert.Single(inner.database.mb.coms));
+        plane.ReplaceID(7, 70);
+        Assert.Equal(new List<long> { 70 }, model.com.textureIDs);
+        Object.DestroyImmediate(kit.gameObject);
+        Close(editor);
+    }
+
     // The custom-wall editor frames a hole with vertical cuts through its corners: other holes stop
     // such a cut, the framed hole does not.
     [Fact]

@@ -570,10 +570,12 @@ namespace Data.House.Client {
         }
 
         /// <summary>
-        /// Only the base entries are remapped; IDs inside com are left as they are.
+        /// The texture IDs inside com are remapped too; the component takes (newid, oldid).
         /// </summary>
         public override void ReplaceID(long oldid, long newid) {
             base.ReplaceID(oldid, newid);
+            if (this.com != null)
+                this.com.ChangeTextureID(newid, oldid);
         }
 
 		/// <summary>
