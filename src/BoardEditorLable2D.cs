@@ -3181,9 +3181,10 @@ public class BoardEditorLable2D : EditorLabel2D {
             Vector2 doorAnchor = Vector2.zero;
             Vector2 doorFarDir = Vector2.left;
             Vector2 doorNormalDir = Vector2.up;
-            // Areas where no door lock position can be found get no sliders and no dictionary
-            // entry. They still take part in the rebuild check above.
+            // Areas where no door lock position can be found get no sliders, but an empty entry,
+            // so the rebuild check above finds them and does not rebuild every check.
             if (!gl.mng.FindDoorLockPos(ref doorAnchor, ref doorFarDir, ref doorNormalDir)) {
+                area_door_lock_pos_labels_input.Add(ToDoorLockKey(gl), new List<UILableBase>());
                 continue;
             }
             Vector2 dpos = gl.mng.GetSpellPlateAreaAttributeDoorLockDpos();
