@@ -1064,7 +1064,7 @@ public class GameManager : MonoBehaviour
             }
        }
        // The callback is stored so that OpenSceneForFCL returns the edited cabinet to the scene
-       // that opened it. It stays set for later calls.
+       // that opened it. It stays set until the three-argument overload clears it.
        SceneToFCLCallBack = CallBack;
       
        UIDesignCtl.Instance.Init();
@@ -1097,9 +1097,11 @@ public class GameManager : MonoBehaviour
     /// <param name="fclConfig"></param>
     public void OpenFCLForScene(ModelClass.FCL fcl, SceneData sceneData, BasicComponent fclConfig)
     {
-        // A null fcl opens nothing. This overload leaves SceneToFCLCallBack unchanged.
+        // A null fcl opens nothing. This overload clears SceneToFCLCallBack, so OpenSceneForFCL
+        // opens a new scene editor instead of returning to an earlier scene.
         if (fcl!=null)
         {
+            SceneToFCLCallBack = null;
             SpaceInfo info = fcl.GetAllArkSpace();
             if (info!=null)
             {
