@@ -1619,7 +1619,7 @@ namespace OfferQuote
             // Cell 2 already exists from the pre-created rows. CreateCell replaces it with a fresh
             // cell before the label is set.
             var cell2 = row.CreateCell(2);
-            cell2.SetCellValue("面积小计");
+            cell2.SetCellValue(AREASUMNOTE);
             cell2.CellStyle = styles.standerdlStyle;
 
 
