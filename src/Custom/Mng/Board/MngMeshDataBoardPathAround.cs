@@ -127,22 +127,11 @@ namespace Custom.Mng.Board
 
                     List<Vector3> vs3 = Vector2ToVector3(vs2_2, 0);
 
-                    Vector3 last = Vector3.zero;
-                    Vector3 next = Vector3.zero;
-
                     // Every loop is closed, so the neighbours of its seam are its wrap-around
                     // points: the second-to-last point, since the last one repeats the first, and
                     // the second point.
-                    if (out_index == 0 || out_index == vs3.Count - 1)
-                    {
-                        last = vs3[vs3.Count - 2];
-                        next = vs3[1];
-                    }
-                    else
-                    {
-                        last = vs3[vs3.Count - 2];
-                        next = vs3[1];
-                    }
+                    Vector3 last = vs3[vs3.Count - 2];
+                    Vector3 next = vs3[1];
 
                     // The extra 90 degrees turns the wall texture relative to the face rotation.
                     global::Custom.Helper.HelperPathMesh.GetMeshData(vs3, out_down, out_up, this.forward, last, next, ref vs, ref tirs, ref uvs, length, width, rotate + 90);
