@@ -671,6 +671,7 @@ public class RenderAlbumView : UIBase
     public override void OnOpen()
     {
         searchInput?.SetTextWithoutNotify("");
+        searchContent = "";
     }
 
     /// <summary>

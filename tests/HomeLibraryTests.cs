@@ -215,6 +215,30 @@ public class HomeLibraryTests
         MainStage.Click(assets.togSheme);
     }
 
+    // The album searched, left for the schemes and opened again: its search field is empty, and it
+    // lists every render again.
+    [Fact]
+    public void TheAlbumOpenedAgainAfterASearchListsEveryRender()
+    {
+        MainStage.Start(Schemes);
+        MyAssetsView assets = Click<MyAssetsView>(home => home.btnZiChan);
+        MainStage.Click(assets.togAlbum);
+        RenderAlbumView album = assets.renderAlbumView;
+        MainStage.Click(album.togAll);
+        album.searchInput.text = "Hall";
+        album.searchInput.onEndEdit.Invoke("Hall");
+        PlayerLoop.RunFrames(30);
+        string[] Shown() => album.uiScroller._itemList.Select(i => i.GetComponent<RenderAlbumItem>().textName.text).ToArray();
+        Assert.Equal(new[] { "Hall top view" }, Shown());
+        MainStage.Click(assets.togSheme);
+        MainStage.Click(assets.togAlbum);
+        PlayerLoop.RunFrames(30);
+        Assert.Equal("", album.searchInput.text);
+        Assert.Subset(new HashSet<string>(Shown()), new HashSet<string> { "Bedroom panorama", "Hall top view", "Living room render", "Porch view" });
+        MainStage.Click(album.togStandard);
+        MainStage.Click(assets.togSheme);
+    }
+
     // A standard render of a 2:1 size, as a phone's screen gives, has no larger standard size of
     // that ratio: its upgrade, clicked in the assets' album, offers none and fails nowhere.
     [Fact]
