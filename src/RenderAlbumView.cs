@@ -374,15 +374,15 @@ public class RenderAlbumView : UIBase
                             List<ResultRenderSingleC> getSkyboxs = GetSkybox(list, render_task_new);
                             switch (eRenderType)
                             {
-                                case Render.RenderType.全景:
-                                case Render.RenderType.全景截图:
+                                case Render.RenderType.标准:
+                                case Render.RenderType.俯视:
                                     UIMgr.Instance.Open("FullScreenView", (obj1) =>
                                     {
                                         obj1.GetComponent<FullScreenView>().Init((Texture2D)item.image.texture, CommFuns.GetFileLoadOutPath(CommFuns.GetCachePath(render_task_new.output)), CommFuns.GetUrlForFileName(render_task_new.output));
                                     });
                                     break;
-                                case Render.RenderType.标准:
-                                case Render.RenderType.俯视:
+                                case Render.RenderType.全景:
+                                case Render.RenderType.全景截图:
                                 case Render.RenderType.AI全景:
                                     UIMgr.Instance.HideAllPage();
                                     UIMgr.Instance.Open("SkyBoxView", (obj1) =>
