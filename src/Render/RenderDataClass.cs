@@ -544,9 +544,9 @@ namespace Render
                 if (scene != null)
                     ids = scene.GetTextureID;
                 else if (fcl != null)
-                    ids = fcl.textureIDs;
-                // The background ID is appended to the list returned by the scene or fcl, so those
-                // source lists grow by one on every read.
+                    ids.AddRange(fcl.textureIDs);
+                // The background ID is appended to a list of this read's own, so the scene's and
+                // fcl's lists are left as they are.
                 if (render != null)
                     ids.Add(render.bgid);
                 return ids;
