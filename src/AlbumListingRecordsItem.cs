@@ -44,7 +44,6 @@ public class AlbumListingRecordsItem : MonoBehaviour
         textSize.text = data.size;
         inputPrice.text = data.price.ToString();
         inputCount.text = data.count.ToString();
-        // The mark always starts empty, even when the record already holds one.
-        inputMark.text = ""; 
+        inputMark.text = data.mark;
     }
 }

@@ -253,7 +253,8 @@ public class AlbumTests
 
     // The lamp's product put in the shopping list, the list made (which empties it) and saved under
     // a name: the album list's shopping list button shows it in the summary. The bed's thumbnail
-    // clicked, then the lamp's, turns the view back to the lamp, its thumbnail picked.
+    // clicked, then the lamp's, turns the view back to the lamp, its thumbnail picked. The lamp
+    // row's note shows when the list is opened again and is kept when it is saved again.
     [Fact]
     public void ASavedShoppingListIsListedInTheSummary()
     {
@@ -268,6 +269,7 @@ public class AlbumTests
         record.inputName.text = "Lamps for Wang";
         record.inputCustomer.text = "Wang";
         record.inputMark.text = "By Friday";
+        record.GetComponentsInChildren<AlbumListingRecordsItem>().Single().inputMark.text = "Blue shade";
         record.btnSaveDocument.onClick.Invoke();
         record.btnClose.onClick.Invoke();
         AlbumImageThumbnailItem[] thumbnails = View<AlbumImageView>().GetComponentsInChildren<AlbumImageThumbnailItem>().OrderBy(i => i.albumImage.title == "Lamp").ToArray();
@@ -281,7 +283,9 @@ public class AlbumTests
         Assert.Equal(("Lamps for Wang", "Wang"), (row.texName.text, row.texCustomerName.text));
         // Opened again from the summary and saved, the list keeps its note.
         row.btnEdit.onClick.Invoke();
+        Assert.Equal("Blue shade", View<AlbumListingRecordsView>().GetComponentsInChildren<AlbumListingRecordsItem>().Single().inputMark.text);
         View<AlbumListingRecordsView>().btnSaveDocument.onClick.Invoke();
         Assert.Equal("By Friday", AlbumView.albumListData.Single().mark);
+        Assert.Equal("Blue shade", AlbumView.albumListData.Single().data.Single().mark);
     }
 }
