@@ -239,6 +239,12 @@ public class AlbumItem : MonoBehaviour
                  {
                      obj.GetComponent<HintInfoView>().SetInit(MultilingualManage.Instance.GetLanguageValueForID("47"));
                  });
+                 if (albumView != null)
+                 {
+                     albumView.albumDatas.Remove(currentAlbumData);
+                     albumView.uiScroller.DelItem(uiScrollIndex);
+                     albumView.SetIsZero(albumView.albumDatas.Count == 0);
+                 }
              }
          }, null, true);
     }
