@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// One view toggle; reports its type on every value change, including turning off.
+/// One view toggle; reports its type when it is turned on, not when another pick turns it off.
 /// </summary>
 public class UIHouseSceneViewGroupItem : MonoBehaviour
 {
@@ -30,7 +30,7 @@ public class UIHouseSceneViewGroupItem : MonoBehaviour
 
     void OnClickButtn(bool b)
     {
-        if (OnClick != null)
+        if (b && OnClick != null)
         {
             OnClick(type);
         }

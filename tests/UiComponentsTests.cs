@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -131,5 +132,35 @@ public class UiComponentsTests
         Assert.Equal("=9", view.resultText.text);
         Keys(sub, num_1, num_2, result, add, num_4, result);
         Assert.Equal("=1", view.resultText.text);
+    }
+
+    // Picking another view reports that view alone, not the one the pick turned off.
+    [Fact]
+    public void ViewGroupReportsOnlyTheViewPicked()
+    {
+        var root = new GameObject("views", typeof(RectTransform));
+        root.SetActive(false);
+        var group = root.AddComponent<UIHouseSceneViewGroup>();
+        var toggles = root.AddComponent<ToggleGroup>();
+        var items = new List<UIHouseSceneViewGroupItem>();
+        void Set(object o, string name, object value) =>
+            o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
+        foreach (var type in new[] { HouseSceneViewGroupType.e_2d, HouseSceneViewGroupType.e_3d })
+        {
+            var item = Child<UIHouseSceneViewGroupItem>(root, type.ToString());
+            var tog = item.gameObject.AddComponent<Toggle>();
+            tog.group = toggles;
+            Set(item, "type", type);
+            Set(item, "tog", tog);
+            items.Add(item);
+        }
+        Set(group, "items", items);
+        root.SetActive(true);
+        PlayerLoop.RunFrame();
+        var picks = new List<HouseSceneViewGroupType>();
+        group.OnClick = picks.Add;
+
+        MainStage.Click(items[1]);
+        Assert.Equal(new[] { HouseSceneViewGroupType.e_3d }, picks);
     }
 }
