@@ -292,6 +292,9 @@ public class CalculatorView : UIBase
         resultText.fontSize = FONT_NORMALSIZE;
         result = OperatorResult();
         resultText.text = "=" + result;
+        // An infinite or undefined result has no number to go on from, so operators are then
+        // ignored as on an empty calculator.
+        isEmpty = double.IsInfinity(result) || double.IsNaN(result);
     }
 
     private double OperatorResult()
@@ -348,8 +351,9 @@ public class CalculatorView : UIBase
         for (var i = 0; i < chars.Length; i++)  //字符串循环
         {
             string item = chars[i].ToString();  //当前字符
-            // A minus at the very start is the sign of a negative result carried on after "=".
-            if (valueRe.IsMatch(item.ToString()) || (i == 0 && item == "-")) //当前c属于数字
+            // A minus at the very start is the sign of a negative result carried on after "=",
+            // and an exponent's E with the sign after it belongs to a result shown in that form.
+            if (valueRe.IsMatch(item.ToString()) || (i == 0 && item == "-") || item == "E" || (i > 0 && chars[i - 1] == 'E')) //当前c属于数字
             {
                 s += item;
             }

@@ -134,6 +134,27 @@ public class UiComponentsTests
         Assert.Equal("=1", view.resultText.text);
     }
 
+    // After "=", a result shown in exponent form goes on as that number; an operator after an
+    // infinite result is ignored, as on an empty calculator.
+    [Fact]
+    public void CalculatorGoesOnFromAResultInExponentFormAndNotFromAnInfiniteOne()
+    {
+        var root = new GameObject("view", typeof(RectTransform));
+        var view = root.AddComponent<CalculatorView>();
+        view.baseImage = Child<Image>(root, "mask");
+        view.inputText = Child<Text>(root, "input");
+        view.resultText = Child<Text>(root, "result");
+        view.Init(_ => { });
+        void Keys(params CalculateButtonValue[] keys) { foreach (var key in keys) view.MakeSureOperation(key); }
+
+        Keys(num_1, div, num_2, num_0, num_0, num_0, num_0, result);
+        Assert.Equal("=" + 5E-05, view.resultText.text);
+        Keys(mul, num_4, result);
+        Assert.Equal("=0.0002", view.resultText.text);
+        Keys(num_1, div, num_0, result, add, num_2, result);
+        Assert.Equal("=2", view.resultText.text);
+    }
+
     // Picking another view reports that view alone, not the one the pick turned off.
     [Fact]
     public void ViewGroupReportsOnlyTheViewPicked()
