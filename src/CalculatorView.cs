@@ -339,7 +339,8 @@ public class CalculatorView : UIBase
             }
             stack.Push(temp3);
         }
-        return stack.Pop();
+        // An empty expression, as on submit right after clear, is worth 0.
+        return stack.Count > 0 ? stack.Pop() : 0;
     }
 
     private List<string> GetInfixExpression(string inputText)

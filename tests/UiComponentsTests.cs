@@ -155,6 +155,23 @@ public class UiComponentsTests
         Assert.Equal("=2", view.resultText.text);
     }
 
+    // Submit on a cleared calculator hands on 0.
+    [Fact]
+    public void CalculatorSubmitsNoughtWhenCleared()
+    {
+        if (UIMgr.Instance == null) new GameObject("ui").AddComponent<UIMgr>();
+        var root = new GameObject("view", typeof(RectTransform));
+        var view = root.AddComponent<CalculatorView>();
+        view.baseImage = Child<Image>(root, "mask");
+        view.inputText = Child<Text>(root, "input");
+        view.resultText = Child<Text>(root, "result");
+        double submitted = -1;
+        view.Init(v => submitted = v);
+
+        foreach (var key in new[] { num_5, result, clear, sumit }) view.MakeSureOperation(key);
+        Assert.Equal(0, submitted);
+    }
+
     // Picking another view reports that view alone, not the one the pick turned off.
     [Fact]
     public void ViewGroupReportsOnlyTheViewPicked()
