@@ -553,8 +553,8 @@ public class MoveAndZoomControl : MonoBehaviour
         foreach (var item in listRawImage)
         {
             RectDrag rectDrag = item.GetComponent<RectDrag>();
-            // canSpriteAlignment must be given here, since a null list throws.
-            if (canSpriteAlignment.Contains(rectDrag.spriteAlignment))
+            // Without a list, as by default, every handle can be used.
+            if (canSpriteAlignment == null || canSpriteAlignment.Contains(rectDrag.spriteAlignment))
             {
                 rectDrag.SetState(true, true);
             }
