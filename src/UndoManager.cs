@@ -71,13 +71,12 @@ public class UndoManager<T>
     /// <returns></returns>
     public T Undo()
     {
-        if (undoStack == null || undoStack.Count == 0)
+        // The last entry is the current state, so it stays: with one entry nothing is undone.
+        if (undoStack == null || undoStack.Count <= 1)
         {
             Debug.Log("undoStack.Count="+ undoStack.Count);
             return default(T);
         }
-        // Popping the last entry leaves undoStack empty and makes Peek throw; callers rely on the
-        // count staying above one.
         var command = undoStack.Pop();
         if (command == null)
         {

@@ -206,6 +206,26 @@ public class FclDesignTests
         Assert.Empty(errors);
     }
 
+    // With every step undone, back to the design as opened, AR mode turned on, a photo background
+    // asked for and, no photo picked, off again unlocks undo, which then leaves the design as it is.
+    [Fact]
+    public void UndoWithNoStepLeftLeavesTheDesignAsItIs()
+    {
+        List<string> errors = Open();
+        FCLDesignCrl fcl = FCLDesignCrl.Instance;
+        void Undo() { fcl.btnUndo.onClick.Invoke(); Until(() => !fcl.isExecute); }
+        while (fcl.btnUndo.interactable) Undo();
+        MainStage.Click(fcl.ARTog);
+        Until(() => UIMgr.Instance.IsOpen("AffirmFrameView"));
+        AffirmFrameView.Instance.btnCancel.onClick.Invoke();
+        Assert.True(fcl.btnUndo.interactable && !fcl.ARTog.isOn);
+        ModelGroupCtl design = fcl.rootMgc;
+        Undo();
+        Assert.Same(design, fcl.rootMgc);
+        MainStage.TurnOn(fcl.togRoom);
+        Assert.Empty(errors);
+    }
+
     // A click in the 3D view on the middle of a board, with nothing selected before.
     internal static void Click(ModelAttrModifier board)
     {
