@@ -449,9 +449,10 @@ public class DrawCADUp : DrawCADBase
                     break;
                 }
             case ModelClass.ComponentType.台面:
+            case ModelClass.ComponentType.台面组件:
                 {
-                    Vector3 miniPointTM = drawCADPage.originPoint.InverseTransformPoint(point + bounds.min) * 1000;
-                    Vector3 maxPointTM = drawCADPage.originPoint.InverseTransformPoint(point + bounds.max) * 1000;
+                    Vector3 miniPointTM = drawCADPage.originPoint.InverseTransformPoint(bounds.min) * 1000;
+                    Vector3 maxPointTM = drawCADPage.originPoint.InverseTransformPoint(bounds.max) * 1000;
                     List <Vector3> MAPointTM = FCLComm.GetMiniAndMaxPoint(miniPointTM, maxPointTM);
                     rect.minPoint = new Vector2(MAPointTM[0].x, MAPointTM[0].z);
                     rect.maxPoint = new Vector2(MAPointTM[1].x, MAPointTM[1].z);

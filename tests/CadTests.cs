@@ -13,8 +13,8 @@ using Xunit;
 // loading stage downloads.
 public class CadTests
 {
-    // The design's data and the drawing template, a file of the service named by its configuration
-    // (its block "0" is the A3 frame).
+    // The design's data, a countertop part, and the drawing template, a file of the service named
+    // by its configuration (its block "0" is the A3 frame).
     static void Fill(DesignService.Server s)
     {
         FclDesignTests.Fill(s);
@@ -26,6 +26,7 @@ public class CadTests
         template.Save(file);
         s.PutFile("template.dxf", File.ReadAllBytes(file));
         s.AppConfig["dxf_template"] = DesignService.Server.FileHost + "template.dxf";
+        Model.Panel(1200, 40, 600).Give(s, 3110, "Countertop", 312, "台面组件");
     }
 
     // The design view, opened once for the class; the exceptions logged from there on.
@@ -156,6 +157,25 @@ public class CadTests
         Assert.Equal((1200, 618), (Mathf.RoundToInt(rulers[0].value), Mathf.RoundToInt(Mathf.Abs(rulers[0].Size.y))));
         Assert.Equal(new[] { DrawCAD.DrawLineType.右内, DrawCAD.DrawLineType.左内 },
             rulers.Where(r => r.drawType == DrawCAD.DrawType.引线标尺).Select(r => r.drawLineType));
+        Assert.Empty(errors);
+        view.btnClose.onClick.Invoke();
+        ModelViewer.ActivateModelViewer.modelCtrl.Delete(frame);
+    }
+
+    // A countertop part picked for a cabinet is outlined in the top view where it stands on the
+    // page, 1200 wide and 600 deep.
+    [Fact]
+    public void TheTopViewOutlinesTheCabinetsCountertop()
+    {
+        List<string> errors = Open();
+        FCLDesignCrl fcl = FCLDesignCrl.Instance;
+        ModelGroupCtl frame = FclDesignTests.AddCabinet(fcl);
+        FclDesignTests.Click(frame.boardDic[ModelClass.BoardDirection.左侧板][0]);
+        FclDesignTests.Pick(fcl, "Shelves", "Countertop");
+        DrawCADView view = Draw();
+
+        Assert.Contains((-600, -600, 600, 0), view.drawCadPage.cadUp.drawRects.Where(r => r.drawType == DrawCAD.DrawType.门板)
+            .Select(r => (Mathf.RoundToInt(r.minPoint.x), Mathf.RoundToInt(r.minPoint.y), Mathf.RoundToInt(r.maxPoint.x), Mathf.RoundToInt(r.maxPoint.y))));
         Assert.Empty(errors);
         view.btnClose.onClick.Invoke();
         ModelViewer.ActivateModelViewer.modelCtrl.Delete(frame);
