@@ -420,10 +420,10 @@ namespace BLL
                 return;
             }
 
-            // No copies are made here. The end stretching below writes straight into the caller's
-            // list1 and list2.
-            List<Vector2> target1 = list1;
-            List<Vector2> target2 = list2;
+            // The end stretching below writes into these copies, so the caller's list1 and list2
+            // are left as they are.
+            List<Vector2> target1 = new List<Vector2>(list1);
+            List<Vector2> target2 = new List<Vector2>(list2);
 
             List<Vector2> target1_copy = new List<Vector2>();
             List<Vector2> target2_copy = new List<Vector2>();
