@@ -279,7 +279,7 @@ public class DrawCADUp : DrawCADBase
         DrawCAD.DrawRect rect = new DrawCAD.DrawRect();
         // Bounds are taken in pointMGC's frame, which is why they are added to its projected
         // point. Value throws if no bounds can be built, so target needs child modifiers.
-        Bounds bounds = pointMGC.GetBounds(target.childMAMs).Value;
+        Bounds bounds = pointMGC.GetBounds(target.childMAMs, false, true).Value;
         ModelAttrModifier chznMam = null;
         switch (target.componentType)
         {
@@ -451,8 +451,8 @@ public class DrawCADUp : DrawCADBase
             case ModelClass.ComponentType.台面:
             case ModelClass.ComponentType.台面组件:
                 {
-                    Vector3 miniPointTM = drawCADPage.originPoint.InverseTransformPoint(bounds.min) * 1000;
-                    Vector3 maxPointTM = drawCADPage.originPoint.InverseTransformPoint(bounds.max) * 1000;
+                    Vector3 miniPointTM = drawCADPage.originPoint.InverseTransformPoint(pointMGC.thisTran.TransformPoint(bounds.min)) * 1000;
+                    Vector3 maxPointTM = drawCADPage.originPoint.InverseTransformPoint(pointMGC.thisTran.TransformPoint(bounds.max)) * 1000;
                     List <Vector3> MAPointTM = FCLComm.GetMiniAndMaxPoint(miniPointTM, maxPointTM);
                     rect.minPoint = new Vector2(MAPointTM[0].x, MAPointTM[0].z);
                     rect.maxPoint = new Vector2(MAPointTM[1].x, MAPointTM[1].z);
@@ -541,7 +541,7 @@ public class DrawCADUp : DrawCADBase
                 {
                     List<ModelAttrModifier> list_LeftAndRightBoard = new List<ModelAttrModifier>();
                     list_LeftAndRightBoard.Add(item);
-                    Bounds bounds = target.GetBounds(list_LeftAndRightBoard).Value;
+                    Bounds bounds = target.GetBounds(list_LeftAndRightBoard, false, true).Value;
                     DrawCAD.DrawRect rect = new DrawCAD.DrawRect();
                     // mirrorXValue of -1 marks a mirrored group, and the flag travels with each
                     // rect.
@@ -574,7 +574,7 @@ public class DrawCADUp : DrawCADBase
                 if (item.Key != ModelClass.BoardDirection.未知 && item.Key != ModelClass.BoardDirection.底板 && item.Key != ModelClass.BoardDirection.底脚板 && item.Value.Count > 0 && item.Value[0].gameObject.activeSelf)
                 {
                     // One rect covers all boards of a direction together.
-                    Bounds boardBounds = target.GetBoardBounds(item.Key).Value;
+                    Bounds boardBounds = target.GetBoardBounds(item.Key, true).Value;
                     DrawCAD.DrawRect rect = new DrawCAD.DrawRect();
                     rect.minPoint = new Vector2(point.x + boardBounds.min.x * 1000, point.z + boardBounds.min.z * 1000);
                     rect.maxPoint = new Vector2(point.x + boardBounds.max.x * 1000, point.z + boardBounds.max.z * 1000);
@@ -590,7 +590,7 @@ public class DrawCADUp : DrawCADBase
                 {
                     List<ModelAttrModifier> list_LeftAndRightBoard = new List<ModelAttrModifier>();
                     list_LeftAndRightBoard.Add(item);
-                    // Top boards use a different bounds option set from bottom boards.
+                    // Top boards are measured in the group's own frame, as the bottom boards are.
                     Bounds bounds = target.GetBounds(list_LeftAndRightBoard, false, true).Value;
                     DrawCAD.DrawRect rect = new DrawCAD.DrawRect();
                     rect.mirrorX = target.mirrorXValue == -1;

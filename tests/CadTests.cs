@@ -162,10 +162,11 @@ public class CadTests
         ModelViewer.ActivateModelViewer.modelCtrl.Delete(frame);
     }
 
-    // A countertop part picked for a cabinet is outlined in the top view where it stands on the
-    // page, 1200 wide and 600 deep.
+    // A countertop part picked for a cabinet: in the top view every outline of the cabinet's boards
+    // spans the cabinet's 600 depth on the page, as its rulers do, and the countertop is outlined
+    // where it stands, 1200 wide and 600 deep.
     [Fact]
-    public void TheTopViewOutlinesTheCabinetsCountertop()
+    public void TheTopViewOutlinesTheCabinetsBoardsAndCountertopWhereTheyStand()
     {
         List<string> errors = Open();
         FCLDesignCrl fcl = FCLDesignCrl.Instance;
@@ -174,8 +175,9 @@ public class CadTests
         FclDesignTests.Pick(fcl, "Shelves", "Countertop");
         DrawCADView view = Draw();
 
-        Assert.Contains((-600, -600, 600, 0), view.drawCadPage.cadUp.drawRects.Where(r => r.drawType == DrawCAD.DrawType.门板)
-            .Select(r => (Mathf.RoundToInt(r.minPoint.x), Mathf.RoundToInt(r.minPoint.y), Mathf.RoundToInt(r.maxPoint.x), Mathf.RoundToInt(r.maxPoint.y))));
+        var rects = view.drawCadPage.cadUp.drawRects.Select(r => (r.drawType, Mathf.RoundToInt(r.minPoint.x), Mathf.RoundToInt(r.minPoint.y), Mathf.RoundToInt(r.maxPoint.x), Mathf.RoundToInt(r.maxPoint.y))).ToList();
+        Assert.Equal(new[] { (-300, 300) }, rects.Where(r => r.drawType != DrawCAD.DrawType.门板).Select(r => (r.Item3, r.Item5)).Distinct());
+        Assert.Contains((DrawCAD.DrawType.门板, -600, -600, 600, 0), rects);
         Assert.Empty(errors);
         view.btnClose.onClick.Invoke();
         ModelViewer.ActivateModelViewer.modelCtrl.Delete(frame);
