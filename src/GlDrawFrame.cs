@@ -42,6 +42,7 @@ public class GlDrawFrame : MonoBehaviour
         GL.PushMatrix();
         // Corner anchoredPositions are used as points in this object's local space.
         GL.MultMatrix(transform.localToWorldMatrix);
+        lineMaterial.SetPass(0);
         GL.Begin(GL.LINES);
         GL.Color(color);
         // Each corner shifts 0.5*i along its own diagonal so the lines stay joined at the corners.
@@ -66,7 +67,6 @@ public class GlDrawFrame : MonoBehaviour
             GL.Vertex(rd.anchoredPosition + new Vector2(-1, 1) * 0.5f * i);
             GL.Vertex(ld.anchoredPosition + Vector2.one * 0.5f * i);
         }
-        lineMaterial.SetPass(0);
         GL.End();
         GL.PopMatrix();
     }
