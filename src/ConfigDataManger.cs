@@ -1924,7 +1924,7 @@ public class ConfigDataManger : MonoBehaviour
     public void AddLocalComponent(BasicComponent item, bool save = true)
     {
         BasicComponent old = GetLocalComponentDicForID(item.id);
-        if(old == null)
+        if(old == null || !_localComponentDic.ContainsKey(old.id))
         {
             localComponents.Insert(0, item);
         }

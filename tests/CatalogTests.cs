@@ -156,6 +156,21 @@ public class CatalogTests : IDisposable
         Assert.Equal(new[] { moved }, found[4]);
     }
 
+    // A component that a scheme's download kept in the cache, then added to the device's list, is
+    // in that list and stays there once the cache lets it go.
+    [Fact]
+    public void ACachedComponentAddedLocallyJoinsTheList()
+    {
+        ConfigDataManger config = Tree();
+        config.InitComponent(new List<BasicComponent>());
+        var sofa = new BasicComponent { id = 21, name = "Sofa", cid = 2 };
+        config.AddCacheComponentDic(sofa);
+        config.AddLocalComponent(sofa, true);
+        Assert.Equal(new long[] { 21 }, config.localComponents.Select(c => c.id));
+        Assert.False(config.IsCacheComponent(21));
+        Assert.Equal("Sofa", config.GetLocalComponentDicForID(21)?.name);
+    }
+
     // The enterprise's rights rename categories and hide others with all below them, as the
     // catalogue view shows its copy of the tree.
     [Fact]
