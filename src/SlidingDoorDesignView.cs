@@ -2434,7 +2434,7 @@ public class SlidingDoorDesignView : UIBase
     /// </summary>
     private void ChangeZoomUV()
     {
-        if (ModelViewer.ActivateModelViewer.modelCtrl.selectMgr.SelectList.Count > 0 && FCLComm.ChangUVRotate(ModelViewer.ActivateModelViewer.modelCtrl.selectMgr.SelectList))
+        if (ModelViewer.ActivateModelViewer.modelCtrl.selectMgr.SelectList.Count > 0 && FCLComm.ChangUVZoom(ModelViewer.ActivateModelViewer.modelCtrl.selectMgr.SelectList))
         {
             RecordUndo();
         }

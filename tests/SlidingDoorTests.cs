@@ -218,6 +218,22 @@ public class SlidingDoorTests
         Close(view);
     }
 
+    // The UV zoom button, the frame selected, fits the texture to the frame's boards and does not
+    // turn it.
+    [Fact]
+    public void TheUVZoomButtonFitsTheTextureAndDoesNotTurnIt()
+    {
+        SlidingDoorDesignView view = Open();
+        Pick(view, view.togFrame, "Frames", "Frame");
+        ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected();
+        ModelViewer.ActivateModelViewer.modelCtrl.Select(view.modelFrames, true);
+        view.btnZoomUV.onClick.Invoke();
+
+        ModelAttrModifier board = view.modelFrames.childMAMs[0];
+        Assert.Equal((true, 0), (board.IsZoomUV(), board.degreeValue));
+        Close(view);
+    }
+
     static (int, int, int) Millimetres(ModelGroupCtl part)
     {
         Vector3 at = part.GetLocalPositon() * 1000;
