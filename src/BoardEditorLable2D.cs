@@ -2957,9 +2957,9 @@ public class BoardEditorLable2D : EditorLabel2D {
         // 检查产品引线
         foreach (var item in pxdic) {
             // Product positions are matched back to names through their rounded coordinates. Two
-            // products whose centres round to the same millimetre would collide on this key.
+            // products whose centres round to the same millimetre share this key; the last one keeps it.
             string key = Mathf.RoundToInt(item.Value.x).ToString() + "_" + Mathf.RoundToInt(item.Value.y).ToString();
-            pxdic1.Add(key, item.Key);
+            pxdic1[key] = item.Key;
         }
         List<Vector2> pps = pxdic.Values.ToList();
         // The second OrderBy is a stable sort, so points are ordered by x and keep the descending
