@@ -684,8 +684,10 @@ public partial class FCLComm
         }
         // Every animation started adds one and every completion subtracts one. The completion
         // callback fires only when the count returns to 0. Callbacks are attached only when not
-        // immediate and a completion callback was given.
-        int anCount = 0;
+        // immediate and a completion callback was given. One count is held while the animations
+        // are started and given back at the end, so parts without a controller cannot leave it
+        // waiting.
+        int anCount = 1;
         if (!immediately)
         {
             if (_UpdateCallBack != null)
@@ -854,10 +856,11 @@ public partial class FCLComm
                 chouTiCtl.Open(isOpen, immediately, (i + 1) * 0.8f / chouti.Value.Count * openPro);
             }
         }
-        // In immediate mode no per-animation callbacks are attached, so the completion callback is
-        // invoked exactly once here.
-        if (immediately)
+        // In immediate mode no per-animation callbacks are attached, and with nothing left running
+        // none will fire, so the completion callback is invoked exactly once here.
+        if (immediately || --anCount == 0)
         {
+            if (!immediately) PopupWindowManage.Instance.OffFrameCallBack();
             _CompleteCallBack?.Invoke(isOpen);
         }
     }

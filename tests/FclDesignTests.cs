@@ -226,6 +226,25 @@ public class FclDesignTests
         Assert.Empty(errors);
     }
 
+    // A cabinet whose model comes with its door, opened by the design's open-door button and
+    // closed again: each time, the design is told that the doors are done.
+    [Fact]
+    public void TheDesignIsToldWhenTheDoorsOfACabinetHaveOpenedAndClosed()
+    {
+        List<string> errors = Open();
+        FCLDesignCrl fcl = FCLDesignCrl.Instance;
+        ModelGroupCtl cabinet = AddCabinet(fcl, "Frame with door");
+        ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected();
+        List<string> logged = MainStage.Logged(LogType.Log);
+        fcl.btnOpenDoor.onClick.Invoke();
+        PlayerLoop.RunFrames(40);
+        MainStage.Click(fcl.togOpenDoor_full);
+        PlayerLoop.RunFrames(40);
+        Assert.Equal(new[] { "开门动作执行完成True", "开门动作执行完成False" }, logged.Where(l => l.StartsWith("开门动作执行完成")).Select(l => l.Split('\n')[0]));
+        Assert.Empty(errors);
+        ModelViewer.ActivateModelViewer.modelCtrl.Delete(cabinet);
+    }
+
     // A click in the 3D view on the middle of a board, with nothing selected before.
     internal static void Click(ModelAttrModifier board)
     {
@@ -252,6 +271,8 @@ public class FclDesignTests
             .Board("板", Vector3.zero, new Vector3(-0.282f, -0.009f, 0), new Vector3(0.282f, 0.009f, 0.5f), true, false, true)
             .Group("左", new Vector3(-0.232f, 0, 0), 100, 18, 500).Group("右", new Vector3(0.232f, 0, 0), 100, 18, 500)
             .Give(s, 3107, "End shelf", 312, "横板");
+        Model.Cabinet(1200, 2400, 600).Group("门", new Vector3(0, 1.2f, 0.6f), 1164, 2364, 18, new { componentType = ComponentType.平开门 })
+            .Give(s, 3109, "Frame with door", 15, "外框");
     }
 
     internal static void Fill(DesignService.Server s, FCL scheme)
