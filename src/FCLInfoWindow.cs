@@ -548,9 +548,9 @@ public class FCLInfoWindow : MonoBehaviour
                                 FCLComm.AddComponent(footBoard, rootMgc, (ModelGroupCtl mgc1) =>
                                 {
                                     num--;
-                                    if (mgc != null)
+                                    if (mgc1 != null)
                                     {
-                                        mgc.groupID = up.groupID;
+                                        mgc1.groupID = up.groupID;
                                         FCLComm.SetModelGroupCtlInfo(mgc1,
                                             pos: up.GetLocalPositon()-up.thisTran.right*up.zoomWidth/2000f -up.thisTran.right* _sizeExceed / 1000f+ up.thisTran.up * (up.zoomHigh - number) / 1000f- up.thisTran.forward*up.GetRightCornerWidth()/2000f,
                                             width: up.GetRightCornerWidth(), high: number, thick: up.zoomWidth- _sizeExceed, rot: up.EulerAngles+Vector3.up*90);
@@ -1239,9 +1239,9 @@ public class FCLInfoWindow : MonoBehaviour
                                 FCLComm.AddComponent(footBoard, rootMgc, (ModelGroupCtl mgc1) =>
                                 {
                                     num--;
-                                    if (mgc != null)
+                                    if (mgc1 != null)
                                     {
-                                        mgc.groupID = up.groupID;
+                                        mgc1.groupID = up.groupID;
                                         FCLComm.SetModelGroupCtlInfo(mgc1,
                                             pos: up.GetLocalPositon() - up.thisTran.right * up.zoomWidth / 2000f- up.thisTran.right * _sizeExceed / 1000f + up.thisTran.up * (up.zoomHigh - number) / 1000f - up.thisTran.forward * up.GetRightCornerWidth() / 2000f,
                                             width: up.GetRightCornerWidth(), high: number, thick: up.zoomWidth - _sizeExceed, rot: up.EulerAngles + Vector3.up * 90);

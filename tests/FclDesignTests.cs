@@ -245,6 +245,29 @@ public class FclDesignTests
         ModelViewer.ActivateModelViewer.modelCtrl.Delete(cabinet);
     }
 
+    // A top filler of 100 typed in the design's info window over a corner unit in a group, as the
+    // units of an opened scheme are: the unit gets a piece over each arm, and both pieces take
+    // the unit's group, so they are picked with it.
+    [Fact]
+    public void BothTopFillerPiecesOverACornerUnitTakeItsGroup()
+    {
+        List<string> errors = Open();
+        FCLDesignCrl fcl = FCLDesignCrl.Instance;
+        ModelGroupCtl corner = AddCabinet(fcl, "Corner frame");
+        corner.groupID = 7;
+        ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected();
+        fcl.btnFCLInfo.onClick.Invoke();
+        fcl.fclInfoWindow.inputUpShut.onEndEdit.Invoke("100");
+        Until(() => fcl.rootMgc.GetMGCsForChildOnType(ComponentType.外框, false).Count == 3);
+        long[] groups = fcl.rootMgc.GetMGCsForChildOnType(ComponentType.外框, false).Where(m => m.componentId == 96395).Select(m => m.groupID).ToArray();
+        fcl.fclInfoWindow.inputUpShut.onEndEdit.Invoke("0");
+        fcl.fclInfoWindow.btnClose.onClick.Invoke();
+
+        Assert.Equal(new[] { 7L, 7L }, groups);
+        Assert.Empty(errors);
+        ModelViewer.ActivateModelViewer.modelCtrl.Delete(corner);
+    }
+
     // A click in the 3D view on the middle of a board, with nothing selected before.
     internal static void Click(ModelAttrModifier board)
     {
@@ -263,7 +286,8 @@ public class FclDesignTests
     // reads it, and the design's room.
     internal static void Fill(DesignService.Server s) => Fill(s, null);
 
-    // The class's own: the design's data and a shelf whose left and right ends are 100 mm parts.
+    // The class's own: the design's data, a shelf whose left and right ends are 100 mm parts, a
+    // cabinet whose model comes with its door, a corner unit and the part of a top filler.
     static void FillWithEndShelf(DesignService.Server s)
     {
         Fill(s);
@@ -273,6 +297,10 @@ public class FclDesignTests
             .Give(s, 3107, "End shelf", 312, "横板");
         Model.Cabinet(1200, 2400, 600).Group("门", new Vector3(0, 1.2f, 0.6f), 1164, 2364, 18, new { componentType = ComponentType.平开门 })
             .Give(s, 3109, "Frame with door", 15, "外框");
+        new Model(900, 2400, 300, new { leftModelGroupCtl = "左", rightModelGroupCtl = "右" })
+            .Group("左", new Vector3(-0.3f, 0, 0), 300, 2400, 300).Group("右", new Vector3(0.3f, 0, 0), 300, 2400, 300)
+            .Give(s, 3110, "Corner frame", 15, "外框");
+        Model.Panel(300, 100, 300).Give(s, 96395, "Top filler", 2, "外框");
     }
 
     internal static void Fill(DesignService.Server s, FCL scheme)
