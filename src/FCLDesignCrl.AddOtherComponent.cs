@@ -189,13 +189,15 @@
 									componentType == ModelClass.ComponentType.墙体)
 								{
 									// These room-level types cannot go inside a cabinet frame; the
-									// hint is shown and the whole method returns, so later targets
-									// are skipped and no finish runs.
+									// hint is shown and this target is skipped. The batch still
+									// finishes on the last target if an earlier one succeeded.
 									UIMgr.Instance.Open("HintFrameView", false, (obj1) =>
 									{
 										obj1.GetComponent<HintFrameView>().SetInit(MultilingualManage.Instance.GetLanguageValueForID("137"), null);
 									});
-									return;
+									if (count == 0 && isBool)
+										AddColumnArkOrComponentFinish();
+									continue;
 								}
 								ModelGroupCtl mgc1 = mgc2.GetCoumnArk();
 								if (componentType == ModelClass.ComponentType.滑轨)
@@ -203,8 +205,8 @@
 									Debug.Log("添加滑轨");
 									var alidingList = mgc1.GetMGCsForChildOnType(ModelClass.ComponentType.滑轨);
 									// A slide rail needs existing rails or sliding doors on the
-									// column ark; otherwise a hint is shown and the method
-									// returns. Existing rails are then queued for deletion, so the
+									// column ark; otherwise a hint is shown and this target is
+									// skipped. Existing rails are then queued for deletion, so the
 									// new one replaces them.
 									if (alidingList.Count == 0 && mgc1 != null && mgc1.GetYiMens().Count == 0)
 									{
@@ -212,7 +214,9 @@
 										{
 											obj1.GetComponent<HintFrameView>().SetInit(MultilingualManage.Instance.GetLanguageValueForID("58"), null);
 										});
-										return;
+										if (count == 0 && isBool)
+											AddColumnArkOrComponentFinish();
+										continue;
 									}
 									foreach (var item in alidingList)
 									{
