@@ -116,48 +116,11 @@ public class UiComponentsTests
     }
 
     // The keypad calculator goes on from a result: after "=", a second operator in a row is
-    // ignored, as after a number, and a negative result keeps its sign.
+    // ignored, as after a number, a negative result keeps its sign, and one shown in exponent form
+    // goes on as that number; an operator after an infinite result is ignored, as on an empty
+    // calculator, and submit on a cleared calculator hands on 0.
     [Fact]
     public void CalculatorGoesOnFromTheResult()
-    {
-        var root = new GameObject("view", typeof(RectTransform));
-        var view = root.AddComponent<CalculatorView>();
-        view.baseImage = Child<Image>(root, "mask");
-        view.inputText = Child<Text>(root, "input");
-        view.resultText = Child<Text>(root, "result");
-        view.Init(_ => { });
-        void Keys(params CalculateButtonValue[] keys) { foreach (var key in keys) view.MakeSureOperation(key); }
-
-        Keys(num_2, add, num_3, result, add, mul, num_4, result);
-        Assert.Equal("=9", view.resultText.text);
-        Keys(sub, num_1, num_2, result, add, num_4, result);
-        Assert.Equal("=1", view.resultText.text);
-    }
-
-    // After "=", a result shown in exponent form goes on as that number; an operator after an
-    // infinite result is ignored, as on an empty calculator.
-    [Fact]
-    public void CalculatorGoesOnFromAResultInExponentFormAndNotFromAnInfiniteOne()
-    {
-        var root = new GameObject("view", typeof(RectTransform));
-        var view = root.AddComponent<CalculatorView>();
-        view.baseImage = Child<Image>(root, "mask");
-        view.inputText = Child<Text>(root, "input");
-        view.resultText = Child<Text>(root, "result");
-        view.Init(_ => { });
-        void Keys(params CalculateButtonValue[] keys) { foreach (var key in keys) view.MakeSureOperation(key); }
-
-        Keys(num_1, div, num_2, num_0, num_0, num_0, num_0, result);
-        Assert.Equal("=" + 5E-05, view.resultText.text);
-        Keys(mul, num_4, result);
-        Assert.Equal("=0.0002", view.resultText.text);
-        Keys(num_1, div, num_0, result, add, num_2, result);
-        Assert.Equal("=2", view.resultText.text);
-    }
-
-    // Submit on a cleared calculator hands on 0.
-    [Fact]
-    public void CalculatorSubmitsNoughtWhenCleared()
     {
         if (UIMgr.Instance == null) new GameObject("ui").AddComponent<UIMgr>();
         var root = new GameObject("view", typeof(RectTransform));
@@ -167,8 +130,19 @@ public class UiComponentsTests
         view.resultText = Child<Text>(root, "result");
         double submitted = -1;
         view.Init(v => submitted = v);
+        void Keys(params CalculateButtonValue[] keys) { foreach (var key in keys) view.MakeSureOperation(key); }
 
-        foreach (var key in new[] { num_5, result, clear, sumit }) view.MakeSureOperation(key);
+        Keys(num_2, add, num_3, result, add, mul, num_4, result);
+        Assert.Equal("=9", view.resultText.text);
+        Keys(sub, num_1, num_2, result, add, num_4, result);
+        Assert.Equal("=1", view.resultText.text);
+        Keys(num_1, div, num_2, num_0, num_0, num_0, num_0, result);
+        Assert.Equal("=" + 5E-05, view.resultText.text);
+        Keys(mul, num_4, result);
+        Assert.Equal("=0.0002", view.resultText.text);
+        Keys(num_1, div, num_0, result, add, num_2, result);
+        Assert.Equal("=2", view.resultText.text);
+        Keys(num_5, result, clear, sumit);
         Assert.Equal(0, submitted);
     }
 
