@@ -348,9 +348,9 @@ public class DataPool : MonoBehaviour
 
         }
 
-        // This replaces any earlier finish handler on the shared downloader, so only the last
-        // caller to start downloads gets notified.
-        dataDownTask.TackFinishEvent = delegate ()
+        // Joins any earlier caller's finish handler on the shared downloader, so every caller
+        // whose downloads are queued is notified when the queue ends.
+        dataDownTask.TackFinishEvent += delegate ()
         {
             UIMgr.Instance.Close("LoadingView");
             callBack(true);

@@ -73,6 +73,22 @@ public class SchemeDownloadTests
         }
     }
 
+    // Two schemes' files asked for one after the other, the second before the first has arrived,
+    // are both fetched, and each asker is told so.
+    [Fact]
+    public void SchemesAskedForWhileAnotherDownloadsEachReportBack()
+    {
+        MainStage.Start(Fill);
+        bool? first = null, second = null;
+        var wardrobe = new BelraDor.BasicComponent { id = 900, name = "Wardrobe", update_time = 1, storage_path = "wardrobe.json" };
+        var oak = new BelraDor.BasicComponent { id = 901, name = "Wardrobe Oak", update_time = 2, storage_path = "oak.json" };
+        DataPool.Instance.CheckData(new List<BelraDor.BasicComponent> { wardrobe }, ok => first = ok);
+        DataPool.Instance.CheckData(new List<BelraDor.BasicComponent> { oak }, ok => second = ok);
+        FclDesignTests.Until(() => first != null && second != null);
+        Assert.Equal((true, true), (first.Value, second.Value));
+        Assert.False(wardrobe.NeedDownload() || oak.NeedDownload());
+    }
+
     static IEnumerable<string> Shown(DownSchemeView down) =>
         down.simple_PreviewScroller._itemList.Select(i => i.GetComponent<DownProjectItem>().text_ProjectName.text);
 }
