@@ -209,6 +209,28 @@ public class AIToolTests
         if (UIMgr.Instance.IsOpen("AffirmFrameView")) AffirmFrameView.Instance.btnCancel.onClick.Invoke();
     }
 
+    // In the render run mode a request that the service fails shows no dialog, and its caller is
+    // still told that it was refused.
+    [Fact]
+    public void ARequestFailedInTheRenderModeIsReportedRefused()
+    {
+        MainStage.Start(Fill);
+        ZalreRenRunMode before = App.Instance.runModel;
+        App.Instance.runModel = ZalreRenRunMode.Render;
+        try
+        {
+            bool? ok = null;
+            APIRequestNew.Get().RequestCommonGetFileURL(new RequestCommonGetFileURLC { file = "gone.png" }, (url, b) => ok = b);
+            FclDesignTests.Until(() => ok != null);
+            Assert.False(ok);
+            Assert.False(UIMgr.Instance.IsOpen("AffirmFrameView"));
+        }
+        finally
+        {
+            App.Instance.runModel = before;
+        }
+    }
+
     // A picture of a few pixels is shown as it is, and the picture queued after it still loads.
     [Fact]
     public void ATinyPictureIsShownAndDoesNotHoldUpTheNext()

@@ -391,12 +391,11 @@ namespace BelraDor
             }
             else
             {
-                // In Render run mode a transport or HTTP error is only logged. No dialog is shown,
-                // no retry is offered, and the callback is not invoked.
+                // In Render run mode a transport or HTTP error is only logged. No dialog is shown
+                // and no retry is offered; the caller still gets (null, false) below.
                 if (App.Instance.runModel == ZalreRenRunMode.Render)
                 {
                     Debug.LogError("http响应出现错误request.error =" + request.error);
-                    return;
                 }
                 else
                 {
