@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 public class ConfigDataManger : MonoBehaviour
 {
@@ -2134,7 +2135,7 @@ public class ConfigDataManger : MonoBehaviour
             {
                 string filePath = CommFuns.GetFileLoadOutPath(undoPath + "/" + file.Name);
                 string json = CommFuns.ReadJson(filePath);
-                json = json.Replace(oldID.ToString(), newID.ToString());
+                json = Regex.Replace(json, @"(?<![\d.-])" + oldID + @"(?![\d.])", newID.ToString());
                 File.WriteAllText(filePath, json);
             }
         }
@@ -2144,7 +2145,7 @@ public class ConfigDataManger : MonoBehaviour
     {
         string path = CommFuns.GetFileLoadOutPath(CommFuns.GetComponentPath(basic, true));
         string text = File.ReadAllText(path);
-        text = text.Replace(oldId.ToString(), newId.ToString());
+        text = Regex.Replace(text, @"(?<![\d.-])" + oldId + @"(?![\d.])", newId.ToString());
         File.WriteAllText(path, text);
     }
 

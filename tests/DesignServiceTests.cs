@@ -121,6 +121,19 @@ public class DesignServiceTests : IDisposable
         Assert.Equal(new[] { "Kitchen 2" }, Backpack().Select(c => c.name));
     }
 
+    // An undo step of the editor holds the scheme kept on this machine by its id: once the scheme
+    // is saved, the step holds the service's id, and the numbers that merely begin with the old id
+    // stay as they were.
+    [Fact]
+    public void SchemeSavedTakesTheServicesIdInTheUndoStepsAndNothingElse()
+    {
+        SignIn("13800000001", "secret1");
+        string step = CommFun.CommFuns.GetFileLoadOutPath(Config.ConfigInfo.UndoPath + "/1.json");
+        CommFun.CommFuns.SaveFile(step, "{\"id\":-1001,\"x\":-1001.5,\"y\":-10010}");
+        BasicComponent saved = SaveScheme(LocalScheme("Kitchen", "{}"));
+        Assert.Equal("{\"id\":" + saved.id + ",\"x\":-1001.5,\"y\":-10010}", File.ReadAllText(step));
+    }
+
     [Fact]
     public void AlbumIsSavedListedAndRemoved()
     {
