@@ -146,6 +146,26 @@ public class ExcelTests
         Assert.Equal(383.0, Round(book, gather, 4, 3)[0]);
     }
 
+    // The overview export of the schemes one by one: each scheme's amount is its sheet's price
+    // total, and the total row adds them.
+    [Fact]
+    public void OverviewOfSchemesExportedOneByOneShowsEachAmountAndTheirTotal()
+    {
+        SavedQuote();
+        string path = SDKCall.instance.SaveExcelWindows("方案汇总.xls");
+        File.Delete(path);
+        var hall = new CabProjectData(new ProjectInformation("Hall", offerState: true), new List<CabinetInfo> {
+            Cabinet("Wardrobe", false, Line("door", 0.7f, 0.4f, 0.28f, 300), Line("side", 0.7f, 0.5f, 0.35f, 100)) });
+        var study = new CabProjectData(new ProjectInformation("Study", offerState: false), new List<CabinetInfo> {
+            Cabinet("Desk", false, Line("top", 0.6f, 1.2f, 0.72f, 200)) });
+
+        OfferDataCvtJsonToExcelByNPOI.Init(new List<CabProjectData> { hall, study });
+
+        IWorkbook book = Read(path);
+        ISheet gather = book.GetSheet("汇总");
+        Assert.Equal(new object[] { 119.0, 144.0, 263.0 }, new[] { 2, 3, 4 }.Select(r => Round(book, gather, r, 3)[0]));
+    }
+
     // The whole-house quote: an area region under the systematic catalogue, a product region
     // under the product catalogue with counts and no area subtotal.
     [Fact]

@@ -789,6 +789,8 @@ namespace OfferQuote
                 hlink.Address = string.Format("'{0}'!A1", sheetName); // 跳转到对应sheet的A1
                 linerow.GetCell(1).Hyperlink = hlink;
                 linerow.GetCell(1).CellStyle = catalogueStyle;
+                // The amount is that scheme sheet's price total, the value beside its "价格总计" label.
+                linerow.GetCell(3).SetCellFormula(string.Format("SUMIF('{0}'!G:G,\"价格总计\",'{0}'!H:H)", sheetName.Replace("'", "''")));
                 linerow.GetCell(3).CellStyle = unitPriceStyle;
 
 
@@ -800,7 +802,8 @@ namespace OfferQuote
             //计算合计/均价
             var lineRow = sheetGather.GetRow(lineNum);
             lineRow.GetCell(2).SetCellValue("金额合计");
-
+            // Adds the scheme amounts, spreadsheet rows 3 to the last scheme row.
+            lineRow.GetCell(3).SetCellFormula(string.Format("SUM(D3:D{0})", sheetsCount + 2));
             lineRow.GetCell(3).CellStyle = unitPriceStyle;
 
             lineNum += 1;
