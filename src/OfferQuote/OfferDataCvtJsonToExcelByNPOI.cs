@@ -1110,7 +1110,10 @@ namespace OfferQuote
                 // isCustomized must be set before InitSavePath, because that flag selects which
                 // export folder is used.
                 isCustomized = false;
-                InitSavePath();
+                if (!InitSavePath())
+                {
+                    return;
+                }
 
                 HouseOfferPrice houseOfferPrice = (HouseOfferPrice)data;
                 List<HouseOfferPrice> dataList = new List<HouseOfferPrice>() { houseOfferPrice };
@@ -1121,7 +1124,10 @@ namespace OfferQuote
             else if (typeof(T).Equals(typeof(List<HouseOfferPrice>)))
             {
                 isCustomized = false;
-                InitSavePath();
+                if (!InitSavePath())
+                {
+                    return;
+                }
 
                 List<HouseOfferPrice> dataList = (List<HouseOfferPrice>)data;
 
@@ -1131,7 +1137,10 @@ namespace OfferQuote
             else if (typeof(T).Equals(typeof(CabProjectData)))
             {
                 isCustomized = true;
-                InitSavePath();
+                if (!InitSavePath())
+                {
+                    return;
+                }
                 CabProjectData projectData = (CabProjectData)data;
                 List<CabProjectData> projectDataList = new List<CabProjectData>() { projectData };
 
@@ -1140,7 +1149,10 @@ namespace OfferQuote
             else if (typeof(T).Equals(typeof(List<CabProjectData>)))
             {
                 isCustomized = true;
-                InitSavePath();
+                if (!InitSavePath())
+                {
+                    return;
+                }
                 List<CabProjectData> projectDataList = (List<CabProjectData>)data;
 
                 Expects.CreateSheetsByCustomized(NPOIBook, projectDataList, styles);
@@ -1166,7 +1178,10 @@ namespace OfferQuote
 
         }
 
-        private static void InitSavePath()
+        /// <summary>
+        /// Returns false when the desktop save dialog is cancelled, and the export then stops.
+        /// </summary>
+        private static bool InitSavePath()
         {
             var path = CommFuns.GetFileLoadOutPath(Config.ConfigInfo.OfferDataPath_Systematic);
             // The systematic folder is the default, and it is replaced by the customized folder
@@ -1196,9 +1211,10 @@ namespace OfferQuote
                 filePathPc = GetPcSavePath("方案分享");
                 if (filePathPc == null)
                 {
-                    return;
+                    return false;
                 }
             }
+            return true;
         }
 
         static string GetPcSavePath(string fileName)
