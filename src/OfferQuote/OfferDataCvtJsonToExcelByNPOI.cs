@@ -1508,7 +1508,7 @@ namespace OfferQuote
                 CabinetInfo temp = cabinetsList[i];
 
                 var cabinetNameRow = sheet.GetRow(cabinetEndRow);
-                cabinetNameRow.Height = 24;
+                cabinetNameRow.HeightInPoints = 24;
                 // Merges up to the row's last created cell, which works only because every row was
                 // pre-filled with all columns.
                 sheet.AddMergedRegion(new CellRangeAddress(cabinetEndRow, cabinetEndRow, 0, cabinetNameRow.LastCellNum - 1));
