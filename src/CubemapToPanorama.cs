@@ -68,10 +68,10 @@ public class CubemapToPanorama : MonoBehaviour
         {
             for (int j = 0; j < width; j++)
             {
-                // Longitude spans minus pi to pi across the width. Latitude spans the same range
-                // across the height.
+                // Longitude spans minus pi to pi across the width. Latitude spans half that range,
+                // minus pi/2 to pi/2, across the height.
                 float longitude = Mathf.PI * (j - halfWidth) / halfWidth;
-                float latitude = Mathf.PI * (i - halfHeight) / halfHeight;
+                float latitude = Mathf.PI * (i - halfHeight) / height;
 
                 float dirX = Mathf.Cos(latitude) * Mathf.Sin(longitude);
                 float dirZ = Mathf.Cos(latitude) * Mathf.Cos(longitude);
@@ -101,7 +101,7 @@ public class CubemapToPanorama : MonoBehaviour
         {
             for (int j = 0; j < width; j++)
             {
-                float latitude = Mathf.PI * (i - halfHeight) / halfHeight;
+                float latitude = Mathf.PI * (i - halfHeight) / height;
 
                 float dirY = Mathf.Sin(latitude);
 
