@@ -1638,12 +1638,13 @@ public class ModelAttrModifier : ComponentBase
             else
             {
                 // With no front or back inset, this recomputes _scaleZ. It only honours Thickness
-                // when realThick is at most MaxBoardThickness, and falls back to 1 otherwise.
+                // when realThick is at most MaxBoardThickness; a Widthness scale computed above
+                // stays, and otherwise it falls back to 1.
                 if (Thickness != 0 && realThick <= FCLComm.MaxBoardThickness)
                 {
                     _scaleZ = (Thickness * 1f) / realThick;
                 }
-                else
+                else if (Widthness == 0)
                 {
                     _scaleZ = 1;
                 }

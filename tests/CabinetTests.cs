@@ -159,6 +159,22 @@ public class CabinetTests
         Remove(cabinet);
     }
 
+    // A diagonal brace across the cabinet, lying flat (上下交叉), given a width as the board
+    // window gives it, takes that width as its depth.
+    [Fact]
+    public void ADiagonalBraceGivenAWidthTakesIt()
+    {
+        ModelGroupCtl cabinet = PickCabinet("Braced frame");
+        ModelAttrModifier brace = cabinet.transform.Find("斜撑").GetComponent<ModelAttrModifier>();
+
+        brace.Widthness = 80;
+        brace.OnChangeScale(Vector3.one);
+
+        Assert.Equal(80, brace.zoomThick);
+        Assert.Equal(18, brace.zoomHigh);
+        Remove(cabinet);
+    }
+
     static Dictionary<BoardDirection, Vector3> BoardList(ModelGroupCtl cabinet)
     {
         var list = new Dictionary<BoardDirection, Vector3>();
@@ -171,13 +187,13 @@ public class CabinetTests
 
     // The design opened, and the small cabinet picked with nothing selected and its adding
     // confirmed.
-    static ModelGroupCtl PickCabinet()
+    static ModelGroupCtl PickCabinet(string name = "Small frame")
     {
         MainStage.Start(Fill);
         FclDesignTests.Open();
         FCLDesignCrl fcl = FCLDesignCrl.Instance;
         ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected();
-        FclDesignTests.Pick(fcl, "Frames", "Small frame");
+        FclDesignTests.Pick(fcl, "Frames", name);
         AffirmFrameView.Instance.btnConfirm.onClick.Invoke();
         PlayerLoop.RunFrames(2);
         return Assert.Single(fcl.rootMgc.GetMGCsForChildOnType(ComponentType.外框, false));
@@ -193,10 +209,14 @@ public class CabinetTests
 
     static void Remove(ModelGroupCtl cabinet) => ModelViewer.ActivateModelViewer.modelCtrl.Delete(cabinet);
 
-    // The design's data, with the small cabinet among the frames.
+    // The design's data, with the small cabinet among the frames, and the same cabinet with a
+    // 100 mm wide diagonal brace at half its height.
     static void Fill(DesignService.Server s)
     {
         FclDesignTests.Fill(s);
         Model.Cabinet(600, 800, 500).Give(s, 3108, "Small frame", 15, "外框");
+        Model.Cabinet(600, 800, 500)
+            .Board("斜撑", new Vector3(0, 0.4f, 0.25f), new Vector3(-0.282f, -0.009f, -0.05f), new Vector3(0.282f, 0.009f, 0.05f), true, false, false, new { diagonalType = DiagonalType.上下交叉 })
+            .Give(s, 3109, "Braced frame", 15, "外框");
     }
 }
