@@ -507,6 +507,7 @@ public class CalculatorView : UIBase
             {
                 input = "";
             }
+            usedPoint = input.Contains(".");
         }
         pressedResult = false;
         if (input == "")

@@ -118,7 +118,8 @@ public class UiComponentsTests
     // The keypad calculator goes on from a result: after "=", a second operator in a row is
     // ignored, as after a number, a negative result keeps its sign, and one shown in exponent form
     // goes on as that number; an operator after an infinite result is ignored, as on an empty
-    // calculator, and submit on a cleared calculator hands on 0.
+    // calculator, and submit on a cleared calculator hands on 0; a point after a decimal number
+    // whose operator was deleted is ignored, as in that number before.
     [Fact]
     public void CalculatorGoesOnFromTheResult()
     {
@@ -144,6 +145,8 @@ public class UiComponentsTests
         Assert.Equal("=2", view.resultText.text);
         Keys(num_5, result, clear, sumit);
         Assert.Equal(0, submitted);
+        Keys(num_1, point, num_5, add, backspace, point, num_5, result);
+        Assert.Equal("=1.55", view.resultText.text);
     }
 
     // Picking another view reports that view alone, not the one the pick turned off.
