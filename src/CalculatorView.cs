@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
@@ -164,7 +165,7 @@ public class CalculatorView : UIBase
         {
             // After "=", an operator continues from the previous result, replacing the shown
             // expression with that value.
-            inputText.text = result.ToString() + "+";
+            inputText.text = result.ToString(CultureInfo.InvariantCulture) + "+";
             successive = true;
             pressedResult = false;
             isPressedOperator = true;
@@ -194,7 +195,7 @@ public class CalculatorView : UIBase
         }
         if (pressedResult)
         {
-            inputText.text = this.result.ToString() + "-";
+            inputText.text = this.result.ToString(CultureInfo.InvariantCulture) + "-";
             successive = true;
             pressedResult = false;
             isPressedOperator = true;
@@ -225,7 +226,7 @@ public class CalculatorView : UIBase
 
         if (pressedResult)
         {
-            inputText.text = this.result.ToString() + "×";
+            inputText.text = this.result.ToString(CultureInfo.InvariantCulture) + "×";
             successive = true;
             pressedResult = false;
             isPressedOperator = true;
@@ -255,7 +256,7 @@ public class CalculatorView : UIBase
         }
         if (pressedResult)
         {
-            inputText.text = this.result.ToString() + "÷";
+            inputText.text = this.result.ToString(CultureInfo.InvariantCulture) + "÷";
             successive = true;
             pressedResult = false;
             isPressedOperator = true;
@@ -313,7 +314,7 @@ public class CalculatorView : UIBase
             string s_get = middleInfix[i];
             if (valueRe.IsMatch(s_get))
             {
-                stack.Push(double.Parse(s_get));
+                stack.Push(double.Parse(s_get, CultureInfo.InvariantCulture));
                 continue;
             }
             // The right operand is popped first, so 8-3 evaluates as 8 minus 3.

@@ -119,7 +119,8 @@ public class UiComponentsTests
     // ignored, as after a number, a negative result keeps its sign, and one shown in exponent form
     // goes on as that number; an operator after an infinite result is ignored, as on an empty
     // calculator, and submit on a cleared calculator hands on 0; a point after a decimal number
-    // whose operator was deleted is ignored, as in that number before.
+    // whose operator was deleted is ignored, as in that number before; and where the decimal
+    // separator is a comma, 1.5+1 is 2.5 and goes on as 2.5.
     [Fact]
     public void CalculatorGoesOnFromTheResult()
     {
@@ -147,6 +148,11 @@ public class UiComponentsTests
         Assert.Equal(0, submitted);
         Keys(num_1, point, num_5, add, backspace, point, num_5, result);
         Assert.Equal("=1.55", view.resultText.text);
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try { Keys(clear, num_1, point, num_5, add, num_1, result, mul, num_2, sumit); }
+        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+        Assert.Equal(5, submitted);
     }
 
     // Picking another view reports that view alone, not the one the pick turned off.
