@@ -289,6 +289,7 @@ public class CalculatorView : UIBase
         }
         pressedResult = true;
         usedPoint = false;
+        successive = false;
         inputText.fontSize = FONT_SCALESIZE;
         resultText.fontSize = FONT_NORMALSIZE;
         result = OperatorResult();

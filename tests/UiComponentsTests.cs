@@ -120,7 +120,8 @@ public class UiComponentsTests
     // goes on as that number; an operator after an infinite result is ignored, as on an empty
     // calculator, and submit on a cleared calculator hands on 0; a point after a decimal number
     // whose operator was deleted is ignored, as in that number before; and where the decimal
-    // separator is a comma, 1.5+1 is 2.5 and goes on as 2.5.
+    // separator is a comma, 1.5+1 is 2.5 and goes on as 2.5; a point after the result of a
+    // calculation that went on from one starts a new number.
     [Fact]
     public void CalculatorGoesOnFromTheResult()
     {
@@ -153,6 +154,8 @@ public class UiComponentsTests
         try { Keys(clear, num_1, point, num_5, add, num_1, result, mul, num_2, sumit); }
         finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
         Assert.Equal(5, submitted);
+        Keys(num_1, add, num_2, result, add, num_3, result, point, num_5, result);
+        Assert.Equal("=0.5", view.resultText.text);
     }
 
     // Picking another view reports that view alone, not the one the pick turned off.
