@@ -43,6 +43,8 @@ public class CreateChildrenAccountView : UIBase
     private bool isChooseCity = false;
     private int accid;
     private string currentAddr;
+    // The avatar picked for the sub-account; none picked sends the logged-in user's.
+    private string avatarUrl;
     /// <summary>
     /// Listeners are added on every open without being removed first, except for the verify and
     /// confirm buttons, so reopening repeats each other handler.
@@ -226,18 +228,11 @@ public class CreateChildrenAccountView : UIBase
             fromData.Add(new MultipartFormFileSection("file", bytes, "192X192.png", "image/png"));
             APIRequest.Instance.FileUpload(fromData, (request) =>
             {
-                UpdateProfile data = new UpdateProfile();
                 Debug.Log("request.url=" + request.url);
-                data.avatar = request.url;
-                // The uploaded URL is saved as the logged-in user's own avatar, then Init reloads
-                // the header from that profile.
-                APIRequest.Instance.UpdateProfile(data, (request1) =>
-                {
-                    if (request1 != null)
-                    {
-                        Init();
-                    }
-                }, gameObject.name);
+                // The uploaded URL becomes the sub-account's avatar, sent on confirm, and the header
+                // shows it.
+                avatarUrl = request.url;
+                headImg.gameObject.AddMissingComponent<ImageLoadVisible>().Add(CommFuns.GetFileLoadOutPath(CommFuns.GetCachePath(avatarUrl)), CommFuns.GetUrlForFileName(avatarUrl));
             });
         }, true);
     }
@@ -429,9 +424,9 @@ public class CreateChildrenAccountView : UIBase
         {
             data.store_area = 0;
         }
-        // The avatar sent is the last '/'-separated part of the logged-in user's avatar file name,
-        // or empty when there is none.
-        List<string> strList = CommFuns.GetListForStrSpace(CommFuns.GetFileNameForUrl(ConfigDataManger.Instance.userInfoStatus.info.avatar, true), new char[] { '/' });
+        // The avatar sent is the last '/'-separated part of the picked avatar's file name, or of
+        // the logged-in user's when none was picked, or empty when there is none.
+        List<string> strList = CommFuns.GetListForStrSpace(CommFuns.GetFileNameForUrl(string.IsNullOrEmpty(avatarUrl) ? ConfigDataManger.Instance.userInfoStatus.info.avatar : avatarUrl, true), new char[] { '/' });
         if (strList.Count > 0)
         {
             data.avatar = strList[strList.Count - 1];
@@ -458,6 +453,7 @@ public class CreateChildrenAccountView : UIBase
         isModify = false;
         isChooseCity = false;
         accid = 0;
+        avatarUrl = null;
 
     }
 }

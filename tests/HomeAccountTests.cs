@@ -226,8 +226,8 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
     }
 
     // The enterprise user makes a child account in the settings' account management with the code
-    // sent to the child's phone, and sees it listed; one more, past the user's limit, is refused
-    // and its form stays open.
+    // sent to the child's phone and an icon picked for it, and sees it listed with that icon; one
+    // more, past the user's limit, is refused and its form stays open.
     [Fact]
     public void AnEnterpriseUserMakesAChildAccountAndOnePastTheLimitIsRefused()
     {
@@ -236,11 +236,18 @@ public class HomeAccountTests : IClassFixture<HomeAccountTests.Main>
         PlayerLoop.RunFrames(30);
         ZHGLView accounts = settings.zhglView;
         CreateChildrenAccountView form = NewChild(accounts, "13700000003");
+        string icon = System.IO.Path.Combine(SDKCall.ImportPath, "child.png");
+        System.IO.Directory.CreateDirectory(SDKCall.ImportPath);
+        System.IO.File.WriteAllBytes(icon, new Texture2D(64, 64).EncodeToPNG());
+        form.btnModifyIcon.onClick.Invoke();
+        PlayerLoop.RunFrames(30);
+        System.IO.File.Delete(icon);
         form.btnConfirm.onClick.Invoke();
         PlayerLoop.RunFrames(30);
 
         Assert.False(UIMgr.Instance.IsOpen("CreateChildrenAccountView"));
         ChildrenAccountItem row = accounts.itemList.Where(i => i.gameObject.activeSelf).Single();
+        Assert.EndsWith(".png", Field<BelraDor.CreateChildrenData>(row, "currData").avatar);
         Assert.Equal("13700000003", row.phoneNum.text);
         Assert.Equal("广州市/天河区", row.city.text);
         Assert.Equal("已使用1/1", accounts.text_Used.text);
