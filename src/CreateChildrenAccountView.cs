@@ -43,7 +43,8 @@ public class CreateChildrenAccountView : UIBase
     private bool isChooseCity = false;
     private int accid;
     private string currentAddr;
-    // The avatar picked for the sub-account; none picked sends the logged-in user's.
+    // The sub-account's avatar: the one picked, or its own when editing; when empty, the logged-in
+    // user's is sent.
     private string avatarUrl;
     /// <summary>
     /// Listeners are added on every open without being removed first, except for the verify and
@@ -334,6 +335,8 @@ public class CreateChildrenAccountView : UIBase
         // it again.
         isChooseCity = true;
         accid = data.id;
+        // The sub-account keeps its own avatar unless another is picked.
+        avatarUrl = data.avatar;
         Init();
         if (!string.IsNullOrEmpty(data.phone))
         {
@@ -424,8 +427,8 @@ public class CreateChildrenAccountView : UIBase
         {
             data.store_area = 0;
         }
-        // The avatar sent is the last '/'-separated part of the picked avatar's file name, or of
-        // the logged-in user's when none was picked, or empty when there is none.
+        // The avatar sent is the last '/'-separated part of the sub-account's avatar file name, or
+        // of the logged-in user's when it has none, or empty when neither has one.
         List<string> strList = CommFuns.GetListForStrSpace(CommFuns.GetFileNameForUrl(string.IsNullOrEmpty(avatarUrl) ? ConfigDataManger.Instance.userInfoStatus.info.avatar : avatarUrl, true), new char[] { '/' });
         if (strList.Count > 0)
         {
