@@ -532,8 +532,8 @@ public partial class FCLComm
             }
             else if ((currMGC.componentType == ComponentType.外抽 || currMGC.componentType == ComponentType.内抽) && yimen_chouti.Count == 0)//不在移门里则可以打开
             {
-                List<ModelGroupCtl> checksurface = ark.GetMGCsForChildOnType(ComponentType.抽面, true);
-                // Only the first 抽面 found under the ark decides the lock state for this drawer.
+                List<ModelGroupCtl> checksurface = currMGC.GetMGCsForChildOnType(ComponentType.抽面, true);
+                // The drawer's own 抽面 decides its lock state.
                 if (checksurface.Count == 0 || !checksurface[0].isLock)//面被上锁则不可以打开
                 {
                     if (chouTis.ContainsKey(ark.name))

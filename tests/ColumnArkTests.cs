@@ -200,6 +200,26 @@ public class ColumnArkTests
         Close(ark);
     }
 
+    // A cabinet with two drawers, each with its front, the first drawer's front locked: both
+    // drawers opened together, the second one opens and the locked one stays shut.
+    [Fact]
+    public void OfTwoDrawersOpenedTheOneWhoseFrontIsLockedStaysShut()
+    {
+        CoumnArkDesignCtl ark = Open();
+        New(ark, "单列");
+        Pick(ark, "Frames", "Frame");
+        Pick(ark, "Drawers", "Drawer");
+        Pick(ark, "Fronts", "Front");
+        Pick(ark, "Drawers", "Drawer");
+        Pick(ark, "Fronts", "Front");
+        List<ModelGroupCtl> drawers = Frame(ark).GetMGCsForChildOnType(ComponentType.外抽, true, false);
+        Part(drawers[0], ComponentType.抽面).isLock = true;
+
+        FCLComm.OpenDoor(drawers, true, true);
+        Assert.Equal(new[] { false, true }, drawers.Select(d => d.GetComponent<ChouTiCtl>().isOpen));
+        Close(ark);
+    }
+
     // A cabinet saved as a new scheme keeps the tags that its save dialog shows for it.
     [Fact]
     public void ACabinetSavedAsANewSchemeKeepsTheTagsOfItsSaveDialog()
