@@ -331,9 +331,11 @@ public class FCLInfoWindow : MonoBehaviour
     void SetBackboard(string arg0)
     {
         if (isSet || arkMgc == null || arkMgc.Count < 1) return;
-        // Back panel thickness is clamped to 0..18. The first unit's back panel is the fallback,
-        // so arkMgc[0] must have a 背板 entry.
-        int value = CommFun.CommFuns.InputValueRange(arg0, 0, 18, arkMgc[0].boardDic[ModelClass.BoardDirection.背板][0].zoomThick, false);
+        // Back panel thickness is clamped to 0..18. The back panel of the first unit that has one
+        // is the fallback; with none, there is no panel to change.
+        ModelGroupCtl backMgc = arkMgc.Find(m => m.boardDic.ContainsKey(ModelClass.BoardDirection.背板) && m.boardDic[ModelClass.BoardDirection.背板].Count > 0);
+        if (backMgc == null) return;
+        int value = CommFun.CommFuns.InputValueRange(arg0, 0, 18, backMgc.boardDic[ModelClass.BoardDirection.背板][0].zoomThick, false);
         inputBackboard.text = value.ToString();
         foreach (ModelGroupCtl _mgc in arkMgc)
         {
