@@ -342,7 +342,7 @@ public class FCLInfoWindow : MonoBehaviour
             if (_mgc.boardDic.ContainsKey(ModelClass.BoardDirection.背板) && _mgc.boardDic[ModelClass.BoardDirection.背板].Count > 0)
             {
                 KeyValuePair<ModelClass.BoardDirection, List<ModelAttrModifier>> _pair = new(ModelClass.BoardDirection.背板, _mgc.boardDic[ModelClass.BoardDirection.背板]);
-                boardInfoWindow.SetSpaceThickness(_mgc.boardDic[ModelClass.BoardDirection.背板], _mgc.boardDic[ModelClass.BoardDirection.背板][0].realThick - value);
+                boardInfoWindow.SetSpaceThickness(_mgc.boardDic[ModelClass.BoardDirection.背板], value);
                 // A panel thinner than 18 is set back by 18 from the rear, and a full 18 panel
                 // sits flush (0). The inner space is recomputed afterwards so the interior depth
                 // matches.

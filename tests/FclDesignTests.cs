@@ -268,8 +268,8 @@ public class FclDesignTests
         ModelViewer.ActivateModelViewer.modelCtrl.Delete(corner);
     }
 
-    // A cabinet with no back panel and one with a back panel: the thickness of 9 typed in the
-    // design's info window is the back panel's.
+    // A cabinet with no back panel, one with an 18 mm and one with a 9 mm back panel: the
+    // thickness of 12 typed in the design's info window is both back panels'.
     [Fact]
     public void TheBackPanelThicknessTypedIsTakenWhenTheFirstCabinetHasNoBackPanel()
     {
@@ -277,16 +277,18 @@ public class FclDesignTests
         FCLDesignCrl fcl = FCLDesignCrl.Instance;
         ModelGroupCtl plain = AddCabinet(fcl);
         ModelGroupCtl backed = AddCabinet(fcl, "Frame with back");
+        ModelGroupCtl thin = AddCabinet(fcl, "Frame with thin back");
         ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected();
         fcl.btnFCLInfo.onClick.Invoke();
-        Assert.Equal(new[] { plain, backed }, fcl.fclInfoWindow.arkMgc);
-        fcl.fclInfoWindow.inputBackboard.onEndEdit.Invoke("9");
+        Assert.Equal(new[] { plain, backed, thin }, fcl.fclInfoWindow.arkMgc);
+        fcl.fclInfoWindow.inputBackboard.onEndEdit.Invoke("12");
         fcl.fclInfoWindow.btnClose.onClick.Invoke();
 
-        Assert.Equal(9, backed.boardDic[BoardDirection.背板][0].zoomThick);
+        Assert.Equal((12, 12), (backed.boardDic[BoardDirection.背板][0].zoomThick, thin.boardDic[BoardDirection.背板][0].zoomThick));
         Assert.Empty(errors);
         ModelViewer.ActivateModelViewer.modelCtrl.Delete(plain);
         ModelViewer.ActivateModelViewer.modelCtrl.Delete(backed);
+        ModelViewer.ActivateModelViewer.modelCtrl.Delete(thin);
     }
 
     // A click in the 3D view on the middle of a board, with nothing selected before.
@@ -308,8 +310,8 @@ public class FclDesignTests
     internal static void Fill(DesignService.Server s) => Fill(s, null);
 
     // The class's own: the design's data, a shelf whose left and right ends are 100 mm parts, a
-    // cabinet whose model comes with its door, a corner unit, the part of a top filler and a
-    // cabinet with an 18 mm back panel.
+    // cabinet whose model comes with its door, a corner unit, the part of a top filler and
+    // cabinets with an 18 mm and a 9 mm back panel.
     static void FillWithEndShelf(DesignService.Server s)
     {
         Fill(s);
@@ -325,6 +327,8 @@ public class FclDesignTests
         Model.Panel(300, 100, 300).Give(s, 96395, "Top filler", 2, "外框");
         Model.Cabinet(1200, 2400, 600).Board("背板", new Vector3(0, 0, 0.582f), new Vector3(-0.582f, 0, 0), new Vector3(0.582f, 2.4f, 0.018f), true, true, false)
             .Give(s, 3111, "Frame with back", 15, "外框");
+        Model.Cabinet(1200, 2400, 600).Board("背板", new Vector3(0, 0, 0.591f), new Vector3(-0.582f, 0, 0), new Vector3(0.582f, 2.4f, 0.009f), true, true, false)
+            .Give(s, 3112, "Frame with thin back", 15, "外框");
     }
 
     internal static void Fill(DesignService.Server s, FCL scheme)
