@@ -330,7 +330,9 @@ public class FCLInfoWindow : MonoBehaviour
 
     void SetBackboard(string arg0)
     {
-        if (isSet || arkMgc == null || arkMgc.Count < 1) return;
+        // The field shows differentChar when the back panels differ. Leaving that text unedited
+        // must change nothing.
+        if (isSet || arkMgc == null || arkMgc.Count < 1 || arg0 == differentChar) return;
         // Back panel thickness is clamped to 0..18. The back panel of the first unit that has one
         // is the fallback; with none, there is no panel to change.
         ModelGroupCtl backMgc = arkMgc.Find(m => m.boardDic.ContainsKey(ModelClass.BoardDirection.背板) && m.boardDic[ModelClass.BoardDirection.背板].Count > 0);

@@ -268,8 +268,9 @@ public class FclDesignTests
         ModelViewer.ActivateModelViewer.modelCtrl.Delete(corner);
     }
 
-    // A cabinet with no back panel, one with an 18 mm and one with a 9 mm back panel: the
-    // thickness of 12 typed in the design's info window is both back panels'.
+    // A cabinet with no back panel, one with an 18 mm and one with a 9 mm back panel: the design's
+    // info window shows that the thicknesses differ, and that text left unedited changes neither;
+    // the thickness of 12 then typed is both back panels'.
     [Fact]
     public void TheBackPanelThicknessTypedIsTakenWhenTheFirstCabinetHasNoBackPanel()
     {
@@ -281,9 +282,13 @@ public class FclDesignTests
         ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected();
         fcl.btnFCLInfo.onClick.Invoke();
         Assert.Equal(new[] { plain, backed, thin }, fcl.fclInfoWindow.arkMgc);
+        Assert.Equal("-", fcl.fclInfoWindow.inputBackboard.text);
+        fcl.fclInfoWindow.inputBackboard.onEndEdit.Invoke(fcl.fclInfoWindow.inputBackboard.text);
+        (int, int) left = (backed.boardDic[BoardDirection.背板][0].zoomThick, thin.boardDic[BoardDirection.背板][0].zoomThick);
         fcl.fclInfoWindow.inputBackboard.onEndEdit.Invoke("12");
         fcl.fclInfoWindow.btnClose.onClick.Invoke();
 
+        Assert.Equal((18, 9), left);
         Assert.Equal((12, 12), (backed.boardDic[BoardDirection.背板][0].zoomThick, thin.boardDic[BoardDirection.背板][0].zoomThick));
         Assert.Empty(errors);
         ModelViewer.ActivateModelViewer.modelCtrl.Delete(plain);
