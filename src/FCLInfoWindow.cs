@@ -519,7 +519,10 @@ public class FCLInfoWindow : MonoBehaviour
                                 {
                                     foreach (var mgcIn in upMGCs)
                                     {
-                                        mgcIn.SetLocalPosition(new Vector3(mgcIn.GetLocalPositon().x, (all - number - mgcIn.zoomHigh) / 1000f, mgcIn.GetLocalPositon().z));
+                                        // Wall units are moved down under the filler; full-height
+                                        // units are shrunk instead.
+                                        if (shangGuiMgc.Contains(mgcIn)) mgcIn.SetLocalPosition(new Vector3(mgcIn.GetLocalPositon().x, (all - number - mgcIn.zoomHigh) / 1000f, mgcIn.GetLocalPositon().z));
+                                        else FCLComm.SetMGCSizeOffset(mgcIn, ModelClass.DirectionWorld.Up, all - mgcIn.GetLP_Y - number - mgcIn.zoomHigh);
                                     }
                                     foreach (var item in FCLComm.GetFarTop(leftShutMgc))
                                     {

@@ -268,6 +268,28 @@ public class FclDesignTests
         ModelViewer.ActivateModelViewer.modelCtrl.Delete(corner);
     }
 
+    // A full-height unit of the kitchen cabinets' catalogue: a top filler of 100 typed in the
+    // design's info window shrinks it to stand under the filler, still on the floor.
+    [Fact]
+    public void ANewTopFillerShrinksAFullHeightKitchenUnitOnTheFloor()
+    {
+        List<string> errors = Open();
+        FCLDesignCrl fcl = FCLDesignCrl.Instance;
+        ModelGroupCtl unit = AddCabinet(fcl, "Kitchen frame");
+        unit.component.cid = 476;
+        ModelViewer.ActivateModelViewer.modelCtrl.ClearSelected();
+        fcl.btnFCLInfo.onClick.Invoke();
+        fcl.fclInfoWindow.inputUpShutCG.onEndEdit.Invoke("100");
+        Until(() => fcl.rootMgc.GetMGCsForChildOnType(ComponentType.外框, false).Count == 2);
+        (int, int) placed = (unit.GetLP_Y, unit.zoomHigh);
+        fcl.fclInfoWindow.inputUpShutCG.onEndEdit.Invoke("0");
+        fcl.fclInfoWindow.btnClose.onClick.Invoke();
+
+        Assert.Equal((0, 2300), placed);
+        Assert.Empty(errors);
+        ModelViewer.ActivateModelViewer.modelCtrl.Delete(unit);
+    }
+
     // A cabinet with no back panel, one with an 18 mm and one with a 9 mm back panel: the design's
     // info window shows that the thicknesses differ, and that text left unedited changes neither;
     // the thickness of 12 then typed is both back panels'.
@@ -315,8 +337,9 @@ public class FclDesignTests
     internal static void Fill(DesignService.Server s) => Fill(s, null);
 
     // The class's own: the design's data, a shelf whose left and right ends are 100 mm parts, a
-    // cabinet whose model comes with its door, a corner unit, the part of a top filler and
-    // cabinets with an 18 mm and a 9 mm back panel.
+    // cabinet whose model comes with its door, a corner unit, the part of a top filler,
+    // cabinets with an 18 mm and a 9 mm back panel, a full-height unit and the kitchen cabinets'
+    // catalogue (476, under the cabinets').
     static void FillWithEndShelf(DesignService.Server s)
     {
         Fill(s);
@@ -334,6 +357,8 @@ public class FclDesignTests
             .Give(s, 3111, "Frame with back", 15, "外框");
         Model.Cabinet(1200, 2400, 600).Board("背板", new Vector3(0, 0, 0.591f), new Vector3(-0.582f, 0, 0), new Vector3(0.582f, 2.4f, 0.009f), true, true, false)
             .Give(s, 3112, "Frame with thin back", 15, "外框");
+        s.Add("category", new Catalogue(476, "Kitchen", 15));
+        Model.Cabinet(600, 2400, 600).Give(s, 3113, "Kitchen frame", 15, "外框");
     }
 
     internal static void Fill(DesignService.Server s, FCL scheme)
